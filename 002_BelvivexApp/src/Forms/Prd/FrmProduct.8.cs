@@ -1,0 +1,50 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Belvivex.App.Forms.Common;
+using Belvivex.App.Forms.Prd.BulkOps;
+using Belvivex.App.Services.Prd;
+using Belvivex.App.Utilities.Constants;
+using Belvivex.App.Utilities.Constants.Forms;
+using Belvivex.App.Utilities.Constants.Forms.Prd;
+using Belvivex.App.Utilities.Helpers;
+using Belvivex.App.Utilities.Helpers.DataTable;
+using Belvivex.App.Utilities.Services;
+using Belvivex.Core.Data.Models;
+using Belvivex.Core.Data.Models.Prd;
+using Microsoft.Extensions.DependencyInjection;
+using static Belvivex.App.Utilities.Constants.Forms.Prd.ProductConstants;
+
+namespace Belvivex.App.Forms.Prd
+{
+    public partial class FrmProduct : BaseForm
+    {
+        private async Task ViewProductImage(long imageID)
+        {
+            ProductImages image = await this._productService.GetImageDataAsync(imageID);
+            // A missing record or an empty image field opens nothing.
+            if (image?.ProductImage != null)
+            {
+                // The stream stays open until this block ends, after the dialog closes, because
+                // Image.FromStream needs its stream alive while the image is drawn.
+                using var stream = new MemoryStream(image.ProductImage);
+                Image img = Image.FromStream(stream);
+
+                using var imageForm = new Form();
+                imageForm.Text = image.ImageName ?? ("\u0000\u0000\u0000\u0000");
+                imageForm.Size = new Size(800, 600);
+                // Centres on this form, which is passed as the dialog owner.
+                imageForm.StartPosition = FormStartPosition.CenterParent;
+                var pictureBox = new PictureBox();
+                pictureBox.Dock = DockStyle.Fill;
+                pictureBox.Image = img;
+                // Zoom scales the picture to the window while keeping its aspect ratio.
+                pictureBox.SizeMode = PictureBoxSizeMode.Zoom;
+                imageForm.Controls.Add(pictureBox);
+                await FormDialogHelper.ShowDialogAsync(imageForm, this);
+            }
+        }
+    }
+}

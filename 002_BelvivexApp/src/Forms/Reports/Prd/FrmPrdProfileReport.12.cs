@@ -1,0 +1,116 @@
+using Belvivex.App.CategoryUtil;
+using Belvivex.App.Dto;
+using Belvivex.App.Factory;
+using Belvivex.App.Forms.Common;
+using Belvivex.App.Model.Configuration;
+using Belvivex.App.Model.Prd;
+using Belvivex.App.Model.Prd.Stat;
+using Belvivex.App.Model.PrdReport;
+using Belvivex.App.Service.Contract.Stat;
+using Belvivex.App.Service.Implementation.ExportImport.ExportContentBuilder.ProfileExport;
+using Belvivex.App.Service.Implementation.ExportImport.ExportProcessor.ProfileExport;
+using Belvivex.App.Service.Implementation.ReqMessage;
+using Belvivex.App.Service.Stat.ReportContent;
+using Belvivex.App.Services.BusinessLogic.Stat.ReqMessage;
+using Belvivex.App.StatProcessor.Manager;
+using Belvivex.App.UserControl.DataGrid;
+using Belvivex.App.Utilities.Logger;
+using Belvivex.App.Utilities.Synchronizer;
+using Belvivex.App.Utility.ErrorHandler;
+using Belvivex.App.Utility.TableMapping;
+using Microsoft.EntityFrameworkCore;
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+
+namespace Belvivex.App.Forms.Reports.Prd
+{
+    public partial class FrmPrdProfileReport : BaseForm
+    {
+        /// <summary>
+        /// Debounced refresh of the visible grid: each call cancels the previous wait, so a burst
+        /// of calls within 500 ms ends in one load.
+        /// </summary>
+        private async Task RefreshVisibleGridAsync()
+        {
+            try
+            {
+                if (!CanRefresh(_reportFilter))
+                    return;
+
+                // Stops any load still running before the new wait starts.
+                _loadCts?.Cancel();
+                _refreshCts?.CancelAsync();
+                _refreshCts?.Dispose();
+                _refreshCts = new CancellationTokenSource();
+                var token = _refreshCts.Token;
+
+                // Cancelling during the wait throws OperationCanceledException, which is caught
+                // below and ignored, so a superseded call ends silently.
+                await Task.Delay(500, token);
+                if (token.IsCancellationRequested)
+                    return;
+
+                DataGridView grid = GetActiveGrid();
+                if (grid == null || !grid.Visible)
+                {
+                    CustomMessageBox.Show(NoVisibleGridMessage, InfoCaption, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    return;
+                }
+
+                // Layout stays suspended while rows load, so the grid, panel and form are not laid
+                // out again after every change.
+                grid.SuspendLayout();
+                pnlGrids.SuspendLayout();
+                SuspendLayout();
+                try
+                {
+                    string gridName = grid.Name;
+                    // A grid name not in this list returns without loading, and the finally block
+                    // still runs.
+                    if (gridName == GridName1)
+                        await LoadGrid1Async();
+                    else if (gridName == GridName2)
+                        await LoadGrid2Async();
+                    else if (gridName == GridName3)
+                        await LoadGrid3Async();
+                    else if (gridName == GridName4)
+                        await LoadGrid4Async();
+                    else if (gridName == GridName5)
+                        await LoadGrid5Async();
+                    else if (gridName == GridName6)
+                        await LoadGrid6Async();
+                    else if (gridName == GridName7)
+                        await LoadGrid7Async();
+                    else if (gridName == GridName8)
+                        await LoadGrid8Async();
+                    else
+                        return;
+                }
+                finally
+                {
+                    if (!token.IsCancellationRequested)
+                        grid.ResumeLayout();
+                    pnlGrids.ResumeLayout();
+                    ResumeLayout();
+                    if (!token.IsCancellationRequested)
+                        grid.Refresh();
+                }
+            }
+            catch (OperationCanceledException)
+            {
+            }
+            catch (Exception ex)
+            {
+                AppLogger.LogError(ex, RefreshErrorLogMessage);
+                // The form can close while the load is awaited, so the error box is shown only if
+                // the form is still alive.
+                if (!IsDisposed)
+                {
+                    CustomMessageBox.Show(RefreshErrorMessagePrefix + ex.Message, ErrorCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
+            }
+        }
+    }
+}

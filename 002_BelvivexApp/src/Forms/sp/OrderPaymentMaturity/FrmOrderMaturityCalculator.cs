@@ -1,0 +1,662 @@
+using Belvivex.App.Dtos;
+using Belvivex.App.Forms.Common;
+using Belvivex.App.Utilities.Helpers;
+using Belvivex.Core.Constants;
+using Belvivex.Core.Data;
+using Belvivex.Core.Data.Models;
+using Belvivex.Core.Dtos;
+
+namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
+{
+    public partial class FrmOrderMaturityCalculator : Belvivex.App.Forms.Common.BaseForm
+    {
+        /// <summary>
+        /// Fills the form from a stored calculation, choosing the credit state from the stored
+        /// usage and the current balance.
+        /// </summary>
+        private void a(Belvivex.Core.Data.Models.OrderMaturityCalculations calculation)
+        {
+            if (calculation.UsedCustomerBalance != decimal.Zero)
+            {
+                ((System.Windows.Forms.Control)this.aIy).Text = System.Math.Abs(calculation.UsedCustomerBalance).ToString(ela.jfo.hK());
+                ((System.Windows.Forms.Control)this.aIy).Tag = (object)calculation.UsedCustomerBalance;
+                // The amount is locked only when credit is still available and the stored usage is
+                // positive. The other branches hide the checkbox and only report.
+                if (this.aIG > decimal.Zero && calculation.UsedCustomerBalance > decimal.Zero)
+                {
+                    ((System.Windows.Forms.Control)this.aiD).Visible = true;
+                    ((System.Windows.Forms.Control)this.aiD).Enabled = true;
+                    this.aiD.Checked = true;
+                    ((System.Windows.Forms.TextBoxBase)this.aIy).ReadOnly = true;
+                    ((System.Windows.Forms.Control)this.aIy).BackColor = System.Drawing.Color.LightYellow;
+                    // The two constructor numbers are capacity hints for literal length and hole
+                    // count. A mismatch only affects buffer sizing.
+                    System.Runtime.CompilerServices.DefaultInterpolatedStringHandler usedMessage = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(39, 1);
+                    usedMessage.AppendLiteral(ela.jfo.aNa());
+                    usedMessage.AppendFormatted<decimal>(System.Math.Abs(calculation.UsedCustomerBalance), ela.jfo.fF());
+                    usedMessage.AppendLiteral(ela.jfo.aNB());
+                    this.A(usedMessage.ToStringAndClear(), Belvivex.App.Dtos.Session.CurrentTheme.SuccessBackColor, System.Drawing.Color.Black, true);
+                }
+                else if (this.aIG < decimal.Zero)
+                {
+                    ((System.Windows.Forms.Control)this.aiD).Visible = false;
+                    this.aiD.Checked = false;
+                    System.Runtime.CompilerServices.DefaultInterpolatedStringHandler debtMessage = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(55, 2);
+                    debtMessage.AppendLiteral(ela.jfo.aNb());
+                    debtMessage.AppendFormatted<decimal>(System.Math.Abs(this.aIG), ela.jfo.fF());
+                    debtMessage.AppendLiteral(ela.jfo.aNC());
+                    debtMessage.AppendLiteral(ela.jfo.aNc());
+                    debtMessage.AppendFormatted<decimal>(System.Math.Abs(calculation.UsedCustomerBalance), ela.jfo.fF());
+                    this.A(debtMessage.ToStringAndClear(), Belvivex.App.Dtos.Session.CurrentTheme.WarningBackColor, System.Drawing.Color.Black, true);
+                }
+                else
+                {
+                    ((System.Windows.Forms.Control)this.aiD).Visible = false;
+                    this.aiD.Checked = false;
+                    System.Runtime.CompilerServices.DefaultInterpolatedStringHandler balanceMessage = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(60, 1);
+                    balanceMessage.AppendLiteral(ela.jfo.aND());
+                    balanceMessage.AppendFormatted<decimal>(System.Math.Abs(calculation.UsedCustomerBalance), ela.jfo.fF());
+                    balanceMessage.AppendLiteral(ela.jfo.aNd());
+                    this.A(balanceMessage.ToStringAndClear(), Belvivex.App.Dtos.Session.CurrentTheme.WarningBackColor, System.Drawing.Color.Black, true);
+                }
+            }
+            else
+            {
+                ((System.Windows.Forms.Control)this.aIy).Text = ela.jfo.eb();
+                ((System.Windows.Forms.Control)this.aIy).Tag = (object)decimal.Zero;
+                // With no stored usage but credit available, the checkbox is offered unchecked and
+                // the box stays editable.
+                if (this.aIG > decimal.Zero)
+                {
+                    ((System.Windows.Forms.Control)this.aiD).Visible = true;
+                    ((System.Windows.Forms.Control)this.aiD).Enabled = true;
+                    this.aiD.Checked = false;
+                    ((System.Windows.Forms.TextBoxBase)this.aIy).ReadOnly = false;
+                    ((System.Windows.Forms.Control)this.aIy).BackColor = System.Drawing.Color.White;
+                    System.Runtime.CompilerServices.DefaultInterpolatedStringHandler creditMessage = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(70, 1);
+                    creditMessage.AppendLiteral(ela.jfo.amx());
+                    creditMessage.AppendFormatted<decimal>(this.aIG, ela.jfo.fF());
+                    creditMessage.AppendLiteral(ela.jfo.aNE());
+                    this.A(creditMessage.ToStringAndClear(), Belvivex.App.Dtos.Session.CurrentTheme.WarningBackColor, System.Drawing.Color.Black, true);
+                }
+                else if (this.aIG < decimal.Zero)
+                {
+                    ((System.Windows.Forms.Control)this.aiD).Visible = false;
+                    this.aiD.Checked = false;
+                    ((System.Windows.Forms.TextBoxBase)this.aIy).ReadOnly = false;
+                    ((System.Windows.Forms.Control)this.aIy).BackColor = System.Drawing.Color.White;
+                    System.Runtime.CompilerServices.DefaultInterpolatedStringHandler debtMessage = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(34, 1);
+                    debtMessage.AppendLiteral(ela.jfo.aNb());
+                    debtMessage.AppendFormatted<decimal>(System.Math.Abs(this.aIG), ela.jfo.fF());
+                    debtMessage.AppendLiteral(ela.jfo.gE());
+                    this.A(debtMessage.ToStringAndClear(), Belvivex.App.Dtos.Session.CurrentTheme.WarningBackColor, System.Drawing.Color.Black, true);
+                }
+                else
+                {
+                    ((System.Windows.Forms.Control)this.aiD).Visible = false;
+                    this.aiD.Checked = false;
+                    ((System.Windows.Forms.TextBoxBase)this.aIy).ReadOnly = false;
+                    ((System.Windows.Forms.Control)this.aIy).BackColor = System.Drawing.Color.White;
+                    this.A(ela.jfo.aNe(), Belvivex.App.Dtos.Session.CurrentTheme.SuccessBackColor, System.Drawing.Color.Black, true);
+                }
+            }
+            this.a(ela.jfo.aNF() + Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(this.aII)), Belvivex.App.Dtos.Session.CurrentTheme.SuccessBackColor, System.Drawing.Color.Black, true);
+            // Runs after the branches above because L() reads aiD.Checked and the Tag they set.
+            decimal payableAmount = this.l();
+            ((System.Windows.Forms.Control)this.aIR).Text = payableAmount.ToString(ela.jfo.hK());
+            if (this.aIi.HasValue)
+            {
+                ((System.Windows.Forms.Control)this.aIY).Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(this.aIi.Value));
+            }
+            ((System.Windows.Forms.Control)this.aia).Text = calculation.Description;
+            ((System.Windows.Forms.Control)this.aIk).Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(calculation.MaturityDate));
+            ((System.Windows.Forms.Control)this.aIL).Text = calculation.MaturityDays.ToString();
+            // Sums whatever rows aIE holds at this moment. With none, the total is zero and the
+            // remainder equals the payable amount.
+            decimal detailsTotal = System.Linq.Enumerable.Sum<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this.aIE, (System.Func<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel, decimal>)(detail => detail.DetailAmount));
+            ((System.Windows.Forms.Control)this.aIK).Text = detailsTotal.ToString(ela.jfo.hK());
+            // This subtracts all rows, unlike k(). A zero or negative remainder shows ela.jfo.eb()
+            // instead of a number.
+            decimal remaining = payableAmount - detailsTotal;
+            ((System.Windows.Forms.Control)this.aIP).Text = remaining > decimal.Zero ? remaining.ToString(ela.jfo.hK()) : ela.jfo.eb();
+            int customerDays;
+            if (int.TryParse(((System.Windows.Forms.Control)this.aIO).Text, out customerDays) && customerDays > 0)
+            {
+                // This uses the same five-day band as K(), but compares the stored MaturityDays.
+                // An unparsable or non-positive terms value leaves the box untouched rather than
+                // clearing it.
+                int daysDifference = calculation.MaturityDays - customerDays;
+                ((System.Windows.Forms.Control)this.aIo).Text = daysDifference.ToString();
+                ((System.Windows.Forms.Control)this.aIo).ForeColor = System.Math.Abs(daysDifference) <= 5 ? System.Drawing.Color.Green : System.Drawing.Color.Red;
+            }
+        }
+
+        private void A(Belvivex.Core.Data.DBContext context)
+        {
+            // Rows are ordered by Id so RowNumber comes out the same on every load.
+            System.Collections.Generic.List<Belvivex.Core.Data.Models.OrderMaturityDetails> list = System.Linq.Enumerable.ToList<Belvivex.Core.Data.Models.OrderMaturityDetails>((System.Collections.Generic.IEnumerable<Belvivex.Core.Data.Models.OrderMaturityDetails>)System.Linq.Queryable.OrderBy<Belvivex.Core.Data.Models.OrderMaturityDetails, long>(System.Linq.Queryable.Where<Belvivex.Core.Data.Models.OrderMaturityDetails>(context.OrderMaturityDetails, (System.Linq.Expressions.Expression<System.Func<Belvivex.Core.Data.Models.OrderMaturityDetails, bool>>)(detail => detail.OrderMaturityCalculationId == this.aID.Id)), (System.Linq.Expressions.Expression<System.Func<Belvivex.Core.Data.Models.OrderMaturityDetails, long>>)(detail => detail.Id)));
+            int rowNumber = 1;
+            foreach (Belvivex.Core.Data.Models.OrderMaturityDetails detail in list)
+            {
+                string paymentType = this.a(detail.SourceTypeId);
+                // Appends to aIE without clearing it first. RowNumber starts at 1, and a missing
+                // WeightedDays becomes 0.
+                this.aIE.Add(new Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel
+                {
+                    RowNumber = rowNumber++,
+                    MaturityDetailId = new long?(detail.Id),
+                    SourceTypeId = detail.SourceTypeId,
+                    PaymentType = paymentType,
+                    EffectiveDate = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(detail.EffectiveDate)),
+                    EffectiveDateValue = detail.EffectiveDate,
+                    Amount = detail.Amount,
+                    DaysDiff = detail.DaysDifference,
+                    WeightedDays = detail.WeightedDays.GetValueOrDefault(),
+                    Status = (Belvivex.Core.Constants.AppEnums.OrderMaturityDetailStatus)detail.StatusId,
+                    Description = detail.Description,
+                    IsFromExistingCalculation = true
+                });
+            }
+        }
+
+        private decimal i()
+        {
+            // Full-credit mode reads aIH; every other case reads the Tag. A Tag that is null or
+            // not a boxed decimal counts as zero.
+            if (this.aIG > decimal.Zero && this.aiD.Checked)
+            {
+                return this.aIH;
+            }
+            decimal? tag = this.aIy.Tag as decimal?;
+            return tag.GetValueOrDefault();
+        }
+
+        private void A(decimal amount)
+        {
+            // If either flag is set, balance edits do nothing.
+            if (this.aIe || this.aIf)
+            {
+                return;
+            }
+            // Detaching Leave keeps the text resets and dialogs below from calling back into this
+            // method. finally reattaches it on every return path, including the early ones.
+            this.aIy.Leave -= new System.EventHandler(this.a);
+            try
+            {
+                decimal oldBalance = System.Math.Abs(this.aIG);
+                if (this.aIG > decimal.Zero)
+                {
+                    if (this.aiD.Checked)
+                    {
+                        // In full-credit mode the typed value is discarded and the box reverts to
+                        // aIH.
+                        this.aIy.Text = System.Math.Abs(this.aIH).ToString(ela.jfo.hK());
+                        return;
+                    }
+                    // An amount above the credit is refused, and aIH and the Tag keep their
+                    // previous values.
+                    if (amount > oldBalance)
+                    {
+                        System.Runtime.CompilerServices.DefaultInterpolatedStringHandler warning = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(46, 2);
+                        warning.AppendLiteral(ela.jfo.aNG());
+                        warning.AppendFormatted<decimal>(amount, ela.jfo.fF());
+                        warning.AppendLiteral(ela.jfo.aNg());
+                        warning.AppendFormatted<decimal>(oldBalance, ela.jfo.fF());
+                        warning.AppendLiteral(ela.jfo.amw());
+                        Belvivex.App.Forms.Common.CustomMessageBox.Show(warning.ToStringAndClear(), ela.jfo.Fu(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
+                        return;
+                    }
+                    this.aIH = amount;
+                }
+                else if (this.aIG < decimal.Zero)
+                {
+                    // Taking more than the debt is allowed only after confirmation. Declining
+                    // restores the text from aIH and changes nothing else.
+                    if (amount > oldBalance)
+                    {
+                        System.Runtime.CompilerServices.DefaultInterpolatedStringHandler question = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(45, 2);
+                        question.AppendLiteral(ela.jfo.aNG());
+                        question.AppendFormatted<decimal>(amount, ela.jfo.fF());
+                        question.AppendLiteral(ela.jfo.aNH());
+                        question.AppendFormatted<decimal>(oldBalance, ela.jfo.fF());
+                        question.AppendLiteral(ela.jfo.aNh());
+                        if (!Belvivex.App.Utilities.Helpers.DialogHelper.ShowQuestion(question.ToStringAndClear() + ela.jfo.aNI(), ela.jfo.afh()))
+                        {
+                            this.aIy.Text = System.Math.Abs(this.aIH).ToString(ela.jfo.hK());
+                            return;
+                        }
+                    }
+                    // Debt usage is stored negative. i() returns it with that sign, and the
+                    // payable methods add its absolute value.
+                    this.aIH = -amount;
+                }
+                else
+                {
+                    this.aIH = amount;
+                }
+                // The Tag must be written before M, K and m run, because i() and the payable
+                // methods read it.
+                this.aIy.Text = amount.ToString(ela.jfo.hK());
+                this.aIy.Tag = this.aIH;
+                this.M();
+                this.K();
+                this.m();
+            }
+            finally
+            {
+                this.aIy.Leave += new System.EventHandler(this.a);
+            }
+        }
+
+        private void a(object sender, System.EventArgs e)
+        {
+            if (this.aIe || this.aIf)
+            {
+                return;
+            }
+            decimal amount;
+            // Empty, unparsable or negative input clears the box and leaves aIH and the Tag as
+            // they were. Parsing follows the current culture, after the string replacement.
+            if (!decimal.TryParse(this.aIy.Text?.Replace(ela.jfo.fe(), ela.jfo.Y()) ?? ela.jfo.eb(), out amount) || amount < decimal.Zero)
+            {
+                this.aIy.Text = ela.jfo.eb();
+                return;
+            }
+            this.A(amount);
+        }
+
+        private void B(object sender, System.EventArgs e)
+        {
+            if (this.aIe || this.aIf)
+            {
+                return;
+            }
+            if (this.aiD.Checked || this.aIG == decimal.Zero)
+            {
+                return;
+            }
+            // This reads aIg, while the guard above tests aIG.
+            decimal balance = System.Math.Abs(this.aIg);
+            this.A(balance);
+        }
+
+        private void b(object sender, System.EventArgs e)
+        {
+            Belvivex.App.Utilities.Helpers.EventHandlerExtensions.RunSafe(new System.Func<System.Threading.Tasks.Task>(this.p), ela.jfo.aNi());
+        }
+
+        private void C(object sender, System.EventArgs e)
+        {
+            if (this.aIe)
+            {
+                return;
+            }
+            // The checkbox applies only to a positive balance; for zero or debt it is forced off.
+            if (this.aIG <= decimal.Zero)
+            {
+                if (this.aiD.Checked)
+                {
+                    this.aiD.Checked = false;
+                }
+                return;
+            }
+            if (this.aiD.Checked)
+            {
+                decimal customerBalance = this.aIG;
+                // A balance larger than the order total is capped at the total only after
+                // confirmation. Declining unchecks the box and skips the recalculation at the end.
+                if (customerBalance > this.aIc.TotalAmount)
+                {
+                    System.Runtime.CompilerServices.DefaultInterpolatedStringHandler question = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(108, 3);
+                    question.AppendLiteral(ela.jfo.aNJ());
+                    question.AppendFormatted<decimal>(customerBalance, ela.jfo.fF());
+                    question.AppendLiteral(ela.jfo.aNj());
+                    question.AppendFormatted<decimal>(this.aIc.TotalAmount, ela.jfo.fF());
+                    question.AppendLiteral(ela.jfo.aNK());
+                    question.AppendLiteral(ela.jfo.aNk());
+                    question.AppendFormatted<decimal>(this.aIc.TotalAmount, ela.jfo.fF());
+                    question.AppendLiteral(ela.jfo.aNL());
+                    if (Belvivex.App.Utilities.Helpers.DialogHelper.ShowQuestion(question.ToStringAndClear(), ela.jfo.afh()))
+                    {
+                        this.aIH = this.aIc.TotalAmount;
+                        this.aIy.Text = this.aIc.TotalAmount.ToString(ela.jfo.hK());
+                    }
+                    else
+                    {
+                        this.aiD.Checked = false;
+                        return;
+                    }
+                }
+                else
+                {
+                    this.aIH = customerBalance;
+                    this.aIy.Text = customerBalance.ToString(ela.jfo.hK());
+                }
+                ((System.Windows.Forms.TextBoxBase)this.aIy).ReadOnly = true;
+                this.aIy.BackColor = System.Drawing.Color.LightYellow;
+                this.aIy.Tag = this.aIH;
+                System.Runtime.CompilerServices.DefaultInterpolatedStringHandler message = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(38, 2);
+                message.AppendLiteral(ela.jfo.aNl());
+                message.AppendFormatted<decimal>(this.aIH, ela.jfo.fF());
+                message.AppendLiteral(ela.jfo.Z());
+                message.AppendFormatted(Belvivex.Core.Dtos.AppSettingsHolder.GetCurrencyName());
+                message.AppendLiteral(ela.jfo.aNM());
+                this.A(message.ToStringAndClear(), Belvivex.App.Dtos.Session.CurrentTheme.SuccessBackColor, System.Drawing.Color.Black, true);
+            }
+            else
+            {
+                // Unchecking sets credit use back to zero and reopens the box for manual entry.
+                this.aIH = decimal.Zero;
+                this.aIy.Text = ela.jfo.eb();
+                this.aIy.Tag = decimal.Zero;
+                ((System.Windows.Forms.TextBoxBase)this.aIy).ReadOnly = false;
+                this.aIy.BackColor = System.Drawing.Color.White;
+                this.A(ela.jfo.aNm(), Belvivex.App.Dtos.Session.CurrentTheme.WarningBackColor, System.Drawing.Color.Black, true);
+            }
+            this.M();
+            this.K();
+            this.m();
+        }
+
+        /// <summary>
+        /// Moves the order date back toward the customer maturity in proportion to the balance, and
+        /// shows the result in aIX.
+        /// </summary>
+        private void B(decimal balance)
+        {
+            decimal absBalance = System.Math.Abs(balance);
+            decimal orderAmount = this.aIc.TotalAmount;
+            decimal totalRequired = absBalance + orderAmount;
+            // This needs a nonzero amount to divide by and an aII that is set. Otherwise J() falls
+            // back to the order date.
+            if (totalRequired > decimal.Zero && this.aII != System.DateTime.MinValue)
+            {
+                // Both sides are cut to .Date, so the gap counts whole days.
+                System.DateTime resolvedOrderDate = this.aIc.DocDate.Date;
+                // aIi takes precedence over aII when both are present.
+                System.DateTime resolvedCustomerMaturity = this.aIi ?? this.aII;
+                System.TimeSpan dateSpan = resolvedOrderDate - resolvedCustomerMaturity.Date;
+                long totalDays = (long)dateSpan.TotalDays;
+                // A customer maturity later than the order date gives a zero gap, not a negative
+                // one, so this step never moves the date forward.
+                if (totalDays < 0L)
+                {
+                    totalDays = 0L;
+                }
+                // The shift is the day gap scaled by the balance's share of balance plus order
+                // total. For a 100-day gap, a balance of 200 and an order of 800, 100 × 200 / 1000
+                // = 20, so the date moves 20 days back. The cast to long truncates, so 10 × 1 / 3
+                // gives 3.
+                long adjustmentDays = (long)((decimal)totalDays * absBalance / totalRequired);
+                System.DateTime adjustedOrderDate = resolvedOrderDate.AddDays((double)(-adjustmentDays));
+                // The result is never earlier than the customer maturity. With a zero gap this
+                // raises it to that maturity, so the outcome is then the later of the two dates.
+                if (adjustedOrderDate < resolvedCustomerMaturity.Date)
+                {
+                    adjustedOrderDate = resolvedCustomerMaturity.Date;
+                }
+                ((System.Windows.Forms.Control)this.aIX).Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(adjustedOrderDate));
+                ((System.Windows.Forms.Control)this.aIX).Tag = (object)adjustedOrderDate;
+                string maturitySource = this.aIi.HasValue ? ela.jfo.aNn() + Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(this.aIi.Value)) + ela.jfo.gE() : ela.jfo.aNN() + Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(resolvedOrderDate)) + ela.jfo.gE();
+                System.Runtime.CompilerServices.DefaultInterpolatedStringHandler message = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(57, 4);
+                message.AppendLiteral(ela.jfo.aNO());
+                message.AppendFormatted(Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(adjustedOrderDate)));
+                message.AppendLiteral(ela.jfo.Z());
+                message.AppendLiteral(ela.jfo.aNo());
+                message.AppendFormatted<decimal>(absBalance, ela.jfo.fF());
+                message.AppendLiteral(ela.jfo.sA());
+                message.AppendFormatted<long>(totalDays);
+                message.AppendLiteral(ela.jfo.aNP());
+                message.AppendFormatted(maturitySource);
+                message.AppendLiteral(ela.jfo.gE());
+                this.a(message.ToStringAndClear(), Belvivex.App.Dtos.Session.CurrentTheme.SuccessBackColor, System.Drawing.Color.Black, true);
+                return;
+            }
+            this.J();
+        }
+
+        private void J()
+        {
+            ((System.Windows.Forms.Control)this.aIX).Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(this.aIc.DocDate));
+            ((System.Windows.Forms.Control)this.aIX).Tag = (object)this.aIc.DocDate;
+            string message = this.aIG > decimal.Zero && this.aiD.Checked ? ela.jfo.aNq() : (this.aIG > decimal.Zero ? ela.jfo.aNQ() : ela.jfo.aNp());
+            this.a(message, Belvivex.App.Dtos.Session.CurrentTheme.SuccessBackColor, System.Drawing.Color.Black, true);
+        }
+
+        private void c(object sender, System.EventArgs e)
+        {
+            try
+            {
+                System.DateTime initialDateToUse = (this.aII != System.DateTime.MinValue) ? this.aII : (this.aIc?.DocDate ?? System.DateTime.Now);
+                string persianDate = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(initialDateToUse));
+                string selectedPersianDate = FrmPersianDatePicker.ShowDatePickerDialog(this, persianDate, FrmPersianDatePicker.DatePickerMode.Default, new System.DateTime?());
+                if (!string.IsNullOrEmpty(selectedPersianDate))
+                {
+                    System.DateTime gregorianDate = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToGregorianDate(selectedPersianDate);
+                    // aII changes only after the conversion succeeds, so a failure in the picker
+                    // or the conversion keeps the previous date. K() then recomputes from the new
+                    // base.
+                    this.aII = gregorianDate;
+                    ((System.Windows.Forms.Control)this.aIX).Text = selectedPersianDate;
+                    ((System.Windows.Forms.Control)this.aIX).Tag = (object)gregorianDate;
+                    this.a(ela.jfo.aNR() + selectedPersianDate, Belvivex.App.Dtos.Session.CurrentTheme.SuccessBackColor, System.Drawing.Color.Black, true);
+                    this.K();
+                }
+            }
+            catch (System.Exception ex)
+            {
+                Belvivex.App.Utilities.Logger.AppLogger.LogError(ex);
+                Belvivex.App.Forms.Common.CustomMessageBox.Show(ela.jfo.aNr() + ex.Message, ela.jfo.Fu(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+            }
+        }
+
+        /// <summary>
+        /// Base date precedence is a DateTime in aIX.Tag, then aII, then the order date, then the
+        /// current time.
+        /// </summary>
+        private System.DateTime j()
+        {
+            if (this.aIX?.Tag != null)
+            {
+                object tag = this.aIX.Tag;
+                if (tag is System.DateTime)
+                {
+                    System.DateTime tagDate = (System.DateTime)tag;
+                    return tagDate;
+                }
+            }
+            if (this.aII != System.DateTime.MinValue)
+            {
+                return this.aII;
+            }
+            if (this.aIc != null && this.aIc.DocDate != System.DateTime.MinValue)
+            {
+                return this.aIc.DocDate;
+            }
+            return System.DateTime.Now;
+        }
+
+        private void K()
+        {
+            try
+            {
+                if (this.aIe)
+                {
+                    return;
+                }
+                decimal remainingAmount = this.k();
+                ((System.Windows.Forms.Control)this.aIP).Text = remainingAmount.ToString(ela.jfo.hK());
+                this.M();
+                if (!System.Linq.Enumerable.Any<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this.aIE))
+                {
+                    ((System.Windows.Forms.Control)this.aIk).Text = ela.jfo.BK();
+                    ((System.Windows.Forms.Control)this.aIK).Text = ela.jfo.eb();
+                    ((System.Windows.Forms.Control)this.aIL).Text = ela.jfo.eb();
+                    ((System.Windows.Forms.Control)this.aIo).Text = ela.jfo.eb();
+                    // With no rows, aIl is disabled only when aIF is set; otherwise its state
+                    // stays as it was.
+                    if (this.aIF)
+                    {
+                        ((System.Windows.Forms.Control)this.aIl).Enabled = false;
+                    }
+                }
+                else
+                {
+                    decimal detailsTotal = System.Linq.Enumerable.Sum<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this.aIE, (System.Func<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel, decimal>)(detail => detail.DetailAmount));
+                    // Average days are the sum of WeightedSum over the sum of DetailAmount;
+                    // weighted sums of 100000 over amounts of 4000 give 25. A non-empty list whose
+                    // amounts sum to zero throws DivideByZeroException here, which the outer catch
+                    // handles.
+                    decimal averageDays = System.Linq.Enumerable.Sum<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this.aIE, (System.Func<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel, decimal>)(detail => detail.WeightedSum)) / detailsTotal;
+                    // AwayFromZero turns 12.5 into 13, where the default banker's rounding would
+                    // give 12. The date and the difference use this rounded value, while the days
+                    // box further down shows the unrounded average.
+                    int roundedDays = (int)System.Math.Round(averageDays, System.MidpointRounding.AwayFromZero);
+                    ((System.Windows.Forms.Control)this.aIK).Text = detailsTotal.ToString(ela.jfo.hK());
+                    try
+                    {
+                        System.DateTime baseDate = this.j();
+                        // AddDays throws when the result passes DateTime.MaxValue. The error is
+                        // logged and a fallback text is shown in place of a date.
+                        System.DateTime maturityDate = baseDate.AddDays((double)roundedDays);
+                        ((System.Windows.Forms.Control)this.aIk).Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(maturityDate));
+                    }
+                    catch (System.Exception ex)
+                    {
+                        Belvivex.App.Utilities.Logger.AppLogger.LogError(ex);
+                        ((System.Windows.Forms.Control)this.aIk).Text = ela.jfo.aNS();
+                    }
+                    ((System.Windows.Forms.Control)this.aIL).Text = averageDays.ToString(ela.jfo.aNs());
+                    int customerDays;
+                    if (int.TryParse(((System.Windows.Forms.Control)this.aIO).Text, out customerDays) && customerDays > 0)
+                    {
+                        // A difference within five days either way shows green. Rounded 33 against
+                        // terms of 30 gives 3 and green; 36 gives 6 and red.
+                        int daysDifference = roundedDays - customerDays;
+                        ((System.Windows.Forms.Control)this.aIo).Text = daysDifference.ToString();
+                        ((System.Windows.Forms.Control)this.aIo).ForeColor = System.Math.Abs(daysDifference) <= 5 ? System.Drawing.Color.Green : System.Drawing.Color.Red;
+                    }
+                    else
+                    {
+                        ((System.Windows.Forms.Control)this.aIo).Text = ela.jfo.eb();
+                    }
+                    this.m();
+                    decimal requiredAmount = this.L();
+                    // Rows covering the required amount enable aIl. When they fall short and aIF
+                    // is not set, its state is left unchanged.
+                    if (detailsTotal >= requiredAmount)
+                    {
+                        ((System.Windows.Forms.Control)this.aIv).Text = ela.jfo.aNT();
+                        ((System.Windows.Forms.Control)this.aIl).Enabled = true;
+                    }
+                    else if (this.aIF && System.Linq.Enumerable.Any<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this.aIE))
+                    {
+                        ((System.Windows.Forms.Control)this.aIl).Enabled = true;
+                    }
+                }
+            }
+            catch (System.Exception ex)
+            {
+                Belvivex.App.Utilities.Logger.AppLogger.LogError(ex);
+                Belvivex.App.Forms.Common.CustomMessageBox.Show(ela.jfo.aNt() + ex.Message, ela.jfo.Fu());
+            }
+        }
+
+        /// <summary>
+        /// Amount still to spread over rows: the adjusted payable amount less the editable rows,
+        /// never below zero.
+        /// </summary>
+        private decimal k()
+        {
+            decimal usedBalance = this.i();
+            decimal payable = this.aIc.TotalAmount;
+            if (this.aIG > decimal.Zero && this.aiD.Checked)
+            {
+                // With credit applied in full, the whole balance is subtracted, not aIH. The floor
+                // at zero covers a balance above the order total: 1500 against 1000 gives 0.
+                payable = System.Math.Max(decimal.Zero, payable - this.aIG);
+            }
+            else if (this.aIG > decimal.Zero && !this.aiD.Checked)
+            {
+                // Partial credit comes from the Tag, which A(decimal) sets to the entered amount.
+                decimal presentTotal = (this.aIy.Tag as decimal?).GetValueOrDefault();
+                payable = System.Math.Max(decimal.Zero, payable - presentTotal);
+            }
+            else if (usedBalance < decimal.Zero)
+            {
+                // Debt raises the payable amount: a total of 1000 with 200 of debt used gives
+                // 1200.
+                payable += System.Math.Abs(usedBalance);
+            }
+            // Only editable rows are subtracted here, whereas the load path subtracts every row.
+            decimal editableTotal = System.Linq.Enumerable.Sum<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>(System.Linq.Enumerable.Where<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this.aIE, (System.Func<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel, bool>)(detail => detail.IsEditable)), (System.Func<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel, decimal>)(detail => detail.DetailAmount));
+            return System.Math.Max(decimal.Zero, payable - editableTotal);
+        }
+
+        private decimal A(Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel detail)
+        {
+            decimal available = this.k();
+            if (detail.IsEditable)
+            {
+                // A row being edited may reuse its own amount: a remainder of 200 plus a row of
+                // 500 gives a ceiling of 700.
+                available += detail.Amount;
+            }
+            return System.Math.Max(decimal.Zero, available);
+        }
+
+        /// <summary>
+        /// Payable amount after credit or debt, before any rows are subtracted.
+        /// </summary>
+        private decimal L()
+        {
+            decimal payable = this.aIc.TotalAmount;
+            decimal usedBalance = this.i();
+            if (this.aIG > decimal.Zero && this.aiD.Checked)
+            {
+                payable = System.Math.Max(decimal.Zero, payable - this.aIG);
+            }
+            else if (this.aIG > decimal.Zero && !this.aiD.Checked)
+            {
+                decimal presentTotal = (this.aIy.Tag as decimal?).GetValueOrDefault();
+                payable = System.Math.Max(decimal.Zero, payable - presentTotal);
+            }
+            else if (usedBalance < decimal.Zero)
+            {
+                payable += System.Math.Abs(usedBalance);
+            }
+            return payable;
+        }
+
+        private decimal l()
+        {
+            // Returns the same value as L().
+            return this.L();
+        }
+
+        private void M()
+        {
+            decimal payable = this.aIc.TotalAmount;
+            decimal usedBalance = this.i();
+            if (this.aIG > decimal.Zero && this.aiD.Checked)
+            {
+                payable = System.Math.Max(decimal.Zero, payable - this.aIG);
+            }
+            else if (this.aIG > decimal.Zero && !this.aiD.Checked)
+            {
+                decimal presentTotal = (this.aIy.Tag as decimal?).GetValueOrDefault();
+                payable = System.Math.Max(decimal.Zero, payable - presentTotal);
+            }
+            else if (usedBalance < decimal.Zero)
+            {
+                payable += System.Math.Abs(usedBalance);
+            }
+            ((System.Windows.Forms.Control)this.aIR).Text = payable.ToString(ela.jfo.hK());
+            // With rows present, the remainder is left to K(), which subtracts them.
+            if (!System.Linq.Enumerable.Any<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this.aIE))
+            {
+                ((System.Windows.Forms.Control)this.aIP).Text = payable.ToString(ela.jfo.hK());
+            }
+        }
+    }
+}

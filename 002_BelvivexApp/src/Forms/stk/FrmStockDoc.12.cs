@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Belvivex.App.Controls;
+using Belvivex.App.Forms.Common;
+using Belvivex.App.Security;
+using Belvivex.App.Services;
+using Belvivex.App.Services.Base;
+using Belvivex.App.Services.Dialogs;
+using Belvivex.App.Services.isp;
+using Belvivex.App.Services.stk;
+using Belvivex.App.UI.Security;
+using Belvivex.App.UI.Services;
+using Belvivex.App.ViewModels.Stk;
+using Belvivex.App.ViewModels.Stk.Move;
+using Belvivex.App.ViewModels.Stk.Receipt;
+using Belvivex.App.ViewModels.Stk.Release;
+using Belvivex.App.ViewModels.Stk.Simple;
+using Belvivex.App.ViewModels.Stk.Simple_Imported;
+using Belvivex.App.ViewModels.Stk.Stock_Take;
+using Belvivex.Core.Constants;
+using Belvivex.Core.Interfaces;
+
+namespace Belvivex.App.Forms.stk
+{
+    // ════════════════════════════════════════════════════════════════════════
+    // FrmStockDoc
+    // ════════════════════════════════════════════════════════════════════════
+
+    public partial class FrmStockDoc : BaseForm
+    {
+        private async Task btnDeleteRow_Click(object? sender, EventArgs e)
+        {
+            if (_isReadOnly || dgvDetails.SelectedRows.Count == 0) return;
+            // Held on while rows are removed so detail event handling stays off; the finally
+            // clears it even if a removal throws.
+            _suppressDetailEvents = true;
+            try
+            {
+                foreach (DataGridViewRow row in dgvDetails.SelectedRows)
+                {
+                    // The new-row placeholder has no bound item to remove.
+                    if (row.IsNewRow) continue;
+                    if (row.DataBoundItem is StockDetailViewModel vm) _detailsBindingSource.Remove(vm);
+                }
+            }
+            finally
+            { _suppressDetailEvents = false; }
+            // Runs once after every removal, with events back on, not per row.
+            await RecalculateDetailsAsync();
+            RefreshTotals();
+        }
+    }
+}

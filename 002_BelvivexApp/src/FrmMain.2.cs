@@ -1,0 +1,447 @@
+using Belvivex.App.Dtos;
+using Belvivex.App.Forms.Acc.AccDocTemplate;
+using Belvivex.App.Forms.Acc.Cheque.FrmCheckPay;
+using Belvivex.App.Forms.acc;
+using Belvivex.App.Forms.Common;
+using Belvivex.App.Forms.Info.Company;
+using Belvivex.App.Forms.Info.Person;
+using Belvivex.App.Forms.Info.Product;
+using Belvivex.App.Forms.Info.ProductCategory;
+using Belvivex.App.Forms.Info.WareHouse;
+using Belvivex.App.Forms.Ops.Calendar;
+using Belvivex.App.Forms.Profile;
+using Belvivex.App.Forms.Scale;
+using Belvivex.App.OpsForm.Hous.CheckRec;
+using Belvivex.App.Services.sec;
+using Belvivex.App.Services.sys;
+using Belvivex.App.Utilities;
+using Belvivex.App.Utilities.Cache;
+using Belvivex.App.Utilities.Helpers;
+using Belvivex.App.Utilities.Local;
+using Belvivex.App.Utilities.Logger;
+using Belvivex.App.Utilities.Ops;
+using Belvivex.App.Utilities.Sys;
+using Belvivex.Core.Constants;
+using Belvivex.Core.Data;
+using Belvivex.Core.Data.Models;
+using Microsoft.EntityFrameworkCore;
+using System;
+
+namespace Belvivex.App;
+public partial class FrmMain : BaseForm
+{
+    #region compose
+    /// <summary>
+    /// A null permission service grants every item. The quick-add dropdown is created only if at
+    /// least one of its entries passes its check, so a user with none of them gets no empty
+    /// dropdown.
+    /// </summary>
+    private void CreateDynamicToolbarButtons()
+    {
+        IPermissionService permissionService = Session.PermissionService;
+        List<(string Text, Action Action, Image Image)> quickAddItems = [];
+        if (permissionService == null || permissionService.Check(FormConstants.ControlNames.CONTRACT))
+            quickAddItems.Add((FormConstants.MenuText.CONTRACT, () => OpenQuickAddContractForm(null, EventArgs.Empty), Properties.Resources.ShoppingCart24x24));
+        if (permissionService == null || permissionService.Check(FormConstants.ControlNames.SALEINVOICE))
+            quickAddItems.Add((FormConstants.MenuText.SALEINVOICE, () => OpenQuickAddSaleInvoiceForm(null, EventArgs.Empty), Properties.Resources.ShoppingCartWithItems24x24));
+        if (permissionService == null || permissionService.Check(FormConstants.ControlNames.CHECKREC))
+            quickAddItems.Add((FormConstants.MenuText.CHECKREC, () => OpenQuickAddCheckRecForm(null, EventArgs.Empty), Properties.Resources.Check24x24));
+        if (permissionService == null || permissionService.Check(FormConstants.ControlNames.PERSON))
+            quickAddItems.Add((FormConstants.MenuText.PERSON, () => OpenQuickAddPersonForm(null, EventArgs.Empty), Properties.Resources.Person24x24));
+        if (permissionService == null || permissionService.Check(FormConstants.ControlNames.PRODUCT))
+            quickAddItems.Add((FormConstants.MenuText.PRODUCT, () => OpenQuickAddProductForm(null, EventArgs.Empty), Properties.Resources.Product24x24));
+
+        if (quickAddItems.Count > 0)
+            hU.AddDropdownShortcutButton(Properties.Resources.Add24x24, FormConstants.MenuText.QUICK_ADD, [.. quickAddItems]);
+
+        // The dashboard, calendar and calculator buttons are added for every user, with no
+        // permission check.
+        hU.AddShortcutButton(Properties.Resources.Dash24x24, FormConstants.MenuText.OPERATIONAL_DASHBOARD, OpenOperationalDashboard);
+        hU.AddShortcutButton(Properties.Resources.Calendar24x24, FormConstants.MenuText.SHAMSI_CALENDAR, OpenShamsiCalendar);
+        if (permissionService == null || permissionService.Check(FormConstants.ControlNames.PERSONS))
+            hU.AddShortcutButton(Properties.Resources.Contact24x24, FormConstants.MenuText.PERSONS, () => OpenPersonsList(null, EventArgs.Empty));
+        if (permissionService == null || permissionService.Check(FormConstants.ControlNames.PERSON_MEMBER))
+            hU.AddShortcutButton(Properties.Resources.Person24x24, FormConstants.MenuText.PERSON_MEMBER, () => OpenMemberPersonsList(null, EventArgs.Empty));
+        if (permissionService == null || permissionService.Check(FormConstants.ControlNames.PRODUCTS))
+            hU.AddShortcutButton(Properties.Resources.Product24x24, FormConstants.MenuText.PRODUCTS, () => OpenProductsList(null, EventArgs.Empty));
+        hU.AddShortcutButton(Properties.Resources.Calculator24x24, FormConstants.MenuText.CALCULATOR, OpenCalculatorForm);
+    }
+
+    #endregion
+
+    #region Quick Operations / Shortcut Keys
+    /// <summary>
+    /// Returning true marks the key as handled, so neither base processing nor the focused control
+    /// receives it. Each test compares the whole key combination, so Ctrl+Tab and Ctrl+Shift+Tab,
+    /// like Ctrl+W and Ctrl+Shift+W, never match each other's branch.
+    /// </summary>
+    protected override bool ProcessCmdKey(ref System.Windows.Forms.Message msg, System.Windows.Forms.Keys keyData)
+    {
+        // F1 Key - Help
+        if (keyData == System.Windows.Forms.Keys.F1)
+        {
+            // Shown with the message box's own title and icon. Returning true keeps F1 from
+            // reaching base Help handling.
+            CustomMessageBox.Show(FormPersianConstants.ControlText.SHORTCUT_KEY_HELP, ComponentKeys.SHORTCUT_KEY_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            return true;
+        }
+
+        // Ctrl+N - Quick Add Dropdown
+        else if (keyData == (System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.N))
+        {
+            try
+            {
+                hU.OpenQuickAddDropdown();
+                return true;
+            }
+            catch (Exception ex)
+            {
+                AppLogger.LogError(ex, FormConstants.MenuText.QUICK_ADD_DROPDOWN);
+                // The key is still reported as handled after a failure, so Ctrl+N is logged but
+                // not passed on to the focused control.
+                return true;
+            }
+        }
+
+        // Ctrl+Tab - Next Tab
+        else if (keyData == (System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.Tab))
+        {
+            hU.SelectNextTab();
+            return true;
+        }
+
+        // Ctrl+Shift+Tab - Previous Tab
+        else if (keyData == (System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.Tab))
+        {
+            hU.SelectPreviousTab();
+            return true;
+        }
+
+        // Ctrl+W - Close Current Tab
+        else if (keyData == (System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.W))
+        {
+            hU.CloseCurrentTab();
+            return true;
+        }
+
+        // Ctrl+Shift+W - Close All Tabs
+        else if (keyData == (System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.W))
+        {
+            hU.CloseAllTabs();
+            return true;
+        }
+
+        // Any other key goes through normal form and control processing.
+        return base.ProcessCmdKey(ref msg, keyData);
+    }
+    #endregion
+
+    #region Quick Action Event Handlers
+    /// <summary>
+    /// The quick-add handlers open a new form as a free-standing window with Show. The menu
+    /// handlers below host theirs in a tab through hU.OpenTab.
+    /// </summary>
+    private void OpenQuickAddSaleInvoiceForm(object? sender, EventArgs e)
+    {
+        FormFactory.CreateSaleInvoiceForm(0, true).Show();
+    }
+    private void OpenQuickAddContractForm(object? sender, EventArgs e)
+    {
+        FormFactory.CreateSaleOrderForm(0, true).Show();
+    }
+    private void OpenQuickAddCheckRecForm(object? sender, EventArgs e)
+    {
+        FormFactory.CreateCheckRecForm(0, true).Show();
+    }
+    private void OpenQuickAddPersonForm(object? sender, EventArgs e)
+    {
+        FormFactory.CreatePersonForm(0, true).Show();
+    }
+    /// <summary>
+    /// Builds an unsaved product with its next code and sort position filled in, then opens the
+    /// editor for it.
+    /// </summary>
+    private void OpenQuickAddProductForm(object? sender, EventArgs e)
+    {
+        using DBContext context = gx.CreateDbContext();
+        // SortIndex is 1 for an empty table, otherwise the current maximum plus one; a highest
+        // value of 7 gives 8. The Any check means Max is never asked for the maximum of no rows.
+        // Code and SortIndex reflect the table as it stands when the form opens.
+        Products newProduct = new()
+        {
+            Code = ProductsService.GenerateNextSerialCode(context),
+            Name = string.Empty,
+            IsActive = true,
+            CompanyId = Session.Current.CompanyId,
+            BranchId = Session.Current.BranchId,
+            InsertedBy = Session.Current.UserId,
+            DocDate = System.DateTime.Now,
+            UpdateVersion = 1,
+            SortIndex = !context.Products.Any()
+            ? 1
+            : context.Products.Max(p => p.SortIndex) + 1
+        };
+        // newProduct is never added to the context, so nothing is saved here. The context is
+        // disposed when this method returns, while the form stays open.
+        FormFactory.CreateProductForm(newProduct, true).Show();
+    }
+    private void OpenQuickAddReturnSaleInvoiceForm(object? sender, EventArgs e)
+    {
+        FormFactory.CreateSaleReturnInvoiceForm(0, true).Show();
+    }
+    private void OpenQuickAddPurchaseInvoiceForm(object? sender, EventArgs e) => FormFactory.CreatePurchaseInvoiceForm(0, true).Show();
+    private void OpenQuickAddPurchaseReturnInvoiceForm(object? sender, EventArgs e) => FormFactory.CreatePurchaseReturnInvoiceForm(0, true).Show();
+    private void OpenQuickAddCheckPayForm(object? sender, EventArgs e) => FormFactory.CreateCheckPayForm(0, true).Show();
+    private void OpenQuickAddInventoryCountForm(object? sender, EventArgs e) => FormFactory.CreateInventoryCountForm(0, true).Show();
+    private void OpenQuickAddInventoryShiftForm(object? sender, EventArgs e) => FormFactory.CreateInventoryShiftForm(0, true).Show();
+    /// <summary>
+    /// Unlike the other quick-add handlers, the cost and accounting helpers open in List mode with
+    /// id 0.
+    /// </summary>
+    private void OpenQuickAddCostHelperForm(object? sender, EventArgs e) => FormFactory.CreateCostHelperForm(AppEnums.FormMode.List, 0).Show();
+    private void OpenQuickAddAccountingHelperForm(object? sender, EventArgs e) => FormFactory.CreateAccountingHelperForm(AppEnums.FormMode.List, 0).Show();
+    #endregion
+
+    #region Operational Event Handlers
+    private void OpenAutoUpdate(object? sender, EventArgs e) => EventHandlerExtensions.RunSafe(() => RunAutoUpdate(), "AutoUpdate");
+
+    #endregion
+
+    #region Info Event Handlers (from InfoMenu)
+    private void OpenWarehousesList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.WAREHOUSES, () => new FrmProductWarehouse(gx));
+    private void OpenProductCategoriesList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.PRODUCT_CATEGORIES, () => new FrmProductCategory(gx));
+    private void OpenAssetTypesList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.ASSET_TYPE, () => new FrmAssetsType(gx));
+    private void OpenAccountMappingForm(object? sender, EventArgs e) => FormFactory.CreateFloatAccountMappingForm().Show();
+
+    private void OpenCurrenciesList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.CURRENCIES, () => new FrmCurrencies(gx));
+
+
+    private void OpenBankList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.BANKS, () => new FrmBank(gx));
+    private void OpenDimConfig(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.DIM_CONFIG, () => FormFactory.OpenDimenstionConfigForm());
+    private void OpenDimensionsList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.DIMENSIONS, () => new FrmPersonDimension(gx));
+    private void OpenPayChequeMenu(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.PAYCHEQUE_MENU, () => new FrmPayChequeMenu(gx));
+    private void OpenProductsList(object? sender, EventArgs e)
+    {
+        // HW stays disabled while the tab is being opened. The finally block re-enables it even
+        // when opening throws and the error box is shown.
+        HW.Enabled = false;
+        try
+        {
+            hU.OpenTab(FormConstants.MenuText.PRODUCTS, () => new FrmProductsList(), false);
+        }
+        catch (Exception ex)
+        {
+            CustomMessageBox.Show(FormPersianConstants.ControlText.OPEN_FORM_ERROR + ex.Message, ComponentKeys.SHAMSI_TITLE_ERROR, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+        finally
+        {
+            HW.Enabled = true;
+        }
+    }
+    private void OpenReceiptsList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.RECEIVING, () => FormFactory.CreateStockDocForm(0, 1));
+    private void OpenPayoutsList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.PAYOUT, () => FormFactory.CreateStockDocForm(0, 2));
+    private void OpenPersonsList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.PERSONS, () => FormFactory.CreatePersonForm(0, true));
+    private void OpenMemberPersonsList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.PERSON_MEMBER, () => new FrmPersonMemberList());
+
+    private void OpenProductCategoryForm() => hU.OpenTab(FormConstants.MenuText.PRODUCT_CATEGORY_FORM, () => FormFactory.CreateProductCategoryForm());
+    #endregion
+
+    #region Ops Event Handlers (from MenusOps)
+    // OPERATIONAL MENU
+    private void OpenSaleInvoicesList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.SALEINVOICE, () => FormFactory.CreateSaleInvoicesListForm());
+    private void OpenSaleInvoice(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.SALEINVOICE_NEW, () => FormFactory.CreateSaleInvoiceForm(0, true));
+    private void OpenSaleReturnInvoice(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.SALEINVOICE_RETURN_NEW, () => FormFactory.CreateSaleReturnInvoiceForm(0, true));
+    private void OpenPurchaseInvoice(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.PURCHASEINVOICE_NEW, () => FormFactory.CreatePurchaseInvoiceForm(0, true));
+    private void OpenPurchaseReturnInvoice(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.PURCHASEINVOICE_RETURN_NEW, () => FormFactory.CreatePurchaseReturnInvoiceForm(0, true));
+    private void OpenCheckRecList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.CHECKREC_LIST, () => FormFactory.CreateCheckRecForm(0, true));
+    private void OpenCheckPayList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.CHECKPAY_LIST, () => FormFactory.CreateCheckPayForm(0, true));
+    private void OpenInventoryCountForm(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.INVENTORY_COUNT_NEW, () => FormFactory.CreateInventoryCountForm(0, true));
+    private void OpenInventoryShiftForm(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.INVENTORY_SHIFT_NEW, () => FormFactory.CreateInventoryShiftForm(0, true));
+
+    private void OpenPurchaseInvoicesList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.PURCHASEINVOICE, () => FormFactory.CreatePurchaseInvoicesListForm());
+    private void OpenSaleOrdersList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.SALES_ORDERS, () => FormFactory.CreateSaleOrdersListForm());
+    /// <summary>
+    /// The second argument 1 matches the one OpenReceiptsList passes. This opens the same form as a
+    /// separate window instead of a tab.
+    /// </summary>
+    private void OpenReceive(object? sender, EventArgs e) => FormFactory.CreateStockDocForm(0, 1).Show();
+    /// <summary>
+    /// The second argument 2 matches the one OpenPayoutsList passes.
+    /// </summary>
+    private void OpenPayout(object? sender, EventArgs e) => FormFactory.CreateStockDocForm(0, 2).Show();
+    private void OpenProductInventoryCount(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.INVENTORY_COUNT_LIST, () => FormFactory.CreateInventoryCountForm());
+    private void OpenInventoryShiftList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.INVENTORY_SHIFT_LIST, () => FormFactory.CreateInventoryShiftForm());
+
+    private void OpenCostHelper(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.COST_HELPER, () => FormFactory.CreateCostHelperForm(AppEnums.FormMode.List, 0));
+    private void OpenAccountingHelper(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.ACCOUNTING_HELPER, () => FormFactory.CreateAccountingHelperForm(AppEnums.FormMode.List, 0));
+
+    private void OpenAccountingDocsList(object? sender, EventArgs e) => EventHandlerExtensions.RunSafe(() => OpenAccountingDoc(), "AccountingDoc");
+    private void OpenNewAccDocForm(object? sender, EventArgs e) => new FrmAccDoc(gx, AppEnums.FormMode.List, 0).Show();
+
+    private void OpenPersonDocs(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.DOCUMENTS, () => new FrmDocsList(gx));
+
+    #endregion
+
+    #region Acc Event Handlers (from MenusAcc)
+    // FILES MATENU
+    private void OpenAccDocTemplateList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.ACC_DOC_TEMPLATES, () => new FrmAccDocTemplateList(gx));
+
+    private void OpenAccDocumentList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.ACC_DOCS, () => new FrmAccDocList(gx));
+    private void OpenNewAccDocumentForm(object? sender, EventArgs e)
+    {
+        FrmAccDocTemplate frmAccDocTemplate = new(gx, AppEnums.FormMode.List, 0);
+        frmAccDocTemplate.Show();
+    }
+
+
+    private void OpenAccountBalanceReport(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.ACCBALANCE, () => FormFactory.CreateAccBalanceForm());
+    private void OpenSubsidiaryBookReport(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.SUBSIDARYBOOK, () => FormFactory.CreateSubsidiaryBookForm());
+    private void OpenAccDocBaseListReport(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.ACCDOCBASELIST, () => FormFactory.CreateReportAccDocBaseListForm());
+    private void OpenAccBaseListReport(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.ACCBASELIST, () => FormFactory.CreateReportAccBaseListForm());
+
+    #endregion
+
+    #region Settings Menu Event Handlers (from SettingsMenu)
+
+    private void OpenUserManagement(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.USERS, () => new FrmUsers(gx));
+    private void OpenCompanySetting(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.COMPANY, () => new FrmCompany(gx));
+    private void OpenBackupManager(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.BACKUP, () => new FrmBackup());
+    private void OpenSmsSettings(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.SMS_SETTING, () => new FrmSmsSettings(gx));
+    private void OpenScaleSetting(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.SCALE_SETTING, () => new FrmScaleSettings());
+    private void OpenUserProfile(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.PROFILE, () => new FrmUserProfile());
+    private void OpenSyncManager(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.SYNC, () => new FrmSyncManager());
+    private void OpenRemoteSetting(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.REMOTE, () => new Forms.Config.FrmRemoteSettingsEditor());
+    private void OpenBlindCount(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.BLIND_COUNT, () => new FrmProductBlindCount());
+    private void OpenGoogleDrive(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.GOOGLE_CLOUD, () => new FrmGoogleDriveUploader());
+    private void OpenControlManager(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.CONTROL_MANAGER, () => new UploadMonitorForm());
+    private void OpenRootControllerForm(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.ROOT_CONTROLLER, () => new FrmRootController());
+
+    private void OpenLunarCalendar(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.SHAMSI_CALENDAR, () => new FrmLunarCalendar(), false);
+    private void OpenCreditReminder(object? sender, EventArgs e) => EventHandlerExtensions.RunSafe(() => OpenAccountingCreditReminder(), "CreditReminder");
+
+    #endregion
+
+    private void CloseAllTabsClick(object? sender, EventArgs e) => hU.CloseAllTabs();
+    private void OpenAccountingForBuyOperation(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.ACCBUY_ITEM, () => FormFactory.CreateAccBuyFormWithPicking());
+
+    /// <summary>
+    /// This menu path confirms and then calls CloseApplicationGracefully. It does not go through
+    /// CloseApplicationPermanently or its Hc guard.
+    /// </summary>
+    private void ExitClick(object? sender, EventArgs e)
+    {
+        if (CustomMessageBox.Show(
+            FormPersianConstants.ControlText.EXIT_CONFIRM,
+            ComponentKeys.SHAMSI_TITLE_CONFIRM,
+            MessageBoxButtons.YesNo,
+            MessageBoxIcon.Question,
+            MessageBoxDefaultButton.Button1) == DialogResult.Yes)
+        {
+            EventHandlerExtensions.RunSafe(() => CloseApplicationGracefully(), "Closing.Application");
+        }
+    }
+
+    private void CloseApplicationClick(object? sender, EventArgs e) => CloseApplicationPermanently();
+
+    private void MainForm_FormClosing(object? sender, FormClosingEventArgs e)
+    {
+        // HA and HB are released before the shutdown check. They are therefore torn down on every
+        // pass through this handler, including a pass that is then cancelled for confirmation.
+        HA?.Stop();
+        HA?.Dispose();
+
+        // 4. قطع اتصال Reminder Form
+        if (HB != null && !HB.IsDisposed)
+        {
+            // Unsubscribing before Close keeps ReminderForm_FormClosed from running during this
+            // teardown. Setting HB to null makes later passes skip this block.
+            HB.FormClosed -= ReminderForm_FormClosed;
+            HB.Close();
+            HB.Dispose();
+            HB = null;
+        }
+
+        // Once shutdown has started, either through CloseApplicationPermanently or because the
+        // session flag is set, the close is allowed through. It is not cancelled and no second
+        // confirmation is asked.
+        if (Hc || Session.IsShuttingDown)
+        {
+            return;
+        }
+
+        // Only user-initiated closes, such as the title-bar button or Alt+F4, are redirected to
+        // the confirmation flow. Any other CloseReason lets the form close without asking.
+        if (e.CloseReason == CloseReason.UserClosing)
+        {
+            // The close is cancelled first. CloseApplicationPermanently then either ends the
+            // process or, if the user answers No, leaves the form open.
+            e.Cancel = true;
+            CloseApplicationPermanently();
+        }
+    }
+
+    /// <summary>
+    /// Confirms, then shuts the process down. Hc is the re-entry guard: it is set before the dialog
+    /// so a second close request arriving while the dialog is open returns at once.
+    /// </summary>
+    private void CloseApplicationPermanently()
+    {
+        if (Hc) return;
+        Hc = true;
+
+        if (CustomMessageBox.Show(
+            FormPersianConstants.ControlText.EXIT_CONFIRM,
+            ComponentKeys.SHAMSI_TITLE_CONFIRM,
+            MessageBoxButtons.YesNo,
+            MessageBoxIcon.Question,
+            MessageBoxDefaultButton.Button1) != DialogResult.Yes)
+        {
+            // Answering No clears the guard so a later close request can ask again.
+            Hc = false;
+            return;
+        }
+        // 🛡️ فعال کردن پرچم جهانی قبل از شروع
+        Session.IsShuttingDown = true;
+
+        // The session flag is already set before any form is closed, so code run by those closes
+        // can see that shutdown is under way.
+        try
+        {
+            // 1. نمایش لودینگ پایان کار
+            GlobalLoadingOverlay.ShowAll(FormPersianConstants.ControlText.CLOSING_APP);
+
+            // 3. بستن فوری تمام فرم‌های رجیستر شده (Foreground)
+            AutoCleanupManager.CloseAllOpenForms(this);
+
+            // 5. بستن تمام تب‌ها به صورت عادی
+            if (hU != null && !hU.IsDisposed)
+            {
+                // Tabs are closed only while hU still exists. CloseAllOpenForms runs first and may
+                // already have disposed it.
+                hU.CloseAllTabs();
+            }
+
+            // 6. پایان فرایند
+            Environment.Exit(0);
+        }
+        catch (Exception ex)
+        {
+            // On failure both flags and the overlay are reset, leaving the application running and
+            // able to attempt shutdown again.
+            Hc = false;
+            Session.IsShuttingDown = false; // خاموش کردن پرچم در صورت خطا
+            GlobalLoadingOverlay.HideAll();
+
+            // The error is shown only if this form is still usable as a dialog owner.
+            if (!IsDisposed && !Disposing)
+            {
+                System.Windows.Forms.MessageBox.Show(
+                    FormPersianConstants.ControlText.CLOSING_ERROR + ex.Message,
+                    ComponentKeys.SHAMSI_TITLE_ERROR,
+                    MessageBoxButtons.OK,
+                    MessageBoxIcon.Error);
+            }
+        }
+    }
+
+}

@@ -1,0 +1,305 @@
+using System.Diagnostics;
+using System.Net.Sockets;
+using FastReport.Pdf;
+using Belvivex.App.Data.Config;
+using Belvivex.App.Dtos;
+using Belvivex.App.Forms.Accounting.Cheque;
+using Belvivex.App.Forms.Common;
+using Belvivex.App.Forms.Ops;
+using Belvivex.App.Forms.Ops.Calendar;
+using Belvivex.App.Forms.Ops.Infrastructure.Branches;
+using Belvivex.App.Forms.Ops.Reports;
+using Belvivex.App.Forms.Ops.UiPreferences;
+using Belvivex.App.Belvivex.cls;
+using Belvivex.App.Services.Inventory;
+using Belvivex.App.Services.ops;
+using Belvivex.App.Services.ops.Calendar;
+using Belvivex.App.Utilities.Cache;
+using Belvivex.App.Utilities.Helpers;
+using Belvivex.App.Utilities.Logger;
+using Belvivex.App.Utilities.Ops;
+using Belvivex.Core.Data;
+using Belvivex.Core.Data.Models;
+using Belvivex.Core.Logging;
+using Belvivex.Core.Version;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.DependencyInjection;
+using Formatting = Newtonsoft.Json.Formatting;
+
+namespace Belvivex.App;
+
+public partial class FrmMain : BaseForm
+{
+    #region ==================== نمایش فرم اصلی ====================
+    private async Task InitializeMainFormAsync()
+    {
+        WindowState = FormWindowState.Maximized;
+        MinimumSize = new Size(960, 650);
+        lblProgressStatus!.Text = string.Empty;
+
+        #region بارگذاری تنظیمات و داده‌های ضروری کش
+        // Cached data is always reloaded here; the form cannot work without it, so a failure ends
+        // the program.
+        var success = await CacheInitializer.InitializeAllAsync(Program.ServiceProvider, forceRefresh: true);
+        if (!success)
+        {
+            DialogHelper.ShowError(
+                $"{MsgLoadingDataFailed}\n{CacheInitializer.LastErrorMessage}\n{MsgNeedInternet}",
+                MsgError);
+            Application.Exit();
+            // Application.Exit only asks the message loops to stop and returns, so without this
+            // return the rest of the setup would still run.
+            return;
+        }
+        #endregion
+
+        NormalizeMenuStripLayout();
+        ApplyMenuPermissions();
+        var today = DateTimeHelper.ToPersianDate(DateTime.Now);
+        using var dbContext = _dbContextFactory.CreateDbContext();
+        // Events match only when the stored date string equals today's Persian date string
+        // exactly.
+        var reminders = await dbContext.CalendarEvents
+            .Where(e => e.Fdate == today)
+            .ToListAsync();
+        var todaysNote = AppMessage.NoReminder;
+        if (reminders != null && reminders.Count > 0)
+        {
+            // Only the first of today's events appears in the status bar.
+            var firstReminder = reminders.FirstOrDefault();
+            if (firstReminder != null)
+            {
+                todaysNote = MsgReminder + firstReminder.Description;
+            }
+        }
+
+        #region فونت‌ها و رنگ‌های نوار وضعیت
+        lblSystemDate.Text = string.Concat(MsgFiscalYear, Session.Current.FiscalYearName);
+        lblSystemDate.Font = Session.FontSmall;
+        lblSystemDate.ForeColor = Color.FromArgb(64, 64, 64);
+
+        lblDateTime.Text = string.Concat(MsgTodaysDate, DateTimeHelper.GetCurrentPersianDate(), MsgTimeLabel,
+            DateTime.Now.ToString(DATE_TIME_LONG_FORMAT), MsgReminderLabel, todaysNote
+        );
+        lblDateTime.Font = Session.FontSmall;
+        lblDateTime.ForeColor = Color.FromArgb(64, 64, 64);
+        tsslSoftwereVersion.Text = Application.ProductVersion;
+        tsslSoftwereVersion.Font = Session.FontSmall;
+        tsslSoftwereVersion.ForeColor = Color.FromArgb(64, 64, 64);
+        #endregion
+
+        #region تنظیمات اولیه و باز کردن فرم‌های پیش‌فرض
+        await ApplyStartupUiSettingsAsync();
+        await ApplyStartupPageSettingsAsync();
+        #endregion
+
+        StartReminderTimer();
+        // Set only after every step above has finished. An early exit or exception leaves it
+        // false.
+        IsAppReady = true;
+    }
+    #endregion
+
+    #region ==================== بررسی دسترسی به سرور ====================
+    private static async Task<bool> IsServerReachableAsync()
+    {
+        try
+        {
+            // Any failure, including the five-second timeout cancelling the connect, is reported
+            // as unreachable.
+            using var client = new TcpClient();
+            using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(5));
+            await client.ConnectAsync(ServerHost, 5000, cts.Token);
+            return client.Connected;
+        }
+        catch
+        {
+            return false;
+        }
+    }
+    #endregion
+
+    #region ==================== تصویر پس‌زمینه تب خالی ====================
+    /// <summary>
+    /// تعیین تصویر تب خالی برحسب تنظیمات کاربر
+    /// </summary>
+    private async Task ApplyEmptyTabsBackgroundAsync()
+    {
+        try
+        {
+            var settingsService = Program.ServiceProvider.GetRequiredService<IUserSettingsService>();
+            var backgroundPath = await settingsService.GetEmptyTabsBackgroundPathAsync(Session.Current.UserId);
+
+            if (string.IsNullOrWhiteSpace(backgroundPath) || !File.Exists(backgroundPath))
+            {
+                // A missing or unset path clears the background instead of keeping an earlier
+                // image.
+                tcMain.SetEmptyBackground(null, ImageLayout.Zoom);
+                return;
+            }
+
+            using var fs = new FileStream(backgroundPath, FileMode.Open, FileAccess.Read, FileShare.Read);
+            // GDI+ needs the source stream for as long as an image made from it exists. Copying
+            // into a new Bitmap lets the file stream close and leaves the file unlocked.
+            using var img = Image.FromStream(fs);
+            var bmp = new Bitmap(img);
+            tcMain.SetEmptyBackground(bmp, ImageLayout.Zoom);
+        }
+        catch (Exception ex)
+        {
+            AppLogger.LogError(ex, RepoEmptyTabsBackgroundHideErrorLabel);
+            // Any error while reading the image falls back to no background.
+            tcMain.SetEmptyBackground(null, ImageLayout.Zoom);
+        }
+    }
+    #endregion
+
+    #region ==================== فعال‌سازی تنظیمات صفحه شروع ====================
+    private async Task ApplyStartupPageSettingsAsync()
+    {
+        var settingsService = Program.ServiceProvider.GetRequiredService<IUserSettingsService>();
+        var startupSettings = await settingsService.GetStartupSettingsAsync(Session.Current.UserId);
+        if (startupSettings.ShowCalendarOnStartup)
+        {
+            tcMain.OpenTab(MsgCalendar, CreateCalendarForm, allowMultipleInstances: false);
+        }
+        if (startupSettings.ShowDashboardOnStartup)
+        {
+            tcMain.OpenTab(StartMenu, CreateDashboardForm, allowMultipleInstances: false);
+        }
+    }
+    #endregion
+
+    #region ==================== راه‌اندازی مجدد برنامه ====================
+    private async Task RestartApplicationAsync()
+    {
+        // Ignores repeated requests while a restart is already in progress.
+        if (_isRestarting)
+            return;
+
+        _isRestarting = true;
+        Session.IsShuttingDown = true;
+
+        try
+        {
+            GlobalLoadingOverlay.ShowAll(MsgRestartingApp);
+            // Lets the message loop run so the overlay can be drawn before forms and tabs are
+            // closed.
+            await Task.Yield();
+
+            AutoCleanupManager.CloseAllOpenForms(this);
+            if (tcMain != null && !tcMain.IsDisposed)
+            {
+                tcMain.CloseAllTabs();
+            }
+
+            // The new instance is started before this one exits. If starting it throws, the catch
+            // below restores the flags so a restart can be tried again.
+            Process.Start(new ProcessStartInfo
+            {
+                FileName = Application.ExecutablePath,
+                UseShellExecute = true
+            });
+            Application.Exit();
+        }
+        catch (Exception ex)
+        {
+            _isRestarting = false;
+            Session.IsShuttingDown = false;
+            GlobalLoadingOverlay.HideAll();
+            if (!IsDisposed && !Disposing)
+            {
+                CustomMessageBox.Show(MsgRestartFailed + ex.Message, MsgErrorTitle,
+                    MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+    }
+    #endregion
+
+    #region ==================== یادآورها ====================
+    private async Task CheckRemindersAsync(bool isStartup)
+    {
+        // No reminder window is opened while the program is shutting down or this form is being
+        // disposed.
+        if (Session.IsShuttingDown || IsDisposed || Disposing)
+            return;
+
+        try
+        {
+            var combinedReminders = await _calendarService.GetCombinedRemindersAsync(isStartup);
+            if (!combinedReminders.DueChecks.Any() &&
+                !combinedReminders.GeneralNotes.Any() &&
+                !combinedReminders.HourlyReminders.Any())
+                return;
+
+            // The timer is stopped while the reminder window is replaced, so a tick cannot start a
+            // second check in the middle. It is started again on success and on error.
+            _reminderTimer.Stop();
+            // At most one reminder window is open at a time. An older one is closed and released
+            // before the new one is shown.
+            if (_reminderForm != null && !_reminderForm.IsDisposed)
+            {
+                _reminderForm.Close();
+                _reminderForm.Dispose();
+                _reminderForm = null;
+            }
+
+            _reminderForm = new FrmReminder(combinedReminders, _dbContextFactory);
+            _reminderForm.FormClosed += ReminderForm_FormClosed;
+            _reminderForm.Show();
+            _reminderTimer.Start();
+        }
+        catch (Exception ex)
+        {
+            AppLogger.LogError(ex, MsgReminderCheckFailed);
+            _reminderTimer?.Start();
+        }
+    }
+    #endregion
+
+    #region ==================== بررسی به‌روزرسانی ====================
+    private async Task CheckForUpdatesAsync()
+    {
+        // Blocks a second check while one is running. The finally block re-enables the menu item
+        // on every path, including the early returns.
+        mnuCheckForUpdates.Enabled = false;
+        Cursor = Cursors.WaitCursor;
+        try
+        {
+            try
+            {
+                var updateService = Program.ServiceProvider.GetRequiredService<UpdateService>();
+                var result = await updateService.CheckForUpdatesAsync(CancellationToken.None);
+                if (!result.IsSuccess)
+                {
+                    CustomMessageBox.Show(result.ErrorMessage, MsgUpdateWarningTitle,
+                        MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    return;
+                }
+
+                if (!result.HasUpdate)
+                {
+                    CustomMessageBox.Show(MsgNoUpdatePrefix + result.LatestVersion + MsgNoUpdateSuffix, MsgInformation,
+                        MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    return;
+                }
+
+                using var updateForm = new FrmUpdate(updateService, result, false);
+                await updateForm.ShowDialogAsync(this);
+            }
+            catch (Exception ex)
+            {
+                // Only the exception's type name is logged. The full message is shown to the user.
+                AppLogger.LogSafe(LogUpdateCheckFailedPrefix + ex.GetType().Name);
+                CustomMessageBox.Show(MsgUpdateCheckFailedPrefix + ex.Message, MsgErrorTitle,
+                    MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+        finally
+        {
+            mnuCheckForUpdates.Enabled = true;
+            Cursor = Cursors.Default;
+        }
+    }
+    #endregion
+}

@@ -1,0 +1,40 @@
+using Belvivex.Core.Data.Models;
+
+namespace Belvivex.App.Services.ops
+{
+    /// <summary>
+    /// سرویس مدیریت فیلدهای سفارشی فرم‌ها
+    /// </summary>
+    public interface ICustomFieldsService
+    {
+        /// <summary>
+        /// دریافت فهرست فرم‌های قابل تنظیم
+        /// </summary>
+        Task<List<FormInfo>> GetAvailableFormsAsync(long? companyId = null, long? branchId = null);
+
+        /// <summary>
+        /// دریافت فیلدهای سفارشی یک فرم
+        /// </summary>
+        Task<List<FormsCustomFields>> GetByFormAsync(string formName, long? companyId = null, long? branchId = null);
+
+        /// <summary>
+        /// دریافت یک فیلد سفارشی از یک فرم
+        /// </summary>
+        Task<FormsCustomFields?> GetAsync(string formName, string fieldName, long? companyId = null, long? branchId = null);
+
+        /// <summary>
+        /// ذخیره فیلد سفارشی
+        /// </summary>
+        Task<bool> SaveAsync(FormsCustomFields model);
+
+        /// <summary>
+        /// حذف فیلد سفارشی
+        /// </summary>
+        Task<bool> DeleteAsync(long id);
+
+        /// <summary>
+        /// دریافت فیلدهای سفارشی فعال یک فرم
+        /// </summary>
+        Task<List<FormsCustomFields>> GetActiveCustomFieldsAsync(string formName, long? companyId = null, long? branchId = null);
+    }
+}

@@ -1,0 +1,71 @@
+using Belvivex.Core.Data;
+using Belvivex.Core.Data.Models;
+using Belvivex.Core.Constants;
+using Belvivex.Core.Utilities;
+using Belvivex.Core.Utilities.Text;
+using Belvivex.Core.Utilities.Math;
+
+using Belvivex.App.ViewModels.Sp;
+using Microsoft.EntityFrameworkCore;
+using Belvivex.Resources;
+
+namespace Belvivex.App.Services.sp
+{
+    /// <summary>
+    /// سرویس مدیریت سفارشات فروش
+    /// مسئول منطق ذخیره، حذف، بارگذاری، محاسبه و تبدیل به فاکتور
+    /// </summary>
+    public interface ISaleOrderService
+    {
+        /// <summary>
+        /// دریافت اطلاعات اولیه برای سفارش فروش جدید
+        /// </summary>
+        /// <param name="order">سفارش فروش جدید</param> 
+        /// <param name="warehouseId">شماره ردیف انبار جاری</param>
+        Task FillOrderHeaderForNewOrderAsync(
+            Orders order,
+            long warehouseId);
+
+        /// <summary>
+        /// ذخیره سفارش فروش (افزودن یا ویرایش)
+        /// </summary>
+        /// <param name="saleOrder">شیء سفارش فروش (هدر و جزئیات)</param>
+        /// <param name="isEditMode">حالت ویرایش (true) یا افزودن (false)</param>
+        /// <returns>نتیجه عملیات</returns>
+        Task<(bool Success, long SaleOrderId)> SaveOrderAsync(Orders saleOrder, bool isEditMode = false);
+
+        /// <summary>
+        /// بارگذاری سفارش فروش
+        /// </summary>
+        Task<Orders?> LoadOrderAsync(long orderId);
+
+        /// <summary>
+        /// حذف سفارش فروش
+        /// </summary>
+        /// <param name="saleOrderId">شماره ردیف سفارش فروش</param>
+        /// <returns>در صورت موفقیت مقدار درست</returns>
+        Task<bool> DeleteSaleOrderAsync(long saleOrderId);
+
+        /// <summary>
+        /// اعتبارسنجی سفارش فروش
+        /// - حداقل یک ردیف کالا وجود داشته باشد
+        /// - موجودی کافی باشد
+        /// </summary>
+        /// <param name="saleOrder">شیء سفارش فروش</param>
+        Task ValidateOrderAsync(Orders saleOrder);
+
+        /// <summary>
+        /// تبدیل OrderDetail به ViewModel برای نمایش در گرید
+        /// </summary>
+        Task<OrderDetailViewModel> ConvertToViewModelAsync(
+            OrderDetails item,
+            long rowNumber);
+
+        /// <summary>
+        /// دریافت لیست واحدهای قابل استفاده برای کالا
+        /// </summary>
+        /// <param name="productId">شماره ردیف کالا</param>
+        /// <param name="priceTypeId">شماره ردیف نوع قیمت</param>
+        Task<List<OrderUnitItem>> GetProductUnitsAsync(long productId, long priceTypeId);
+    }
+}

@@ -1,0 +1,100 @@
+using Belvivex.App.Forms.Accounting;
+using Belvivex.App.Forms.Authentication;
+using Belvivex.Core.Data;
+using Belvivex.Core.Services.Reporting;
+using Microsoft.Extensions.Caching.Memory;
+using Microsoft.Extensions.DependencyInjection;
+using TaxCollectData.Library;
+using Belvivex.App.Forms.Ops.Calendar;
+using Belvivex.App.Forms.Ops.Security;
+using Belvivex.App.Forms.Scl.Vouchers;
+using Belvivex.App.Forms.Scl;
+using Belvivex.App.Forms.ERP;
+using Belvivex.App.Forms.Scl.Invoices;
+using Belvivex.App.Forms.Scl.Stock;
+using Belvivex.App.Forms.Scl.StockCount;
+using Belvivex.App.Forms.Scl.Documents;
+using Belvivex.App.Forms.Ops.Settings;
+using Belvivex.App.Forms.Common.VoucherListFrmCore;
+using Belvivex.App.Forms.Scl.Inventory;
+using Belvivex.App.Forms.Accounting.CoA;
+using Belvivex.App.Forms.Ops.Settings.AccountClass;
+using Belvivex.App.Forms.Ops.Reports;
+using Belvivex.Core.Data.Models;
+using Belvivex.Core.Services.Accounting;
+using Belvivex.Core.Services.Common.Settings;
+using Belvivex.Core.Services.Licensing;
+using Belvivex.Core.Services.Remote;
+using Belvivex.Core.Services.Reporting.ChequeCash;
+using Belvivex.Core.Services.Reporting.FloatAccountAging;
+using Belvivex.Core.Services.Reporting.FloatAccountStockReport;
+using Belvivex.Core.Services.Reporting.RDPrint;
+using Belvivex.Core.Services.Reporting.TrialBalance;
+using Belvivex.Core.Services.Remote.Cheque;
+using Belvivex.Core.Services.Setup;
+using Belvivex.Core.Services.Validation;
+using Belvivex.Core.Utilities.Helpers;
+using Belvivex.App.Modules.Remote.Postex;
+using Belvivex.App.Modules.Remote.Sncf;
+using Belvivex.App.Licensing;
+using Belvivex.App.Utilities.Printing.RDPrint;
+using Belvivex.App.Widget;
+using Belvivex.Core.Services.Permissions;
+using Belvivex.Core.Services.Reporting.DynamicStockBalance;
+using Belvivex.App.Forms.Ops.QRCodeAccountAssignment;
+using DailyBulletinReport = Belvivex.Core.Services.Reporting.FloatAccountAging.DailyBulletinReport;
+using DispatchManagementForm = Belvivex.App.Forms.Scl.Delivery.DispatchManagementForm;
+using FormFactory = Belvivex.App.Utilities.FormFactory;
+using ReportService = Belvivex.Core.Services.Reporting.TrialBalance.ReportService;
+using LedgerReport = Belvivex.Core.Services.Reporting.LedgerReport;
+
+namespace Belvivex.App.Utilities
+{
+    public static partial class FormFactory
+    {
+        /// <summary>
+        /// فرم دسترسی های کاربر به حسابهای تفصیلی
+        /// </summary>
+        public static Form CreateUserFloatAccountPermissionForm()
+        {
+            // Each factory method returns the resolved form typed as Form. The caller decides
+            // whether to show it, and how.
+            return GetRequiredService<FrmUserFloatAccountPermission>();
+        }
+
+        /// <summary>
+        /// This works the same as the other factory methods. The local variable only holds the
+        /// result before it is returned.
+        /// </summary>
+        public static Form CreateLoginForm()
+        {
+            var createLoginForm = GetRequiredService<FrmLogin>();
+            return createLoginForm;
+        }
+
+        /// <summary>
+        /// Whether a new instance comes back on each call depends on GetRequiredService and on how
+        /// the form type is registered. This method adds no caching of its own.
+        /// </summary>
+        public static Form CreateRegisterForm()
+        {
+            return GetRequiredService<FrmRegister>();
+        }
+
+        public static Form CreateShowDocForm(string type)
+        {
+            // The type string goes to GetRequiredService along with the form type, without any
+            // check here. An empty or unknown value reaches the resolver unchanged.
+            return GetRequiredService<FrmShowDoc>(type);
+        }
+
+        /// <summary>
+        /// Takes no arguments. Any setup of the resolved form is left to the form itself or to the
+        /// caller.
+        /// </summary>
+        public static Form CreateOpenDocForm()
+        {
+            return GetRequiredService<FrmOpenDoc>();
+        }
+    }
+}

@@ -1,0 +1,28 @@
+namespace Belvivex.Core.Dtos;
+
+using Constants;
+using ds;
+
+public class SettingsDto
+{
+    public long DefaultSettellmentDays { get; set; } = 1L;
+    public string DefaultPhoneRegion { get; set; } = ei.D();
+    public string DefaultBackupPath { get; set; } = ei.d();
+    public long DefaultPriceTypeId { get; set; } = 1L;
+    public long DefaultProductTypeId { get; set; } = 1L;
+    public long DefaultProductFloatAccountTypeId { get; set; } = 17L;
+    public bool AutoConfirmSaleOrder { get; set; } = true;
+    public decimal DefaultVatRate { get; set; } = 10;
+    public AppEnums.CurrencyType DefaultCurrency { get; set; } = AppEnums.CurrencyType.Rial;
+    public AppEnums.CostPriceCalculationMethod DefaultCostPriceCalculationMethod { get; set; } = AppEnums.CostPriceCalculationMethod.WeightedAverage;
+    public long DefaultPersonFloatAccountId { get; set; } = 0;
+    public long DefaultCashDeskFloatAccountId { get; set; } = 0;
+    public decimal DefaultDiscountRate { get; set; }
+    public bool CalculateVatByDefault { get; set; }
+}
+
+public static class AppSettingsHolder
+{
+    public static SettingsDto CurrentSettings { get; set; } = new SettingsDto();
+    public static string GetCurrencyName() => Belvivex.Core.Constants.AppEnumHelper.GetName(CurrentSettings.DefaultCurrency);
+}

@@ -1,0 +1,29 @@
+using Belvivex.Core.Data.Models;
+using Belvivex.Core.Entity;
+using Belvivex.Core.Utility;
+using Microsoft.EntityFrameworkCore;
+
+namespace Belvivex.Core.Data;
+
+public partial class DBContext : DbContext
+{
+  protected override void OnModelCreating(ModelBuilder modelBuilder)
+  {
+    modelBuilder.Entity<PersonsImages>(entity =>
+    {
+      // Uniqueness covers only rows passing the filter; rows outside it may repeat the same person
+      // and flag.
+      entity.HasIndex(e => new { e.PersonId, e.IsDefaultImage }, "INDEX_NAME_PLACEHOLDER").IsUnique().HasFilter("INDEX_FILTER_PLACEHOLDER");
+
+      entity.Property(e => e.InsertServerDateTime).HasDefaultValueSql(SQLConstants.GETDATE);
+
+      entity.Property(e => e.UniqueId).HasDefaultValueSql(SQLConstants.NEWID);
+
+      // An explicit 0 counts as unset, so inserts store 1.
+      entity.Property(e => e.UpdateVersion).HasDefaultValue(1);
+
+      entity.HasOne(d => d.Person).WithMany(p => p.PersonsImages).HasConstraintName("UN_Persons_Images_PersonId");
+
+    });
+  }
+}
