@@ -7,7 +7,7 @@ namespace Belvivex.Core.Data
 {
     public partial class DBContext : DbContext
     {
-        protected override void OnModelCreating(ModelBuilder modelBuilder)
+        private void OnModelCreatingFiscalYears(ModelBuilder modelBuilder)
         {
             modelBuilder.Entity<FiscalYears>(entity =>
             {

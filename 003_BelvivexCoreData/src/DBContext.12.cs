@@ -6,7 +6,7 @@ namespace Belvivex.Core.Data;
 
 public partial class DBContext : DbContext
 {
-    partial void OnModelCreatingPartial(ModelBuilder modelBuilder)
+    private void OnModelCreatingInventoryCounts(ModelBuilder modelBuilder)
     {
         modelBuilder.Entity<InventoryCounts>(entity =>
         {

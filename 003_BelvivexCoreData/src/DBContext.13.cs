@@ -5,7 +5,7 @@ namespace Belvivex.Core.Data;
 
 public partial class DBContext : DbContext
 {
-	protected override void OnModelCreating(ModelBuilder modelBuilder)
+	private void OnModelCreatingInventoryShifts(ModelBuilder modelBuilder)
 	{
 		modelBuilder.Entity<InventoryShifts>(entity =>
 		{

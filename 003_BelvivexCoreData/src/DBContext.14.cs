@@ -134,9 +134,4 @@ public partial class DBContext : DbContext
     }
 
 
-    public virtual DbSet<AuthSetting> AuthSetting { get; set; }
-    public virtual DbSet<BranchDepartments> BranchDepartments { get; set; }
-    public virtual DbSet<Shelfs> Shelfs { get; set; }
-    public virtual DbSet<StockCountRowOperations> StockCountRowOperations { get; set; }
-    public virtual DbSet<UserSetting> UserSetting { get; set; }
 }

@@ -1,4 +1,3 @@
-using Belvivex.Core.Data.Common;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.ChangeTracking;
@@ -7,7 +6,7 @@ namespace Belvivex.Core.Data;
 
 public partial class DBContext : DbContext
 {
-    protected override void OnModelCreating(ModelBuilder modelBuilder)
+    private void OnModelCreatingInvoiceSettlements(ModelBuilder modelBuilder)
     {
         modelBuilder.Entity<InvoiceMaturityDetails>(entity =>
         {

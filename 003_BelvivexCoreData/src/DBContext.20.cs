@@ -1,13 +1,12 @@
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Entity;
-using Belvivex.Core.Utility;
+using Belvivex.Core.Utilities;
 using Microsoft.EntityFrameworkCore;
 
 namespace Belvivex.Core.Data;
 
 public partial class DBContext : DbContext
 {
-  protected override void OnModelCreating(ModelBuilder modelBuilder)
+  private void OnModelCreatingPersonsImages(ModelBuilder modelBuilder)
   {
     modelBuilder.Entity<PersonsImages>(entity =>
     {

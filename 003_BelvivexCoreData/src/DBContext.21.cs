@@ -7,7 +7,7 @@ namespace Belvivex.Core.Data;
 
 public partial class DBContext : DbContext
 {
-    partial void OnModelCreatingPartial(ModelBuilder modelBuilder)
+    private void OnModelCreatingPersonsWorksheet(ModelBuilder modelBuilder)
     {
         modelBuilder.Entity<PersonsWorksheet>(entity =>
         {

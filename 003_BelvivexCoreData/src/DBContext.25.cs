@@ -9,7 +9,7 @@ public partial class DBContext : DbContext
     /// Constraint and key names given here must match the database, or the schema built from this
     /// model differs from it.
     /// </summary>
-    protected override void OnModelCreating(ModelBuilder modelBuilder)
+    private void OnModelCreatingProductsLastCostPrices(ModelBuilder modelBuilder)
     {
         modelBuilder.Entity<ProductsLastCostPrices>(entity =>
         {

@@ -7,7 +7,7 @@ public partial class DBContext : DbContext
 {
     #region OnModelCreating
 
-    protected override void OnModelCreating(ModelBuilder modelBuilder)
+    private void OnModelCreatingStockDocDetails(ModelBuilder modelBuilder)
     {
         #region "StockDocDetails"
 

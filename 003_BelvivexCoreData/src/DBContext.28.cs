@@ -5,7 +5,7 @@ namespace Belvivex.Core.Data;
 
 public partial class DBContext : DbContext
 {
-    protected override void OnModelCreating(ModelBuilder modelBuilder)
+    private void OnModelCreatingTaxInvoices(ModelBuilder modelBuilder)
     {
         modelBuilder.Entity<TaxInvoices>(entity =>
             {

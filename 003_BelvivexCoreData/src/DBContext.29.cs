@@ -7,7 +7,7 @@ namespace Belvivex.Core.Data
 {
     public partial class DBContext : DbContext
     {
-        protected override void OnModelCreating(ModelBuilder modelBuilder)
+        private void OnModelCreatingUserCompanies(ModelBuilder modelBuilder)
         {
             modelBuilder.Entity<UserCompanies>(entity =>
             {

@@ -7,7 +7,7 @@ namespace Belvivex.Core.Data;
 
 public partial class DBContext : DbContext
 {
-    protected override void OnModelCreating(ModelBuilder modelBuilder)
+    private void OnModelCreatingAccDocDetails(ModelBuilder modelBuilder)
     {
         // Constraint names must match the existing database keys, or migrations will drop and
         // recreate them.

@@ -3,7 +3,7 @@ using Belvivex.Core.Data.Models;
 
 namespace Belvivex.Core.Data {
     public partial class DBContext : DbContext {
-        protected override void OnModelCreating(ModelBuilder modelBuilder) {
+        private void OnModelCreatingBranches(ModelBuilder modelBuilder) {
             _ = modelBuilder.Entity<Branches>(entity => {
                 _ = entity.Property(e => e.InsertServerDateTime).HasDefaultValueSql("getdate()");
 

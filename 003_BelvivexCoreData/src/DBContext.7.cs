@@ -10,7 +10,7 @@ namespace Belvivex.Core.Data
         /// Constraint names must match those in the database; renaming one here also changes the
         /// name in the next migration.
         /// </summary>
-        protected override void OnModelCreating(ModelBuilder modelBuilder)
+        private void OnModelCreatingCheckPays(ModelBuilder modelBuilder)
         {
             modelBuilder.Entity<CheckPayDetails>(entity =>
             {

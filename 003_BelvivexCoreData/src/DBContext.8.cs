@@ -8,7 +8,7 @@ namespace Belvivex.Core.Data
 {
     public partial class DBContext : DbContext
     {
-        protected override void OnModelCreating(ModelBuilder modelBuilder)
+        private void OnModelCreatingCheckRecs(ModelBuilder modelBuilder)
         {
             modelBuilder.Entity<CheckRecDetails>(entity =>
             {

@@ -7,7 +7,7 @@ namespace Belvivex.Core.Data
 {
     public partial class DBContext : DbContext
     {
-        protected override void OnModelCreating(ModelBuilder modelBuilder)
+        private void OnModelCreatingFormsCustomFields(ModelBuilder modelBuilder)
         {
             modelBuilder.Entity<FormsCustomFields>(entity =>
             {

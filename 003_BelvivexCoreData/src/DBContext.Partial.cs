@@ -5,12 +5,47 @@ using Microsoft.EntityFrameworkCore.Metadata;
 namespace Belvivex.Core.Data;
 
 /// <summary>The DB context.partial</summary>
-public partial class DBContext(DbContextOptions<DBContext> options) : DbContext(options)
+public partial class DBContext : DbContext
 {
     /// <summary>Configurings the model using the specified model builder</summary>
     /// <param name="modelBuilder">Model builder</param>
     protected override void OnModelCreating(ModelBuilder modelBuilder)
     {
+#if NETFRAMEWORK
+        // EF Core 3.1 reads no [Index], [Unicode] or [Precision] attributes by itself (stubs/NetCompat).
+        modelBuilder.ApplyNewerDataAnnotations();
+#endif
+        // The configuration the other pieces of this class hold, each in its own method.
+        OnModelCreatingAccDocConfigs(modelBuilder);
+        OnModelCreatingAccDocDetails(modelBuilder);
+        OnModelCreatingAccDocs(modelBuilder);
+        HelperDocsModelCreating(this, modelBuilder);
+        OnModelCreatingBranches(modelBuilder);
+        OnModelCreatingCheckPays(modelBuilder);
+        OnModelCreatingCheckRecs(modelBuilder);
+        OnModelCreatingGeneratedProcedures(modelBuilder);
+        OnModelCreatingFiscalYears(modelBuilder);
+        OnModelCreatingFormsCustomFields(modelBuilder);
+        OnModelCreatingInventory(modelBuilder);
+        OnModelCreatingInventoryCounts(modelBuilder);
+        OnModelCreatingInventoryShifts(modelBuilder);
+        modelBuilder.Entity<InvoiceDetails>(ConfigureInvoiceDetails);
+        modelBuilder.Entity<InvoiceMaturityCalculations>(ConfigureInvoiceMaturityCalculations);
+        OnModelCreatingInvoiceSettlements(modelBuilder);
+        OnModelCreatingInvoices(modelBuilder);
+        OnModelCreatingOrderDetails(modelBuilder);
+        OnModelCreatingOrders(modelBuilder);
+        OnModelCreatingPersons(modelBuilder);
+        OnModelCreatingPersonsImages(modelBuilder);
+        OnModelCreatingPersonsWorksheet(modelBuilder);
+        OnModelCreatingProductSerialNumbers(modelBuilder);
+        OnModelCreatingProductUnitConversions(modelBuilder);
+        modelBuilder.Entity<Products>(ConfigureProducts);
+        OnModelCreatingProductsLastCostPrices(modelBuilder);
+        OnModelCreatingStockDocDetails(modelBuilder);
+        OnModelCreatingTaxInvoices(modelBuilder);
+        OnModelCreatingUserCompanies(modelBuilder);
+
         modelBuilder.Entity<StockDocs>(entity =>
         {
             entity.HasKey(e => e.Id).HasName("StockDocs_PK");
@@ -72,4 +107,6 @@ public partial class DBContext(DbContextOptions<DBContext> options) : DbContext(
         OnModelCreatingPartial(modelBuilder);
     }
     partial void OnModelCreatingPartial(ModelBuilder modelBuilder);
+    partial void OnModelCreatingGeneratedProcedures(ModelBuilder modelBuilder);
+    partial void HelperDocsModelCreating(DbContext context, ModelBuilder modelBuilder);
 }

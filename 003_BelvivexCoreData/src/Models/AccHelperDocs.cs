@@ -44,6 +44,17 @@ namespace Belvivex.Core.Data.Models
         /// </summary>
         [Column(TypeName = "decimal(19, 2)")]
         public decimal? TotalAmount { get; set; }
+        /// <summary>
+        /// VAT percentage the computed SubTotalAmount column reads.
+        /// </summary>
+        [Column(TypeName = "decimal(5, 2)")]
+        public decimal? VatRate { get; set; }
+        /// <summary>
+        /// Computed by the database from TotalAmount and VatRate (see the model configuration);
+        /// never written by EF.
+        /// </summary>
+        [Column(TypeName = "decimal(19, 2)")]
+        public decimal? SubTotalAmount { get; set; }
         public long? VatFloatAccountId { get; set; }
         /// <summary>
         /// A nullable flag has three states. Reading null as false mixes up an unset side with a

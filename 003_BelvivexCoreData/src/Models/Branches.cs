@@ -1,4 +1,3 @@
-using Belvivex.Core.Application.Common.Database;
 using Microsoft.EntityFrameworkCore;
 using System;
 using System.Collections.Generic;

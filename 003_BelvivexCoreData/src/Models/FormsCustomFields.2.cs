@@ -8,7 +8,7 @@ namespace Belvivex.Core.Data.Models;
 /// This table has no unique index, so the same FieldName may appear more than once for a form.
 /// </summary>
 [Table("FormsCustomFields",Schema ="def")]
-public class FormsCustomFields
+public partial class FormsCustomFields
 {
     [Key]
     public long Id { get; set; }

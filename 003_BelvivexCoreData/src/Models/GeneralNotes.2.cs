@@ -10,7 +10,7 @@ namespace Belvivex.Core.Data.Models;
 /// </summary>
 [Table("GeneralNotes", Schema = "ops")]
 [Index("EventDate", "UserId", Name = "IX_GeneralNotes_EventDate_UserId")]
-public class GeneralNotes
+public partial class GeneralNotes
 {
     [Key]
     public long Id { get; set; }

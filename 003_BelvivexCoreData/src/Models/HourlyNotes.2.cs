@@ -10,7 +10,7 @@ namespace Belvivex.Core.Data.Models;
 /// </summary>
 [Table("HourlyNotes", Schema = "ops")]
 [Index("EventDate", "UserId", Name = "IX_HourlyNotes_EventDate_UserId")]
-public class HourlyNotes
+public partial class HourlyNotes
 {
     [Key]
     public long Id { get; set; }

@@ -6,29 +6,9 @@ public partial class HourlyNotes
 {
     public string Ncomments { get; set; } = null!;
 
-    public long Id { get; set; }
-
-    /// <summary>
-    /// Zero is not sent on insert, so the row stores the database default of -1.
-    /// </summary>
-    public long UserId { get; set; }
-
-    /// <summary>
-    /// This is a fixed-length column. Its default is fixed when the model is built.
-    /// </summary>
-    public string Fdate { get; set; } = null!;
-
-    public DateTime EventDate { get; set; }
-
     public string? Company { get; set; }
 
     public string ClientPcUser { get; set; } = null!;
 
     public string ClientPcName { get; set; } = null!;
-
-    public DateTime? InsertServerDateTime { get; set; }
-
-    public int UpdateVersion { get; set; }
-
-    public virtual AccessUser User { get; set; } = null!;
 }

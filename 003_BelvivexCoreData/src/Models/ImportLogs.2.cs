@@ -8,7 +8,7 @@ namespace Belvivex.Core.Data.Models;
 [Table("ImportLogs", Schema = "ops")]
 [Index("StartTime", Name = "IX_ImportLogs_StartTime", AllDescending = true)]
 [Index("TableName", Name = "IX_ImportLogs_TableName")]
-public class ImportLogs
+public partial class ImportLogs
 {
     [Key]
     public int Id { get; set; }

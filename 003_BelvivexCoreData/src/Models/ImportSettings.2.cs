@@ -10,7 +10,7 @@ namespace Belvivex.Core.Data.Models;
 /// </summary>
 [Table("ImportSettings", Schema = "ops")]
 [Index("TableName", Name = "IX_ImportSettings_TableName", IsUnique = true)]
-public class ImportSettings
+public partial class ImportSettings
 {
     [Key]
     public int Id { get; set; }

@@ -8,15 +8,15 @@ public partial class InvoiceDetails
     /// Primary key, required. The null! only silences the nullable warning; it must be set before
     /// saving.
     /// </summary>
-    public string Id { get; set; } = null!;
+    public long Id { get; set; }
 
     /// <summary>
     /// Nullable, so a line can exist without an invoice. When the invoice is deleted, EF's default
     /// for an optional key sets this to null on tracked lines.
     /// </summary>
-    public string? InvoiceId { get; set; }
+    public long? InvoiceId { get; set; }
 
-    public string? ProductId { get; set; }
+    public long? ProductId { get; set; }
 
     public int? ProductTypeId { get; set; }
 
@@ -26,9 +26,9 @@ public partial class InvoiceDetails
     /// MainUnitId and UnitId both point to Units. They are mapped to separate collections,
     /// InvoiceDetailsMainUnit and InvoiceDetailsUnit.
     /// </summary>
-    public string? MainUnitId { get; set; }
+    public long? MainUnitId { get; set; }
 
-    public string? UnitId { get; set; }
+    public long? UnitId { get; set; }
 
     public byte MainUnitCalc { get; set; }
 
@@ -66,15 +66,15 @@ public partial class InvoiceDetails
 
     public string? TransferInvoiceNumber { get; set; }
 
-    public string? CompanyId { get; set; }
+    public long? CompanyId { get; set; }
 
-    public string? BranchId { get; set; }
+    public long? BranchId { get; set; }
 
-    public string? FiscalYearId { get; set; }
+    public long? FiscalYearId { get; set; }
 
-    public DateOnly? TransferDate { get; set; }
+    public DateTime? TransferDate { get; set; }
 
-    public DateOnly? ReferenceDate { get; set; }
+    public DateTime? ReferenceDate { get; set; }
 
     public virtual Branches? Branch { get; set; }
 
@@ -89,4 +89,19 @@ public partial class InvoiceDetails
     public virtual Products? Product { get; set; }
 
     public virtual Units? Unit { get; set; }
+    public decimal Quantity { get; set; }
+    public decimal CalculatedQuantity { get; set; }
+    public decimal Amount { get; set; }
+    public decimal? DiscountPercent { get; set; }
+    public decimal? DiscountAmount { get; set; }
+    public decimal? AfterDiscountAmount { get; set; }
+    public decimal? TaxPercent { get; set; }
+    public decimal? TaxAmount { get; set; }
+    public decimal TotalAmount { get; set; }
+    public decimal FinalAmount { get; set; }
+    public string? Description { get; set; }
+    public int SortIndex { get; set; }
+    public decimal? PurchaseCost { get; set; }
+    public decimal? PurchaseCostTaxAmount { get; set; }
+    public decimal MainUnitCostPrice { get; set; }
 }

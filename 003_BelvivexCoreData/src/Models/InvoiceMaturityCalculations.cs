@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace Belvivex.Core.Data.Models;
 
@@ -25,11 +27,11 @@ public partial class InvoiceMaturityCalculations
 
     public long? LateFeeBalance { get; set; }
 
-    public DateOnly? CalculationDate { get; set; }
+    public DateTime? CalculationDate { get; set; }
 
-    public DateOnly? MaturityDate { get; set; }
+    public DateTime? MaturityDate { get; set; }
 
-    public DateOnly? LateFeeCalculationDate { get; set; }
+    public DateTime? LateFeeCalculationDate { get; set; }
 
     public long? LateFeeAmount { get; set; }
 
@@ -38,11 +40,11 @@ public partial class InvoiceMaturityCalculations
     /// </summary>
     public DateTime InsertServerDateTime { get; set; }
 
-    public int? InsertedBy { get; set; }
+    public long? InsertedBy { get; set; }
 
     public DateTime? UpdateServerDateTime { get; set; }
 
-    public int? UpdatedBy { get; set; }
+    public long? UpdatedBy { get; set; }
 
     /// <summary>
     /// Stored as 1 when left at 0.
@@ -53,15 +55,15 @@ public partial class InvoiceMaturityCalculations
     /// CompanyId, BranchId and InvoiceId are required keys. Their principals cannot be deleted
     /// while these rows remain.
     /// </summary>
-    public string CompanyId { get; set; } = null!;
+    public long CompanyId { get; set; }
 
-    public string BranchId { get; set; } = null!;
+    public long BranchId { get; set; }
 
     public string RecordType { get; set; } = null!;
 
-    public string? FiscalYearId { get; set; }
+    public long? FiscalYearId { get; set; }
 
-    public string InvoiceId { get; set; } = null!;
+    public long InvoiceId { get; set; }
 
     public virtual Branches Branch { get; set; } = null!;
 
@@ -69,9 +71,17 @@ public partial class InvoiceMaturityCalculations
 
     public virtual FiscalYears? FiscalYear { get; set; }
 
+    [ForeignKey(nameof(InsertedBy))]
     public virtual AccessUser? InsertedByNavigation { get; set; }
 
     public virtual Invoices Invoice { get; set; } = null!;
 
+    [ForeignKey(nameof(UpdatedBy))]
     public virtual AccessUser? UpdatedByNavigation { get; set; }
+
+    public virtual ICollection<InvoiceMaturityDetails> InvoiceMaturityDetails { get; set; } = new List<InvoiceMaturityDetails>();
+    public bool IsActive { get; set; }
+    public decimal TotalAmount { get; set; }
+    public int MaturityDays { get; set; }
+    public DateTime DocDate { get; set; }
 }

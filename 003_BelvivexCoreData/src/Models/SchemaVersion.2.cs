@@ -9,7 +9,7 @@ namespace Belvivex.Core.Data.Models;
 /// Version is not unique here, unlike SeedHistory, so it may repeat.
 /// </summary>
 [Table("SchemaVersion", Schema = "ops")]
-public class SchemaVersion
+public partial class SchemaVersion
 {
     [Key]
     public long Id { get; set; }

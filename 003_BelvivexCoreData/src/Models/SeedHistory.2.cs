@@ -10,7 +10,7 @@ namespace Belvivex.Core.Data.Models;
 /// </summary>
 [Table("SeedHistory", Schema = "ops")]
 [Index("Version", Name = "UQ_SeedHistory_Version", IsUnique = true)]
-public class SeedHistory
+public partial class SeedHistory
 {
     [Key]
     public long Id { get; set; }

@@ -9,7 +9,7 @@ namespace Belvivex.Core.Data.Models;
 /// declared on Category and SettingName.
 /// </summary>
 [Table("Settings", Schema = "def")]
-public class Settings
+public partial class Settings
 {
     /// <summary>
     /// int key, unlike the long keys of most tables.

@@ -453,11 +453,11 @@ public static class AppEnumHelper
         return type switch
         {
             // 1–8 değerleri: giriş
-            >= AppEnums.StockOpType.Alis and <= AppEnums.StockOpType.TahakkukEdilenIadeSatis
+            >= AppEnums.StockOpType.OpeningBalance and <= AppEnums.StockOpType.InventorySurplus
                 => AppEnums.StockFlowType.IN,
 
             // 9–17 arası: çıkış
-            >= AppEnums.StockOpType.Satis and <= AppEnums.StockOpType.AlinanIade
+            >= AppEnums.StockOpType.Sales and <= AppEnums.StockOpType.Wastage
                 => AppEnums.StockFlowType.OUT,
 
             // Geri kalan tüm durumlar için varsayılan giriş

@@ -130,3 +130,11 @@ public static class EntityTypeExtensions
         return attr.Name;
     }
 }
+
+/// <summary>
+/// The text that EnumItem and AppEnumHelper use for "no name / no description".
+/// </summary>
+public static class EnumItem
+{
+    public const string Empty = "";
+}
