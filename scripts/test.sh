@@ -1,0 +1,36 @@
+#!/usr/bin/env bash
+# Builds everything and runs all tests: net10.0 test projects with `dotnet test`, net48 ones under Mono
+# with xunit.runner.console (DISPLAY from Xvfb). Starts the local PostgreSQL first.
+# Prints one closing line "N passed, N failed"; exits non-zero when the build or any test fails.
+set -u
+cd "$(dirname "$0")/.."
+root=$(pwd)
+"$root/scripts/db.sh" || exit 1
+export MONO_IOMAP=all
+dotnet build Belvivex.sln -c Release -nologo -v q || { echo "0 passed, 1 failed"; exit 1; }
+passed=0; failed=0; rc=0
+log=$(mktemp)
+for proj in tests/*/*.csproj; do
+  name=$(basename "$proj" .csproj)
+  tfms=$(grep -oE "<TargetFrameworks?>[^<]*" "$proj" | sed 's/<[^>]*>//')
+  if [[ "$tfms" == *net10.0* ]]; then
+    dotnet test "$proj" -c Release -f net10.0 --no-build -nologo 2>&1 | tee "$log"
+    line=$(grep -E "(Passed|Failed)!" "$log" | tail -1)
+    p=$(echo "$line" | grep -oE "Passed: *[0-9]+" | grep -oE "[0-9]+"); f=$(echo "$line" | grep -oE "Failed: *[0-9]+" | grep -oE "[0-9]+")
+    [ -z "$line" ] && { f=1; p=0; }
+    passed=$((passed + ${p:-0})); failed=$((failed + ${f:-0}))
+  fi
+  if [[ "$tfms" == *net48* ]]; then
+    dll="$(dirname "$proj")/bin/Release/net48/$name.dll"
+    runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe 2>/dev/null | head -1)
+    (cd "$(dirname "$dll")" && xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" "$(basename "$dll")" -noshadow -parallel none) 2>&1 | tee "$log"
+    line=$(grep -E "Total: *[0-9]+, Errors: *[0-9]+, Failed: *[0-9]+" "$log" | tail -1)
+    t=$(echo "$line" | grep -oE "Total: *[0-9]+" | grep -oE "[0-9]+"); e=$(echo "$line" | grep -oE "Errors: *[0-9]+" | grep -oE "[0-9]+")
+    f=$(echo "$line" | grep -oE "Failed: *[0-9]+" | grep -oE "[0-9]+"); s=$(echo "$line" | grep -oE "Skipped: *[0-9]+" | grep -oE "[0-9]+")
+    [ -z "$line" ] && { t=0; e=1; f=0; s=0; }
+    passed=$((passed + t - f - s)); failed=$((failed + f + e))
+  fi
+done
+rm -f "$log"
+echo "$passed passed, $failed failed"
+[ "$failed" -eq 0 ] && [ "$passed" -gt 0 ] || exit 1
