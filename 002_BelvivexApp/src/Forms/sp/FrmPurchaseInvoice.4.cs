@@ -2,9 +2,7 @@ using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Common.UnitSelector;
 using Belvivex.App.Utilities;
-using Belvivex.App.Utilities.Constants;
 using Belvivex.App.Utilities.Helpers;
-using Belvivex.App.Utilities.Input;
 using Belvivex.App.ViewModels.Sp;
 using Belvivex.Core.Dtos;
 

@@ -1,16 +1,7 @@
 using Belvivex.App.Dtos;
-using Belvivex.App.Factory;
-using Belvivex.App.Forms.Cm;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Mapping;
-using Belvivex.App.Repositories.Lists.Contracts;
-using Belvivex.App.Repositories.Sales.Contracts;
-using Belvivex.App.Reports;
-using Belvivex.App.Services.Analyzers.Contracts;
-using Belvivex.App.Services.Contracts;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.ViewModels.Sp;
-using Belvivex.App.ViewModels.Vm;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;

@@ -1,15 +1,11 @@
 using System.ComponentModel;
-using FastReport;
 using Belvivex.App.ViewModels;
 using Microsoft.EntityFrameworkCore;
-using Belvivex.App.ViewModels.Masters;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Masters;
 using Belvivex.App.Forms.Reports;
 using Belvivex.App.Forms.Reports.Prs;
 using Belvivex.App.Properties;
 using Belvivex.App.Services;
-using Belvivex.App.Utilities.TypeReaders;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Data;
@@ -17,15 +13,8 @@ using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
 using Belvivex.App.Utilities.DataGridViewExport;
 using Belvivex.App.Controls;
-using Belvivex.Core.Data.Enums;
 using PhoneNumbers;
-using Belvivex.App.Forms.taxoffice;
-using Belvivex.App.Utilities.ReportPrinter;
-using Belvivex.App.Utilities.Stimulsoft;
-using Belvivex.App.Utilities.Invoices;
-using Belvivex.App.Utilities.Reports;
 using FontStyle = System.Drawing.FontStyle;
-using Belvivex.App.Utilities.Printing;
 #nullable enable
 
 namespace Belvivex.App.Forms.sp;

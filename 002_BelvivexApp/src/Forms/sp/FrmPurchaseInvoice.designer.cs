@@ -1,6 +1,4 @@
-using Belvivex.App.Commands.sp;
 using Belvivex.App.Controls;
-using Belvivex.App.Helpers;
 
 namespace Belvivex.App.Forms.sp
 {
@@ -1005,5 +1003,58 @@ namespace Belvivex.App.Forms.sp
             tabPage2.PerformLayout();
             ResumeLayout(false);
         }
+
+        private BaseToolbar _baseToolbar;
+        private System.Windows.Forms.Button _btnCancel;
+        private System.Windows.Forms.Button btnSave;
+        private System.Windows.Forms.Button btnPrint;
+        private CustomTabControl tabControl1;
+        private System.Windows.Forms.TabPage tabPage1;
+        private System.Windows.Forms.Button btnDostuk100;
+        private System.Windows.Forms.Button btnYekan100;
+        private DataGridViewTotals _dataGridView;
+        private System.Windows.Forms.ContextMenuStrip contextMenuStrip1;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem1;
+        private System.Windows.Forms.Button btnSalesPlans;
+        private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
+        private System.Windows.Forms.Panel panel3;
+        private System.Windows.Forms.TextBox txtProject;
+        private System.Windows.Forms.Button btnProject;
+        private System.Windows.Forms.Panel panel2;
+        private System.Windows.Forms.TextBox txtWarehouseReceipt;
+        private System.Windows.Forms.Button btnWarehouseReceipt;
+        private System.Windows.Forms.Panel panel1;
+        private System.Windows.Forms.TextBox txtPurchaseInvoice;
+        private System.Windows.Forms.Button btnPurchaseInvoice;
+        private System.Windows.Forms.Button btnCustomer;
+        private System.Windows.Forms.Button btnLockDate;
+        private System.Windows.Forms.Button btnCustomerCreateGroup;
+        private System.Windows.Forms.MaskedTextBox mtxtDate;
+        private System.Windows.Forms.TextBox txtCustomerID;
+        private System.Windows.Forms.TextBox txtCustomerName;
+        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label label3;
+        private System.Windows.Forms.Label label4;
+        private System.Windows.Forms.Label label5;
+        private System.Windows.Forms.TextBox txtDescription;
+        private System.Windows.Forms.TextBox txtCustomerMobile;
+        private System.Windows.Forms.Label label6;
+        private System.Windows.Forms.TabPage tabPage2;
+        private System.Windows.Forms.TextBox txtCustomerAddress;
+        private System.Windows.Forms.Label label7;
+        private System.Windows.Forms.TextBox txtCustomerPhone;
+        private System.Windows.Forms.TextBox txtCustomerEmail;
+        private System.Windows.Forms.TextBox txtCustomerEconomicCode;
+        private System.Windows.Forms.Label label8;
+        private System.Windows.Forms.TextBox txtCustomerPostalCode;
+        private System.Windows.Forms.Label label9;
+        private System.Windows.Forms.TextBox txtCustomerNationalCode;
+        private System.Windows.Forms.Label label10;
+        private System.Windows.Forms.TextBox txtCustomerCompanyName;
+        private System.Windows.Forms.Label label11;
+        private System.Windows.Forms.Label label12;
+        private System.Windows.Forms.Label label13;
+        private System.Windows.Forms.TextBox cmbInvoiceType;
+        private System.Windows.Forms.Button btnSearch;
     }
 }

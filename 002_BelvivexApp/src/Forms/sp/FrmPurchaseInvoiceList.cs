@@ -14,7 +14,6 @@ using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Utilities.Theming;
 using Microsoft.EntityFrameworkCore;
-using FastReport;
 using static Belvivex.App.Controls.TabManager;
 using static Belvivex.App.Dtos.Session;
 

@@ -1,23 +1,12 @@
 using System.ComponentModel;
 using Belvivex.App.Controls;
-using Belvivex.App.Controls.Common.Button;
-using Belvivex.App.Controls.Common.GridView;
-using Belvivex.App.Controls.Common.MaskedTextBox;
-using Belvivex.App.Controls.Common.Panel;
-using Belvivex.App.Controls.Common.TextBox;
 using Belvivex.App.Extensions;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.DataGridViewExport;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.ViewModels.Sp;
-using Belvivex.Core.Data.Common.Enums;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Data.Services;
 using Belvivex.Core.Dtos;
-using Belvivex.Core.LanguageResources;
-using Belvivex.Core.Security;
-using QuestPDF.Helpers;
-using QuestPDF.Infrastructure;
 
 namespace Belvivex.App.Forms.sp
 {

@@ -1,5 +1,4 @@
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Common.SpView;
 using Belvivex.App.Forms.Common.Selector;
 using Belvivex.App.Modules.PrintModule.Forms;
 using Belvivex.App.Modules.PrintModule.Services;
@@ -7,17 +6,11 @@ using Belvivex.App.Modules.ProductPickers.Forms;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.App.Modules.ProductPickers.Controls;
-using Belvivex.App.Modules.UIOptions.Services;
-using Belvivex.App.Services.Pr;
 using Belvivex.App.Services.prs;
-using Belvivex.App.Services.Sp;
-using Belvivex.App.ViewModels.Dto;
 using Belvivex.App.ViewModels.Sp;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data.Models;
 using System.Runtime.CompilerServices;
-using Belvivex.App.Forms.Common.Helpers;
 using Belvivex.App.Forms.sp;
 using AppEnums = Belvivex.Core.Constants.AppEnums;
 

@@ -3,27 +3,13 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Belvivex.App.Dtos;
-using Belvivex.App.Forms.Accounts;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Common.UnitSelector;
-using Belvivex.App.Forms.Inventory;
-using Belvivex.App.Forms.Persons;
-using Belvivex.App.Managers.Sp;
 using Belvivex.App.ViewModels.Sp;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core;
 using Belvivex.Core.Data.Models;
-using Belvivex.App.Gateways.Accounts;
-using Belvivex.Core.Data.Enums;
-using Belvivex.Core.Data.DBContext;
-using Belvivex.Core.Data.Repositories;
 using Belvivex.Core.Dtos;
-using Belvivex.Core.Response;
-using Belvivex.Core.Utilities.Helpers;
-using Belvivex.Core.Data.Models.Persons;
-using Belvivex.Core.Data.Models.Products;
-using Belvivex.Core.Data.Models.Sp;
-using Belvivex.Core.Data.Models.Accounts;
 
 namespace Belvivex.App.Forms.sp;
 

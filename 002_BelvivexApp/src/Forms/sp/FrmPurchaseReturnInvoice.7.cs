@@ -1,13 +1,6 @@
 #region
 
-using Belvivex.App.Dispatchers;
-using Belvivex.App.Dispatchers.Messages.Base;
-using Belvivex.App.Dispatchers.Messages.Notify;
-using Belvivex.App.Dispatchers.Messages.Print;
-using Belvivex.App.Dispatchers.Messages.Sp;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Services.Common;
-using Belvivex.App.Services.Sp;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.ViewModels.Sp;
 using Belvivex.Core.Constants;

@@ -7,7 +7,6 @@ using Belvivex.App.Modules.PrintModule.Forms;
 using Belvivex.App.Modules.PrintModule.Services;
 using Belvivex.App.Modules.PrintModule.Utilities;
 using Belvivex.App.Utilities;
-using Belvivex.App.Utilities.Attributes;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.ViewModels.Sp;

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Utilities;
-using Belvivex.App.Utilities.Constants;
 using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;

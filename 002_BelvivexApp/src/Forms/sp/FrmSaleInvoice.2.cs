@@ -1,5 +1,4 @@
 using System.Drawing;
-using QuestPDF.Infrastructure;
 using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;

@@ -1,19 +1,15 @@
 using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.prs;
 using Belvivex.App.Modules.PrintModule.Services;
 using Belvivex.App.Modules.ProductPickers.Forms;
-using Belvivex.App.Services.ord;
 using Belvivex.App.Services.prs;
 using Belvivex.App.Services.sp;
-using Belvivex.App.Services.wp;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.ViewModels;
 using Belvivex.App.ViewModels.Sp;
-using Belvivex.App.ViewModels.Wp;
-using Belvivex.Core.Constants.AppEnums;
+using static Belvivex.Core.Constants.AppEnums;
 using Belvivex.Core.Data.Models;
 
 namespace Belvivex.App.Forms.sp

@@ -2,21 +2,15 @@
 
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.sp;
-using Belvivex.App.Interfaces;
-using Belvivex.App.Modules.ExportModule.Services;
 using Belvivex.App.Modules.PrintModule.Forms;
 using Belvivex.App.Modules.PrintModule.Services;
 using Belvivex.App.Modules.PrintModule.Utilities;
 using Belvivex.App.Utilities;
-using Belvivex.App.Utilities.Constants;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.App.Utilities.Security;
-using Belvivex.App.Utilities.Views;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Extensions;
 using Belvivex.Core.Helpers;
 using Microsoft.EntityFrameworkCore;
 using System;

@@ -1,8 +1,6 @@
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Common.TreeLocationSelector;
 using Belvivex.App.Forms.Common.UnitSelector;
-using Belvivex.App.Printing.Reports;
 using Belvivex.App.Services.prs;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.ViewModels.Sp;

@@ -1,7 +1,6 @@
 using Belvivex.App.Controls;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Op;
 using Belvivex.App.Modules.PrintModule.Services;
 using Belvivex.App.Modules.ProductPickers.Forms;
 using Belvivex.App.Services.ops;
@@ -15,7 +14,6 @@ using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
-using Belvivex.Core.Interfaces;
 using Microsoft.EntityFrameworkCore;
 using System.ComponentModel;
 using System.Reflection;

@@ -35,7 +35,7 @@ namespace Belvivex.App.Forms.sp
         /// Sale invoices are the default type. The combo box handler changes this value, and it
         /// decides which form add, edit, view and delete open.
         /// </summary>
-        private long _invoiceTypeId = ((long)AppEnums.InvoiceType.SaleInvoice);
+        private long _invoiceTypeId = ((long)AppEnums.InvoiceType.Sale);
         private string _searchText = string.Empty;
         private readonly Belvivex.App.Modules.PrintModule.Services.IReportService _reportService;
         /// <summary>
@@ -554,9 +554,9 @@ namespace Belvivex.App.Forms.sp
                 // selection (-1) or any unknown index falls back to sale invoices.
                 _invoiceTypeId = baseToolbar.CmbSelectType.SelectedIndex switch
                 {
-                    0 => (long)AppEnums.InvoiceType.SaleInvoice,
+                    0 => (long)AppEnums.InvoiceType.Sale,
                     1 => (long)AppEnums.InvoiceType.SaleReturn,
-                    _ => (long)AppEnums.InvoiceType.SaleInvoice,
+                    _ => (long)AppEnums.InvoiceType.Sale,
                 };
 
                 await LoadData();
@@ -575,7 +575,7 @@ namespace Belvivex.App.Forms.sp
             if (IsDisposed)
                 return;
 
-            if (_invoiceTypeId == (long)AppEnums.InvoiceType.SaleInvoice)
+            if (_invoiceTypeId == (long)AppEnums.InvoiceType.Sale)
             {
                 var sale = FormFactory.CreateSaleInvoiceForm(0, true);
                 // The list reloads when the entry form closes, whether or not anything was saved,
@@ -615,7 +615,7 @@ namespace Belvivex.App.Forms.sp
                 return;
             }
 
-            if (_invoiceTypeId == (long)AppEnums.InvoiceType.SaleInvoice)
+            if (_invoiceTypeId == (long)AppEnums.InvoiceType.Sale)
             {
                 var sale = FormFactory.CreateSaleInvoiceForm(invoiceId, false);
                 sale.FormClosed += (sender, args) => EventHandlerExtensions.RunSafe(async () => { await LoadData(); }, "SaleInvoiceEdit_FormClosed");
@@ -1005,7 +1005,7 @@ namespace Belvivex.App.Forms.sp
 
 
             // The form is awaited and no reload follows, since viewing does not change the list.
-            if (_invoiceTypeId == (long)AppEnums.InvoiceType.SaleInvoice)
+            if (_invoiceTypeId == (long)AppEnums.InvoiceType.Sale)
             {
                 var sale = FormFactory.CreateSaleInvoiceForm(invoiceId, false, true);
                 await sale.ShowAsync(this);
@@ -1043,11 +1043,11 @@ namespace Belvivex.App.Forms.sp
                     return;
                 }
 
-                if (_invoiceTypeId == (long)AppEnums.InvoiceType.SaleInvoice)
+                if (_invoiceTypeId == (long)AppEnums.InvoiceType.Sale)
                 {
                     // The list reloads only after a successful delete. On failure the service's
                     // error text is shown and the rows stay as they were.
-                    var (success, error) = await _invoiceService.DeleteInvoiceAsync(invoiceId, AppEnums.InvoiceType.SaleInvoice);
+                    var (success, error) = await _invoiceService.DeleteInvoiceAsync(invoiceId, AppEnums.InvoiceType.Sale);
 
                     if (success)
                     {

@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Controls;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Reports.Prs;
 using Belvivex.App.Properties;
@@ -12,9 +12,6 @@ using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
 using Belvivex.Core.Utilities;
-using QuestPDF.Fluent;
-using QuestPDF.Helpers;
-using QuestPDF.Infrastructure;
 using EventHandlerExtensions = Belvivex.App.Utilities.Helpers.EventHandlerExtensions;
 
 namespace Belvivex.App.Forms.sp;

@@ -210,7 +210,7 @@ public partial class FrmSaleOrder : BaseForm
 
     private async Task<bool> AddProductRowsAsync()
     {
-        var selector = new FrmSpProductSelector(_warehouses, _prices, AppEnums.InvoiceType.SalesInvoiceParse);
+        var selector = new FrmSpProductSelector(_warehouses, _prices, AppEnums.InvoiceType.Sale);
         if (await FormDialogHelper.ShowDialogAsync(selector, this) == DialogResult.OK)
         {
             try

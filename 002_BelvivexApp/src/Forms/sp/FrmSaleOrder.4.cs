@@ -11,26 +11,15 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using ClosedXML.Excel;
-using Belvivex.App.BS.Rd;
 using Belvivex.App.Dtos;
-using Belvivex.App.Dtos.Common;
-using Belvivex.App.Forms.Am;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Common.Selector;
-using Belvivex.App.Forms.Custom;
-using Belvivex.App.Messaging;
-using Belvivex.App.Models;
 using Belvivex.App.Services;
-using Belvivex.App.Services.InventoryService;
 using Belvivex.App.Services.prs;
 using Belvivex.App.Utilities;
-using Belvivex.App.Utilities.Exceptions;
-using Belvivex.App.Utilities.GeneralUtility;
-using Belvivex.App.Utilities.hlp;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
-using WindowsFormsApp1;
 
 namespace Belvivex.App.Forms.sp
 {

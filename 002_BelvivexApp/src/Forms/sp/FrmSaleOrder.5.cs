@@ -1,23 +1,15 @@
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Modules.LookupSelectors.Services;
 using Belvivex.App.Modules.ProductPickers.Forms;
-using Belvivex.App.Modules.ProductPickers.Services;
-using Belvivex.App.Services.dat;
-using Belvivex.App.Services.fi;
 using Belvivex.App.Services.prs;
 using Belvivex.App.Services.sp;
-using Belvivex.App.Sps.Dtos;
 using Belvivex.App.Utilities;
-using Belvivex.App.Utilities.Database;
 using Belvivex.App.Dtos;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.ViewModels;
 using Belvivex.App.ViewModels.Sp;
-using Belvivex.Core.Common;
 using Belvivex.Core.Data;
-using Belvivex.Core.Data.Enums;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
 

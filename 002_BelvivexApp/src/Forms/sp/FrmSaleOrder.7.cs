@@ -7,7 +7,6 @@ using Belvivex.Core.Dtos;
 using Microsoft.EntityFrameworkCore;
 using System.Data;
 using System.Windows;
-using TaxCollectData.Library.Application.IdentityServices.Commands.SendOrderReport;
 using Button = System.Windows.Forms.Button;
 using Control = System.Windows.Forms.Control;
 using MessageBox = System.Windows.Forms.MessageBox;

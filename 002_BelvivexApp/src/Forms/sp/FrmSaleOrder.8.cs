@@ -1,10 +1,5 @@
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Helpers;
-using Belvivex.App.Interfaces;
-using Belvivex.App.Managers;
-using Belvivex.App.BaseClasses;
 using Belvivex.App.ViewModels.Sp;
-using Belvivex.App.Models;
 using Belvivex.App.Extensions;
 using Belvivex.App.Modules.PrintModule.Forms;
 using Belvivex.App.Modules.PrintModule.Services;
@@ -14,8 +9,6 @@ using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Data.Services;
-using Belvivex.Core.Enums;
 using Belvivex.Core.Data;
 using Microsoft.EntityFrameworkCore;
 

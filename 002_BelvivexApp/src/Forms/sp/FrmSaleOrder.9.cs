@@ -1,11 +1,7 @@
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Models.Common;
-using Belvivex.App.Resources;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.ViewModels.Sp;
-using QuestPDF.Fluent;
-using QuestPDF.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -17,13 +13,7 @@ using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
 using Microsoft.EntityFrameworkCore;
-using Belvivex.App.Dtos.Statics;
-using Belvivex.App.Forms.Cm;
-using Belvivex.App.Utilities.Mappers;
-using TaxCollectData.Library;
 using ClosedXML.Excel;
-using Belvivex.App.Utilities.Services;
-using Belvivex.App.ViewModels.Cm;
 
 namespace Belvivex.App.Forms.sp
 {

@@ -3,7 +3,6 @@ using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Settings;
 using Belvivex.App.Forms.sp.OrderPaymentMaturity;
 using Belvivex.App.Modules.ProductPickers.Forms;
 using Belvivex.App.Modules.PrintModule.Services;
@@ -11,7 +10,6 @@ using Belvivex.App.Services.prd;
 using Belvivex.App.Services.sp;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Cache;
-using Belvivex.App.Utilities.Events;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Utilities.Theming;
@@ -1260,7 +1258,7 @@ public partial class FrmSaleOrder : BaseForm
         {
             var viewModel = new OrderDetailViewModel();
             viewModel.UpdateFromOrderDetails(detail);
-            viewModel.ProductCode = detail.Product?.Sku;
+            viewModel.ProductCode = detail.Product?.Code;
             if (detail.Unit == null)
             {
                 viewModel.UnitName = "---";

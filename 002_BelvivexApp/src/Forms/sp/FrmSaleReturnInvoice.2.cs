@@ -3,10 +3,8 @@ using Belvivex.App.Properties;
 using Belvivex.App.Utilities.DataGridViewExport;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.ViewModels.Sp;
-using Belvivex.Core.Data.Enums;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
-using QuestPDF.Infrastructure;
 using System.ComponentModel;
 
 namespace Belvivex.App.Forms.sp

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using FastReport;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Modules.ProductPickers.Forms;

@@ -1,14 +1,9 @@
-using Belvivex.App.Constants;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Common.Selector;
-using Belvivex.App.Forms.SH;
 using Belvivex.App.Modules.PrintModule.Forms;
 using Belvivex.App.Modules.PrintModule.Services;
 using Belvivex.App.Modules.ProductPickers.Forms;
-using Belvivex.App.Modules.ProductPickers.Models;
-using Belvivex.App.Modules.ProductPickers.Services;
-using Belvivex.App.Services.Interfaces;
 using Belvivex.App.Services.prs;
 using Belvivex.App.Services.sp;
 using Belvivex.App.Utilities;
@@ -19,7 +14,6 @@ using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Services;
-using Belvivex.Core.Services.Interfaces;
 using Belvivex.Core.Utilities;
 using Microsoft.EntityFrameworkCore;
 using System.Linq.Expressions;
@@ -156,7 +150,7 @@ public partial class FrmSaleReturnInvoice : BaseForm
     {
         try
         {
-            var (success, message) = await _invoiceService.DeleteInvoiceAsync(_invoice.Id, InvoiceType.SaleReturnInvoice);
+            var (success, message) = await _invoiceService.DeleteInvoiceAsync(_invoice.Id, InvoiceType.SaleReturn);
 
             if (success)
             {

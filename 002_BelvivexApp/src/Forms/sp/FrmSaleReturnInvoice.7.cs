@@ -1,20 +1,15 @@
 using System.Data;
 using System.Diagnostics;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Modules.PrintModule.Data;
 using Belvivex.App.Modules.PrintModule.Forms;
-using Belvivex.App.Modules.PrintModule.Models;
 using Belvivex.App.Modules.PrintModule.Utilities;
-using Belvivex.App.Services.Interfaces;
 using Belvivex.App.Utilities;
-using Belvivex.App.Utilities.Common;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
-using TaxCollect.ServiceReference;
 
 namespace Belvivex.App.Forms.sp;
 

@@ -1,23 +1,15 @@
 using Belvivex.App.Controls;
-using Belvivex.App.Dtos.Session;
-using Belvivex.App.Factories.Ac;
-using Belvivex.App.Factories.Ops;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Extensions;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Reports.Prs;
-using Belvivex.App.Localization;
 using Belvivex.App.Modules;
 using Belvivex.App.Modules.ProductPickers.Forms;
-using Belvivex.App.Modules.Sp;
-using Belvivex.App.Models.Sp;
 using Belvivex.App.Modules.PrintModule.Services;
 using Belvivex.App.Services.sp;
-using Belvivex.App.Services.ac;
 using Belvivex.App.Services.ops;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Cache;
-using Belvivex.App.Utilities.Dialogs;
-using Belvivex.App.Utilities.Formatting;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Theming;
 using Belvivex.Core.Data;
@@ -31,8 +23,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using Belvivex.Core.Dtos;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Data.Enums;
-using Belvivex.App.Models.Common;
 
 namespace Belvivex.App.Forms.sp
 {

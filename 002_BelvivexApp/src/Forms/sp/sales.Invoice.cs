@@ -1,4 +1,3 @@
-using Belvivex.App.Actions.Buying;
 using Belvivex.App.Dtos;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Data;

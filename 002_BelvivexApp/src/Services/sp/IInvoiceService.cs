@@ -2,12 +2,9 @@ using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Utilities;
-using Belvivex.Core.Utilities.Text;
-using Belvivex.Core.Utilities.Math;
 
 using Belvivex.App.ViewModels.Sp;
 using Microsoft.EntityFrameworkCore;
-using Belvivex.Resources;
 using static Belvivex.Core.Constants.AppEnums;
 
 namespace Belvivex.App.Services.sp
@@ -25,7 +22,7 @@ namespace Belvivex.App.Services.sp
         /// <param name="invoiceType">نوع فاکتور</param>
         /// <param name="isEditMode">حالت ویرایش (true) یا افزودن (false)</param>
         /// <returns>نتیجه عملیات</returns>
-        Task<(bool Success, long InvoiceId, string Message)> SaveInvoiceAsync(
+        Task<(bool Success, long InvoiceId, string? ErrorMessage)> SaveInvoiceAsync(
             Invoices invoice,
             InvoiceType invoiceType,
             bool isEditMode = false);
@@ -36,7 +33,7 @@ namespace Belvivex.App.Services.sp
         /// <param name="invoiceId">شماره ردیف فاکتور</param>
         /// <param name="invoiceType">نوع فاکتور</param>
         /// <returns>نتیجه عملیات</returns>
-        Task<(bool Success, string Message)> DeleteInvoiceAsync(long invoiceId, InvoiceType invoiceType);
+        Task<(bool Success, string? ErrorMessage)> DeleteInvoiceAsync(long invoiceId, InvoiceType invoiceType);
 
         /// <summary>
         /// دریافت اطلاعات اولیه برای فاکتور جدید

@@ -1,7 +1,6 @@
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Constants;
-using Belvivex.Core.Utilities.Text;
 using Microsoft.EntityFrameworkCore;
 
 namespace Belvivex.App.Services.sp

@@ -2,12 +2,9 @@ using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Utilities;
-using Belvivex.Core.Utilities.Text;
-using Belvivex.Core.Utilities.Math;
 
 using Belvivex.App.ViewModels.Sp;
 using Microsoft.EntityFrameworkCore;
-using Belvivex.Resources;
 
 namespace Belvivex.App.Services.sp
 {
@@ -32,7 +29,7 @@ namespace Belvivex.App.Services.sp
         /// <param name="saleOrder">شیء سفارش فروش (هدر و جزئیات)</param>
         /// <param name="isEditMode">حالت ویرایش (true) یا افزودن (false)</param>
         /// <returns>نتیجه عملیات</returns>
-        Task<(bool Success, long SaleOrderId)> SaveOrderAsync(Orders saleOrder, bool isEditMode = false);
+        Task<(bool Success, long Id)> SaveOrderAsync(Orders saleOrder, bool isEditMode = false);
 
         /// <summary>
         /// بارگذاری سفارش فروش

@@ -128,7 +128,7 @@ public class InvoiceService : IInvoiceService
                     if (!stockDeleteResult.Success)
                     {
                         await transaction.RollbackAsync();
-                        return (false, 0, $"خطا در حذف حواله انبار: {stockDeleteResult.ErrorMessage}");
+                        return (false, 0, $"خطا در حذف حواله انبار: {stockDeleteResult.Message}");
                     }
                 }
 
@@ -140,7 +140,7 @@ public class InvoiceService : IInvoiceService
                 if (!accDocDeleteResult.Success)
                 {
                     await transaction.RollbackAsync();
-                    return (false, 0, $"خطا در حذف سند حسابداری: {accDocDeleteResult.ErrorMessage}");
+                    return (false, 0, $"خطا در حذف سند حسابداری: {accDocDeleteResult.Message}");
                 }
 
                 // Update the existing invoice
@@ -290,7 +290,7 @@ public class InvoiceService : IInvoiceService
                 {
                     // This return leaves the transaction uncommitted, so disposal discards the
                     // deletions made so far.
-                    return (false, $"خطا در حذف حواله انبار: {stockDeleteResult.ErrorMessage}");
+                    return (false, $"خطا در حذف حواله انبار: {stockDeleteResult.Message}");
                 }
             }
 
@@ -302,7 +302,7 @@ public class InvoiceService : IInvoiceService
             if (!accDocDeleteResult.Success)
             {
                 await transaction.RollbackAsync();
-                return (false, $"خطا در حذف سند حسابداری: {accDocDeleteResult.ErrorMessage}");
+                return (false, $"خطا در حذف سند حسابداری: {accDocDeleteResult.Message}");
             }
 
             // Delete invoice details and invoice
@@ -374,7 +374,7 @@ public class InvoiceService : IInvoiceService
         if (invoice.PersonFloatAccountId <= 0)
         {
             // Sales invoices and sales returns get one wording; purchase types get the other.
-            throw new Exception((invoiceType == AppEnums.InvoiceType.SalesInvoice || invoiceType == AppEnums.InvoiceType.SalesReturn
+            throw new Exception((invoiceType == AppEnums.InvoiceType.Sale || invoiceType == AppEnums.InvoiceType.SaleReturn
                 ? "لطفا مشتری"
                 : "لطفا حکم") + " را انتخاب کنید");
         }
@@ -557,7 +557,7 @@ public class InvoiceService : IInvoiceService
         {
             // A number is generated only when none is set. It is taken from the StockDoc series
             // keyed by the invoice type id.
-            invoice.DocNo = await SerialNumberGenerator.GetNextNumberAsync(context, AppEnums.EntityType.StockDoc, invoiceTypeId.ToString());
+            invoice.DocNo = await SerialNumberGenerator.GetNextNumberAsync(context, AppEnums.EntityType.StockDocs, invoiceTypeId.ToString());
         }
 
         // Set audit fields
@@ -642,15 +642,15 @@ public class InvoiceService : IInvoiceService
 
             switch (invoiceType)
             {
-                case AppEnums.InvoiceType.SalesInvoice:
+                case AppEnums.InvoiceType.Sale:
                     (success, document, errorMessage) = await _accountingDocumentService.CreateSalesInvoiceDocumentAsync(context, invoice);
                     break;
 
-                case AppEnums.InvoiceType.PurchaseInvoice:
+                case AppEnums.InvoiceType.Purchase:
                     (success, document, errorMessage) = await _accountingDocumentService.CreatePurchaseInvoiceDocumentAsync(context, invoice);
                     break;
 
-                case AppEnums.InvoiceType.SalesReturn:
+                case AppEnums.InvoiceType.SaleReturn:
                     (success, document, errorMessage) = await _accountingDocumentService.CreateSalesReturnDocumentAsync(context, invoice);
                     break;
 
@@ -710,15 +710,15 @@ public class InvoiceService : IInvoiceService
             // into a failure result.
             switch (invoiceType)
             {
-                case AppEnums.InvoiceType.SalesInvoice:
+                case AppEnums.InvoiceType.Sale:
                     await _stockDocService.CreateFromSalesInvoiceAsync(context, invoice, isEditMode);
                     break;
 
-                case AppEnums.InvoiceType.PurchaseInvoice:
+                case AppEnums.InvoiceType.Purchase:
                     await _stockDocService.CreateFromPurchaseInvoiceAsync(context, invoice, isEditMode);
                     break;
 
-                case AppEnums.InvoiceType.SalesReturn:
+                case AppEnums.InvoiceType.SaleReturn:
                     await _stockDocService.CreateFromSalesReturnAsync(context, invoice, isEditMode);
                     break;
 

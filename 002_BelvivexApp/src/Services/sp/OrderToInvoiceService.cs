@@ -107,7 +107,7 @@ namespace Belvivex.App.Services.sp
             long stockFlowTypeId = 2;
             long recordStatusTypeId = 1;
 
-            var docNo = await SerialNumberGenerator.GetNextNumberAsync(db, AppEnums.EntityType.Invoice, invoiceTypeId.ToString());
+            var docNo = await SerialNumberGenerator.GetNextNumberAsync(db, AppEnums.EntityType.Invoices, invoiceTypeId.ToString());
 
             var entity = new Invoices
             {

@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Dtos;
 using Belvivex.App.Services.prd;
-using Belvivex.App.Services.tr;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Utilities.Ops;
@@ -46,7 +45,7 @@ public class SaleOrderService : ISaleOrderService
         order.DocDate = DateTime.Now;
 
         // The document number is taken when the header is filled, not when the order is saved.
-        order.DocNo = await SerialNumberGenerator.GetNextNumberAsync(context, AppEnums.EntityType.SaleOrder, null);
+        order.DocNo = await SerialNumberGenerator.GetNextNumberAsync(context, AppEnums.EntityType.Orders, null);
 
         order.InsertedBy = Session.Current.UserId;
         // The insert timestamp comes from the database server clock. DocDate above comes from the
@@ -54,8 +53,8 @@ public class SaleOrderService : ISaleOrderService
         order.InsertServerDateTime = DateTimeHelper.GetServerDateTime(context);
         order.UpdateVersion = 1;
         order.RecordStatusTypeId = AppSettingsHolder.CurrentSettings.AutoConfirmSaleOrder
-            ? (long)Core.Constants.AppEnums.RecordStatusType.Confirmed
-            : (long)Core.Constants.AppEnums.RecordStatusType.Provisional;
+            ? (long)Core.Constants.AppEnums.RecordStatus.Certain
+            : (long)Core.Constants.AppEnums.RecordStatus.Uncertain;
     }
 
     /// <summary>
@@ -120,70 +119,70 @@ public class SaleOrderService : ISaleOrderService
                 new DbConstraintRule[]
                 {
                     DbConstraintRuleBuilder.For(
-                        dbConstraintName: "Orders_Warehouse_FromFK",
-                        friendlyMessage: "نمایش ناموجود",
+                        constraintName: "Orders_Warehouse_FromFK",
+                        message: "نمایش ناموجود",
                         title: "انبار نا معتبری یافت شد",
-                        technicalPath: null,
+                        focus: null,
                         icon: MessageBoxIcon.Warning
                     ),
                     DbConstraintRuleBuilder.For(
-                        dbConstraintName: "Orders_PersonFloatAccount_FromFK",
-                        friendlyMessage: "درصد اجرت",
+                        constraintName: "Orders_PersonFloatAccount_FromFK",
+                        message: "درصد اجرت",
                         title: "شناور شخص نا معتبری یافت شد",
-                        technicalPath: null,
+                        focus: null,
                         icon: MessageBoxIcon.Error
                     ),
                     DbConstraintRuleBuilder.For(
-                        dbConstraintName: "OrderDetails_Order_FK",
-                        friendlyMessage: "نمایش ناموجود",
+                        constraintName: "OrderDetails_Order_FK",
+                        message: "نمایش ناموجود",
                         title: "انبار نا معتبری یافت شد",
-                        technicalPath: null,
+                        focus: null,
                         icon: MessageBoxIcon.Error
                     ),
                     DbConstraintRuleBuilder.For(
-                        dbConstraintName: "OrderDetails_Unit_FromFK",
-                        friendlyMessage: "نمایش ناموجود",
+                        constraintName: "OrderDetails_Unit_FromFK",
+                        message: "نمایش ناموجود",
                         title: "واحد نا معتبری یافت شد",
-                        technicalPath: null,
+                        focus: null,
                         icon: MessageBoxIcon.Error
                     ),
                     DbConstraintRuleBuilder.For(
-                        dbConstraintName: "OrderDetails_Product_FromFK",
-                        friendlyMessage: "نمایش ناموجود",
+                        constraintName: "OrderDetails_Product_FromFK",
+                        message: "نمایش ناموجود",
                         title: "کالا نا معتبری یافت شد",
-                        technicalPath: null,
+                        focus: null,
                         icon: MessageBoxIcon.Error
                     ),
                     DbConstraintRuleBuilder.For(
-                        dbConstraintName: "OrderDetails_Order_UQ",
-                        friendlyMessage: "نمایش ناموجود",
+                        constraintName: "OrderDetails_Order_UQ",
+                        message: "نمایش ناموجود",
                         title: "کالا و واحد تکراری یافت شد",
-                        technicalPath: null,
+                        focus: null,
                         icon: MessageBoxIcon.Error
                     ),
                     DbConstraintRuleBuilder.For(
-                        dbConstraintName: "OrderDetails_Quantity_PositiveRequired",
-                        friendlyMessage: "مقدار باید مثبت باشد.",
+                        constraintName: "OrderDetails_Quantity_PositiveRequired",
+                        message: "مقدار باید مثبت باشد.",
                         title: "تعداد نمیتواند صفر یا منفی باشد",
-                        technicalPath: null,
+                        focus: null,
                         icon: MessageBoxIcon.Error
                     ),
                     DbConstraintRuleBuilder.For(
-                        dbConstraintName: "OrderDetails_ProductionLineQuantity_NotExceedQuantity",
-                        friendlyMessage: "تعداد برنامه تولید بیشتر از تعداد اصلی",
+                        constraintName: "OrderDetails_ProductionLineQuantity_NotExceedQuantity",
+                        message: "تعداد برنامه تولید بیشتر از تعداد اصلی",
                         title: "تعداد با خط تولید مطابقت ندارد",
-                        technicalPath: null,
+                        focus: null,
                         icon: MessageBoxIcon.Error
                     ),
                     DbConstraintRuleBuilder.For(
-                        dbConstraintName: "OrderDetails_ProductionLineQuantity_NonNegative",
-                        friendlyMessage: "تعداد برنامه تولید نمیتواند منفی باشد",
+                        constraintName: "OrderDetails_ProductionLineQuantity_NonNegative",
+                        message: "تعداد برنامه تولید نمیتواند منفی باشد",
                         title: "تعداد با خط تولید مطابقت ندارد",
-                        technicalPath: null,
+                        focus: null,
                         icon: MessageBoxIcon.Error
                     )
                 },
-                friendlyContext: $"شماره سفارش: {saleOrder.DocNo}\n" +
+                logContext: $"شماره سفارش: {saleOrder.DocNo}\n" +
                                  $"انبار: {saleOrder.WarehouseId}، شناور شخص: {saleOrder.PersonFloatAccountId}\n" +
                                  $"تعداد: {saleOrder.OrderDetails?.Count}، ویرایش: {isEditMode}، شماره فاکتور: {saleOrder.Id}"
             );
@@ -221,8 +220,8 @@ public class SaleOrderService : ISaleOrderService
         entity.OrderDetails = entity.OrderDetails.OrderBy(x => x.SortIndex).ToList();
         // The status returned follows the current setting, not the value stored on the order.
         entity.RecordStatusTypeId = AppSettingsHolder.CurrentSettings.AutoConfirmSaleOrder
-            ? (long)Core.Constants.AppEnums.RecordStatusType.Confirmed
-            : (long)Core.Constants.AppEnums.RecordStatusType.Provisional;
+            ? (long)Core.Constants.AppEnums.RecordStatus.Certain
+            : (long)Core.Constants.AppEnums.RecordStatus.Uncertain;
 
         return entity;
     }
@@ -260,21 +259,21 @@ public class SaleOrderService : ISaleOrderService
                 new DbConstraintRule[]
                 {
                     DbConstraintRuleBuilder.For(
-                        dbConstraintName: "Invoices_Order_FK",
-                        friendlyMessage: "این سفارش در فاکتور استفاده شده است.",
+                        constraintName: "Invoices_Order_FK",
+                        message: "این سفارش در فاکتور استفاده شده است.",
                         title: "سفارش قابل حذف نیست",
-                        technicalPath: null,
+                        focus: null,
                         icon: MessageBoxIcon.Error
                     ),
                     DbConstraintRuleBuilder.For(
-                        dbConstraintName: "ProductionLines_OrderDetail_FK",
-                        friendlyMessage: "این سفارش در برنامه تولید استفاده شده است.",
+                        constraintName: "ProductionLines_OrderDetail_FK",
+                        message: "این سفارش در برنامه تولید استفاده شده است.",
                         title: "سفارش قابل حذف نیست",
-                        technicalPath: null,
+                        focus: null,
                         icon: MessageBoxIcon.Error
                     )
                 },
-                friendlyContext: $"حذف انبارگردانی شماره {saleOrderId}"
+                logContext: $"حذف انبارگردانی شماره {saleOrderId}"
             );
             return false;
         }

@@ -1,4 +1,4 @@
-using Belvivex.Core.Constants.AppEnums;
+using static Belvivex.Core.Constants.AppEnums;
 using Belvivex.App.Dtos;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
@@ -23,7 +23,7 @@ public static class InvoiceHelper
         // Sales with PurchaseReturn (2).
         switch (invoiceType)
         {
-            case InvoiceType.Sales:
+            case InvoiceType.Sale:
                 posOpType = 1;
                 stockOpType = 2;
                 // The id is looked up by the enum member's name and returned unchecked.
@@ -36,16 +36,16 @@ public static class InvoiceHelper
                 docType = AccDocTypeCache.TryGetId(SystemDocType.PurchaseInvoice.ToString());
                 break;
 
-            case InvoiceType.SellReturn:
+            case InvoiceType.SaleReturn:
                 posOpType = 3;
                 stockOpType = 1;
-                docType = AccDocTypeCache.TryGetId(SystemDocType.CreditNote.ToString());
+                docType = AccDocTypeCache.TryGetId(SystemDocType.SalesReturnInvoice.ToString());
                 break;
 
             case InvoiceType.PurchaseReturn:
                 posOpType = 4;
                 stockOpType = 2;
-                docType = AccDocTypeCache.TryGetId(SystemDocType.DebitNote.ToString());
+                docType = AccDocTypeCache.TryGetId(SystemDocType.PurchaseReturnInvoice.ToString());
                 break;
 
             // Any other value, including an integer cast to InvoiceType, throws instead of

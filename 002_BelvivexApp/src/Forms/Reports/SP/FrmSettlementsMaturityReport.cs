@@ -6,7 +6,6 @@ using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Theming;
 using Belvivex.App.Dtos;
-using QuestPDF.Infrastructure;
 using Microsoft.EntityFrameworkCore;
 using Belvivex.Core.Data.Models;
 using Belvivex.App.Forms.Common;

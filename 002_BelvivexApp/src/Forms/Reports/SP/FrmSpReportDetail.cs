@@ -5,22 +5,15 @@ using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Reports.Prd;
 using Belvivex.App.Forms.Reports.Prs;
 using Belvivex.App.Properties;
-using Belvivex.App.Repositories;
-using Belvivex.App.Repositories.Company;
-using Belvivex.App.Repositories.Reports.FlatSales;
 using Belvivex.App.Services;
-using Belvivex.App.Services.Contracts;
 using Belvivex.App.Utilities;
-using Belvivex.App.Utilities.Common;
 using Belvivex.App.Utilities.DataGridViewExport;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Utilities.Theming;
-using Belvivex.App.ViewModels.Reports;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
-using QuestPDF.Infrastructure;
 
 namespace Belvivex.App.Forms.Reports.SP;
 

@@ -1,7 +1,5 @@
 using Belvivex.App.Dtos;
-using Belvivex.App.Exceptions;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Constants;
 using Belvivex.App.Properties;
 using Belvivex.App.Services;
 using Belvivex.App.Utilities.Helpers;

@@ -3,12 +3,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Dialogs;
-using Belvivex.App.Helpers;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Services.Orders.Services;
 using Microsoft.EntityFrameworkCore;
 
 namespace Belvivex.App.Forms.sp.OrderPaymentMaturity;

@@ -601,5 +601,49 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
             ResumeLayout(false);
             PerformLayout();
         }
+
+        private System.Windows.Forms.Button btnConfirm;
+
+        private System.Windows.Forms.TextBox txtInfo1;
+        private System.Windows.Forms.TextBox txtSummary2;
+        private System.Windows.Forms.TextBox txtTotal1;
+        private System.Windows.Forms.TextBox txtTotal2;
+        private System.Windows.Forms.Label lblInfo1;
+        private System.Windows.Forms.Label lblTotal2;
+        private System.Windows.Forms.Label lblTotal1;
+        private System.Windows.Forms.Label lblSummary1;
+        private System.Windows.Forms.TextBox txtTotal3;
+        private System.Windows.Forms.TextBox txtTotal4;
+        private System.Windows.Forms.TextBox txtSummary3;
+        private System.Windows.Forms.Button btnAddSecond;
+        private System.Windows.Forms.Button btnRefreshGrid;
+        private System.Windows.Forms.Label lblSummary3;
+        private System.Windows.Forms.TextBox txtSummary1;
+        private System.Windows.Forms.Label lblSummary2;
+        private System.Windows.Forms.Label lblTotal3;
+        private System.Windows.Forms.Label lblTotal4;
+        private System.Windows.Forms.Label lblInfo2;
+        private System.Windows.Forms.TextBox txtInfo2;
+        private System.Windows.Forms.Label lblTitle;
+        private System.Windows.Forms.Button btnAddFirst;
+        private Belvivex.App.Controls.DataGridViewTotals dgvItems;
+        private System.Windows.Forms.Label lblTitleRight;
+        private System.Windows.Forms.TextBox txtNewValue;
+        private System.Windows.Forms.Label lblGridCaption;
+        private System.Windows.Forms.Button btnCalendar;
+        private System.Windows.Forms.MaskedTextBox mtbDate2;
+        private System.Windows.Forms.Label lblDate1;
+        private System.Windows.Forms.MaskedTextBox mtbDate1;
+        private System.Windows.Forms.Button btnRefreshValue;
+        private System.Windows.Forms.CheckBox chkCurrentFlag;
+        private System.Windows.Forms.Label lblNote;
+        private System.Windows.Forms.TextBox txtNote;
+        private System.Windows.Forms.ToolTip toolTip;
+        private System.Windows.Forms.Label lblCurrentValue;
+        private System.Windows.Forms.TextBox txtCurrentValue;
+        private System.Windows.Forms.Label lblNewValue;
+        private System.Windows.Forms.CheckBox chkOption;
+        private System.Windows.Forms.Label lblSection;
+        private System.Windows.Forms.Label lblOrderInfo;
     }
 }

@@ -6,14 +6,8 @@ using System.Windows.Forms;
 using Microsoft.Data.SqlClient;
 using Microsoft.EntityFrameworkCore;
 using Belvivex;
-using Belvivex.Data.Models;
 using Belvivex.App.Controls;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Utility;
-using Belvivex.App.Forms.sp.SaleInvoices; 
-using BelvivexDataAccessLayer;
-using Belvivex.SmsSender;
-using Belvivex.SmsSender.Model;
 namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
 {
     partial class FrmInvoiceSettlementPanel

@@ -1,10 +1,8 @@
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.acc.AccountigSelector;
-using Belvivex.App.Dtos.Query;
 using Belvivex.App.Dtos;
 using Belvivex.App.Services.acc;
 using Belvivex.App.Utilities.Cache;
-using Belvivex.App.Utilities.Converters;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Utilities.Ops;
@@ -266,7 +264,7 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
                     // A new settlement gets the next serial number for settlement documents. The
                     // user can still change it, and a duplicate is reported through the constraint
                     // rules on save.
-                    txtDoc.Text = await SerialNumberGenerator.GetNextNumberAsync(dbContext, AppEnums.EntityType.InvoiceSettlement);
+                    txtDoc.Text = await SerialNumberGenerator.GetNextNumberAsync(dbContext, AppEnums.EntityType.InvoiceSettlements);
 
                     txtDate.Text = DateTimeHelper.GetCurrentPersianDate();
                     txtReason.Text = _settlementType switch

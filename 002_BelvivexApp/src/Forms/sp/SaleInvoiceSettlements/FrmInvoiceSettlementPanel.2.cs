@@ -1,12 +1,5 @@
 using Belvivex.App.Controls;
-using Belvivex.App.Core;
-using Belvivex.App.Data;
-using Belvivex.App.Data.dbIpp;
-using Belvivex.App.Data.dbKbd;
-using Belvivex.App.Data.using_System;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Utils;
-using Belvivex.Services.Data.dbTcp;
 using System;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;

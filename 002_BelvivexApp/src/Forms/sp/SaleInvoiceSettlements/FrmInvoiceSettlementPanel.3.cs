@@ -1,15 +1,12 @@
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.sp.Customers;
-using Belvivex.App.Interfaces;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Utilities.Sp;
 using Belvivex.Core.Constants;
-using Belvivex.Core.Constants.AppEnums;
+using static Belvivex.Core.Constants.AppEnums;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Resources;
 using Microsoft.EntityFrameworkCore;
 
 namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements

@@ -3,16 +3,11 @@ using Microsoft.EntityFrameworkCore;
 using PhoneNumbers;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
-using Belvivex.Core.Data.GenericClasses;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Data.Services;
 using Belvivex.App.Dtos;
-using Belvivex.App.Dtos.Request;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Services;
-using Belvivex.App.Services.Utilities;
-using Belvivex.App.Services.Utilities.Excel;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using static Belvivex.Core.Constants.AppEnums;
 using static Belvivex.Core.Utility.Helpers.Utils;
 

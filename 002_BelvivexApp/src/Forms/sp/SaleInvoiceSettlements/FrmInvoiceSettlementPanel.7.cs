@@ -1,7 +1,6 @@
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Data;
-using Belvivex.App.Resources;
 using Microsoft.EntityFrameworkCore;
 using System.Linq.Expressions;
 using System.Runtime.ExceptionServices;

@@ -1,19 +1,10 @@
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.sp.InvoiceSettlements;
 using Belvivex.App.Forms.sp.SaleInvoiceSettlements;
-using Belvivex.App.Forms.Sp.SupplierPaymentRequests;
-using Belvivex.App.Helpers;
-using Belvivex.App.Resources.common;
-using Belvivex.App.Resources.sp;
 using Belvivex.App.Services.sp;
-using Belvivex.App.Services.sp.InvoiceSettlements;
-using Belvivex.App.Services.sp.SaleInvoiceSettlements;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.App.Utilities.Wrappers;
 using Belvivex.Core.Data;
-using Belvivex.Core.Data.ViewModel;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
 

@@ -1,14 +1,8 @@
-using Belvivex.App.Dtos.Map.Report;
-using Belvivex.App.Dtos.Session;
-using Belvivex.App.Dtos.Sp.SaleInvoiceSettlements;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Services.AccountingServices;
 using Belvivex.App.Utilities;
-using Belvivex.App.Utilities.Extensions;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.App.Utilities.SaleInvoices;
-using Belvivex.App.Utilities.SaleInvoices.QueryUtils;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;

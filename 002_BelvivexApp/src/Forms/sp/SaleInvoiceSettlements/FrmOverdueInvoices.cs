@@ -1,7 +1,6 @@
 using Microsoft.EntityFrameworkCore;
-using QuestPDF.Infrastructure;
 using Belvivex.App.Controls;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Reports.Prs;
 using Belvivex.App.Modules.PrintModule.Services;

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Belvivex.App.Dtos;
-using Belvivex.App.Dtos.QueryStringData;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.Helpers;
 
@@ -303,4 +302,6 @@ partial class FrmSettlementAllocationAmount
 		pnlButtons.ResumeLayout(false);
 		ResumeLayout(false);
 	}
+
+	private Padding Padding;
 }

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Belvivex.App.Dtos;
-using Belvivex.App.Dtos.QueryStringData;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Data.Models;

@@ -2,16 +2,10 @@ using System;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Belvivex.App.Data;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.People.Customers;
 using Belvivex.App.Services;
-using Belvivex.App.Services.Settlement;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Constants;
-using Belvivex.Core.Entities.InvoiceSettlement;
-using Belvivex.Core.Entities.Organization;
-using Belvivex.Core.Entities.Sale;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Win32;
 

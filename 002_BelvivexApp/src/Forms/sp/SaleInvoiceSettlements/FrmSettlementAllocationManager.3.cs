@@ -473,4 +473,33 @@ public partial class FrmSettlementAllocationManager : Belvivex.App.Forms.Common.
         this.ResumeLayout(false);
     }
 
+    private System.Windows.Forms.Button btnSave;
+    private System.Windows.Forms.Button btnCancel;
+    private Belvivex.App.Controls.BaseToolbar toolbarTop;
+    private System.Windows.Forms.TableLayoutPanel tableLayoutPanelLeft;
+    private System.Windows.Forms.DataGridView dgvPending;
+    private System.Windows.Forms.TextBox txtLeftSummary;
+    private System.Windows.Forms.Panel pnlLeftHeader;
+    private System.Windows.Forms.Label lblLeftHeader;
+    private System.Windows.Forms.TableLayoutPanel tableLayoutPanelRight;
+    private System.Windows.Forms.DataGridView dgvAllocated;
+    private System.Windows.Forms.TextBox txtRightSummary;
+    private System.Windows.Forms.Panel pnlRightHeader;
+    private System.Windows.Forms.Label lblRightHeader;
+    private System.Windows.Forms.TableLayoutPanel tableLayoutPanelTop;
+    private System.Windows.Forms.Label lblTotalCharactor;
+    private System.Windows.Forms.Label lblNoCharactor;
+    private System.Windows.Forms.Label lblTotalSettlement;
+    private System.Windows.Forms.Label lblNoSettlement;
+    private System.Windows.Forms.Label lblCount;
+    private System.Windows.Forms.Label lblCountSettlement;
+    private System.Windows.Forms.Label lblTotalEntries;
+    private System.Windows.Forms.Label lblNoEntries;
+    private System.Windows.Forms.Label lblTotal;
+    private System.Windows.Forms.ProgressBar progressBar;
+    private System.Windows.Forms.Panel panelBottom;
+    private System.Windows.Forms.Button btnSubmit;
+    private System.Windows.Forms.Panel panelContent;
+    private System.Windows.Forms.Panel panelToolbar;
+
 }

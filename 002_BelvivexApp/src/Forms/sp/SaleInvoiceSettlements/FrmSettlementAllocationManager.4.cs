@@ -1,12 +1,10 @@
 using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Controls;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Models.ViewModels;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
-using Belvivex.Core.UnitOfWork;
 
 namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements;
 

@@ -1,14 +1,9 @@
 using Microsoft.EntityFrameworkCore;
 using Belvivex.Core.Data;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Services.sp.InvoiceSettlements;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Localization;
 using Belvivex.App.Dtos;
 using Belvivex.Core.Constants;
-using Belvivex.Core.UI.Components;
-using Belvivex.App.Forms.Shared;
-using Belvivex.App.Services.ss.FloatAccount;
 using Belvivex.App.Utilities.Logger;
 
 namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements

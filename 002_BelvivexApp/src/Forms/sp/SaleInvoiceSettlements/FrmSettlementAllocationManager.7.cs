@@ -2,9 +2,6 @@ using System.Windows.Forms;
 using Microsoft.Data.SqlClient;
 
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.maF;
-using Belvivex.App.Forms.sp.dd.Invoice;
-using Belvivex.App.Helpers;
 using Belvivex.Core.Data;
 using Microsoft.EntityFrameworkCore;
 

@@ -51,7 +51,7 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
                     SettlementAmount = amount,
                     DocDate = DateTime.Now,
                     EffectiveDate = effectiveDate,
-                    DocNo = await SerialNumberGenerator.GetNextNumberAsync(db, AppEnums.EntityType.SaleInvoiceSettlement, null),
+                    DocNo = await SerialNumberGenerator.GetNextNumberAsync(db, AppEnums.EntityType.InvoiceSettlements, null),
 
                     DocReason = GetDocReason(sourceTypeId, invoice.DocNo),
 

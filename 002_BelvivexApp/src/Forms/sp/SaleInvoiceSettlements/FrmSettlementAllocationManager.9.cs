@@ -7,14 +7,13 @@ using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using ClosedXML.Excel;
-using QuestPDF.Fluent;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Data;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.Logger;
 
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 
 /// <summary>
 /// مدیریت تخصیص تسویه فاکتور

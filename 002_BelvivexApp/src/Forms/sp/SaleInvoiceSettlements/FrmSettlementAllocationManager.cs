@@ -1,6 +1,5 @@
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
-using Belvivex.Core.Serializers;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -10,9 +9,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.sp.People;
-using Belvivex.App.Helpers;
-using Belvivex.App.Localization;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Controls;

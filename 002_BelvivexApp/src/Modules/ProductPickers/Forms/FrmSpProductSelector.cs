@@ -757,6 +757,7 @@ public class FrmSpProductSelector : BaseForm
                 SelectionResults.Add(new SpProductSelectionResult
                 {
                     ProductId = productId,
+                    ProductTitle = product.ProductName,
                     UnitId = unitId,
                     UnitName = unit.UnitName ?? UiStrings.DefaultText(),
                     MainUnitId = product.MainUnitId,

@@ -1,0 +1,80 @@
+namespace Belvivex.App.Forms.sp.OrderPaymentMaturity;
+
+/// <summary>
+/// Text table of FrmOrderMaturitySelector.cs; each entry returns its own name.
+/// </summary>
+internal static class ResourceCode
+{
+    public static string Loading => nameof(Loading);
+    public static string OrderMaturitySelectorTitle => nameof(OrderMaturitySelectorTitle);
+    public static string OrderPaymentMaturityNew => nameof(OrderPaymentMaturityNew);
+    public static string OrderPaymentMaturityDelete => nameof(OrderPaymentMaturityDelete);
+    public static string OrderPaymentMaturityReview => nameof(OrderPaymentMaturityReview);
+    public static string OrderPaymentMaturityEdit => nameof(OrderPaymentMaturityEdit);
+    public static string OrderPaymentMaturityPreview => nameof(OrderPaymentMaturityPreview);
+    public static string FColId => nameof(FColId);
+    public static string FColRowNumber => nameof(FColRowNumber);
+    public static string SColRowNumber => nameof(SColRowNumber);
+    public static string SColId => nameof(SColId);
+    public static string FColMaturityDate => nameof(FColMaturityDate);
+    public static string SColMaturityDate => nameof(SColMaturityDate);
+    public static string FColMaturityDays => nameof(FColMaturityDays);
+    public static string SColMaturityDays => nameof(SColMaturityDays);
+    public static string FColAmount => nameof(FColAmount);
+    public static string SColAmount => nameof(SColAmount);
+    public static string YSzN => nameof(YSzN);
+    public static string FColIsActive => nameof(FColIsActive);
+    public static string SColIsActive => nameof(SColIsActive);
+    public static string FColInsertDate => nameof(FColInsertDate);
+    public static string SColInsertDate => nameof(SColInsertDate);
+    public static string FColUpdateDate => nameof(FColUpdateDate);
+    public static string SColUpdateDate => nameof(SColUpdateDate);
+    public static string FColInsertedBy => nameof(FColInsertedBy);
+    public static string SColInsertedBy => nameof(SColInsertedBy);
+    public static string FColUpdatedBy => nameof(FColUpdatedBy);
+    public static string SColUpdatedBy => nameof(SColUpdatedBy);
+    public static string FColDetailCount => nameof(FColDetailCount);
+    public static string FColPrint => nameof(FColPrint);
+    public static string SColPrint => nameof(SColPrint);
+    public static string YesRes => nameof(YesRes);
+    public static string NoRes => nameof(NoRes);
+    public static string NoValue => nameof(NoValue);
+    public static string PrintRow => nameof(PrintRow);
+    public static string Print => nameof(Print);
+    public static string AddMaturity => nameof(AddMaturity);
+    public static string ReviewMaturity => nameof(ReviewMaturity);
+    public static string EditMaturity => nameof(EditMaturity);
+    public static string DeleteMaturity => nameof(DeleteMaturity);
+    public static string PrintClick => nameof(PrintClick);
+    public static string PrintVouchers => nameof(PrintVouchers);
+    public static string Refresh => nameof(Refresh);
+    public static string SearchMaturity => nameof(SearchMaturity);
+    public static string Calibri => nameof(Calibri);
+    public static string ArialUnicodeMS => nameof(ArialUnicodeMS);
+    public static string FColGrid => nameof(FColGrid);
+    public static string CmsCell => nameof(CmsCell);
+    public static string TsmiCopyRowId => nameof(TsmiCopyRowId);
+    public static string ContextMenuCopyRowId => nameof(ContextMenuCopyRowId);
+    public static string FColIcon => nameof(FColIcon);
+    public static string TsMain => nameof(TsMain);
+    public static string ConsoleMenu => nameof(ConsoleMenu);
+    public static string TsbBankBranchNewImage => nameof(TsbBankBranchNewImage);
+    public static string TsbBankBranchNew => nameof(TsbBankBranchNew);
+    public static string TsbClose => nameof(TsbClose);
+    public static string Close => nameof(Close);
+    public static string ToolTipClose => nameof(ToolTipClose);
+    public static string TsbDelete => nameof(TsbDelete);
+    public static string TsbReview => nameof(TsbReview);
+    public static string TsbEdit => nameof(TsbEdit);
+    public static string TsbPreview => nameof(TsbPreview);
+    public static string PreviewText => nameof(PreviewText);
+    public static string ToolTipPreview => nameof(ToolTipPreview);
+    public static string TsbRefresh => nameof(TsbRefresh);
+    public static string RefreshText => nameof(RefreshText);
+    public static string TslSearch => nameof(TslSearch);
+    public static string Search => nameof(Search);
+    public static string TstbSearch => nameof(TstbSearch);
+    public static string FColIcon1 => nameof(FColIcon1);
+    public static string FrmOrderMaturitySelector => nameof(FrmOrderMaturitySelector);
+    public static string FrmParentOrderMaturityDialog => nameof(FrmParentOrderMaturityDialog);
+}
