@@ -5,6 +5,7 @@ using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Reports.Prs;
 using Belvivex.App.Modules;
 using Belvivex.App.Modules.ProductPickers.Forms;
+using Belvivex.App.Localization;
 using Belvivex.App.Modules.PrintModule.Services;
 using Belvivex.App.Services.sp;
 using Belvivex.App.Services.ops;

@@ -2,6 +2,7 @@ using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
 using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
+using Belvivex.App.Localization;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.DataGridViewExport;
 using Belvivex.App.Utilities.Helpers;

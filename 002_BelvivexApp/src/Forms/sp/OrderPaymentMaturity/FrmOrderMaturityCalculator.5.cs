@@ -1,5 +1,6 @@
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
+using Belvivex.App.Localization;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Utilities.Sp;

@@ -598,9 +598,9 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
                // Settled. Example with payable 1,000: 0 is Unsettled, 400 is PartiallySettled,
                // 1,000 or 1,200 is Settled.
                if (settledAmount <= 0)
-                    return AppEnums.InvoiceSettlementStatus.Unsettled;
+                    return AppEnums.InvoiceSettlementStatus.Pending;
                else if (settledAmount >= totalAmount)
-                    return AppEnums.InvoiceSettlementStatus.Settled;
+                    return AppEnums.InvoiceSettlementStatus.FullySettled;
                else
                     return AppEnums.InvoiceSettlementStatus.PartiallySettled;
           }

@@ -657,11 +657,11 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
             // had.
             switch (vm.SettlementStatus)
             {
-                case AppEnums.InvoiceSettlementStatus.NotSettled:
+                case AppEnums.InvoiceSettlementStatus.Pending:
                     row.DefaultCellStyle.BackColor = Session.CurrentTheme.DangerBackColor;
                     break;
 
-                case AppEnums.InvoiceSettlementStatus.PartlySettled:
+                case AppEnums.InvoiceSettlementStatus.PartiallySettled:
                     row.DefaultCellStyle.BackColor = Session.CurrentTheme.WarningBackColor;
                     break;
 

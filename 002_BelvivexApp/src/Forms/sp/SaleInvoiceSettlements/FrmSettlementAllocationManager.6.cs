@@ -41,7 +41,7 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
                 item.RemainingAmount = item.TotalAmount - item.SettledAmount;
                 // Anything paid in full or beyond counts as Settled. For example, total 100 and
                 // settled 40 leaves 60, which is PartiallySettled; nothing settled is Outstanding.
-                item.SettlementStatus = item.RemainingAmount <= 0 ? AppEnums.InvoiceSettlementStatus.Settled : item.SettledAmount > 0 ? AppEnums.InvoiceSettlementStatus.PartiallySettled : AppEnums.InvoiceSettlementStatus.Outstanding;
+                item.SettlementStatus = item.RemainingAmount <= 0 ? AppEnums.InvoiceSettlementStatus.FullySettled : item.SettledAmount > 0 ? AppEnums.InvoiceSettlementStatus.PartiallySettled : AppEnums.InvoiceSettlementStatus.Pending;
             }
 
             // Sorted in memory, oldest document date first.

@@ -12,6 +12,7 @@ using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Controls;
+using Belvivex.App.Localization;
 using static Belvivex.Core.Constants.AppEnums;
 
 namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements

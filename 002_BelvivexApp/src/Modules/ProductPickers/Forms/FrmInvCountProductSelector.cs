@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Drawing;
 using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Dtos;
+using Belvivex.App.Localization;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Modules.ProductPickers.Helpers;
 using Belvivex.App.Modules.ProductPickers.ViewModels;

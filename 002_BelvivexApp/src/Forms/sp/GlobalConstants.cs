@@ -1,0 +1,9 @@
+namespace Belvivex.App.Forms.sp;
+
+/// <summary>
+/// Text table of FrmSaleInvoice.3.cs; each entry returns its own name.
+/// </summary>
+internal static class GlobalConstants
+{
+    public static string UnknownKey => nameof(UnknownKey);
+}

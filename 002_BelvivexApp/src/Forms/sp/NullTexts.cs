@@ -1,0 +1,9 @@
+namespace Belvivex.App.Forms.sp;
+
+/// <summary>
+/// Text table of sales.Invoice.cs; each entry returns its own name.
+/// </summary>
+internal static class NullTexts
+{
+    public static string NullString => nameof(NullString);
+}

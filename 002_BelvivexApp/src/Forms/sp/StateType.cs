@@ -1,0 +1,9 @@
+namespace Belvivex.App.Forms.sp;
+
+/// <summary>
+/// Text table of FrmPurchaseInvoice.cs; each entry returns its own name.
+/// </summary>
+internal static class StateType
+{
+    public static string aNM => nameof(aNM);
+}
