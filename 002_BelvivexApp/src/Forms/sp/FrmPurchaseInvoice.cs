@@ -446,7 +446,7 @@ public partial class FrmPurchaseInvoice : BaseForm
         // same position.
         string[] columnNames = [MessagesTexts.Be(), MessagesTexts.Bf()];
         string[] defaultRates = [AppSettingsHolder.CurrentSettings.DefaultDiscountRate.ToString(), AppSettingsHolder.CurrentSettings.DefaultVatRate.ToString()];
-        Image[] icons = [Resources.Add24x24, Resources.Add24x24];
+        Image[] icons = [Properties.Resources.Add24x24, Properties.Resources.Add24x24];
         // ایجاد Helper و فعال‌سازی قابلیت درصد برای هر دو ستون
         aEs = new DataGridViewPercentAdder(
             this.aem,

@@ -163,7 +163,7 @@ namespace Belvivex.App.Forms.sp
                 AppSettingsHolder.CurrentSettings.DefaultDiscountRate.ToString(),
                 AppSettingsHolder.CurrentSettings.DefaultVatRate.ToString()
             };
-            Image[] icons = { Resources.Add24x24, Resources.Add24x24 };
+            Image[] icons = { Properties.Resources.Add24x24, Properties.Resources.Add24x24 };
 
             afR = new DataGridViewPercentAdder(aGK, afK, ApplyBulkPercentToDetails, () => Task.CompletedTask);
             afR.EnablePercentColumns(percentColumns, icons, defaultValues);

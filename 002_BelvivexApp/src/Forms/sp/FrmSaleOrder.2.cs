@@ -159,8 +159,8 @@ public partial class FrmSaleOrder : BaseForm
         ];
         Image[] icons =
         [
-            Resources.Add24x24,
-            Resources.Add24x24
+            Properties.Resources.Add24x24,
+            Properties.Resources.Add24x24
         ];
         agJ = new DataGridViewPercentAdder(ago, agc, ApplyPercentToAll,
             async delegate { await App.Forms.Logic.SpLogic.SpLogic.ActivateProductTotalColumns(); });

@@ -108,7 +108,7 @@ namespace Belvivex.App.Forms.sp
         {
             string[] names = { "DiscountPercent", "TaxPercent" };
             string[] defaults = { AppSettingsHolder.CurrentSettings.DefaultDiscountRate.ToString(), AppSettingsHolder.CurrentSettings.DefaultVatRate.ToString() };
-            Image?[] icons = { Resources.Add24x24, Resources.Add24x24 };
+            Image?[] icons = { Properties.Resources.Add24x24, Properties.Resources.Add24x24 };
             ahB = new DataGridViewPercentAdder(ahU, aHV, AddPercentToGridValue, () => Task.CompletedTask);
             ahB.EnablePercentColumns(names, icons, defaults);
         }

@@ -90,7 +90,7 @@ public partial class FrmSpReportDetail : BaseForm
         }
         catch (Exception ex)
         {
-            AppLogger.LogError(ex, $@"{Resources.GlobalErrorTitle}");
+            AppLogger.LogError(ex, $@"{Properties.Resources.GlobalErrorTitle}");
             if (!IsDisposed && IsHandleCreated)
                 CustomMessageBox.Show($"خطا در بارگذاری داده‌ها: {ex.Message}",
                     @"خطا", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -141,7 +141,7 @@ public partial class FrmSpReportDetail : BaseForm
             dgvReport.DataSource = null;
         }
 
-        FrmMain.ShowMarqueeProgress(true, Resources.ReportPleaseWait);
+        FrmMain.ShowMarqueeProgress(true, Properties.Resources.ReportPleaseWait);
         // Returns to the message loop so the cleared grid and the progress bar can paint before
         // the query starts.
         await Task.Yield();
@@ -345,7 +345,7 @@ public partial class FrmSpReportDetail : BaseForm
         }
         catch (Exception ex)
         {
-            AppLogger.LogError(ex, Resources.GlobalErrorTitle);
+            AppLogger.LogError(ex, Properties.Resources.GlobalErrorTitle);
             // Errors from a superseded load are logged but not shown.
             if (!IsDisposed && _refreshCts == cts)
                 CustomMessageBox.Show($@"خطا در دریافت گزارش: {ex.Message}", @"خطا",
@@ -659,7 +659,7 @@ public partial class FrmSpReportDetail : BaseForm
         warehouses.Insert(0, new WarehouseDto
         {
             Id = 0,
-            Name = Resources.ReportSelectAll
+            Name = Properties.Resources.ReportSelectAll
         });
 
         cboWarehouse.DataSource = warehouses;
@@ -703,7 +703,7 @@ public partial class FrmSpReportDetail : BaseForm
         products.Insert(0, new ProductDto
         {
             Id = 0,
-            Name = Resources.ReportSelectAll
+            Name = Properties.Resources.ReportSelectAll
         });
 
         cboProductName.DataSource = products;

@@ -1466,7 +1466,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
             txtRemainingAmount.TabIndex = 25;
 
             btnApplySuggestion.BackColor = Color.Transparent;
-            btnApplySuggestion.BackgroundImage = Resources.Add24x24;
+            btnApplySuggestion.BackgroundImage = Properties.Resources.Add24x24;
             btnApplySuggestion.BackgroundImageLayout = ImageLayout.None;
             btnApplySuggestion.FlatAppearance.BorderSize = 0;
             btnApplySuggestion.FlatStyle = FlatStyle.Flat;
@@ -1482,7 +1482,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
             btnApplySuggestion.UseVisualStyleBackColor = false;
 
             btnRefresh.BackColor = Color.Transparent;
-            btnRefresh.BackgroundImage = Resources.Refresh24x24;
+            btnRefresh.BackgroundImage = Properties.Resources.Refresh24x24;
             btnRefresh.BackgroundImageLayout = ImageLayout.None;
             btnRefresh.FlatAppearance.BorderSize = 0;
             btnRefresh.FlatStyle = FlatStyle.Flat;

@@ -109,7 +109,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
 
         private (bool Confirmed, decimal SelectedAmount, DateTime SelectedDate, InvoiceSettlementType SelectedPaymentType, string Description) ShowAddRowDialog(decimal maxAmount)
         {
-            using var frm = new BaseForm { Text = Resources.MaturityAddRowDialogTitle, Size = new Size(380, 380), StartPosition = FormStartPosition.CenterParent, FormBorderStyle = FormBorderStyle.Sizable, MaximizeBox = false, MinimizeBox = false };
+            using var frm = new BaseForm { Text = Properties.Resources.MaturityAddRowDialogTitle, Size = new Size(380, 380), StartPosition = FormStartPosition.CenterParent, FormBorderStyle = FormBorderStyle.Sizable, MaximizeBox = false, MinimizeBox = false };
 
             // Stays at the moment the dialog opened unless the date button is pressed.
             DateTime selectedDate = DateTime.Now;
@@ -266,7 +266,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
             // NumericUpDown throws ArgumentOutOfRangeException if the default settlement days
             // setting is outside 1–1825.
             var numTarget = new NumericUpDown { Location = new Point(180, 150), Size = new Size(60, 25), Minimum = 1, Maximum = 1825, Value = AppSettingsHolder.CurrentSettings.DefaultSettellmentDays };
-            var lblPaymentType = new Label { Text = Resources.PaymentType, Location = new Point(25, 190), Size = new Size(150, 25) };
+            var lblPaymentType = new Label { Text = Properties.Resources.PaymentType, Location = new Point(25, 190), Size = new Size(150, 25) };
             var OptionalTypes = Enum.GetValues(typeof(InvoiceSettlementType))
                 .Cast<InvoiceSettlementType>()
                 .Select(c => new { Value = c, Description = AppEnumHelper.GetName(c) })

@@ -92,7 +92,7 @@ public partial class FrmOrderMaturityCalculator : BaseForm
             {
                 await transaction.RollbackAsync();
                 AppLogger.LogError(ex, $"{Resources.p_OromcalId}{orderMaturityCalculationRecord.Id}{Resources.p_OromcalIsAdd1}{isAddMode}");
-                CustomMessageBox.Show($"{Resources.HeaderSaveFailure}{ex.Message}", Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                CustomMessageBox.Show($"{Resources.HeaderSaveFailure}{ex.Message}", Properties.Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
         }
@@ -122,7 +122,7 @@ public partial class FrmOrderMaturityCalculator : BaseForm
         // The placeholder item counts as no signature.
         if (string.IsNullOrEmpty(txtUserSignature.Text) || txtUserSignature.Text == Resources.Select)
         {
-            CustomMessageBox.Show(Resources.txtUserSignature_RequiredFieldEmpty, Resources.Error);
+            CustomMessageBox.Show(Resources.txtUserSignature_RequiredFieldEmpty, Properties.Resources.Error);
             return;
         }
 

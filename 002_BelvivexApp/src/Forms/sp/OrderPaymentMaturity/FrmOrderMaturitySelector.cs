@@ -395,7 +395,7 @@ public class FrmOrderMaturitySelector : BaseForm
 
         m.PaintBackground(m.ClipBounds, true);
 
-        using var icon = Resources.Print_Preview24x24;
+        using var icon = Properties.Resources.Print_Preview24x24;
         if (icon != null)
         {
             // Centers the icon. A cell 50 wide and an image 24 wide give an offset of 13 from the
@@ -956,7 +956,7 @@ public class FrmOrderMaturitySelector : BaseForm
         tsbClose.Alignment = ToolStripItemAlignment.Right;
         tsbClose.BackColor = Color.FromArgb(127, 179, 201);
         tsbClose.ForeColor = Color.FromArgb(26, 46, 53);
-        tsbClose.Image = Resources.Exit24x24;
+        tsbClose.Image = Properties.Resources.Exit24x24;
         tsbClose.ImageTransparentColor = Color.Magenta;
         tsbClose.Margin = new Padding(2);
         tsbClose.Name = ResourceCode.TsbClose;
@@ -970,7 +970,7 @@ public class FrmOrderMaturitySelector : BaseForm
         // 
         tsbDelete.BackColor = Color.FromArgb(127, 179, 201);
         tsbDelete.ForeColor = Color.FromArgb(26, 46, 53);
-        tsbDelete.Image = Resources.Del24x24;
+        tsbDelete.Image = Properties.Resources.Del24x24;
         tsbDelete.ImageTransparentColor = Color.Magenta;
         tsbDelete.Margin = new Padding(2);
         tsbDelete.Name = ResourceCode.TsbDelete;
@@ -982,7 +982,7 @@ public class FrmOrderMaturitySelector : BaseForm
         // 
         tsbReview.BackColor = Color.FromArgb(127, 179, 201);
         tsbReview.ForeColor = Color.FromArgb(26, 46, 53);
-        tsbReview.Image = Resources.Documents24x24;
+        tsbReview.Image = Properties.Resources.Documents24x24;
         tsbReview.ImageTransparentColor = Color.Magenta;
         tsbReview.Name = ResourceCode.TsbReview;
         tsbReview.Size = new Size(29, 32);
@@ -993,7 +993,7 @@ public class FrmOrderMaturitySelector : BaseForm
         // 
         tsbEdit.BackColor = Color.FromArgb(127, 179, 201);
         tsbEdit.ForeColor = Color.FromArgb(26, 46, 53);
-        tsbEdit.Image = Resources.Edit24x24;
+        tsbEdit.Image = Properties.Resources.Edit24x24;
         tsbEdit.ImageTransparentColor = Color.Magenta;
         tsbEdit.Margin = new Padding(2);
         tsbEdit.Name = ResourceCode.TsbEdit;
@@ -1006,7 +1006,7 @@ public class FrmOrderMaturitySelector : BaseForm
         tsbPreview.Alignment = ToolStripItemAlignment.Right;
         tsbPreview.BackColor = Color.FromArgb(127, 179, 201);
         tsbPreview.ForeColor = Color.FromArgb(26, 46, 53);
-        tsbPreview.Image = Resources.Print_Preview24x24;
+        tsbPreview.Image = Properties.Resources.Print_Preview24x24;
         tsbPreview.ImageTransparentColor = Color.Magenta;
         tsbPreview.Margin = new Padding(2);
         tsbPreview.Name = ResourceCode.TsbPreview;
@@ -1021,7 +1021,7 @@ public class FrmOrderMaturitySelector : BaseForm
         tsbRefresh.BackColor = Color.FromArgb(127, 179, 201);
         tsbRefresh.DisplayStyle = ToolStripItemDisplayStyle.Image;
         tsbRefresh.ForeColor = Color.FromArgb(26, 46, 53);
-        tsbRefresh.Image = Resources.Refresh24x24;
+        tsbRefresh.Image = Properties.Resources.Refresh24x24;
         tsbRefresh.ImageTransparentColor = Color.Magenta;
         tsbRefresh.Name = ResourceCode.TsbRefresh;
         tsbRefresh.Size = new Size(29, 32);

@@ -135,13 +135,13 @@ public class FrmInvShiftProductSelector : BaseForm
         ProductPickerHelper.Attach(
             form: this,
             txtSearch: txtSearch,
-            gvProducts: gvProducts,
-            productNameGridColumnName: $"Column{nameof(ProductsViewModel.ProductName)}",
-            isSelectedColumnName: $"Column{nameof(ProductsViewModel.IsSelected)}",
-            productIdColumnName: $"Column{nameof(ProductsViewModel.ProductId)}",
-            onProductSelectionChanged: OnProductSelectionChanged,
-            onProductsLoaded: ClearProductsFilter,
-            onInitialized: ConfirmSelection);
+            grid: gvProducts,
+            productNameColumn: $"Column{nameof(ProductsViewModel.ProductName)}",
+            selectColumn: $"Column{nameof(ProductsViewModel.IsSelected)}",
+            productIdColumn: $"Column{nameof(ProductsViewModel.ProductId)}",
+            onToggleSelection: OnProductSelectionChanged,
+            onClearFilter: ClearProductsFilter,
+            onConfirm: ConfirmSelection);
 
         await LoadProductsAsync();
     }

@@ -83,8 +83,8 @@ public class FrmStockProductSelector : BaseForm
 
         // The headers must be set before SetupSelectedrecordsGrid runs, because the quantity
         // column takes headerQuantity as its header text when it is created.
-        headerQuantity = stockFlowType == AppEnums.StockFlowType.Income ? "الواردة" : "الرصيد";
-        headerDescription = stockFlowType == AppEnums.StockFlowType.Income ? "الزيادة" : "الصادر";
+        headerQuantity = stockFlowType == AppEnums.StockFlowType.IN ? "الواردة" : "الرصيد";
+        headerDescription = stockFlowType == AppEnums.StockFlowType.IN ? "الزيادة" : "الصادر";
 
         Text = "مواد اذن " + headerDescription;
 

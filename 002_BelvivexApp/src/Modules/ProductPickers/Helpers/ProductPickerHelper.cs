@@ -226,7 +226,7 @@ public sealed class ProductPickerHelper
         {
             Name = "btnPickerShortcutHelp",
             Text = "راهنما",
-            BackgroundImage = Resources.Help24x24,
+            BackgroundImage = Properties.Resources.Help24x24,
             BackgroundImageLayout = ImageLayout.None,
             ImageAlign = ContentAlignment.MiddleLeft,
             TextAlign = ContentAlignment.MiddleRight,

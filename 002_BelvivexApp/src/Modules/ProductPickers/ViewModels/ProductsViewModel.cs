@@ -17,6 +17,7 @@ namespace Belvivex.App.Modules.ProductPickers.ViewModels
         public string MainUnitName { get; set; }
         public long DefaultUnitId { get; set; }
         public List<UnitViewModel> Units { get; set; } = new List<UnitViewModel>();
+        public bool IsSelected { get; set; }
     }
 
     public class SelectedProductsViewModel
@@ -37,6 +38,13 @@ namespace Belvivex.App.Modules.ProductPickers.ViewModels
         public decimal StockQuantity { get; set; }
         public decimal RemainingStock { get; set; }
         public List<UnitViewModel> SubUnits { get; set; } = new List<UnitViewModel>();
+        /// <summary>Quantity in the main unit (Quantity x the unit's conversion rate).</summary>
+        public decimal ConvertedQuantity { get; set; }
+        /// <summary>Stock left after the transfer (stock - ConvertedQuantity).</summary>
+        public decimal RemainingAfter { get; set; }
+        /// <summary>ConvertedQuantity x UnitCost.</summary>
+        public decimal TotalCost { get; set; }
+        public bool IsDelete { get; set; }
     }
 
     public class UnitViewModel
