@@ -5,8 +5,8 @@ namespace Belvivex.App.Forms.sp;
 /// </summary>
 internal static class AppFormNames
 {
-    public static string FrmPurchaseInvoice => nameof(FrmPurchaseInvoice);
-    public static string FrmPurchaseInvoiceList => nameof(FrmPurchaseInvoiceList);
-    public static string FrmParties => nameof(FrmParties);
-    public static string FloatAccountWorksheet => nameof(FloatAccountWorksheet);
+    public const string FrmPurchaseInvoice = nameof(FrmPurchaseInvoice);
+    public const string FrmPurchaseInvoiceList = nameof(FrmPurchaseInvoiceList);
+    public const string FrmParties = nameof(FrmParties);
+    public const string FloatAccountWorksheet = nameof(FloatAccountWorksheet);
 }

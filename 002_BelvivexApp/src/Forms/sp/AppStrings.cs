@@ -5,8 +5,8 @@ namespace Belvivex.App.Forms.sp;
 /// </summary>
 internal static class AppStrings
 {
-    public static string NewInvoice => nameof(NewInvoice);
-    public static string EditInvoice => nameof(EditInvoice);
-    public static string Loading => nameof(Loading);
-    public static string Error => nameof(Error);
+    public const string NewInvoice = nameof(NewInvoice);
+    public const string EditInvoice = nameof(EditInvoice);
+    public const string Loading = nameof(Loading);
+    public const string Error = nameof(Error);
 }

@@ -5,23 +5,23 @@ namespace Belvivex.App.Forms.sp;
 /// </summary>
 internal static class ConstantStrings
 {
-    public static string UserUnitName => nameof(UserUnitName);
-    public static string UserQuantity => nameof(UserQuantity);
-    public static string UserUnitPrice => nameof(UserUnitPrice);
-    public static string UserPriceDiscount => nameof(UserPriceDiscount);
-    public static string UserDiscountRate => nameof(UserDiscountRate);
-    public static string UserPriceDiscountTax => nameof(UserPriceDiscountTax);
-    public static string UserAmount => nameof(UserAmount);
-    public static string UserAfterDiscountAmount => nameof(UserAfterDiscountAmount);
-    public static string UserDiscountAmount => nameof(UserDiscountAmount);
-    public static string UserNetAmount => nameof(UserNetAmount);
-    public static string RowNumber => nameof(RowNumber);
-    public static string UserRowNumber => nameof(UserRowNumber);
-    public static string ProductCode => nameof(ProductCode);
-    public static string UserCode => nameof(UserCode);
-    public static string UserProductName => nameof(UserProductName);
-    public static string UserUnit => nameof(UserUnit);
-    public static string Quantity => nameof(Quantity);
-    public static string Amount => nameof(Amount);
-    public static string UnitPrice => nameof(UnitPrice);
+    public const string UserUnitName = nameof(UserUnitName);
+    public const string UserQuantity = nameof(UserQuantity);
+    public const string UserUnitPrice = nameof(UserUnitPrice);
+    public const string UserPriceDiscount = nameof(UserPriceDiscount);
+    public const string UserDiscountRate = nameof(UserDiscountRate);
+    public const string UserPriceDiscountTax = nameof(UserPriceDiscountTax);
+    public const string UserAmount = nameof(UserAmount);
+    public const string UserAfterDiscountAmount = nameof(UserAfterDiscountAmount);
+    public const string UserDiscountAmount = nameof(UserDiscountAmount);
+    public const string UserNetAmount = nameof(UserNetAmount);
+    public const string RowNumber = nameof(RowNumber);
+    public const string UserRowNumber = nameof(UserRowNumber);
+    public const string ProductCode = nameof(ProductCode);
+    public const string UserCode = nameof(UserCode);
+    public const string UserProductName = nameof(UserProductName);
+    public const string UserUnit = nameof(UserUnit);
+    public const string Quantity = nameof(Quantity);
+    public const string Amount = nameof(Amount);
+    public const string UnitPrice = nameof(UnitPrice);
 }

@@ -5,8 +5,8 @@ namespace Belvivex.App.Forms.sp;
 /// </summary>
 internal static class DeveloperMessages
 {
-    public static string ErrCannotOpenWorksheet => nameof(ErrCannotOpenWorksheet);
-    public static string WarnDBSaveIncomplete => nameof(WarnDBSaveIncomplete);
-    public static string ErrSaveInvoice => nameof(ErrSaveInvoice);
-    public static string InfoAutoReportTemplateNotFound => nameof(InfoAutoReportTemplateNotFound);
+    public const string ErrCannotOpenWorksheet = nameof(ErrCannotOpenWorksheet);
+    public const string WarnDBSaveIncomplete = nameof(WarnDBSaveIncomplete);
+    public const string ErrSaveInvoice = nameof(ErrSaveInvoice);
+    public const string InfoAutoReportTemplateNotFound = nameof(InfoAutoReportTemplateNotFound);
 }

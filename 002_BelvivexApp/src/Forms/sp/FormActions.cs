@@ -5,9 +5,9 @@ namespace Belvivex.App.Forms.sp;
 /// </summary>
 internal static class FormActions
 {
-    public static string Delete => nameof(Delete);
-    public static string Read => nameof(Read);
-    public static string ToExcel => nameof(ToExcel);
-    public static string ToChart => nameof(ToChart);
-    public static string is_undo => nameof(is_undo);
+    public const string Delete = nameof(Delete);
+    public const string Read = nameof(Read);
+    public const string ToExcel = nameof(ToExcel);
+    public const string ToChart = nameof(ToChart);
+    public const string is_undo = nameof(is_undo);
 }

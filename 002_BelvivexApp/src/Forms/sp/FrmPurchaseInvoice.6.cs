@@ -14,6 +14,8 @@ using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
 using System.Data;
+using FastReport;
+using FastReport.Export.PdfSimple;
 
 namespace Belvivex.App.Forms.sp
 {

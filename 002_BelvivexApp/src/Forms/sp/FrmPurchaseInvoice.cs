@@ -15,6 +15,7 @@ using Belvivex.App.Utilities.DataGridViewExport;
 using Belvivex.App.Controls;
 using PhoneNumbers;
 using FontStyle = System.Drawing.FontStyle;
+using FastReport;
 #nullable enable
 
 namespace Belvivex.App.Forms.sp;

@@ -1,4 +1,5 @@
 using Belvivex.Core.Constants;
+using static Belvivex.Core.Constants.AppEnums;
 using Belvivex.Core.Data;
 using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
@@ -16,6 +17,7 @@ using Belvivex.App.Utilities.Theming;
 using Microsoft.EntityFrameworkCore;
 using static Belvivex.App.Controls.TabManager;
 using static Belvivex.App.Dtos.Session;
+using FastReport;
 
 namespace Belvivex.App.Forms.sp;
 
@@ -188,11 +190,11 @@ public class FrmPurchaseInvoiceList : BaseForm
         // Add and Edit depend on permission for the entry form, not on list actions. Profile and
         // worksheet depend on permission for their own target forms.
         _baseToolbar.BtnAdd.Visible = PermissionService.Check(AppFormNames.FrmPurchaseInvoice);
-        _baseToolbar.BtnDelete.Visible = PermissionService.Check(AppFormNames.FrmPurchaseInvoiceList, FormActions.Delete);
-        _baseToolbar.BtnView.Visible = PermissionService.Check(AppFormNames.FrmPurchaseInvoiceList, FormActions.Read);
+        _baseToolbar.BtnDelete.Visible = PermissionService.HasPermission(AppFormNames.FrmPurchaseInvoiceList, FormActions.Delete);
+        _baseToolbar.BtnView.Visible = PermissionService.HasPermission(AppFormNames.FrmPurchaseInvoiceList, FormActions.Read);
         _baseToolbar.BtnEdit.Visible = PermissionService.Check(AppFormNames.FrmPurchaseInvoice);
-        _baseToolbar.BtnToExcel.Visible = PermissionService.Check(AppFormNames.FrmPurchaseInvoiceList, FormActions.ToExcel);
-        _baseToolbar.BtnToChart.Visible = PermissionService.Check(AppFormNames.FrmPurchaseInvoiceList, FormActions.ToChart);
+        _baseToolbar.BtnToExcel.Visible = PermissionService.HasPermission(AppFormNames.FrmPurchaseInvoiceList, FormActions.ToExcel);
+        _baseToolbar.BtnToChart.Visible = PermissionService.HasPermission(AppFormNames.FrmPurchaseInvoiceList, FormActions.ToChart);
         _baseToolbar.BtnProfileView.Visible = PermissionService.Check(AppFormNames.FrmParties);
         _baseToolbar.BtnPersonWorkSheet.Visible = PermissionService.Check(AppFormNames.FloatAccountWorksheet);
     }
@@ -1023,11 +1025,11 @@ public class FrmPurchaseInvoiceList : BaseForm
     {
         var initialDate = _baseToolbar.TxtFromDate.Text;
         // Choosing a date reloads immediately. The returned task is discarded on purpose.
-        _ = FrmPersianDatePicker.ShowDatePicker(_baseToolbar.TxtFromDate, x =>
+        FrmPersianDatePicker.ShowDatePicker(_baseToolbar.TxtFromDate, x =>
         {
             _baseToolbar.TxtFromDate.Text = x;
             EventHandlerExtensions.RunSafe(() => LoadPurchaseInvoicesAsync(), nameof(LoadPurchaseInvoicesAsync));
-        }, this, dpMode: FrmPersianDatePicker.DatePickerMode.Default, value: initialDate);
+        }, this, mode: FrmPersianDatePicker.DatePickerMode.Default, initialDate: initialDate);
     }
 
     /// <summary>
@@ -1036,11 +1038,11 @@ public class FrmPurchaseInvoiceList : BaseForm
     private void ShowToDatePicker()
     {
         var initialDate = _baseToolbar.TxtToDate.Text;
-        _ = FrmPersianDatePicker.ShowDatePicker(_baseToolbar.TxtToDate, x =>
+        FrmPersianDatePicker.ShowDatePicker(_baseToolbar.TxtToDate, x =>
         {
             _baseToolbar.TxtToDate.Text = x;
             EventHandlerExtensions.RunSafe(() => LoadPurchaseInvoicesAsync(), nameof(LoadPurchaseInvoicesAsync));
-        }, this, dpMode: FrmPersianDatePicker.DatePickerMode.Default, value: initialDate);
+        }, this, mode: FrmPersianDatePicker.DatePickerMode.Default, initialDate: initialDate);
     }
 
     /// <summary>

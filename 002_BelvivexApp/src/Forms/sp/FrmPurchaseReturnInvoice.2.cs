@@ -7,6 +7,8 @@ using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.ViewModels.Sp;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
+using QuestPDF.Helpers;
+using QuestPDF.Infrastructure;
 
 namespace Belvivex.App.Forms.sp
 {

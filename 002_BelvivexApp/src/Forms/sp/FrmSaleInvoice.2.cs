@@ -10,6 +10,7 @@ using Belvivex.App.Utilities.DataGridViewExport;
 using Belvivex.App.ViewModels.Sp;
 using Belvivex.Core.Dtos;
 using Belvivex.Core.Data.Models;
+using QuestPDF.Infrastructure;
 
 namespace Belvivex.App.Forms.sp
 {

@@ -13,6 +13,9 @@ using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
 using Belvivex.Core.Utilities;
 using EventHandlerExtensions = Belvivex.App.Utilities.Helpers.EventHandlerExtensions;
+using QuestPDF.Fluent;
+using QuestPDF.Helpers;
+using QuestPDF.Infrastructure;
 
 namespace Belvivex.App.Forms.sp;
 

@@ -17,6 +17,7 @@ using Screen = System.Windows.Forms.Screen;
 using TextBox = System.Windows.Forms.TextBox;
 using Timer = System.Windows.Forms.Timer;
 using UserControl = System.Windows.Forms.UserControl;
+using TaxCollectData.Library.Application.IdentityServices.Commands.SendOrderReport;
 
 namespace Belvivex.App.Forms.sp;
 

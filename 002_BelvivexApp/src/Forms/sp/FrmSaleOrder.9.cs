@@ -14,6 +14,10 @@ using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
 using Microsoft.EntityFrameworkCore;
 using ClosedXML.Excel;
+using Belvivex.App.Resources;
+using QuestPDF.Fluent;
+using QuestPDF.Helpers;
+using TaxCollectData.Library;
 
 namespace Belvivex.App.Forms.sp
 {

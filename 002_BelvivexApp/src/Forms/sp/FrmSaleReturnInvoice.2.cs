@@ -6,6 +6,7 @@ using Belvivex.App.ViewModels.Sp;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
 using System.ComponentModel;
+using QuestPDF.Infrastructure;
 
 namespace Belvivex.App.Forms.sp
 {

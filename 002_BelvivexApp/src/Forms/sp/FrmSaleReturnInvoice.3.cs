@@ -9,6 +9,7 @@ using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.ViewModels.Sp;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data.Models;
+using FastReport;
 
 namespace Belvivex.App.Forms.sp;
 

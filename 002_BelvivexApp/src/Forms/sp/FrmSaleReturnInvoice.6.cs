@@ -9,6 +9,10 @@ using Microsoft.EntityFrameworkCore;
 using System.Data;
 using static Belvivex.App.Utilities.Helpers.MessageBoxHelper;
 using static Belvivex.Core.Constants.AppEnums;
+using FastReport.Data;
+using FastReport.Design;
+using FastReport.Export.OoXML;
+using FastReport.Export.PdfSimple;
 
 namespace Belvivex.App.Forms.sp;
 

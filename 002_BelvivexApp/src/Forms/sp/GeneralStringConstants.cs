@@ -5,7 +5,7 @@ namespace Belvivex.App.Forms.sp;
 /// </summary>
 internal static class GeneralStringConstants
 {
-    public static string PleaseWait => nameof(PleaseWait);
-    public static string Error => nameof(Error);
-    public static string Question => nameof(Question);
+    public const string PleaseWait = nameof(PleaseWait);
+    public const string Error = nameof(Error);
+    public const string Question = nameof(Question);
 }

@@ -5,5 +5,5 @@ namespace Belvivex.App.Forms.sp;
 /// </summary>
 internal static class GlobalConstants
 {
-    public static string UnknownKey => nameof(UnknownKey);
+    public const string UnknownKey = nameof(UnknownKey);
 }

@@ -5,17 +5,17 @@ namespace Belvivex.App.Forms.sp;
 /// </summary>
 internal static class InvoiceMaster
 {
-    public static string InvoiceDetails => nameof(InvoiceDetails);
-    public static string DocDate => nameof(DocDate);
-    public static string Description => nameof(Description);
-    public static string DocNo => nameof(DocNo);
-    public static string CustomField1 => nameof(CustomField1);
-    public static string CustomField2 => nameof(CustomField2);
-    public static string CustomField3 => nameof(CustomField3);
-    public static string InsertedByNavigation => nameof(InsertedByNavigation);
-    public static string UpdatedByNavigation => nameof(UpdatedByNavigation);
-    public static string InsertServerDateTime => nameof(InsertServerDateTime);
-    public static string UpdateServerDateTime => nameof(UpdateServerDateTime);
-    public static string UpdateVersion => nameof(UpdateVersion);
-    public static string Id => nameof(Id);
+    public const string InvoiceDetails = nameof(InvoiceDetails);
+    public const string DocDate = nameof(DocDate);
+    public const string Description = nameof(Description);
+    public const string DocNo = nameof(DocNo);
+    public const string CustomField1 = nameof(CustomField1);
+    public const string CustomField2 = nameof(CustomField2);
+    public const string CustomField3 = nameof(CustomField3);
+    public const string InsertedByNavigation = nameof(InsertedByNavigation);
+    public const string UpdatedByNavigation = nameof(UpdatedByNavigation);
+    public const string InsertServerDateTime = nameof(InsertServerDateTime);
+    public const string UpdateServerDateTime = nameof(UpdateServerDateTime);
+    public const string UpdateVersion = nameof(UpdateVersion);
+    public const string Id = nameof(Id);
 }

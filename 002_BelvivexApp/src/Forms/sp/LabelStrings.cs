@@ -5,18 +5,18 @@ namespace Belvivex.App.Forms.sp;
 /// </summary>
 internal static class LabelStrings
 {
-    public static string NewPurchaseReturnInvoice => nameof(NewPurchaseReturnInvoice);
-    public static string EditPurchaseReturnInvoice => nameof(EditPurchaseReturnInvoice);
-    public static string Row => nameof(Row);
-    public static string ProductCode => nameof(ProductCode);
-    public static string ProductName => nameof(ProductName);
-    public static string PurchasePricePerUnit => nameof(PurchasePricePerUnit);
-    public static string Quantity => nameof(Quantity);
-    public static string Amount => nameof(Amount);
-    public static string DiscountAmount => nameof(DiscountAmount);
-    public static string AmountAfterDiscount => nameof(AmountAfterDiscount);
-    public static string TaxType => nameof(TaxType);
-    public static string TaxAmount => nameof(TaxAmount);
-    public static string NetAmount => nameof(NetAmount);
-    public static string DetailDescription => nameof(DetailDescription);
+    public const string NewPurchaseReturnInvoice = nameof(NewPurchaseReturnInvoice);
+    public const string EditPurchaseReturnInvoice = nameof(EditPurchaseReturnInvoice);
+    public const string Row = nameof(Row);
+    public const string ProductCode = nameof(ProductCode);
+    public const string ProductName = nameof(ProductName);
+    public const string PurchasePricePerUnit = nameof(PurchasePricePerUnit);
+    public const string Quantity = nameof(Quantity);
+    public const string Amount = nameof(Amount);
+    public const string DiscountAmount = nameof(DiscountAmount);
+    public const string AmountAfterDiscount = nameof(AmountAfterDiscount);
+    public const string TaxType = nameof(TaxType);
+    public const string TaxAmount = nameof(TaxAmount);
+    public const string NetAmount = nameof(NetAmount);
+    public const string DetailDescription = nameof(DetailDescription);
 }

@@ -5,9 +5,9 @@ namespace Belvivex.App.Forms.sp;
 /// </summary>
 internal static class LanguageStrings
 {
-    public static string ErroR => nameof(ErroR);
-    public static string DoYouWantToSaveChanges => nameof(DoYouWantToSaveChanges);
-    public static string Confirmation => nameof(Confirmation);
-    public static string DiscountPercent => nameof(DiscountPercent);
-    public static string TaxPercent => nameof(TaxPercent);
+    public const string ErroR = nameof(ErroR);
+    public const string DoYouWantToSaveChanges = nameof(DoYouWantToSaveChanges);
+    public const string Confirmation = nameof(Confirmation);
+    public const string DiscountPercent = nameof(DiscountPercent);
+    public const string TaxPercent = nameof(TaxPercent);
 }

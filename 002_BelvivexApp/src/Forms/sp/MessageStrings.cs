@@ -5,8 +5,8 @@ namespace Belvivex.App.Forms.sp;
 /// </summary>
 internal static class MessageStrings
 {
-    public static string ProcessCouldNotBeCompletedDueToAnError => nameof(ProcessCouldNotBeCompletedDueToAnError);
-    public static string InvoiceNotFoundForEditing => nameof(InvoiceNotFoundForEditing);
-    public static string InvoiceIdIsNotDefinedForEditProcedure => nameof(InvoiceIdIsNotDefinedForEditProcedure);
-    public static string TheProcessCannotBeContinuedWithoutSelectingAPersonCode => nameof(TheProcessCannotBeContinuedWithoutSelectingAPersonCode);
+    public const string ProcessCouldNotBeCompletedDueToAnError = nameof(ProcessCouldNotBeCompletedDueToAnError);
+    public const string InvoiceNotFoundForEditing = nameof(InvoiceNotFoundForEditing);
+    public const string InvoiceIdIsNotDefinedForEditProcedure = nameof(InvoiceIdIsNotDefinedForEditProcedure);
+    public const string TheProcessCannotBeContinuedWithoutSelectingAPersonCode = nameof(TheProcessCannotBeContinuedWithoutSelectingAPersonCode);
 }

@@ -5,5 +5,5 @@ namespace Belvivex.App.Forms.sp;
 /// </summary>
 internal static class NullTexts
 {
-    public static string NullString => nameof(NullString);
+    public const string NullString = nameof(NullString);
 }

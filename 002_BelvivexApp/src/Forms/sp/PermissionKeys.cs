@@ -5,14 +5,14 @@ namespace Belvivex.App.Forms.sp;
 /// </summary>
 internal static class PermissionKeys
 {
-    public static string InvoiceCreateAccess => nameof(InvoiceCreateAccess);
-    public static string InvoiceDeleteAccess => nameof(InvoiceDeleteAccess);
-    public static string InvoiceViewAccess => nameof(InvoiceViewAccess);
-    public static string InvoiceUpdateAccess => nameof(InvoiceUpdateAccess);
-    public static string InvoicePrintAccess => nameof(InvoicePrintAccess);
-    public static string InvoiceExportAccess => nameof(InvoiceExportAccess);
-    public static string PersonView => nameof(PersonView);
-    public static string MenuAccountTaflies => nameof(MenuAccountTaflies);
-    public static string InvoiceDetailPriceUpdateAccess => nameof(InvoiceDetailPriceUpdateAccess);
-    public static string InvoiceDetailPriceAddAccess => nameof(InvoiceDetailPriceAddAccess);
+    public const string InvoiceCreateAccess = nameof(InvoiceCreateAccess);
+    public const string InvoiceDeleteAccess = nameof(InvoiceDeleteAccess);
+    public const string InvoiceViewAccess = nameof(InvoiceViewAccess);
+    public const string InvoiceUpdateAccess = nameof(InvoiceUpdateAccess);
+    public const string InvoicePrintAccess = nameof(InvoicePrintAccess);
+    public const string InvoiceExportAccess = nameof(InvoiceExportAccess);
+    public const string PersonView = nameof(PersonView);
+    public const string MenuAccountTaflies = nameof(MenuAccountTaflies);
+    public const string InvoiceDetailPriceUpdateAccess = nameof(InvoiceDetailPriceUpdateAccess);
+    public const string InvoiceDetailPriceAddAccess = nameof(InvoiceDetailPriceAddAccess);
 }

@@ -5,14 +5,14 @@ namespace Belvivex.App.Forms.sp;
 /// </summary>
 internal static class PermissionStringConstants
 {
-    public static string PurchaseReturnsNewInvoice => nameof(PurchaseReturnsNewInvoice);
-    public static string PurchaseReturnsDeleteInvoice => nameof(PurchaseReturnsDeleteInvoice);
-    public static string PurchaseReturnsViewInvoice => nameof(PurchaseReturnsViewInvoice);
-    public static string PurchaseReturnsUpdateInvoice => nameof(PurchaseReturnsUpdateInvoice);
-    public static string PurchaseReturnsInvoiceSettlement => nameof(PurchaseReturnsInvoiceSettlement);
-    public static string PurchaseReturnsPaymentMaturityCalculate => nameof(PurchaseReturnsPaymentMaturityCalculate);
-    public static string PurchaseReturnsExcelOutput => nameof(PurchaseReturnsExcelOutput);
-    public static string PurchaseReturnsPdfOutput => nameof(PurchaseReturnsPdfOutput);
-    public static string PurchaseReturnsCommercialDocument => nameof(PurchaseReturnsCommercialDocument);
-    public static string PurchaseReturnsWorkSheet => nameof(PurchaseReturnsWorkSheet);
+    public const string PurchaseReturnsNewInvoice = nameof(PurchaseReturnsNewInvoice);
+    public const string PurchaseReturnsDeleteInvoice = nameof(PurchaseReturnsDeleteInvoice);
+    public const string PurchaseReturnsViewInvoice = nameof(PurchaseReturnsViewInvoice);
+    public const string PurchaseReturnsUpdateInvoice = nameof(PurchaseReturnsUpdateInvoice);
+    public const string PurchaseReturnsInvoiceSettlement = nameof(PurchaseReturnsInvoiceSettlement);
+    public const string PurchaseReturnsPaymentMaturityCalculate = nameof(PurchaseReturnsPaymentMaturityCalculate);
+    public const string PurchaseReturnsExcelOutput = nameof(PurchaseReturnsExcelOutput);
+    public const string PurchaseReturnsPdfOutput = nameof(PurchaseReturnsPdfOutput);
+    public const string PurchaseReturnsCommercialDocument = nameof(PurchaseReturnsCommercialDocument);
+    public const string PurchaseReturnsWorkSheet = nameof(PurchaseReturnsWorkSheet);
 }

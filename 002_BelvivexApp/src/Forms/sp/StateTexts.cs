@@ -5,7 +5,7 @@ namespace Belvivex.App.Forms.sp;
 /// </summary>
 internal static class StateTexts
 {
-    public static string Debtor => nameof(Debtor);
-    public static string Creditor => nameof(Creditor);
-    public static string Settled => nameof(Settled);
+    public const string Debtor = nameof(Debtor);
+    public const string Creditor = nameof(Creditor);
+    public const string Settled = nameof(Settled);
 }

@@ -5,5 +5,5 @@ namespace Belvivex.App.Forms.sp;
 /// </summary>
 internal static class StateType
 {
-    public static string aNM => nameof(aNM);
+    public const string aNM = nameof(aNM);
 }

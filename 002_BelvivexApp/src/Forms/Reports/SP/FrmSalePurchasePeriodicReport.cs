@@ -148,8 +148,8 @@ namespace Belvivex.App.Forms.Reports.SP
         private void BtnFromDate_Click(object sender, EventArgs e)
         {
             FrmPersianDatePicker.ShowDatePicker(
-                                    textBox: baseToolbar.TxtFromDate,
-                                    onAccept: (persianDate) =>
+                                    control: baseToolbar.TxtFromDate,
+                                    onDateSelected: (persianDate) =>
                                     {
                                         if (PersianDateValidator.IsValidPersianDate(persianDate, out var errorMessage))
                                         {
@@ -165,15 +165,15 @@ namespace Belvivex.App.Forms.Reports.SP
                                                             MessageBoxIcon.Error);
                                     },
                                     parentForm: this,
-                                    persianDate: baseToolbar.TxtFromDate.Text);
+                                    initialDate: baseToolbar.TxtFromDate.Text);
         }
 
 
         private void BtnToDate_Click(object sender, EventArgs e)
         {
             FrmPersianDatePicker.ShowDatePicker(
-                                    textBox: baseToolbar.TxtToDate,
-                                    onAccept: (persianDate) =>
+                                    control: baseToolbar.TxtToDate,
+                                    onDateSelected: (persianDate) =>
                                     {
                                         if (PersianDateValidator.IsValidPersianDate(persianDate, out var errorMessage))
                                         {
@@ -189,7 +189,7 @@ namespace Belvivex.App.Forms.Reports.SP
                                                             MessageBoxIcon.Error);
                                     },
                                     parentForm: this,
-                                    persianDate: baseToolbar.TxtToDate.Text);
+                                    initialDate: baseToolbar.TxtToDate.Text);
         }
 
 

@@ -11,6 +11,7 @@ using Belvivex.Core.Data.Models;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Reports.Prs;
 using System.Globalization;
+using QuestPDF.Infrastructure;
 
 namespace Belvivex.App.Forms.Reports.SP
 {

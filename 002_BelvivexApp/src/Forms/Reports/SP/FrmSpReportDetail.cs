@@ -14,6 +14,8 @@ using Belvivex.App.Utilities.Theming;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
+using QuestPDF.Infrastructure;
+using Belvivex.App.ViewModels.Reports;
 
 namespace Belvivex.App.Forms.Reports.SP;
 

@@ -5,14 +5,14 @@ namespace Belvivex.App.Forms.Reports.SP;
 /// </summary>
 internal static class PageRegistry
 {
-    public static string SpReportDetailExport => nameof(SpReportDetailExport);
-    public static string SpReportDetailPrint => nameof(SpReportDetailPrint);
-    public static string PersonProfileReportPage => nameof(PersonProfileReportPage);
-    public static string ProductProfileReportPage => nameof(ProductProfileReportPage);
-    public static string PersonProfileReportExport => nameof(PersonProfileReportExport);
-    public static string PersonProfileReportDisplay => nameof(PersonProfileReportDisplay);
-    public static string SpRptSaleInvoicePage => nameof(SpRptSaleInvoicePage);
-    public static string SpRptPurInvPage => nameof(SpRptPurInvPage);
-    public static string SpRptSaleRetPage => nameof(SpRptSaleRetPage);
-    public static string SpRpPurRetPage => nameof(SpRpPurRetPage);
+    public const string SpReportDetailExport = nameof(SpReportDetailExport);
+    public const string SpReportDetailPrint = nameof(SpReportDetailPrint);
+    public const string PersonProfileReportPage = nameof(PersonProfileReportPage);
+    public const string ProductProfileReportPage = nameof(ProductProfileReportPage);
+    public const string PersonProfileReportExport = nameof(PersonProfileReportExport);
+    public const string PersonProfileReportDisplay = nameof(PersonProfileReportDisplay);
+    public const string SpRptSaleInvoicePage = nameof(SpRptSaleInvoicePage);
+    public const string SpRptPurInvPage = nameof(SpRptPurInvPage);
+    public const string SpRptSaleRetPage = nameof(SpRptSaleRetPage);
+    public const string SpRpPurRetPage = nameof(SpRpPurRetPage);
 }

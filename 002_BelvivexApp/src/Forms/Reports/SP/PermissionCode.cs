@@ -1,15 +1,17 @@
 namespace Belvivex.App.Forms.Reports.SP;
 
 /// <summary>
-/// Text table of FrmSalePurchasePeriodicReport.cs; each entry returns its own name.
+/// Numbered permissions FrmSalePurchasePeriodicReport checks (its export buttons use the numbers
+/// next to Report_View).
 /// </summary>
-internal static class PermissionCode
+internal enum PermissionCode
 {
-    public static string Report_View => nameof(Report_View);
-    public static string Article_Search_Chart => nameof(Article_Search_Chart);
-    public static string AddEdit_Chart => nameof(AddEdit_Chart);
-    public static string Report_Export_Pdf => nameof(Report_Export_Pdf);
-    public static string Accounting_General_EditBalance => nameof(Accounting_General_EditBalance);
-    public static string Report_Barcode_Present => nameof(Report_Barcode_Present);
-    public static string Sale_Return_SuspendBatch => nameof(Sale_Return_SuspendBatch);
+    Report_Export_Pdf = 1,
+    Report_View = 2,
+    Report_Export_Excel = 3,
+    Article_Search_Chart = 4,
+    AddEdit_Chart = 5,
+    Accounting_General_EditBalance = 6,
+    Report_Barcode_Present = 7,
+    Sale_Return_SuspendBatch = 8,
 }

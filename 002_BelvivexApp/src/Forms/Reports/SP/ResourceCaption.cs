@@ -5,16 +5,16 @@ namespace Belvivex.App.Forms.Reports.SP;
 /// </summary>
 internal static class ResourceCaption
 {
-    public static string DisplayRow => nameof(DisplayRow);
-    public static string DisplayTimeInterval => nameof(DisplayTimeInterval);
-    public static string DisplayProductName => nameof(DisplayProductName);
-    public static string DisplayMeasureUnit => nameof(DisplayMeasureUnit);
-    public static string DisplayMainQuantity => nameof(DisplayMainQuantity);
-    public static string DisplayAmount => nameof(DisplayAmount);
-    public static string DisplayDiscountAmount => nameof(DisplayDiscountAmount);
-    public static string DisplayAfterDiscountAmount => nameof(DisplayAfterDiscountAmount);
-    public static string DisplayTaxAmount => nameof(DisplayTaxAmount);
-    public static string DisplayTotalAmount => nameof(DisplayTotalAmount);
-    public static string FrmProductProfileReportDetailCaption => nameof(FrmProductProfileReportDetailCaption);
-    public static string HtmlExportFileExtension => nameof(HtmlExportFileExtension);
+    public const string DisplayRow = nameof(DisplayRow);
+    public const string DisplayTimeInterval = nameof(DisplayTimeInterval);
+    public const string DisplayProductName = nameof(DisplayProductName);
+    public const string DisplayMeasureUnit = nameof(DisplayMeasureUnit);
+    public const string DisplayMainQuantity = nameof(DisplayMainQuantity);
+    public const string DisplayAmount = nameof(DisplayAmount);
+    public const string DisplayDiscountAmount = nameof(DisplayDiscountAmount);
+    public const string DisplayAfterDiscountAmount = nameof(DisplayAfterDiscountAmount);
+    public const string DisplayTaxAmount = nameof(DisplayTaxAmount);
+    public const string DisplayTotalAmount = nameof(DisplayTotalAmount);
+    public const string FrmProductProfileReportDetailCaption = nameof(FrmProductProfileReportDetailCaption);
+    public const string HtmlExportFileExtension = nameof(HtmlExportFileExtension);
 }

@@ -5,10 +5,10 @@ namespace Belvivex.App.Forms.Reports.SP;
 /// </summary>
 internal static class ResourceCommon
 {
-    public static string Error => nameof(Error);
-    public static string AllItems => nameof(AllItems);
-    public static string ErrorInProcessing => nameof(ErrorInProcessing);
-    public static string ErrorInDataOutputToPdf => nameof(ErrorInDataOutputToPdf);
-    public static string ErrorInDataOutputToExcel => nameof(ErrorInDataOutputToExcel);
-    public static string IncompleteInformationForPreview => nameof(IncompleteInformationForPreview);
+    public const string Error = nameof(Error);
+    public const string AllItems = nameof(AllItems);
+    public const string ErrorInProcessing = nameof(ErrorInProcessing);
+    public const string ErrorInDataOutputToPdf = nameof(ErrorInDataOutputToPdf);
+    public const string ErrorInDataOutputToExcel = nameof(ErrorInDataOutputToExcel);
+    public const string IncompleteInformationForPreview = nameof(IncompleteInformationForPreview);
 }

@@ -5,12 +5,12 @@ namespace Belvivex.App.Forms.Reports.SP;
 /// </summary>
 internal static class SettlementKeys
 {
-    public static string View => nameof(View);
-    public static string ProfileView => nameof(ProfileView);
-    public static string InvSettlement => nameof(InvSettlement);
-    public static string ToExcel => nameof(ToExcel);
-    public static string ToPDF => nameof(ToPDF);
-    public static string ToChart => nameof(ToChart);
-    public static string Settlements => nameof(Settlements);
-    public static string SettlementCalculations => nameof(SettlementCalculations);
+    public const string View = nameof(View);
+    public const string ProfileView = nameof(ProfileView);
+    public const string InvSettlement = nameof(InvSettlement);
+    public const string ToExcel = nameof(ToExcel);
+    public const string ToPDF = nameof(ToPDF);
+    public const string ToChart = nameof(ToChart);
+    public const string Settlements = nameof(Settlements);
+    public const string SettlementCalculations = nameof(SettlementCalculations);
 }

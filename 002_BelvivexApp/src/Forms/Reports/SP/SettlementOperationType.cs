@@ -5,6 +5,6 @@ namespace Belvivex.App.Forms.Reports.SP;
 /// </summary>
 internal static class SettlementOperationType
 {
-    public static string Settlements => nameof(Settlements);
-    public static string SettlementCalculations => nameof(SettlementCalculations);
+    public const string Settlements = nameof(Settlements);
+    public const string SettlementCalculations = nameof(SettlementCalculations);
 }

@@ -5,9 +5,9 @@ namespace Belvivex.App.Forms.Reports.SP;
 /// </summary>
 internal static class SettlementType
 {
-    public static string Month => nameof(Month);
-    public static string Day => nameof(Day);
-    public static string Week => nameof(Week);
-    public static string Season => nameof(Season);
-    public static string Year => nameof(Year);
+    public const string Month = nameof(Month);
+    public const string Day = nameof(Day);
+    public const string Week = nameof(Week);
+    public const string Season = nameof(Season);
+    public const string Year = nameof(Year);
 }

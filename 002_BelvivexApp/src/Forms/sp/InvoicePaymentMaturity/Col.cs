@@ -5,10 +5,10 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity;
 /// </summary>
 internal static class Col
 {
-    public static string Amount => nameof(Amount);
-    public static string RowNumber => nameof(RowNumber);
-    public static string PaymentType => nameof(PaymentType);
-    public static string PaymentDate => nameof(PaymentDate);
-    public static string DaysDiff => nameof(DaysDiff);
-    public static string Weight => nameof(Weight);
+    public const string Amount = nameof(Amount);
+    public const string RowNumber = nameof(RowNumber);
+    public const string PaymentType = nameof(PaymentType);
+    public const string PaymentDate = nameof(PaymentDate);
+    public const string DaysDiff = nameof(DaysDiff);
+    public const string Weight = nameof(Weight);
 }

@@ -5,7 +5,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity;
 /// </summary>
 internal static class ConstantCapsPermissions
 {
-    public static string SubmitMaturityView => nameof(SubmitMaturityView);
-    public static string SubmitMaturityEdit => nameof(SubmitMaturityEdit);
-    public static string SubmitMaturityAdd => nameof(SubmitMaturityAdd);
+    public const string SubmitMaturityView = nameof(SubmitMaturityView);
+    public const string SubmitMaturityEdit = nameof(SubmitMaturityEdit);
+    public const string SubmitMaturityAdd = nameof(SubmitMaturityAdd);
 }

@@ -5,8 +5,8 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity;
 /// </summary>
 internal static class CommonFormTitles
 {
-    public static string Error => nameof(Error);
-    public static string Confirmation => nameof(Confirmation);
-    public static string Warning => nameof(Warning);
-    public static string Report => nameof(Report);
+    public const string Error = nameof(Error);
+    public const string Confirmation = nameof(Confirmation);
+    public const string Warning = nameof(Warning);
+    public const string Report = nameof(Report);
 }

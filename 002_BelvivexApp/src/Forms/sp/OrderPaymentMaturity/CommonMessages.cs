@@ -5,22 +5,22 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity;
 /// </summary>
 internal static class CommonMessages
 {
-    public static string ErrorLoadingDataPrefix => nameof(ErrorLoadingDataPrefix);
-    public static string SelectRowsToPrint => nameof(SelectRowsToPrint);
-    public static string SelectRowsForOptions => nameof(SelectRowsForOptions);
-    public static string InvalidOrderId => nameof(InvalidOrderId);
-    public static string OrderNotFound => nameof(OrderNotFound);
-    public static string SelectRowsToShow => nameof(SelectRowsToShow);
-    public static string MaturityNotFound => nameof(MaturityNotFound);
-    public static string SelectRowsToEdit => nameof(SelectRowsToEdit);
-    public static string EditQuestion => nameof(EditQuestion);
-    public static string InactiveMaturityEdit => nameof(InactiveMaturityEdit);
-    public static string SelectRowsToDelete => nameof(SelectRowsToDelete);
-    public static string DeleteQuestion => nameof(DeleteQuestion);
-    public static string MaturityToDeleteNotFound => nameof(MaturityToDeleteNotFound);
-    public static string DeleteSuccess => nameof(DeleteSuccess);
-    public static string SelectRowsForPreview => nameof(SelectRowsForPreview);
-    public static string ReportNotApplied => nameof(ReportNotApplied);
-    public static string CopySuccess => nameof(CopySuccess);
-    public static string NoRowOrEmpty => nameof(NoRowOrEmpty);
+    public const string ErrorLoadingDataPrefix = nameof(ErrorLoadingDataPrefix);
+    public const string SelectRowsToPrint = nameof(SelectRowsToPrint);
+    public const string SelectRowsForOptions = nameof(SelectRowsForOptions);
+    public const string InvalidOrderId = nameof(InvalidOrderId);
+    public const string OrderNotFound = nameof(OrderNotFound);
+    public const string SelectRowsToShow = nameof(SelectRowsToShow);
+    public const string MaturityNotFound = nameof(MaturityNotFound);
+    public const string SelectRowsToEdit = nameof(SelectRowsToEdit);
+    public const string EditQuestion = nameof(EditQuestion);
+    public const string InactiveMaturityEdit = nameof(InactiveMaturityEdit);
+    public const string SelectRowsToDelete = nameof(SelectRowsToDelete);
+    public const string DeleteQuestion = nameof(DeleteQuestion);
+    public const string MaturityToDeleteNotFound = nameof(MaturityToDeleteNotFound);
+    public const string DeleteSuccess = nameof(DeleteSuccess);
+    public const string SelectRowsForPreview = nameof(SelectRowsForPreview);
+    public const string ReportNotApplied = nameof(ReportNotApplied);
+    public const string CopySuccess = nameof(CopySuccess);
+    public const string NoRowOrEmpty = nameof(NoRowOrEmpty);
 }

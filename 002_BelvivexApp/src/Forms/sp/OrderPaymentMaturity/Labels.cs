@@ -5,11 +5,11 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity;
 /// </summary>
 internal static class Labels
 {
-    public static string DecimalFormat => nameof(DecimalFormat);
-    public static string CurrentDebit => nameof(CurrentDebit);
-    public static string DecimalFormatWithComma => nameof(DecimalFormatWithComma);
-    public static string Comma => nameof(Comma);
-    public static string FinancialDoc => nameof(FinancialDoc);
-    public static string Asset => nameof(Asset);
-    public static string FinancialStatus => nameof(FinancialStatus);
+    public const string DecimalFormat = nameof(DecimalFormat);
+    public const string CurrentDebit = nameof(CurrentDebit);
+    public const string DecimalFormatWithComma = nameof(DecimalFormatWithComma);
+    public const string Comma = nameof(Comma);
+    public const string FinancialDoc = nameof(FinancialDoc);
+    public const string Asset = nameof(Asset);
+    public const string FinancialStatus = nameof(FinancialStatus);
 }

@@ -5,15 +5,15 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements;
 /// </summary>
 internal static class AppCommonMessages
 {
-    public static string MenuSeparator => nameof(MenuSeparator);
-    public static string UnknownPerson => nameof(UnknownPerson);
-    public static string DocNo => nameof(DocNo);
-    public static string DocDate => nameof(DocDate);
-    public static string PersonFloatAccountName => nameof(PersonFloatAccountName);
-    public static string Amount => nameof(Amount);
-    public static string ReadOnlyCurrency => nameof(ReadOnlyCurrency);
-    public static string PaidAmount => nameof(PaidAmount);
-    public static string RemainingAmount => nameof(RemainingAmount);
-    public static string SettlementStatusName => nameof(SettlementStatusName);
-    public static string SettlementStatus => nameof(SettlementStatus);
+    public const string MenuSeparator = nameof(MenuSeparator);
+    public const string UnknownPerson = nameof(UnknownPerson);
+    public const string DocNo = nameof(DocNo);
+    public const string DocDate = nameof(DocDate);
+    public const string PersonFloatAccountName = nameof(PersonFloatAccountName);
+    public const string Amount = nameof(Amount);
+    public const string ReadOnlyCurrency = nameof(ReadOnlyCurrency);
+    public const string PaidAmount = nameof(PaidAmount);
+    public const string RemainingAmount = nameof(RemainingAmount);
+    public const string SettlementStatusName = nameof(SettlementStatusName);
+    public const string SettlementStatus = nameof(SettlementStatus);
 }

@@ -5,14 +5,14 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements;
 /// </summary>
 internal static class AppOperationNames
 {
-    public static string Initialize => nameof(Initialize);
-    public static string LoadData => nameof(LoadData);
-    public static string RefreshData => nameof(RefreshData);
-    public static string AssignSettlement => nameof(AssignSettlement);
-    public static string ReceiveCheck => nameof(ReceiveCheck);
-    public static string SettlementPayment => nameof(SettlementPayment);
-    public static string SettlementReceipt => nameof(SettlementReceipt);
-    public static string PrintInvoice => nameof(PrintInvoice);
-    public static string PrintSettlements => nameof(PrintSettlements);
-    public static string DeleteSettlement => nameof(DeleteSettlement);
+    public const string Initialize = nameof(Initialize);
+    public const string LoadData = nameof(LoadData);
+    public const string RefreshData = nameof(RefreshData);
+    public const string AssignSettlement = nameof(AssignSettlement);
+    public const string ReceiveCheck = nameof(ReceiveCheck);
+    public const string SettlementPayment = nameof(SettlementPayment);
+    public const string SettlementReceipt = nameof(SettlementReceipt);
+    public const string PrintInvoice = nameof(PrintInvoice);
+    public const string PrintSettlements = nameof(PrintSettlements);
+    public const string DeleteSettlement = nameof(DeleteSettlement);
 }

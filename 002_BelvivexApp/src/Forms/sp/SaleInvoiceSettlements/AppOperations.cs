@@ -5,15 +5,15 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements;
 /// </summary>
 internal static class AppOperations
 {
-    public static string InvoiceSettlementPanel => nameof(InvoiceSettlementPanel);
-    public static string ReceiveCheckFromPerson => nameof(ReceiveCheckFromPerson);
-    public static string Statement => nameof(Statement);
-    public static string ReceivePayChecks => nameof(ReceivePayChecks);
-    public static string PaymentRefund => nameof(PaymentRefund);
-    public static string InvoicePaymentMaturity => nameof(InvoicePaymentMaturity);
-    public static string CheckRecPrintOrigin => nameof(CheckRecPrintOrigin);
-    public static string InvoicesPrint => nameof(InvoicesPrint);
-    public static string CheckExpertise => nameof(CheckExpertise);
-    public static string ReapprovalCheck => nameof(ReapprovalCheck);
-    public static string PersonsProfile => nameof(PersonsProfile);
+    public const string InvoiceSettlementPanel = nameof(InvoiceSettlementPanel);
+    public const string ReceiveCheckFromPerson = nameof(ReceiveCheckFromPerson);
+    public const string Statement = nameof(Statement);
+    public const string ReceivePayChecks = nameof(ReceivePayChecks);
+    public const string PaymentRefund = nameof(PaymentRefund);
+    public const string InvoicePaymentMaturity = nameof(InvoicePaymentMaturity);
+    public const string CheckRecPrintOrigin = nameof(CheckRecPrintOrigin);
+    public const string InvoicesPrint = nameof(InvoicesPrint);
+    public const string CheckExpertise = nameof(CheckExpertise);
+    public const string ReapprovalCheck = nameof(ReapprovalCheck);
+    public const string PersonsProfile = nameof(PersonsProfile);
 }

@@ -5,14 +5,14 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements;
 /// </summary>
 internal static class CustomerSettlement
 {
-    public static string Id => nameof(Id);
-    public static string Amount => nameof(Amount);
-    public static string RowNumber => nameof(RowNumber);
-    public static string SettlementDate => nameof(SettlementDate);
-    public static string SettlementTypeId => nameof(SettlementTypeId);
-    public static string SettlementTypeName => nameof(SettlementTypeName);
-    public static string PaymentResourceName => nameof(PaymentResourceName);
-    public static string Description => nameof(Description);
-    public static string PrintButtonColumn => nameof(PrintButtonColumn);
-    public static string Edit => nameof(Edit);
+    public const string Id = nameof(Id);
+    public const string Amount = nameof(Amount);
+    public const string RowNumber = nameof(RowNumber);
+    public const string SettlementDate = nameof(SettlementDate);
+    public const string SettlementTypeId = nameof(SettlementTypeId);
+    public const string SettlementTypeName = nameof(SettlementTypeName);
+    public const string PaymentResourceName = nameof(PaymentResourceName);
+    public const string Description = nameof(Description);
+    public const string PrintButtonColumn = nameof(PrintButtonColumn);
+    public const string Edit = nameof(Edit);
 }

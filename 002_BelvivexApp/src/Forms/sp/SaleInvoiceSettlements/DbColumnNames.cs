@@ -5,17 +5,17 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements;
 /// </summary>
 internal static class DbColumnNames
 {
-    public static string InvoiceId => nameof(InvoiceId);
-    public static string PersonFloatAccountId => nameof(PersonFloatAccountId);
-    public static string InvoiceAmount => nameof(InvoiceAmount);
-    public static string RowNumber => nameof(RowNumber);
-    public static string InvoiceNumber => nameof(InvoiceNumber);
-    public static string InvoiceDate => nameof(InvoiceDate);
-    public static string DaysToMaturity => nameof(DaysToMaturity);
-    public static string MobileNumber => nameof(MobileNumber);
-    public static string PhoneNumber => nameof(PhoneNumber);
-    public static string RemainingAmount => nameof(RemainingAmount);
-    public static string SettlementDeadline => nameof(SettlementDeadline);
-    public static string DueDays => nameof(DueDays);
-    public static string Description => nameof(Description);
+    public const string InvoiceId = nameof(InvoiceId);
+    public const string PersonFloatAccountId = nameof(PersonFloatAccountId);
+    public const string InvoiceAmount = nameof(InvoiceAmount);
+    public const string RowNumber = nameof(RowNumber);
+    public const string InvoiceNumber = nameof(InvoiceNumber);
+    public const string InvoiceDate = nameof(InvoiceDate);
+    public const string DaysToMaturity = nameof(DaysToMaturity);
+    public const string MobileNumber = nameof(MobileNumber);
+    public const string PhoneNumber = nameof(PhoneNumber);
+    public const string RemainingAmount = nameof(RemainingAmount);
+    public const string SettlementDeadline = nameof(SettlementDeadline);
+    public const string DueDays = nameof(DueDays);
+    public const string Description = nameof(Description);
 }

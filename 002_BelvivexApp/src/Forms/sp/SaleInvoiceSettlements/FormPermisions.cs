@@ -5,11 +5,11 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements;
 /// </summary>
 internal static class FormPermisions
 {
-    public static string SaleInvoiceSettlement => nameof(SaleInvoiceSettlement);
-    public static string SaleOrderRegister => nameof(SaleOrderRegister);
-    public static string SaleInvoicesRegister => nameof(SaleInvoicesRegister);
-    public static string PersonSummaryReport => nameof(PersonSummaryReport);
-    public static string PDFExport => nameof(PDFExport);
-    public static string ExcelExport => nameof(ExcelExport);
-    public static string ChartExport => nameof(ChartExport);
+    public const string SaleInvoiceSettlement = nameof(SaleInvoiceSettlement);
+    public const string SaleOrderRegister = nameof(SaleOrderRegister);
+    public const string SaleInvoicesRegister = nameof(SaleInvoicesRegister);
+    public const string PersonSummaryReport = nameof(PersonSummaryReport);
+    public const string PDFExport = nameof(PDFExport);
+    public const string ExcelExport = nameof(ExcelExport);
+    public const string ChartExport = nameof(ChartExport);
 }

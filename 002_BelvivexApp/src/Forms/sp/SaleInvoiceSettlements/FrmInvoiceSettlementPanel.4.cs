@@ -13,6 +13,7 @@ using static Belvivex.App.Utilities.Helpers.MessageGroup;
 using static Belvivex.Core.Constants.AppEnums;
 using static System.Windows.Forms.DataFormats;
 using static TaxCollectData.Library.TaxcollectHelper;
+using TaxCollectData.Library;
 
 namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
 {

@@ -7,6 +7,7 @@ using System.Runtime.ExceptionServices;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Dtos;
 using static Belvivex.App.Dtos.Session;
+using Belvivex.App.Resources;
 
 namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
 {

@@ -9,6 +9,7 @@ using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
+using QuestPDF.Infrastructure;
 
 namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
 {

@@ -14,6 +14,7 @@ using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.Logger;
 
 using static Belvivex.App.Dtos.Session;
+using QuestPDF.Fluent;
 
 /// <summary>
 /// مدیریت تخصیص تسویه فاکتور

@@ -5,10 +5,10 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements;
 /// </summary>
 internal static class MessageResources
 {
-    public static string uuhk => nameof(uuhk);
-    public static string uuh => nameof(uuh);
-    public static string hhh => nameof(hhh);
-    public static string ljk => nameof(ljk);
-    public static string gfh => nameof(gfh);
-    public static string deek => nameof(deek);
+    public const string uuhk = nameof(uuhk);
+    public const string uuh = nameof(uuh);
+    public const string hhh = nameof(hhh);
+    public const string ljk = nameof(ljk);
+    public const string gfh = nameof(gfh);
+    public const string deek = nameof(deek);
 }

@@ -1,0 +1,6 @@
+namespace Belvivex.App.ViewModels
+{
+    public class InvCountUnitItem
+    {
+    }
+}

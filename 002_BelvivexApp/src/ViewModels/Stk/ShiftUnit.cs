@@ -1,0 +1,6 @@
+namespace Belvivex.App.ViewModels.Stk
+{
+    public class ShiftUnit
+    {
+    }
+}
