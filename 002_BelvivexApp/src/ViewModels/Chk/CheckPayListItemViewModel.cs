@@ -1,6 +1,0 @@
-namespace Belvivex.App.ViewModels.Chk
-{
-    public class CheckPayListItemViewModel
-    {
-    }
-}

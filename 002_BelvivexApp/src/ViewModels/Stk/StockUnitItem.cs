@@ -1,6 +1,0 @@
-namespace Belvivex.App.ViewModels.Stk
-{
-    public class StockUnitItem
-    {
-    }
-}
