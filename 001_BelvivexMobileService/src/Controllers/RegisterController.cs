@@ -22,7 +22,7 @@ namespace Belvivex.MobileService.Controllers
         public RegisterController(DBContext db, IDataProtectionProvider protectionProvider)
         {
             _dbContext = db;
-            _protector = protectionProvider.CreateProtector("MobileSecretKey");
+            _protector = protectionProvider.CreateProtector("Belvivex.MobileService.SecretKeyProtector");
         }
 
         [HttpPost]

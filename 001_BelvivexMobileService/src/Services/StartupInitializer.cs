@@ -1,6 +1,7 @@
 using Belvivex.MobileService.Services;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
+using Constants = Belvivex.Core.Constants;
 
 namespace Belvivex.MobileService.Services;
 

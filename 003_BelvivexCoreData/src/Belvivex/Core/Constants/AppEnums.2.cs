@@ -143,6 +143,7 @@ public static class AppEnums
     {
         [Code("Rial")] [Name("ریال")] [Description("ریال")] Rial = 1,
         [Code("Toman")] [Name("تومان")] [Description("تومان")] Toman = 2,
+        [Code("IQD")] [Name("دینار عراق")] [Description("دینار عراق")] IQD = 3,
     }
 
     /// <summary>
