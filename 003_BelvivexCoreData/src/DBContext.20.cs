@@ -12,7 +12,7 @@ public partial class DBContext : DbContext
     {
       // Uniqueness covers only rows passing the filter; rows outside it may repeat the same person
       // and flag.
-      entity.HasIndex(e => new { e.PersonId, e.IsDefaultImage }, "INDEX_NAME_PLACEHOLDER").IsUnique().HasFilter("INDEX_FILTER_PLACEHOLDER");
+      entity.HasIndex(e => new { e.PersonId, e.IsDefaultImage }, "UX_PersonsImages_PersonId_IsDefaultImage").IsUnique().HasFilter("([IsDefaultImage] = 1)");
 
       entity.Property(e => e.InsertServerDateTime).HasDefaultValueSql(SQLConstants.GETDATE);
 

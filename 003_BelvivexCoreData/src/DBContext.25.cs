@@ -116,19 +116,19 @@ public partial class DBContext : DbContext
         {
             // The second argument names the default constraint in the database.
             entity.Property(e => e.AppliedAt)
-                .HasDefaultValueSql("<applied-at-default-sql>", "<schema-version-applied-at-constraint>");
+                .HasDefaultValueSql("(sysutcdatetime())", "DF_SchemaVersion_AppliedAt");
         });
 
         modelBuilder.Entity<SeedHistory>(entity =>
         {
             entity.Property(e => e.AppliedAt)
-                .HasDefaultValueSql("<applied-at-default-sql>", "<seed-history-applied-at-constraint>");
+                .HasDefaultValueSql("(sysutcdatetime())", "DF_SeedHistory_AppliedAt");
         });
 
         modelBuilder.Entity<Settings>(entity =>
         {
             entity.Property(e => e.Category)
-                .HasDefaultValue("Settings", "<settings-category-constraint>");
+                .HasDefaultValue("Settings", "DF_Settings_Category");
         });
     }
 }

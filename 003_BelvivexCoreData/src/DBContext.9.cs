@@ -12,7 +12,7 @@ public partial class DBContext : DbContext
             // If IsActive is a non-nullable bool, EF Core treats false as unset and leaves it out
             // of the INSERT, so the database stores true.
             entity.Property(e => e.IsActive).HasDefaultValue(true);
-            entity.Property(e => e.UniqueId).HasDefaultValueSql("(CONVERT([varchar](20),newid()))");
+            entity.Property(e => e.UniqueId).HasDefaultValueSql("(newid())");
             entity.Property(e => e.UpdateVersion).HasDefaultValue(1);
 
             // With no OnDelete, the delete rule follows EF Core's convention for whether this

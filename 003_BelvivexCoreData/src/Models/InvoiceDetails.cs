@@ -16,7 +16,7 @@ public partial class InvoiceDetails
     /// </summary>
     public long? InvoiceId { get; set; }
 
-    public long? ProductId { get; set; }
+    public long ProductId { get; set; }
 
     public int? ProductTypeId { get; set; }
 
@@ -26,9 +26,9 @@ public partial class InvoiceDetails
     /// MainUnitId and UnitId both point to Units. They are mapped to separate collections,
     /// InvoiceDetailsMainUnit and InvoiceDetailsUnit.
     /// </summary>
-    public long? MainUnitId { get; set; }
+    public long MainUnitId { get; set; }
 
-    public long? UnitId { get; set; }
+    public long UnitId { get; set; }
 
     public byte MainUnitCalc { get; set; }
 
@@ -56,7 +56,7 @@ public partial class InvoiceDetails
 
     public double? UnitPriceNoTax { get; set; }
 
-    public double? UnitPrice { get; set; }
+    public decimal UnitPrice { get; set; }
 
     public double? PointPrice { get; set; }
 

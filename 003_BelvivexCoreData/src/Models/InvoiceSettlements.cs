@@ -6,8 +6,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 namespace Belvivex.Core.Data.Models;
 
 /// <summary>
-/// A settlement (payment) of an invoice, made by another document identified by the pair
-/// (SettlementDocumentType, SettlementDocumentId), due on MaturityDate.
+/// A settlement (payment) of an invoice.
 /// </summary>
 public partial class InvoiceSettlements
 {
@@ -21,15 +20,6 @@ public partial class InvoiceSettlements
     public long FiscalYearId { get; set; }
 
     public long? InvoiceId { get; set; }
-
-    public int SettlementDocumentType { get; set; }
-
-    public long SettlementDocumentId { get; set; }
-
-    [Column(TypeName = "decimal(18, 2)")]
-    public decimal Amount { get; set; }
-
-    public DateTime? MaturityDate { get; set; }
 
     [StringLength(500)]
     public string? Description { get; set; }

@@ -38,13 +38,13 @@ public partial class Invoices
     public decimal Amount { get; set; }
 
     [Column(TypeName = "decimal(18, 2)")]
-    public decimal DiscountAmount { get; set; }
+    public decimal? DiscountAmount { get; set; }
 
     [Column(TypeName = "decimal(18, 2)")]
-    public decimal AfterDiscountAmount { get; set; }
+    public decimal? AfterDiscountAmount { get; set; }
 
     [Column(TypeName = "decimal(18, 2)")]
-    public decimal TaxAmount { get; set; }
+    public decimal? TaxAmount { get; set; }
 
     [Column(TypeName = "decimal(18, 2)")]
     public decimal TotalAmount { get; set; }

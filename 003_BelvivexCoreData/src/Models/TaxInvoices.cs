@@ -259,6 +259,10 @@ public class TaxInvoices
     [Column("isRevoked")]
     public bool IsRevoked { get; set; }
 
+    // Soft delete: the unique invoice-number index (Uq_TaxInvoices_Company_Branch_FiscalYear_InvoiceNumber)
+    // covers only rows with IsDeleted = 0.
+    public bool IsDeleted { get; set; }
+
     // The foreign keys are non-nullable longs, so each of these relationships is required. An
     // invoice must point at existing rows.
     [ForeignKey("BranchId")]
