@@ -1,6 +1,7 @@
 using BCrypt.Net;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
+using Belvivex.App.Forms.Login;
 using Belvivex.App.Modules.AppSettings.Services;
 using Belvivex.App.Modules.PrintModule.Services;
 using Belvivex.App.Services.ops;
@@ -710,7 +711,7 @@ namespace Belvivex.App
                 {
                     using (var scope = Program.ServiceProvider.CreateScope())
                     {
-                        var activationForm = scope.ServiceProvider.GetRequiredService<FrmLicenseActivation>();
+                        var activationForm = scope.ServiceProvider.GetRequiredService<LicenseActivationForm>();
                         if (await FormDialogHelper.ShowDialogAsync(activationForm, this) != DialogResult.OK)
                         {
                             Close();

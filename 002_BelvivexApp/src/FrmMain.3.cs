@@ -1,32 +1,15 @@
-using FastReport;
-using FastReport.Editor;
-using FastReport.Preview;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Ops.Reports;
-using Belvivex.App.Modules.Portability;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Helpers;
-using Belvivex.App.Modules.Remote.Sncf;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Services;
-using Belvivex.Core.Services.Reporting;
-using Belvivex.Core.Services.Reporting.TrialBalance;
 using Microsoft.EntityFrameworkCore;
 using System.Data;
-using Belvivex.Core.Services.Inventory;
-using Belvivex.Core.Services.Calendar;
 using Belvivex.App.Forms.Common.Selector;
 using Belvivex.App.Forms.Ops.Calendar;
 using Newtonsoft.Json.Linq;
-using Belvivex.App.Forms.ERP;
-using Belvivex.Core.Services.Seed;
-using Belvivex.App.Utilities.Printing;
-using Belvivex.App.Utilities.Printing.Datasets;
 using Belvivex.App.Utilities.Theming;
-using Belvivex.Core.Services.Security;
-using Belvivex.Core.Utilities.Helpers;
-using static Belvivex.App.Forms.Common.GridPresenter;
 
 namespace Belvivex.App
 {

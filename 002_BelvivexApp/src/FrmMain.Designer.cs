@@ -10,21 +10,10 @@ using System.Timers;
 using System.Windows.Forms;
 using Belvivex.App.Controls;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Process;
-using Belvivex.App.Helpers;
-using Belvivex.App.Linq_Classes.AfterDataLoad;
 using Belvivex.App.Modules;
-using Belvivex.App.Printing;
-using Belvivex.Lib.Core;
-using Belvivex.Lib.Core.Business;
 using Belvivex.App.Forms;
 
-using Belvivex.App.Forms.Reports.Document;
 using Microsoft.Win32;
-using Belvivex.App.Forms.Reports.Views;
-using Belvivex.App.Forms.Process.Business;
-using Belvivex.App.Forms.Process.Operational;
-using Belvivex.App.Linq_Classes;
 using Belvivex.App.Properties;
 
 namespace Belvivex.App
@@ -2116,6 +2105,91 @@ namespace Belvivex.App
             this.ResumeLayout(false);
             this.PerformLayout();
         }
+        #endregion
+
+        #region Designer fields
+        private System.Windows.Forms.MenuStrip menuStrip1;
+        private System.Windows.Forms.ToolStripMenuItem mnuFile;
+        private System.Windows.Forms.ToolStripMenuItem menuOptions;
+        private System.Windows.Forms.ToolStripMenuItem menuOptOperator;
+        private System.Windows.Forms.ToolStripMenuItem menuOptChanger;
+        private System.Windows.Forms.ToolStripMenuItem menuPrinterSeting;
+        private System.Windows.Forms.ToolStripSeparator openSettingToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem onChangeUserMenu;
+        private System.Windows.Forms.ToolStripMenuItem onExitForm;
+        private System.Windows.Forms.ToolStripSeparator startOpenProgramsToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem mnuAccountDocuments;
+        private System.Windows.Forms.ToolStripMenuItem mnuChequeReceived;
+        private System.Windows.Forms.ToolStripMenuItem mnuChequeGiven;
+        private System.Windows.Forms.ToolStripMenuItem mnuExchangeGold;
+        private System.Windows.Forms.ToolStripMenuItem mnuExchangeCurrency;
+        private System.Windows.Forms.ToolStripMenuItem mnuCashExchange2Bank;
+        private System.Windows.Forms.ToolStripMenuItem mnuBankExchange2Cash;
+        private System.Windows.Forms.ToolStripMenuItem mnuBankOutput;
+        private System.Windows.Forms.ToolStripMenuItem salesToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem tmrOperations;
+        private System.Windows.Forms.ToolStripMenuItem mnuInventories;
+        private System.Windows.Forms.ToolStripMenuItem StockRoomToSaleRoomToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem mnuPartners;
+        private System.Windows.Forms.ToolStripMenuItem NewPartnerFormToolStription;
+        private System.Windows.Forms.ToolStripMenuItem PartnersListToolStription;
+        private System.Windows.Forms.ToolStripMenuItem mnuReports;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem63;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem64;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem65;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem66;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem67;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem68;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem69;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem70;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem71;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem72;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem73;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem74;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem75;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem76;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem77;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem78;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem79;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem80;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem81;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem82;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem83;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem84;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem85;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem86;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem87;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem88;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem89;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem90;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem91;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem92;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem93;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem94;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem95;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem96;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem97;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem98;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem99;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem100;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem101;
+        private System.Windows.Forms.ToolStripMenuItem mnuWindow;
+        private System.Windows.Forms.ToolStripMenuItem notificationToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem mnuTransferOthers;
+        private System.Windows.Forms.ToolStripMenuItem mnuStockReceive;
+        private System.Windows.Forms.ToolStripMenuItem mnuNotifications;
+        private System.Windows.Forms.ToolStripMenuItem mnuCheckChange;
+        private System.Windows.Forms.ToolStripMenuItem ExcelOutRed;
+        private System.Windows.Forms.ToolStripMenuItem excelInRed;
+        private System.Windows.Forms.ToolStripTextBox usernamePayaneiToolStripTextBox;
+        private System.Windows.Forms.Label lblCompanyName;
+        private System.Windows.Forms.Label lblMOdul;
+        private Belvivex.App.Controls.TabHost tabHost1;
+        private System.Windows.Forms.TableLayoutPanel bottomPanel;
+        private System.Windows.Forms.Panel centerPanel;
+        private System.Windows.Forms.Button btnCancel;
+        private System.Windows.Forms.Panel leftPanel;
+        private System.Windows.Forms.Label btnPurchasingManagementForm;
         #endregion
     }
 }

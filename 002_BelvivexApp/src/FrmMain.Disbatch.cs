@@ -23,8 +23,6 @@ using System.Windows.Forms;
 using Belvivex.App.Forms.acc;
 using Belvivex.App.Forms.acc.AccDocConfig;
 using Belvivex.App.Forms.Acc.AccDocTemplate;
-using Belvivex.App.Forms.Prd.ProductCategory;
-using Belvivex.App.Forms.Prs.PersonsCategory;
 using Belvivex.App.Forms.stk;
 using Belvivex.App.Modules.AppSettings.Forms;
 using Belvivex.App.Modules.PrintModule.Services;

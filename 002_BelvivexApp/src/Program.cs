@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Reports.Prs;
-using Belvivex.App.Forms.Sec;
 using Belvivex.App.Forms.sp;
 using Belvivex.App.Forms.sp.SaleInvoiceSettlements;
 using Belvivex.App.Forms.sp.InvoicePaymentMaturity;
@@ -49,7 +48,7 @@ namespace Belvivex.App
         private static bool _startupStarted;
         private static bool _cleanupExecuted;
 
-        public static IServiceProvider AppServiceProvider
+        public static IServiceProvider ServiceProvider
         {
             get => _serviceProvider;
             private set => _serviceProvider = value;
@@ -235,7 +234,7 @@ namespace Belvivex.App
             {
                 // The await above has no ConfigureAwait(false), so this assignment runs back on
                 // the UI thread. AppServiceProvider stays null until this point.
-                AppServiceProvider = serviceProvider;
+                ServiceProvider = serviceProvider;
             }
             catch (Exception)
             {
@@ -247,7 +246,7 @@ namespace Belvivex.App
         }
 
         // Dependency Injection Service Registration
-        static ServiceProvider RegisterServices(string baseAddress, IRemoteBaseAddressService remoteBaseAddressService)
+        static Microsoft.Extensions.DependencyInjection.ServiceProvider RegisterServices(string baseAddress, IRemoteBaseAddressService remoteBaseAddressService)
         {
             var services = new ServiceCollection();
 
@@ -311,7 +310,10 @@ namespace Belvivex.App
                 client.DefaultRequestHeaders.Add("Accept", ContentTypes.Json);
             });
 
-            services.AddHttpClient<ILicenseService, LicenseService>(client =>
+            // Problem reports go through the remote services client.
+            services.AddTransient<IProblemReportService>(sp => sp.GetRequiredService<IBelviVexCoService>());
+
+            services.AddHttpClient<global::A.F, global::A.I>(client =>
             {
                 client.BaseAddress = new Uri(baseAddress + "/api/");
                 client.Timeout = TimeSpan.FromSeconds(30);
@@ -339,6 +341,11 @@ namespace Belvivex.App
             });
 
             services.AddTransient<CalendarOccasionSyncService>();
+
+            // Licence check at login (LicenseValidator) and its parts: device id and licence server address.
+            services.AddTransient<Belvivex.Domain.Security.Services.Interfaces.IDeviceFingerprintService, Belvivex.Domain.Security.Services.Implementations.DeviceFingerprintService>();
+            services.AddSingleton<f, LicenseServerUrlProvider>();
+            services.AddTransient<LicenseValidator>();
 
             // ============================================
             // CALENDAR & REMINDER SERVICES
@@ -413,6 +420,7 @@ namespace Belvivex.App
             services.AddTransient<FrmSplashStartupThread>();
             services.AddTransient<FrmMain>();
             services.AddTransient<FrmUserSettings>();
+            services.AddTransient<Belvivex.App.Forms.Login.LicenseActivationForm>();
 
             // ============================================
             // PERSON (AND RELATED) FORMS
@@ -490,7 +498,7 @@ namespace Belvivex.App
                 AppLogger.LogInfo(ErrorMessages.ApplicationClosing);
                 // The provider is null when startup failed before it was published, and the type
                 // check then skips disposal.
-                if (AppServiceProvider is IDisposable disposable)
+                if (ServiceProvider is IDisposable disposable)
                 {
                     disposable.Dispose();
                 }
@@ -502,7 +510,7 @@ namespace Belvivex.App
             finally
             {
                 // Cleared in finally, so the provider is dropped even when disposal throws.
-                AppServiceProvider = null;
+                ServiceProvider = null;
             }
         }
 

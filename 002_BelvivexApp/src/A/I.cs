@@ -5,6 +5,8 @@ using Belvivex.App.Services.ops;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Utilities.Ops;
+using Belvivex.App.Utilities.Licensing;
+using Belvivex.Domain.Security.Services.Interfaces;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Options;
 using System;
@@ -24,7 +26,7 @@ namespace A
     {
         #region Fields
 
-        private readonly d _hardwareIdProvider;
+        private readonly IDeviceFingerprintService _hardwareIdProvider;
         private readonly HttpClient _httpClient;
         private readonly LicenseServiceSettings _settings;
 
@@ -51,7 +53,7 @@ namespace A
         /// server key, every signed reply and stored copy fails verification. Without the client
         /// key, requests are sent unsigned.
         /// </summary>
-        public I(d hardwareIdProvider, HttpClient httpClient, IOptions<LicenseServiceSettings> settings)
+        public I(IDeviceFingerprintService hardwareIdProvider, HttpClient httpClient, IOptions<LicenseServiceSettings> settings)
         {
             _hardwareIdProvider = hardwareIdProvider;
             _httpClient = httpClient;
@@ -249,7 +251,7 @@ namespace A
         {
             try
             {
-                var hardwareId = _hardwareIdProvider.A();
+                var hardwareId = _hardwareIdProvider.GetDeviceFingerprint();
                 var nonce = Guid.NewGuid().ToString(My.Common_F);
                 // Unix seconds as a string. The response must echo the exact same string, because
                 // it is compared as text.
@@ -413,7 +415,7 @@ namespace A
 
                 // The payload and signature passed here are the exact strings verified above,
                 // together with the values derived from them.
-                global::A.B.A(
+                LocalLicenseCache.Save(
                     hardwareId: hardwareId,
                     phoneNumber: phoneNumber,
                     userName: licenseResponse.UserInfo?.FullName ?? My.LicenseServiceEx_Empty,
@@ -570,7 +572,7 @@ namespace A
             // fallback still runs.
             try
             {
-                var payload = global::A.B.f().Item1;
+                var payload = LocalLicenseCache.Load().Item1;
                 if (payload.HasValue && payload.Value.TryGetProperty(My.License_PropPhoneNumber, out var ph))
                 {
                     phone = ph.GetString();
@@ -748,7 +750,7 @@ namespace A
                     var daysRemaining = (int)Math.Max(0d, data.DaysRemainingAtSave - elapsedDays);
 
                     Session.SetLicense(
-                        hardwareId: _hardwareIdProvider.A(),
+                        hardwareId: _hardwareIdProvider.GetDeviceFingerprint(),
                         phoneNumber: data.PhoneNumber ?? My.LicenseServiceEx_Empty,
                         daysRemaining: daysRemaining,
                         fullName: data.UserName ?? My.LicenseServiceEx_Empty,
@@ -815,9 +817,9 @@ namespace A
                 // Falls back to the configured ServerUrl when no provider is registered or the
                 // provider throws. The result is joined to the validation path without a
                 // separator.
-                var provider = global::A.A.eLt?.GetService<f>();
+                var provider = global::Belvivex.App.Program.ServiceProvider?.GetService<f>();
                 if (provider != null)
-                    return await provider.A(CancellationToken.None);
+                    return await provider.GetServerUrlAsync(CancellationToken.None);
             }
             catch (Exception ex)
             {
@@ -830,15 +832,15 @@ namespace A
         {
             // Failures while clearing are ignored so that callers can always go on to return their
             // own result.
-            try { global::A.B.G(); } catch { }
+            try { LocalLicenseCache.Clear(); } catch { }
         }
 
         private static void InvalidateUrlConfigCache()
         {
             try
             {
-                var provider = global::A.A.eLt?.GetService<f>();
-                provider?.A();
+                var provider = global::Belvivex.App.Program.ServiceProvider?.GetService<f>();
+                provider?.ClearCache();
             }
             catch (Exception ex)
             {
@@ -871,7 +873,7 @@ namespace A
         {
             try
             {
-                var payload = global::A.B.f().Item1;
+                var payload = LocalLicenseCache.Load().Item1;
 
                 if (!payload.HasValue)
                 {
@@ -926,7 +928,7 @@ namespace A
                 // hardware ID and carry a numeric timestamp.
                 if (signedLicense?.LicenseInfo == null ||
                     !signedLicense.IsValid ||
-                    signedLicense.LicenseInfo.HardwareId != _hardwareIdProvider.A() ||
+                    signedLicense.LicenseInfo.HardwareId != _hardwareIdProvider.GetDeviceFingerprint() ||
                     !long.TryParse(signedLicense.Timestamp, out var signedAtSeconds))
                 {
                     return (StoreCheckResult.Tampered, cachedData, My.LicenseServiceEx_SignatureVerificationFailedLicenseCacheInvalid);

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using Belvivex.App.Dtos;
-using Belvivex.App.Managers;
 
 namespace Belvivex.App.Controls;
 

@@ -1,7 +1,5 @@
 using Belvivex.App.Dtos;
 using Belvivex.App.Properties;
-using Belvivex.Core.BI;
-using Belvivex.Core.BI.Tools;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

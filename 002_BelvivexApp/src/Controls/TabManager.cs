@@ -1,6 +1,4 @@
-using Belvivex.Hardware;
 using Belvivex.App;
-using Belvivex.App.Data;
 using System;
 using System.Windows.Forms;
 

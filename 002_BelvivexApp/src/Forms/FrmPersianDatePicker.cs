@@ -1,21 +1,19 @@
-using Belvivex.App.Data;
+using PersianDateAndTime;
+using static PersianDateAndTime.Strings.PersianWords;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Ops.Calendar;
 using Belvivex.App.Services.ops.Calendar;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.App.Utilities.Textbox;
 using Belvivex.App.Utilities.Theming;
 using Belvivex.Core.Data;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
-using PersianDateAndTime;
 using System.ComponentModel;
 using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
-using static PersianDateAndTime.Strings.PersianWords;
 
 namespace Belvivex.App.Forms;
 

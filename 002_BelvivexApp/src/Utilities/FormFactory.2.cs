@@ -21,7 +21,6 @@ using Belvivex.App.Forms.Reports.ProjectDefinitions;
 using Belvivex.App.Forms.Reports.DepartmentDefinitions;
 using Belvivex.App.Modules.TaxModule.Forms;
 using Belvivex.App.Services.chk;
-using Belvivex.App.Services.Crm;
 using Belvivex.App.Services.ops;
 using Belvivex.App.Services.prd;
 using Belvivex.App.Services.sec;

@@ -20,7 +20,7 @@ namespace Belvivex.App.Forms.Common
     /// <summary>
     /// Base form with full RTL support, theming, and connection management
     /// </summary>
-    public class BaseForm : Form
+    public partial class BaseForm : Form
     {
         private ThemeSettings? _currentTheme;
         private Size _minFormSize;
@@ -159,7 +159,7 @@ namespace Belvivex.App.Forms.Common
 
             // Skip permission check for login form
             Type currentFormType = this.GetType();
-            if (currentFormType == typeof(FrmLogin) || currentFormType == typeof(FrmAfterLogin))
+            if (currentFormType == typeof(FrmLogin) || currentFormType == typeof(FrmMain))
             {
                 return;
             }
@@ -256,8 +256,8 @@ namespace Belvivex.App.Forms.Common
             Load += RefreshToolbarSearch;
 
             // Subscribe to theme changes
-            Session.AddCurrentThemeChanged(OnSessionThemeChanged);
-            Session.AddCurrentFontChanged(OnSessionFontChanged);
+            Session.ThemeChanged += OnSessionThemeChanged;
+            Session.FontChanged += OnSessionFontChanged;
         }
 
         private void FormBase_Load(object? sender, EventArgs e)
@@ -1018,8 +1018,8 @@ namespace Belvivex.App.Forms.Common
                 Load -= FormBase_Load;
                 Load -= RefreshToolbarSearch;
 
-                Session.RemoveCurrentThemeChanged(OnSessionThemeChanged);
-                Session.RemoveCurrentFontChanged(OnSessionFontChanged);
+                Session.ThemeChanged -= OnSessionThemeChanged;
+                Session.FontChanged -= OnSessionFontChanged;
 
                 components?.Dispose();
             }

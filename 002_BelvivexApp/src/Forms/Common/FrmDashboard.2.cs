@@ -2,8 +2,6 @@ using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
 using Belvivex.Core;
 using Belvivex.Core.Data;
-using Belvivex.Core.Extensions;
-using Belvivex.Core.Misc;
 using Belvivex.Core.Services;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Options;

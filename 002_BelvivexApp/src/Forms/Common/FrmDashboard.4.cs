@@ -1,10 +1,6 @@
-using Belvivex.App.Classes.Security;
-using Belvivex.App.Data;
 using Belvivex.App.Dtos;
-using Belvivex.App.Interfaces;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.Core.Classes.Security;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
 using System.Windows.Forms;

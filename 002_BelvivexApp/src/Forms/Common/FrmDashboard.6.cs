@@ -4,25 +4,15 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Microsoft.EntityFrameworkCore;
-using Belvivex.App.Common;
-using Belvivex.App.Common.Controls;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Tools;
-using Belvivex.App.Logic.Common;
-using Belvivex.Core.Constants.Language;
 using Belvivex.Core.Data;
-using Belvivex.Core.Data.DataAccess.Common;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
-using Belvivex.Core.Enums;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Constants;
-using Belvivex.Core.Data.Cache;
-using Belvivex.App.Utilities.Barcode;
-using Belvivex.Core.Data.Services.Common;
 
 namespace Belvivex.App.Forms.Common;
 

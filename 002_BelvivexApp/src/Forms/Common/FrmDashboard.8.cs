@@ -1,14 +1,11 @@
 using System.Globalization;
-using Belvivex.App.Context;
 using Belvivex.App.Dtos;
-using Belvivex.App.Utilities.Extensions;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
 using Microsoft.EntityFrameworkCore;
 
-using FastReport;
 
 namespace Belvivex.App.Forms.Common;
 

@@ -5,6 +5,7 @@ using Belvivex.App.Properties;
 using Belvivex.App.Services.ops;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
+using Belvivex.Domain.Security.Services.Interfaces;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace Belvivex.App.Forms.Login;
@@ -80,8 +81,8 @@ internal class LicenseActivationForm : BaseForm
         {
             // Any failure here leaves the ID box empty, and the copy button then does nothing.
             // Only the exception type name is logged.
-            d requiredService = global::A.A.eLt.GetRequiredService<d>();
-            string txtsystemid = requiredService.A();
+            IDeviceFingerprintService requiredService = Program.ServiceProvider.GetRequiredService<IDeviceFingerprintService>();
+            string txtsystemid = requiredService.GetDeviceFingerprint();
             txtSystemId.Text = txtsystemid;
             txtSystemId.ReadOnly = true;
             PreserveControlStyle.PreserveStyle(txtSystemId, true);
@@ -101,7 +102,7 @@ internal class LicenseActivationForm : BaseForm
     {
         try
         {
-            F requiredService = global::A.A.eLt.GetRequiredService<F>();
+            F requiredService = Program.ServiceProvider.GetRequiredService<F>();
             string text = requiredService.B();
             // A null or empty saved value leaves the phone box blank.
             if (string.IsNullOrEmpty(text))
@@ -228,7 +229,7 @@ internal class LicenseActivationForm : BaseForm
             try
             {
                 // بررسی لایسنس از سرور
-                LicenseValidationResult licenseResult = await global::A.A.eLt.GetRequiredService<F>().A(phone, true);
+                LicenseValidationResult licenseResult = await Program.ServiceProvider.GetRequiredService<F>().A(phone, true);
                 // The await resumes on the UI thread, so controls are updated directly below.
                 if (licenseResult.IsValid)
                 {

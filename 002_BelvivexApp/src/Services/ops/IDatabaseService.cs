@@ -1,4 +1,3 @@
-using Belvivex.Core.Utilities.Data.Db;
 using Belvivex.App.Services.sec;
 using Belvivex.App.Utilities.Data;
 using Microsoft.Data.SqlClient;

@@ -11,7 +11,6 @@ using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
 using Belvivex.App.Services.ops;
-using Belvivex.App.Services.QrScanner;
 using Microsoft.Extensions.Options;
 using Microsoft.Win32;
 using Belvivex.App.Utilities.Logger;

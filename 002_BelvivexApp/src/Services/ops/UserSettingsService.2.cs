@@ -1,6 +1,5 @@
 using Belvivex.Core.Data;
 using Microsoft.EntityFrameworkCore;
-using Belvivex.Resources;
 
 namespace Belvivex.App.Services.ops
 {

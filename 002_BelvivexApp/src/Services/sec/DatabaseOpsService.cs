@@ -1,7 +1,6 @@
 using Microsoft.Data.SqlClient;
 using Belvivex.App.Utilities.Data;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.App.Utilities.Security;
 using Microsoft.Win32;
 using System.Collections.Generic;
 using System.Threading.Tasks;

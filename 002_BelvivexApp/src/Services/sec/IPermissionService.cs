@@ -1,5 +1,4 @@
 using Belvivex.App.Services.acc;
-using Belvivex.Core.Utilities.Data;
 using Microsoft.EntityFrameworkCore;
 
 namespace Belvivex.App.Services.sec

@@ -1,6 +1,5 @@
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Utilities.Data;
 using Microsoft.EntityFrameworkCore;
 
 namespace Belvivex.App.Services.sec

@@ -13,7 +13,7 @@ namespace Belvivex.App.Utilities.Data;
 /// and applies additive changes (new tables, columns, indexes, constraints).
 /// Never drops or alters existing objects — additive only.
 /// </summary>
-internal static class SchemaSynchronizer
+internal static partial class SchemaSynchronizer
 {
     private const string SchemaVersionSchema = "ops";
     private const string SchemaVersionTable = "SchemaVersion";
@@ -376,7 +376,7 @@ internal static class SchemaSynchronizer
 
         // Only the maximum is passed, so a version number missing below it is not detected here.
         var maxVersion = GetMaxSeedHistoryVersion(context);
-        var files = SqlSeedLoader.GetPendingScripts(maxVersion);
+        var files = SqlSeedLoader.LoadNewer(maxVersion);
 
         if (files.Count == 0)
             return;

@@ -22,7 +22,7 @@ namespace Belvivex.App.Utilities.Helpers
         /// async void so it can be wired straight to event handlers. The caller could not catch an
         /// exception escaping here, so every one is handled inside.
         /// </summary>
-        public static async void RunSafe(Func<Task> action, string userMessage = null)
+        public static async Task RunSafe(Func<Task> action, string userMessage = null)
         {
             try
             {
@@ -39,7 +39,7 @@ namespace Belvivex.App.Utilities.Helpers
             }
         }
 
-        public static async void RunSafe<T>(Func<Task<T>> action, string userMessage = null)
+        public static async Task RunSafe<T>(Func<Task<T>> action, string userMessage = null)
         {
             try
             {
@@ -53,6 +53,9 @@ namespace Belvivex.App.Utilities.Helpers
                 Handle(ex, userMessage);
             }
         }
+
+        /// <summary>RunSafe called on a form or control (this.RunSafe(...)).</summary>
+        public static Task RunSafe(this Control control, Func<Task> action, string userMessage = null) => RunSafe(action, userMessage);
 
         public static async Task RunSafeAsync(Func<Task> action, string userMessage = null)
         {

@@ -18,7 +18,7 @@ namespace Belvivex.App.Utilities.Licensing
     /// - Device-bound encryption (uses hardware-specific salt)
     /// - Obfuscated registry location
     /// </summary>
-    internal static class LocalLicenseCache
+    internal static partial class LocalLicenseCache
     {
         /// <summary>
         /// PBKDF2 with SHA-256 produces 32 bytes, used both as an AES-256 key and as an HMAC-SHA256

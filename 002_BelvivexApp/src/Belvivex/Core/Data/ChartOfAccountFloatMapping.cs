@@ -287,8 +287,8 @@ namespace Belvivex.Core.Data
                 return new List<FloatAccounts>();
             }
         }
-    }
 
+    // Nested so that it does not clash with System.Windows.Forms.Keys in the files of the app.
     public static class Keys
     {
         #region صندوق (float)
@@ -417,5 +417,6 @@ namespace Belvivex.Core.Data
         public const string COA_IdCustomerPointAccount = "IdCustomerPointAccount"; // امتیاز مشتری
 
         #endregion
+    }
     }
 }

@@ -1,10 +1,7 @@
 using System.Data;
-using Belvivex.App.Database;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Data.Queries;
 using Belvivex.Core.Dtos;
-using Belvivex.Core.Utils;
 using Microsoft.Data.SqlClient;
 using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Utilities.Logger;

@@ -1,4 +1,3 @@
-using Belvivex.App.Data;
 using Belvivex.App.Utilities.Helpers;
 using Microsoft.EntityFrameworkCore;
 using System.ComponentModel.DataAnnotations.Schema;

@@ -1,0 +1,13 @@
+namespace Belvivex.App.Properties
+{
+    /// <summary>
+    /// Application settings of the designer files (the Settings.settings of the project was not part of the source).
+    /// </summary>
+    internal sealed partial class Settings
+    {
+        public static Settings Default { get; } = new Settings();
+
+        /// <summary>Font family of the windows: the font chosen for the session, else Tahoma.</summary>
+        public string Font => Belvivex.App.Dtos.Session.CurrentFont?.FontFamily?.Name ?? "Tahoma";
+    }
+}
