@@ -131,6 +131,23 @@ public partial class TaxInvoiceDetails
     [StringLength(500)]
     public string? InvoiceDetailNote { get; set; }
 
+    /// <summary>Position of the line within its invoice.</summary>
+    public int LineIndex { get; set; }
+
+    /// <summary>The goods/service code's amount and title as shown to the user (beside Sstid/Sstt).</summary>
+    public double SstAmount { get; set; }
+
+    [StringLength(400)]
+    public string? SstTitle { get; set; }
+
+    public int? ResponsibleType { get; set; }
+
+    [Column("tvop")]
+    public double Tvop { get; set; }
+
+    [Column("tax17")]
+    public double Tax17 { get; set; }
+
     [ForeignKey(nameof(TaxInvoiceId))]
     [InverseProperty("TaxInvoiceDetails")]
     public virtual TaxInvoices TaxInvoice { get; set; } = null!;

@@ -23,6 +23,9 @@ public partial class UserSettings
     [StringLength(50)]
     public string? DataType { get; set; }
 
+    [StringLength(500)]
+    public string? Description { get; set; }
+
     public DateTimeOffset? CreatedDate { get; set; }
 
     public DateTimeOffset? ModifiedDate { get; set; }
