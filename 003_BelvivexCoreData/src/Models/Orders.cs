@@ -100,4 +100,5 @@ public partial class Orders
     public string? RefDocNo { get; set; }
     public bool IsForeignCurrency { get; set; }
     public bool IsDelete { get; set; }
+    public int WarehouseType { get; set; }
 }
