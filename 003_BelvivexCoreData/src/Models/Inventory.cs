@@ -39,4 +39,6 @@ public partial class Inventory
     [ForeignKey(nameof(UpdatedBy))]
     [InverseProperty("Inventory")]
     public virtual AccessUser? UpdatedByNavigation { get; set; }
+    [Column(TypeName = "decimal(18, 4)")] public decimal AverageCostPrice { get; set; }
+    public long? LastStockDocId { get; set; }
 }

@@ -50,4 +50,12 @@ public partial class InventoryCountDetails
 
     [ForeignKey(nameof(UnitId))]
     public virtual Units Unit { get; set; } = null!;
+    [Column(TypeName = "decimal(18, 4)")] public decimal CountedQuantity { get; set; }
+    [Column(TypeName = "decimal(18, 4)")] public decimal CurrentInventory { get; set; }
+    [Column(TypeName = "decimal(18, 2)")] public decimal? MainUnitCostPrice { get; set; }
+    [Column(TypeName = "decimal(18, 6)")] public decimal CalculatedInputQuantity { get; set; }
+    [Column(TypeName = "decimal(18, 6)")] public decimal CalculatedOutputQuantity { get; set; }
+    [Column(TypeName = "decimal(18, 2)")] public decimal CalculatedInputAmount { get; set; }
+    [Column(TypeName = "decimal(18, 2)")] public decimal CalculatedOutputAmount { get; set; }
+    public Guid? UniqueIdentifierValue { get; set; }
 }

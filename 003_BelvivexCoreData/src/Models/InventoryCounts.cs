@@ -61,4 +61,8 @@ public partial class InventoryCounts
     public virtual ICollection<InventoryCountDetails> InventoryCountDetails { get; set; } = new List<InventoryCountDetails>();
 
     public virtual ICollection<StockDocs> StockDocs { get; set; } = new List<StockDocs>();
+    [StringLength(200)] public string? CustomField1 { get; set; }
+    [StringLength(200)] public string? CustomField2 { get; set; }
+    [StringLength(200)] public string? CustomField3 { get; set; }
+    public Guid? UniqueIdentifierValue { get; set; }
 }

@@ -50,4 +50,7 @@ public partial class InventoryShiftDetails
 
     [ForeignKey(nameof(UnitId))]
     public virtual Units Unit { get; set; } = null!;
+    [Column(TypeName = "decimal(18, 2)")] public decimal? MainUnitCostPrice { get; set; }
+    [Column(TypeName = "decimal(18, 2)")] public decimal? TotalCostPrice { get; set; }
+    public Guid? UniqueIdentifierValue { get; set; }
 }

@@ -67,4 +67,8 @@ public partial class InventoryShifts
     public virtual ICollection<InventoryShiftDetails> InventoryShiftDetails { get; set; } = new List<InventoryShiftDetails>();
 
     public virtual ICollection<StockDocs> StockDocs { get; set; } = new List<StockDocs>();
+    [StringLength(200)] public string? CustomField1 { get; set; }
+    [StringLength(200)] public string? CustomField2 { get; set; }
+    [StringLength(200)] public string? CustomField3 { get; set; }
+    public Guid? UniqueIdentifierValue { get; set; }
 }

@@ -22,7 +22,7 @@ public partial class ProductsLastCostPrices
     public long ProductId { get; set; }
 
     [Column(TypeName = "decimal(18, 4)")]
-    public decimal CostPrice { get; set; }
+    public decimal LastCostPrice { get; set; }
 
     public long CalculationMethod { get; set; }
 
@@ -43,4 +43,7 @@ public partial class ProductsLastCostPrices
     public virtual FiscalYears FiscalYear { get; set; } = null!;
 
     public virtual Products Product { get; set; } = null!;
+    public int? FifoLifoLookbackCount { get; set; }
+    public DateTime? UpdateServerDateTime { get; set; }
+    public int UpdateVersion { get; set; }
 }

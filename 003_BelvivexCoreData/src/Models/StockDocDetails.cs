@@ -58,4 +58,21 @@ public partial class StockDocDetails
 
     [ForeignKey(nameof(UnitId))]
     public virtual Units Unit { get; set; } = null!;
+    public bool IsInput { get; set; }
+    public bool IsOutput { get; set; }
+    [Column(TypeName = "decimal(18, 4)")] public decimal InputQuantity { get; set; }
+    [Column(TypeName = "decimal(18, 4)")] public decimal OutputQuantity { get; set; }
+    [Column(TypeName = "decimal(18, 6)")] public decimal CalculatedInputQuantity { get; set; }
+    [Column(TypeName = "decimal(18, 6)")] public decimal CalculatedOutputQuantity { get; set; }
+    [Column(TypeName = "decimal(18, 6)")] public decimal InputConversionRate { get; set; }
+    [Column(TypeName = "decimal(18, 6)")] public decimal OutputConversionRate { get; set; }
+    [Column(TypeName = "decimal(18, 2)")] public decimal? UnitCostPrice { get; set; }
+    [Column(TypeName = "decimal(18, 2)")] public decimal? MainUnitCostPrice { get; set; }
+    [Column(TypeName = "decimal(18, 2)")] public decimal? TotalCostPrice { get; set; }
+    [Column(TypeName = "decimal(18, 2)")] public decimal? UnitSellingPrice { get; set; }
+    [Column(TypeName = "decimal(18, 2)")] public decimal? MainUnitSellingPrice { get; set; }
+    [StringLength(100)] public string? UnitValue { get; set; }
+    [StringLength(100)] public string? MainUnitValue { get; set; }
+    [StringLength(300)] public string? NameProduct { get; set; }
+    public Guid? UniqueIdentifierValue { get; set; }
 }

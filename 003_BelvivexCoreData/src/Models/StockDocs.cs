@@ -79,4 +79,12 @@ public partial class StockDocs
 
     public virtual ICollection<StockDocDetails> StockDocDetails { get; set; } = new List<StockDocDetails>();
     public bool IsAutoIssued { get; set; }
+    public long StockOpTypeId { get; set; }
+    public long StockFlowTypeId { get; set; }
+    [Column(TypeName = "decimal(18, 2)")] public decimal? TotalCostPrice { get; set; }
+    public Guid? UniqueIdentifierValue { get; set; }
+    [StringLength(200)] public string? CustomField1 { get; set; }
+    [StringLength(200)] public string? CustomField2 { get; set; }
+    [StringLength(200)] public string? CustomField3 { get; set; }
+    public bool IsAccountingPosted { get; set; }
 }

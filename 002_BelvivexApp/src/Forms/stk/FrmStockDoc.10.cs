@@ -8,7 +8,7 @@ using Belvivex.App.Services.Stk;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Constants;
-using Belvivex.Core.Constants.AppEnums;
+using static Belvivex.Core.Constants.AppEnums;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Utilities.Helpers;

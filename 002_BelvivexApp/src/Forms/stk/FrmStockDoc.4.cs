@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using System.Reflection;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;

@@ -66,7 +66,7 @@ public class CheckPayService : ICheckPayService
                     CompanyId = checkPay.CompanyId,
                     BranchId = checkPay.BranchId,
                     FiscalYearId = checkPay.FiscalYearId,
-                    CheckPayStatusTypeId = (long)AppEnums.CheckPayStatusEnum.Registration,
+                    CheckPayStatusTypeId = (long)AppEnums.CheckPayStatusEnum.Issued,
                     DocDate = checkPay.DocDate,
                     Description = checkPay.Description ?? ResourceText.DefaultPayStatusRegistration,
                     InsertedBy = Session.Current.UserId,
@@ -88,7 +88,7 @@ public class CheckPayService : ICheckPayService
                 // delete fails, the check itself is left unchanged.
                 var (deleteSuccess, deleteMessage) = await _accountingDocumentService.DeleteDocumentAsync(
                     context, 
-                    AccDocTypeCache.TryGetId(AppEnums.SystemDocType.BankPaymentCheck), 
+                    AccDocTypeCache.TryGetId(AppEnums.SystemDocType.CheckPayIssued), 
                     checkPay.Id);
 
                 if (!deleteSuccess)
@@ -181,7 +181,7 @@ public class CheckPayService : ICheckPayService
             return Task.FromResult(false);
         }
         // Only a check still in registration status can be modified.
-        if (!isNew && checkPay.CheckPayStatusTypeId != (long)AppEnums.CheckPayStatusEnum.Registration)
+        if (!isNew && checkPay.CheckPayStatusTypeId != (long)AppEnums.CheckPayStatusEnum.Issued)
         {
             CustomMessageBox.Show(ResourceText.CheckPayLockedAfterIssue, ResourceText.OperationFailed, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return Task.FromResult(false);
@@ -221,7 +221,7 @@ public class CheckPayService : ICheckPayService
 
             // Deletion is refused once any non-Registration detail exists. The message asks for a
             // list refresh because the grid may be showing a stale status.
-            if (entity.CheckPayDetails.Any(cpd => cpd.CheckPayStatusTypeId != (long)AppEnums.CheckPayStatusEnum.Registration))
+            if (entity.CheckPayDetails.Any(cpd => cpd.CheckPayStatusTypeId != (long)AppEnums.CheckPayStatusEnum.Issued))
             {
                 await transaction.RollbackAsync();
                 CustomMessageBox.Show(ResourceText.CheckPayStatusChangedUpdateList, ResourceText.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -230,7 +230,7 @@ public class CheckPayService : ICheckPayService
 
             (bool success, string message) = await _accountingDocumentService.DeleteDocumentAsync(
                 context,
-                AccDocTypeCache.TryGetId(AppEnums.SystemDocType.BankPaymentCheck),
+                AccDocTypeCache.TryGetId(AppEnums.SystemDocType.CheckPayIssued),
                 checkPayId);
 
             if (!success)
@@ -281,7 +281,7 @@ public class CheckPayService : ICheckPayService
         }
 
         var status = (AppEnums.CheckPayStatusEnum)entity.CheckPayStatusTypeId;
-        if (status != AppEnums.CheckPayStatusEnum.Registration)
+        if (status != AppEnums.CheckPayStatusEnum.Issued)
         {
             string statusName = AppEnumHelper.GetName(status);
 
@@ -306,10 +306,10 @@ public class CheckPayService : ICheckPayService
         {
             // These checks read only the in-memory CheckPayDetails collection, so the caller must
             // have loaded it. The check must be registered and not already encashed.
-            if (!checkPay.CheckPayDetails.Any(cpd => cpd.CheckPayStatusTypeId == (long)AppEnums.CheckPayStatusEnum.Registration))
+            if (!checkPay.CheckPayDetails.Any(cpd => cpd.CheckPayStatusTypeId == (long)AppEnums.CheckPayStatusEnum.Issued))
                 throw new Exception(ResourceText.CheckPayNoRegistrationStatus);
             
-            if (checkPay.CheckPayDetails.Any(c => c.CheckPayStatusTypeId == (long)AppEnums.CheckPayStatusEnum.Encash))
+            if (checkPay.CheckPayDetails.Any(c => c.CheckPayStatusTypeId == (long)AppEnums.CheckPayStatusEnum.Passed))
                 throw new Exception(ResourceText.CheckPayAlreadyEncashed);
 
             // Only the encash detail records the bank float account that received the money.
@@ -321,7 +321,7 @@ public class CheckPayService : ICheckPayService
                 DocDate = encashDate,
                 Description = description ?? string.Format(ResourceText.CheckPayEncashedSerialFormat, checkPay.CheckPage?.PageSerialNo),
                 CheckPayId = checkPay.Id,
-                CheckPayStatusTypeId = (long)AppEnums.CheckPayStatusEnum.Encash,
+                CheckPayStatusTypeId = (long)AppEnums.CheckPayStatusEnum.Passed,
                 FloatAccountId = bankFloatAccountId,
                 InsertedBy = Session.Current.UserId,
                 InsertServerDateTime = DateTimeHelper.GetServerDateTime(context)
@@ -331,7 +331,7 @@ public class CheckPayService : ICheckPayService
 
             // The header's status mirrors the newest detail, and UpdateVersion is bumped on each
             // status change.
-            checkPay.CheckPayStatusTypeId = (long)AppEnums.CheckPayStatusEnum.Encash;
+            checkPay.CheckPayStatusTypeId = (long)AppEnums.CheckPayStatusEnum.Passed;
             checkPay.UpdatedBy = Session.Current.UserId;
             checkPay.UpdateServerDateTime = DateTimeHelper.GetServerDateTime(context);
             checkPay.UpdateVersion++;
@@ -361,12 +361,12 @@ public class CheckPayService : ICheckPayService
 
         try
         {
-            if (!checkPay.CheckPayDetails.Any(cpd => cpd.CheckPayStatusTypeId == (long)AppEnums.CheckPayStatusEnum.Registration))
+            if (!checkPay.CheckPayDetails.Any(cpd => cpd.CheckPayStatusTypeId == (long)AppEnums.CheckPayStatusEnum.Issued))
                 throw new Exception(ResourceText.CheckPayNoRegistrationStatus);
             if (checkPay.CheckPayDetails.Any(c => c.CheckPayStatusTypeId == (long)AppEnums.CheckPayStatusEnum.Returned))
                 throw new Exception(ResourceText.CheckPayAlreadyReturned);
             // A check that has already been encashed cannot be returned.
-            if (checkPay.CheckPayDetails.Any(c => c.CheckPayStatusTypeId == (long)AppEnums.CheckPayStatusEnum.Encash))
+            if (checkPay.CheckPayDetails.Any(c => c.CheckPayStatusTypeId == (long)AppEnums.CheckPayStatusEnum.Passed))
                 throw new Exception(ResourceText.CheckPayCannotReturnEncashed);
 
             // A return detail carries no float account, unlike an encash detail.
@@ -419,7 +419,7 @@ public class CheckPayService : ICheckPayService
 
             // Registration is the first step and has nothing before it to revert to. Removing it
             // is done through deletion instead.
-            if (lastStatus == AppEnums.CheckPayStatusEnum.Registration)
+            if (lastStatus == AppEnums.CheckPayStatusEnum.Issued)
             {
                 await transaction.RollbackAsync();
                 CustomMessageBox.Show(ResourceText.CannotCancelRegistration, ResourceText.Warning, MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -437,7 +437,7 @@ public class CheckPayService : ICheckPayService
             // dropped. If the delete fails, both stay as they were.
             var (success, message) = await _accountingDocumentService.DeleteDocumentAsync(
                 context,
-                AccDocTypeCache.TryGetId(AppEnums.SystemDocType.BankPaymentCheck),
+                AccDocTypeCache.TryGetId(AppEnums.SystemDocType.CheckPayIssued),
                 checkPay.Id);
 
             if (success)

@@ -8,6 +8,7 @@ using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
+using static Belvivex.Core.Constants.AppEnums;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Storage;
 
@@ -64,12 +65,12 @@ public class CheckRecService : ICheckRecService
                 // The old voucher is removed before the cheque's values are overwritten. It is
                 // looked up by cheque id under the check-received document type, and the new
                 // voucher below is built from the updated values.
-                var deleteResult = await _accountingDocumentService.DeleteDocumentAsync(context, AccDocTypeCache.TryGetId(SystemDocType.AccountsReceivable_CheckReceived), checkRec.Id);
+                var deleteResult = await _accountingDocumentService.DeleteDocumentAsync(context, AccDocTypeCache.TryGetId(SystemDocType.CheckRecReceived), checkRec.Id);
                 if (!deleteResult.Success)
                 {
                     if (!useExternalContext && transaction != null)
                         await transaction.RollbackAsync();
-                    return (false, 0, $"{AppLang.ErrorInDeletingCheck}{deleteResult.ErrorMessage}");
+                    return (false, 0, $"{AppLang.ErrorInDeletingCheck}{deleteResult.Message}");
                 }
 
                 // SetValues copies only scalar properties onto the tracked entity. The detail
@@ -100,7 +101,7 @@ public class CheckRecService : ICheckRecService
                 {
                     if (!useExternalContext && transaction != null)
                         await transaction.RollbackAsync();
-                    return (false, 0, $"{AppLang.ErrorInRegisteringAccountingDocument}{createDocResult.ErrorMessage}");
+                    return (false, 0, $"{AppLang.ErrorInRegisteringAccountingDocument}{createDocResult.Message}");
                 }
 
                 checkRec.Id = existingCheckRec.Id;
@@ -117,7 +118,7 @@ public class CheckRecService : ICheckRecService
                 {
                     if (!useExternalContext && transaction != null)
                         await transaction.RollbackAsync();
-                    return (false, 0, $"{AppLang.ErrorInRegisteringAccountingDocument}{createDocResult.ErrorMessage}");
+                    return (false, 0, $"{AppLang.ErrorInRegisteringAccountingDocument}{createDocResult.Message}");
                 }
             }
 
@@ -270,11 +271,11 @@ public class CheckRecService : ICheckRecService
                 return (false, AppLang.CheckDoesNotExists);
             }
 
-            var deleteAccDocResult = await _accountingDocumentService.DeleteDocumentAsync(context, AccDocTypeCache.TryGetId(SystemDocType.AccountsReceivable_CheckReceived), checkRecId);
+            var deleteAccDocResult = await _accountingDocumentService.DeleteDocumentAsync(context, AccDocTypeCache.TryGetId(SystemDocType.CheckRecReceived), checkRecId);
             if (!deleteAccDocResult.Success)
             {
                 await transaction.RollbackAsync();
-                return (false, $"{AppLang.ErrorInDeletingAccountingDocument}{deleteAccDocResult.ErrorMessage}");
+                return (false, $"{AppLang.ErrorInDeletingAccountingDocument}{deleteAccDocResult.Message}");
             }
 
             // Details are removed and saved before the parent row.
@@ -327,7 +328,7 @@ public class CheckRecService : ICheckRecService
             if (check == null)
                 throw new Exception(AppLang.CheckNotFound);
 
-            if (check.CheckRecStatusTypeId == (long)CheckRecStatusEnum.Incomplete)
+            if (check.CheckRecStatusTypeId == (long)CheckRecStatusEnum.Received)
                 throw new Exception(AppLang.NoOperationToCancel);
 
             var currentStatusId = check.CheckRecStatusTypeId;
@@ -339,7 +340,7 @@ public class CheckRecService : ICheckRecService
                 if (!deleteResult.Success)
                 {
                     await transaction.RollbackAsync();
-                    throw new Exception($"{AppLang.ErrorInDeletingAccountingDocument}{deleteResult.ErrorMessage}");
+                    throw new Exception($"{AppLang.ErrorInDeletingAccountingDocument}{deleteResult.Message}");
                 }
             }
 
@@ -377,13 +378,13 @@ public class CheckRecService : ICheckRecService
     {
         return statusId switch
         {
-            (long)CheckRecStatusEnum.Dishonored => AccDocTypeCache.TryGetId(SystemDocType.CheckRec_Bounced),
-            (long)CheckRecStatusEnum.Collected => AccDocTypeCache.TryGetId(SystemDocType.CheckRec_Collected),
-            (long)CheckRecStatusEnum.Endorse => AccDocTypeCache.TryGetId(SystemDocType.CheckRec_Endorse),
-            (long)CheckRecStatusEnum.Deposited => AccDocTypeCache.TryGetId(SystemDocType.CheckRec_Deposit),
-            (long)CheckRecStatusEnum.CollectionInProgress => AccDocTypeCache.TryGetId(SystemDocType.CheckRec_CollectionInProgress),
-            (long)CheckRecStatusEnum.Guaranteed => AccDocTypeCache.TryGetId(SystemDocType.CheckRec_Guarantee),
-            (long)CheckRecStatusEnum.Guaranteed_EndorseToGuarantor => AccDocTypeCache.TryGetId(SystemDocType.CheckRec_EndorseToGuarantor),
+            (long)CheckRecStatusEnum.ManualReturned => AccDocTypeCache.TryGetId(SystemDocType.CheckRecManualReturned),
+            (long)CheckRecStatusEnum.ManualCollected => AccDocTypeCache.TryGetId(SystemDocType.CheckRecManualCollected),
+            (long)CheckRecStatusEnum.Spent => AccDocTypeCache.TryGetId(SystemDocType.CheckRecSpend),
+            (long)CheckRecStatusEnum.BankCollected => AccDocTypeCache.TryGetId(SystemDocType.CheckRecBankCollected),
+            (long)CheckRecStatusEnum.BankReturned => AccDocTypeCache.TryGetId(SystemDocType.CheckRecBankReturned),
+            (long)CheckRecStatusEnum.BankDeposited => AccDocTypeCache.TryGetId(SystemDocType.CheckRecBankDeposited),
+            (long)CheckRecStatusEnum.SpentReturned => AccDocTypeCache.TryGetId(SystemDocType.CheckRecSpentReturned),
             _ => 0
         };
     }
@@ -397,13 +398,13 @@ public class CheckRecService : ICheckRecService
     {
         return statusId switch
         {
-            (long)CheckRecStatusEnum.Dishonored => 1,
-            (long)CheckRecStatusEnum.Collected => 1,
-            (long)CheckRecStatusEnum.Endorse => 1,
-            (long)CheckRecStatusEnum.Deposited => 4,
-            (long)CheckRecStatusEnum.CollectionInProgress => 4,
-            (long)CheckRecStatusEnum.Guaranteed => 1,
-            (long)CheckRecStatusEnum.Guaranteed_EndorseToGuarantor => 7,
+            (long)CheckRecStatusEnum.ManualReturned => 1,
+            (long)CheckRecStatusEnum.ManualCollected => 1,
+            (long)CheckRecStatusEnum.Spent => 1,
+            (long)CheckRecStatusEnum.BankCollected => 4,
+            (long)CheckRecStatusEnum.BankReturned => 4,
+            (long)CheckRecStatusEnum.BankDeposited => 1,
+            (long)CheckRecStatusEnum.SpentReturned => 7,
             _ => 1
         };
     }
@@ -422,7 +423,7 @@ public class CheckRecService : ICheckRecService
             return (false, AppLang.CheckDoesNotExists, false);
         }
 
-        if (check.CheckRecStatusTypeId != (long)CheckRecStatusEnum.Incomplete)
+        if (check.CheckRecStatusTypeId != (long)CheckRecStatusEnum.Received)
         {
             var statusName = AppEnumHelper.GetName((CheckRecStatusEnum)check.CheckRecStatusTypeId);
             var errorMsg = $"{AppLang.CheckNotInCorrectStateToEdit}\n" +
@@ -469,7 +470,7 @@ public class CheckRecService : ICheckRecService
             return (false, AppLang.CheckDoesNotExists);
         }
 
-        if (check.CheckRecStatusTypeId != (long)CheckRecStatusEnum.Incomplete)
+        if (check.CheckRecStatusTypeId != (long)CheckRecStatusEnum.Received)
         {
             var statusName = AppEnumHelper.GetName((CheckRecStatusEnum)check.CheckRecStatusTypeId);
             var errorMsg = $"{AppLang.CheckNotInCorrectStateToDelete}\n" +

@@ -1,7 +1,6 @@
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Utilities.Text;
 using Microsoft.EntityFrameworkCore;
 using System.Threading.Tasks;
 
@@ -19,7 +18,7 @@ namespace Belvivex.App.Services.chk
         /// <param name="isEditMode">آیا در حالت ویرایش هستیم؟</param>
         /// <param name="externalContext">کانتکست دیتابیس بیرونی (اختیاری)</param>
         /// <returns>نتیجه عملیات: (موفقیت، شناسه چک، پیام خطا)</returns>
-        Task<(bool Success, long CheckId, string Message)> SaveCheckRecAsync(
+        Task<(bool Success, long CheckRecId, string ErrorMessage)> SaveCheckRecAsync(
             CheckRecs checkRec,
             bool isEditMode = false, DBContext externalContext = null);
 
@@ -28,7 +27,7 @@ namespace Belvivex.App.Services.chk
         /// </summary>
         /// <param name="checkRecId">شناسه چک</param>
         /// <returns>نتیجه عملیات: (موفقیت، پیام)</returns>
-        Task<(bool Success, string Message)> DeleteCheckRecAsync(long checkRecId);
+        Task<(bool Success, string ErrorMessage)> DeleteCheckRecAsync(long checkRecId);
 
         /// <summary>
         /// لغو آخرین عملیات انجام‌شده روی چک
@@ -42,14 +41,14 @@ namespace Belvivex.App.Services.chk
         /// </summary>
         /// <param name="checkRecId">شناسه چک</param>
         /// <returns>نتیجه بررسی: (امکان ویرایش، پیام خطا، دارای عملیات تایید شده)</returns>
-        Task<(bool CanEdit, string Message, bool HasApprovalOperations)> ValidateCheckForEditAsync(long checkRecId);
+        Task<(bool CanEdit, string ErrorMessage, bool HasSettlements)> ValidateCheckForEditAsync(long checkRecId);
 
         /// <summary>
         /// بررسی شرایط حذف چک (استفاده در حسابداری و تراز افتتاحیه)
         /// </summary>
         /// <param name="checkRecId">شناسه چک</param>
         /// <returns>نتیجه بررسی: (امکان حذف، پیام خطا)</returns>
-        Task<(bool CanDelete, string Message)> ValidateCheckForDeleteAsync(long checkRecId);
+        Task<(bool CanDelete, string ErrorMessage)> ValidateCheckForDeleteAsync(long checkRecId);
 
 
     }

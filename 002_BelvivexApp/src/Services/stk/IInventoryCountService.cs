@@ -1,11 +1,8 @@
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Constants;
-using Belvivex.Core.Data.DAL.EF;
-using Belvivex.Core.Data.DAL.L2S;
 using Belvivex.App.ViewModels;
 using Microsoft.EntityFrameworkCore;
-using Belvivex.Resources;
 using Microsoft.Data.SqlClient;
 
 namespace Belvivex.App.Services.stk
@@ -47,7 +44,7 @@ namespace Belvivex.App.Services.stk
         /// <summary>
         /// ذخیره شمارش موجودی (افزودن یا ویرایش)
         /// </summary>
-        Task<(bool Success, long InventoryCountsId)> ProcessInventoryCountsAsync(
+        Task<(bool Success, long Id)> ProcessInventoryCountsAsync(
             DBContext context,
             InventoryCounts inventoryCount,
             bool isEditMode = false);

@@ -36,7 +36,7 @@ namespace Belvivex.App.Services.stk
         /// </summary>
         Task IsValidInventoryShiftAsync(InventoryShifts inventoryShift);
 
-        Task<(bool Success, long InventoryShiftId, string Message)> ProcessInventoryShiftAsync(
+        Task<(bool Success, long DocumentId, string Message)> ProcessInventoryShiftAsync(
             DBContext context,
             InventoryShifts inventoryShift,
             bool isEditMode = false);

@@ -65,7 +65,7 @@ namespace Belvivex.App.Services.stk
             inventoryCountHeader.CompanyId = Session.Current.CompanyId;
             inventoryCountHeader.BranchId = Session.Current.BranchId;
             inventoryCountHeader.FiscalYearId = Session.Current.FiscalYearId;
-            inventoryCountHeader.RecordStatusTypeId = (long)AppEnums.RecordStatusType.Draft;
+            inventoryCountHeader.RecordStatusTypeId = (long)AppEnums.RecordStatus.Uncertain;
             inventoryCountHeader.WarehouseId = warehouseId;
             // The document number is drawn here, when the header is prepared, not when it is
             // saved.
@@ -275,7 +275,7 @@ namespace Belvivex.App.Services.stk
                     inventoryCount.CompanyId = Session.Current.CompanyId;
                     inventoryCount.BranchId = Session.Current.BranchId;
                     inventoryCount.FiscalYearId = Session.Current.FiscalYearId;
-                    inventoryCount.RecordStatusTypeId = (long)AppEnums.RecordStatusType.Draft;
+                    inventoryCount.RecordStatusTypeId = (long)AppEnums.RecordStatus.Uncertain;
                     inventoryCount.InsertedBy = Session.Current.UserId;
                     inventoryCount.InsertServerDateTime = DateTimeHelper.GetServerDateTime(context);
                     inventoryCount.UpdateVersion = 1;
@@ -360,12 +360,12 @@ namespace Belvivex.App.Services.stk
                 CompanyId = Session.Current.CompanyId,
                 BranchId = Session.Current.BranchId,
                 FiscalYearId = Session.Current.FiscalYearId,
-                RecordStatusTypeId = (long)AppEnums.RecordStatusType.Draft,
-                StockFlowTypeId = (long)AppEnums.StockFlowType.Outbound,
-                StockOpTypeId = (long)AppEnums.StockOpType.Shrinkage,
+                RecordStatusTypeId = (long)AppEnums.RecordStatus.Uncertain,
+                StockFlowTypeId = (long)AppEnums.StockFlowType.OUT,
+                StockOpTypeId = (long)AppEnums.StockOpType.InventoryShortage,
                 WarehouseId = inventoryCount.WarehouseId,
                 InventoryCountId = inventoryCount.Id,
-                DocNo = await SerialNumberGenerator.GetNextNumberAsync(context, AppEnums.EntityType.StockDocs, ((long)AppEnums.StockFlowType.Outbound).ToString()),
+                DocNo = await SerialNumberGenerator.GetNextNumberAsync(context, AppEnums.EntityType.StockDocs, ((long)AppEnums.StockFlowType.OUT).ToString()),
                 DocDate = inventoryCount.DocDate,
                 Description = "شمارش موجودی " + inventoryCount.DocNo,
                 InsertedBy = Session.Current.UserId,
@@ -419,12 +419,12 @@ namespace Belvivex.App.Services.stk
                 CompanyId = Session.Current.CompanyId,
                 BranchId = Session.Current.BranchId,
                 FiscalYearId = Session.Current.FiscalYearId,
-                RecordStatusTypeId = (long)AppEnums.RecordStatusType.Draft,
-                StockFlowTypeId = (long)AppEnums.StockFlowType.Inbound,
-                StockOpTypeId = (long)AppEnums.StockOpType.Return,
+                RecordStatusTypeId = (long)AppEnums.RecordStatus.Uncertain,
+                StockFlowTypeId = (long)AppEnums.StockFlowType.IN,
+                StockOpTypeId = (long)AppEnums.StockOpType.InventorySurplus,
                 WarehouseId = inventoryCount.WarehouseId,
                 InventoryCountId = inventoryCount.Id,
-                DocNo = await SerialNumberGenerator.GetNextNumberAsync(context, AppEnums.EntityType.StockDocs, ((long)AppEnums.StockFlowType.Inbound).ToString()),
+                DocNo = await SerialNumberGenerator.GetNextNumberAsync(context, AppEnums.EntityType.StockDocs, ((long)AppEnums.StockFlowType.IN).ToString()),
                 DocDate = inventoryCount.DocDate,
                 Description = "شمارش موجودی " + inventoryCount.DocNo,
                 InsertedBy = Session.Current.UserId,

@@ -1,7 +1,6 @@
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Data.Models.Enum;
 using Microsoft.EntityFrameworkCore;
 
 namespace Belvivex.App.Services.stk;

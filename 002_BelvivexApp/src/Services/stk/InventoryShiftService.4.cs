@@ -1,9 +1,5 @@
 using Belvivex.App.Dtos;
-using Belvivex.App.Interfaces.stk;
-using Belvivex.App.ViewModels.Gnr;
-using Belvivex.App.ViewModels.Shared;
 using Belvivex.App.ViewModels.Stk;
-using Belvivex.App.Services.Print;
 using Belvivex.App.Utilities.Ops;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Constants;

@@ -3,15 +3,12 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Dtos;
-using Belvivex.App.Interfaces;
-using Belvivex.App.Services.Adapters;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Ops;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Utilities.Helpers;
 
 namespace Belvivex.App.Services.stk
 {

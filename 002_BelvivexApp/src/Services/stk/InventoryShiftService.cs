@@ -1,11 +1,7 @@
 using Belvivex.App.Dtos;
-using Belvivex.App.Dtos.Prd;
 using Belvivex.App.Services.prd;
-using Belvivex.App.ViewModels.Cmn;
 using Belvivex.App.ViewModels.Stk;
 using Belvivex.Core.Data;
-using Belvivex.Core.Data.DtoModels;
-using Belvivex.Core.Data.DtoModels.Finders;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
 using System;

@@ -8,7 +8,7 @@ using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Utilities.Ops;
 using Belvivex.Core.Constants;
-using Belvivex.Core.Constants.AppEnums;
+using static Belvivex.Core.Constants.AppEnums;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
@@ -262,9 +262,9 @@ namespace Belvivex.App.Services.stk
                             // تعیین روش قیمت گذاری بر اساس نوع عملیات انبار
                             switch (stockOperationType)
                             {
-                                case StockOpType.EntryGoods:
-                                case StockOpType.MoveToAnotherUnit:
-                                case StockOpType.EntryGoodsWithFactory:
+                                case StockOpType.Purchase:
+                                case StockOpType.ShiftReceipt:
+                                case StockOpType.ProductionReceipt:
                                     // در رسید (ورود) قیمت مبنا همان قیمت ثبت شده روی خود ردیف سند است
                                     newMainUnitCost = detail.MainUnitCostPrice ?? 0;
                                     newUnitCost = detail.UnitCostPrice ?? 0;
@@ -292,7 +292,7 @@ namespace Belvivex.App.Services.stk
                             }
 
                             // به روز رسانی مقادیر سطح ردیف
-                            decimal totalQty = (flowType == StockFlowType.Entry) ? detail.InputQuantity : detail.OutputQuantity;
+                            decimal totalQty = (flowType == StockFlowType.IN) ? detail.InputQuantity : detail.OutputQuantity;
                             detail.MainUnitCostPrice = newMainUnitCost;
                             detail.UnitCostPrice = newUnitCost;
                             detail.TotalCostPrice = totalQty * newUnitCost;
@@ -586,7 +586,7 @@ namespace Belvivex.App.Services.stk
                     BranchId = branchId,
                     FiscalYearId = fiscalYearId,
                     AccDocTypeId = accDocTypeId,
-                    DocNo = await SerialNumberGenerator.GetNextNumberAsync(context, EntityType.AccDoc),
+                    DocNo = await SerialNumberGenerator.GetNextNumberAsync(context, EntityType.AccDocs),
                     DocDate = accDocDate,
 
                     Description = $"سند حسابداری استفاده ی کالا شماره {stockDoc.DocNo} با روش انتقال موجودی " +

@@ -1,5 +1,5 @@
 using Belvivex.Core.Data;
-using Belvivex.Core.Data.Enums;
+using static Belvivex.Core.Constants.AppEnums;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
 
@@ -15,7 +15,7 @@ namespace Belvivex.App.Services.stk
         /// </summary>
         public async Task RegisterStockMovementAsync(StockDocs stockDoc, DBContext context)
         {
-            if (stockDoc.StockFlowTypeId == (int)StockTypeFlow.Invoice)
+            if (stockDoc.StockFlowTypeId == (int)StockFlowType.OUT)
             {
                 foreach (var item in stockDoc.StockDocDetails)
                 {
@@ -34,7 +34,7 @@ namespace Belvivex.App.Services.stk
                     }
                 }
             }
-            else if (stockDoc.StockFlowTypeId == (int)StockTypeFlow.Order)
+            else if (stockDoc.StockFlowTypeId == (int)StockFlowType.IN)
             {
                 foreach (var item in stockDoc.StockDocDetails)
                 {

@@ -1,9 +1,7 @@
-using Belvivex.Core.Constants.AppEnums;
+using static Belvivex.Core.Constants.AppEnums;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.App.Dtos;
-using Belvivex.App.Services.bas.stp;
-using Belvivex.App.Services.stt;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Ops;
 using Microsoft.EntityFrameworkCore;
@@ -48,7 +46,7 @@ namespace Belvivex.App.Services.stk
                     if (string.IsNullOrEmpty(doc.DocNo))
                     {
                         doc.DocNo = await SerialNumberGenerator.GetNextNumberAsync(context,
-                            EntityType.StockDoc, doc.StockFlowTypeId.ToString());
+                            EntityType.StockDocs, doc.StockFlowTypeId.ToString());
                     }
 
                     doc.CompanyId = Session.Current.CompanyId;
@@ -67,7 +65,7 @@ namespace Belvivex.App.Services.stk
                         detail.FiscalYearId = Session.Current.FiscalYearId;
                     }
                     await context.SaveChangesAsync();
-                    await IncreaseStockAsync(context, doc);
+                    await ApplyStockDocDetailsToInventoryAsync(context, doc);
                 }
                 else
                 {
@@ -85,7 +83,7 @@ namespace Belvivex.App.Services.stk
                     // Reverse the stock effect of the stored lines and warehouse before they are
                     // deleted or overwritten below; running it after would undo the new values
                     // instead.
-                    await DecreaseStockAsync(context, existingDoc);
+                    await removeStockDocRelatedData(context, existingDoc);
 
                     // Old lines are deleted and re-added from the input rather than matched, so
                     // each line gets a new identifier.
@@ -135,7 +133,7 @@ namespace Belvivex.App.Services.stk
                         .SumAsync(d => d.TotalCostPrice ?? 0);
                     await context.SaveChangesAsync();
 
-                    await IncreaseStockAsync(context, existingDoc);
+                    await ApplyStockDocDetailsToInventoryAsync(context, existingDoc);
 
                     // The stored document replaces the input so the returned Id is the one that
                     // was saved.

@@ -6,8 +6,6 @@ using Microsoft.EntityFrameworkCore;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.App.Dtos;
-using static Belvivex.App.Helpers.Misc.LogHelper;
-using Belvivex.App.Helpers.Misc;
 
 namespace Belvivex.App.Services.stk
 {

@@ -1,5 +1,4 @@
 using Belvivex.App.Dtos;
-using Belvivex.App.Dtos.ListItems;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Constants;
@@ -18,7 +17,7 @@ public partial class StockDocService : IStockDocService
         // raises an exception.
         if (canEditLockedConfirmed)
         {
-            var existingDeductingOut = await db.StockDocs.FirstOrDefaultAsync(x => x.InvoiceId == inventoryShift.Id && x.StockOpTypeId == 9L);
+            var existingDeductingOut = await db.StockDocs.FirstOrDefaultAsync(x => x.InventoryShiftId == inventoryShift.Id && x.StockOpTypeId == 14L);
 
             if (existingDeductingOut != null)
             {
@@ -29,7 +28,7 @@ public partial class StockDocService : IStockDocService
 
                 // Balances are updated from the removed document before the save, ahead of
                 // building the new documents.
-                await UpdateStockBalance(db, existingDeductingOut);
+                await removeStockDocRelatedData(db, existingDeductingOut);
 
                 await db.SaveChangesAsync();
             }
@@ -37,7 +36,7 @@ public partial class StockDocService : IStockDocService
         else
         {
             var exists = await db.StockDocs
-                .AnyAsync(x => x.InvoiceId == inventoryShift.Id && x.StockOpTypeId == 9L);
+                .AnyAsync(x => x.InventoryShiftId == inventoryShift.Id && x.StockOpTypeId == 14L);
 
             if (exists)
                 throw new Exception("Transfer and Shift record already exists.");
@@ -52,9 +51,9 @@ public partial class StockDocService : IStockDocService
 
         // One number serves both documents, so the issue and the receipt of a transfer share the
         // same DocNo.
-        var docNo = await Ops.SerialNumberGenerator.GetNextNumberAsync(
+        var docNo = await Utilities.Ops.SerialNumberGenerator.GetNextNumberAsync(
             db,
-            AppEnums.EntityType.StockTransfersId,
+            AppEnums.EntityType.InventoryShifts,
             2L.ToString());
 
         var deductingOut = new StockDocs
@@ -134,8 +133,8 @@ public partial class StockDocService : IStockDocService
 
         // Runs only after all detail rows are saved. The source warehouse gets false and the
         // destination gets true.
-        await UpdateStockBalance(db, inventoryShift.SourceWarehouseId, inventoryShiftDetails, false);
-        await UpdateStockBalance(db, inventoryShift.DestinationWarehouseId, inventoryShiftDetails, true);
+        await ApplyDeliveryDetailsToInventoryAsync(db, inventoryShift.SourceWarehouseId, inventoryShiftDetails, false);
+        await ApplyDeliveryDetailsToInventoryAsync(db, inventoryShift.DestinationWarehouseId, inventoryShiftDetails, true);
 
         // Only the issue document is returned. The receipt shares its DocNo and InventoryShiftId.
         return deductingOut;

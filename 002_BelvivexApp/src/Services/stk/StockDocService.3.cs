@@ -28,7 +28,7 @@ namespace Belvivex.App.Services.stk
                     // The stock effect of the old document is reversed before the new one is
                     // applied. Its details are only marked for removal, so both changes go to the
                     // database in the next save.
-                    await UpdateStockAsync(dbContext, stockDoc);
+                    await removeStockDocRelatedData(dbContext, stockDoc);
                     await dbContext.SaveChangesAsync();
                 }
             }
@@ -41,7 +41,7 @@ namespace Belvivex.App.Services.stk
             // Get the invoice details
             var itemDetails =
                 model.InvoiceDetails
-                    .OrderBy(o => o.OrderingNo)
+                    .OrderBy(o => o.SortIndex)
                     .ToList();
 
             // check if there are valid stock item details
@@ -49,7 +49,7 @@ namespace Belvivex.App.Services.stk
                 throw new Exception("No stock item details were found for the invoice .");
 
             // Creating stock doc
-            var invoiceDocNo = await Utilities.Ops.SerialNumberGenerator.GetNextNumberAsync(dbContext, AppEnums.EntityType.StkStockDoc, 1.ToString());
+            var invoiceDocNo = await Utilities.Ops.SerialNumberGenerator.GetNextNumberAsync(dbContext, AppEnums.EntityType.StockDocs, 1.ToString());
 
             var stockDocToSave = new StockDocs
             {
@@ -82,16 +82,16 @@ namespace Belvivex.App.Services.stk
             await dbContext.SaveChangesAsync();
 
             // Creating stock doc details
-            var stockDocDetails = ProcessStockDocDetails(stockDocToSave.Id, itemDetails, false, true);
+            var stockDocDetails = ToStockDocItems(stockDocToSave.Id, itemDetails, isNew: false, isIssue: false);
 
             dbContext.StockDocDetails.AddRange(stockDocDetails);
 
             // Line costs of 10, 20 and 5 give a total of 35.
-            stockDocToSave.TotalCostPrice = stockDocDetails.Sum(s => s.CostPrice);
+            stockDocToSave.TotalCostPrice = stockDocDetails.Sum(s => s.TotalCostPrice);
 
             await dbContext.SaveChangesAsync();
 
-            await UpdateStockAsync(dbContext, stockDocToSave.WarehouseId, itemDetails, true);
+            await ApplyInvoiceDetailsToInventoryAsync(dbContext, stockDocToSave.WarehouseId, itemDetails, true);
 
             return stockDocToSave;
 

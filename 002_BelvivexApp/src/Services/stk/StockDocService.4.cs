@@ -1,14 +1,10 @@
-using Belvivex.App.Core.Data.SqlDbContext;
 using Belvivex.App.Dtos;
-using Belvivex.App.Services.kit;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Ops;
-using Belvivex.Core.CompInfo;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.WinForms;
 using Microsoft.EntityFrameworkCore;
 using System;
 using System.Collections.Generic;
@@ -48,7 +44,7 @@ namespace Belvivex.App.Services.stk
 
                     db.StockDocs
                             .Remove(stockDoc);
-                    await UpdateStockOnHandAsync(db, stockDoc);
+                    await removeStockDocRelatedData(db, stockDoc);
                     // Commits the removal on its own, before the replacement document is added.
                     await db.SaveChangesAsync();
                 }
@@ -71,16 +67,16 @@ namespace Belvivex.App.Services.stk
                                          .ToListAsync();
 
             // The number comes from the StockRequizition series.
-            var docNo = await SerialNumberGenerator.GetNextNumberAsync(db, EntityType.StockDocs, ((long)StockDocType.StockRequizition).ToString());
+            var docNo = await SerialNumberGenerator.GetNextNumberAsync(db, EntityType.StockDocs, ((long)StockFlowType.OUT).ToString());
 
             var stockDocItem = new StockDocs
             {
                 CompanyId = Session.Current.CompanyId,
                 BranchId = Session.Current.BranchId,
                 FiscalYearId = Session.Current.FiscalYearId,
-                RecordStatusTypeId = (long)RecordStatusType.Active,
-                StockOpTypeId = (long)StockOpType.AutoRequizition,
-                StockFlowTypeId = (long)StockFlowType.Outgoing,
+                RecordStatusTypeId = (long)RecordStatus.Uncertain,
+                StockOpTypeId = (long)StockOpType.Sales,
+                StockFlowTypeId = (long)StockFlowType.OUT,
                 WarehouseId = invoice.WarehouseId,
                 PersonFloatAccountId = invoice.PersonFloatAccountId,
                 DocNo = docNo,
@@ -88,7 +84,7 @@ namespace Belvivex.App.Services.stk
                 Description = ItemsResources.AutoRequizitionDesc + invoice.DocNo,
                 InvoiceId = invoice.Id,
                 InsertedBy = Session.Current.UserId,
-                InsertServerDateTime = db.GetServerDateTime(),
+                InsertServerDateTime = DateTimeHelper.GetServerDateTime(db),
                 UpdateVersion = 1,
                 UniqueIdentifierValue = Guid.NewGuid(),
                 IsAutoIssued = true,
@@ -105,7 +101,7 @@ namespace Belvivex.App.Services.stk
             db.StockDocDetails.AddRange(stkRequizitionDetails);
             await db.SaveChangesAsync();
 
-            await UpdateStockOnHandAsync(db, stockDocItem.WarehouseId, invoiceDetails, false);
+            await ApplyInvoiceDetailsToInventoryAsync(db, stockDocItem.WarehouseId, invoiceDetails, false);
 
             return stockDocItem;
         }

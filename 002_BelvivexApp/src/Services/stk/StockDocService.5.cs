@@ -26,7 +26,7 @@ public async Task<StockDocs> CreateIssueStockDocAsync(DBContext ctx, Invoices fi
     {
         // Only the first matching goods issue for the invoice is replaced.
         var existingIssue = await ctx.StockDocs
-            .FirstOrDefaultAsync(x => x.InvoiceId == finalizedInvoice.Id && x.StockOpTypeId == (long)LovEnms.GoodsIssue);
+            .FirstOrDefaultAsync(x => x.InvoiceId == finalizedInvoice.Id && x.StockOpTypeId == (long)AppEnums.StockOpType.PurchaseReturn);
 
         if (existingIssue != null)
         {
@@ -34,14 +34,14 @@ public async Task<StockDocs> CreateIssueStockDocAsync(DBContext ctx, Invoices fi
             ctx.StockDocs.Remove(existingIssue);
 
             // Runs while the old header and its lines are marked deleted but not yet saved.
-            await RecalculateDocumentBalancesAsync(ctx, existingIssue);
+            await removeStockDocRelatedData(ctx, existingIssue);
             await ctx.SaveChangesAsync();
         }
     }
     else
     {
         // Normal Create: throw if already exists
-        if (await ctx.StockDocs.AnyAsync(x => x.InvoiceId == finalizedInvoice.Id && x.StockOpTypeId == (long)LovEnms.GoodsIssue))
+        if (await ctx.StockDocs.AnyAsync(x => x.InvoiceId == finalizedInvoice.Id && x.StockOpTypeId == (long)AppEnums.StockOpType.PurchaseReturn))
             throw new Exception($@"An issue note already exists for this invoice.");
     }
 
@@ -58,8 +58,8 @@ public async Task<StockDocs> CreateIssueStockDocAsync(DBContext ctx, Invoices fi
     if (!allInvDtls.Any())
         throw new Exception($@"No eligible products (warehouse NOT NULL and quantity > 0) found to issue.");
 
-    var serialNumberpart2 = ((long)Enums.DocumentClasses.WarehouseOperations).ToString();
-    var docNo = await Utilities.Ops.SerialNumberGenerator.GetNextNumberAsync(ctx, AppEnums.EntityType.Docs, serialNumberpart2);
+    var serialNumberpart2 = ((long)AppEnums.StockFlowType.OUT).ToString();
+    var docNo = await Utilities.Ops.SerialNumberGenerator.GetNextNumberAsync(ctx, AppEnums.EntityType.StockDocs, serialNumberpart2);
 
     // 3. Create the issue note header
     var issueDoc = new StockDocs
@@ -67,9 +67,9 @@ public async Task<StockDocs> CreateIssueStockDocAsync(DBContext ctx, Invoices fi
         CompanyId = Session.Current.CompanyId,
         BranchId = Session.Current.BranchId,
         FiscalYearId = Session.Current.FiscalYearId,
-        RecordStatusTypeId = (long)RecordStatus.New,
-        StockOpTypeId = (long)LovEnms.GoodsIssue,
-        StockFlowTypeId = (long)LovEnms.StockFlowOut,
+        RecordStatusTypeId = (long)AppEnums.RecordStatus.Uncertain,
+        StockOpTypeId = (long)AppEnums.StockOpType.PurchaseReturn,
+        StockFlowTypeId = (long)AppEnums.StockFlowType.OUT,
         WarehouseId = finalizedInvoice.WarehouseId,
         PersonFloatAccountId = finalizedInvoice.PersonFloatAccountId,
         DocNo = docNo,
@@ -91,13 +91,13 @@ public async Task<StockDocs> CreateIssueStockDocAsync(DBContext ctx, Invoices fi
     await ctx.SaveChangesAsync();
 
     // 4. Generate details
-    var stockDocDetailIssues = CreateStockDocDetailIssuesAsync(issueDoc.Id, allInvDtls, true, false);
+    var stockDocDetailIssues = ToStockDocItems(issueDoc.Id, allInvDtls, isNew: true, isIssue: true);
 
     ctx.StockDocDetails.AddRange(stockDocDetailIssues);
     await ctx.SaveChangesAsync();
 
     // 5. Process ledger
-    await ProcessStockDocDetailIssuesAsync(ctx, issueDoc.WarehouseId, allInvDtls, false);
+    await ApplyInvoiceDetailsToInventoryAsync(ctx, issueDoc.WarehouseId, allInvDtls, false);
 
     return issueDoc;
 }

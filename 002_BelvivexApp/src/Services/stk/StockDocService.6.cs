@@ -26,7 +26,7 @@ namespace Belvivex.App.Services.stk
                     dbContext.StockDocs.Remove(stockDoc);
                     // This runs after the removal is tracked but before SaveChangesAsync, so the
                     // removal is saved together with whatever this call tracks.
-                    await this.ReCalculateWarehouseSummary(dbContext, stockDoc);
+                    await this.removeStockDocRelatedData(dbContext, stockDoc);
                     await dbContext.SaveChangesAsync();
                 }
             }
@@ -45,7 +45,7 @@ namespace Belvivex.App.Services.stk
                                                     .OrderBy(x => x.SortIndex)
                                                     .ToListAsync();
 
-            var docNo = await SerialNumberGenerator.GetNextNumberAsync(dbContext, EntityType.StockDoc, "1");
+            var docNo = await SerialNumberGenerator.GetNextNumberAsync(dbContext, AppEnums.EntityType.StockDocs, "1");
 
             var stockDoc1 = new StockDocs
             {
@@ -77,13 +77,13 @@ namespace Belvivex.App.Services.stk
             // lines that reference it are built.
             await dbContext.SaveChangesAsync();
 
-            var stockDocDetails = this.CreateFromInvoiceDetails(stockDoc1.Id, invoiceDetailses, false, false);
+            var stockDocDetails = this.ToStockDocItems(stockDoc1.Id, invoiceDetailses, false, false);
 
             dbContext.StockDocDetails.AddRange(stockDocDetails);
             await dbContext.SaveChangesAsync();
 
             // This runs only after the detail lines are saved, for the invoice's warehouse.
-            await this.ReCalculateWarehouseSummary(dbContext, stockDoc1.WarehouseId, invoiceDetailses, true);
+            await this.ApplyInvoiceDetailsToInventoryAsync(dbContext, stockDoc1.WarehouseId, invoiceDetailses, true);
 
             return stockDoc1;
         }
@@ -105,13 +105,13 @@ namespace Belvivex.App.Services.stk
                 if (!stockDoc.IsAutoIssued)
                     return (false, "");
 
-                return await this.DeleteAutoIssuedAsync(dbContext, stockDocId);
+                return await this.DeleteStockDocAsync(dbContext, stockDocId);
             }
 
             if (stockDoc.IsAutoIssued)
                 return (false, "");
 
-            return await this.DeleteManualAsync(dbContext, stockDocId);
+            return await this.DeleteManualStockDocAsync(dbContext, stockDocId);
         }
     }
 }

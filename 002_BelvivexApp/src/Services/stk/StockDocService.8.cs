@@ -13,7 +13,7 @@ namespace Belvivex.App.Services.stk
     {
         public async Task<List<StockUnitItem>> GetProductUnitsWithPricesAsync(long productId, long priceTypeId)
         {
-            using var context = Ok.CreateDbContext();
+            using var context = _dbContextFactory.CreateDbContext();
             
             var data = await context.Products
                 .Where(x => x.Id == productId)
@@ -36,7 +36,7 @@ namespace Belvivex.App.Services.stk
             // active rows for the same unit make ToDictionaryAsync throw.
             var prices = await context.ProductPrices
                 .Where(p => p.ProductId == productId && p.PriceTypeId == priceTypeId && p.IsActive)
-                .ToDictionaryAsync(priceKey => priceKey.ProductUnitId, priceKey => priceKey.Price);
+                .ToDictionaryAsync(priceKey => priceKey.UnitId, priceKey => (decimal?)priceKey.Price);
 
             // The main unit always comes first with rate 1, so callers can treat index 0 as the
             // base unit.

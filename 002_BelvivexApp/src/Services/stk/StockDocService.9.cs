@@ -1,10 +1,8 @@
 using Belvivex.App.Dtos;
-using Belvivex.App.Dtos.Stk;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
-using Belvivex.App.Services.Ext;
 
 namespace Belvivex.App.Services.stk
 {
@@ -17,7 +15,7 @@ public async Task<(bool Success, int InsertedCount, string ErrorMessage)> AutoGe
 
     try
     {
-        using DBContext context = Ok.CreateDbContext();
+        using DBContext context = _dbContextFactory.CreateDbContext();
 
         // The table is emptied before anything is read, so every later return, including the empty
         // and error paths, leaves it empty or holding only the batches already saved.
@@ -28,8 +26,8 @@ public async Task<(bool Success, int InsertedCount, string ErrorMessage)> AutoGe
         var aggregates = await context.StockDocDetails                        
                         .Include(x => x.StockDoc)
                         .Where(x =>
-                            x.StockDoc.RecordStatusTypeId == (long)RecordStatusType.Onaylandi ||
-                            x.StockDoc.RecordStatusTypeId == (long)RecordStatusType.Gonderildi)
+                            x.StockDoc.RecordStatusTypeId == (long)Belvivex.Core.Constants.AppEnums.RecordStatus.Uncertain ||
+                            x.StockDoc.RecordStatusTypeId == (long)Belvivex.Core.Constants.AppEnums.RecordStatus.Certain)
                         .GroupBy(x => new
                         {
                             x.StockDoc.WarehouseId,

@@ -1,5 +1,6 @@
 using Belvivex.App.Dtos;
-using Belvivex.Core.Constants.AppEnums;
+using Belvivex.App.Lang;
+using static Belvivex.Core.Constants.AppEnums;
 using Belvivex.Core.Data.Models;
 using Belvivex.App.Utilities.Helpers;
 using Microsoft.EntityFrameworkCore;
@@ -30,7 +31,7 @@ namespace Belvivex.App.Services.stk
                         _db.StockDocs.Remove(existingDoc);
                         // Receipt and issue entries for the old doc are cleared here before steps
                         // 4 and 5 write new ones for the same count.
-                        await DeleteStockReceiptIssueAsync(_db, existingDoc);
+                        await removeStockDocRelatedData(_db, existingDoc);
                     }
                     // Deletions are committed before anything else runs. If the count later turns
                     // out to be empty, the old docs are already gone.
@@ -148,7 +149,7 @@ namespace Belvivex.App.Services.stk
                     await _db.SaveChangesAsync();
 
                     // Receipt processing runs only after the doc and its details are saved.
-                    await ProcessStocktakingReceiptIssuesAsync(_db, doc.WarehouseId, shortageDetails, true);
+                    await ApplyInventoryImpactToInventoryAsync(_db, shortageDetails, doc.WarehouseId, true);
                 }
 
                 /* 5. Create & Process Output Doc (StockOpTypeId = 15) if surplus exists */
@@ -187,7 +188,7 @@ namespace Belvivex.App.Services.stk
                     _db.StockDocDetails.AddRange(outputD);
                     await _db.SaveChangesAsync();
 
-                    await ProcessStocktakingReceiptIssuesAsync(_db, doc.WarehouseId, surplusDetails, false);
+                    await ApplyInventoryImpactToInventoryAsync(_db, surplusDetails, doc.WarehouseId, false);
                 }
 
                 // Either doc may be null when differences run in only one direction. On success

@@ -11,7 +11,7 @@ namespace Belvivex.App.Services.stk
     /// StockStatuses balance rows in step with them. Creation methods work on the caller's context
     /// and leave saving to it. DeleteStockDocAsync saves on its own.
     /// </summary>
-    public class StockDocService : IStockDocService
+    public partial class StockDocService : IStockDocService
     {
         #region Fields
         /// <summary>

@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Reports.Prs;
 using Belvivex.App.Forms.Reports.Shr;

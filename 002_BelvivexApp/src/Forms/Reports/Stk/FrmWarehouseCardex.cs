@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using ClosedXML.Excel;
 using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Common.Selector;
 using Belvivex.App.Utilities;

@@ -1,5 +1,5 @@
 #pragma warning disable CS8618
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Services.acc;
 using Belvivex.App.Utilities.Extensions;

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using Belvivex.App.Constants;
 using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.ac.Accounts;
 using Belvivex.App.Forms.chk.Bank;
 using Belvivex.App.Forms.Common;

@@ -1,0 +1,6 @@
+namespace Belvivex.App.ViewModels.Chk
+{
+    public class CheckPayListItemViewModel
+    {
+    }
+}
