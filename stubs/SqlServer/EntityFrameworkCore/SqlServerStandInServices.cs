@@ -47,8 +47,11 @@ internal sealed class SqlServerStandInOptionsExtension : IDbContextOptionsExtens
         var facade = services.FirstOrDefault(d => d.ServiceType == typeof(FacadeDependencies));
         services.Replace(ServiceDescriptor.Describe(typeof(FacadeDependencies), sp =>
         {
-            var connection = sp.GetRequiredService<IRelationalConnection>();
-            return ActivatorUtilities.CreateInstance(sp, typeof(RelationalFacadeDependencies), FacadeConnection.Create(connection));
+            // EF Core's own facade dependencies, given the SQL Server view of the connection.
+            var proxy = FacadeConnection.Create(sp.GetRequiredService<IRelationalConnection>());
+            var ctor = typeof(RelationalFacadeDependencies).GetConstructors().OrderByDescending(c => c.GetParameters().Length).First();
+            var args = ctor.GetParameters().Select(p => p.ParameterType == typeof(IRelationalConnection) ? proxy : sp.GetRequiredService(p.ParameterType)).ToArray();
+            return ctor.Invoke(args);
         }, facade?.Lifetime ?? ServiceLifetime.Scoped));
 
         var builderFactory = services.FirstOrDefault(d => d.ServiceType == typeof(IRelationalCommandBuilderFactory));

@@ -58,7 +58,7 @@ public sealed class SqlBulkCopy : IDisposable
                 {
                     var name = "p" + n++;
                     sql.Append(c == 0 ? "@" : ", @").Append(name);
-                    cmd.Parameters.Add(SqlCommand.ToNpgsql(name, new SqlParameter(name, batch[r][maps[c].Source])));
+                    cmd.Parameters.Add(SqlCommand.ToNpgsql(name, new SqlParameter(name, batch[r][maps[c].Source]), untyped: true));
                 }
                 sql.Append(')');
             }

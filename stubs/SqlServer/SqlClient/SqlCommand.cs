@@ -74,6 +74,8 @@ public sealed class SqlCommand : DbCommand
         return "EXEC " + CommandText + " " + string.Join(", ", args);
     }
 
+    private HashSet<string> _untyped = new(StringComparer.OrdinalIgnoreCase);
+
     private List<PlanStep> Plan(NpgsqlConnection conn)
     {
         var catalog = NameCatalog.For(conn);
@@ -85,6 +87,7 @@ public sealed class SqlCommand : DbCommand
             translator = new TSqlTranslator(NameCatalog.For(conn, refresh: true));
             steps = translator.TranslateBatch(BatchText());
         }
+        _untyped = translator.UntypedParameters;
         return steps;
     }
 
@@ -95,23 +98,27 @@ public sealed class SqlCommand : DbCommand
         {
             var name = (p.ParameterName ?? "").TrimStart('@');
             if (name.Length == 0 || !Regex.IsMatch(sql, "@" + Regex.Escape(name) + @"\b", RegexOptions.IgnoreCase)) continue;
-            cmd.Parameters.Add(ToNpgsql(name, p));
+            cmd.Parameters.Add(ToNpgsql(name, p, _untyped.Contains(name)));
         }
         return cmd;
     }
 
     /// <summary>
-    /// A value the program did not type is sent as an untyped literal, so PostgreSQL converts it
-    /// for the place it is used (SQL Server converts implicitly: '5' = 5, 1 = bit, 10007 = N'10007').
+    /// A value compared with or stored into a column is sent as an untyped literal, so PostgreSQL
+    /// converts it to the column's type as SQL Server converts implicitly ('5' = 5, 1 into a bit,
+    /// 10007 = N'10007'); elsewhere it keeps the type of its value, as SQL Server types it.
     /// </summary>
-    internal static NpgsqlParameter ToNpgsql(string name, DbParameter p)
+    internal static NpgsqlParameter ToNpgsql(string name, DbParameter p, bool untyped)
     {
         var value = p.Value;
         if (p is SqlParameter sp && sp.HasExplicitType)
             return new NpgsqlParameter(name, sp.NpgsqlDbType) { Value = value ?? DBNull.Value };
         if (value == null || value is DBNull) return new NpgsqlParameter(name, NpgsqlDbType.Unknown) { Value = DBNull.Value };
         if (value is byte[] bytes) return new NpgsqlParameter(name, NpgsqlDbType.Bytea) { Value = bytes };
-        return new NpgsqlParameter(name, NpgsqlDbType.Unknown) { Value = Literal(value) };
+        if (untyped) return new NpgsqlParameter(name, NpgsqlDbType.Unknown) { Value = Literal(value) };
+        if (value is Enum) value = Convert.ToInt64(value, CultureInfo.InvariantCulture);
+        if (value is char ch) value = ch.ToString();
+        return new NpgsqlParameter(name, value);
     }
 
     internal static string Literal(object value)

@@ -47,6 +47,13 @@ internal sealed class TSqlTranslator
 
     public TSqlTranslator(NameCatalog catalog) { _cat = catalog; }
 
+    /// <summary>
+    /// Parameters compared with a column or stored into one (col = @p, @p IN (...), VALUES (@p)): sent
+    /// untyped, PostgreSQL takes the column's type, as SQL Server converts implicitly. Others keep the
+    /// type of their value.
+    /// </summary>
+    public HashSet<string> UntypedParameters { get; } = new(StringComparer.OrdinalIgnoreCase);
+
     /// <summary>Set when a name was not found in the catalog (it is then sent as written).</summary>
     public bool HadUnresolved { get; private set; }
 
@@ -852,7 +859,19 @@ internal sealed class TSqlTranslator
     private static string SysName(string schema, string name)
         => schema.Equals("INFORMATION_SCHEMA", StringComparison.OrdinalIgnoreCase) ? "information_schema_" + name.ToLowerInvariant() : name.ToLowerInvariant();
 
-    private string Emit(List<Tok> t, int s, int e, EmitCtx ctx)
+    private static readonly HashSet<string> Comparisons = new() { "=", "<>", "!=", "<", ">", "<=", ">=", "!<", "!>" };
+
+    private static bool IsCompared(List<Tok> t, int k)
+    {
+        var prev = k > 0 ? t[k - 1] : null;
+        var next = k + 1 < t.Count ? t[k + 1] : null;
+        if (prev != null && ((prev.Kind == TokKind.Symbol && Comparisons.Contains(prev.Text)) || prev.Is("LIKE") || prev.Is("BETWEEN"))) return true;
+        if (prev != null && prev.Is("AND") && k > 2 && t[k - 3].Is("BETWEEN")) return true;
+        if (next != null && ((next.Kind == TokKind.Symbol && Comparisons.Contains(next.Text)) || next.Is("LIKE") || next.Is("BETWEEN") || next.Is("IN"))) return true;
+        return false;
+    }
+
+    private string Emit(List<Tok> t, int s, int e, EmitCtx ctx, bool inList = false)
     {
         var parts = new List<string>();
         string limit = null;
@@ -868,7 +887,8 @@ internal sealed class TSqlTranslator
                         int close = MatchParen(t, k, e);
                         // (NOLOCK) after a table: a locking hint with no PostgreSQL counterpart.
                         if (close == k + 2 && t[k + 1].Kind == TokKind.Word && TableHints.Contains(t[k + 1].Text)) { k = close + 1; continue; }
-                        parts.Add("(" + Emit(t, k + 1, close, ctx) + ")");
+                        bool list = k > 0 && (t[k - 1].Is("VALUES") || t[k - 1].Is("IN") || (t[k - 1].IsSym(",") && inList));
+                        parts.Add("(" + Emit(t, k + 1, close, ctx, list) + ")");
                         k = close + 1;
                         continue;
                     }
@@ -888,6 +908,7 @@ internal sealed class TSqlTranslator
                     k++;
                     continue;
                 case TokKind.Variable:
+                    if (!tok.Text.StartsWith("@@") && (inList || IsCompared(t, k))) UntypedParameters.Add(tok.Text.TrimStart('@'));
                     parts.Add(tok.Text.StartsWith("@@") ? SystemVariable(tok.Text) : tok.Text);
                     k++;
                     continue;
