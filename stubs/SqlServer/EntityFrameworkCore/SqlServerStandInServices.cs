@@ -57,6 +57,11 @@ internal sealed class SqlServerStandInOptionsExtension : IDbContextOptionsExtens
         var builderFactory = services.FirstOrDefault(d => d.ServiceType == typeof(IRelationalCommandBuilderFactory));
         services.Replace(ServiceDescriptor.Describe(typeof(IRelationalCommandBuilderFactory), typeof(SqlServerStandInCommandBuilderFactory), builderFactory?.Lifetime ?? ServiceLifetime.Singleton));
 
+#if !NETFRAMEWORK
+        var queryGenerator = services.FirstOrDefault(d => d.ServiceType == typeof(Microsoft.EntityFrameworkCore.Query.IQuerySqlGeneratorFactory));
+        services.Replace(ServiceDescriptor.Describe(typeof(Microsoft.EntityFrameworkCore.Query.IQuerySqlGeneratorFactory), typeof(SqlServerStandInQuerySqlGeneratorFactory), queryGenerator?.Lifetime ?? ServiceLifetime.Singleton));
+#endif
+
         var generator = services.FirstOrDefault(d => d.ServiceType == typeof(IMigrationsSqlGenerator));
         services.Replace(ServiceDescriptor.Describe(typeof(IMigrationsSqlGenerator), typeof(SqlServerStandInMigrationsSqlGenerator), generator?.Lifetime ?? ServiceLifetime.Scoped));
     }
@@ -289,3 +294,39 @@ internal sealed class SqlServerStandInMigrationsSqlGenerator : NpgsqlMigrationsS
     }
 #endif
 }
+
+#if !NETFRAMEWORK
+/// <summary>
+/// Npgsql's query SQL generator, given the program's own SQL Server text of FromSqlRaw and
+/// Database.SqlQuery(Raw), which it turns into PostgreSQL; the SQL EF Core generates stays as it is.
+/// </summary>
+internal sealed class SqlServerStandInQuerySqlGeneratorFactory : Npgsql.EntityFrameworkCore.PostgreSQL.Query.Internal.NpgsqlQuerySqlGeneratorFactory
+{
+    private readonly Microsoft.EntityFrameworkCore.Query.QuerySqlGeneratorDependencies _dependencies;
+    private readonly IRelationalTypeMappingSource _typeMappingSource;
+    private readonly INpgsqlSingletonOptions _options;
+
+    public SqlServerStandInQuerySqlGeneratorFactory(Microsoft.EntityFrameworkCore.Query.QuerySqlGeneratorDependencies dependencies, IRelationalTypeMappingSource typeMappingSource, INpgsqlSingletonOptions npgsqlSingletonOptions)
+        : base(dependencies, typeMappingSource, npgsqlSingletonOptions)
+    {
+        _dependencies = dependencies;
+        _typeMappingSource = typeMappingSource;
+        _options = npgsqlSingletonOptions;
+    }
+
+    public override Microsoft.EntityFrameworkCore.Query.QuerySqlGenerator Create()
+        => new SqlServerStandInQuerySqlGenerator(_dependencies, _typeMappingSource, _options.ReverseNullOrderingEnabled, _options.PostgresVersion);
+}
+
+internal sealed class SqlServerStandInQuerySqlGenerator : Npgsql.EntityFrameworkCore.PostgreSQL.Query.Internal.NpgsqlQuerySqlGenerator
+{
+    public SqlServerStandInQuerySqlGenerator(Microsoft.EntityFrameworkCore.Query.QuerySqlGeneratorDependencies dependencies, IRelationalTypeMappingSource typeMappingSource, bool reverseNullOrderingEnabled, Version postgresVersion)
+        : base(dependencies, typeMappingSource, reverseNullOrderingEnabled, postgresVersion) { }
+
+    protected override System.Linq.Expressions.Expression VisitFromSql(Microsoft.EntityFrameworkCore.Query.SqlExpressions.FromSqlExpression fromSqlExpression)
+    {
+        var sql = new TSqlTranslator(null).TranslateFragment(fromSqlExpression.Sql);
+        return base.VisitFromSql(new Microsoft.EntityFrameworkCore.Query.SqlExpressions.FromSqlExpression(fromSqlExpression.Alias, fromSqlExpression.Table, sql, fromSqlExpression.Arguments));
+    }
+}
+#endif

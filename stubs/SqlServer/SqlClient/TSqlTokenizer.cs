@@ -114,6 +114,14 @@ internal static class TSqlTokenizer
                 tok.Text = sql.Substring(s, i - s);
                 if (tok.Text.Length == 1) tok.Kind = TokKind.Symbol;
             }
+            else if (c == '{' && i + 2 < n && char.IsDigit(sql[i + 1]))
+            {
+                // {0}: an EF Core raw SQL argument, left for EF Core to turn into a parameter.
+                int s = i++;
+                while (i < n && char.IsDigit(sql[i])) i++;
+                if (i < n && sql[i] == '}') i++;
+                tok.Kind = TokKind.Variable; tok.Text = sql.Substring(s, i - s);
+            }
             else if (IsWordStart(c))
             {
                 int s = i;
