@@ -19,12 +19,13 @@ public class ModelRoundTripTests
         var connectionString = $"Server=127.0.0.1,5432;Database={database};User Id=belvivex;Password=belvivex;TrustServerCertificate=True";
         var options = new DbContextOptionsBuilder<DBContext>().UseSqlServer(connectionString).Options;
 
-        using (var db = new DBContext(options))
-        {
-            db.Database.EnsureCreated();
-        }
         try
         {
+            using (var db = new DBContext(options))
+            {
+                db.Database.EnsureCreated();
+            }
+
             long invoiceId;
             using (var db = new DBContext(options))
             {
