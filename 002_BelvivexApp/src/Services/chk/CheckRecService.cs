@@ -70,7 +70,7 @@ public class CheckRecService : ICheckRecService
                 {
                     if (!useExternalContext && transaction != null)
                         await transaction.RollbackAsync();
-                    return (false, 0, $"{AppLang.ErrorInDeletingCheck}{deleteResult.Message}");
+                    return (false, 0, $"{AppLang.ErrorInDeletingCheck}{deleteResult.ErrorMessage}");
                 }
 
                 // SetValues copies only scalar properties onto the tracked entity. The detail
@@ -101,7 +101,7 @@ public class CheckRecService : ICheckRecService
                 {
                     if (!useExternalContext && transaction != null)
                         await transaction.RollbackAsync();
-                    return (false, 0, $"{AppLang.ErrorInRegisteringAccountingDocument}{createDocResult.Message}");
+                    return (false, 0, $"{AppLang.ErrorInRegisteringAccountingDocument}{createDocResult.ErrorMessage}");
                 }
 
                 checkRec.Id = existingCheckRec.Id;
@@ -118,7 +118,7 @@ public class CheckRecService : ICheckRecService
                 {
                     if (!useExternalContext && transaction != null)
                         await transaction.RollbackAsync();
-                    return (false, 0, $"{AppLang.ErrorInRegisteringAccountingDocument}{createDocResult.Message}");
+                    return (false, 0, $"{AppLang.ErrorInRegisteringAccountingDocument}{createDocResult.ErrorMessage}");
                 }
             }
 
@@ -275,7 +275,7 @@ public class CheckRecService : ICheckRecService
             if (!deleteAccDocResult.Success)
             {
                 await transaction.RollbackAsync();
-                return (false, $"{AppLang.ErrorInDeletingAccountingDocument}{deleteAccDocResult.Message}");
+                return (false, $"{AppLang.ErrorInDeletingAccountingDocument}{deleteAccDocResult.ErrorMessage}");
             }
 
             // Details are removed and saved before the parent row.
@@ -340,7 +340,7 @@ public class CheckRecService : ICheckRecService
                 if (!deleteResult.Success)
                 {
                     await transaction.RollbackAsync();
-                    throw new Exception($"{AppLang.ErrorInDeletingAccountingDocument}{deleteResult.Message}");
+                    throw new Exception($"{AppLang.ErrorInDeletingAccountingDocument}{deleteResult.ErrorMessage}");
                 }
             }
 

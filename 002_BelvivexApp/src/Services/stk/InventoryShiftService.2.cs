@@ -10,7 +10,6 @@ using Belvivex.Core.Data;
 using Microsoft.Data.SqlClient;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json.Linq;
-using static Belvivex.App.Services.stk.IServices;
 using static Belvivex.Core.Constants.AppEnums;
 
 namespace Belvivex.App.Services.stk;
@@ -44,7 +43,7 @@ public partial class InventoryShiftService : IInventoryShiftService
 
             if (availableQuantity < item.Value - tolerance)
             {
-                var productName = await GetProductName(DBContext, item.Key);
+                var productName = await GetProductNameAsync(DBContext, item.Key);
 
                 throw new InvalidOperationException(
                     $"Insufficient stock for '{productName}' in receiving warehouse. Available: {availableQuantity:N2}, Required: {item.Value:N2}");
@@ -69,8 +68,8 @@ public partial class InventoryShiftService : IInventoryShiftService
             var qty = d.CalculatedQuantity;
 
             // Calculated quantities are used, so both warehouses change by the same amount.
-            await UpdateInventoryAsync(DBContext, destinationWarehouseId, d.ProductId, -qty * direction);
-            await UpdateInventoryAsync(DBContext, sourceWarehouseId, d.ProductId, qty * direction);
+            await ChangeInventoryQuantityAsync(DBContext, destinationWarehouseId, d.ProductId, -qty * direction);
+            await ChangeInventoryQuantityAsync(DBContext, sourceWarehouseId, d.ProductId, qty * direction);
         }
     }
 
@@ -80,17 +79,17 @@ public partial class InventoryShiftService : IInventoryShiftService
         // separately.
         var docNo = await SerialNumberGenerator.GetNextNumberAsync(
             DBContext,
-            EntityType.StockDoc,
-            ((long)TransactionType.Out).ToString());
+            EntityType.StockDocs,
+            ((long)StockFlowType.OUT).ToString());
 
         var doc = new Core.Data.Models.StockDocs
         {
             CompanyId = Session.Current.CompanyId,
             BranchId = Session.Current.BranchId,
             FiscalYearId = Session.Current.FiscalYearId,
-            RecordStatusTypeId = (long)RecordStatus.New,
-            StockFlowTypeId = (long)TransactionType.Out,
-            StockOpTypeId = (long)StockOpType.IssueByStockTransfer,
+            RecordStatusTypeId = (long)RecordStatus.Uncertain,
+            StockFlowTypeId = (long)StockFlowType.OUT,
+            StockOpTypeId = (long)StockOpType.ShiftSend,
             WarehouseId = dtos.SourceWarehouseId,
             InventoryShiftId = dtos.Id,
             DocNo = docNo,
@@ -153,17 +152,17 @@ public partial class InventoryShiftService : IInventoryShiftService
     {
         var docNo = await SerialNumberGenerator.GetNextNumberAsync(
             DBContext,
-            EntityType.StockDoc,
-            ((long)TransactionType.In).ToString());
+            EntityType.StockDocs,
+            ((long)StockFlowType.IN).ToString());
 
         var doc = new Core.Data.Models.StockDocs
         {
             CompanyId = Session.Current.CompanyId,
             BranchId = Session.Current.BranchId,
             FiscalYearId = Session.Current.FiscalYearId,
-            RecordStatusTypeId = (long)RecordStatus.New,
-            StockFlowTypeId = (long)TransactionType.In,
-            StockOpTypeId = (long)StockOpType.ReceiveByStockTransfer,
+            RecordStatusTypeId = (long)RecordStatus.Uncertain,
+            StockFlowTypeId = (long)StockFlowType.IN,
+            StockOpTypeId = (long)StockOpType.ShiftReceipt,
             WarehouseId = dtos.DestinationWarehouseId,
             InventoryShiftId = dtos.Id,
             DocNo = docNo,

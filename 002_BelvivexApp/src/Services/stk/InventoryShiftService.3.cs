@@ -29,11 +29,11 @@ public partial class InventoryShiftService : IInventoryShiftService
             }
 
             // Levels are restored from the loaded details before those details are removed.
-            await UpdateInventoryLevelAsync(
+            await AdjustInventoryForUpdate(
                 Dx,
-                InventoryShifts.SourceWarehouseId,
                 InventoryShifts.DestinationWarehouseId,
-                InventoryShifts.InventoryShiftDetails);
+                InventoryShifts.SourceWarehouseId,
+                InventoryShifts.InventoryShiftDetails, 1);
 
             // Remove old stock documents related to this inventory shift
             var stockDocs = await Dx.StockDocs

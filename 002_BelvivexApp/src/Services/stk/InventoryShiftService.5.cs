@@ -21,7 +21,7 @@ namespace Belvivex.App.Services.stk
         public async Task<List<ShiftUnitItem>> GetProductUnits(long productId, long priceTypeId)
         {
             {
-                using var context = OJ.CreateDbContext();
+                using var context = _dbContextFactory.CreateDbContext();
                 var exUnits = await context.Products
                     .Where(p => p.Id == productId)
                     .Select(p => new
@@ -42,7 +42,7 @@ namespace Belvivex.App.Services.stk
                 // active price for the same unit makes this call throw.
                 var exPrices = await context.ProductPrices
                     .Where(p => p.ProductId == productId && p.PriceTypeId == priceTypeId && p.IsActive == true)
-                    .ToDictionaryAsync(p => p.UnitId, p => p.Price);
+                    .ToDictionaryAsync(p => p.UnitId, p => (decimal?)p.Price);
 
 
                 // The main unit always comes first with rate 1, followed by the conversion units
@@ -65,7 +65,7 @@ namespace Belvivex.App.Services.stk
             await ValidationShift(model);
 
             {
-                using var context = OJ.CreateDbContext();
+                using var context = _dbContextFactory.CreateDbContext();
                 var result = await context.InventoryShifts.AddAsync(model);
                 await context.SaveChangesAsync();
                 return result.Entity;

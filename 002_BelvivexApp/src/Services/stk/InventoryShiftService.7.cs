@@ -44,7 +44,7 @@ namespace Belvivex.App.Services.stk
             targetEntity.UpdatedBy = Session.Current.UserId;
             targetEntity.UpdateServerDateTime = DateTimeHelper.GetServerDateTime(context);
             // A null version counts as 0, so the first edit stores 1; a version of 4 becomes 5.
-            targetEntity.UpdateVersion = (targetEntity.UpdateVersion ?? 0) + 1;
+            targetEntity.UpdateVersion = targetEntity.UpdateVersion + 1;
 
             UpdateRelations(context, targetEntity, newEntity);
 

@@ -17,7 +17,7 @@ namespace Belvivex.App.Services.stk
         public async Task<long> CreateInventoryShiftAsync(DBContext context, InventoryShifts inventoryShift)
         {
             {
-                await CheckStockAvailabilityAsync(context, inventoryShift.SourceWarehouseId, inventoryShift.InventoryShiftDetails);
+                await ValidateDestinationStock(context, inventoryShift.SourceWarehouseId, inventoryShift.InventoryShiftDetails);
 
                 inventoryShift.CompanyId = Session.Current.CompanyId;
                 inventoryShift.BranchId = Session.Current.BranchId;
@@ -36,14 +36,14 @@ namespace Belvivex.App.Services.stk
                 // A caller-supplied DocNo is kept, and a serial number is drawn only when it is
                 // empty.
                 if (string.IsNullOrEmpty(inventoryShift.DocNo))
-                    inventoryShift.DocNo = await SerialNumberGenerator.GetNextNumberAsync(context, AppEnums.EntityType.StockDocs, null);
+                    inventoryShift.DocNo = await SerialNumberGenerator.GetNextNumberAsync(context, AppEnums.EntityType.InventoryShifts, null);
 
                 context.InventoryShifts.Add(inventoryShift);
                 // The header is saved before stock moves so the shift row exists and its Id can be
                 // returned.
                 await context.SaveChangesAsync();
 
-                await TransferStockAsync(context, inventoryShift.SourceWarehouseId, inventoryShift.DestinationWarehouseId, inventoryShift.InventoryShiftDetails, 1);
+                await TransferStockAsync(context, inventoryShift.SourceWarehouseId, inventoryShift.DestinationWarehouseId, inventoryShift.InventoryShiftDetails);
                 await UpdateStockDocsAsync(context, inventoryShift);
                 return inventoryShift.Id;
             }

@@ -17,8 +17,8 @@ public partial class InventoryShiftService : IInventoryShiftService
             .ToListAsync();
 
         // If several documents share a type, only the first one loaded is updated.
-        var outboundDoc = docs.FirstOrDefault(x => x.WHTypeId == 10);
-        var inboundDoc  = docs.FirstOrDefault(x => x.WHTypeId == 11);
+        var outboundDoc = docs.FirstOrDefault(x => x.StockOpTypeId == (long)Belvivex.Core.Constants.AppEnums.StockOpType.ShiftSend);
+        var inboundDoc  = docs.FirstOrDefault(x => x.StockOpTypeId == (long)Belvivex.Core.Constants.AppEnums.StockOpType.ShiftReceipt);
 
         // An incomplete pair is not rebuilt: RemoveStockDocsAsync takes over and nothing below
         // runs, including the save.
