@@ -259,10 +259,15 @@ internal sealed class SqlServerStandInMigrationsSqlGenerator : NpgsqlMigrationsS
     protected override void ColumnDefinition(string schema, string table, string name, ColumnOperation operation, IModel model, MigrationCommandListBuilder builder)
     {
         if (operation.ColumnType != null) operation.ColumnType = TSqlTranslator.MapColumnType(operation.ColumnType);
-        if (operation.DefaultValueSql != null) operation.DefaultValueSql = Translator(model).TranslateFragment(operation.DefaultValueSql);
+        if (operation.DefaultValueSql != null)
+        {
+            // SQL Server converts a default to the column's type when a row takes it; so does the cast.
+            var type = operation.ColumnType ?? GetColumnType(schema, table, name, operation, model);
+            operation.DefaultValueSql = "(" + Translator(model).TranslateFragment(operation.DefaultValueSql, schema ?? "dbo", table) + ")::" + type;
+        }
         if (operation.ComputedColumnSql != null)
         {
-            operation.ComputedColumnSql = Translator(model).TranslateFragment(operation.ComputedColumnSql);
+            operation.ComputedColumnSql = Translator(model).TranslateFragment(operation.ComputedColumnSql, schema ?? "dbo", table);
 #if !NETFRAMEWORK
             // PostgreSQL (before 18) computes a column only when it is stored.
             operation.IsStored = true;
@@ -273,7 +278,7 @@ internal sealed class SqlServerStandInMigrationsSqlGenerator : NpgsqlMigrationsS
 
     protected override void Generate(CreateIndexOperation operation, IModel model, MigrationCommandListBuilder builder, bool terminate = true)
     {
-        if (operation.Filter != null) operation.Filter = Translator(model).TranslateFragment(operation.Filter);
+        if (operation.Filter != null) operation.Filter = Translator(model).TranslateFragment(operation.Filter, operation.Schema ?? "dbo", operation.Table);
         base.Generate(operation, model, builder, terminate);
     }
 

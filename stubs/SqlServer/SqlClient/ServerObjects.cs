@@ -9,7 +9,7 @@ namespace Microsoft.Data.SqlClient;
 
 internal static class ServerObjects
 {
-    private const string Marker = "SQL Server stand-in objects v1";
+    private const string Marker = "SQL Server stand-in objects v2";
 
     private static readonly ConcurrentDictionary<string, bool> Ensured = new();
 
@@ -199,6 +199,14 @@ SELECT CASE lower(property)
   WHEN 'collation' THEN (SELECT datcollate::text FROM pg_database WHERE datname = current_database())
   WHEN 'instancedefaultdatapath' THEN current_setting('data_directory')
   ELSE NULL END
+$f$;
+
+-- dbo.uuid2guid, which the model's default ([dbo].[uuid2guid](newid())) calls: the uuid with the
+-- first three groups in the byte order a .NET Guid keeps them (little-endian).
+CREATE OR REPLACE FUNCTION dbo.uuid2guid(u uuid) RETURNS uuid LANGUAGE sql IMMUTABLE AS $f$
+SELECT (substr(h, 7, 2) || substr(h, 5, 2) || substr(h, 3, 2) || substr(h, 1, 2) ||
+        substr(h, 11, 2) || substr(h, 9, 2) || substr(h, 15, 2) || substr(h, 13, 2) || substr(h, 17))::uuid
+FROM (SELECT replace(u::text, '-', '') AS h) x
 $f$;
 
 -- T-SQL compares bit columns with 0 and 1.

@@ -803,10 +803,14 @@ internal sealed class TSqlTranslator
     }
 
     /// <summary>A SQL Server expression (a default, filter or computed column) turned into PostgreSQL.</summary>
-    public string TranslateFragment(string sql)
+    public string TranslateFragment(string sql, string schema = null, string table = null)
     {
         var toks = TSqlTokenizer.Tokenize(sql ?? "");
-        return EmitStatement(toks, 0, toks.Count);
+        var ctx = new EmitCtx();
+        // The columns of the table the fragment belongs to come first (an index filter, a default).
+        if (table != null && _cat?.ResolveTable(schema, table) is { } entry) ctx.Tables.Add(entry);
+        Prepass(toks, 0, toks.Count, ctx);
+        return Emit(toks, 0, toks.Count, ctx);
     }
 
     private void Prepass(List<Tok> t, int s, int e, EmitCtx ctx)
