@@ -12,6 +12,12 @@ public sealed class SqlConnection : DbConnection
     private string _connectionString = "";
     private readonly bool _owned = true;
 
+    static SqlConnection()
+    {
+        // DateTime is "timestamp without time zone", as SQL Server's datetime/datetime2 keep no offset.
+        AppContext.SetSwitch("Npgsql.EnableLegacyTimestampBehavior", true);
+    }
+
     public SqlConnection() { Inner = new NpgsqlConnection(); }
 
     public SqlConnection(string connectionString) : this()
