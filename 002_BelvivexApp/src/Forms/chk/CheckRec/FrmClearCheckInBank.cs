@@ -344,7 +344,7 @@ namespace Belvivex.App.Forms.chk.CheckRec
                 this.Dialogue_SelectedDate,
                 this,
                 true,
-                PersianDatePickerPosition.RelativeToControl,
+                10,
                 currentPersianDate,
                 FrmPersianDatePicker.DatePickerMode.Default);
         }
