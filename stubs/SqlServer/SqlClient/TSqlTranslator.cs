@@ -964,6 +964,20 @@ internal sealed class TSqlTranslator
                     k++;
                     continue;
                 }
+                if (up == "STRING_SPLIT" && k + 1 < e && t[k + 1].IsSym("("))
+                {
+                    // STRING_SPLIT(list, sep): a table of one column, value.
+                    int close = MatchParen(t, k + 1, e);
+                    var a = Args(t, k + 1, close, ctx);
+                    int n = close + 1;
+                    if (n < e && t[n].Is("AS")) n++;
+                    string alias = "string_split";
+                    if (n < e && IsAliasName(t[n])) { alias = Plain(t[n]); n++; }
+                    else n = close + 1;
+                    parts.Add("unnest(string_to_array(" + a[0] + ", " + a[1] + ")) AS " + alias + "(value)");
+                    k = n;
+                    continue;
+                }
                 if (k + 1 < e && t[k + 1].IsSym("(") && !IsTablePosition(t, s, k))
                 {
                     int close = MatchParen(t, k + 1, e);
