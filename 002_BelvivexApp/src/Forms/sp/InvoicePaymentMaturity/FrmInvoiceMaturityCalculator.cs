@@ -323,7 +323,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
         /// <summary>
         /// Returns the user id as text when the user is missing or the lookup fails.
         /// </summary>
-        private string GetUserName(long userId)
+        private string GetUserName(long? userId)
         {
 
             try
@@ -1072,7 +1072,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
                                 L.deDocumentDateDuplicate,
                                 L.ddMaximumDocumentDateInFiscalYear)
                         },
-                        customMessageFormat: string.Format(
+                        logContext: string.Format(
                             L.ddmInvoiceMaturityCalculationSaveDatabaseLog,
                             _document.Id,
                             _isNewMode,

@@ -355,7 +355,7 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
                     // passed as context for DbExceptionHelper.
                     var formData = $@"{ela.jfo.blJ()}{_invoiceId}{ela.jfo.gN()}{ela.jfo.blj()}{_settlementType}{ela.jfo.Bxl()}{_isEditMode}{ela.jfo.gN()}{ela.jfo.blK()}{_settlementId}{ela.jfo.bbW()}{txtSettlementAmount.Text}{ela.jfo.bbV()}{txtDoc.Text}";
 
-                    DbExceptionHelper.Handle(dbEx, documentRules, formData: formData);
+                    DbExceptionHelper.Handle(dbEx, documentRules, logContext: formData);
                     return false;
                }
                catch (Exception ex)
@@ -839,16 +839,16 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
                     switch (_settlementType)
                     {
                          case AppEnums.InvoiceSettlementType.Receipt:
-                              rootType = AppEnums.FloatAccountRootType.Person;
+                              rootType = AppEnums.FloatAccountRootType.Persons;
                               break;
                          case AppEnums.InvoiceSettlementType.Payment:
-                              rootType = AppEnums.FloatAccountRootType.Supplier;
+                              rootType = AppEnums.FloatAccountRootType.Persons;
                               break;
                          case AppEnums.InvoiceSettlementType.AdjustmentDebit:
                          // AdjustmentDebit and Transfer pick from the same Supplier accounts as
                          // Payment.
                          case AppEnums.InvoiceSettlementType.Transfer:
-                              rootType = AppEnums.FloatAccountRootType.Supplier;
+                              rootType = AppEnums.FloatAccountRootType.Persons;
                               break;
                          default:
                               CustomMessageBox.Show(ela.jfo.blC(), ela.jfo.Fu(), MessageBoxButtons.OK, MessageBoxIcon.Error);
