@@ -13,6 +13,7 @@ using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.DependencyInjection;
 using System;
 
 namespace Belvivex.App;
@@ -40,19 +41,19 @@ public partial class FrmMain : BaseForm
             quickAddItems.Add((FormConstants.MenuText.PRODUCT, () => OpenQuickAddProductForm(null, EventArgs.Empty), Properties.Resources.Product24x24));
 
         if (quickAddItems.Count > 0)
-            hU.AddDropdownShortcutButton(Properties.Resources.Add24x24, FormConstants.MenuText.QUICK_ADD, [.. quickAddItems]);
+            tabHost1.AddDropdownShortcutButton(Properties.Resources.Add24x24, FormConstants.MenuText.QUICK_ADD, [.. quickAddItems]);
 
         // The dashboard, calendar and calculator buttons are added for every user, with no
         // permission check.
-        hU.AddShortcutButton(Properties.Resources.Dash24x24, FormConstants.MenuText.OPERATIONAL_DASHBOARD, OpenOperationalDashboard);
-        hU.AddShortcutButton(Properties.Resources.Calendar24x24, FormConstants.MenuText.SHAMSI_CALENDAR, OpenShamsiCalendar);
+        tabHost1.AddShortcutButton(Properties.Resources.Dash24x24, FormConstants.MenuText.OPERATIONAL_DASHBOARD, OpenOperationalDashboard);
+        tabHost1.AddShortcutButton(Properties.Resources.Calendar24x24, FormConstants.MenuText.SHAMSI_CALENDAR, OpenShamsiCalendar);
         if (permissionService == null || permissionService.Check(FormConstants.ControlNames.PERSONS))
-            hU.AddShortcutButton(Properties.Resources.Contact24x24, FormConstants.MenuText.PERSONS, () => OpenPersonsList(null, EventArgs.Empty));
+            tabHost1.AddShortcutButton(Properties.Resources.Contact24x24, FormConstants.MenuText.PERSONS, () => OpenPersonsList(null, EventArgs.Empty));
         if (permissionService == null || permissionService.Check(FormConstants.ControlNames.PERSON_MEMBER))
-            hU.AddShortcutButton(Properties.Resources.Person24x24, FormConstants.MenuText.PERSON_MEMBER, () => OpenMemberPersonsList(null, EventArgs.Empty));
+            tabHost1.AddShortcutButton(Properties.Resources.Person24x24, FormConstants.MenuText.PERSON_MEMBER, () => OpenMemberPersonsList(null, EventArgs.Empty));
         if (permissionService == null || permissionService.Check(FormConstants.ControlNames.PRODUCTS))
-            hU.AddShortcutButton(Properties.Resources.Product24x24, FormConstants.MenuText.PRODUCTS, () => OpenProductsList(null, EventArgs.Empty));
-        hU.AddShortcutButton(Properties.Resources.Calculator24x24, FormConstants.MenuText.CALCULATOR, OpenCalculatorForm);
+            tabHost1.AddShortcutButton(Properties.Resources.Product24x24, FormConstants.MenuText.PRODUCTS, () => OpenProductsList(null, EventArgs.Empty));
+        tabHost1.AddShortcutButton(Properties.Resources.Calculator24x24, FormConstants.MenuText.CALCULATOR, OpenCalculatorForm);
     }
 
     #endregion
@@ -79,7 +80,7 @@ public partial class FrmMain : BaseForm
         {
             try
             {
-                hU.OpenQuickAddDropdown();
+                tabHost1.OpenQuickAddDropdown();
                 return true;
             }
             catch (Exception ex)
@@ -94,28 +95,28 @@ public partial class FrmMain : BaseForm
         // Ctrl+Tab - Next Tab
         else if (keyData == (System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.Tab))
         {
-            hU.SelectNextTab();
+            tabHost1.SelectNextTab();
             return true;
         }
 
         // Ctrl+Shift+Tab - Previous Tab
         else if (keyData == (System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.Tab))
         {
-            hU.SelectPreviousTab();
+            tabHost1.SelectPreviousTab();
             return true;
         }
 
         // Ctrl+W - Close Current Tab
         else if (keyData == (System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.W))
         {
-            hU.CloseCurrentTab();
+            tabHost1.CloseCurrentTab();
             return true;
         }
 
         // Ctrl+Shift+W - Close All Tabs
         else if (keyData == (System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.W))
         {
-            hU.CloseAllTabs();
+            tabHost1.CloseAllTabs();
             return true;
         }
 
@@ -127,7 +128,7 @@ public partial class FrmMain : BaseForm
     #region Quick Action Event Handlers
     /// <summary>
     /// The quick-add handlers open a new form as a free-standing window with Show. The menu
-    /// handlers below host theirs in a tab through hU.OpenTab.
+    /// handlers below host theirs in a tab through tabHost1.OpenTab.
     /// </summary>
     private void OpenQuickAddSaleInvoiceForm(object? sender, EventArgs e)
     {
@@ -151,7 +152,7 @@ public partial class FrmMain : BaseForm
     /// </summary>
     private void OpenQuickAddProductForm(object? sender, EventArgs e)
     {
-        using DBContext context = gx.CreateDbContext();
+        using DBContext context = _dbContextFactory.CreateDbContext();
         // SortIndex is 1 for an empty table, otherwise the current maximum plus one; a highest
         // value of 7 gives 8. The Any check means Max is never asked for the maximum of no rows.
         // Code and SortIndex reflect the table as it stands when the form opens.
@@ -186,36 +187,31 @@ public partial class FrmMain : BaseForm
     /// Unlike the other quick-add handlers, the cost and accounting helpers open in List mode with
     /// id 0.
     /// </summary>
-    private void OpenQuickAddCostHelperForm(object? sender, EventArgs e) => FormFactory.CreateCostHelperForm(AppEnums.FormMode.List, 0).Show();
-    private void OpenQuickAddAccountingHelperForm(object? sender, EventArgs e) => FormFactory.CreateAccountingHelperForm(AppEnums.FormMode.List, 0).Show();
+    private void OpenQuickAddCostHelperForm(object? sender, EventArgs e) => FormFactory.CreateCostHelperForm(AppEnums.FormMode.New, 0).Show();
+    private void OpenQuickAddAccountingHelperForm(object? sender, EventArgs e) => FormFactory.CreateAccountingHelperForm(AppEnums.FormMode.New, 0).Show();
     #endregion
 
     #region Operational Event Handlers
-    private void OpenAutoUpdate(object? sender, EventArgs e) => EventHandlerExtensions.RunSafe(() => RunAutoUpdate(), "AutoUpdate");
+    private void OpenAutoUpdate(object? sender, EventArgs e) => EventHandlerExtensions.RunSafe(() => CheckForUpdatesAsync(), "AutoUpdate");
 
     #endregion
 
     #region Info Event Handlers (from InfoMenu)
-    private void OpenWarehousesList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.WAREHOUSES, () => new FrmProductWarehouse(gx));
-    private void OpenProductCategoriesList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.PRODUCT_CATEGORIES, () => new FrmProductCategory(gx));
-    private void OpenAssetTypesList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.ASSET_TYPE, () => new FrmAssetsType(gx));
+    private void OpenWarehousesList(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.WAREHOUSES, () => CreateWarehouseListForm());
+    private void OpenProductCategoriesList(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.PRODUCT_CATEGORIES, () => CreateProductCategoryListForm());
     private void OpenAccountMappingForm(object? sender, EventArgs e) => FormFactory.CreateFloatAccountMappingForm().Show();
 
-    private void OpenCurrenciesList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.CURRENCIES, () => new FrmCurrencies(gx));
 
 
-    private void OpenBankList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.BANKS, () => new FrmBank(gx));
-    private void OpenDimConfig(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.DIM_CONFIG, () => FormFactory.OpenDimenstionConfigForm());
-    private void OpenDimensionsList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.DIMENSIONS, () => new FrmPersonDimension(gx));
-    private void OpenPayChequeMenu(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.PAYCHEQUE_MENU, () => new FrmPayChequeMenu(gx));
+    private void OpenBankList(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.BANKS, () => CreateBankAccountListForm());
     private void OpenProductsList(object? sender, EventArgs e)
     {
-        // HW stays disabled while the tab is being opened. The finally block re-enables it even
+        // menuStrip1 stays disabled while the tab is being opened. The finally block re-enables it even
         // when opening throws and the error box is shown.
-        HW.Enabled = false;
+        menuStrip1.Enabled = false;
         try
         {
-            hU.OpenTab(FormConstants.MenuText.PRODUCTS, () => new FrmProductsList(), false);
+            tabHost1.OpenTab(FormConstants.MenuText.PRODUCTS, () => CreateProductListForm(), false);
         }
         catch (Exception ex)
         {
@@ -223,98 +219,85 @@ public partial class FrmMain : BaseForm
         }
         finally
         {
-            HW.Enabled = true;
+            menuStrip1.Enabled = true;
         }
     }
-    private void OpenReceiptsList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.RECEIVING, () => FormFactory.CreateStockDocForm(0, 1));
-    private void OpenPayoutsList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.PAYOUT, () => FormFactory.CreateStockDocForm(0, 2));
-    private void OpenPersonsList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.PERSONS, () => FormFactory.CreatePersonForm(0, true));
-    private void OpenMemberPersonsList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.PERSON_MEMBER, () => new FrmPersonMemberList());
+    private void OpenReceiptsList(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.RECEIVING, () => FormFactory.CreateStockDocForm(0, 1, true, false));
+    private void OpenPayoutsList(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.PAYOUT, () => FormFactory.CreateStockDocForm(0, 2, true, false));
+    private void OpenPersonsList(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.PERSONS, () => FormFactory.CreatePersonForm(0, true));
+    private void OpenMemberPersonsList(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.PERSON_MEMBER, () => CreatePersonsListForm());
 
-    private void OpenProductCategoryForm() => hU.OpenTab(FormConstants.MenuText.PRODUCT_CATEGORY_FORM, () => FormFactory.CreateProductCategoryForm());
+    private void OpenProductCategoryForm() => tabHost1.OpenTab(FormConstants.MenuText.PRODUCT_CATEGORY_FORM, () => CreateProductCategoryListForm());
     #endregion
 
     #region Ops Event Handlers (from MenusOps)
     // OPERATIONAL MENU
-    private void OpenSaleInvoicesList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.SALEINVOICE, () => FormFactory.CreateSaleInvoicesListForm());
-    private void OpenSaleInvoice(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.SALEINVOICE_NEW, () => FormFactory.CreateSaleInvoiceForm(0, true));
-    private void OpenSaleReturnInvoice(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.SALEINVOICE_RETURN_NEW, () => FormFactory.CreateSaleReturnInvoiceForm(0, true));
-    private void OpenPurchaseInvoice(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.PURCHASEINVOICE_NEW, () => FormFactory.CreatePurchaseInvoiceForm(0, true));
-    private void OpenPurchaseReturnInvoice(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.PURCHASEINVOICE_RETURN_NEW, () => FormFactory.CreatePurchaseReturnInvoiceForm(0, true));
-    private void OpenCheckRecList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.CHECKREC_LIST, () => FormFactory.CreateCheckRecForm(0, true));
-    private void OpenCheckPayList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.CHECKPAY_LIST, () => FormFactory.CreateCheckPayForm(0, true));
-    private void OpenInventoryCountForm(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.INVENTORY_COUNT_NEW, () => FormFactory.CreateInventoryCountForm(0, true));
-    private void OpenInventoryShiftForm(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.INVENTORY_SHIFT_NEW, () => FormFactory.CreateInventoryShiftForm(0, true));
+    private void OpenSaleInvoicesList(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.SALEINVOICE, () => FormFactory.CreateSaleInvoiceListForm());
+    private void OpenSaleInvoice(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.SALEINVOICE_NEW, () => FormFactory.CreateSaleInvoiceForm(0, true));
+    private void OpenSaleReturnInvoice(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.SALEINVOICE_RETURN_NEW, () => FormFactory.CreateSaleReturnInvoiceForm(0, true));
+    private void OpenPurchaseInvoice(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.PURCHASEINVOICE_NEW, () => FormFactory.CreatePurchaseInvoiceForm(0, true));
+    private void OpenPurchaseReturnInvoice(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.PURCHASEINVOICE_RETURN_NEW, () => FormFactory.CreatePurchaseReturnInvoiceForm(0, true));
+    private void OpenCheckRecList(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.CHECKREC_LIST, () => FormFactory.CreateCheckRecForm(0, true));
+    private void OpenCheckPayList(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.CHECKPAY_LIST, () => FormFactory.CreateCheckPayForm(0, true));
+    private void OpenInventoryCountForm(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.INVENTORY_COUNT_NEW, () => FormFactory.CreateInventoryCountForm(0, true));
+    private void OpenInventoryShiftForm(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.INVENTORY_SHIFT_NEW, () => FormFactory.CreateInventoryShiftForm(0, true));
 
-    private void OpenPurchaseInvoicesList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.PURCHASEINVOICE, () => FormFactory.CreatePurchaseInvoicesListForm());
-    private void OpenSaleOrdersList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.SALES_ORDERS, () => FormFactory.CreateSaleOrdersListForm());
+    private void OpenPurchaseInvoicesList(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.PURCHASEINVOICE, () => FormFactory.CreatePurchaseInvoiceListForm());
+    private void OpenSaleOrdersList(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.SALES_ORDERS, () => FormFactory.CreateSaleOrderListForm());
     /// <summary>
     /// The second argument 1 matches the one OpenReceiptsList passes. This opens the same form as a
     /// separate window instead of a tab.
     /// </summary>
-    private void OpenReceive(object? sender, EventArgs e) => FormFactory.CreateStockDocForm(0, 1).Show();
+    private void OpenReceive(object? sender, EventArgs e) => FormFactory.CreateStockDocForm(0, 1, true, false).Show();
     /// <summary>
     /// The second argument 2 matches the one OpenPayoutsList passes.
     /// </summary>
-    private void OpenPayout(object? sender, EventArgs e) => FormFactory.CreateStockDocForm(0, 2).Show();
-    private void OpenProductInventoryCount(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.INVENTORY_COUNT_LIST, () => FormFactory.CreateInventoryCountForm());
-    private void OpenInventoryShiftList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.INVENTORY_SHIFT_LIST, () => FormFactory.CreateInventoryShiftForm());
+    private void OpenPayout(object? sender, EventArgs e) => FormFactory.CreateStockDocForm(0, 2, true, false).Show();
+    private void OpenProductInventoryCount(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.INVENTORY_COUNT_LIST, () => FormFactory.CreateInventoryCountForm(0, true));
+    private void OpenInventoryShiftList(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.INVENTORY_SHIFT_LIST, () => FormFactory.CreateInventoryShiftForm(0, true));
 
-    private void OpenCostHelper(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.COST_HELPER, () => FormFactory.CreateCostHelperForm(AppEnums.FormMode.List, 0));
-    private void OpenAccountingHelper(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.ACCOUNTING_HELPER, () => FormFactory.CreateAccountingHelperForm(AppEnums.FormMode.List, 0));
+    private void OpenCostHelper(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.COST_HELPER, () => FormFactory.CreateCostHelperForm(AppEnums.FormMode.New, 0));
+    private void OpenAccountingHelper(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.ACCOUNTING_HELPER, () => FormFactory.CreateAccountingHelperForm(AppEnums.FormMode.New, 0));
 
     private void OpenAccountingDocsList(object? sender, EventArgs e) => EventHandlerExtensions.RunSafe(() => OpenAccountingDoc(), "AccountingDoc");
-    private void OpenNewAccDocForm(object? sender, EventArgs e) => new FrmAccDoc(gx, AppEnums.FormMode.List, 0).Show();
+    private void OpenNewAccDocForm(object? sender, EventArgs e) => new FrmAccDoc(_dbContextFactory, AppEnums.FormMode.New, 0).Show();
 
-    private void OpenPersonDocs(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.DOCUMENTS, () => new FrmDocsList(gx));
+    private void OpenPersonDocs(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.DOCUMENTS, () => Program.ServiceProvider.GetRequiredService<FrmAccDocList>());
 
     #endregion
 
     #region Acc Event Handlers (from MenusAcc)
     // FILES MATENU
-    private void OpenAccDocTemplateList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.ACC_DOC_TEMPLATES, () => new FrmAccDocTemplateList(gx));
+    private void OpenAccDocTemplateList(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.ACC_DOC_TEMPLATES, () => CreateAccDocTemplatesListForm());
 
-    private void OpenAccDocumentList(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.ACC_DOCS, () => new FrmAccDocList(gx));
+    private void OpenAccDocumentList(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.ACC_DOCS, () => Program.ServiceProvider.GetRequiredService<FrmAccDocList>());
     private void OpenNewAccDocumentForm(object? sender, EventArgs e)
     {
-        FrmAccDocTemplate frmAccDocTemplate = new(gx, AppEnums.FormMode.List, 0);
+        FrmAccDocTemplate frmAccDocTemplate = new(_dbContextFactory, AppEnums.FormMode.New, 0);
         frmAccDocTemplate.Show();
     }
 
 
-    private void OpenAccountBalanceReport(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.ACCBALANCE, () => FormFactory.CreateAccBalanceForm());
-    private void OpenSubsidiaryBookReport(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.SUBSIDARYBOOK, () => FormFactory.CreateSubsidiaryBookForm());
-    private void OpenAccDocBaseListReport(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.ACCDOCBASELIST, () => FormFactory.CreateReportAccDocBaseListForm());
-    private void OpenAccBaseListReport(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.ACCBASELIST, () => FormFactory.CreateReportAccBaseListForm());
+    private void OpenAccountBalanceReport(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.ACCBALANCE, () => FormFactory.CreateAccountsBalanceForm());
+    private void OpenSubsidiaryBookReport(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.SUBSIDARYBOOK, () => FormFactory.CreateAccountTurnoverForm());
 
     #endregion
 
     #region Settings Menu Event Handlers (from SettingsMenu)
 
-    private void OpenUserManagement(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.USERS, () => new FrmUsers(gx));
-    private void OpenCompanySetting(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.COMPANY, () => new FrmCompany(gx));
-    private void OpenBackupManager(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.BACKUP, () => new FrmBackup());
-    private void OpenSmsSettings(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.SMS_SETTING, () => new FrmSmsSettings(gx));
-    private void OpenScaleSetting(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.SCALE_SETTING, () => new FrmScaleSettings());
-    private void OpenUserProfile(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.PROFILE, () => new FrmUserProfile());
-    private void OpenSyncManager(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.SYNC, () => new FrmSyncManager());
-    private void OpenRemoteSetting(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.REMOTE, () => new Forms.Config.FrmRemoteSettingsEditor());
-    private void OpenBlindCount(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.BLIND_COUNT, () => new FrmProductBlindCount());
-    private void OpenGoogleDrive(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.GOOGLE_CLOUD, () => new FrmGoogleDriveUploader());
-    private void OpenControlManager(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.CONTROL_MANAGER, () => new UploadMonitorForm());
-    private void OpenRootControllerForm(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.ROOT_CONTROLLER, () => new FrmRootController());
+    private void OpenUserManagement(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.USERS, () => CreateUsersListForm());
+    private void OpenCompanySetting(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.COMPANY, () => CreateCompanyForm());
 
-    private void OpenLunarCalendar(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.SHAMSI_CALENDAR, () => new FrmLunarCalendar(), false);
+    private void OpenLunarCalendar(object? sender, EventArgs e) => tabHost1.OpenTab(FormConstants.MenuText.SHAMSI_CALENDAR, () => CreateCalendarForm(), false);
     private void OpenCreditReminder(object? sender, EventArgs e) => EventHandlerExtensions.RunSafe(() => OpenAccountingCreditReminder(), "CreditReminder");
 
     #endregion
 
-    private void CloseAllTabsClick(object? sender, EventArgs e) => hU.CloseAllTabs();
-    private void OpenAccountingForBuyOperation(object? sender, EventArgs e) => hU.OpenTab(FormConstants.MenuText.ACCBUY_ITEM, () => FormFactory.CreateAccBuyFormWithPicking());
+    private void CloseAllTabsClick(object? sender, EventArgs e) => tabHost1.CloseAllTabs();
 
     /// <summary>
     /// This menu path confirms and then calls CloseApplicationGracefully. It does not go through
-    /// CloseApplicationPermanently or its Hc guard.
+    /// CloseApplicationPermanently or its _isExitRequested guard.
     /// </summary>
     private void ExitClick(object? sender, EventArgs e)
     {
@@ -333,26 +316,26 @@ public partial class FrmMain : BaseForm
 
     private void MainForm_FormClosing(object? sender, FormClosingEventArgs e)
     {
-        // HA and HB are released before the shutdown check. They are therefore torn down on every
+        // _countdownTimer and _frmReminder are released before the shutdown check. They are therefore torn down on every
         // pass through this handler, including a pass that is then cancelled for confirmation.
-        HA?.Stop();
-        HA?.Dispose();
+        _countdownTimer?.Stop();
+        _countdownTimer?.Dispose();
 
         // 4. قطع اتصال Reminder Form
-        if (HB != null && !HB.IsDisposed)
+        if (_frmReminder != null && !_frmReminder.IsDisposed)
         {
-            // Unsubscribing before Close keeps ReminderForm_FormClosed from running during this
-            // teardown. Setting HB to null makes later passes skip this block.
-            HB.FormClosed -= ReminderForm_FormClosed;
-            HB.Close();
-            HB.Dispose();
-            HB = null;
+            // Unsubscribing before Close keeps FrmMain_FormClosed from running during this
+            // teardown. Setting _frmReminder to null makes later passes skip this block.
+            _frmReminder.FormClosed -= FrmMain_FormClosed;
+            _frmReminder.Close();
+            _frmReminder.Dispose();
+            _frmReminder = null;
         }
 
         // Once shutdown has started, either through CloseApplicationPermanently or because the
         // session flag is set, the close is allowed through. It is not cancelled and no second
         // confirmation is asked.
-        if (Hc || Session.IsShuttingDown)
+        if (_isExitRequested || Session.IsShuttingDown)
         {
             return;
         }
@@ -369,13 +352,13 @@ public partial class FrmMain : BaseForm
     }
 
     /// <summary>
-    /// Confirms, then shuts the process down. Hc is the re-entry guard: it is set before the dialog
+    /// Confirms, then shuts the process down. _isExitRequested is the re-entry guard: it is set before the dialog
     /// so a second close request arriving while the dialog is open returns at once.
     /// </summary>
     private void CloseApplicationPermanently()
     {
-        if (Hc) return;
-        Hc = true;
+        if (_isExitRequested) return;
+        _isExitRequested = true;
 
         if (CustomMessageBox.Show(
             FormPersianConstants.ControlText.EXIT_CONFIRM,
@@ -385,7 +368,7 @@ public partial class FrmMain : BaseForm
             MessageBoxDefaultButton.Button1) != DialogResult.Yes)
         {
             // Answering No clears the guard so a later close request can ask again.
-            Hc = false;
+            _isExitRequested = false;
             return;
         }
         // 🛡️ فعال کردن پرچم جهانی قبل از شروع
@@ -402,11 +385,11 @@ public partial class FrmMain : BaseForm
             AutoCleanupManager.CloseAllOpenForms(this);
 
             // 5. بستن تمام تب‌ها به صورت عادی
-            if (hU != null && !hU.IsDisposed)
+            if (tabHost1 != null && !tabHost1.IsDisposed)
             {
-                // Tabs are closed only while hU still exists. CloseAllOpenForms runs first and may
+                // Tabs are closed only while tabHost1 still exists. CloseAllOpenForms runs first and may
                 // already have disposed it.
-                hU.CloseAllTabs();
+                tabHost1.CloseAllTabs();
             }
 
             // 6. پایان فرایند
@@ -416,7 +399,7 @@ public partial class FrmMain : BaseForm
         {
             // On failure both flags and the overlay are reset, leaving the application running and
             // able to attempt shutdown again.
-            Hc = false;
+            _isExitRequested = false;
             Session.IsShuttingDown = false; // خاموش کردن پرچم در صورت خطا
             GlobalLoadingOverlay.HideAll();
 

@@ -24,7 +24,7 @@ namespace Belvivex.App
         {
             // The context lives until this method returns, so the selector's query runs while it
             // is open. Only plain ids are used after that.
-            using var context = gx.CreateDbContext();
+            using var context = _dbContextFactory.CreateDbContext();
             // The Include loads PersonFloatAccount because the display text reads its Name. The
             // third column shows PayableAmount minus SettlementAmount, with null counted as zero.
             // For example, payable 1,000,000 with settlement 250,000 shows 750,000, and with no
@@ -85,7 +85,7 @@ namespace Belvivex.App
         private void OnDepartmentBalance() => Show(FormFactory.CreateDepartmentBalanceForm());
         private void OnIncomeStatement() => Explain(FormFactory.CreateIncomeStatementForm());
         private void OnBalanceSheet() => Explain(FormFactory.CreateBalanceSheetForm());
-        private void OnProfitLoss() => Explain(FormFactory.CreateProfitLossForm());
+        private void OnProfitLoss() => Explain(FormFactory.CreateIncomeStatementForm());
 
         private void OnDefineUserFloatAccountPermission() => Show(FormFactory.CreateUserFloatAccountPermissionForm());
         private void OnShowSaleOrderList() => Show(FormFactory.CreateSaleOrderListForm());
@@ -99,7 +99,7 @@ namespace Belvivex.App
         private void OnShowInventoryShiftList() => Show(FormFactory.CreateInventoryShiftListForm());
         private void OnShowAccDocList() => Show(FormFactory.CreateAccDocListForm());
         private void OnGeneralJournal() => Show(FormFactory.CreateGeneralJournalForm());
-        private void OnLinkSeryalToDoc() => Show(FormFactory.CreateDigitalSignatureOrSerialToСocForm());
+
 
         private void OnShowTaxInvoiceList() => Show(FormFactory.CreateTaxInvoiceListForm());
 
@@ -119,7 +119,7 @@ namespace Belvivex.App
                 if (e.EntityType == "list" && e.Action == "update")
                 {
                     // رفرش لیست r‌ها در صورت باز بودن فرم‌ بدون ثبت در دیتابیس
-                    ActiveChildForm<CalendarForm>()?.RefreshData();
+                    ActiveChildForm<FrmCalendar>()?.RefreshData();
 
                     // تکمیل یادآوری
                     if (e.Data is ReminderActionItem item)
@@ -128,7 +128,7 @@ namespace Belvivex.App
                         // the reminders reloaded.
                         if (item.Status == ReminderStatus.Completed)
                         {
-                            await gz.CompleteReminderAsync(item.NoteId);
+                            await _reminderService.CompleteReminderAsync(item.NoteId);
                         }
                     }
 
@@ -152,30 +152,9 @@ namespace Belvivex.App
                 toDate: DateTime.Now
             ));
 
-        private void OnTaxSystemBatchSend() => Show(FormFactory.CreateTaxSystemBatchSendForm());
-        private void OnShowAppObjects() => Explain(FormFactory.CreateAppObjectsForm());
-        private void OnShowErpObjects() => Explain(FormFactory.CreateErpObjectsForm());
 
         private void OnIssueInvoices()
         {
         }
-
-
-        //لیست گزارش های حسابداری
-
-        private void OnShowFinancialReports()
-        {
-            Show(FormFactory.CreateFinancialReportsForm());
-        }
-
-        //لیست گزارش های انبار
-
-        private void OnShowStockReports()
-        {
-            FormFactory.CreateStockReportsFeaturesForm();
-        }
-        //لیست فرمهای مودیان مالیاتی
-
-        private void OnTaxpayersOffice() => ((Action)(() => Explain(FormFactory.CreateTaxpayersOfficeForm())))();
     }
 }

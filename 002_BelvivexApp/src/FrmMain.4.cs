@@ -44,7 +44,7 @@ public partial class FrmMain : BaseForm
         #endregion
 
         NormalizeMenuStripLayout();
-        ApplyMenuPermissions();
+        ManageToolStripButtons();
         var today = DateTimeHelper.ToPersianDate(DateTime.Now);
         using var dbContext = _dbContextFactory.CreateDbContext();
         // Events match only when the stored date string equals today's Persian date string
@@ -64,26 +64,26 @@ public partial class FrmMain : BaseForm
         }
 
         #region فونت‌ها و رنگ‌های نوار وضعیت
-        lblSystemDate.Text = string.Concat(MsgFiscalYear, Session.Current.FiscalYearName);
-        lblSystemDate.Font = Session.FontSmall;
-        lblSystemDate.ForeColor = Color.FromArgb(64, 64, 64);
+        lblCompanyName.Text = string.Concat(MsgFiscalYear, Session.Current.FiscalYearName);
+        lblCompanyName.Font = Session.FontSmall;
+        lblCompanyName.ForeColor = Color.FromArgb(64, 64, 64);
 
-        lblDateTime.Text = string.Concat(MsgTodaysDate, DateTimeHelper.GetCurrentPersianDate(), MsgTimeLabel,
+        lblMOdul.Text = string.Concat(MsgTodaysDate, DateTimeHelper.GetCurrentPersianDate(), MsgTimeLabel,
             DateTime.Now.ToString(DATE_TIME_LONG_FORMAT), MsgReminderLabel, todaysNote
         );
-        lblDateTime.Font = Session.FontSmall;
-        lblDateTime.ForeColor = Color.FromArgb(64, 64, 64);
-        tsslSoftwereVersion.Text = Application.ProductVersion;
-        tsslSoftwereVersion.Font = Session.FontSmall;
-        tsslSoftwereVersion.ForeColor = Color.FromArgb(64, 64, 64);
+        lblMOdul.Font = Session.FontSmall;
+        lblMOdul.ForeColor = Color.FromArgb(64, 64, 64);
+        usernamePayaneiToolStripTextBox.Text = Application.ProductVersion;
+        usernamePayaneiToolStripTextBox.Font = Session.FontSmall;
+        usernamePayaneiToolStripTextBox.ForeColor = Color.FromArgb(64, 64, 64);
         #endregion
 
         #region تنظیمات اولیه و باز کردن فرم‌های پیش‌فرض
-        await ApplyStartupUiSettingsAsync();
+        await ApplyEmptyTabsBackgroundAsync();
         await ApplyStartupPageSettingsAsync();
         #endregion
 
-        StartReminderTimer();
+        _countdownTimer.Start();
         // Set only after every step above has finished. An early exit or exception leaves it
         // false.
         IsAppReady = true;
@@ -124,7 +124,7 @@ public partial class FrmMain : BaseForm
             {
                 // A missing or unset path clears the background instead of keeping an earlier
                 // image.
-                tcMain.SetEmptyBackground(null, ImageLayout.Zoom);
+                tabHost1.SetEmptyBackground(null, ImageLayout.Zoom);
                 return;
             }
 
@@ -133,13 +133,13 @@ public partial class FrmMain : BaseForm
             // into a new Bitmap lets the file stream close and leaves the file unlocked.
             using var img = Image.FromStream(fs);
             var bmp = new Bitmap(img);
-            tcMain.SetEmptyBackground(bmp, ImageLayout.Zoom);
+            tabHost1.SetEmptyBackground(bmp, ImageLayout.Zoom);
         }
         catch (Exception ex)
         {
             AppLogger.LogError(ex, RepoEmptyTabsBackgroundHideErrorLabel);
             // Any error while reading the image falls back to no background.
-            tcMain.SetEmptyBackground(null, ImageLayout.Zoom);
+            tabHost1.SetEmptyBackground(null, ImageLayout.Zoom);
         }
     }
     #endregion
@@ -151,11 +151,11 @@ public partial class FrmMain : BaseForm
         var startupSettings = await settingsService.GetStartupSettingsAsync(Session.Current.UserId);
         if (startupSettings.ShowCalendarOnStartup)
         {
-            tcMain.OpenTab(MsgCalendar, CreateCalendarForm, allowMultipleInstances: false);
+            tabHost1.OpenTab(MsgCalendar, CreateCalendarForm, replaceIfExists: false);
         }
         if (startupSettings.ShowDashboardOnStartup)
         {
-            tcMain.OpenTab(StartMenu, CreateDashboardForm, allowMultipleInstances: false);
+            tabHost1.OpenTab(StartMenu, CreateDashboardForm, replaceIfExists: false);
         }
     }
     #endregion
@@ -178,9 +178,9 @@ public partial class FrmMain : BaseForm
             await Task.Yield();
 
             AutoCleanupManager.CloseAllOpenForms(this);
-            if (tcMain != null && !tcMain.IsDisposed)
+            if (tabHost1 != null && !tabHost1.IsDisposed)
             {
-                tcMain.CloseAllTabs();
+                tabHost1.CloseAllTabs();
             }
 
             // The new instance is started before this one exits. If starting it throws, the catch
@@ -216,7 +216,7 @@ public partial class FrmMain : BaseForm
 
         try
         {
-            var combinedReminders = await _calendarService.GetCombinedRemindersAsync(isStartup);
+            var combinedReminders = await _reminderService.GetCombinedRemindersAsync(isStartup);
             if (!combinedReminders.DueChecks.Any() &&
                 !combinedReminders.GeneralNotes.Any() &&
                 !combinedReminders.HourlyReminders.Any())
@@ -224,25 +224,25 @@ public partial class FrmMain : BaseForm
 
             // The timer is stopped while the reminder window is replaced, so a tick cannot start a
             // second check in the middle. It is started again on success and on error.
-            _reminderTimer.Stop();
+            _countdownTimer.Stop();
             // At most one reminder window is open at a time. An older one is closed and released
             // before the new one is shown.
-            if (_reminderForm != null && !_reminderForm.IsDisposed)
+            if (_frmReminder != null && !_frmReminder.IsDisposed)
             {
-                _reminderForm.Close();
-                _reminderForm.Dispose();
-                _reminderForm = null;
+                _frmReminder.Close();
+                _frmReminder.Dispose();
+                _frmReminder = null;
             }
 
-            _reminderForm = new FrmReminder(combinedReminders, _dbContextFactory);
-            _reminderForm.FormClosed += ReminderForm_FormClosed;
-            _reminderForm.Show();
-            _reminderTimer.Start();
+            _frmReminder = new FrmReminder(combinedReminders, _dbContextFactory);
+            _frmReminder.FormClosed += FrmMain_FormClosed;
+            _frmReminder.Show();
+            _countdownTimer.Start();
         }
         catch (Exception ex)
         {
             AppLogger.LogError(ex, MsgReminderCheckFailed);
-            _reminderTimer?.Start();
+            _countdownTimer?.Start();
         }
     }
     #endregion
@@ -252,13 +252,13 @@ public partial class FrmMain : BaseForm
     {
         // Blocks a second check while one is running. The finally block re-enables the menu item
         // on every path, including the early returns.
-        mnuCheckForUpdates.Enabled = false;
+        toolStripMenuItem11.Enabled = false;
         Cursor = Cursors.WaitCursor;
         try
         {
             try
             {
-                var updateService = Program.ServiceProvider.GetRequiredService<UpdateService>();
+                var updateService = Program.ServiceProvider.GetRequiredService<ISoftwareUpdateService>();
                 var result = await updateService.CheckForUpdatesAsync(CancellationToken.None);
                 if (!result.IsSuccess)
                 {
@@ -274,7 +274,7 @@ public partial class FrmMain : BaseForm
                     return;
                 }
 
-                using var updateForm = new FrmUpdate(updateService, result, false);
+                using var updateForm = new Belvivex.App.Forms.Base.FrmSoftwareUpdate(updateService, result, false);
                 await updateForm.ShowDialogAsync(this);
             }
             catch (Exception ex)
@@ -287,7 +287,7 @@ public partial class FrmMain : BaseForm
         }
         finally
         {
-            mnuCheckForUpdates.Enabled = true;
+            toolStripMenuItem11.Enabled = true;
             Cursor = Cursors.Default;
         }
     }

@@ -113,7 +113,7 @@ public partial class FrmMain : BaseForm
         try
         {
             // Show loading indicator
-            ih.Enabled = false;
+            menuStrip1.Enabled = false;
             Cursor = Cursors.WaitCursor;
 
             // Create user list form
@@ -136,9 +136,9 @@ public partial class FrmMain : BaseForm
         }
         finally
         {
-            // Runs on success and on failure, so ih and the cursor are never left in the busy
+            // Runs on success and on failure, so menuStrip1 and the cursor are never left in the busy
             // state.
-            ih.Enabled = true;
+            menuStrip1.Enabled = true;
             Cursor = Cursors.Default;
         }
     }

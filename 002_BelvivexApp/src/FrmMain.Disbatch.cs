@@ -56,8 +56,8 @@ namespace Belvivex.App
         /// Builds the same form as CreateCalendarForm below, and the next line matches
         /// CreateDashboardForm, so a constructor change must be made in both places.
         /// </summary>
-        private Form CreateCalendarShortcutForm() => new FrmCalendar(gx, Program.ServiceProvider.GetRequiredService<ICalendarService>(), Program.ServiceProvider.GetRequiredService<IUserSettingsService>());
-        private Form CreateDashboardShortcutForm() => new FrmDashboard(gx, gY);
+        private Form CreateCalendarShortcutForm() => new FrmCalendar(_dbContextFactory, Program.ServiceProvider.GetRequiredService<ICalendarService>(), Program.ServiceProvider.GetRequiredService<IUserSettingsService>());
+        private Form CreateDashboardShortcutForm() => new FrmDashboard(_dbContextFactory, _reportService);
 
         /// <summary>
         /// These run the shortcut click handlers directly with this form as sender and
@@ -74,30 +74,30 @@ namespace Belvivex.App
         private void InvokeShortcut9() => Shortcut9_Click(this, EventArgs.Empty);
         private void InvokeShortcut10() => Shortcut10_Click(this, EventArgs.Empty);
 
-        private Form CreateCompanyForm() => new FrmCompany(gx);
-        private Form CreateBranchForm() => new FrmBranch(gx);
-		private Form CreateAccDocTypesListForm() => new FrmAccDocTypesList(gx);
-		private Form CreateAccDocConfigForm() => new FrmAccDocConfigList(gx);
-        private Form CreateFiscalYearForm() => new FrmFiscalYear(gx);
-        private Form CreateCashDeskListForm() => new FrmCashDeskList(gx);
-        private Form CreateCheckBookListForm() => new FrmCheckBookList(gx);
-        private Form CreateChartOfAccountListForm() => new FrmChartOfAccountList(gx);
-        private Form CreateFloatAccountListForm() => new FrmFloatAccountList(gx);
-        private Form CreateFloatAccountTypeListForm() => new FrmFloatAccountTypeList(gx);
-        private Form CreateDepartmentAccountListForm() => new FrmDepartmentAccountList(gx);
-        private Form CreateProjectAccountListForm() => new FrmProjectAccountList(gx);
-        private Form CreateBankAccountListForm() => new FrmBankAccountList(gx);
-        private Form CreateUsersListForm() => new FrmUsersList(gx);
-        private Form CreateWarehouseListForm() => new FrmWarehouseList(gx);
-		private Form CreateRolePermissionsForm() => new FrmRolePermissions(gx);
-        private Form CreateProductListForm() => new FrmProdutcList(gx, Program.ServiceProvider.GetRequiredService<ICustomFieldsService>());
-        private Form CreateProductPriceListForm() => new FrmProductPriceList(gx);
-        private Form CreateProductUnitListForm() => new FrmProductUnitList(gx);
-        private Form CreateProductUnitConversionListForm() => new FrmProductUnitConversionList(gx);
-        private Form CreatePersonsListForm() => new FrmPersonList(gx, gY, Program.ServiceProvider.GetRequiredService<ICustomFieldsService>());
-        private Form CreateWorksheetListForm() => new FrmWorksheetList(gx, Program.ServiceProvider.GetRequiredService<IPersonService>());
-        private Form CreateDebtorCustomersForm() => new FrmDebtorCustomersList(gx);
-        private Form CreateCreditorCustomersForm() => new FrmCreditorCustomersList(gx);
+        private Form CreateCompanyForm() => new FrmCompany(_dbContextFactory);
+        private Form CreateBranchForm() => new FrmBranch(_dbContextFactory);
+		private Form CreateAccDocTypesListForm() => new FrmAccDocTypesList(_dbContextFactory);
+		private Form CreateAccDocConfigForm() => new FrmAccDocConfigList(_dbContextFactory);
+        private Form CreateFiscalYearForm() => new FrmFiscalYear(_dbContextFactory);
+        private Form CreateCashDeskListForm() => new FrmCashDeskList(_dbContextFactory);
+        private Form CreateCheckBookListForm() => new FrmCheckBookList(_dbContextFactory);
+        private Form CreateChartOfAccountListForm() => new FrmChartOfAccountList(_dbContextFactory);
+        private Form CreateFloatAccountListForm() => new FrmFloatAccountList(_dbContextFactory);
+        private Form CreateFloatAccountTypeListForm() => new FrmFloatAccountTypeList(_dbContextFactory);
+        private Form CreateDepartmentAccountListForm() => new FrmDepartmentAccountList(_dbContextFactory);
+        private Form CreateProjectAccountListForm() => new FrmProjectAccountList(_dbContextFactory);
+        private Form CreateBankAccountListForm() => new FrmBankAccountList(_dbContextFactory);
+        private Form CreateUsersListForm() => new FrmUsersList(_dbContextFactory);
+        private Form CreateWarehouseListForm() => new FrmWarehouseList(_dbContextFactory);
+		private Form CreateRolePermissionsForm() => new FrmRolePermissions(_dbContextFactory);
+        private Form CreateProductListForm() => new FrmProdutcList(_dbContextFactory, Program.ServiceProvider.GetRequiredService<ICustomFieldsService>());
+        private Form CreateProductPriceListForm() => new FrmProductPriceList(_dbContextFactory);
+        private Form CreateProductUnitListForm() => new FrmProductUnitList(_dbContextFactory);
+        private Form CreateProductUnitConversionListForm() => new FrmProductUnitConversionList(_dbContextFactory);
+        private Form CreatePersonsListForm() => new FrmPersonList(_dbContextFactory, _reportService, Program.ServiceProvider.GetRequiredService<ICustomFieldsService>());
+        private Form CreateWorksheetListForm() => new FrmWorksheetList(_dbContextFactory, Program.ServiceProvider.GetRequiredService<IPersonService>());
+        private Form CreateDebtorCustomersForm() => new FrmDebtorCustomersList(_dbContextFactory);
+        private Form CreateCreditorCustomersForm() => new FrmCreditorCustomersList(_dbContextFactory);
 
         /// <summary>
         /// Opens the first invoice matching the "Type = 1" filter, or a blank invoice when there is
@@ -109,14 +109,14 @@ namespace Belvivex.App
             {
                 // The context lives only for this lookup; the form receives only the id, not the
                 // loaded entity.
-                using var db = await gx.CreateDbContextAsync();
+                using var db = await _dbContextFactory.CreateDbContextAsync();
                 var invoice = await db.GetFirstRecordAsync<Invoices>("Type = 1");
 
                 // A missing record or an Id of 0 or less falls through to the blank-invoice
                 // branch, which opens with id 0.
                 if (invoice != null && invoice.Id > 0)
                 {
-                    var frm = new FrmSaleInvoice(gx, invoice.Id);
+                    var frm = new FrmSaleInvoice(_dbContextFactory, invoice.Id);
                     // Both branches push a non-root history entry and call PopHistory(true) in the
                     // same way; only the invoice id differs.
                     PushHistory(new FormHistoryItem { RootPage = false, Form = frm, HistoryType = HistoryType.FrmSaleInvoice });
@@ -124,7 +124,7 @@ namespace Belvivex.App
                 }
                 else
                 {
-                    var frm = new FrmSaleInvoice(gx, 0);
+                    var frm = new FrmSaleInvoice(_dbContextFactory, 0);
                     PushHistory(new FormHistoryItem { RootPage = false, Form = frm, HistoryType = HistoryType.FrmSaleInvoice });
                     PopHistory(true);
                 }
@@ -133,42 +133,42 @@ namespace Belvivex.App
 
         private Form OpenSettlementAllocationManager()
         {
-            return new FrmSettlementAllocationManager(gx, 0, 0);
+            return new FrmSettlementAllocationManager(_dbContextFactory, 0, 0);
         }
 
-        private Form CreateAccHelpersForm() => new FrmAccHelperList(gx, Program.ServiceProvider.GetRequiredService<IReportService>(), Program.ServiceProvider.GetRequiredService<ICustomFieldsService>());
-	    private Form CreateAccDocTemplatesListForm() => new FrmAccDocTemplatesList(gx);
-        private Form CreateFloatAccountTurnoverForm() => new FrmFloatAccountTurnover(gx, Program.ServiceProvider.GetRequiredService<IReportService>(), 0, null, null);
-        private Form CreateDashboardForm() => new FrmDashboard(gx, gY);
-        private Form CreateInventoryReportForm() => new FrmInventoryReport(gx, Program.ServiceProvider.GetRequiredService<IStockDocService>());
-        private Form CreateMinMaxInventoryReportForm() => new FrmInventoryAmountReport(gx);
-        private Form CreateWarehouseCardexReportForm() => new FrmWarehouseCardex(gx, 0, 0);
-        private Form CreatePersonCategoryListForm() => new FrmPersonCategoryList(gx, null);
-        private Form CreateProvinceListForm() => new FrmProvinceList(gx);
-        private Form CreateCountyListForm() => new FrmCountyList(gx);
-        private Form CreateCityListForm() => new FrmCityList(gx);
-        private Form CreateProductCategoryListForm() => new FrmProductCategoryList(gx, null);
-        private Form CreateSpReportForm() => new FrmSpReport(gx);
-        private Form CreateSpReportDetailForm() => new FrmSpReportDetail(gx);
-        private Form CreateSpPeriodicReportForm() => new FrmSalePurchasePeriodicReport(gx);
-        private Form CreateSpPeriodicReportDetailForm() => new FrmSpPeriodicReportDetail(gx);
-        private Form CreateNetSpPeriodicReportForm() => new FrmNetSalePurchasePeriodicReport(gx);
-        private Form CreateReceiptReportForm() => new FrmCheckReceiptReport(gx);
-        private Form CreatePaymentReportForm() => new FrmCheckPaymentReport(gx);
-        private Form CreateSpReportPanelForm() => new FrmSpReportPanel(gx, gY);
-        private Form CreateLastSalePerCustomerReportForm() => new FrmLastSalePerCustomerReport(gx);
-        private Form CreateSettlementsMaturityReportForm() => new FrmSettlementsMaturityReport(gx);
+        private Form CreateAccHelpersForm() => new FrmAccHelperList(_dbContextFactory, Program.ServiceProvider.GetRequiredService<IReportService>(), Program.ServiceProvider.GetRequiredService<ICustomFieldsService>());
+	    private Form CreateAccDocTemplatesListForm() => new FrmAccDocTemplatesList(_dbContextFactory);
+        private Form CreateFloatAccountTurnoverForm() => new FrmFloatAccountTurnover(_dbContextFactory, Program.ServiceProvider.GetRequiredService<IReportService>(), 0, null, null);
+        private Form CreateDashboardForm() => new FrmDashboard(_dbContextFactory, _reportService);
+        private Form CreateInventoryReportForm() => new FrmInventoryReport(_dbContextFactory, Program.ServiceProvider.GetRequiredService<IStockDocService>());
+        private Form CreateMinMaxInventoryReportForm() => new FrmInventoryAmountReport(_dbContextFactory);
+        private Form CreateWarehouseCardexReportForm() => new FrmWarehouseCardex(_dbContextFactory, 0, 0);
+        private Form CreatePersonCategoryListForm() => new FrmPersonCategoryList(_dbContextFactory, null);
+        private Form CreateProvinceListForm() => new FrmProvinceList(_dbContextFactory);
+        private Form CreateCountyListForm() => new FrmCountyList(_dbContextFactory);
+        private Form CreateCityListForm() => new FrmCityList(_dbContextFactory);
+        private Form CreateProductCategoryListForm() => new FrmProductCategoryList(_dbContextFactory, null);
+        private Form CreateSpReportForm() => new FrmSpReport(_dbContextFactory);
+        private Form CreateSpReportDetailForm() => new FrmSpReportDetail(_dbContextFactory);
+        private Form CreateSpPeriodicReportForm() => new FrmSalePurchasePeriodicReport(_dbContextFactory);
+        private Form CreateSpPeriodicReportDetailForm() => new FrmSpPeriodicReportDetail(_dbContextFactory);
+        private Form CreateNetSpPeriodicReportForm() => new FrmNetSalePurchasePeriodicReport(_dbContextFactory);
+        private Form CreateReceiptReportForm() => new FrmCheckReceiptReport(_dbContextFactory);
+        private Form CreatePaymentReportForm() => new FrmCheckPaymentReport(_dbContextFactory);
+        private Form CreateSpReportPanelForm() => new FrmSpReportPanel(_dbContextFactory, _reportService);
+        private Form CreateLastSalePerCustomerReportForm() => new FrmLastSalePerCustomerReport(_dbContextFactory);
+        private Form CreateSettlementsMaturityReportForm() => new FrmSettlementsMaturityReport(_dbContextFactory);
 
-        private Form CreateSettlementTypesMaturityReportForm() => new FrmPrsSettleMaturityReport(gx);
+        private Form CreateSettlementTypesMaturityReportForm() => new FrmPrsSettleMaturityReport(_dbContextFactory);
 
-        private Form CreatePersonProfileReportForm() => new FrmPersonProfileReport(gx, 0);
-        private Form CreateTodayBirthdaysReportForm() => new FrmTodayBirthdays(gx, gY);
+        private Form CreatePersonProfileReportForm() => new FrmPersonProfileReport(_dbContextFactory, 0);
+        private Form CreateTodayBirthdaysReportForm() => new FrmTodayBirthdays(_dbContextFactory, _reportService);
 
 
-        private Form CreateOverdueInvoicesForm() => new FrmOverdueInvoices(gx, gY, false);
-        private Form CreatePrdProfileReportForm() => new FrmPrdProfileReport(gx, 0);
-        private Form CreateCalendarForm() => new FrmCalendar(gx, Program.ServiceProvider.GetRequiredService<ICalendarService>(), Program.ServiceProvider.GetRequiredService<IUserSettingsService>());
-        private Form CreateAppSettingForm() => new FrmAppSetting(gx);
+        private Form CreateOverdueInvoicesForm() => new FrmOverdueInvoices(_dbContextFactory, _reportService, false);
+        private Form CreatePrdProfileReportForm() => new FrmPrdProfileReport(_dbContextFactory, 0);
+        private Form CreateCalendarForm() => new FrmCalendar(_dbContextFactory, Program.ServiceProvider.GetRequiredService<ICalendarService>(), Program.ServiceProvider.GetRequiredService<IUserSettingsService>());
+        private Form CreateAppSettingForm() => new FrmAppSetting(_dbContextFactory);
         /// <summary>
         /// These four delegate to BackupDatabaseManually, RestoreDatabase, Calendar_ToDoListEvent
         /// and AuxiliaryTaskAsync, not to CreateBackupManuallyForm or RestoreDatabaseFromBackupForm
@@ -189,7 +189,7 @@ namespace Belvivex.App
         {
             return Task.Run(async () =>
             {
-                var (DatabaseName, serverName) = _miscellaneousService.GetDatabaseInfo();
+                var (DatabaseName, serverName) = _databaseService.GetDatabaseInfo();
 
                 string selectedPath = AppSettingsHolder.CurrentSettings.DefaultBackupPath;
 
@@ -237,7 +237,7 @@ namespace Belvivex.App
                     {
                     });
 
-                    var result = await _miscellaneousService.BackupDatabaseAsync(selectedPath, progress);
+                    var result = await _databaseService.BackupDatabaseAsync(selectedPath, progress);
 
                     // Switched off before the result box, so the message is not shown over a
                     // running marquee.
@@ -285,10 +285,10 @@ namespace Belvivex.App
             {
                 // The file is picked with a local file dialog, so on any machine other than the
                 // database server the restore is refused before the dialog opens.
-                if (!_miscellaneousService.IsLocalServer())
+                if (!_databaseService.IsLocalServer())
                 {
                     string clientName = Environment.MachineName.ToUpper();
-                    string serverDisplayName = _miscellaneousService.GetServerDisplayName();
+                    string serverDisplayName = _databaseService.GetServerDisplayName();
 
                     CustomMessageBox.Show(
                         $"{Resources.strings.restorenolocal}\n\n" +
@@ -339,7 +339,7 @@ namespace Belvivex.App
                     {
                     });
 
-                    var result = await _miscellaneousService.RestoreDatabaseAsync(backupPath, progress);
+                    var result = await _databaseService.RestoreDatabaseAsync(backupPath, progress);
 
                     // Reset before either message. On success, the restart below means no later
                     // code resets them.

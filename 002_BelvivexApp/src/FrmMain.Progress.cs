@@ -53,7 +53,7 @@ public partial class FrmMain
     }
 
     /// <summary>Shows (or hides) an endless progress bar with a status text.</summary>
-    public static void ShowMarqueeProgress(bool show, string status)
+    public static void ShowMarqueeProgress(bool show, string status = "")
     {
         OnMainWindow(m =>
         {

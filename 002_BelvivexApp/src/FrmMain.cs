@@ -14,6 +14,7 @@ using Belvivex.App.Services.ops.Calendar;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Data;
+using Belvivex.App.Utilities.Configurations;
 using Microsoft.EntityFrameworkCore;
 
 namespace Belvivex.App;
@@ -235,7 +236,7 @@ public partial class FrmMain : BaseForm
         InitializeComponent();
         // Overrides the designer setting, so this box stays hidden even if it is made visible in
         // the designer.
-        toolStripTextBox1.Visible = false;
+        usernamePayaneiToolStripTextBox.Visible = false;
 
         _dbContextFactory = dbContextFactory;
         _reportService = reportService;
@@ -245,14 +246,14 @@ public partial class FrmMain : BaseForm
         _databaseService = DatabaseServiceFactory.Create();
         // Static hook, so other forms can open tabs in this window. It must follow
         // InitializeComponent, which creates tabHost.
-        TabManager.MainTabHost = tabHost;
+        TabManager.MainTabHost = tabHost1;
 
         // This form's closing is not to be cancelled through the BaseForm cancel option.
         this.CanCancel = false;
 
         Load += this.FrmMain_Load;
         Shown += this.FrmMain_Shown;
-        FormClosing += this.FrmMain_FormClosing;
+        FormClosing += this.MainForm_FormClosing;
     }
 
 
@@ -315,7 +316,7 @@ public partial class FrmMain : BaseForm
                     }
                     catch (Exception ex)
                     {
-                        AppLogger.Instance.Error(ex, "خطا در بارگذاری دسترسی منو");
+                        AppLogger.LogError(ex, "خطا در بارگذاری دسترسی منو");
                         HandleSessionError();
                     }
                 }
@@ -323,7 +324,7 @@ public partial class FrmMain : BaseForm
         }
         catch (Exception ex)
         {
-            AppLogger.Instance.Error(ex, "خطا در بارگذاری دسترسی منو");
+            AppLogger.LogError(ex, "خطا در بارگذاری دسترسی منو");
             HandleSessionError();
         }
         finally
@@ -340,7 +341,7 @@ public partial class FrmMain : BaseForm
             // check and Config.Update) run once, on the first login.
             if (!isReLogin)
             {
-                ShowReminderAsServe(true);
+                CheckRemindersAsync(true);
                 Config.Update();
             }
         }
@@ -412,7 +413,7 @@ public partial class FrmMain : BaseForm
 
         try
         {
-            EventHandlerExtensions.RunSafe(() => ShowReminderAsServe(), "countdownTimer_Tick");
+            EventHandlerExtensions.RunSafe(() => CheckRemindersAsync(false), "countdownTimer_Tick");
         }
         finally
         {
@@ -473,7 +474,7 @@ public partial class FrmMain : BaseForm
         }
         catch (Exception ex)
         {
-            AppLogger.Instance.Error(ex);
+            AppLogger.LogError(ex);
         }
         finally
         {

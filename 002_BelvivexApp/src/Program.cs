@@ -379,6 +379,7 @@ namespace Belvivex.App
             services.AddTransient<IDefaultFloatAccountService, DefaultFloatAccountService>();
             services.AddTransient<IAccountingDocumentService, AccountingDocumentService>();
             services.AddTransient<IFloatAccountService, FloatAccountService>();
+            services.AddTransient<IAccDocTypeService, AccDocTypeService>();
 
             // ============================================
             // PRODUCT SERVICES
@@ -462,7 +463,6 @@ namespace Belvivex.App
             // ACCOUNT FORMS
             // ============================================
             services.AddTransient<FrmAccDoc>();
-            services.AddTransient<FrmAccDocDetail>();
             services.AddTransient<FrmAccDocList>();
             services.AddTransient<FrmAccHelper>();
             // ============================================

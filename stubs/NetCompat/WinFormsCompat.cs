@@ -62,6 +62,25 @@ public static class WinFormsCompatExtensions
         }
     }
 
+    private static readonly ConditionalWeakTable<Form, object> MdiAnchorTop = new();
+
+    extension(Form form)
+    {
+        /// <summary>
+        /// Whether minimized MDI children are placed at the bottom of the MDI area (.NET Core 3.0+ Form property).
+        /// net48 always places them at the bottom; the setting is kept for the form.
+        /// </summary>
+        public bool MdiChildrenMinimizedAnchorBottom
+        {
+            get => !MdiAnchorTop.TryGetValue(form, out _);
+            set
+            {
+                MdiAnchorTop.Remove(form);
+                if (!value) MdiAnchorTop.Add(form, new object());
+            }
+        }
+    }
+
     private static Task<DialogResult> ShowDialogCore(Form form, IWin32Window? owner)
     {
         var tcs = new TaskCompletionSource<DialogResult>(TaskCreationOptions.RunContinuationsAsynchronously);

@@ -10,7 +10,7 @@ namespace Belvivex.App.Dtos
     /// Holds per-login state plus licence data. Company, branch and fiscal year default to 1 rather
     /// than 0, so a fresh session already carries id 1 for each.
     /// </summary>
-    internal class UserSession
+    internal partial class UserSession
     {
         public long UserId { get; set; }
         public string UserName { get; set; } = string.Empty;
@@ -66,7 +66,7 @@ namespace Belvivex.App.Dtos
         internal LicenseExpiryLevel LicenseExpiryLevel { get; set; }
     }
 
-    internal static class Session
+    internal static partial class Session
     {
         private static IPermissionService _permissionService;
         private static IUserFloatAccountPermissionService _floatAccountPermission;

@@ -42,7 +42,7 @@ public static class FormFactory
     /// <summary>
     /// دریافت Service Provider
     /// </summary>
-    private static IServiceProvider ServiceProvider => App.ServiceProvider;
+    private static IServiceProvider ServiceProvider => Program.ServiceProvider;
 
     /// <summary>
     /// دریافت DB Context Factory

@@ -20,9 +20,10 @@ public static class CacheInitializer
     public static async Task<bool> InitializeAllAsync(
         IServiceProvider serviceProvider,
         IProgress<string> progress = null,
-        bool showUserMessage = true)
+        bool showUserMessage = true,
+        bool forceRefresh = false)
     {
-        if (_isInitialized)
+        if (_isInitialized && !forceRefresh)
         {
             progress?.Report(Resources.Resources.CacheSistemBasariylaBaslatildi);
             return true;
@@ -35,7 +36,7 @@ public static class CacheInitializer
         {
             // Checked again because another caller may have finished loading while this one
             // waited.
-            if (_isInitialized)
+            if (_isInitialized && !forceRefresh)
                 return true;
 
             // Clears the error state from an earlier failed attempt before retrying.

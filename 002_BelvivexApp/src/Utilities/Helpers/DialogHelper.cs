@@ -7,7 +7,7 @@ namespace Belvivex.App.Utilities.Helpers
     /// Thin wrappers over CustomMessageBox that fix the buttons and icon for each kind of message.
     /// Titles default to Persian captions.
     /// </summary>
-    public static class DialogHelper
+    public static partial class DialogHelper
     {
         #region Simple Message Boxes
 
