@@ -103,8 +103,8 @@ public partial class Invoices
     public long InvoiceTypeId { get; set; }
     public long StockFlowTypeId { get; set; }
     public decimal PayableAmount { get; set; }
-    public decimal PurchaseCostAmount { get; set; }
-    public decimal PurchaseCostTaxAmount { get; set; }
+    public decimal? PurchaseCostAmount { get; set; }
+    public decimal? PurchaseCostTaxAmount { get; set; }
     public string? CustomField1 { get; set; }
     public string? CustomField2 { get; set; }
     public string? CustomField3 { get; set; }

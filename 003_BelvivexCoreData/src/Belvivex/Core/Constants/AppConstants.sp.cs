@@ -1,0 +1,11 @@
+namespace Belvivex.Core.Constants;
+
+public static partial class AppConstants
+{
+    // Texts of the sale invoice list (added for the sales part).
+    public const string NotDetermined = "نامشخص";
+    public const string DatePlaceholder = "----/--/--";
+    public const string MsgInvalidInvoiceType = "نوع فاکتور نامعتبر است";
+    public const string MsgInvoiceTitle = "فاکتور";
+    public const string MsgNoReportDataToPrint = "داده‌ای برای چاپ وجود ندارد";
+}
