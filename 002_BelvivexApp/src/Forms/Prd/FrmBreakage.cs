@@ -1,19 +1,12 @@
-using Belvivex.App.Database;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Common.Activity;
-using Belvivex.App.Tools;
-using Belvivex.App.Utilities.Enums;
 using Belvivex.App.Utilities.Helpers;
-using Belvivex.App.Utilities.Services.Sql;
 using Belvivex.Core;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Dtos;
-using Belvivex.Core.Utils;
 using Microsoft.Data.SqlClient;
 using Microsoft.EntityFrameworkCore;
-using Belvivex.App.Utilities.Drawing;
 
 namespace Belvivex.App.Forms.Prd;
 

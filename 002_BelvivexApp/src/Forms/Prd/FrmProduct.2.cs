@@ -101,10 +101,6 @@ namespace Belvivex.App.Forms.Prd
             await ProductLoader.LoadAsync(this);
         }
 
-        private async Task LoadSubstitutesAsync()
-        {
-            await D.LoadSubstitutesAsync(this);
-        }
 
         // ==========================================
         // تصویر: انتخاب

@@ -1,24 +1,16 @@
 using System.Data.Common;
-using Belvivex.App.Database;
-using Belvivex.App.EInvoice.Helpers;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.App.Utilities.Services.Sql;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
 using Belvivex.Core.Services;
-using Belvivex.Core.Utils;
 using Microsoft.Data.SqlClient;
 using Microsoft.EntityFrameworkCore;
 using TaxCollectData.Library;
 using Belvivex.Core;
-using Belvivex.App.Utilities.Enums;
-using Belvivex.App.Forms.Common.Activity;
-using Belvivex.App.Tools;
-using Belvivex.App.Utilities.Drawing;
 using System.Drawing.Imaging;
 
 namespace Belvivex.App.Forms.Prd;

@@ -15,15 +15,6 @@ public partial class FrmProduct : BaseForm
 {
     #region Substitute products grid
 
-    private sealed class SubstituteProductRow
-    {
-        public long Id { get; set; }
-        public long SubstituteProductId { get; set; }
-        public string? ProductCode { get; set; }
-        public string? ProductName { get; set; }
-        public string? Description { get; set; }
-        public int Priority { get; set; }
-    }
 
     #endregion
 

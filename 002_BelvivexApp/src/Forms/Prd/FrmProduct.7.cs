@@ -3,7 +3,6 @@ using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Common.Selector;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Constants;
-using Belvivex.Core.Constants.Resources;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;

@@ -4,18 +4,9 @@ using System.IO;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Prd.BulkOps;
-using Belvivex.App.Services.Prd;
-using Belvivex.App.Utilities.Constants;
-using Belvivex.App.Utilities.Constants.Forms;
-using Belvivex.App.Utilities.Constants.Forms.Prd;
 using Belvivex.App.Utilities.Helpers;
-using Belvivex.App.Utilities.Helpers.DataTable;
-using Belvivex.App.Utilities.Services;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Data.Models.Prd;
 using Microsoft.Extensions.DependencyInjection;
-using static Belvivex.App.Utilities.Constants.Forms.Prd.ProductConstants;
 
 namespace Belvivex.App.Forms.Prd
 {

@@ -1,12 +1,10 @@
 using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
-using Belvivex.App.Dtos.Ops;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Services.ops;
 using Belvivex.App.Utilities.Cache;
 using Belvivex.App.Utilities.Constants;
-using Belvivex.App.Utilities.Extensions;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;

@@ -1,10 +1,11 @@
 namespace Belvivex.App.Forms.Prd;
 
+using Belvivex.App.Dtos;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq.Expressions;
 using System.Windows.Forms;
-using Dtos.Session;
+using static Dtos.Session;
 using Forms.Common;
 using Forms.Common.Selector;
 using Microsoft.EntityFrameworkCore;

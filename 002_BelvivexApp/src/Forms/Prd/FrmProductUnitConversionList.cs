@@ -1,4 +1,5 @@
 using Belvivex.App.Controls;
+using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Common.Selector;
 using Belvivex.App.Utilities;
@@ -11,8 +12,7 @@ using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
 using QuestPDF.Fluent;
 using QuestPDF.Infrastructure;
-using Belvivex.App.Dtos.Application;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 
 namespace Belvivex.App.Forms.Prd
 {

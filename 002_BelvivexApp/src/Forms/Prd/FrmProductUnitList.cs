@@ -1,8 +1,6 @@
 using Belvivex.App.Controls;
-using Belvivex.App.Dtos.Layout;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Services.Auth;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.DataGridViewExport;
 using Belvivex.App.Utilities.Helpers;

@@ -1,12 +1,10 @@
 using System.Drawing.Imaging;
 using System.Threading.Tasks;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Utilities.Enums;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Extensions;
 using Belvivex.Core.Helpers;
 using Belvivex.Core.Services;
 using Microsoft.Data.SqlClient;

@@ -5,9 +5,7 @@ using Belvivex.App.Utilities.Logger;
 using Belvivex.Core;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Data.Queries;
 using Belvivex.Core.Dtos;
-using Belvivex.Core.Utils;
 using Microsoft.EntityFrameworkCore;
 
 namespace Belvivex.App.Forms.Prd;

@@ -1,10 +1,8 @@
 using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Fin;
 using Belvivex.App.Forms.Prd;
 using Belvivex.App.Forms.Reports.Prd;
-using Belvivex.App.Services.Document;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;

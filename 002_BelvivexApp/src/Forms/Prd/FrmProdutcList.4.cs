@@ -1,6 +1,5 @@
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Lst;
 using Belvivex.App.Forms.Prd;
 using Belvivex.App.Services.acc;
 using Belvivex.App.Services.prd;
@@ -10,8 +9,6 @@ using Belvivex.Core.Common;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
-using Belvivex.Core.Dtos.WhereFilter;
-using Belvivex.Core.Services.Axiom;
 using Microsoft.EntityFrameworkCore;
 using System.ComponentModel;
 

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using ClosedXML.Excel;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Structures;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Data;
@@ -15,8 +14,6 @@ using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Utilities;
 using Belvivex.App.Forms.Prd;
-using Belvivex.App.Forms.Finance;
-using Belvivex.App.Forms.Settings;
 
 namespace Belvivex.App.Forms.Prd
 {

@@ -3,7 +3,6 @@ using Belvivex.App.Modules.ImportModule.Forms;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.Core.Configuration;
 using Microsoft.EntityFrameworkCore;
 using System.Data;
 namespace Belvivex.App.Forms.Prd;

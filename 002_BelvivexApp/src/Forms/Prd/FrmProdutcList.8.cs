@@ -1,11 +1,6 @@
 using ClosedXML.Excel;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.PurchaseInvoice;
-using Belvivex.App.Forms.Security;
-using Belvivex.App.Forms.Sys;
-using Belvivex.App.Forms.Utilities;
-using Belvivex.App.Security;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
@@ -34,16 +29,6 @@ namespace Belvivex.App.Forms.Prd
                 // Reflects over public properties, and any null value becomes an empty string.
                 return ((Type)item.GetType()).GetProperties().ToDictionary(p => p.Name, p => p.GetValue(item) ?? "");
             }
-        }
-        private sealed class ProductAttributeViewModel
-        {
-            public long Id { get; set; }
-            public long? ProductId { get; set; }
-            public string AttributeName { get; set; }
-            public string AttributeValue { get; set; }
-            public long SortIndex { get; set; }
-            public bool? IsActive { get; set; }
-            public string Description { get; set; }
         }
 
         /// <summary>
@@ -120,7 +105,7 @@ namespace Belvivex.App.Forms.Prd
             _cts = new CancellationTokenSource();
             await ReloadCurrentTabAsync(searchText: masterButtonsUC.TxtLiveSearch.Text.Trim(), _cts.Token);
         }
-        protected override async Task ClearFiltersAsync()
+        protected async Task ClearFiltersAsync()
         {
             // The flag is reset in finally, so a throwing setter cannot leave live search switched
             // off.

@@ -4,7 +4,7 @@ using Belvivex.App.Controls;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.DataGridViewExport;
 using Belvivex.App.Utilities.Helpers;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Services.ops;
 using Belvivex.App.Utilities.Logger;

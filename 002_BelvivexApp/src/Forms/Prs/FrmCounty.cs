@@ -1,4 +1,5 @@
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
+using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Common.Selector;
 using Belvivex.App.Utilities.Helpers;
@@ -7,8 +8,6 @@ using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
 using System.ComponentModel;
 using System.Threading.Tasks;
-using static Belvivex.App.Forms.Main.FrmMainMenu;
-using static Belvivex.Core.Dtos.Forms.FormPermission;
 namespace Belvivex.App.Forms.Prs;
 
 public partial class FrmCounty : BaseForm

@@ -1,12 +1,8 @@
-using Belvivex.App.Constants;
-using Belvivex.App.DataBase;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Common.Selector;
 using Belvivex.App.Services;
-using Belvivex.Core.Attributes;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Extensions;
 
 namespace Belvivex.App.Forms.Prs;
 

@@ -1,10 +1,7 @@
 namespace Belvivex.App.Forms.Prs;
 
 using Belvivex.App.Dtos;
-using Belvivex.App.Forms.Administration;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Services.Com;
-using Belvivex.App.Services.Rep;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Data;

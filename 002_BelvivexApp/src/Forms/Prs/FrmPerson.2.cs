@@ -3,8 +3,6 @@ using Belvivex.Core.Data.Models;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Theming;
-using Belvivex.Core.Integrations.Tts;
-using Belvivex.Core.Security;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -22,22 +20,6 @@ namespace Belvivex.App.Forms.Prs
     /// </summary>
     public partial class FrmPerson : BaseForm
     {
-        private void FrmPerson_Load(object? sender, EventArgs e)
-        {
-            // The task from RunSafe is discarded, so Load returns before this sequence has
-            // finished.
-            _ = EventHandlerExtensions.RunSafe(async () =>
-            {
-                await LoadCountriesAsync();
-                EnableForm(false);
-                InitializeDataGridView();
-                ClearForm();
-                // The theme is applied again after every resize, and once now for the first
-                // layout.
-                this.Resize += (sender2, e2) => ApplyThemeFast();
-                ApplyThemeFast();
-            });
-        }
 
         private void BtnAdd_Click(object? sender, EventArgs e)
         {
@@ -54,10 +36,6 @@ namespace Belvivex.App.Forms.Prs
             _ = EventHandlerExtensions.RunSafe(async () => await DeleteSelectedPersonAsync());
         }
 
-        private void BtnCancel_Click(object? sender, EventArgs e)
-        {
-            _ = EventHandlerExtensions.RunSafe(async () => await CancelEditAsync());
-        }
 
         private void BtnBirthDatePicker_Click(object? sender, EventArgs e)
         {
@@ -438,106 +416,6 @@ namespace Belvivex.App.Forms.Prs
             _ = this.ShowAlert(Texts.اطلاعات_شخص_بارگذاری_تقوی_شد, AlertType.Info);
         }
 
-        private async Task SavePersonAsync()
-        {
-            // First and last name are required. The other fields may be empty and are stored
-            // trimmed.
-            if (string.IsNullOrWhiteSpace(txtFirstName.Text))
-            {
-                CustomMessageBox.Show(Texts.لطفا_نام_کوچک_را_وارد_تقوی_کنید,
-                              Texts.خطا,
-                              buttons: CustomMessageBoxButtons.OK,
-                              icon: CustomMessageBoxIcon.Error,
-                              parentForm: this.FindForm());
-                return;
-            }
-
-            if (string.IsNullOrWhiteSpace(txtLastName.Text))
-            {
-                CustomMessageBox.Show($"{Texts.لطفا_نام_خانوادگی_را_وارد_تقوی_کنید}",
-                              Texts.خطا,
-                              buttons: CustomMessageBoxButtons.OK,
-                              icon: CustomMessageBoxIcon.Error,
-                              parentForm: this.FindForm());
-                return;
-            }
-
-            await using var dbContext = _dbContextFactory.CreateDbContext();
-
-            dbContext.ChangeTracker.Clear();
-
-            var person = new Persons
-            {
-                FirstName = txtFirstName.Text.Trim(),
-                LastName = txtLastName.Text.Trim(),
-                FatherName = txtFatherName.Text.Trim(),
-                NationalId = txtNationalCode.Text.Trim(),
-                PostalCode = txtPostalCode.Text.Trim(),
-                TaxCode = txtEconomicCode.Text.Trim(),
-                PhoneNumber = txtPhoneNumber.Text.Trim(),
-                FaxNumber = txtFax.Text.Trim(),
-                MobileNumber = txtCellPhoneNumber.Text.Trim(),
-                Email = txtEmail.Text.Trim(),
-                Website = txtWebsite.Text.Trim(),
-                SocialMedia = txtTelegram.Text.Trim(),
-                Address = txtAddress.Text.Trim(),
-                Description = txtDescription.Text.Trim(),
-                IsHuman = radioHaghighi.Checked,
-                IsActive = true,
-                ResidenceCountryId = aRS,
-                ResidenceProvinceId = aRs,
-                ResidenceCityId = aRT,
-                BirthCountryId = aRt,
-                BirthProvinceId = aRU,
-                BirthCityId = _selectedBirthCityId,
-                CreatedAt = DateTime.Now
-            };
-
-            // The box is rewritten with the completed masked value before it is checked, so the
-            // stored text and the converted value match.
-            txtBirthDate.Text = MaskedTextBoxHelper.GetCompleteMaskedDate(txtBirthDate);
-
-            if (DateTimeHelper.IsValidGregorianDate(txtBirthDate.Text))
-            {
-                person.DateOfBirth = DateTimeHelper
-                                        .ConvertPersianToGregorian(txtBirthDate.Text)!.ToDBDateTime();
-            }
-            else
-            {
-                // If there is no valid birth date, the default tax payer type is looked up by
-                // name. A type the user selected overrides it on the next step.
-                int Id = await _taxPayerTypeRepository
-                    .GetIdByNameAsync(Texts.اشخاص_متفرقه_ساکن_داخل);
-
-                person.TaxPayerTypeId = Id;
-            }
-
-            if (_selectedPersonTaxPayerType != null)
-            {
-                person.TaxPayerTypeId = _selectedPersonTaxPayerType.Id;
-            }
-
-            dbContext.Persons.Add(person);
-            await dbContext.SaveChangesAsync();
-
-            // The image is saved only after SaveChangesAsync, because EF Core fills person.Id with
-            // the database key during that call. Without a picked name, "image.png" is used, which
-            // gives the extension "png".
-            if (aRQ != null)
-            {
-                await SavePersonImageAsync(person.Id, aRR!, aRq ?? "image.png");
-            }
-
-            CustomMessageBox.Show($"{Texts.شخص_با_موفقیت_ثبت_تقوی_شد}",
-                            Texts.موفقیت,
-                            buttons: CustomMessageBoxButtons.OK,
-                            icon: CustomMessageBoxIcon.Information,
-                            parentForm: this.FindForm());
-
-            ClearForm();
-            await LoadData();
-            aSM.RefreshBackColor();
-        }
 
         private async Task UpdatePersonAsync()
         {

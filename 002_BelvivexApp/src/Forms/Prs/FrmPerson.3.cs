@@ -3,9 +3,7 @@ using Belvivex.Core.Constants;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Enums;
 using Belvivex.App.Dtos;
-using Belvivex.App.Forms.Security;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Common;
 using Microsoft.Extensions.DependencyInjection;
@@ -64,20 +62,6 @@ namespace Belvivex.App.Forms.Prs
             await DeletePersonAsync();
         }
 
-        /// <summary>
-        /// The form closes with OK only after a successful save; on failure it stays open and false
-        /// is returned.
-        /// </summary>
-        private async Task<bool> SaveAndCloseAsync()
-        {
-            if (await TrySaveAsync())
-            {
-                DialogResult = System.Windows.Forms.DialogResult.OK;
-                Close();
-                return true;
-            }
-            return false;
-        }
 
         private Task btnGender_ClickAsyncWrapper() => btnGender_ClickAsync();
 
@@ -155,64 +139,6 @@ namespace Belvivex.App.Forms.Prs
             }
         }
 
-        private async Task LoadPersonDataAsync()
-        {
-            if (_currentPerson == null) return;
-
-            // Missing ids become 0, which this form treats as "nothing selected" (for example, the
-            // city button needs a county id above 0).
-            _selectedGenderId = _currentPerson.GenderId ?? 0;
-            _selectedCreditControlTypeId = _currentPerson.CreditControlTypeId ?? 0;
-            _selectedProvinceId = _currentPerson.ProvinceId ?? 0;
-            _selectedCountyId = _currentPerson.CountyId ?? 0;
-            _selectedCityId = _currentPerson.CityId ?? 0;
-
-            this.txtCode.Text = _currentPerson.Code;
-            this.txtName.Text = _currentPerson.Name;
-            this.txtDocDate.Text = DateTimeHelper.ToPersianDate(_currentPerson.DocDate);
-            this.txtPhoneNumber.Text = _currentPerson.PhoneNumber;
-            this.txtFaxNumber.Text = _currentPerson.FaxNumber;
-            this.txtMobileNumber.Text = _currentPerson.MobileNumber;
-            this.txtEmail.Text = _currentPerson.Email;
-            this.txtPostalCode.Text = _currentPerson.PostalCode;
-            this.txtNationalCode.Text = _currentPerson.NationalCode;
-            this.txtRegistrationCode.Text = _currentPerson.RegistrationCode;
-            this.txtEconomicCode.Text = _currentPerson.EconomicCode;
-            this.txtSortIndex.Text = _currentPerson.SortIndex.ToString();
-            this.txtAddress.Text = _currentPerson.Address;
-            this.txtDescription.Text = _currentPerson.Description;
-            this.chkIsActive.Checked = _currentPerson.IsActive;
-            this.txtCreditLimit.Text = _currentPerson.CreditLimit.ToString();
-            this.txtBirthday.Text = DateTimeHelper.ToPersianDate(_currentPerson.Birthday);
-            this.txtTaxPayerId.Text = _currentPerson.TaxPayerId;
-            // A person without a taxpayer type shows the "not defined" text instead of an empty
-            // box.
-            if (_currentPerson.TaxPayerTypeId.HasValue)
-            {
-                this.txtTaxPayerType.Text = AppEnumHelper.GetDescription<Belvivex.Core.Constants.AppEnums.TaxPayerType>(_currentPerson.TaxPayerTypeId.Value);
-            }
-            else
-            {
-                this.txtTaxPayerType.Text = MessageHelper.GetMessage(CustomMessageEnum.NotDefined);
-            }
-
-            // The float account name is looked up by id only when that section is visible and an
-            // id is set. If no row matches, the text box keeps whatever it showed before.
-            if (IsVisibleFloatAccount && _currentPerson.FloatAccountTypeId > 0)
-            {
-                var floatType = await _db.FloatAccountTypes.FirstOrDefaultAsync(f => f.Id == _currentPerson.FloatAccountTypeId);
-                if (floatType != null)
-                {
-                    this.txtFloatAccountType.Text = floatType.Name;
-                }
-            }
-            else
-            {
-                // Otherwise the name comes from the navigation property, and is empty when that is
-                // null.
-                this.txtFloatAccountType.Text = _currentPerson.FloatAccountType?.Name ?? string.Empty;
-            }
-        }
 
         /// <summary>
         /// Lookup lists are loaded before the new-mode defaults are applied. A failure in any step

@@ -1,17 +1,6 @@
-using Belvivex.App.Api.Client;
-using Belvivex.App.Api.Models.Person;
-using Belvivex.App.Forms.Base_Information;
-using Belvivex.App.Forms.Basic_Information;
+using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Crm;
-using Belvivex.App.Forms.Fac;
-using Belvivex.App.Forms.Personnel;
-using Belvivex.App.Forms.Pre;
-using Belvivex.App.Forms.Stakeholder;
-using Belvivex.App.Forms.Stakeholder.Backup;
-using Belvivex.App.Forms.Stakeholder.Messaging;
-using Belvivex.App.Forms.Subscribe;
-using Belvivex.App.Forms.Sys;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
@@ -182,25 +171,6 @@ namespace Belvivex.App.Forms.Prs
         }
         #endregion Events
         #region Load
-        private async Task LoadDataAsync()
-        {
-            grpMain.Text = $"{Traslator.Persons} {Traslator.DataBind}";
-
-            if (!_defineImageData)
-            {
-                var dto = await _personService.GetFieldMetadataAsync(
-                    new[] { PersonFormConstants.IdCardImage, PersonFormConstants.ProfileImage, PersonFormConstants.SignatureImage });
-                // Image panels are disabled when the image field metadata is missing or empty.
-                // Setting _defineImageData also turns them off without asking the service.
-                _noImages = dto == null || dto.Data.Count == 0;
-            }
-            else
-            {
-                _noImages = true;
-            }
-
-            await SetPage();
-        }
 
         /// <summary>
         /// بارگذاری تصویر کارت شناسایی در آبجکت ImageSrcObject

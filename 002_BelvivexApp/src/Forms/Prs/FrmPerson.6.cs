@@ -5,15 +5,11 @@ using System.IO;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Belvivex.App.Dtos;
-using Belvivex.App.Forms.Addresses;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Floats;
 using Belvivex.App.Services;
-using Belvivex.App.Services.Persons;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Infrastructure;
 using Microsoft.EntityFrameworkCore;
 using ComboBox = System.Windows.Forms.ComboBox;
 

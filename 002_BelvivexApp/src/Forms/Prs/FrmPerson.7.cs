@@ -6,12 +6,8 @@ using System.Security.Cryptography;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Common.Columns;
-using Belvivex.App.Forms.Prs.fImg;
 using Belvivex.Core.Common;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Excels;
-using BelvivexCrypto;
 using Microsoft.EntityFrameworkCore;
 
 namespace Belvivex.App.Forms.Prs

@@ -2,15 +2,12 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Belvivex.App.Common.Utils;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Common.Selector;
-using Belvivex.App.Forms.Settings;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Normalization;
 using Belvivex.App.Services.acc;
 
 namespace Belvivex.App.Forms.Prs

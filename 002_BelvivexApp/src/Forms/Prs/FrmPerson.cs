@@ -1,21 +1,11 @@
 using Belvivex.App.Controls;
-using Belvivex.App.Controls.Printing;
-using Belvivex.App.Dtos.Account;
-using Belvivex.App.Dtos.Bas;
-using Belvivex.App.Dtos.Session;
-using Belvivex.App.Forms.Bas;
-using Belvivex.App.Forms.Bas.Cmb;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Icons;
 using Belvivex.App.Services;
-using Belvivex.App.Services.Acc;
-using Belvivex.App.Services.CsM;
 using Belvivex.App.Services.ops;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Domain.acc;
-using Belvivex.Core.Domain.ops;
 using Microsoft.EntityFrameworkCore;
 using System;
 using System.ComponentModel;
@@ -26,7 +16,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Cache;
-using Belvivex.Core.Data.Models.ops;
 
 namespace Belvivex.App.Forms.Prs
 {

@@ -4,7 +4,6 @@ using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.DataGridViewExport;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.App.Utilities.Reporting.FastReport;
 using Belvivex.App.Utilities.Theming;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;

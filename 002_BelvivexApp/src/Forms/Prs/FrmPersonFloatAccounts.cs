@@ -1,5 +1,4 @@
 using Belvivex.App.Dtos;
-using Belvivex.App.Utilities.Contracts;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
@@ -10,7 +9,6 @@ using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using static Belvivex.App.Utilities.Helpers.CommonHelpers;
 
 namespace Belvivex.App.Forms.Prs
 {

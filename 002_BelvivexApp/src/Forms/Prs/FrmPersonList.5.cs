@@ -1,16 +1,10 @@
-using Belvivex.App.Dtos.Requests;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Services.Base;
-using Belvivex.App.Services.Interfaces.Prs;
-using Belvivex.App.Services.Interfaces.System;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.App.Utilities.Permissions;
 using Belvivex.App.Utilities.Theming;
-using Belvivex.App.Utilities.Theming.Factories;
-using Belvivex.App.ViewModels.Prs;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
+using Belvivex.App.ViewModels.Prs;
 using System.ComponentModel;
 using System.Threading;
 using System.Threading.Tasks;
@@ -21,7 +15,7 @@ using System.Collections.Generic;
 using Belvivex.App.Utilities.Helpers;
 using Microsoft.Extensions.DependencyInjection;
 using System;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using System.Linq;
 
 namespace Belvivex.App.Forms.Prs

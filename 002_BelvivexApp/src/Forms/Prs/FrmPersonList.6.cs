@@ -1,18 +1,12 @@
 using FastReport;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Reports.Common.Services;
-using Belvivex.App.ViewModels.Prs;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.App.Forms.Cash;
-using Belvivex.App.Forms.Common.Mvvm;
-using Belvivex.App.Services.Prs.Interfaces;
-using Belvivex.App.Utilities.Extensions;
 using Microsoft.Data.SqlClient;
 using Microsoft.EntityFrameworkCore;
+using Belvivex.App.ViewModels.Prs;
 using Microsoft.Win32;
-using Belvivex.App.Reports.Voucher.ViewModels;
 
 namespace Belvivex.App.Forms.Prs;
 

@@ -1,10 +1,6 @@
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Prs.Dialogs;
 using Belvivex.App.Services;
-using Belvivex.App.Services.CustomFields;
-using Belvivex.App.Services.Persons;
-using Belvivex.App.Utilities.Common;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Data;
@@ -15,8 +11,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Belvivex.App.Localization.Strings;
-using Belvivex.Core.Utilities.Extensions;
 
 
 namespace Belvivex.App.Forms.Prs;
@@ -28,7 +22,7 @@ public partial class FrmPersonList : BaseForm
 {
     #region Configuration & Initialization
 
-    protected override async Task OnPreparingForm()
+    protected async Task OnPreparingForm()
     {
         // 1. إخفاء عمود المعرف بشكل دائم
         _ = grd.PermanentlyHiddenColumns.Add(FormLabels.Id);
@@ -134,7 +128,7 @@ public partial class FrmPersonList : BaseForm
         grd.CellDoubleClick += Grd_CellDoubleClick;
     }
 
-    protected override async Task OnLoadForm()
+    protected async Task OnLoadForm()
     {
         try
         {

@@ -2,7 +2,6 @@ using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.App.Services.Prs.Interfaces;
 using Microsoft.EntityFrameworkCore;
 using System.Data;
 

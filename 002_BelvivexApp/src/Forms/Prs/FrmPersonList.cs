@@ -1,13 +1,11 @@
 using ClosedXML.Excel;
 using Microsoft.EntityFrameworkCore;
+using Belvivex.App.ViewModels.Prs;
 using Microsoft.EntityFrameworkCore.ChangeTracking;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities;
-using Belvivex.App.Forms.FP.PersonAttendance;
-using Belvivex.App.Forms.PR.PersonInfo;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.App.ViewModels.Prs;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Utilities;
@@ -16,17 +14,13 @@ using System.Text.Json;
 using Microsoft.Data.SqlClient;
 using Microsoft.EntityFrameworkCore.Internal;
 using Belvivex.Core;
-using Belvivex.App.Forms.FP.PersonAttendance.PersonAttendance_New;
 using Belvivex.App.Utilities.DataGridViewExport;
-using Belvivex.App.Forms.UserSettings;
 using Belvivex.App.Modules.PrintModule.Services;
 using System.Threading;
 using Belvivex.App.Modules.PrintModule.Forms;
 using Newtonsoft.Json.Linq;
-using jcuDate = Belvivex.Core.Utilities.clsUtils.clsjcuDate;
 using Belvivex.App.Forms.Prs;
 
-using EnumViewMode = Belvivex.App.Services.ops.ViewMode;
 using Belvivex.App.Services.ops;
 using Belvivex.App.Controls;
 namespace Belvivex.App.Forms.Prs
@@ -434,41 +428,6 @@ namespace Belvivex.App.Forms.Prs
             EventHandlerExtensions.RunSafe(async () => await SelectPersonAsync());
         }
 
-        /// <summary>
-        /// Returns the float account whose ChartId equals the person id. If none exists, it creates
-        /// one in a transaction and reads it again. The result can still be null when creation
-        /// fails, because the failure is logged and not rethrown.
-        /// </summary>
-        public async Task<Belvivex.Core.Data.Models.FloatAccounts> SelectPersonFloatAccountAsync(long personId)
-        {
-            using var context = await _dbContextFactory.CreateDbContextAsync();
-            var account = await context.FloatAccounts
-                .FirstOrDefaultAsync(a => a.ChartId == personId);
-
-            if (account == null)
-            {
-                // این تراکنش در اصل باید در سطح بالاتر (مثلاً در زمان ایجاد شخص) مدیریت شود، اما در اینجا برای اطمینان قرار می‌دهیم
-                using var transaction = await context.Database.BeginTransactionAsync();
-                try
-                {
-                    await FinHelper.CreateOrUpdateFloatAccountAsync(context, personId, CwsPickupTypeConst.Person);
-                    // Only a successful create is committed. On an exception the transaction is
-                    // disposed uncommitted, so its work is rolled back.
-                    await transaction.CommitAsync();
-                }
-                catch (Exception ex)
-                {
-                    Console.WriteLine($"Error in creating Float Account Type is {CwsPickupTypeConst.Person}");
-                    ex.ToErrorLog();
-                }
-                // The fresh query gives the caller the row as stored, or null if the create step
-                // failed.
-                account = await context.FloatAccounts
-                   .FirstOrDefaultAsync(a => a.ChartId == personId);
-            }
-
-            return account;
-        }
 
         private async Task SelectPersonAsync()
         {

@@ -1,6 +1,6 @@
 using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Controls;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.DataGridViewExport;
 using Belvivex.App.Utilities.Helpers;
@@ -327,7 +327,7 @@ namespace Belvivex.App.Forms.Prs
             var province = await db.Provinces.FirstOrDefaultAsync(p => p.Id == Id);
             if (province is not null && !IsDisposed)
             {
-                using var form = new FrmProvince(province, _contextFactory, isNew: false, isEdit: true);
+                using var form = new FrmProvince(province, _contextFactory, isNew: false, isReadOnly: true);
                 await form.ShowAsync(this);
             }
         }

@@ -1,11 +1,8 @@
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Common.Selector;
-using Belvivex.App.Resources.Languages;
-using Belvivex.App.Services.prs.Contracts;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
-using Belvivex.Core.Data.DTO;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
 using Microsoft.EntityFrameworkCore;
@@ -276,7 +273,8 @@ namespace Belvivex.App.Services.prs
 				{
 					HasAccess = true,
 					LoadedSuccessfully = true,
-					AccessibleTypeIds = []
+					AccessibleTypeIds = [],
+					ErrorMessage = null
 				};
 			}
 
@@ -399,7 +397,7 @@ namespace Belvivex.App.Services.prs
 		/// </summary>
 		private static long _cachedUserId;
 		private static readonly SemaphoreSlim _floatAccountIdsLoadThrottle = new(1, 1);
-		private static readonly Belvivex.Core.Constants.AppEnums.FloatAccountRootType[] _personFloatAccountTypeRootCodes = [Belvivex.Core.Constants.AppEnums.FloatAccountRootType.Seller, Belvivex.Core.Constants.AppEnums.FloatAccountRootType.Buyer, Belvivex.Core.Constants.AppEnums.FloatAccountRootType.Owner, Belvivex.Core.Constants.AppEnums.FloatAccountRootType.Clearance, Belvivex.Core.Constants.AppEnums.FloatAccountRootType.Financial, Belvivex.Core.Constants.AppEnums.FloatAccountRootType.Main, Belvivex.Core.Constants.AppEnums.FloatAccountRootType.Other];
+		private static readonly Belvivex.Core.Constants.AppEnums.FloatAccountRootType[] _personFloatAccountTypeRootCodes = [Belvivex.Core.Constants.AppEnums.FloatAccountRootType.Persons];
 
 		/// <summary>
 		/// دریافت حساب شناور شخص پیش فرض

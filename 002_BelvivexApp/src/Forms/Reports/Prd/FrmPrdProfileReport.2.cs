@@ -1,12 +1,8 @@
 using Belvivex.App.Controls;
-using Belvivex.App.Data.Sqlite;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Service.Prd;
-using Belvivex.App.Service.Rpt;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Utilities.Theming;
-using Belvivex.App.Utilities.Utility;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -11,8 +11,6 @@ using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Common.Selector;
 using Belvivex.Core.Data.Models;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.App.Utilities.Generators;
-using Belvivex.App.Forms.Reports.Cells.Prds;
 
 namespace Belvivex.App.Forms.Reports.Prd
 {

@@ -1,13 +1,11 @@
 using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Utilities.Theming;
 using Belvivex.Core;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Data.Repositories;
 using System;
 using System.Data;
 using System.Linq;
@@ -23,9 +21,7 @@ namespace Belvivex.App.Forms.Reports.Prd;
 public partial class FrmPrdProfileReport : BaseForm
 {
     private long _warehouseId;
-    private long _productId;
     private string _productName = string.Empty;
-    private CancellationTokenSource? _loadCts;
 
     public FrmPrdProfileReport()
     {
@@ -33,16 +29,6 @@ public partial class FrmPrdProfileReport : BaseForm
         RegisterForThemeUpdates();
     }
 
-    protected override void Dispose(bool disposing)
-    {
-        if (disposing)
-        {
-            // Cancels an unfinished load so it stops before using disposed controls.
-            _loadCts?.Cancel();
-            _loadCts?.Dispose();
-        }
-        base.Dispose(disposing);
-    }
 
     // ── SET FILTERS (called from caller before ShowDialog) ──
 
@@ -81,7 +67,7 @@ public partial class FrmPrdProfileReport : BaseForm
 
     // ── BUILD COLUMNS ──
 
-    protected override void BuildColumns()
+    protected void BuildColumns()
     {
         DataGridView.Columns.Clear();
 
@@ -99,7 +85,7 @@ public partial class FrmPrdProfileReport : BaseForm
 
     // ── APPLY STYLING ──
 
-    protected override void ApplyCustomStyling(DataGridView dgv)
+    protected void ApplyCustomStyling(DataGridView dgv)
     {
         ApplyGridColorTheme(dgv);
 
@@ -255,7 +241,7 @@ public partial class FrmPrdProfileReport : BaseForm
         }
     }
 
-    protected override async Task LoadColumnLayoutAsync()
+    protected async Task LoadColumnLayoutAsync()
     {
         if (_productId > 0)
         {

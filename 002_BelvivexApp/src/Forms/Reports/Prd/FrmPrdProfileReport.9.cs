@@ -2,7 +2,6 @@ using DocumentFormat.OpenXml.Spreadsheet;
 using FastReport;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Reports.Inv;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Data;

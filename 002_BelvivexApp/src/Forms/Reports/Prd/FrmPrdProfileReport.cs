@@ -1,12 +1,9 @@
 using Microsoft.EntityFrameworkCore;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Services.Common;
 using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
-using Belvivex.App.Utilities.Errors;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.App.Utilities.Report;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.Theming;

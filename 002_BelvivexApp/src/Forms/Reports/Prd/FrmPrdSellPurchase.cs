@@ -18,7 +18,7 @@ namespace Belvivex.App.Forms.Reports.Prd
     /// current user may see. The product is fixed at construction, and the type comes from the
     /// combo.
     /// </summary>
-    public class FrmPrdSellPurchase : BaseForm
+    public partial class FrmPrdSellPurchase : BaseForm
     {
         private readonly IDbContextFactory<DBContext> _dbContextFactory;
         private long _operationTypeId;
@@ -102,10 +102,10 @@ namespace Belvivex.App.Forms.Reports.Prd
         {
             return operationTypeId switch
             {
-                (int)InvoiceType.Sell => !PermissionService.Deny(MGroup.GetPermissionNumber(Permission.SellReportMgr)),
-                (int)InvoiceType.Buy => !PermissionService.Deny(MGroup.GetPermissionNumber(Permission.BuyReportMgr)),
-                (int)InvoiceType.SellRollback => !PermissionService.Deny(MGroup.GetPermissionNumber(Permission.SellBackReportMgr)),
-                (int)InvoiceType.BuyRollback => !PermissionService.Deny(MGroup.GetPermissionNumber(Permission.BuyBackReportMgr)),
+                (int)InvoiceType.Sale => !PermissionService.Deny(MGroup.GetPermissionNumber(Permission.SellReportMgr)),
+                (int)InvoiceType.Purchase => !PermissionService.Deny(MGroup.GetPermissionNumber(Permission.BuyReportMgr)),
+                (int)InvoiceType.SaleReturn => !PermissionService.Deny(MGroup.GetPermissionNumber(Permission.SellBackReportMgr)),
+                (int)InvoiceType.PurchaseReturn => !PermissionService.Deny(MGroup.GetPermissionNumber(Permission.BuyBackReportMgr)),
                 _ => false,
             };
         }

@@ -7,7 +7,6 @@ using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.DataGridViewExport;
-using Belvivex.App.Utilities.DataGridViewExport.Config;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Utilities.Theming;
@@ -25,7 +24,7 @@ namespace Belvivex.App.Forms.Reports.Prd
     /// Lists one product's invoice lines for a single invoice type the user is not denied. Each
     /// load cancels the one before it, so only the latest request's rows reach the grid.
     /// </summary>
-    public class FrmPrdSellersBuyers : BaseForm
+    public partial class FrmPrdSellersBuyers : BaseForm
     {
         #region Private Fields
 
@@ -116,9 +115,9 @@ namespace Belvivex.App.Forms.Reports.Prd
             return invoiceType switch
             {
                 (int)AppEnums.InvoiceType.Sale => !Session.PermissionService.Deny(PermBackoffice.SaleBuy),
-                (int)AppEnums.InvoiceType.Turn => !Session.PermissionService.Deny(PermBackoffice.TurnBuy),
-                (int)AppEnums.InvoiceType.BackToCustomer => !Session.PermissionService.Deny(PermBackoffice.BackToCustomerBuy),
-                (int)AppEnums.InvoiceType.BackToCompany => !Session.PermissionService.Deny(PermBackoffice.BackToCompanyBuy),
+                (int)AppEnums.InvoiceType.Purchase => !Session.PermissionService.Deny(PermBackoffice.TurnBuy),
+                (int)AppEnums.InvoiceType.SaleReturn => !Session.PermissionService.Deny(PermBackoffice.BackToCustomerBuy),
+                (int)AppEnums.InvoiceType.PurchaseReturn => !Session.PermissionService.Deny(PermBackoffice.BackToCompanyBuy),
                 _ => false,
             };
         }        
@@ -151,7 +150,7 @@ namespace Belvivex.App.Forms.Reports.Prd
             CmbArticleType.ValueMember = nameof(OperationTypeDto.Id);
 
             // برگشت به مشتری در حالت عادی 
-            const long PreferredInvoiceType = (int)AppEnums.InvoiceType.BackToCustomer;
+            const long PreferredInvoiceType = (int)AppEnums.InvoiceType.SaleReturn;
 
             // Back-to-customer is chosen when the user may see it; otherwise the first allowed
             // type is used.
@@ -430,7 +429,7 @@ namespace Belvivex.App.Forms.Reports.Prd
                     }).ToList();
 
                     DgvMain.DataSource = new SortableBindingList<object>(projected);
-                    _ = ThemeManager.SetupAlternatingRows(DgvMain, CurrentTheme);
+                    ThemeManager.SetupAlternatingRows(DgvMain, CurrentTheme);
                     DgvMain.ClearSelection();
                 }
             }

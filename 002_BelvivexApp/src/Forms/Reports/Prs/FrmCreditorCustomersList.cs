@@ -1,8 +1,7 @@
 using Microsoft.EntityFrameworkCore;
 using Belvivex.Core.Data;
-using Belvivex.Core.Entities;
 using Belvivex.App.Controls;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.DataGridViewExport;
 using Belvivex.App.Utilities.Helpers;

@@ -1,5 +1,5 @@
 using Belvivex.App.Controls;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.DataGridViewExport;
@@ -233,7 +233,7 @@ namespace Belvivex.App.Forms.Reports.Prs
                 // An id of 0 is treated as no valid row.
                 if (item == null || item.PersonFloatAccountId == 0)
                 {
-                    Common.CustomMessageBox.Show("لطفاً یک ردیف معتبر انتخاب کنید");
+                    CustomMessageBox.Show("لطفاً یک ردیف معتبر انتخاب کنید");
                     return;
                 }
 
@@ -244,7 +244,7 @@ namespace Belvivex.App.Forms.Reports.Prs
             catch (Exception ex)
             {
                 if (!IsDisposed)
-                    Common.CustomMessageBox.Show("خطا در اجرای عملیات: " + ex.Message);
+                    CustomMessageBox.Show("خطا در اجرای عملیات: " + ex.Message);
             }
             finally
             {
@@ -269,7 +269,7 @@ namespace Belvivex.App.Forms.Reports.Prs
             }
             catch (Exception ex)
             {
-                Common.CustomMessageBox.Show("خطا در تولید فایل PDF: " + ex.Message);
+                CustomMessageBox.Show("خطا در تولید فایل PDF: " + ex.Message);
             }
         }
 
@@ -294,7 +294,7 @@ namespace Belvivex.App.Forms.Reports.Prs
             catch (Exception ex)
             {
                 Console.LogError(ex);
-                Common.CustomMessageBox.Show("خطا در تولید فایل اکسل: " + ex.Message, "خطا", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                CustomMessageBox.Show("خطا در تولید فایل اکسل: " + ex.Message, "خطا", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 

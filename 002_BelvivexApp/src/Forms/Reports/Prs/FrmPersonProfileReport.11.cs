@@ -1,8 +1,6 @@
 using System.Data;
 using Belvivex.Core.Data;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Models.ViewModels.Reports.Prs;
-using Belvivex.App.Utilities.AppConfig;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Utilities.Helpers;
 using Microsoft.EntityFrameworkCore;

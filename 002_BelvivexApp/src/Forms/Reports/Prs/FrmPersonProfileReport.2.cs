@@ -2,13 +2,9 @@
 
 using ClosedXML.Excel;
 using Belvivex.App.Controls;
-using Belvivex.App.Data;
-using Belvivex.App.Data.Prs;
-using Belvivex.App.Data.Sys;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Theming;
-using Belvivex.Core.Security;
 using Microsoft.EntityFrameworkCore;
 using System.Data;
 using System.Drawing;

@@ -6,7 +6,6 @@ using Belvivex.App.Controls;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Theming;
-using Belvivex.Core.Security;
 
 namespace Belvivex.App.Forms.Reports.Prs;
 

@@ -1,7 +1,5 @@
 using Belvivex.App.Forms.Common;
 using Belvivex.Core;
-using Belvivex.Core.Entities;
-using Belvivex.Infra.Data.Contexts;
 using TaxCollectData.Library;
 
 namespace Belvivex.App.Forms.Reports.Prs;

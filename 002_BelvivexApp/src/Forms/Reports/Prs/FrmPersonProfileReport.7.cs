@@ -13,7 +13,6 @@ using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Utilities.Theming;
-using Belvivex.Core.Localization;
 
 namespace Belvivex.App.Forms.Reports.Prs;
 

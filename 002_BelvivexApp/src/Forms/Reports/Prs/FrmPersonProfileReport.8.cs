@@ -1,5 +1,4 @@
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Services.gen;
 using Belvivex.App.Services.prs;
 using Belvivex.Core.Data;
 using Microsoft.EntityFrameworkCore;

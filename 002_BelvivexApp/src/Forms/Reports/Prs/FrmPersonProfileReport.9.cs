@@ -1,6 +1,5 @@
 using System.Data;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Utilities.Common;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Data;

@@ -1,6 +1,7 @@
 using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
+using Belvivex.App.Forms.Prs;
 using Belvivex.App.Modules.PrintModule.Services;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Helpers;

@@ -1,0 +1,13 @@
+namespace Belvivex.App.Forms.Reports.Prd
+{
+    /// <summary>
+    /// Controls that this form's InitializeComponent creates and lays out, declared here because no
+    /// piece of the form declared them.
+    /// </summary>
+    public partial class FrmPrdProfileReport
+    {
+        private CancellationTokenSource _cancellationTokenSource;
+        private CancellationTokenSource _refreshCts;
+        private CancellationTokenSource reportCancellationTokenSource;
+    }
+}
