@@ -45,6 +45,12 @@ namespace Belvivex.Core.Data.Models
         /// آیا سند به صورت خودکار تولید شده
         /// </summary>
         public bool IsAutoIssued { get; set; }
+        /// <summary>
+        /// Bank account (chart of account id) a bank charge/profit document posts to. Not stored: the
+        /// document generator reads it by name from the source parameters (nameof).
+        /// </summary>
+        [NotMapped]
+        public long? BankAccountId { get; set; }
         public long? InsertedBy { get; set; }
         public long? UpdatedBy { get; set; }
         public DateTime? InsertServerDateTime { get; set; }

@@ -611,4 +611,76 @@ public static class AppEnums
         [Code("Manual")] [Name("دستی")] [Description("ثبت شده توسط کاربر")] Manual = 1,
         [Code("Automatic")] [Name("خودکار")] [Description("ثبت شده توسط سیستم")] Automatic = 2,
     }
+
+    // ---- Members the accounting part (002 Forms/acc, Services/acc) reads; added by acc ----
+
+    /// <summary>
+    /// The values AccDocConfigs.SideType holds: the AccountSide codes FrmAccDocConfig stores.
+    /// </summary>
+    public static class ChartOfAccountSide
+    {
+        public const string Debit = "Debit";
+        public const string Credit = "Credit";
+    }
+
+    /// <summary>
+    /// Names of source-parameter fields of the document generator (read with nameof).
+    /// </summary>
+    public enum PropOrDtoCs
+    {
+        ChargeAmount,
+    }
+
+    /// <summary>
+    /// State of an accounting document as the document form's state combo lists it (index = value).
+    /// </summary>
+    public enum AccDocState
+    {
+        [Description("تایید نشده")] تایید_نشده = 0,
+        [Description("تایید شده کامل")] تایید_شده_کامل = 1,
+    }
+
+    public enum DocType
+    {
+        [Description("سند روزنامه پویا")] DynamicJournal = 1,
+    }
+
+    /// <summary>
+    /// Kind of a report grid column.
+    /// </summary>
+    public enum DataType
+    {
+        Text = 1,
+        Number = 2,
+        Decimal = 3,
+        Date = 4,
+    }
+
+    public enum MessageType
+    {
+        Info = 1,
+        Warning = 2,
+        Error = 3,
+        Add = 4,
+        Edit = 5,
+        Update = 6,
+        Delete = 7,
+    }
+
+    /// <summary>
+    /// Direction of a stock movement.
+    /// </summary>
+    public enum InventoryEnum
+    {
+        INPUT = 1,
+        OUTPUT = 2,
+    }
+
+    /// <summary>
+    /// Form keys of the custom fields (FormsCustomFields.RelatedFormName): the form's class name.
+    /// </summary>
+    public static class Forms
+    {
+        public const string frmInvoice = "FrmSaleInvoice";
+    }
 }
