@@ -140,7 +140,7 @@ public class InvoiceService : IInvoiceService
                 if (!accDocDeleteResult.Success)
                 {
                     await transaction.RollbackAsync();
-                    return (false, 0, $"خطا در حذف سند حسابداری: {accDocDeleteResult.Message}");
+                    return (false, 0, $"خطا در حذف سند حسابداری: {accDocDeleteResult.ErrorMessage}");
                 }
 
                 // Update the existing invoice
@@ -302,7 +302,7 @@ public class InvoiceService : IInvoiceService
             if (!accDocDeleteResult.Success)
             {
                 await transaction.RollbackAsync();
-                return (false, $"خطا در حذف سند حسابداری: {accDocDeleteResult.Message}");
+                return (false, $"خطا در حذف سند حسابداری: {accDocDeleteResult.ErrorMessage}");
             }
 
             // Delete invoice details and invoice

@@ -834,7 +834,7 @@ public partial class FrmSpReportDetail : BaseForm
         var invoiceId = rowData.InvoiceId;
         // The form is chosen by the selected operation type, not the row's own type. With type 0
         // no form opens.
-        var formToOpen = selectedTypeId switch
+        Form? formToOpen = selectedTypeId switch
         {
             1 => FormFactory.CreateSaleInvoiceForm(invoiceId, false, true),
             2 => FormFactory.CreatePurchaseInvoiceForm(invoiceId, false, true),
