@@ -24,7 +24,7 @@ namespace Belvivex.App.Forms.acc
         /// </summary>
         private async Task LoadTemplateRowsAsync()
         {
-            if (BGL == Core.Constants.AppEnums.FormMode.View)
+            if (_currentMode == Core.Constants.AppEnums.FormMode.View)
             {
                 CustomMessageBox.Show("سند در حالت مشاهده است. ابتدا به ویرایش بروید.", "هشدار",
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -33,7 +33,7 @@ namespace Belvivex.App.Forms.acc
 
             try
             {
-                using (var selectorForm = new FrmAccDocTemplateSelector(BGl, null, false))
+                using (var selectorForm = new FrmAccDocTemplateSelector(_dbContextFactory, null, false))
                 {
                     DialogResult result = await FormDialogHelper.ShowDialogAsync(selectorForm, this);
 
@@ -44,7 +44,7 @@ namespace Belvivex.App.Forms.acc
                     if (selectedTemplate == null) return;
 
                     // سند از قبل ردیف دارد؛ جایگزینی یا افزودن به ردیف‌های کنونی
-                    if (BGn.Count > 0)
+                    if (_allDetails.Count > 0)
                     {
                         DialogResult confirm = CustomMessageBox.Show(
                             "سند دارای ردیف است. آیا ردیف‌های کنونی حذف شوند؟",
@@ -57,19 +57,19 @@ namespace Belvivex.App.Forms.acc
                         else if (confirm == DialogResult.Yes)
                         {
                             // Both lists are cleared together so they stay in step.
-                            BGn.Clear();
-                            BGN.Clear();
+                            _allDetails.Clear();
+                            _makeAccDocDetails.Clear();
                         }
                     }
 
-                    await using (var db = await BGl.CreateDbContextAsync(BGo.Token))
+                    await using (var db = await _dbContextFactory.CreateDbContextAsync(_search.Token))
                     {
                         // لیست ردیف‌های الگو
                         var templateDetails = await db.AccDocTemplateDetails
                                                      .AsNoTracking()
                                                      .Where(d => d.TemplateId == selectedTemplate.Id)
                                                      .OrderBy(d => d.SortIndex)
-                                                     .ToListAsync(BGo.Token);
+                                                     .ToListAsync(_search.Token);
 
                         if (templateDetails.Count == 0)
                         {
@@ -83,16 +83,16 @@ namespace Belvivex.App.Forms.acc
                         {
                             // If the data source is not a List<AccDocTypes>, or no type matches,
                             // the selection is left unchanged.
-                            var typesList = Bga.DataSource as List<AccDocTypes>;
+                            var typesList = _comboBoxDocState.DataSource as List<AccDocTypes>;
                             var matchingType = typesList?.FirstOrDefault(t => t.Id == selectedTemplate.AccDocTypeId);
                             if (matchingType != null)
                             {
-                                Bga.SelectedItem = matchingType;
+                                _comboBoxDocState.SelectedItem = matchingType;
                             }
                         }
 
                         // ادامه شماره ترتیب از آخرین ردیف کنونی
-                        long sortIndex = (BGn.Count > 0 ? BGn.Max(d => d.SortIndex) + 1 : 1);
+                        long sortIndex = (_allDetails.Count > 0 ? _allDetails.Max(d => d.SortIndex) + 1 : 1);
 
                         foreach (var templateDetail in templateDetails)
                         {
@@ -110,15 +110,15 @@ namespace Belvivex.App.Forms.acc
                                 SortIndex = sortIndex++
                             };
 
-                            var vm = await A(newDoc);
+                            var vm = await CreateDetailViewModelAsync(newDoc);
                             // The sort index is set explicitly on the object that A returns.
                             vm.SortIndex = newDoc.SortIndex;
-                            A(vm);
+                            AddToUIAndDataSource(vm);
                         }
 
-                        BGP = selectedTemplate.Id;
+                        _clickedDetailIdByUser = selectedTemplate.Id;
 
-                        j();
+                        DocumentFinancialCalculations();
 
                         DialogHelper.ShowSuccessAuto(
                             $"{templateDetails.Count} ردیف از الگوی حسابداری '{selectedTemplate.Name}' با موفقیت بارگذاری گردید.",
@@ -142,7 +142,7 @@ namespace Belvivex.App.Forms.acc
         /// </summary>
         private async Task PasteRowsAsync()
         {
-            if (BGL == Core.Constants.AppEnums.FormMode.View)
+            if (_currentMode == Core.Constants.AppEnums.FormMode.View)
             {
                 CustomMessageBox.Show("سند در حالت مشاهده است. ابتدا به ویرایش بروید.", "هشدار",
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -158,24 +158,24 @@ namespace Belvivex.App.Forms.acc
 
             int insertPosition = -1;
 
-            if (BGx.SelectedRows.Count > 0)
+            if (_dataGridViewDetails.SelectedRows.Count > 0)
             {
-                int selectedIndex = BGx.SelectedRows[0].Index;
-                if (selectedIndex >= 0 && selectedIndex < BGN.Count)
+                int selectedIndex = _dataGridViewDetails.SelectedRows[0].Index;
+                if (selectedIndex >= 0 && selectedIndex < _makeAccDocDetails.Count)
                 {
-                    var selectedItem = BGN[selectedIndex];
-                    // The grid row comes from BGN, which may hold fewer rows than BGn. It is
+                    var selectedItem = _makeAccDocDetails[selectedIndex];
+                    // The grid row comes from _makeAccDocDetails, which may hold fewer rows than _allDetails. It is
                     // mapped back by reference first, then by Id for rows that already have one.
                     // If neither match is found, the rows are pasted at the end.
-                    int indexInMain = BGn.IndexOf(selectedItem);
+                    int indexInMain = _allDetails.IndexOf(selectedItem);
                     // اگر پیدا نشد، با Id جستجو کن
                     if (indexInMain < 0 && selectedItem.Id > 0)
-                        indexInMain = BGn.FindIndex(d => d.Id == selectedItem.Id);
-                    insertPosition = indexInMain >= 0 ? indexInMain + 1 : BGn.Count;
+                        indexInMain = _allDetails.FindIndex(d => d.Id == selectedItem.Id);
+                    insertPosition = indexInMain >= 0 ? indexInMain + 1 : _allDetails.Count;
                 }
             }
 
-            if (insertPosition < 0) insertPosition = BGn.Count;
+            if (insertPosition < 0) insertPosition = _allDetails.Count;
 
             // Pasted rows are numbered from the insert position plus one, so sort indices are
             // treated as 1-based and in step with list positions. For example, with 5 rows, row 3
@@ -185,36 +185,36 @@ namespace Belvivex.App.Forms.acc
 
             // The rows that follow are shifted before InsertRange, while they still sit at these
             // indices. After the insert, the same indices would point at the pasted rows.
-            for (int i = insertPosition; i < BGn.Count; i++)
-                BGn[i].SortIndex += AccDocClipboard.Count;
+            for (int i = insertPosition; i < _allDetails.Count; i++)
+                _allDetails[i].SortIndex += AccDocClipboard.Count;
 
-            var pastedItems = AccDocClipboard.GetForPaste(startSortIndex);
+            var pastedItems = AccDocClipboard.GetForPaste((int)startSortIndex);
 
-            BGn.InsertRange(insertPosition, pastedItems);
+            _allDetails.InsertRange(insertPosition, pastedItems);
 
             // Events are suspended while rows are added one by one, and ResetBindings refreshes
             // the grid once at the end.
-            BGN.RaiseListChangedEvents = false;
-            if (string.IsNullOrEmpty(BGO))
+            _makeAccDocDetails.RaiseListChangedEvents = false;
+            if (string.IsNullOrEmpty(_currentFilter))
             {
-                n();
+                RefreshVisibleDetails();
             }
             else
             {
-                // Only pasted rows that pass A(item, BGO) are added to BGN. With an empty BGO, n()
-                // handles BGN instead.
+                // Only pasted rows that pass IsAttributeContainFilterText(item, _currentFilter) are added to _makeAccDocDetails. With an empty _currentFilter, RefreshVisibleDetails()
+                // handles _makeAccDocDetails instead.
                 foreach (var item in pastedItems)
                 {
-                    if (A(item, BGO))
-                        BGN.Add(item);
+                    if (IsAttributeContainFilterText(item, _currentFilter))
+                        _makeAccDocDetails.Add(item);
                 }
             }
-            BGN.RaiseListChangedEvents = true;
-            BGN.ResetBindings();
+            _makeAccDocDetails.RaiseListChangedEvents = true;
+            _makeAccDocDetails.ResetBindings();
 
-            O();
-            A(pastedItems);
-            j();
+            UpdateSortIndices();
+            SelectRowsByViewModel(pastedItems);
+            DocumentFinancialCalculations();
 
             DialogHelper.ShowSuccessAuto($"{pastedItems.Count} ردیف چسبانده شد.", "عملیات موفق", 1);
 

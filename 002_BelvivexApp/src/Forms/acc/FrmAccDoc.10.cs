@@ -5,7 +5,6 @@ using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Repositories.Acc;
 using Microsoft.EntityFrameworkCore;
 using Belvivex.Core.Constants;
 using System.Windows.Forms;
@@ -22,7 +21,7 @@ namespace Belvivex.App.Forms.acc
         private async Task BtnApplyAccTemplate_OnClick(object? sender, EventArgs e)
         {
             // A document in view mode is locked, so it cannot be used as a template source.
-            if (FormMode == Belvivex.Core.Constants.AppEnums.FormMode.View)
+            if (_currentMode == Belvivex.Core.Constants.AppEnums.FormMode.View)
             {
                 CustomMessageBox.Show(
                     "این سند در حالت مشاهده سند و برای شما قفل است./n/r" +
@@ -34,7 +33,7 @@ namespace Belvivex.App.Forms.acc
                 return;
             }
 
-            if (FormDetails.Count == 0)
+            if (_allDetails.Count == 0)
             {
                 CustomMessageBox.Show(
                 @"در حالتی که سندی وجود ندارد قادر به اعمال الگو نمی باشید.
@@ -49,7 +48,7 @@ namespace Belvivex.App.Forms.acc
             try
             {
                 // The selector is limited to the currently selected fiscal year.
-                using var frmSelector = new FrmAccDocTemplateSelector(_dbFactory, _selectedFiscalYearId, false);
+                using var frmSelector = new FrmAccDocTemplateSelector(_dbContextFactory, Session.Current.FiscalYearId, false);
 
                 if (await FormDialogHelper.ShowDialogAsync(frmSelector, this) != DialogResult.OK)
                 {
@@ -64,7 +63,7 @@ namespace Belvivex.App.Forms.acc
                     return;
                 }
 
-                var confirmMessage = $"آیا می‌خواهید قالب '{selectedTemplate.Name}' را روی این سند اعمال کنید؟\nتعداد سطرهای سند: {FormDetails.Count:N0}." + "\nمحتوای فعلی سند حفظ شده و به آن اضافه می‌شود.";
+                var confirmMessage = $"آیا می‌خواهید قالب '{selectedTemplate.Name}' را روی این سند اعمال کنید؟\nتعداد سطرهای سند: {_allDetails.Count:N0}." + "\nمحتوای فعلی سند حفظ شده و به آن اضافه می‌شود.";
                 if (CustomMessageBox.Show(
                         confirmMessage,
                         "تایید عملیات",
@@ -75,17 +74,17 @@ namespace Belvivex.App.Forms.acc
                     return;
                 }
 
-                await using var db = await _dbFactory.CreateDbContextAsync(_cancellationTokenSource.Token);
-                await using var tx = await db.Database.BeginTransactionAsync(_cancellationTokenSource.Token);
+                await using var db = await _dbContextFactory.CreateDbContextAsync(_search.Token);
+                await using var tx = await db.Database.BeginTransactionAsync(_search.Token);
                 try
                 {
                     // The template is loaded again in this context so that its header changes are
                     // tracked and saved with the rows.
-                    var selectedTemplateDb = await db.AccDocTemplates.FirstOrDefaultAsync(t => t.Id == selectedTemplate.Id, _cancellationTokenSource.Token);
+                    var selectedTemplateDb = await db.AccDocTemplates.FirstOrDefaultAsync(t => t.Id == selectedTemplate.Id, _search.Token);
                     if (selectedTemplateDb is null) throw new Exception("قالب انتخاب شده معتبر نیست.");
 
 
-                    var details = await db.AccDocTemplateDetails.Where(d => d.TemplateId == selectedTemplateDb.Id).ToListAsync(_cancellationTokenSource.Token);
+                    var details = await db.AccDocTemplateDetails.Where(d => d.TemplateId == selectedTemplateDb.Id).ToListAsync(_search.Token);
                     // The old rows are only marked for deletion here. They are removed in the same
                     // SaveChanges as the new rows are inserted.
                     if (details.Any()) db.AccDocTemplateDetails.RemoveRange(details);
@@ -94,7 +93,7 @@ namespace Belvivex.App.Forms.acc
                     // 7 and 9 become 1, 2 and 3.
                     long nextSortIndex = 1;
 
-                    foreach (var item in FormDetails.OrderBy(x => x.SortIndex))
+                    foreach (var item in _allDetails.OrderBy(x => x.SortIndex))
                     {
                         // تبدیل ViewModel به Entity دیتابیس (بدون Id، تا همه رکوردها جدید ثبت شوند)
                         var entity = new AccDocTemplateDetails
@@ -108,7 +107,7 @@ namespace Belvivex.App.Forms.acc
                             Description = item.Description
                         };
 
-                        await db.AccDocTemplateDetails.AddAsync(entity, _cancellationTokenSource.Token);
+                        await db.AccDocTemplateDetails.AddAsync(entity, _search.Token);
                     }
 
                     // آپدیت سربرگ قالب
@@ -117,19 +116,19 @@ namespace Belvivex.App.Forms.acc
                     // UpdateVersion goes up once per apply, however many rows are written.
                     selectedTemplateDb.UpdateVersion++;
 
-                    await db.SaveChangesAsync(_cancellationTokenSource.Token);
+                    await db.SaveChangesAsync(_search.Token);
                     // The commit comes after SaveChanges. If anything fails before this point, the
                     // template keeps its previous rows.
-                    await tx.CommitAsync(_cancellationTokenSource.Token);
+                    await tx.CommitAsync(_search.Token);
 
-                    var infoMessage = $"قالب '{selectedTemplateDb.Name}' با موفقیت بر روی سند اعمال شد.\nتعداد {FormDetails.Count:N0} سطر به سند اضافه گردید.";
+                    var infoMessage = $"قالب '{selectedTemplateDb.Name}' با موفقیت بر روی سند اعمال شد.\nتعداد {_allDetails.Count:N0} سطر به سند اضافه گردید.";
 
                     DialogHelper.ShowSuccessAuto(infoMessage, "عملیات موفق", 2);
                 }
                 catch (Exception ex)
                 {
                     AppLogger.LogError(ex, "خطا در اتصال قالب به سند");
-                    await tx.RollbackAsync(_cancellationTokenSource.Token);
+                    await tx.RollbackAsync(_search.Token);
                     // The error is rethrown so the outer handler can show it to the user.
                     throw;
                 }
@@ -154,15 +153,15 @@ namespace Belvivex.App.Forms.acc
         private async Task<bool> ValidateDocumentAsync()
         {
             // 1. بررسی وجود حداقل یک ردیف
-            if (FormDetails.Count == 0)
+            if (_allDetails.Count == 0)
             {
                 CustomMessageBox.Show("سند نمی‌تواند خالی باشد. حداقل یک سطر وارد کنید.", "خطا", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
 
             // 2. بررسی تراز بودن مبالغ
-            decimal totalDebit = FormDetails.Sum(x => x.Debit);
-            decimal totalCredit = FormDetails.Sum(x => x.Credit);
+            decimal totalDebit = _allDetails.Sum(x => x.Debit);
+            decimal totalCredit = _allDetails.Sum(x => x.Credit);
             // Totals may differ by up to 0.01. A difference of 0.01 passes, but 0.02 fails.
             if (Math.Abs(totalDebit - totalCredit) > 0.01m)
             {
@@ -171,7 +170,7 @@ namespace Belvivex.App.Forms.acc
             }
 
             // 3. بررسی بازه تاریخ
-            DateTime docDate = DateTimeHelper.ToGregorianDate(picDocDate.Text);
+            DateTime docDate = DateTimeHelper.ToGregorianDate(_maskedTextDate.Text);
             // Both bounds are inclusive, so a date on the first or last day of the fiscal year is
             // accepted.
             if (docDate < Session.Current.FiscalYearStartDate || docDate > Session.Current.FiscalYearEndDate)

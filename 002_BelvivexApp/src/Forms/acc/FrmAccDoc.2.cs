@@ -10,17 +10,14 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using Belvivex.App.Controls;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Controls;
 using Belvivex.App.Utilities.Acc;
-using Belvivex.App.Utilities.Audit;
 using Belvivex.App.Utilities.Cache;
 using Belvivex.App.Utilities.Helpers;
-using Belvivex.App.Utilities.Hooks;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.Core.Business.Acc;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
+using Keys = System.Windows.Forms.Keys;
 
 namespace Belvivex.App.Forms.acc
 {
@@ -251,7 +248,7 @@ namespace Belvivex.App.Forms.acc
 
                 using var dbContext = _dbFactory.CreateDbContext();
 
-                var doc = _mode == AppEnums.FormMode.Add
+                var doc = _mode == AppEnums.FormMode.New
                     ? new AccDocs() { CreatedDate = DateOnly.FromDateTime(DateTime.Now), CreatedTime = TimeOnly.FromDateTime(DateTime.Now), CreatedBy = Program.CurrentUser.Username }
                     : await dbContext.AccDocs.Where(r => r.Id == Id).FirstOrDefaultAsync();
                 if (doc == null) return;
@@ -315,7 +312,7 @@ namespace Belvivex.App.Forms.acc
                 // reached.
                 await dbContext.Database.ExecuteSqlRawAsync("EXEC legacy.sp_InProc @enable = {0} , @msg = {1}", 0, "Transaction_Manual_Save");
 
-                bool IsNew = _mode == AppEnums.FormMode.Add;
+                bool IsNew = _mode == AppEnums.FormMode.New;
                 // The header is saved first. Ledger lines are attached to doc afterwards and
                 // written by the second SaveChangesAsync.
                 if (IsNew) dbContext.AccDocs.Add(doc);

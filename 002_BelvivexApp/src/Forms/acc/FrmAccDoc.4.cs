@@ -5,7 +5,6 @@ using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Utilities;
-using Belvivex.Core.Utilities.Common;
 
 namespace Belvivex.App.Forms.acc;
 

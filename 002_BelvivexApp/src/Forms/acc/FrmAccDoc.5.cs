@@ -7,10 +7,8 @@ using System.Collections.Generic;
 using Belvivex.Core.Data.Models;
 using Belvivex.App.Dtos;
 using Belvivex.App.Utilities.Helpers;
-using Belvivex.App.Common;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.App.Data.Repositories;
 using Belvivex.Core;
 using Belvivex.Core.Constants;
 
@@ -21,7 +19,7 @@ namespace Belvivex.App.Forms.acc
         private async Task LoadSelectedRow(DataGridViewCellEventArgs e)
         {
             // If the form is read-only, do nothing.
-            if (FormMode == AppEnums.FormMode.Readonly) return;
+            if (FormMode == AppEnums.FormMode.View) return;
 
             // Ensure valid row index.
             if (e.RowIndex < 0 || e.RowIndex >= DocumentDetailsBindingList.Count) return;
@@ -35,7 +33,7 @@ namespace Belvivex.App.Forms.acc
         }
         private async Task DeleteData()
         {
-            if (FormMode == AppEnums.FormMode.Readonly)
+            if (FormMode == AppEnums.FormMode.View)
             {
                 CustomMessageBox.Show(ApplicationTerminology.WarningDataReadOnly, ApplicationTerminology.WarningTitle, icon: MessageBoxIcon.Warning);
                 return;

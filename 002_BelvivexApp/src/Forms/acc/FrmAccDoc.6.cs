@@ -23,12 +23,12 @@ public partial class FrmAccDoc : BaseForm
 			SetupControls();
 			Text = _formMode switch
 			{
-				FormMode.Insert => jfo.bxg(),
-				FormMode.Update => jfo.bxH(),
+				FormMode.New => jfo.bxg(),
+				FormMode.Edit => jfo.bxH(),
 				FormMode.View => jfo.bxh(),
 				_ => jfo.Bnf()
 			};
-			if (_formMode == FormMode.Insert)
+			if (_formMode == FormMode.New)
 			{
 				await PrepareNewDocumentAsync();
 			}

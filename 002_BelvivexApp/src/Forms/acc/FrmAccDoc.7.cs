@@ -21,7 +21,7 @@ namespace Belvivex.App.Forms.acc
         {
             try
             {
-                using var dbContext = await BGl.CreateDbContextAsync();
+                using var dbContext = await _dbContextFactory.CreateDbContextAsync();
 
                 // The filtered Include sets the detail order by SortIndex. The repeated unfiltered
                 // Includes of AccDocDetails only add each lookup navigation and keep that order.
@@ -36,56 +36,56 @@ namespace Belvivex.App.Forms.acc
                     .Include(x => x.AccDocDetails)
                     .ThenInclude(d => d.ProjectAccount);
 
-                if (BGL == AppEnums.FormMode.View)
+                if (_currentMode == AppEnums.FormMode.View)
                 {
                     query = query.AsNoTracking();
                 }
 
-                // Cancelling BGo.Token ends here with OperationCanceledException, which is
+                // Cancelling _search.Token ends here with OperationCanceledException, which is
                 // swallowed below without a message.
                 var document = await query
-                    .FirstOrDefaultAsync(x => x.Id == documentId, BGo.Token);
+                    .FirstOrDefaultAsync(x => x.Id == documentId, _search.Token);
 
                 // A missing Id throws, so the catch below logs and shows it.
-                BGm = document ?? throw new Exception(ela.jfo.Bvi());
+                _currentDocument = document ?? throw new Exception(ela.jfo.Bvi());
 
                 // The form may have closed during the awaits. Stop before touching any control.
                 if (IsDisposed) return;
 
-                BGQ.Text = DateTimeHelper.ToPersianDate(BGm.DocDate);
-                BGv.Text = BGm.DocNo?.ToString();
-                BGr.Text = BGm.Description;
-                BGY.Checked = BGm.IsAutoIssued;
+                _maskedTextDate.Text = DateTimeHelper.ToPersianDate(_currentDocument.DocDate);
+                _tbDocNumCode.Text = _currentDocument.DocNo?.ToString();
+                _tbDescription.Text = _currentDocument.Description;
+                _cbNeedFixing.Checked = _currentDocument.IsAutoIssued;
 
                 // The type is looked up by Id in the combo's own list, so the selected item is one
                 // of its elements. If there is no match, the current selection stays.
-                if (BGm.AccDocTypeId > 0)
+                if (_currentDocument.AccDocTypeId > 0)
                 {
-                    var docType = (Bga.DataSource as List<AccDocTypes>)?.FirstOrDefault(x => x.Id == BGm.AccDocTypeId);
+                    var docType = (_comboBoxDocState.DataSource as List<AccDocTypes>)?.FirstOrDefault(x => x.Id == _currentDocument.AccDocTypeId);
 
                     if (docType != null)
                     {
-                        Bga.SelectedItem = docType;
+                        _comboBoxDocState.SelectedItem = docType;
                     }
                 }
 
-                BGV.Text = BGm.AccDocType?.Name ?? ela.jfo.BK();
+                _textBox1.Text = _currentDocument.AccDocType?.Name ?? ela.jfo.BK();
                 // Both collections are cleared first so that a reload does not duplicate lines.
                 // Each line's view model is shared by both.
-                BGn.Clear();
-                BGN.Clear();
+                _allDetails.Clear();
+                _makeAccDocDetails.Clear();
 
-                var details = BGm.AccDocDetails ?? new List<AccDocDetails>();
+                var details = _currentDocument.AccDocDetails ?? new List<AccDocDetails>();
 
                 foreach (var detail in details)
                 {
-                    var detailViewModel = await A(detail);
-                    BGn.Add(detailViewModel);
-                    BGN.Add(detailViewModel);
+                    var detailViewModel = await CreateDetailViewModelAsync(detail);
+                    _allDetails.Add(detailViewModel);
+                    _makeAccDocDetails.Add(detailViewModel);
                 }
 
-                ThemeManager.SetupAlternatingRows(BGx, CurrentTheme);
-                j();
+                ThemeManager.SetupAlternatingRows(_dataGridViewDetails, CurrentTheme);
+                DocumentFinancialCalculations();
             }
             catch (OperationCanceledException)
             {
@@ -100,6 +100,7 @@ namespace Belvivex.App.Forms.acc
             }
         }
 
+#if DUPLICATE_MEMBER // taken out: same job as LoadTemplateRowsAsync (AccDoc.Actions.cs, kept), written against template fields the model does not have (CostCenterAccount, AccDocTemplateId, Reference)
         private async Task ApplyTemplateAsync()
         {
             try
@@ -109,7 +110,7 @@ namespace Belvivex.App.Forms.acc
                 // Any result other than OK leaves the grid unchanged.
                 if (await frmAccDocTemplateSelector.C4O() != DialogResult.OK) return;
 
-                using var dbContext = await BGl.CreateDbContextAsync();
+                using var dbContext = await _dbContextFactory.CreateDbContextAsync();
 
                 var details = await dbContext.AccDocTemplateDetails
                     .Include(x => x.ChartOfAccount)
@@ -126,7 +127,7 @@ namespace Belvivex.App.Forms.acc
                     // Debit and Credit come from the account's IsDebit and IsCredit, or 0 when
                     // there is no account. The template's CostCenterAccount maps to
                     // DepartmentAccount. SortIndex is copied as is, not renumbered.
-                    AccDocDetailViewModel accDocDetailViewModel = await A(new AccDocDetails
+                    AccDocDetailViewModel accDocDetailViewModel = await CreateDetailViewModelAsync(new AccDocDetails
                     {
                         Debit = ((detail.ChartOfAccount != null) ? detail.ChartOfAccount.IsDebit : 0),
                         Credit = ((detail.ChartOfAccount != null) ? detail.ChartOfAccount.IsCredit : 0),
@@ -143,12 +144,12 @@ namespace Belvivex.App.Forms.acc
                         SortIndex = detail.SortIndex
                     });
                     // Template lines are appended after the existing lines. Nothing is cleared.
-                    BGn.Add(accDocDetailViewModel);
-                    BGN.Add(accDocDetailViewModel);
+                    _allDetails.Add(accDocDetailViewModel);
+                    _makeAccDocDetails.Add(accDocDetailViewModel);
                 }
 
-                ThemeManager.SetupAlternatingRows(BGx, CurrentTheme);
-                j();
+                ThemeManager.SetupAlternatingRows(_dataGridViewDetails, CurrentTheme);
+                DocumentFinancialCalculations();
             }
             catch (Exception ex)
             {
@@ -159,5 +160,6 @@ namespace Belvivex.App.Forms.acc
                 }
             }
         }
+#endif
     }
 }

@@ -1,7 +1,5 @@
-using Belvivex.App.Controls.Grid;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Services.Category;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Cache;
 using Belvivex.App.Utilities.Data;
@@ -15,7 +13,6 @@ using Microsoft.EntityFrameworkCore;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Windows.Forms;
-using Belvivex.Core.Data.Entities.VMs.Acc;
 using Belvivex.App.Forms.Acc.AccDocTemplate;
 using Microsoft.EntityFrameworkCore.Storage;
 
@@ -25,13 +22,13 @@ namespace Belvivex.App.Forms.acc
     {
         private async Task SaveAsAsync()
         {
-            if (FormMode == AppEnums.FormMode.ViewMode)
+            if (_currentMode == AppEnums.FormMode.View)
             {
                 CustomMessageBox.Show(ela.jfo.bxP(), ela.jfo.sj(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
 
-            if (_gridView.Count == 0)
+            if (_allDetails.Count == 0)
             {
                 CustomMessageBox.Show(ela.jfo.bxp(), ela.jfo.sj(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
@@ -52,21 +49,21 @@ namespace Belvivex.App.Forms.acc
 
                 // The context is opened only after the dialog closes, so no connection or
                 // transaction is held while the user types.
-                await using var db = await _dbContextFactory.CreateDbContextAsync(_cancellationTokenSource.Token);
-                await using var transaction = await db.Database.BeginTransactionAsync(_cancellationTokenSource.Token);
+                await using var db = await _dbContextFactory.CreateDbContextAsync(_search.Token);
+                await using var transaction = await db.Database.BeginTransactionAsync(_search.Token);
 
                 try
                 {
                     // Stays 0 when neither SelectedValue nor SelectedItem yields a positive id, so
                     // the template is then saved with AccDocTypeId 0.
                     long accDocTypeId = 0;
-                    if (cbxAccDocType.SelectedValue != null &&
-                        long.TryParse(cbxAccDocType.SelectedValue.ToString(), out long selectedValue) &&
+                    if (_comboBoxDocState.SelectedValue != null &&
+                        long.TryParse(_comboBoxDocState.SelectedValue.ToString(), out long selectedValue) &&
                         selectedValue > 0)
                     {
                         accDocTypeId = selectedValue;
                     }
-                    else if (cbxAccDocType.SelectedItem is Belvivex.Core.Data.Models.AccDocTypes selectedDocType && selectedDocType.Id > 0)
+                    else if (_comboBoxDocState.SelectedItem is Belvivex.Core.Data.Models.AccDocTypes selectedDocType && selectedDocType.Id > 0)
                     {
                         accDocTypeId = selectedDocType.Id;
                     }
@@ -89,16 +86,16 @@ namespace Belvivex.App.Forms.acc
                         UniqueId = Guid.NewGuid()
                     };
 
-                    await db.AccDocTemplates.AddAsync(template, _cancellationTokenSource.Token);
+                    await db.AccDocTemplates.AddAsync(template, _search.Token);
                     // Saving the header first makes the database assign template.Id, which every
                     // detail row below needs as its TemplateId. The transaction keeps header and
                     // details all-or-nothing.
-                    await db.SaveChangesAsync(_cancellationTokenSource.Token);
+                    await db.SaveChangesAsync(_search.Token);
 
                     // Detail SortIndex starts at 1 and follows RowIndex, not grid order. For
                     // example, rows with RowIndex 3, 1, 2 get SortIndex 3, 1, 2.
                     long sortIndex = 1;
-                    foreach (AccDocDetailViewModel item in _gridView.OrderBy(x => x.RowIndex))
+                    foreach (AccDocDetailViewModel item in _allDetails.OrderBy(x => x.SortIndex))
                     {
                         var templateDetail = new AccDocTemplateDetails
                         {
@@ -111,21 +108,21 @@ namespace Belvivex.App.Forms.acc
                             Description = item.Description
                         };
 
-                        await db.AccDocTemplateDetails.AddAsync(templateDetail, _cancellationTokenSource.Token);
+                        await db.AccDocTemplateDetails.AddAsync(templateDetail, _search.Token);
                     }
 
-                    await db.SaveChangesAsync(_cancellationTokenSource.Token);
-                    await transaction.CommitAsync(_cancellationTokenSource.Token);
+                    await db.SaveChangesAsync(_search.Token);
+                    await transaction.CommitAsync(_search.Token);
 
                     // Set only after a successful commit.
-                    _currentAccDocTemplateId = template.Id;
-                    DialogHelper.ShowSuccessAuto($"{ela.jfo.bxQ()}{templateName}{ela.jfo.bxq()}{_gridView.Count.ToString(ela.jfo.fF())}{ela.jfo.bxR()}", ela.jfo.mj(), 2);
+                    _clickedDetailIdByUser = template.Id;
+                    DialogHelper.ShowSuccessAuto($"{ela.jfo.bxQ()}{templateName}{ela.jfo.bxq()}{_allDetails.Count.ToString(ela.jfo.fF())}{ela.jfo.bxR()}", ela.jfo.mj(), 2);
                 }
                 catch (DbUpdateException ex)
                 {
                     // Constraint failures are rolled back and reported through the rule list
                     // without rethrowing, so the outer catch never sees them.
-                    await transaction.RollbackAsync(_cancellationTokenSource.Token);
+                    await transaction.RollbackAsync(_search.Token);
 
                     DbExceptionHelper.Handle(
                         ex,
@@ -139,7 +136,7 @@ namespace Belvivex.App.Forms.acc
                                 MessageBoxIcon.Warning)
                         },
                         null,
-                        $"{ela.jfo.bxT()}{templateName}{ela.jfo.Bxj()}{_gridView.Count}"
+                        $"{ela.jfo.bxT()}{templateName}{ela.jfo.Bxj()}{_allDetails.Count}"
                     );
                 }
                 catch (Exception ex)
@@ -147,7 +144,7 @@ namespace Belvivex.App.Forms.acc
                     // Any other failure is rolled back here and rethrown to the outer handler,
                     // which shows the error message.
                     AppLogger.LogError(ex, ela.jfo.bxt());
-                    await transaction.RollbackAsync(_cancellationTokenSource.Token);
+                    await transaction.RollbackAsync(_search.Token);
                     throw;
                 }
             }
@@ -174,13 +171,13 @@ namespace Belvivex.App.Forms.acc
         private async Task LoadDefaultDataAsync()
         {
             // Only a new voucher gets defaults; other modes keep the values they loaded.
-            if (FormMode == AppEnums.FormMode.InsertMode)
+            if (_currentMode == AppEnums.FormMode.New)
             {
-                lblLock.Visible = false;
-                txtAccDocType.Text = AccDocTypeCache.Get(AppEnums.SystemDocType.NormalAcc)?.Name ?? ela.jfo.Bnf();
-                txtDate.Text = DateTimeHelper.GetCurrentPersianDate();
+                _label6.Visible = false;
+                _textBox1.Text = AccDocTypeCache.Get(AppEnums.SystemDocType.DirectEntry)?.Name ?? ela.jfo.Bnf();
+                _maskedTextDate.Text = DateTimeHelper.GetCurrentPersianDate();
                 await using var db = await _dbContextFactory.CreateDbContextAsync();
-                txtDocNum.Text = await SerialNumberGenerator.GetNextNumberAsync(db, AppEnums.EntityType.AccDoc);
+                _tbDocNumCode.Text = await SerialNumberGenerator.GetNextNumberAsync(db, AppEnums.EntityType.AccDocs);
             }
         }
     }

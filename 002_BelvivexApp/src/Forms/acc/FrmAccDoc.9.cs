@@ -18,36 +18,36 @@ public partial class FrmAccDoc : BaseForm
 {
     private async Task InitializeToolbarAsync()
     {
-        toolbar.CopyClicked += OnCopyClicked;
-        toolbar.PasteClicked += OnPasteClicked;
-        toolbar.AddClicked += OnAddClicked;
-        toolbar.SetToolTip(toolbar.BtnAdd, "");
-        toolbar.DeleteClicked += OnDeleteClicked;
-        toolbar.SetToolTip(toolbar.BtnDelete, "");
-        toolbar.EditClicked += OnEditClicked;
-        toolbar.SetToolTip(toolbar.BtnEdit, "");
+        _toolbarDocDetails.CopyClicked += OnCopyClicked;
+        _toolbarDocDetails.PasteClicked += OnPasteClicked;
+        _toolbarDocDetails.AddClicked += OnAddClicked;
+        _toolbarDocDetails.SetToolTip(_toolbarDocDetails.BtnAdd, "");
+        _toolbarDocDetails.DeleteClicked += OnDeleteClicked;
+        _toolbarDocDetails.SetToolTip(_toolbarDocDetails.BtnDelete, "");
+        _toolbarDocDetails.EditClicked += OnEditClicked;
+        _toolbarDocDetails.SetToolTip(_toolbarDocDetails.BtnEdit, "");
 
-        toolbar.Custom2Clicked += OnApplyTemplateClicked;
-        toolbar.BtnCustom2.BackgroundImage = Resources.FileApply24x24;
-        toolbar.SetToolTip(toolbar.BtnCustom2, "");
+        _toolbarDocDetails.Custom2Clicked += OnApplyTemplateClicked;
+        _toolbarDocDetails.BtnCustom2.BackgroundImage = Properties.Resources.FileApply24x24;
+        _toolbarDocDetails.SetToolTip(_toolbarDocDetails.BtnCustom2, "");
 
-        toolbar.Custom3Clicked += OnBookmarkClicked;
-        toolbar.BtnCustom3.BackgroundImage = Resources.Bookmark24x24;
-        toolbar.SetToolTip(toolbar.BtnCustom3, "");
+        _toolbarDocDetails.Custom3Clicked += OnBookmarkClicked;
+        _toolbarDocDetails.BtnCustom3.BackgroundImage = Properties.Resources.Bookmark24x24;
+        _toolbarDocDetails.SetToolTip(_toolbarDocDetails.BtnCustom3, "");
 
-        toolbar.Custom4Clicked += OnSaveAsTemplateClicked;
-        toolbar.BtnCustom4.BackgroundImage = Resources.SaveAs24x24;
-        toolbar.SetToolTip(toolbar.BtnCustom4, "");
+        _toolbarDocDetails.Custom4Clicked += OnSaveAsTemplateClicked;
+        _toolbarDocDetails.BtnCustom4.BackgroundImage = Properties.Resources.SaveAs24x24;
+        _toolbarDocDetails.SetToolTip(_toolbarDocDetails.BtnCustom4, "");
 
-        toolbar.FromExcelClicked += OnFromExcelClicked;
-        toolbar.ToExcelClicked += OnToExcelClicked;
-        toolbar.ToPDFClicked += OnToPdfClicked;
-        toolbar.ToChartClicked += OnToChartClicked;
-        toolbar.LiveSearchChanged += OnLiveSearchChanged;
-        toolbar.CancelSearchClicked += OnCancelSearchClicked;
+        _toolbarDocDetails.FromExcelClicked += OnFromExcelClicked;
+        _toolbarDocDetails.ToExcelClicked += OnToExcelClicked;
+        _toolbarDocDetails.ToPDFClicked += OnToPdfClicked;
+        _toolbarDocDetails.ToChartClicked += OnToChartClicked;
+        _toolbarDocDetails.LiveSearchChanged += OnLiveSearchChanged;
+        _toolbarDocDetails.CancelSearchClicked += OnCancelSearchClicked;
 
         // Awaited only after every handler and icon above has been set.
-        await toolbar.AutoHideUnusedButtonsAsync();
+        await _toolbarDocDetails.AutoHideUnusedButtonsAsync();
     }
 
     /// <summary>
@@ -58,7 +58,7 @@ public partial class FrmAccDoc : BaseForm
     {
         // Each call gets its own context, disposed on return. The lookups run one after another
         // because one context does not allow overlapping queries.
-        await using var db = await dbContextFactory.CreateDbContextAsync();
+        await using var db = await _dbContextFactory.CreateDbContextAsync();
 
         var viewModel = new AccDocDetailViewModel
         {

@@ -9,6 +9,7 @@ using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.ChangeTracking;
 using Microsoft.EntityFrameworkCore.Storage;
+using helper = Belvivex.App.Utilities.Helpers;
 
 namespace Belvivex.App.Forms.acc
 {
@@ -21,7 +22,7 @@ namespace Belvivex.App.Forms.acc
         /// </summary>
         private async Task<bool> SaveAsync()
         {
-            if (!await ValidateInputsAsync())
+            if (!await ValidateDocumentAsync())
                 return false;
 
             // These are declared outside the try so the catch blocks can report them. A failure
@@ -32,44 +33,44 @@ namespace Belvivex.App.Forms.acc
             decimal doctotalCredit = 0;
 
             await using var context = await _dbContextFactory.CreateDbContextAsync();
-            await using var transaction = await context.Database.BeginTransactionAsync(_cancellationSource.Token);
+            await using var transaction = await context.Database.BeginTransactionAsync(_search.Token);
 
             try
             {
                 // The type is resolved in this order: a SelectedValue that parses to a positive
                 // long, then a selected AccDocTypes with a positive Id, then the cached id for the
                 // COD system type.
-                if (cboAccDocTypes.SelectedValue != null &&
-                    long.TryParse(cboAccDocTypes.SelectedValue.ToString(), out long dbTypeId) &&
+                if (_comboBoxDocState.SelectedValue != null &&
+                    long.TryParse(_comboBoxDocState.SelectedValue.ToString(), out long dbTypeId) &&
                     dbTypeId > 0)
                 {
                     typeId = dbTypeId;
                 }
-                else if (cboAccDocTypes.SelectedItem is AccDocTypes selectedDocType &&
+                else if (_comboBoxDocState.SelectedItem is AccDocTypes selectedDocType &&
                          selectedDocType.Id > 0)
                 {
                     typeId = selectedDocType.Id;
                 }
                 else
                 {
-                    typeId = AccDocTypeCache.TryGetId(AppEnums.SystemDocType.COD);
+                    typeId = AccDocTypeCache.TryGetId(AppEnums.SystemDocType.DirectEntry);
                 }
 
                 // Both totals come from the grid rows. For example, debits of 100 and 50 give 150.
-                doctotalDebit = _accDocDetails.Sum(a => a.Debit);
-                doctotalCredit = _accDocDetails.Sum(a => a.Credit);
-                var r = helper.DateTimeHelper.ToGregorianDate(MskDocDate.Text);
+                doctotalDebit = _allDetails.Sum(a => a.Debit);
+                doctotalCredit = _allDetails.Sum(a => a.Credit);
+                var r = helper.DateTimeHelper.ToGregorianDate(_maskedTextDate.Text);
 
-                if (_accDocs == null)
+                if (_currentDocument == null)
                 {
                     // A blank code takes the next serial number through the same context. A typed
                     // code is used as entered. A duplicate code surfaces as a DbUpdateException
-                    // that is mapped to TxtAccDocCode below.
-                    string docNo = string.IsNullOrWhiteSpace(TxtAccDocCode.Text)
-                        ? await SerialNumberGenerator.GetNextNumberAsync(context, AppEnums.EntityType.Document)
-                        : TxtAccDocCode.Text;
+                    // that is mapped to _tbDocNumCode below.
+                    string docNo = string.IsNullOrWhiteSpace(_tbDocNumCode.Text)
+                        ? await SerialNumberGenerator.GetNextNumberAsync(context, AppEnums.EntityType.AccDocs)
+                        : _tbDocNumCode.Text;
 
-                    _accDocs = new AccDocs
+                    _currentDocument = new AccDocs
                     {
                         CompanyId = Session.Current.CompanyId,
                         BranchId = Session.Current.BranchId,
@@ -79,7 +80,7 @@ namespace Belvivex.App.Forms.acc
                         AccDocTypeId = typeId,
                         DocNo = docNo,
                         DocDate = r,
-                        Description = TxtAccDocDesc.Text,
+                        Description = _tbDescription.Text,
                         IsAutoIssued = false,
                         InsertedBy = Session.Current.UserId,
                         InsertServerDateTime = helper.DateTimeHelper.GetServerDateTime(context),
@@ -89,27 +90,27 @@ namespace Belvivex.App.Forms.acc
                         TotalCredit = doctotalCredit
                     };
 
-                    await context.AccDocs.AddAsync(_accDocs, _cancellationSource.Token);
-                    // Saving here fills _accDocs.Id, which the detail rows below use as AccDocId.
+                    await context.AccDocs.AddAsync(_currentDocument, _search.Token);
+                    // Saving here fills _currentDocument.Id, which the detail rows below use as AccDocId.
                     // It is still inside the transaction, so a later failure rolls this insert
                     // back.
-                    await context.SaveChangesAsync(_cancellationSource.Token);
+                    await context.SaveChangesAsync(_search.Token);
                 }
                 else
                 {
                     // The row is reloaded into this fresh context by Id. If it is missing, the
                     // plain Exception goes to the general catch.
                     var doc = await context.AccDocs
-                        .FirstOrDefaultAsync(a => a.Id == _accDocs.Id, _cancellationSource.Token);
+                        .FirstOrDefaultAsync(a => a.Id == _currentDocument.Id, _search.Token);
 
                     if (doc == null)
                         throw new Exception("سند مورد نظر یافت نشد.");
 
                     doc.AccDocTypeId = typeId;
-                    doc.Description = TxtAccDocDesc.Text;
+                    doc.Description = _tbDescription.Text;
                     doc.DocDate = r;
-                    doc.DocNo = TxtAccDocCode.Text;
-                    doc.IsAutoIssued = chkIsAutoIssued.Checked;
+                    doc.DocNo = _tbDocNumCode.Text;
+                    doc.IsAutoIssued = _cbNeedFixing.Checked;
                     doc.TotalDebit = doctotalDebit;
                     doc.TotalCredit = doctotalCredit;
                     doc.UpdatedBy = Session.Current.UserId;
@@ -119,32 +120,32 @@ namespace Belvivex.App.Forms.acc
                     // This forces AccDocTypeId into the UPDATE even when its value is unchanged.
                     context.Entry(doc).Property(a => a.AccDocTypeId).IsModified = true;
 
-                    await context.SaveChangesAsync(_cancellationSource.Token);
+                    await context.SaveChangesAsync(_search.Token);
 
                     // The form's instance is kept in step with the saved row, so the next save
                     // starts from the new version.
-                    _accDocs.AccDocTypeId = typeId;
-                    _accDocs.UpdateVersion = doc.UpdateVersion;
+                    _currentDocument.AccDocTypeId = typeId;
+                    _currentDocument.UpdateVersion = doc.UpdateVersion;
                 }
 
                 // Remove all existing details, then re-add from grid.
                 var existingDetails = await context.AccDocDetails
-                    .Where(a => a.AccDocId == _accDocs.Id)
-                    .ToListAsync(_cancellationSource.Token);
+                    .Where(a => a.AccDocId == _currentDocument.Id)
+                    .ToListAsync(_search.Token);
 
                 // Details are replaced rather than matched. Every saved line becomes a new row,
                 // and an empty grid leaves the voucher with no lines and zero totals.
                 if (existingDetails.Any())
                     context.AccDocDetails.RemoveRange(existingDetails);
 
-                foreach (var row in _accDocDetails)
+                foreach (var row in _allDetails)
                 {
                     var detail = new AccDocDetails
                     {
-                        AccDocId = _accDocs.Id,
-                        CompanyId = _accDocs.CompanyId,
-                        BranchId = _accDocs.BranchId,
-                        FiscalYearId = _accDocs.FiscalYearId,
+                        AccDocId = _currentDocument.Id,
+                        CompanyId = _currentDocument.CompanyId,
+                        BranchId = _currentDocument.BranchId,
+                        FiscalYearId = _currentDocument.FiscalYearId,
                         SortIndex = row.SortIndex,
                         ChartOfAccountId = row.ChartOfAccountId,
                         FloatAccountId = row.FloatAccountId,
@@ -155,13 +156,13 @@ namespace Belvivex.App.Forms.acc
                         Description = row.Description,
                     };
 
-                    await context.AccDocDetails.AddAsync(detail, _cancellationSource.Token);
+                    await context.AccDocDetails.AddAsync(detail, _search.Token);
                 }
 
                 // The removals and inserts are written together, and then the commit makes the
                 // header and the lines durable at once.
-                await context.SaveChangesAsync(_cancellationSource.Token);
-                await transaction.CommitAsync(_cancellationSource.Token);
+                await context.SaveChangesAsync(_search.Token);
+                await transaction.CommitAsync(_search.Token);
 
                 // The form can be disposed during the awaits. The commit has already succeeded, so
                 // the method still reports success.
@@ -182,7 +183,7 @@ namespace Belvivex.App.Forms.acc
             }
             catch (DbUpdateException bexf)
             {
-                await transaction.RollbackAsync(_cancellationSource.Token);
+                await transaction.RollbackAsync(_search.Token);
 
                 // Each rule maps a constraint on a table to a user message. The first two also
                 // point at the control to correct.
@@ -192,14 +193,14 @@ namespace Belvivex.App.Forms.acc
                         msg.DBException.AccountingDoc,
                         msg.DBException.NumOfAccountingDoc,
                         msg.DBException.DuplicateNumOfAccountingDoc,
-                        TxtAccDocCode,
+                        _tbDocNumCode,
                         MessageBoxIcon.Warning),
 
                     DbConstraintRuleBuilder.For(
                         msg.DBException.AccountingDoc,
                         msg.DBException.TypeOfAccountingDoc,
                         msg.DBException.NotFoundTypeOfAccountingDoc,
-                        cboAccDocTypes),
+                        _comboBoxDocState),
 
                     DbConstraintRuleBuilder.For(
                         msg.DBException.AccountingDocDetail,
@@ -238,23 +239,23 @@ namespace Belvivex.App.Forms.acc
                     rules: rules,
                     fallbackAction: null,
                     extraMessage:
-                        $"نوع ایجاد سند: {TxtAccDocCode.Text} " +
+                        $"نوع ایجاد سند: {_tbDocNumCode.Text} " +
                         $"شماره سند: {typeId} " +
-                        $"تاریخ سند: {MskDocDate.Text} " +
-                        $"تعداد شماره حساب ها: {_accDocDetails.Count} " +
+                        $"تاریخ سند: {_maskedTextDate.Text} " +
+                        $"تعداد شماره حساب ها: {_allDetails.Count} " +
                         $"میزان بدهکار: {doctotalDebit} " +
                         $"میزان بستانکار: {doctotalCredit} " +
-                        $"نوع عملیات: {_formMode} " +
-                        $"شماره ردیف سند تفصیلی که تغییر شده: {_accDocs?.Id}");
+                        $"نوع عملیات: {_currentMode} " +
+                        $"شماره ردیف سند تفصیلی که تغییر شده: {_currentDocument?.Id}");
 
                 return false;
             }
             catch (Exception exc)
             {
-                await transaction.RollbackAsync(_cancellationSource.Token);
+                await transaction.RollbackAsync(_search.Token);
 
                 // The document code is appended so the log entry identifies the voucher.
-                AppLogger.LogError(exc, msg.DBException.AccountingDoc + TxtAccDocCode.Text);
+                AppLogger.LogError(exc, msg.DBException.AccountingDoc + _tbDocNumCode.Text);
 
                 // No message box is shown if the form was disposed while saving.
                 if (!this.IsDisposed)

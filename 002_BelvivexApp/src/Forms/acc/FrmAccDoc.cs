@@ -2,14 +2,12 @@ using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Modules.ImportModule.Helpers;
-using Belvivex.App.Services.Implementations;
 using Belvivex.App.Utilities.DataGridViewExport;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Models.ViewModels;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using QuestPDF.Fluent;
@@ -31,7 +29,7 @@ namespace Belvivex.App.Forms.acc
     public partial class FrmAccDoc : BaseForm
     {
         #region Fields & Properties
-        private AppEnums.FormMode _currentMode = AppEnums.FormMode.Add;
+        private AppEnums.FormMode _currentMode = AppEnums.FormMode.New;
         private readonly IDbContextFactory<DBContext> _dbContextFactory;
         private readonly long _documentId;
         private Belvivex.Core.Data.Models.AccDocs? _currentDocument;
@@ -113,16 +111,24 @@ namespace Belvivex.App.Forms.acc
 
             BindUIEvents();
 
+            await InitializeToolbarAsync();
+
             // Mode/id pairs that do not agree (Add with an id, or a non-Add mode without one) go
             // to CheckMode. Every other combination goes to LoadFormData.
-            if ((_documentId == 0 && _currentMode != AppEnums.FormMode.Add) ||
-                 (_documentId > 0 && _currentMode == AppEnums.FormMode.Add))
+            if ((_documentId == 0 && _currentMode != AppEnums.FormMode.New) ||
+                 (_documentId > 0 && _currentMode == AppEnums.FormMode.New))
             {
                 await CheckMode(_currentMode);
             }
+            else if (_documentId > 0)
+            {
+                await LoadDocumentAsync(_documentId);
+            }
             else
             {
-                await LoadFormData(_documentId);
+                // A new document: there is nothing to load (LoadDocumentAsync reports id 0 as not found).
+                await LoadDefaultDataAsync();
+                DocumentFinancialCalculations();
             }
         }
         /// <summary>
@@ -134,7 +140,7 @@ namespace Belvivex.App.Forms.acc
             using (var context = await _dbContextFactory.CreateDbContextAsync())
             {
                 bool editAllowed = await context.UsersAccess
-                    .AnyAsync(s => s.UserId == Session.User!.Id && s.ChartOfAccountId == _documentId && s.ReadAllowed);
+                    .AnyAsync(s => s.UserId == Session.Current.UserId && s.ChartOfAccountId == _documentId && s.ReadAllowed);
 
                 if (!editAllowed)
                 {
@@ -254,6 +260,7 @@ namespace Belvivex.App.Forms.acc
             _dataGridViewDetails.Columns.AddRange(_columns);
             return Task.CompletedTask;
         }
+#if DUPLICATE_MEMBER // taken out: LoadFormData is the same job as LoadDocumentAsync (FrmAccDoc.7.cs, kept), written against AccDocs members the model does not have (Date, Code, Details, NeedFixingDoc)
         /// <summary>
         /// A document with this id must exist; FirstAsync throws InvalidOperationException
         /// otherwise.
@@ -317,6 +324,7 @@ namespace Belvivex.App.Forms.acc
             }
         }
 
+#endif
         #endregion
 
         // ---------------------------------------------------
@@ -585,6 +593,7 @@ namespace Belvivex.App.Forms.acc
         // ---------------------------------------------------
         // MARK: DataGridView Events
         #region DataGridView Events                  
+#if DUPLICATE_MEMBER // taken out: the same job as CreateDetailViewModelAsync (FrmAccDoc.9.cs, kept), which looks each account up in its own table
         private async Task<AccDocDetailViewModel?> CreateDetailViewModel(Belvivex.Core.Data.Models.AccDocDetails detail)
         {
             // Unlike LoadFormData, this copies Id from the entity and resolves names through
@@ -616,6 +625,7 @@ namespace Belvivex.App.Forms.acc
             }
         }
 
+#endif
         /// <summary>
         /// Edits are ignored in View mode, for header or out-of-range rows, and for any column
         /// other than Debit, Credit and Description.
@@ -774,6 +784,7 @@ namespace Belvivex.App.Forms.acc
 
         // MARK: Save
         // ---------------------------------------------------
+#if DUPLICATE_MEMBER // taken out: SaveOperationAsync/SaveDetaileOperation are the same job as SaveAsync (FrmAccDoc.Save.cs, kept), written against AccDocs members the model does not have
         #region SaveOperations
         private async Task<bool> SaveOperationAsync()
         {
@@ -852,7 +863,7 @@ namespace Belvivex.App.Forms.acc
 
                 AccDocs documentToSave;
 
-                if (_currentMode == AppEnums.FormMode.Add)
+                if (_currentMode == AppEnums.FormMode.New)
                 {
                     documentToSave = new AccDocs();
                     _currentDocument = documentToSave;
@@ -951,7 +962,7 @@ namespace Belvivex.App.Forms.acc
                 // with the document already stored.
                 await UpdateAccountTrafficStats(context2, documentToSave.Details);
 
-                string notificationMessage = _currentMode == AppEnums.FormMode.Add
+                string notificationMessage = _currentMode == AppEnums.FormMode.New
                         ? string.Format(AppStrings.StatusOpSuccess_DocNew_Text, documentToSave.Code)
                         : string.Format(AppStrings.StatusOpSuccess_DocUpdate_Text, documentToSave.Code);
 
@@ -995,6 +1006,7 @@ namespace Belvivex.App.Forms.acc
         #endregion
 
 
+#endif
         // MARK: BackToForm
         // ---------------------------------------------------
         #region BackToForm

@@ -2,7 +2,6 @@ using Belvivex.App.Services.ops;
 using Belvivex.App.ViewModels.Acc;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Dtos;
-using Belvivex.App.Modules.PrintModule.Constants;
 using Belvivex.App.Modules.PrintModule.Forms;
 using Belvivex.App.Modules.PrintModule.Services;
 using Belvivex.App.Modules.PrintModule.Utilities;
@@ -544,7 +543,7 @@ namespace Belvivex.App.Forms.acc
         private void OpenAddForm()
         {
             // Id 0 together with Add mode opens an empty voucher.
-            var form = new FrmAccDoc(_dbContextFactory, AppEnums.FormMode.Add, 0);
+            var form = new FrmAccDoc(_dbContextFactory, AppEnums.FormMode.New, 0);
 
             form.FormClosed += (_, _) => EventHandlerExtensions.RunSafe(ReloadAsync);
 

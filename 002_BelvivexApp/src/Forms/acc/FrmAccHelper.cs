@@ -130,7 +130,7 @@ namespace Belvivex.App.Forms.acc
 
             // Read mode does not hide the selector buttons. The card, department, project, date
             // and reason handlers each return early when the mode is Read.
-            if (_mode == FormMode.Read)
+            if (_mode == FormMode.View)
             {
                 txtDocDate.ReadOnly = true;
                 txtAmount.ReadOnly = true;
@@ -174,8 +174,8 @@ namespace Belvivex.App.Forms.acc
             string title = _mode switch
             {
                 FormMode.New => "ثبت سند حسابداری (پنل تخصصی)",
-                FormMode.Update => "ویرایش سند حسابداری",
-                FormMode.Read => "مشاهده سند حسابداری",
+                FormMode.Edit => "ویرایش سند حسابداری",
+                FormMode.View => "مشاهده سند حسابداری",
                 _ => "سند حسابداری"
             };
             this.Text = title;
@@ -188,7 +188,7 @@ namespace Belvivex.App.Forms.acc
             await using var db = await _dbContextFactory.CreateDbContextAsync();
             // The serial number is requested per voucher type, passed as the type id in text form.
             // A new context is created for each call.
-            txtDocNo.Text = await SerialNumberGenerator.GetNextNumberAsync(db, EntityType.AccHelperDoc, _accDocTypeId.ToString());
+            txtDocNo.Text = await SerialNumberGenerator.GetNextNumberAsync(db, EntityType.AccHelperDocs, _accDocTypeId.ToString());
         }
 
         // ============================================================
@@ -453,7 +453,7 @@ namespace Belvivex.App.Forms.acc
 
         private void BtnSelectCard_Click(object? sender, EventArgs e)
         {
-            if (_mode == FormMode.Read) return;
+            if (_mode == FormMode.View) return;
 
             var selectButton = (Button)sender!;
             // The side is decided by reference comparison with btnCardDebt. Any other sender is
@@ -534,7 +534,7 @@ namespace Belvivex.App.Forms.acc
         // ============================================================
         private async Task SelectDeptAsync()
         {
-            if (_mode == FormMode.Read) return;
+            if (_mode == FormMode.View) return;
 
             await using var db = await _dbContextFactory.CreateDbContextAsync();
             var selected = await SelectorService.ShowSelectorAsync<DepartmentAccounts>(db,
@@ -568,7 +568,7 @@ namespace Belvivex.App.Forms.acc
 
         private async Task SelectProjectAsync()
         {
-            if (_mode == FormMode.Read) return;
+            if (_mode == FormMode.View) return;
 
             await using var db = await _dbContextFactory.CreateDbContextAsync();
             var selected = await SelectorService.ShowSelectorAsync<ProjectAccounts>(db,
@@ -596,7 +596,7 @@ namespace Belvivex.App.Forms.acc
 
         private void BtnDocDateSelector_Click(object? sender, EventArgs e)
         {
-            if (_mode == FormMode.Read) return;
+            if (_mode == FormMode.View) return;
 
             FrmPersianDatePicker.ShowDatePicker(txtDocDate, date =>
             {
@@ -612,7 +612,7 @@ namespace Belvivex.App.Forms.acc
 
         private async Task ShowPreviousReasonsAsync()
         {
-            if (_mode == FormMode.Read) return;
+            if (_mode == FormMode.View) return;
 
             try
             {
@@ -799,7 +799,7 @@ namespace Belvivex.App.Forms.acc
                     CustomMessageBox.Show(message, "موفقیت", MessageBoxButtons.OK, MessageBoxIcon.Information, 3000);
                     // The mode switches to Update and the form is locked before closing.
                     // DialogResult OK tells the caller that a save happened.
-                    _mode = FormMode.Update;
+                    _mode = FormMode.Edit;
                     _userHasChanges = false;
                     SetReadOnlyMode();
                     this.DialogResult = DialogResult.OK;
@@ -875,7 +875,7 @@ namespace Belvivex.App.Forms.acc
         {
             // The confirmation is asked only when there are unsaved edits outside Read mode.
             // Otherwise the form closes at once with Cancel.
-            if (_userHasChanges && _mode != FormMode.Read &&
+            if (_userHasChanges && _mode != FormMode.View &&
                 !DialogHelper.ShowQuestion("آیا از بستن فرم اطمینان دارید؟", "تایید"))
                 return;
 

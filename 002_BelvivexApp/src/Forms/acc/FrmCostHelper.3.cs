@@ -1,9 +1,7 @@
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Common.Selector;
-using Belvivex.App.Forms.System;
+using Belvivex.App.Lang;
 using Belvivex.App.Services.acc;
-using Belvivex.App.Services.User;
-using Belvivex.App.Stores;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Constants;

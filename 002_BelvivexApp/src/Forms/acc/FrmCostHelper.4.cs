@@ -1,17 +1,9 @@
 using Belvivex.App.Forms.acc.AccountigSelector;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Crm;
-using Belvivex.App.Forms.Crm.Finder;
-using Belvivex.App.Forms.Hr.SubForms;
-using Belvivex.App.Forms.Stock.Finder;
-using Belvivex.App.Penal.Forms.Crm.Finder;
 using Belvivex.App.Services;
-using Belvivex.App.Services.Accounting;
 using Belvivex.App.Services.acc;
-using Belvivex.App.Services.Common;
-using Belvivex.App.Services.Crm;
 using Belvivex.App.Utilities.Helpers;
-using Belvivex.App.Utilities.Reports;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;

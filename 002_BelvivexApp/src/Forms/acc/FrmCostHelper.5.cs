@@ -1,14 +1,11 @@
 using Belvivex.App.Forms.acc;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Services.acc;
-using Belvivex.App.Services.Security;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Cache;
 using Belvivex.App.Utilities.Helpers;
-using Belvivex.App.Utilities.Providers;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Models;
 using Microsoft.EntityFrameworkCore;
 using System;
 using System.Collections.Generic;

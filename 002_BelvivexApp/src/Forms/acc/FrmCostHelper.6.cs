@@ -1,16 +1,11 @@
 using System.Drawing;
 using System.Windows.Forms;
 using Belvivex.App.Dtos;
-using Belvivex.App.Dtos.Acc;
-using Belvivex.App.Dtos.Common;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.core;
-using Belvivex.App.Services.Acc;
 using Belvivex.App.Utilities.Ops;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Interface;
 using Microsoft.EntityFrameworkCore;
 
 namespace Belvivex.App.Forms.acc
@@ -75,7 +70,7 @@ namespace Belvivex.App.Forms.acc
             var savedCashDeskId = cashDeskId;
             var savedCashDeskText = txtCashDesk.Text;
             currentDocument = null;
-            mode = Core.Constants.AppEnums.FormMode.Add;
+            mode = Core.Constants.AppEnums.FormMode.New;
             documentId = 0;
             headerId = 0;
             detailId = 0;

@@ -13,7 +13,7 @@ namespace Belvivex.App.Forms.acc
         // Services
         private readonly IAccountingHelperService _service;
         private readonly IDbContextFactory<Belvivex.Core.Data.DBContext> _dbContextFactory;
-        private AppEnums.FormMode _currentFormMode = AppEnums.FormMode.NewRecord;
+        private AppEnums.FormMode _currentFormMode = AppEnums.FormMode.New;
         
         // Form State
         private AccHelperDocs? _currentDocument = null;
@@ -83,7 +83,7 @@ namespace Belvivex.App.Forms.acc
         public FrmCostHelper(
             IDbContextFactory<Belvivex.Core.Data.DBContext> dbContextFactory,
             IAccountingHelperService service,
-            AppEnums.FormMode mode = AppEnums.FormMode.NewRecord,
+            AppEnums.FormMode mode = AppEnums.FormMode.New,
             long documentId = 0)
         {
             InitializeComponent();
@@ -185,7 +185,7 @@ namespace Belvivex.App.Forms.acc
             
             switch (_currentFormMode)
             {
-                case AppEnums.FormMode.NewRecord:
+                case AppEnums.FormMode.New:
                     formText = AccountLanguage.CostHelper_NewPayment();
                     break;
                 case AppEnums.FormMode.Edit:

@@ -1,4 +1,3 @@
-using Belvivex.App.Contracts.acc;
 using Belvivex.App.Dtos;
 using Belvivex.App.Utilities.Cache;
 using Belvivex.Core.Constants;
@@ -93,8 +92,8 @@ public class AccDocDetailGenerator : IAccDocDetailGenerator
     // gives 0 and an empty result.
     var configTypeId = configs.FirstOrDefault()?.AccDocTypeId ?? 0;
     var isBankChargeOrProfit =
-        configTypeId == AccDocTypeCache.TryGetId(AppEnums.SystemDocType.SD16) ||
-        configTypeId == AccDocTypeCache.TryGetId(AppEnums.SystemDocType.SD17);
+        configTypeId == AccDocTypeCache.TryGetId(AppEnums.SystemDocType.BankExpense) ||
+        configTypeId == AccDocTypeCache.TryGetId(AppEnums.SystemDocType.BankInterestIncome);
 
     foreach (var config in configs)
     {

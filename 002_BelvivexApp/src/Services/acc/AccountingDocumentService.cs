@@ -2,10 +2,9 @@ using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Dtos;
 using Belvivex.App.Utilities.Cache;
 using Belvivex.App.Utilities.Helpers;
-using Belvivex.Core.Constants.AppEnums;
+using static Belvivex.Core.Constants.AppEnums;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Interfaces.Services;
 
 namespace Belvivex.App.Services.acc
 {
@@ -38,7 +37,7 @@ namespace Belvivex.App.Services.acc
         /// <param name="sourceParams">پارامترهای منبع برای تولید جزئیات</param>
         /// <param name="isAutoIssued">آیا سند به صورت خودکار صادر شده است؟</param>
         /// <returns>سند حسابداری ایجاد شده</returns>
-        public async Task<(bool Success, AccDocs? AccDoc, string Message)> CreateDocumentAsync(
+        public async Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreateDocumentAsync(
             DBContext context,
             long accDocTypeId,
             long sourceId,
@@ -138,7 +137,7 @@ namespace Belvivex.App.Services.acc
         /// <param name="accDocTypeId">شناسه نوع سند حسابداری</param>
         /// <param name="sourceId">شناسه منبع سند</param>
         /// <returns>نتیجه عملیات حذف</returns>
-        public async Task<(bool Success, string Message)> DeleteDocumentAsync(
+        public async Task<(bool Success, string ErrorMessage)> DeleteDocumentAsync(
             DBContext context,
             long accDocTypeId,
             long sourceId)
@@ -193,7 +192,7 @@ namespace Belvivex.App.Services.acc
         /// <summary>
         /// ایجاد سند حسابداری فاکتور فروش
         /// </summary>
-        public async Task<(bool Success, AccDocs? AccDoc, string Message)> CreateSalesInvoiceDocumentAsync(
+        public async Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreateSalesInvoiceDocumentAsync(
             DBContext context,
             Invoices invoice)
         {
@@ -203,7 +202,7 @@ namespace Belvivex.App.Services.acc
             // The invoice, return and cheque wrappers all mark the voucher as auto-issued.
             return await CreateDocumentAsync(
                 context,
-                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.IssuedInvoice),
+                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.SalesInvoice),
                 invoice.Id,
                 invoice.DocDate,
                 "فاکتور فروش " + invoice.DocNo,
@@ -215,14 +214,14 @@ namespace Belvivex.App.Services.acc
         /// <summary>
         /// ایجاد سند حسابداری فاکتور خرید
         /// </summary>
-        public async Task<(bool Success, AccDocs? AccDoc, string Message)> CreatePurchaseInvoiceDocumentAsync(
+        public async Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreatePurchaseInvoiceDocumentAsync(
             DBContext context,
             Invoices invoice)
         {
             var sourceParams = AccDocSourceParams.CreateFromInvoice(invoice);
             return await CreateDocumentAsync(
                 context,
-                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.InbondInvoice),
+                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.PurchaseInvoice),
                 invoice.Id,
                 invoice.DocDate,
                 "فاکتور خرید " + invoice.DocNo,
@@ -234,14 +233,14 @@ namespace Belvivex.App.Services.acc
         /// <summary>
         /// ایجاد سند حسابداری برگشت فروش
         /// </summary>
-        public async Task<(bool Success, AccDocs? AccDoc, string Message)> CreateSalesReturnDocumentAsync(
+        public async Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreateSalesReturnDocumentAsync(
             DBContext context,
             Invoices invoice)
         {
             var sourceParams = AccDocSourceParams.CreateFromInvoice(invoice);
             return await CreateDocumentAsync(
                 context,
-                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.IssuedReturn),
+                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.SalesReturnInvoice),
                 invoice.Id,
                 invoice.DocDate,
                 "برگشت فروش " + invoice.DocNo,
@@ -253,14 +252,14 @@ namespace Belvivex.App.Services.acc
         /// <summary>
         /// ایجاد سند حسابداری برگشت خرید
         /// </summary>
-        public async Task<(bool Success, AccDocs? AccDoc, string Message)> CreatePurchaseReturnDocumentAsync(
+        public async Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreatePurchaseReturnDocumentAsync(
             DBContext context,
             Invoices invoice)
         {
             var sourceParams = AccDocSourceParams.CreateFromInvoice(invoice);
             return await CreateDocumentAsync(
                 context,
-                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.InbondReturn),
+                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.PurchaseReturnInvoice),
                 invoice.Id,
                 invoice.DocDate,
                 "برگشت خرید " + invoice.DocNo,
@@ -272,7 +271,7 @@ namespace Belvivex.App.Services.acc
         /// <summary>
         /// ایجاد سند حسابداری حواله دریافت
         /// </summary>
-        public async Task<(bool Success, AccDocs? AccDoc, string Message)> CreateCheckPayDocumentAsync(
+        public async Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreateCheckPayDocumentAsync(
             DBContext context,
             CheckPays checkPay,
             DateTime docDate)
@@ -283,7 +282,7 @@ namespace Belvivex.App.Services.acc
             bool isWalletTransfer = checkPay.CheckTypeId == 2; // CheckType: 2 = واریز نقد حواله‌ و واریز نقد کیف پولی
             return await CreateDocumentAsync(
                 context,
-                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.Remittance),
+                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.CheckPayIssued),
                 checkPay.Id,
                 docDate,
                 isWalletTransfer
@@ -298,7 +297,7 @@ namespace Belvivex.App.Services.acc
         /// This creates the settlement voucher for a remittance, keyed by the CheckPays Id, using
         /// the PassedInterim doc type.
         /// </summary>
-        public async Task<(bool Success, AccDocs? AccDoc, string Message)> CreateCheckPayPassedDocumentAsync(
+        public async Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreateCheckPayPassedDocumentAsync(
             DBContext context,
             CheckPays checkPay,
             long bankFloatAccountId,
@@ -310,7 +309,7 @@ namespace Belvivex.App.Services.acc
             var sourceParams = AccDocSourceParams.CreateFromCheckPayPassed(checkPay, bankFloatAccountId, completionAmount);
             return await CreateDocumentAsync(
                 context,
-                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.PassedInterim),
+                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.CheckPayPassed),
                 checkPay.Id,
                 docDate,
                 $"تسویه وجه حواله شماره {checkPay.CheckPage?.PageSerialNo} تاریخ {DateTimeHelper.ToPersianDate(checkPay.DocDate)}",
@@ -323,7 +322,7 @@ namespace Belvivex.App.Services.acc
         /// This creates the return voucher for a remittance for its full Amount, using the
         /// RemittanceReturn doc type.
         /// </summary>
-        public async Task<(bool Success, AccDocs? AccDoc, string Message)> CreateCheckPayReturnedDocumentAsync(
+        public async Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreateCheckPayReturnedDocumentAsync(
             DBContext context,
             CheckPays checkPay,
             DateTime docDate)
@@ -336,7 +335,7 @@ namespace Belvivex.App.Services.acc
             var sourceParams = AccDocSourceParams.CreateFromCheckPayReturned(checkPay, returnAmount);
             return await CreateDocumentAsync(
                 context,
-                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.RemittanceReturn),
+                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.CheckPayReturned),
                 checkPay.Id,
                 docDate,
                 $"عودت وجه حواله شماره {checkPay.CheckPage?.PageSerialNo}-{returnReason}",
@@ -348,7 +347,7 @@ namespace Belvivex.App.Services.acc
         /// <summary>
         /// ایجاد سند حسابداری وصول چک
         /// </summary>
-        public async Task<(bool Success, AccDocs? AccDoc, string Message)> CreateCheckRecBankCollectedDocumentAsync(
+        public async Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreateCheckRecBankCollectedDocumentAsync(
             DBContext context,
             CheckRecs checkRec,
             long bankFloatAccountId,
@@ -359,7 +358,7 @@ namespace Belvivex.App.Services.acc
             var sourceParams = AccDocSourceParams.CreateFromCheckRecBankCollected(checkRec, bankFloatAccountId);
             return await CreateDocumentAsync(
                 context,
-                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.CheckCollected),
+                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.CheckRecBankCollected),
                 checkRec.Id,
                 docDate,
                 $"وصول چک شماره {checkRec.SerialNumber} بانک {checkRec.BankName} شعبه {checkRec.BranchInfo}" +
@@ -372,7 +371,7 @@ namespace Belvivex.App.Services.acc
         /// <summary>
         /// ایجاد سند حسابداری واگذاری چک
         /// </summary>
-        public async Task<(bool Success, AccDocs? AccDoc, string Message)> CreateCheckRecBankDepositedDocumentAsync(
+        public async Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreateCheckRecBankDepositedDocumentAsync(
             DBContext context,
             CheckRecs checkRec,
             string bankFloatAccountName,
@@ -381,7 +380,7 @@ namespace Belvivex.App.Services.acc
             var sourceParams = AccDocSourceParams.CreateFromCheckRecBankDeposited(checkRec);
             return await CreateDocumentAsync(
                 context,
-                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.CheckDeposited),
+                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.CheckRecBankDeposited),
                 checkRec.Id,
                 docDate,
                 $"واگذاری چک شماره {checkRec.SerialNumber} بانک {checkRec.BankName} شعبه {checkRec.BranchInfo}" +
@@ -394,7 +393,7 @@ namespace Belvivex.App.Services.acc
         /// <summary>
         /// ایجاد سند حسابداری خرج کردن چک
         /// </summary>
-        public async Task<(bool Success, AccDocs? AccDoc, string Message)> CreateCheckRecSpendDocumentAsync(
+        public async Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreateCheckRecSpendDocumentAsync(
             DBContext context,
             CheckRecs checkRec,
             long spentToFloatAccountId,
@@ -403,7 +402,7 @@ namespace Belvivex.App.Services.acc
             var sourceParams = AccDocSourceParams.CreateFromCheckRecSpend(checkRec, spentToFloatAccountId);
             return await CreateDocumentAsync(
                 context,
-                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.CheckSpend),
+                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.CheckRecSpend),
                 checkRec.Id,
                 docDate,
                 $"خرج چک شماره {checkRec.SerialNumber} بانک {checkRec.BankName} شعبه {checkRec.BranchInfo}" +
@@ -416,7 +415,7 @@ namespace Belvivex.App.Services.acc
         /// <summary>
         /// ایجاد سند حسابداری برگشت چک
         /// </summary>
-        public async Task<(bool Success, AccDocs? AccDoc, string Message)> CreateCheckRecBounceDocumentAsync(
+        public async Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreateCheckRecBounceDocumentAsync(
             DBContext context,
             CheckRecs checkRec,
             long currentStatus,
@@ -456,7 +455,7 @@ namespace Belvivex.App.Services.acc
         /// <summary>
         /// ایجاد سند حسابداری وصول دستی چک
         /// </summary>
-        public async Task<(bool Success, AccDocs? AccDoc, string Message)> CreateCheckRecManualCollectedDocumentAsync(
+        public async Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreateCheckRecManualCollectedDocumentAsync(
             DBContext context,
             CheckRecs checkRec,
             string cashDeskName,
@@ -468,7 +467,7 @@ namespace Belvivex.App.Services.acc
             var sourceParams = AccDocSourceParams.CreateFromCheckRecManualCollected(checkRec, cashDeskFloatAccountId);
             return await CreateDocumentAsync(
                 context,
-                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.CheckManualCollected),
+                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.CheckRecManualCollected),
                 checkRec.Id,
                 docDate,
                 $"وصول دستی چک شماره {checkRec.SerialNumber} بانک {checkRec.BankName} شعبه {checkRec.BranchInfo}" +
@@ -481,7 +480,7 @@ namespace Belvivex.App.Services.acc
         /// <summary>
         /// ایجاد سند حسابداری عودت چک
         /// </summary>
-        public async Task<(bool Success, AccDocs? AccDoc, string Message)> CreateCheckRecDocumentAsync(
+        public async Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreateCheckRecDocumentAsync(
             DBContext context,
             CheckRecs checkRec)
         {
@@ -503,7 +502,7 @@ namespace Belvivex.App.Services.acc
 
             return await CreateDocumentAsync(
                 context,
-                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.CheckIdleCancel),
+                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.CheckRecManualReturned),
                 checkRec.Id,
                 checkRec.DocDate,
                 description,
@@ -521,10 +520,10 @@ namespace Belvivex.App.Services.acc
             // CheckCollectedCancel. Any other status also falls back to CheckSpendCancel.
             return currentStatus switch
             {
-                1 => Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.CheckSpendCancel),
-                4 => Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.CheckDepositedCancel),
-                7 => Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.CheckCollectedCancel),
-                _ => Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.CheckSpendCancel)
+                1 => Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.CheckRecSpentReturned),
+                4 => Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.CheckRecBankReturned),
+                7 => Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.CheckRecBankReturned),
+                _ => Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.CheckRecSpentReturned)
             };
         }
     }

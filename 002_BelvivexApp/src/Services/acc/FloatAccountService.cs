@@ -18,7 +18,7 @@ namespace Belvivex.App.Services.acc
         /// <param name="rootCode">کد حساب ریشه</param>
         /// <param name="title">عنوان نمایشی</param> 
         /// <param name="currentCode">کد فعلی</param>  
-        public async Task<(FloatAccountTypes? AccountType, string AccountCode)> SelectAndGenerateCodeAsync(string rootCode, string title  , string? currentCode = null)
+        public async Task<(FloatAccountTypes? SelectedType, string NewCode)> SelectAndGenerateCodeAsync(string rootCode, string title  , string? currentCode = null)
         { 
             using var db = _dbContextFactory.CreateDbContext();
              

@@ -1,8 +1,6 @@
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Utilities.Text;
-using Belvivex.Resources;
 using Microsoft.EntityFrameworkCore;
 
 namespace Belvivex.App.Services.acc
@@ -23,7 +21,7 @@ namespace Belvivex.App.Services.acc
         /// <param name="sourceParams">سایر پارامترها</param>
         /// <param name="isAutoIssued">آیا سند به صورت خودکار صادر شده؟</param>
         /// <returns>سند حسابداری ایجاد شده</returns>
-        Task<(bool Success, AccDocs? Document, string Message)> CreateDocumentAsync(
+        Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreateDocumentAsync(
             DBContext context,
             long accDocTypeId,
             long sourceId,
@@ -35,35 +33,35 @@ namespace Belvivex.App.Services.acc
         /// <summary>
         /// ایجاد سند حسابداری برای فاکتور فروش
         /// </summary>
-        Task<(bool Success, AccDocs? Document, string Message)> CreateSalesInvoiceDocumentAsync(
+        Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreateSalesInvoiceDocumentAsync(
             DBContext context,
             Invoices invoice);
 
         /// <summary>
         /// ایجاد سند حسابداری برای فاکتور خرید
         /// </summary>
-        Task<(bool Success, AccDocs? Document, string Message)> CreatePurchaseInvoiceDocumentAsync(
+        Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreatePurchaseInvoiceDocumentAsync(
             DBContext context,
             Invoices invoice);
 
         /// <summary>
         /// ایجاد سند حسابداری برای برگشت از فروش
         /// </summary>
-        Task<(bool Success, AccDocs? Document, string Message)> CreateSalesReturnDocumentAsync(
+        Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreateSalesReturnDocumentAsync(
             DBContext context,
             Invoices invoice);
 
         /// <summary>
         /// ایجاد سند حسابداری برای برگشت از خرید
         /// </summary>
-        Task<(bool Success, AccDocs? Document, string Message)> CreatePurchaseReturnDocumentAsync(
+        Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreatePurchaseReturnDocumentAsync(
             DBContext context,
             Invoices invoice);
 
         /// <summary>
         /// ایجاد سند حسابداری چک پرداختی
         /// </summary>
-        Task<(bool Success, AccDocs? Document, string Message)> CreateCheckPayDocumentAsync(
+        Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreateCheckPayDocumentAsync(
             DBContext context,
             CheckPays checkPays,
             DateTime docDate);
@@ -72,7 +70,7 @@ namespace Belvivex.App.Services.acc
         /// <summary>
         /// ایجاد سند حسابداری پاس چک پرداختی
         /// </summary>
-        Task<(bool Success, AccDocs? Document, string Message)> CreateCheckPayPassedDocumentAsync(
+        Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreateCheckPayPassedDocumentAsync(
             DBContext context,
             CheckPays checkPay,
             long bankFloatAccountId,
@@ -81,7 +79,7 @@ namespace Belvivex.App.Services.acc
         /// <summary>
         /// ایجاد سند حسابداری برگشت چک پرداختی
         /// </summary>
-        Task<(bool Success, AccDocs? Document, string Message)> CreateCheckPayReturnedDocumentAsync(
+        Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreateCheckPayReturnedDocumentAsync(
             DBContext context,
             CheckPays checkPay,
             DateTime docDate);
@@ -89,7 +87,7 @@ namespace Belvivex.App.Services.acc
         /// <summary>
         /// ایجاد سند حسابداری چک دریافتی
         /// </summary>
-        Task<(bool Success, AccDocs? Document, string Message)> CreateCheckRecDocumentAsync(
+        Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreateCheckRecDocumentAsync(
             DBContext context,
             CheckRecs checkRec);
 
@@ -99,7 +97,7 @@ namespace Belvivex.App.Services.acc
         /// ایجاد سند حسابداری واریز چک دریافتی به بانک
         /// بدهکار: تنخواه بانک | بستانکار: تنخواه مرحله‌ای چک دریافتی
         /// </summary>
-        Task<(bool Success, AccDocs? Document, string Message)> CreateCheckRecBankDepositedDocumentAsync(
+        Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreateCheckRecBankDepositedDocumentAsync(
             DBContext context,
             CheckRecs checkRec,
             string bankFloatAccountName,
@@ -109,7 +107,7 @@ namespace Belvivex.App.Services.acc
         /// ایجاد سند حسابداری خرج چک دریافتی
         /// بدهکار: تنخواه مقصد | بستانکار: تنخواه مرحله‌ای چک دریافتی
         /// </summary>
-        Task<(bool Success, AccDocs? Document, string Message)> CreateCheckRecSpendDocumentAsync(
+        Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreateCheckRecSpendDocumentAsync(
             DBContext context,
             CheckRecs checkRec,
             long spentToFloatAccountId,
@@ -119,7 +117,7 @@ namespace Belvivex.App.Services.acc
         /// ایجاد سند حسابداری برگشت چک دریافتی (برگشت خورده)
         /// معکوس سند واریز/خرج بسته به وضعیت قبلی
         /// </summary>
-        Task<(bool Success, AccDocs? Document, string Message)> CreateCheckRecBounceDocumentAsync(
+        Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreateCheckRecBounceDocumentAsync(
             DBContext context,
             CheckRecs checkRec,
             long currentStatus,
@@ -130,7 +128,7 @@ namespace Belvivex.App.Services.acc
         /// ایجاد سند حسابداری اسناد شده توسط کاربر (وصول توسط طرف حساب)
         /// بدهکار: صندوق نقد | بستانکار: تنخواه پرسنل
         /// </summary>
-        Task<(bool Success, AccDocs? Document, string Message)> CreateCheckRecManualCollectedDocumentAsync(
+        Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreateCheckRecManualCollectedDocumentAsync(
             DBContext context,
             CheckRecs checkRec,
             string cashDeskName,
@@ -141,7 +139,7 @@ namespace Belvivex.App.Services.acc
         /// ایجاد سند حسابداری وصول چک از بانک
         /// بدهکار: تنخواه بانک | بستانکار: تنخواه مرحله‌ای چک دریافتی
         /// </summary>
-        Task<(bool Success, AccDocs? Document, string Message)> CreateCheckRecBankCollectedDocumentAsync(
+        Task<(bool Success, AccDocs? AccDocs, string ErrorMessage)> CreateCheckRecBankCollectedDocumentAsync(
             DBContext context,
             CheckRecs checkRec,
             long bankFloatAccountId,
@@ -152,7 +150,7 @@ namespace Belvivex.App.Services.acc
         /// <summary>
         /// حذف سند حسابداری مرتبط با یک عملیات
         /// </summary>
-        Task<(bool Success, string Message)> DeleteDocumentAsync(
+        Task<(bool Success, string ErrorMessage)> DeleteDocumentAsync(
             DBContext context,
             long accDocTypeId,
             long sourceId);

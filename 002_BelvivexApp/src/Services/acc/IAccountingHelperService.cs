@@ -1,5 +1,3 @@
-using Belvivex.Core.Data.DAL.EF;
-using Belvivex.Core.Data.DAL.L2S;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
 
@@ -45,7 +43,7 @@ namespace Belvivex.App.Services.acc
         /// <param name="departmentIsDebit">آیا گروه هزینه بدهکار است</param>
         /// <param name="projectIsDebit">آیا پروژه بدهکار است</param>
         /// <returns>شناسه سند و موفقیت عملیات</returns>
-        Task<(bool Success, string Message, long? DocId)> SaveDocumentAsync(
+        Task<(bool Success, string Message, long? RefDocId)> SaveDocumentAsync(
             AccHelperDocs helperDoc,
             List<AccountingHelperViewModel> accountingData,
             bool departmentIsDebit = true,

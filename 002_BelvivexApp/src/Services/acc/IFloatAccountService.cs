@@ -1,8 +1,5 @@
 using Belvivex.Core.Constants;
-using Belvivex.Core.Data.DAL.EF;
-using Belvivex.Core.Data.DAL.L2S;
 using Belvivex.Core.Data.Models;
-using Belvivex.Resources;
 using Microsoft.EntityFrameworkCore;
 
 namespace Belvivex.App.Services.acc

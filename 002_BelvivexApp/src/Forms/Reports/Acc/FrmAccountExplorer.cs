@@ -1,7 +1,7 @@
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.App.Controls;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Modules.PrintModule.Services;
 using Belvivex.App.Properties;
@@ -139,7 +139,7 @@ public class FrmAccountExplorer : BaseForm
         tsFromDate.BtnCustom1.Width = 80;
         tsFromDate.BtnCustom1.Text = Localization.LocalizationStrings.GoUp;
         tsFromDate.BtnCustom1.Margin = new Padding(5, 0, 5, 0);
-        tsFromDate.BtnCustom1.BackgroundImage = Resources.Up24x24;
+        tsFromDate.BtnCustom1.BackgroundImage = Properties.Resources.Up24x24;
         tsFromDate.SetToolTip(tsFromDate.BtnCustom1, Localization.LocalizationStrings.DownTooltip);
 
         tsFromDate.AccountTurnoverClicked += (s, e) => EventHandlerExtensions.RunSafe(TsAccountTurnover_Clicked, nameof(TsAccountTurnover_Clicked));
@@ -186,7 +186,7 @@ public class FrmAccountExplorer : BaseForm
         {
             Name = Localization.LocalizationStrings.ActionsColumn,
             HeaderText = Localization.LocalizationStrings.Go_To_Next_Level,
-            Image = Resources.Down16x16,
+            Image = Properties.Resources.Down16x16,
             ImageLayout = DataGridViewImageCellLayout.Normal,
             Width = 35,
             SortMode = DataGridViewColumnSortMode.NotSortable
@@ -447,7 +447,7 @@ public class FrmAccountExplorer : BaseForm
             return;
         }
 
-        e.Value = row.HasChildren ? Resources.GoForward16x16 : Resources.List16x16;
+        e.Value = row.HasChildren ? Properties.Resources.GoForward16x16 : Properties.Resources.List16x16;
     }
 
     private void TsToPDF_Clicked()

@@ -1,5 +1,4 @@
 using Belvivex.App.Controls;
-using Belvivex.App.Core.Helpers;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.acc;
@@ -1040,7 +1039,7 @@ namespace Belvivex.App.Forms.Reports.Acc
         {
             try
             {
-                AppEnums.FormMode mode = AppEnums.FormMode.VIEW;
+                AppEnums.FormMode mode = AppEnums.FormMode.View;
                 // The document opens in view mode as a non-modal window owned by this form.
                 FrmAccDoc frmAccDoc = new(_dbContextFactory, mode, docId);
                 frmAccDoc.FormClosed += FrmAccDoc_FormClosed;

@@ -1,8 +1,7 @@
 using ClosedXML.Excel;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Modules.PrintModule.Services;
-using Belvivex.App.Modules.PrintModule.ViewModels;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.DataGridViewExport;
 using Belvivex.App.Utilities.Helpers;
@@ -340,7 +339,7 @@ public class FrmAccountsBalance : BaseForm
 
             // In Balance mode a missing date becomes DateTime.MinValue or MaxValue, so the single
             // bucket matches every loaded detail.
-            var periodBuckets = period == AppEnums.DatePeriodType.Balance
+            var periodBuckets = period == AppEnums.DatePeriodType.None
                 ? [new PeriodBucket { Label = string.Empty, StartDate = fromDate ?? DateTime.MinValue, EndDate = toDate ?? DateTime.MaxValue, SortOrder = 0 }]
                 : BuildPeriodBuckets(fromDate, toDate, period);
 
@@ -511,7 +510,7 @@ public class FrmAccountsBalance : BaseForm
 
     private string BuildLevelText(int? level, AppEnums.DatePeriodType period)
     {
-        if (period != AppEnums.DatePeriodType.Balance)
+        if (period != AppEnums.DatePeriodType.None)
         {
             return $" · {GetPeriodDisplayName(period)}{SR.Label_BasedView}";
         }
@@ -553,16 +552,16 @@ public class FrmAccountsBalance : BaseForm
     // ── نوع دوره ──
     private AppEnums.DatePeriodType GetSelectedPeriod()
     {
-        if (_toolbar.CmbDatePeriod.SelectedItem == null) return AppEnums.DatePeriodType.Balance;
+        if (_toolbar.CmbDatePeriod.SelectedItem == null) return AppEnums.DatePeriodType.None;
         var text = _toolbar.CmbDatePeriod.SelectedItem.ToString();
         // Matching is done on displayed text, so these labels must all differ. SR.Label_Balance
         // and any unknown text fall through to Balance.
         return text switch
         {
-            var t when t == SR.Label_Daily => AppEnums.DatePeriodType.Daily,
-            var t when t == SR.Label_Monthly => AppEnums.DatePeriodType.Monthly,
-            var t when t == SR.Label_Yearly => AppEnums.DatePeriodType.Yearly,
-            _ => AppEnums.DatePeriodType.Balance
+            var t when t == SR.Label_Daily => AppEnums.DatePeriodType.Month,
+            var t when t == SR.Label_Monthly => AppEnums.DatePeriodType.Season,
+            var t when t == SR.Label_Yearly => AppEnums.DatePeriodType.Year,
+            _ => AppEnums.DatePeriodType.None
         };
     }
 
@@ -577,9 +576,9 @@ public class FrmAccountsBalance : BaseForm
 
     private static string GetPeriodDisplayName(AppEnums.DatePeriodType period) => period switch
     {
-        AppEnums.DatePeriodType.Daily => SR.Label_Daily,
-        AppEnums.DatePeriodType.Monthly => SR.Label_Monthly,
-        AppEnums.DatePeriodType.Yearly => SR.Label_Yearly,
+        AppEnums.DatePeriodType.Month => SR.Label_Daily,
+        AppEnums.DatePeriodType.Season => SR.Label_Monthly,
+        AppEnums.DatePeriodType.Year => SR.Label_Yearly,
         _ => SR.Label_Period
     };
 

@@ -1,7 +1,8 @@
 using System.ComponentModel;
 using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Controls;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
+using Session = Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Modules.PrintModule.Services;
 using Belvivex.App.Utilities;
@@ -9,8 +10,8 @@ using Belvivex.App.Utilities.DataGridViewExport;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Constants;
+using static Belvivex.Core.Constants.AppEnums;
 using Belvivex.Core.Data;
-using ela = Belvivex.App.Utilities.Localization.Jfo3ad2b442b8e;
 
 
 namespace Belvivex.App.Forms.Reports.Acc

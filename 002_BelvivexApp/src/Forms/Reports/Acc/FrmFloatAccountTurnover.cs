@@ -3,7 +3,6 @@ using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.acc.AccountigSelector;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Utilities;
 using Belvivex.App.Modules.PrintModule.Forms;
 using Belvivex.App.Modules.PrintModule.Services;
 using Belvivex.App.Modules.PrintModule.Utilities;

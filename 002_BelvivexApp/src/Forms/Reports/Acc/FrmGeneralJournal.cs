@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Belvivex.App.Controls;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Modules.PrintModule.Services;
 using Belvivex.App.Utilities;
@@ -31,6 +31,7 @@ namespace Belvivex.App.Forms.Reports.Acc
     {
         private readonly IDbContextFactory<DBContext> _dbContextFactory;
         private readonly IReportService _reportService;
+        private readonly GeneralJournalTexts _localizer = new GeneralJournalTexts();
         private SortableBindingList<GeneralJournalViewModel> _documentSource;
         private readonly BindingSource _documentBindingSource;
         private CancellationTokenSource? _cts;
@@ -490,8 +491,8 @@ namespace Belvivex.App.Forms.Reports.Acc
                   // PersianSeasons[2].
                   return datePeriod switch
                   {
-                      DatePeriodType.Day => new { Year = year, Period = month, Label = $"{year}/{month:00}" },
-                      DatePeriodType.Month => new { Year = year, Period = (month - 1) / 3 + 1, Label = $"{year}- {DateTimeHelper.PersianSeasons[(month - 1) / 3]}" },
+                      DatePeriodType.Month => new { Year = year, Period = month, Label = $"{year}/{month:00}" },
+                      DatePeriodType.Season => new { Year = year, Period = (month - 1) / 3 + 1, Label = $"{year}- {DateTimeHelper.PersianSeasons[(month - 1) / 3]}" },
                       DatePeriodType.Year => new { Year = year, Period = 0, Label = $"{year}" },
                       _ => new { Year = year, Period = month, Label = $"{year}/{month:00}" }
                   };
@@ -553,8 +554,8 @@ namespace Belvivex.App.Forms.Reports.Acc
         private string GetDatePeriodName(DatePeriodType level) =>
         level switch
         {
-            DatePeriodType.Day => "روزانه",
-            DatePeriodType.Month => "ماهانه",
+            DatePeriodType.Month => "روزانه",
+            DatePeriodType.Season => "ماهانه",
             DatePeriodType.Year => "سالانه",
             _ => string.Empty
         };
@@ -694,8 +695,8 @@ namespace Belvivex.App.Forms.Reports.Acc
             // map to Day, Month and Year, which group by month, season and year.
             return selectedText switch
             {
-                var x when x == _localizer["M_LblDate"] => DatePeriodType.Day,
-                var x when x == _localizer["M_LblMon"] => DatePeriodType.Month,
+                var x when x == _localizer["M_LblDate"] => DatePeriodType.Month,
+                var x when x == _localizer["M_LblMon"] => DatePeriodType.Season,
                 var x when x == _localizer["M_LblYear"] => DatePeriodType.Year,
                 _ => DatePeriodType.None
             };
@@ -1008,10 +1009,10 @@ namespace Belvivex.App.Forms.Reports.Acc
         {
             switch (type)
             {
-                case DatePeriodType.Day:
+                case DatePeriodType.Month:
                     return DateTimeHelper.GetPersianMonthName(key.Period);
 
-                case DatePeriodType.Month:
+                case DatePeriodType.Season:
                     return DateTimeHelper.PersianSeasons[key.Period - 1];
 
                 case DatePeriodType.Year:
@@ -1026,10 +1027,10 @@ namespace Belvivex.App.Forms.Reports.Acc
         {
             switch (type)
             {
-                case DatePeriodType.Day:
+                case DatePeriodType.Month:
                     return $"{key.Year}/{key.Period:00}";
 
-                case DatePeriodType.Month:
+                case DatePeriodType.Season:
                     return $"{key.Year}/{key.Period}";
 
                 case DatePeriodType.Year:
@@ -1049,10 +1050,10 @@ namespace Belvivex.App.Forms.Reports.Acc
         {
             switch (type)
             {
-                case DatePeriodType.Day:
+                case DatePeriodType.Month:
                     return key.Year * 100 + key.Period;
 
-                case DatePeriodType.Month:
+                case DatePeriodType.Season:
                     return key.Year * 10 + key.Period;
 
                 case DatePeriodType.Year:

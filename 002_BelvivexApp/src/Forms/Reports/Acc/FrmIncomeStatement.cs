@@ -234,11 +234,11 @@ namespace Belvivex.App.Forms.Reports.Acc
                 // the grid's default colour.
                 switch (rec.StatementType)
                 {
-                    case IncomeStatementType.Income:
+                    case IncomeStatementType.Revenue:
                         grid.Rows[e.RowIndex].DefaultCellStyle.BackColor = Session.CurrentTheme.SuccessBackColor;
                         break;
                     case IncomeStatementType.Expense:
-                    case IncomeStatementType.Cost:
+                    case IncomeStatementType.CostOfSales:
                         grid.Rows[e.RowIndex].DefaultCellStyle.BackColor = Session.CurrentTheme.WarningBackColor;
                         break;
                     default:
@@ -436,9 +436,9 @@ namespace Belvivex.App.Forms.Reports.Acc
                     .ToList();
             }
 
-            var income = allNodes.Where(x => x.StatementType == IncomeStatementType.Income).ToList();
+            var income = allNodes.Where(x => x.StatementType == IncomeStatementType.Revenue).ToList();
 
-            var cost = allNodes.Where(x => x.StatementType == IncomeStatementType.Cost).ToList();
+            var cost = allNodes.Where(x => x.StatementType == IncomeStatementType.CostOfSales).ToList();
 
             var expense = allNodes.Where(x => x.StatementType == IncomeStatementType.Expense).ToList();
 
@@ -457,7 +457,7 @@ namespace Belvivex.App.Forms.Reports.Acc
 
             // اضافه کردن ردیف‌های خلاصه
 
-            int lastIncomeIndex = display.FindLastIndex(x => x.StatementType == IncomeStatementType.Income && x.RowType == RowType.Normal);
+            int lastIncomeIndex = display.FindLastIndex(x => x.StatementType == IncomeStatementType.Revenue && x.RowType == RowType.Normal);
             if (lastIncomeIndex >= 0)
             {
                 // The absolute value is stored and the sign becomes the label: income ≥ 0 is shown
@@ -466,19 +466,19 @@ namespace Belvivex.App.Forms.Reports.Acc
                     $"{ProjectTitles.IincomeTotal}{Math.Abs(totalIncome):N0}",
                     Math.Abs(totalIncome),
                     totalIncome >= decimal.Zero ? ProjectTitles.Debit : ProjectTitles.Credit,
-                    IncomeStatementType.Income));
+                    IncomeStatementType.Revenue));
                 display.Insert(lastIncomeIndex + 2, CreateSpaceRow());
 
             }
 
-            int lastCostIndex = display.FindLastIndex(x => x.StatementType == IncomeStatementType.Cost && x.RowType == RowType.Normal);
+            int lastCostIndex = display.FindLastIndex(x => x.StatementType == IncomeStatementType.CostOfSales && x.RowType == RowType.Normal);
             if (lastCostIndex >= 0)
             {
                 display.Insert(lastCostIndex + 1, CreateSummaryRow(
                     $"{ProjectTitles.CostTotal}{Math.Abs(totalCost):N0}",
                     Math.Abs(totalCost),
                     totalCost >= decimal.Zero ? ProjectTitles.Credit : ProjectTitles.Debit,
-                    IncomeStatementType.Cost));
+                    IncomeStatementType.CostOfSales));
                 display.Insert(lastCostIndex + 2, CreateSpaceRow());
             }
 
@@ -501,8 +501,8 @@ namespace Belvivex.App.Forms.Reports.Acc
         private void AddIncomeStatementFinalTotal(List<IncomeStatementViewModel> display)
         {
             // ردیف‌های جمع هر بخش
-            var netIncome = display.FirstOrDefault(x => x.RowType == RowType.Summary && x.StatementType == IncomeStatementType.Income);
-            var totalCost = display.FirstOrDefault(x => x.RowType == RowType.Summary && x.StatementType == IncomeStatementType.Cost);
+            var netIncome = display.FirstOrDefault(x => x.RowType == RowType.Summary && x.StatementType == IncomeStatementType.Revenue);
+            var totalCost = display.FirstOrDefault(x => x.RowType == RowType.Summary && x.StatementType == IncomeStatementType.CostOfSales);
             var totalExpense = display.FirstOrDefault(x => x.RowType == RowType.Summary && x.StatementType == IncomeStatementType.Expense);
 
             var netbalance = netIncome?.Balance ?? 0;
@@ -517,7 +517,7 @@ namespace Belvivex.App.Forms.Reports.Acc
                                    (x.RowType == RowType.Summary && (x.Name?.Contains(ProjectTitles.IncomeStatementTotal) ?? false)));
 
             // پیدا کردن موقعیت جمع بهای تمام شده
-            var costIndex = display.FindIndex(x => x.RowType == RowType.Summary && x.StatementType == IncomeStatementType.Cost);
+            var costIndex = display.FindIndex(x => x.RowType == RowType.Summary && x.StatementType == IncomeStatementType.CostOfSales);
 
             // The gross row goes directly after the cost summary and ahead of the cost spacer. If
             // there are no cost rows, no gross row is added, but the final row is still appended.
@@ -1018,10 +1018,10 @@ namespace Belvivex.App.Forms.Reports.Acc
         {
             return type switch
             {
-                1 => IncomeStatementType.Income,
-                2 => IncomeStatementType.Cost,
+                1 => IncomeStatementType.Revenue,
+                2 => IncomeStatementType.CostOfSales,
                 3 => IncomeStatementType.Expense,
-                _ => IncomeStatementType.Income
+                _ => IncomeStatementType.Revenue
             };
         }
 
@@ -1076,8 +1076,8 @@ namespace Belvivex.App.Forms.Reports.Acc
         {
             var normalRows = displayRecords.Where(x => x.RowType == RowType.Normal).ToList();
 
-            decimal totalIncome = normalRows.Where(x => x.StatementType == IncomeStatementType.Income).Sum(x => x.Balance);
-            decimal totalCost = normalRows.Where(x => x.StatementType == IncomeStatementType.Cost).Sum(x => x.Balance);
+            decimal totalIncome = normalRows.Where(x => x.StatementType == IncomeStatementType.Revenue).Sum(x => x.Balance);
+            decimal totalCost = normalRows.Where(x => x.StatementType == IncomeStatementType.CostOfSales).Sum(x => x.Balance);
             decimal totalExpense = normalRows.Where(x => x.StatementType == IncomeStatementType.Expense).Sum(x => x.Balance);
 
             decimal grossResult = totalIncome - totalCost;

@@ -36,7 +36,7 @@ public static class PeriodBucketFactory
 
         switch (periodType)
         {
-            case AppEnums.DatePeriodType.ماهانه:
+            case AppEnums.DatePeriodType.Month:
             {
                 var startGregorian = DateTimeHelper.ToGregorianDate($"{year}/{month:D2}/01");
                 // The period ends the day before the next month starts, so varying month lengths
@@ -54,7 +54,7 @@ public static class PeriodBucketFactory
                 };
             }
 
-            case AppEnums.DatePeriodType.فصلی:
+            case AppEnums.DatePeriodType.Season:
             {
                 // e.g. month 7 gives season 3, starting at month 7 and ending the day before month
                 // 10.
@@ -79,7 +79,7 @@ public static class PeriodBucketFactory
                 };
             }
 
-            case AppEnums.DatePeriodType.سالانه:
+            case AppEnums.DatePeriodType.Year:
             {
                 var yearStart = DateTimeHelper.ToGregorianDate($"{year}/01/01");
                 // Ending the day before the next year starts covers leap years without a special

@@ -1,5 +1,6 @@
 using Belvivex.App.Controls;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
+using Session = Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Modules.PrintModule.Services;
 using Belvivex.App.Utilities;

@@ -1,13 +1,11 @@
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using Belvivex.App.Controls;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Reports.Common;
 using Belvivex.App.Modules.PrintModule.Services;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.DataGridViewExport;
-using Belvivex.App.Utilities.FileProcessing;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Utilities.Theming;
@@ -19,6 +17,9 @@ namespace Belvivex.App.Forms.Reports.ProjectDefinitions
 {
     public partial class FrmProjectBalance : BaseForm
     {
+        private const string REPORT_TITLE = "مانده حساب پروژه‌ها";
+        private const string REPORT_CORE_FILENAME = "_ProjectBalance";
+        private const string DATAGRIDVIEW_TOTALS_FONTFAMILYNAME = "Tahoma";
         private readonly IDbContextFactory<DBContext> _dbContextFactory;
         private readonly IReportService _reportService;
 

@@ -22,8 +22,9 @@ public class FrmAccDocType : BaseForm
     public AccDocTypes CreatedDocType { get; private set; }
     private AccDocTypes _docType;
     private AppEnums.FormMode _mode;
+    private readonly AccDocTypeTexts _GlobalLangauge = new AccDocTypeTexts();
     private long _newSortIndex;
-    public FrmAccDocType(IDbContextFactory<DBContext> dbContextFactory, AccDocTypes? docType = null, AppEnums.FormMode mode = AppEnums.FormMode.Add)
+    public FrmAccDocType(IDbContextFactory<DBContext> dbContextFactory, AccDocTypes? docType = null, AppEnums.FormMode mode = AppEnums.FormMode.New)
     {
         InitializeComponent();
 
@@ -41,7 +42,7 @@ public class FrmAccDocType : BaseForm
         ApplyModeUI();
 
         // In Add mode a passed docType is ignored, so the form always starts blank.
-        if (_docType != null && _mode != AppEnums.FormMode.Add)
+        if (_docType != null && _mode != AppEnums.FormMode.New)
             LoadDocTypeData();
         ApplyCurrentTheme();
 
@@ -57,7 +58,7 @@ public class FrmAccDocType : BaseForm
     {
         switch (_mode)
         {
-            case AppEnums.FormMode.Add:
+            case AppEnums.FormMode.New:
                 Text = MessageLanguage.NewFormName;
                 SetReadOnly(false);
                 btnSave.Text = MessageLanguage.Save;
@@ -145,7 +146,7 @@ public class FrmAccDocType : BaseForm
 
     private void FrmAccDocType_Load(object sender, EventArgs e)
     {
-        if(_mode == AppEnums.FormMode.Add)
+        if(_mode == AppEnums.FormMode.New)
         {
             txtCode.Focus();
 
@@ -188,7 +189,7 @@ public class FrmAccDocType : BaseForm
             await SaveNewDocTypeAsync(db);
         }
 
-        await CacheInitializer.RefreshAllAsync(_Session);
+        await CacheInitializer.RefreshAllAsync(Program.ServiceProvider);
         DialogResult = DialogResult.OK;
         Close();
     }

@@ -1,7 +1,5 @@
-using Belvivex.App.Common;
 using Belvivex.App.Controls;
-using Belvivex.App.Dtos.Session;
-using Belvivex.App.Utilities.Constants;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Utilities.DataGridViewExport;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
@@ -14,6 +12,7 @@ using Belvivex.Core.Data.Models;
 using Belvivex.Core.Constants;
 using System.ComponentModel;
 using static Belvivex.Core.Constants.AppEnums;
+using static Belvivex.App.Forms.Acc.AccDefinitions.BaseFields;
 
 namespace Belvivex.App.Forms.Acc.AccDefinitions
 {
@@ -276,7 +275,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
             // Get max sort index
             newDocType.SortIndex = await GetMaxSortIndexAsync();
 
-            using var frm = new FrmAccDocType(dbContextFactory, newDocType, FormMode.Add);
+            using var frm = new FrmAccDocType(dbContextFactory, newDocType, FormMode.New);
             // The list reloads only when the dialog returns OK, and it keeps the current search
             // text.
             if (await frm.ShowDialogAsync() == DialogResult.OK && !this.IsDisposed)

@@ -1,9 +1,5 @@
 using Belvivex.App.Controls;
-using Belvivex.App.Dtos.Common;
-using Belvivex.App.Dtos.Cost;
-using Belvivex.App.Dtos.Gen;
-using Belvivex.App.Dtos.Session;
-using Belvivex.App.Dtos.SysDefs;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.DataGridViewExport;
 using Belvivex.App.Utilities.Helpers;

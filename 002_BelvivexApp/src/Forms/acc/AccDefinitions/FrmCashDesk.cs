@@ -4,7 +4,6 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
 
     using Belvivex.App.Dtos;
     using Belvivex.App.Forms.Common;
-    using Belvivex.App.Forms.Common.Consts;
     using Belvivex.App.Services.acc;
     using Belvivex.App.Utilities.Helpers;
     using Belvivex.App.Utilities.Logger;

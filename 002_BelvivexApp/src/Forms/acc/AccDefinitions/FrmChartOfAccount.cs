@@ -9,10 +9,10 @@ using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Common.Selector;
 using Belvivex.Core.Constants;
-using Belvivex.Core.Constants.AppEnums;
+using static Belvivex.Core.Constants.AppEnums;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Dtos;
 using Belvivex.App.Properties;
 
@@ -1060,7 +1060,7 @@ public class FrmChartOfAccount : BaseForm
         // btnParentSelect
         // 
         btnParentSelect.BackColor = Color.Transparent;
-        btnParentSelect.BackgroundImage = Resources.Wizard24x24;
+        btnParentSelect.BackgroundImage = Properties.Resources.Wizard24x24;
         btnParentSelect.BackgroundImageLayout = ImageLayout.None;
         btnParentSelect.FlatAppearance.BorderSize = 0;
         btnParentSelect.FlatStyle = FlatStyle.Flat;

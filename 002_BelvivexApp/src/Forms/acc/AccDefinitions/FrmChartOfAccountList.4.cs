@@ -3,7 +3,6 @@ using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Acc.AccDocuments;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Utilities.Helpers;

@@ -1,6 +1,6 @@
 using ClosedXML.Excel;
 using Belvivex.App.Controls;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.DataGridViewExport;
@@ -9,7 +9,6 @@ using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Service.Base;
 using Microsoft.EntityFrameworkCore;
 using QuestPDF.Infrastructure;
 using System;

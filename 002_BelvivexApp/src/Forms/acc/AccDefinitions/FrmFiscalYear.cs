@@ -3,17 +3,14 @@ using QuestPDF.Infrastructure;
 using System.Drawing;
 using System.Windows.Forms;
 using Belvivex.App.Controls;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.SubForms;
 using Belvivex.App.Utilities.DataGridViewExport;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Utilities.Theming;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Resources.I18n;
-using Belvivex.App.Controls.Shared;
 
 
 namespace Belvivex.App.Forms.Acc.AccDefinitions;

@@ -10,6 +10,7 @@ using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
+using Logger = Belvivex.App.Utilities.Logger;
 
 namespace Belvivex.App.Forms.Acc.AccDefinitions
 {

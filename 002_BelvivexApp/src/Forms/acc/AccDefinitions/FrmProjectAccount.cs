@@ -1,5 +1,6 @@
 using Belvivex.App.Controls;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
+using Session = Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
@@ -434,6 +435,35 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
                 AppLogger.LogError(ex, "خطا در ذخیره حساب پروژه: " + TxtCode.Text);
                 return false;
             }
+        }
+
+        /// <summary>
+        /// Offers the project types already used by this company's projects and puts the chosen
+        /// one into TxtProjectType. Returns false when none is chosen.
+        /// </summary>
+        private async Task<bool> RunProjectWizardAsync()
+        {
+            using var db = _contextFactory.CreateDbContext();
+            var types = await db.ProjectAccounts
+                .Where(p => p.CompanyId == Session.Current.CompanyId && p.ProjectType != null && p.ProjectType != "")
+                .Select(p => p.ProjectType)
+                .Distinct()
+                .ToListAsync();
+
+            if (types.Count == 0)
+            {
+                CustomMessageBox.Show("هنوز نوع پروژه‌ای ثبت نشده است؛ نوع پروژه را در همین کادر بنویسید.", "نوع پروژه", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                TxtProjectType.ReadOnly = false;
+                TxtProjectType.Focus();
+                return false;
+            }
+
+            var selected = await Belvivex.App.Forms.Common.Selector.SelectorService.ShowSelectorAsync(types, "نوع پروژه", t => t, t => t);
+            if (string.IsNullOrEmpty(selected))
+                return false;
+
+            TxtProjectType.Text = selected;
+            return true;
         }
 
         private void BTCancel_Click(object sender, EventArgs e)

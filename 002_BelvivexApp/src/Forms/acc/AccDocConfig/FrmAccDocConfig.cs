@@ -896,7 +896,7 @@ namespace Belvivex.App.Forms.acc.AccDocConfig
         }
         private void btnAddNewDocType_Click(object? sender, EventArgs e)
         {
-            var frmDocType = new FrmAccDocType(_dbContextFactory, null, Belvivex.Core.Constants.AppEnums.FormMode.InsertDefinition);
+            var frmDocType = new FrmAccDocType(_dbContextFactory, null, Belvivex.Core.Constants.AppEnums.FormMode.New);
             try
             {
                 if (frmDocType.ShowDialog() == DialogResult.OK && frmDocType.CreatedDocType != null)

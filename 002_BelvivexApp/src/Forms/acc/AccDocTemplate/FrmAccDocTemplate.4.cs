@@ -7,17 +7,10 @@ using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.App.Extensions;
-using Belvivex.App.Forms.Acc.ChartOfAccounts;
-using Belvivex.App.Forms.Acc.FloatAccounts;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Services.Interfaces;
-using Belvivex.App.Services.Reports;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.App.Utilities.Security;
 using Belvivex.App.ViewModels.Acc;
-using Belvivex.App.ViewModels.Common.Table;
-using Belvivex.App.ViewModels.Common.UI;
 
 namespace Belvivex.App.Forms.Acc.AccDocTemplate;
 
@@ -68,7 +61,7 @@ public partial class FrmAccDocTemplate : BaseForm
 
     private async Task Delete()
     {
-        if (FormMode == AppEnums.FormMode.Add)
+        if (FormMode == AppEnums.FormMode.New)
         {
             CustomMessageBox.Show(AppStrings.CantDeleteDetailsInAddMode, AppStrings.AttentionTitle, icon: MessageBoxIcon.Warning);
             return;

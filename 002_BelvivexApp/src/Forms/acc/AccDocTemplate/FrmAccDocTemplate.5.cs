@@ -1,10 +1,7 @@
 using System.ComponentModel;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Utilities.ExportData;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.App.Utilities.Rights;
 using Belvivex.App.Utilities.Theming;
-using Belvivex.App.Utilities.Toast;
 using Belvivex.App.ViewModels.Acc;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;

@@ -104,7 +104,7 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
         private async Task LoadDetailsAsync()
         {
             // A template being added has no stored lines to load.
-            if (_formMode == AppEnums.FormMode.Add)
+            if (_formMode == AppEnums.FormMode.New)
                 return;
             await LoadTemplateDetailsAsync(_docTemplate);
         }
@@ -117,7 +117,7 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
         private async Task SetAddDefaultsAsync()
         {
             // Active is preset only for a new template, so editing keeps the stored value.
-            if (_formMode != AppEnums.FormMode.Add)
+            if (_formMode != AppEnums.FormMode.New)
                 return;
             ChkActive.Checked = true;
             await Task.CompletedTask;

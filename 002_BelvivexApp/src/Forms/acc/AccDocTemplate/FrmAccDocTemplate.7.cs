@@ -1,8 +1,5 @@
 using Belvivex.App.Forms.Common;
 using Belvivex.App.ViewModels.Acc;
-using Belvivex.App.ViewModels.Common;
-using Belvivex.Core.Common.Attributes;
-using Belvivex.Core.Common.Enums;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
 using System;

@@ -12,6 +12,7 @@ using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
+using Keys = System.Windows.Forms.Keys;
 
 namespace Belvivex.App.Forms.Acc.AccDocTemplate;
 

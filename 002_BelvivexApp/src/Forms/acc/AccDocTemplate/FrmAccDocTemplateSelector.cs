@@ -3,7 +3,6 @@ using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.Cache;
-using Belvivex.App.Utilities.Constants;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.ViewModels.Acc;

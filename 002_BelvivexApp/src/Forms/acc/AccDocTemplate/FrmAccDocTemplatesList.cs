@@ -7,7 +7,6 @@ using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Cache;
 using Belvivex.App.Utilities.DataGridViewExport;
 using Belvivex.App.Utilities.Helpers;
-using Belvivex.App.Utilities.Interfaces;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Utilities.Theming;
 using Belvivex.App.ViewModels.Acc;
@@ -16,6 +15,7 @@ using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
 using QuestPDF.Infrastructure;
+using Keys = System.Windows.Forms.Keys;
 
 namespace Belvivex.App.Forms.Acc.AccDocTemplate;
 

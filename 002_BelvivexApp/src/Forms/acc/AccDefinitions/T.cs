@@ -1,0 +1,81 @@
+namespace Belvivex.App.Forms.Acc.AccDefinitions;
+
+/// <summary>
+/// Text table of FrmFiscalYear.cs; each entry returns its own name.
+/// </summary>
+internal static class T
+{
+    public static string AddForm => nameof(AddForm);
+    public static string Can2deactive => nameof(Can2deactive);
+    public static string CancelButton => nameof(CancelButton);
+    public static string Change => nameof(Change);
+    public static string ChangeForm1 => nameof(ChangeForm1);
+    public static string Char1 => nameof(Char1);
+    public static string Chars6 => nameof(Chars6);
+    public static string Chars7 => nameof(Chars7);
+    public static string CloseButton => nameof(CloseButton);
+    public static string Code => nameof(Code);
+    public static string CodeLabel => nameof(CodeLabel);
+    public static string DefaultFiscalYearLabel => nameof(DefaultFiscalYearLabel);
+    public static string DeleteSuccessTitle => nameof(DeleteSuccessTitle);
+    public static string Description => nameof(Description);
+    public static string DescriptionLabel => nameof(DescriptionLabel);
+    public static string DirtyMessage => nameof(DirtyMessage);
+    public static string DirtyTitle => nameof(DirtyTitle);
+    public static string EditNeedSelect => nameof(EditNeedSelect);
+    public static string EndDateTitle => nameof(EndDateTitle);
+    public static string ErrorCode2Detail => nameof(ErrorCode2Detail);
+    public static string ErrorCode2Note => nameof(ErrorCode2Note);
+    public static string ErrorDateOverlapDetail => nameof(ErrorDateOverlapDetail);
+    public static string ErrorDateOverlapNote => nameof(ErrorDateOverlapNote);
+    public static string ErrorDeleteDetail => nameof(ErrorDeleteDetail);
+    public static string ErrorExport => nameof(ErrorExport);
+    public static string ErrorNameDetail => nameof(ErrorNameDetail);
+    public static string ErrorNameNote => nameof(ErrorNameNote);
+    public static string ErrorPdfExport => nameof(ErrorPdfExport);
+    public static string ErrorStartDate => nameof(ErrorStartDate);
+    public static string ErrorTitle => nameof(ErrorTitle);
+    public static string FillCode => nameof(FillCode);
+    public static string FillDate => nameof(FillDate);
+    public static string FillName => nameof(FillName);
+    public static string FirstDayOfYearSuffix => nameof(FirstDayOfYearSuffix);
+    public static string FiscalYearNamePrefix => nameof(FiscalYearNamePrefix);
+    public static string FiscalYearReportSuffix => nameof(FiscalYearReportSuffix);
+    public static string FiscalYearsReportTitle => nameof(FiscalYearsReportTitle);
+    public static string GeneralError => nameof(GeneralError);
+    public static string InforTitle => nameof(InforTitle);
+    public static string InsertDateLabel => nameof(InsertDateLabel);
+    public static string InsertServerDateTime2 => nameof(InsertServerDateTime2);
+    public static string InsertedBy => nameof(InsertedBy);
+    public static string InsertedByLabel => nameof(InsertedByLabel);
+    public static string IsActive => nameof(IsActive);
+    public static string IsActiveFalseSuccess => nameof(IsActiveFalseSuccess);
+    public static string IsDefault => nameof(IsDefault);
+    public static string Label1 => nameof(Label1);
+    public static string Label2 => nameof(Label2);
+    public static string LivelySearchTitle => nameof(LivelySearchTitle);
+    public static string Name => nameof(Name);
+    public static string NoRecordsToReport => nameof(NoRecordsToReport);
+    public static string RecordDeletedSuccess => nameof(RecordDeletedSuccess);
+    public static string RecordEditedSuccess => nameof(RecordEditedSuccess);
+    public static string RecordNoRecordFound => nameof(RecordNoRecordFound);
+    public static string RecordRegisteredSuccess => nameof(RecordRegisteredSuccess);
+    public static string Regex4digit => nameof(Regex4digit);
+    public static string RegexPersianLetter => nameof(RegexPersianLetter);
+    public static string RowNumber => nameof(RowNumber);
+    public static string SaveButton => nameof(SaveButton);
+    public static string SaveSuccessTitle => nameof(SaveSuccessTitle);
+    public static string SendSahBOchat => nameof(SendSahBOchat);
+    public static string StartDateTitle => nameof(StartDateTitle);
+    public static string UpdateDateLabel => nameof(UpdateDateLabel);
+    public static string UpdateServerDateTime2 => nameof(UpdateServerDateTime2);
+    public static string UpdateVersion => nameof(UpdateVersion);
+    public static string UpdateVersionLabel => nameof(UpdateVersionLabel);
+    public static string UpdatedBy => nameof(UpdatedBy);
+    public static string UpdatedByLabel => nameof(UpdatedByLabel);
+    public static string WarningTitle => nameof(WarningTitle);
+    public static string XlsxExtension => nameof(XlsxExtension);
+    public static string deleteMessage => nameof(deleteMessage);
+    public static string deleteMessageSentence => nameof(deleteMessageSentence);
+    public static string deleteTitle => nameof(deleteTitle);
+}

@@ -1,0 +1,91 @@
+namespace Belvivex.App.Forms.acc;
+
+/// <summary>
+/// Text table of FrmAccDoc.cs; each entry returns its own name.
+/// </summary>
+internal static class AppStrings
+{
+    public static string AccDocs_Chart_Error_Log => nameof(AccDocs_Chart_Error_Log);
+    public static string AccDocs_Chart_Error_Message => nameof(AccDocs_Chart_Error_Message);
+    public static string AccDocs_ColDescription_DataPropertyName => "Description";
+    public static string AccDocs_ColDescription_HeaderText => nameof(AccDocs_ColDescription_HeaderText);
+    public static string AccDocs_ColDescription_Name => nameof(AccDocs_ColDescription_Name);
+    public static string AccDocs_ColId_DataPropertyName => "SortIndex";
+    public static string AccDocs_ColId_HeaderText => nameof(AccDocs_ColId_HeaderText);
+    public static string AccDocs_ColId_Name => nameof(AccDocs_ColId_Name);
+    public static string AccDocs_ColUiChartAccountName_DataPropertyName => "ChartOfAccountName";
+    public static string AccDocs_ColUiChartAccountName_HeaderText => nameof(AccDocs_ColUiChartAccountName_HeaderText);
+    public static string AccDocs_ColUiChartAccountName_Name => nameof(AccDocs_ColUiChartAccountName_Name);
+    public static string AccDocs_ColUiCredit_DataPropertyName => "Credit";
+    public static string AccDocs_ColUiCredit_HeaderText => nameof(AccDocs_ColUiCredit_HeaderText);
+    public static string AccDocs_ColUiCredit_Name => nameof(AccDocs_ColUiCredit_Name);
+    public static string AccDocs_ColUiDebitCredit_DefaultFormat => "N0";
+    public static string AccDocs_ColUiDebit_DataPropertyName => "Debit";
+    public static string AccDocs_ColUiDebit_HeaderText => nameof(AccDocs_ColUiDebit_HeaderText);
+    public static string AccDocs_ColUiDebit_Name => nameof(AccDocs_ColUiDebit_Name);
+    public static string AccDocs_ColUiDepartmentAccountName_DataPropertyName => "DepartmentAccountName";
+    public static string AccDocs_ColUiDepartmentAccountName_HeaderText => nameof(AccDocs_ColUiDepartmentAccountName_HeaderText);
+    public static string AccDocs_ColUiDepartmentAccountName_Name => nameof(AccDocs_ColUiDepartmentAccountName_Name);
+    public static string AccDocs_ColUiGeneralAccountName_DataPropertyName => "FloatAccountName";
+    public static string AccDocs_ColUiGeneralAccountName_HeaderText => nameof(AccDocs_ColUiGeneralAccountName_HeaderText);
+    public static string AccDocs_ColUiGeneralAccountName_Name => nameof(AccDocs_ColUiGeneralAccountName_Name);
+    public static string AccDocs_ColUiProjectAccountName_DataPropertyName => "ProjectAccountName";
+    public static string AccDocs_ColUiProjectAccountName_HeaderText => nameof(AccDocs_ColUiProjectAccountName_HeaderText);
+    public static string AccDocs_ColUiProjectAccountName_Name => nameof(AccDocs_ColUiProjectAccountName_Name);
+    public static string AccDocs_ConfirmSaveUnbalanced_Message => nameof(AccDocs_ConfirmSaveUnbalanced_Message);
+    public static string AccDocs_CreditLabel_Text => nameof(AccDocs_CreditLabel_Text);
+    public static string AccDocs_ExcelTitle_Title => nameof(AccDocs_ExcelTitle_Title);
+    public static string AccDocs_Excel_Error_Log => nameof(AccDocs_Excel_Error_Log);
+    public static string AccDocs_Excel_Error_Message => nameof(AccDocs_Excel_Error_Message);
+    public static string AccDocs_MsgCannotMoveFiltered_Message => nameof(AccDocs_MsgCannotMoveFiltered_Message);
+    public static string AccDocs_MsgSaveNoCurrentDoc_Message => nameof(AccDocs_MsgSaveNoCurrentDoc_Message);
+    public static string AccDocs_PDFTitle_Title => nameof(AccDocs_PDFTitle_Title);
+    public static string AccDocs_PDF_Error_Log => nameof(AccDocs_PDF_Error_Log);
+    public static string AccDocs_PDF_Error_Message => nameof(AccDocs_PDF_Error_Message);
+    public static string AccDocs_ParseCleanUp_Char => "٬";
+    public static string AccDocs_SaveOperation_Error_Log => nameof(AccDocs_SaveOperation_Error_Log);
+    public static string AccDocs_SaveOperation_Error_Message => nameof(AccDocs_SaveOperation_Error_Message);
+    public static string AccDocs_StatusBalanced_Text => nameof(AccDocs_StatusBalanced_Text);
+    public static string AccDocs_StatusCreditGreater_Text => nameof(AccDocs_StatusCreditGreater_Text);
+    public static string AccDocs_StatusDebitGreater_Text => nameof(AccDocs_StatusDebitGreater_Text);
+    public static string AccDocs_TitleEdit_Title => nameof(AccDocs_TitleEdit_Title);
+    public static string AccDocs_Title_Title => nameof(AccDocs_Title_Title);
+    public static string Buttons_SaveDoc_Text => nameof(Buttons_SaveDoc_Text);
+    public static string Buttons_ViewState_Text => nameof(Buttons_ViewState_Text);
+    public static string Char_BlueRightArrow_String => "➡";
+    public static string Char_CheckMark_String => "✔";
+    /// <summary>The prompt character an unfilled place of the date mask shows (a date still holding it is incomplete).</summary>
+    public static string Char_Slash_String => "_";
+    public static string Char_ThousandsSeparator_Key => ",";
+    public static string Date_LatinDateSeparator_Key => "-";
+    public static string Date_PersianDateSeparator_Key => "/";
+    public static string DocForm_MsgNotFound_Message => nameof(DocForm_MsgNotFound_Message);
+    public static string DocForm_MsgNotFound_Title => nameof(DocForm_MsgNotFound_Title);
+    public static string DocMake_ExcelColCredit_key => nameof(DocMake_ExcelColCredit_key);
+    public static string DocMake_ExcelColDebit_key => nameof(DocMake_ExcelColDebit_key);
+    public static string DocMake_ExcelColDepAccId_key => nameof(DocMake_ExcelColDepAccId_key);
+    public static string DocMake_ExcelColDepAccTitle_key => nameof(DocMake_ExcelColDepAccTitle_key);
+    public static string DocMake_ExcelColDescription_key => nameof(DocMake_ExcelColDescription_key);
+    public static string DocMake_ExcelColFloatAccId_key => nameof(DocMake_ExcelColFloatAccId_key);
+    public static string DocMake_ExcelColFloatAccTitle_key => nameof(DocMake_ExcelColFloatAccTitle_key);
+    public static string DocMake_ExcelColMainAccId_key => nameof(DocMake_ExcelColMainAccId_key);
+    public static string DocMake_ExcelColMainAccTitle_key => nameof(DocMake_ExcelColMainAccTitle_key);
+    public static string DocMake_ExcelColProAccId_key => nameof(DocMake_ExcelColProAccId_key);
+    public static string DocMake_ExcelColProAccTitle_key => nameof(DocMake_ExcelColProAccTitle_key);
+    public static string Error_Generic_Title => nameof(Error_Generic_Title);
+    public static string ExportFormat_Excel_Extension_Key => ".xlsx";
+    public static string NotificationTitle_DocumentSaved_Text => nameof(NotificationTitle_DocumentSaved_Text);
+    public static string Save_Failed_Title => nameof(Save_Failed_Title);
+    public static string StatusOpSuccess_DocNew_Text => nameof(StatusOpSuccess_DocNew_Text);
+    public static string StatusOpSuccess_DocUpdate_Text => nameof(StatusOpSuccess_DocUpdate_Text);
+    public static string TemplateTitle_DateRequired_Text => nameof(TemplateTitle_DateRequired_Text);
+    public static string TemplateTitle_DocNumberRequired_Text => nameof(TemplateTitle_DocNumberRequired_Text);
+    public static string TemplateTitle_NoDocDetails_Text => nameof(TemplateTitle_NoDocDetails_Text);
+    public static string Text_Empty_Placeholder => "";
+    public static string Text_NewlineHash_Marker => "\n";
+    public static string Validation_MissingInfo_Title => nameof(Validation_MissingInfo_Title);
+    public static string Validation_NoDataForChart_Message => nameof(Validation_NoDataForChart_Message);
+    public static string Validation_NoDataForExport_Message => nameof(Validation_NoDataForExport_Message);
+    public static string Validation_Warning_Title => nameof(Validation_Warning_Title);
+    public static string Warning_UnbalancedDocument_Title => nameof(Warning_UnbalancedDocument_Title);
+}
