@@ -1,23 +1,23 @@
 namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements;
 
 /// <summary>
-/// Text table of FrmOverdueInvoices.cs; each entry returns its own name.
+/// Column headers of FrmOverdueInvoices.
 /// </summary>
 internal static class DisplayTexts
 {
-    public const string InvoiceId = nameof(InvoiceId);
-    public const string PersonFloatAccountId = nameof(PersonFloatAccountId);
-    public const string RowNumber = nameof(RowNumber);
-    public const string InvoiceNumber = nameof(InvoiceNumber);
-    public const string InvoiceDate = nameof(InvoiceDate);
-    public const string DaysToMaturity = nameof(DaysToMaturity);
-    public const string PartyCode = nameof(PartyCode);
-    public const string PartyName = nameof(PartyName);
-    public const string MobileNumber = nameof(MobileNumber);
-    public const string Phone = nameof(Phone);
-    public const string InvoiceAmount = nameof(InvoiceAmount);
-    public const string RemainingAmount = nameof(RemainingAmount);
-    public const string SettlementDeadline = nameof(SettlementDeadline);
-    public const string DueDays = nameof(DueDays);
-    public const string Description = nameof(Description);
+    public const string InvoiceId = "شناسه فاکتور";
+    public const string PersonFloatAccountId = "شناسه طرف حساب";
+    public const string RowNumber = "ردیف";
+    public const string InvoiceNumber = "شماره فاکتور";
+    public const string InvoiceDate = "تاریخ فاکتور";
+    public const string DaysToMaturity = "روز از صدور";
+    public const string PartyCode = "کد طرف حساب";
+    public const string PartyName = "نام طرف حساب";
+    public const string MobileNumber = "موبایل";
+    public const string Phone = "تلفن";
+    public const string InvoiceAmount = "مبلغ فاکتور";
+    public const string RemainingAmount = "مانده";
+    public const string SettlementDeadline = "مهلت تسویه";
+    public const string DueDays = "روز تاخیر";
+    public const string Description = "توضیحات";
 }
