@@ -26,8 +26,8 @@ CS="Server=127.0.0.1,5432;Database=$DB;User Id=belvivex;Password=belvivex;TrustS
 
 bash scripts/db.sh
 
-dotnet build scripts/mobile-schema/MobileSchema.csproj -v q -nologo
-dotnet build 001_BelvivexMobileService/Belvivex.MobileService.csproj -v q -nologo
+dotnet build scripts/mobile-schema/MobileSchema.csproj -v q -nologo -clp:ErrorsOnly
+dotnet build 001_BelvivexMobileService/Belvivex.MobileService.csproj -v q -nologo -clp:ErrorsOnly
 dotnet "/tmp/slot-$BUILD_SLOT/bin/MobileSchema/Debug/net10.0/MobileSchema.dll" "$CS"
 
 PORT=${MOBILE_PORT:-$(PGPASSWORD=belvivex psql -h 127.0.0.1 -U belvivex -d "$DB" -tAc \
