@@ -5,9 +5,9 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity;
 /// </summary>
 internal static class Labels
 {
-    public const string DecimalFormat = nameof(DecimalFormat);
+    public const string DecimalFormat = "N0";
     public const string CurrentDebit = nameof(CurrentDebit);
-    public const string DecimalFormatWithComma = nameof(DecimalFormatWithComma);
+    public const string DecimalFormatWithComma = "#,0.##";
     public const string Comma = nameof(Comma);
     public const string FinancialDoc = nameof(FinancialDoc);
     public const string Asset = nameof(Asset);

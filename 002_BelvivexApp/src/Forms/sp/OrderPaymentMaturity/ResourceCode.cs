@@ -22,7 +22,7 @@ internal static class ResourceCode
     public const string SColMaturityDays = nameof(SColMaturityDays);
     public const string FColAmount = nameof(FColAmount);
     public const string SColAmount = nameof(SColAmount);
-    public const string YSzN = nameof(YSzN);
+    public const string YSzN = "N0";
     public const string FColIsActive = nameof(FColIsActive);
     public const string SColIsActive = nameof(SColIsActive);
     public const string FColInsertDate = nameof(FColInsertDate);
@@ -49,8 +49,8 @@ internal static class ResourceCode
     public const string PrintVouchers = nameof(PrintVouchers);
     public const string Refresh = nameof(Refresh);
     public const string SearchMaturity = nameof(SearchMaturity);
-    public const string Calibri = nameof(Calibri);
-    public const string ArialUnicodeMS = nameof(ArialUnicodeMS);
+    public const string Calibri = "Calibri";
+    public const string ArialUnicodeMS = "Arial Unicode MS";
     public const string FColGrid = nameof(FColGrid);
     public const string CmsCell = nameof(CmsCell);
     public const string TsmiCopyRowId = nameof(TsmiCopyRowId);

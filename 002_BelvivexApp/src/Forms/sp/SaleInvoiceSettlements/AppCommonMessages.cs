@@ -11,7 +11,7 @@ internal static class AppCommonMessages
     public const string DocDate = nameof(DocDate);
     public const string PersonFloatAccountName = nameof(PersonFloatAccountName);
     public const string Amount = nameof(Amount);
-    public const string ReadOnlyCurrency = nameof(ReadOnlyCurrency);
+    public const string ReadOnlyCurrency = "N0";
     public const string PaidAmount = nameof(PaidAmount);
     public const string RemainingAmount = nameof(RemainingAmount);
     public const string SettlementStatusName = nameof(SettlementStatusName);

@@ -27,7 +27,7 @@ internal static class UiStrings
     public static string ColProductNameHeader() => nameof(ColProductNameHeader);
     public static string ColStock() => nameof(ColStock);
     public static string ColStockHeader() => nameof(ColStockHeader);
-    public static string QuantityFormat() => nameof(QuantityFormat);
+    public static string QuantityFormat() => "N3";
     public static string ColReserved() => nameof(ColReserved);
     public static string ColReservedHeader() => nameof(ColReservedHeader);
     public static string ColSaleable() => nameof(ColSaleable);
@@ -37,7 +37,7 @@ internal static class UiStrings
     public static string ColUnitPrice() => nameof(ColUnitPrice);
     public static string ColUnitPriceHeader() => nameof(ColUnitPriceHeader);
     public static string MissingValue() => nameof(MissingValue);
-    public static string PriceFormat() => nameof(PriceFormat);
+    public static string PriceFormat() => "N0";
     public static string ColRemove() => nameof(ColRemove);
     public static string ColRemoveHeader() => nameof(ColRemoveHeader);
     public static string ColSubstitute() => nameof(ColSubstitute);
@@ -95,7 +95,7 @@ internal static class UiStrings
     public static string ToggleProductsOnlyText() => nameof(ToggleProductsOnlyText);
     public static string PriceTypeErrorContext() => nameof(PriceTypeErrorContext);
     public static string PriceTypeSelectorTitle() => nameof(PriceTypeSelectorTitle);
-    public static string FontName() => nameof(FontName);
+    public static string FontName() => Belvivex.App.Utilities.Theming.ThemeManager.DefaultFont.FontFamily;
     public static string SearchBoxName() => nameof(SearchBoxName);
     public static string SearchBoxTip() => nameof(SearchBoxTip);
     public static string OkButtonName() => nameof(OkButtonName);
