@@ -1,3 +1,4 @@
+using Belvivex.Core.Helpers;
 using Belvivex.App.Controls;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.DataGridViewExport;

@@ -1,3 +1,4 @@
+using Belvivex.Core.Helpers;
 using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
 using static Belvivex.App.Dtos.Session;
