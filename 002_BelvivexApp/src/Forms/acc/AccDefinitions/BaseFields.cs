@@ -37,4 +37,6 @@ internal static class BaseFields
     public static string gmsg_121 => nameof(gmsg_121);
     public static string gmsg_122 => nameof(gmsg_122);
     public static string gmsg_126 => nameof(gmsg_126);
+    public static char COMMA => ',';
+    public static string XLSX_EXTENTION => ".xlsx";
 }

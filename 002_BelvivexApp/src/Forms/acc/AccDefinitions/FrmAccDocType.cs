@@ -411,7 +411,7 @@ public class FrmAccDocType : BaseForm
         picHeader.BackColor = Color.FromArgb(232, 240, 242);
         picHeader.Font = new Font("Tahoma", 9.2f);
         picHeader.ForeColor = Color.FromArgb(26, 46, 53);
-        picHeader.Image = Resources.Add_32x32;
+        picHeader.Image = Properties.Resources.Add_32x32;
         picHeader.Location = new Point(490, 12);
         picHeader.Name = "picHeader";
         picHeader.Size = new Size(48, 48);

@@ -133,7 +133,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
         {
             // Id stays in the grid, hidden, because edit, view and delete read it back from the
             // bound row.
-            _ = dgvBankAccounts.PermanentlyHiddenColumns.Add(nameof(BankAccounts.Id));
+            dgvBankAccounts.PermanentlyHiddenColumns.Add(nameof(BankAccounts.Id));
             dgvBankAccounts.ShowTotals = false;
             // Columns are built by hand with AutoGenerateColumns off. Any property of the bound
             // row that no column names, such as AccountNumber, is not shown.

@@ -606,7 +606,7 @@ namespace Belvivex.App.Forms.acc.AccDocConfig
             if (!string.IsNullOrEmpty(selectedSide) && !IsSideUnique(selectedDocTypeId, selectedSide, _id))
             {
                 // Any code other than Debit's is shown with the Credit name.
-                string nameSide = selectedSide == AccountSide.Debit.Code ? AccountSide.Debit.Name : AccountSide.Credit.Name;
+                string nameSide = selectedSide == AccountSide.Debit.GetCode() ? AccountSide.Debit.GetName() : AccountSide.Credit.GetName();
                 CustomMessageBox.Show($"برای این نوع سند، یک ردیف با سمت {nameSide} قبلاً ثبت شده است. هر سند فقط می‌تواند یک ردیف بدهکار و یک ردیف بستانکار داشته باشد.", "خطای تکراری بودن", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 cmbSide.Focus();
                 return false;

@@ -529,7 +529,7 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
             // btnSelectChartOfAccount
             // 
             btnSelectChartOfAccount.BackColor = Color.Transparent;
-            btnSelectChartOfAccount.BackgroundImage = Resources.Wizard24x24;
+            btnSelectChartOfAccount.BackgroundImage = Properties.Resources.Wizard24x24;
             btnSelectChartOfAccount.BackgroundImageLayout = ImageLayout.None;
             btnSelectChartOfAccount.FlatAppearance.BorderSize = 0;
             btnSelectChartOfAccount.FlatStyle = FlatStyle.Flat;
@@ -576,7 +576,7 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
             // btnSelectFloatAccount
             // 
             btnSelectFloatAccount.BackColor = Color.Transparent;
-            btnSelectFloatAccount.BackgroundImage = Resources.Wizard24x24;
+            btnSelectFloatAccount.BackgroundImage = Properties.Resources.Wizard24x24;
             btnSelectFloatAccount.BackgroundImageLayout = ImageLayout.None;
             btnSelectFloatAccount.FlatAppearance.BorderSize = 0;
             btnSelectFloatAccount.FlatStyle = FlatStyle.Flat;
@@ -609,7 +609,7 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
             // btnSelectDepartment
             // 
             btnSelectDepartment.BackColor = Color.Transparent;
-            btnSelectDepartment.BackgroundImage = Resources.Wizard24x24;
+            btnSelectDepartment.BackgroundImage = Properties.Resources.Wizard24x24;
             btnSelectDepartment.BackgroundImageLayout = ImageLayout.None;
             btnSelectDepartment.FlatAppearance.BorderSize = 0;
             btnSelectDepartment.FlatStyle = FlatStyle.Flat;
@@ -642,7 +642,7 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
             // btnSelectProject
             // 
             btnSelectProject.BackColor = Color.Transparent;
-            btnSelectProject.BackgroundImage = Resources.Wizard24x24;
+            btnSelectProject.BackgroundImage = Properties.Resources.Wizard24x24;
             btnSelectProject.BackgroundImageLayout = ImageLayout.None;
             btnSelectProject.FlatAppearance.BorderSize = 0;
             btnSelectProject.FlatStyle = FlatStyle.Flat;
