@@ -15,3 +15,15 @@ internal enum PermissionCode
     Report_Barcode_Present = 7,
     Sale_Return_SuspendBatch = 8,
 }
+
+/// <summary>
+/// Numbered permission checks: a PermissionCode number is checked under its key name.
+/// </summary>
+internal static class PermissionCodeChecks
+{
+    public static bool Check(this Belvivex.App.Services.sec.IPermissionService service, int code)
+        => service.Check(((PermissionCode)code).ToString());
+
+    public static bool Deny(this Belvivex.App.Services.sec.IPermissionService service, int code)
+        => service.Deny(((PermissionCode)code).ToString());
+}
