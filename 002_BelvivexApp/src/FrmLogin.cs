@@ -2,6 +2,7 @@ using BCrypt.Net;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Login;
+using Belvivex.App.Properties;
 using Belvivex.App.Modules.AppSettings.Services;
 using Belvivex.App.Modules.PrintModule.Services;
 using Belvivex.App.Services.ops;

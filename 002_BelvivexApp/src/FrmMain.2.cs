@@ -5,6 +5,7 @@ using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Ops.Calendar;
 using Belvivex.App.Services.sec;
 using Belvivex.App.Utilities;
+using Belvivex.App.Services.prd;
 using Belvivex.App.Utilities.Cache;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;

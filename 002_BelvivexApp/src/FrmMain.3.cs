@@ -3,7 +3,7 @@ using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Services;
+using Belvivex.App.Services.ops.Calendar;
 using Microsoft.EntityFrameworkCore;
 using System.Data;
 using Belvivex.App.Forms.Common.Selector;
@@ -34,11 +34,9 @@ namespace Belvivex.App
                     .Include(x => x.PersonFloatAccount)
                     .Where(x => x.SettlementStatusId != 3),
                 title: "ثبت تسویه جنسی",
-                displaySelector: x => "فاکتور - " + x.DocNo + " - " + x.PersonFloatAccount.Name,
-                valueSelector: x => x.Id.ToString(),
-                keyValueSelector: x => x.Id,
-                filteringForSearch: true,
-                extraProperties:
+                displayMember: x => "فاکتور - " + x.DocNo + " - " + x.PersonFloatAccount.Name,
+                valueMember: x => x.Id.ToString(),
+                additionalProperties:
                 [
                     new() { ColumnName="تاریخ", Expression=(x => x.DocDate.ToPersianDate()) },
                   new() { ColumnName="خالص قابل پرداخت", Expression=(x => x.PayableAmount.ToString("n0")) },
@@ -148,7 +146,7 @@ namespace Belvivex.App
         private void OnFloatAccountLedger() => Show(FormFactory.CreateFloatAccountTurnoverForm
             (
                 floatAccountId: 0,
-                fromDate: DateHelper.GetStartOfMonth(DateTime.Now, 6),
+                fromDate: DateTimeHelper.GetStartOfMonth(DateTime.Now, 6),
                 toDate: DateTime.Now
             ));
 

@@ -22,14 +22,14 @@ public partial class FrmMain : BaseForm
         try
         {
             // Step 1: Check server connection
-            if (!await f())
+            if (!await IsServerReachableAsync())
             {
                 DialogHelper.ShowWarning(ela.jfo.BuK(), ela.jfo.Buk());
                 return;
             }
 
             // Step 2: Get MAC Address
-            A.F licenseManager = ServiceProviderServiceExtensions.GetRequiredService<A.F>(global::A.A.eLt);
+            A.F licenseManager = ServiceProviderServiceExtensions.GetRequiredService<A.F>(Program.ServiceProvider);
             string macAddress = licenseManager.B();
 
             // Stops before validation, so the API is never called with a null or empty address.
@@ -82,7 +82,7 @@ public partial class FrmMain : BaseForm
                 DialogHelper.ShowWarning($"{ela.jfo.BuR()}{validationResult.Message ?? ela.jfo.eJ()}{ela.jfo.Bur()}", ela.jfo.Fu());
 
                 // Open license form to enter new license
-                DialogResult result = await FormDialogHelper.ShowDialogAsync(ServiceProviderServiceExtensions.GetRequiredService<A.j>(global::A.A.eLt), this);
+                DialogResult result = await FormDialogHelper.ShowDialogAsync(ServiceProviderServiceExtensions.GetRequiredService<Belvivex.App.Forms.Login.LicenseActivationForm>(Program.ServiceProvider), this);
 
                 // Only OK shows the renewal message; any other result closes silently and the
                 // licence is not checked again here.
@@ -117,7 +117,7 @@ public partial class FrmMain : BaseForm
             Cursor = Cursors.WaitCursor;
 
             // Create user list form
-            A.G userListForm = ServiceProviderServiceExtensions.GetRequiredService<A.G>(global::A.A.eLt);
+            Belvivex.App.Forms.sec.FrmUsersList userListForm = ServiceProviderServiceExtensions.GetRequiredService<Belvivex.App.Forms.sec.FrmUsersList>(Program.ServiceProvider);
 
             // Show as dialog (modal)
             using A.K formWrapper = new(userListForm, null, true);

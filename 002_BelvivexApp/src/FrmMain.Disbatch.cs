@@ -1,6 +1,8 @@
 using Belvivex.App.Forms.Acc.AccDefinitions;
 using Belvivex.App.Forms.Chk.CheckDefinitions;
 using Belvivex.App.Forms.Common;
+using Belvivex.App.Utilities;
+using Belvivex.App.Utilities.Data;
 using Belvivex.App.Forms.Crm;
 using Belvivex.App.Forms.Ops.Calendar;
 using Belvivex.App.Forms.Prd;
@@ -75,7 +77,6 @@ namespace Belvivex.App
         private void InvokeShortcut10() => Shortcut10_Click(this, EventArgs.Empty);
 
         private Form CreateCompanyForm() => new FrmCompany(_dbContextFactory);
-        private Form CreateBranchForm() => new FrmBranch(_dbContextFactory);
 		private Form CreateAccDocTypesListForm() => new FrmAccDocTypesList(_dbContextFactory);
 		private Form CreateAccDocConfigForm() => new FrmAccDocConfigList(_dbContextFactory);
         private Form CreateFiscalYearForm() => new FrmFiscalYear(_dbContextFactory);
@@ -116,7 +117,7 @@ namespace Belvivex.App
                 // branch, which opens with id 0.
                 if (invoice != null && invoice.Id > 0)
                 {
-                    var frm = new FrmSaleInvoice(_dbContextFactory, invoice.Id);
+                    var frm = FormFactory.CreateSaleInvoiceForm(invoice.Id, false);
                     // Both branches push a non-root history entry and call PopHistory(true) in the
                     // same way; only the invoice id differs.
                     PushHistory(new FormHistoryItem { RootPage = false, Form = frm, HistoryType = HistoryType.FrmSaleInvoice });
@@ -124,7 +125,7 @@ namespace Belvivex.App
                 }
                 else
                 {
-                    var frm = new FrmSaleInvoice(_dbContextFactory, 0);
+                    var frm = FormFactory.CreateSaleInvoiceForm(0, true);
                     PushHistory(new FormHistoryItem { RootPage = false, Form = frm, HistoryType = HistoryType.FrmSaleInvoice });
                     PopHistory(true);
                 }
@@ -136,7 +137,7 @@ namespace Belvivex.App
             return new FrmSettlementAllocationManager(_dbContextFactory, 0, 0);
         }
 
-        private Form CreateAccHelpersForm() => new FrmAccHelperList(_dbContextFactory, Program.ServiceProvider.GetRequiredService<IReportService>(), Program.ServiceProvider.GetRequiredService<ICustomFieldsService>());
+        private Form CreateAccHelpersForm() => Program.ServiceProvider.GetRequiredService<FrmAccHelper>();
 	    private Form CreateAccDocTemplatesListForm() => new FrmAccDocTemplatesList(_dbContextFactory);
         private Form CreateFloatAccountTurnoverForm() => new FrmFloatAccountTurnover(_dbContextFactory, Program.ServiceProvider.GetRequiredService<IReportService>(), 0, null, null);
         private Form CreateDashboardForm() => new FrmDashboard(_dbContextFactory, _reportService);
@@ -148,11 +149,9 @@ namespace Belvivex.App
         private Form CreateCountyListForm() => new FrmCountyList(_dbContextFactory);
         private Form CreateCityListForm() => new FrmCityList(_dbContextFactory);
         private Form CreateProductCategoryListForm() => new FrmProductCategoryList(_dbContextFactory, null);
-        private Form CreateSpReportForm() => new FrmSpReport(_dbContextFactory);
         private Form CreateSpReportDetailForm() => new FrmSpReportDetail(_dbContextFactory);
         private Form CreateSpPeriodicReportForm() => new FrmSalePurchasePeriodicReport(_dbContextFactory);
         private Form CreateSpPeriodicReportDetailForm() => new FrmSpPeriodicReportDetail(_dbContextFactory);
-        private Form CreateNetSpPeriodicReportForm() => new FrmNetSalePurchasePeriodicReport(_dbContextFactory);
         private Form CreateReceiptReportForm() => new FrmCheckReceiptReport(_dbContextFactory);
         private Form CreatePaymentReportForm() => new FrmCheckPaymentReport(_dbContextFactory);
         private Form CreateSpReportPanelForm() => new FrmSpReportPanel(_dbContextFactory, _reportService);

@@ -128,6 +128,18 @@ public partial class FrmMain
 
     #endregion
 
+    /// <summary>Closes every window and ends the program (the exit menu has already asked the user).</summary>
+    private Task CloseApplicationGracefully()
+    {
+        Session.IsShuttingDown = true;
+        GlobalLoadingOverlay.ShowAll(FormPersianConstants.ControlText.CLOSING_APP);
+        Belvivex.App.Utilities.Ops.AutoCleanupManager.CloseAllOpenForms(this);
+        if (tabHost1 != null && !tabHost1.IsDisposed)
+            tabHost1.CloseAllTabs();
+        Application.Exit();
+        return Task.CompletedTask;
+    }
+
     #region Opening forms
 
     /// <summary>Opens the form in a tab of the main window (title: the form's own title).</summary>

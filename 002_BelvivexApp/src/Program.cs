@@ -421,6 +421,7 @@ namespace Belvivex.App
             services.AddTransient<FrmSplashStartupThread>();
             services.AddTransient<FrmMain>();
             services.AddTransient<FrmUserSettings>();
+            services.AddTransient<Belvivex.App.Forms.sec.FrmUsersList>();
             services.AddTransient<Belvivex.App.Forms.Login.LicenseActivationForm>();
 
             // ============================================

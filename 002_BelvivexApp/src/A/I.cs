@@ -390,7 +390,7 @@ namespace A
                     hardwareId: hardwareId,
                     phoneNumber: phoneNumber,
                     daysRemaining: licenseResponse.LicenseInfo.DaysRemaining,
-                    fullName: licenseResponse.UserInfo?.FullName ?? My.LicenseServiceEx_Empty,
+                    userName: licenseResponse.UserInfo?.FullName ?? My.LicenseServiceEx_Empty,
                     companyName: licenseResponse.UserInfo?.CompanyName ?? My.LicenseServiceEx_Empty,
                     maxMobileUsers: maxMobileUsers
                 );
@@ -753,7 +753,7 @@ namespace A
                         hardwareId: _hardwareIdProvider.GetDeviceFingerprint(),
                         phoneNumber: data.PhoneNumber ?? My.LicenseServiceEx_Empty,
                         daysRemaining: daysRemaining,
-                        fullName: data.UserName ?? My.LicenseServiceEx_Empty,
+                        userName: data.UserName ?? My.LicenseServiceEx_Empty,
                         companyName: data.CompanyName ?? My.LicenseServiceEx_Empty,
                         maxMobileUsers: data.MaxMobileUsers);
 
@@ -860,7 +860,7 @@ namespace A
                 HttpStatusCode.Unauthorized => (My.LicenseServiceEx_AuthenticationError, true),
                 HttpStatusCode.Forbidden => (My.LicenseServiceEx_AccessDenied, true),
                 HttpStatusCode.NotFound => (My.LicenseServiceEx_LicenseServerNotFound, false),
-                HttpStatusCode.TooManyRequests => (My.LicenseServiceEx_TooManyRequests, false),
+                (HttpStatusCode)429 => (My.LicenseServiceEx_TooManyRequests, false),
                 HttpStatusCode.InternalServerError => (My.LicenseServiceEx_LicenseServerError, false),
                 HttpStatusCode.BadGateway => (My.LicenseServiceEx_LicenseServerNotFound, false),
                 HttpStatusCode.ServiceUnavailable => (My.LicenseServiceEx_LicenseServerServiceUnavailable, false),

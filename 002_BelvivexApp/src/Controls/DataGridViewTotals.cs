@@ -1643,7 +1643,7 @@ namespace Belvivex.App.Controls
                     $"مقادیر ردیف {this.CurrentRow.Index + 1} کپی شدند (تعداد سلول‌ها: {rowValues.Count})",
                     "کپی",
                     MessageBoxButtons.OK,
-                    2000
+                    autoCloseDelay: 2000
                 );
             }
             catch (Exception ex)

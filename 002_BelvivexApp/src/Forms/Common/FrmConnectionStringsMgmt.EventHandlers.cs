@@ -312,14 +312,14 @@ partial class FrmConnectionStringsMgmt
         }
 
         var selectedDb = await SelectorService.ShowSelectorAsync(databases,
-            titleText: Resources.FrmConnectionStringsMgmt.SelectDB,
-            itemToString: s => s,
-            itemDescription: s => s,
-            customImageProvider: s => s,
-            showSearchBox: false,
-            extraProperties: null,
-            dialogSize: new Size(400, 450),
-            progressForm: null);
+            title: Resources.FrmConnectionStringsMgmt.SelectDB,
+            displayMember: s => s,
+            valueMember: s => s,
+            orderBy: s => s,
+            descending: false,
+            additionalProperties: null,
+            formSize: new Size(400, 450),
+            owner: null);
 
         // An empty result means the selector was dismissed, and the database field is left as it
         // was.

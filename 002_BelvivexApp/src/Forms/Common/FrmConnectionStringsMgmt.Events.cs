@@ -67,14 +67,14 @@ partial class FrmConnectionStringsMgmt
             }
 
             var selectedServer = await SelectorService.ShowSelectorAsync(servers,
-                titleText: Resources.FrmConnectionStringsMgmt.SelectServer,
-                itemToString: s => s,
-                itemDescription: s => s,
-                customImageProvider: s => s,
-                showSearchBox: false,
-                extraProperties: null,
-                dialogSize: new Size(550, 450),
-                progressForm: null);
+                title: Resources.FrmConnectionStringsMgmt.SelectServer,
+                displayMember: s => s,
+                valueMember: s => s,
+                orderBy: s => s,
+                descending: false,
+                additionalProperties: null,
+                formSize: new Size(550, 450),
+                owner: null);
 
             // An empty result means no server was chosen; the field keeps its old value.
             if (string.IsNullOrEmpty(selectedServer))

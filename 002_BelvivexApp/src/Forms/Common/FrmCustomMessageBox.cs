@@ -44,7 +44,7 @@ private string BuildDetailsHtml(string details,float baseFontSize){if(string.IsN
 /// The icon is embedded as a base64 PNG data URI. None and unmapped values return an empty string,
 /// and BuildHtml then leaves out the image part.
 /// </summary>
-private string GetIconDataUri(MessageBoxIcon m){Image? image=m switch{MessageBoxIcon.Error=>Resources.Error,MessageBoxIcon.Question=>Resources.Question,MessageBoxIcon.Warning=>Resources.Warning,MessageBoxIcon.Information=>Resources.Info,_=>null};if(image==null)return ela.jfo.Y();using var memoryStream=new MemoryStream();image.Save(memoryStream,System.Drawing.Imaging.ImageFormat.Png);return ela.jfo.Biy()+Convert.ToBase64String(memoryStream.ToArray());}
+private string GetIconDataUri(MessageBoxIcon m){Image? image=m switch{MessageBoxIcon.Error=>Properties.Resources.Error,MessageBoxIcon.Question=>Properties.Resources.Question,MessageBoxIcon.Warning=>Properties.Resources.Warning,MessageBoxIcon.Information=>Properties.Resources.Info,_=>null};if(image==null)return ela.jfo.Y();using var memoryStream=new MemoryStream();image.Save(memoryStream,System.Drawing.Imaging.ImageFormat.Png);return ela.jfo.Biy()+Convert.ToBase64String(memoryStream.ToArray());}
 #endregion
 /// <summary>
 /// Padding 1 lets the accent BackColor show as a one-pixel border around the borderless form. On a

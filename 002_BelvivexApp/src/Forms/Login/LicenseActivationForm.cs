@@ -1,3 +1,4 @@
+using System.Net.Http;
 using A;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
@@ -407,7 +408,7 @@ internal class LicenseActivationForm : BaseForm
         pnlHeader.TabIndex = 0;
         // btnCopy
         btnCopy.BackColor = Color.Transparent;
-        btnCopy.BackgroundImage = Resources.Copy24x24;
+        btnCopy.BackgroundImage = Properties.Resources.Copy24x24;
         btnCopy.BackgroundImageLayout = ImageLayout.None;
         btnCopy.FlatAppearance.BorderSize = 0;
         btnCopy.FlatAppearance.MouseDownBackColor = Color.FromArgb(0, 118, 146);

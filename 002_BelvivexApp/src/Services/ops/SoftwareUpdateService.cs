@@ -373,7 +373,7 @@ namespace Belvivex.App.Services.ops
             System.Net.HttpStatusCode.Unauthorized => "احراز هویت ناموفق.",
             System.Net.HttpStatusCode.Forbidden => "دسترسی محدود شده است.",
             System.Net.HttpStatusCode.NotFound => "فایل به‌روزرسانی موجود نیست.",
-            System.Net.HttpStatusCode.TooManyRequests => "درخواست بیش از حد مجاز.",
+            (System.Net.HttpStatusCode)429 => "درخواست بیش از حد مجاز.",
             System.Net.HttpStatusCode.InternalServerError => "خطای داخلی سرور.",
             _ => $"خطای HTTP {(int)code}"
         };

@@ -1,4 +1,5 @@
 using Belvivex.App.Forms.Common;
+using Belvivex.App.Properties;
 using Belvivex.Core.Data;
 using Microsoft.EntityFrameworkCore;
 

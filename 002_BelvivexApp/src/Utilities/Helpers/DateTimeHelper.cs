@@ -11,7 +11,7 @@ namespace Belvivex.App.Utilities.Helpers
     /// strings holding Persian year, month and day. Month and day are written with two digits; the
     /// year is not padded.
     /// </summary>
-    public class DateTimeHelper
+    public partial class DateTimeHelper
     {
         private static PersianCalendar _persianCalendar = new PersianCalendar();
         private readonly IDbContextFactory<DBContext> _dbContextFactory;

@@ -1,0 +1,15 @@
+namespace Belvivex.App.Controls
+{
+    /// <summary>Texts of TabManager's messages (plain Persian texts; the original table was not part of the source).</summary>
+    internal static class LangResources
+    {
+        internal static class Messages
+        {
+            public const string ErrorTitle = "خطا";
+            public const string MainTabHostNotReady = "پنجره اصلی برنامه هنوز آماده نیست.";
+            public const string FormCreateFailed = "فرم ساخته نشد: ";
+            public const string FormCreateFailedWithReason = "فرم ساخته نشد: ";
+            public const string FormCreateReasonSuffix = " - علت: ";
+        }
+    }
+}
