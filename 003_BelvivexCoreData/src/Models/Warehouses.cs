@@ -9,6 +9,7 @@ namespace Belvivex.Core.Data.Models;
 /// A warehouse (store room) of a company branch. Stock rows, stock documents, orders and invoices
 /// each point at one warehouse; a shift between warehouses points at two.
 /// </summary>
+[Table("Warehouses", Schema = "stk")]
 public partial class Warehouses
 {
     [Key]
@@ -67,4 +68,5 @@ public partial class Warehouses
     public virtual ICollection<ProductSerialNumbers> ProductSerialNumbers { get; set; } = new List<ProductSerialNumbers>();
 
     public virtual ICollection<StockDocs> StockDocs { get; set; } = new List<StockDocs>();
+    public int? SortIndex { get; set; }
 }

@@ -1,12 +1,10 @@
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Inventory;
 using Belvivex.App.Modules.ProductPickers.Forms;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.ViewModels;
 using Belvivex.App.ViewModels.Sp;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Tools.Collection;
 using Microsoft.EntityFrameworkCore;
 
 namespace Belvivex.App.Forms.stk;

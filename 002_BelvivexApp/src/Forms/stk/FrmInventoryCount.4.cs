@@ -1,7 +1,6 @@
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Common.UnitSelector;
-using Belvivex.App.UserControls;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Ops;
 using Belvivex.App.ViewModels;
@@ -10,7 +9,6 @@ using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
-using Belvivex.Core.Utilities.Helpers;
 using Microsoft.EntityFrameworkCore;
 using System.ComponentModel;
 using System.Windows.Forms;

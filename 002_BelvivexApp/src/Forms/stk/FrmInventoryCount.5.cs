@@ -1,7 +1,6 @@
 using ClosedXML.Excel;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Popups;
 using Belvivex.App.Lang;
 using Belvivex.App.Services;
 using Belvivex.App.Utilities;

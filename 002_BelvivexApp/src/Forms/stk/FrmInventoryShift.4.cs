@@ -7,7 +7,6 @@ using Belvivex.App.Forms.Common.Selector;
 using Belvivex.App.Modules.PrintModule.Forms;
 using Belvivex.App.Modules.PrintModule.Services;
 using Belvivex.App.Utilities.Helpers;
-using Belvivex.App.Utilities.Logging;
 using Belvivex.Core.Data.Models;
 
 namespace Belvivex.App.Forms.stk

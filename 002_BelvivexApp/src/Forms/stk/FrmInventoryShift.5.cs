@@ -1,21 +1,13 @@
-using Belvivex.Core.Data.Models.Stocks;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.App.Utilities.FastReport;
 using Belvivex.Core.Services;
-using Belvivex.App.Forms.SELL;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.ViewModels.Sp;
 using Belvivex.App.ViewModels.Stk;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Data;
-using Belvivex.Core.Data.Models.Common;
 using Microsoft.EntityFrameworkCore;
-using Belvivex.App.Data;
-using Belvivex.Core.Data.Models.Warehouses;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Data;
-using Belvivex.App.Utilities.i18n;
-using Belvivex.App.Utilities.UI;
 
 
 namespace Belvivex.App.Forms.stk;

@@ -2,7 +2,6 @@ using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Common.UnitSelector;
 using Belvivex.App.Services;
-using Belvivex.App.Services.Stk;
 using Belvivex.App.Utilities.Constants;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;

@@ -1,7 +1,4 @@
-using Belvivex.App.Configuration;
-using Belvivex.App.States;
 using Belvivex.Core.Data;
-using Belvivex.Core.Service.Stk;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

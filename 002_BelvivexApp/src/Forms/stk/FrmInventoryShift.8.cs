@@ -1,16 +1,12 @@
 using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.stk.Reports;
 using Belvivex.App.Services;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.App.Utilities.Reports;
 using Belvivex.App.ViewModels.Stk;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Data.Models.Sales;
-using Belvivex.Core.Data.Queries;
 using Belvivex.App.Utilities.Ops;
 
 namespace Belvivex.App.Forms.stk;

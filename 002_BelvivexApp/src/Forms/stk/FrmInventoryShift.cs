@@ -16,11 +16,11 @@ using Belvivex.App.Utilities.DataGridViewExport;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Cache;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.App.Utilities.Permissions;
 using Belvivex.App.Utilities.Theming;
 using Belvivex.App.ViewModels.Stk;
 using QuestPDF;
 using QuestPDF.Infrastructure;
+using Belvivex.App.Dtos;
 using static Belvivex.App.Dtos.Session;
 
 namespace Belvivex.App.Forms.stk

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Belvivex.App.Constants;
 using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;

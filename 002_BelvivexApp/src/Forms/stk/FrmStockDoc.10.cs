@@ -1,17 +1,11 @@
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Common.Selector;
-using Belvivex.App.Services.Auth;
-using Belvivex.App.Services.CommandHub;
-using Belvivex.App.Services.Common;
-using Belvivex.App.Services.FastReport;
-using Belvivex.App.Services.Stk;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Constants;
 using static Belvivex.Core.Constants.AppEnums;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Utilities.Helpers;
 using Microsoft.EntityFrameworkCore;
 using System;
 using System.Linq;

@@ -4,23 +4,10 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using Belvivex.App.Controls;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Security;
 using Belvivex.App.Services;
-using Belvivex.App.Services.Base;
-using Belvivex.App.Services.Dialogs;
-using Belvivex.App.Services.isp;
 using Belvivex.App.Services.stk;
-using Belvivex.App.UI.Security;
-using Belvivex.App.UI.Services;
 using Belvivex.App.ViewModels.Stk;
-using Belvivex.App.ViewModels.Stk.Move;
-using Belvivex.App.ViewModels.Stk.Receipt;
-using Belvivex.App.ViewModels.Stk.Release;
-using Belvivex.App.ViewModels.Stk.Simple;
-using Belvivex.App.ViewModels.Stk.Simple_Imported;
-using Belvivex.App.ViewModels.Stk.Stock_Take;
 using Belvivex.Core.Constants;
-using Belvivex.Core.Interfaces;
 
 namespace Belvivex.App.Forms.stk
 {

@@ -3,7 +3,6 @@ using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Reports.Prs;
 using Belvivex.App.Utilities.DataGridViewExport;
-using Belvivex.App.Utilities.Logging;
 using Belvivex.App.ViewModels.Stk;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;

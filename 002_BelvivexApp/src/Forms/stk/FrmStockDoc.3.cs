@@ -1,26 +1,15 @@
 using FastReport;
-using Belvivex.App.CodeGenerator;
 using Belvivex.App.Dtos;
-using Belvivex.App.Enums;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Modules.PrintModule.Forms;
 using Belvivex.App.Modules.PrintModule.Services;
-using Belvivex.App.Modules.ReportModule.Forms;
-using Belvivex.App.Modules.ReportModule.Services;
-using Belvivex.App.ResultStates;
 using Belvivex.App.Services;
-using Belvivex.App.Services.acn;
-using Belvivex.App.Services.acn.Bank;
-using Belvivex.App.Services.gnr;
 using Belvivex.App.Services.prs;
 using Belvivex.App.Services.stk;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.ViewModels.Stk;
 using Belvivex.Core.Data;
-using Belvivex.Core.Data.Common;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Data.Repositories.Core;
-using Belvivex.Core.Entity.Core;
 using Microsoft.EntityFrameworkCore;
 using System.ComponentModel;
 

@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using System.Reflection;
+using Belvivex.App.Dtos;
 using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.Helpers;

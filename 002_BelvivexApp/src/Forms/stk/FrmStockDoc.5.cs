@@ -1,17 +1,10 @@
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Modules.LayoutDesigner.Services;
 using Belvivex.App.Modules.ProductPickers.Forms;
-using Belvivex.App.ViewModels.Preferences;
 using Belvivex.App.ViewModels.Stk;
 using Belvivex.Core.Data.Models;
 using Belvivex.App.Utilities.Helpers;
-using Belvivex.Core.Core;
-using Belvivex.Core.Core.Enums;
-using Belvivex.Core.Core.Extensions;
-using Belvivex.Core.Core.Mail;
 using Microsoft.EntityFrameworkCore;
 using Belvivex.Core.Data;
-using Belvivex.Core.Data.Context;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;

@@ -1,14 +1,10 @@
 using FastReport;
-using Belvivex.App.Forms.Commercials.customers;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.inv;
-using Belvivex.App.Forms.my;
 using Belvivex.App.Modules.PrintModule.Forms;
 using Belvivex.App.Modules.PrintModule.Services;
 using Belvivex.App.Modules.PrintModule.Utilities;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.App.ViewModels.Inv;
 using Belvivex.App.ViewModels.Stk;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;

@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Belvivex.App.Dtos;
 using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.Helpers;
@@ -27,7 +28,7 @@ namespace Belvivex.App.Forms.stk
             // The entity is changed before the write, so it keeps the edited values even if saving
             // fails.
             ApplyFormToEntity();
-            await btnSave.RunFullLockAsync(async () =>
+            await ButtonHelper.RunFullLockAsync(btnSave, async () =>
             {
                 try
                 {

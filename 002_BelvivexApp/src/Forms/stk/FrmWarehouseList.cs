@@ -67,8 +67,8 @@ public class FrmWarehouseList : BaseForm
             AppLogger.LogError(ex);
             if (!IsDisposed)
             {
-                CustomMessageBox.Show($@"{Core.Resources.Language.Error_Loading_Data}{ex.Message}",
-                    Core.Resources.Language.Error_Title,
+                CustomMessageBox.Show($@"{Language.Error_Loading_Data}{ex.Message}",
+                    Language.Error_Title,
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -112,7 +112,7 @@ public class FrmWarehouseList : BaseForm
     {
         // Handlers and auto-hide run first, then the permission checks, so the permission checks
         // set the final Visible values. Without a handle the error is only logged.
-        try { await InitializeAsync(); ConfigureToolbarPermissions(); } catch (Exception ex) { AppLogger.LogError(ex, "Error initializing warehouse list"); if (!IsDisposed && IsHandleCreated) CustomMessageBox.Show(Core.Resources.Language.Error_Loading_Data + ex.Message, Core.Resources.Language.Error_Title, MessageBoxButtons.OK, MessageBoxIcon.Error); }
+        try { await InitializeAsync(); ConfigureToolbarPermissions(); } catch (Exception ex) { AppLogger.LogError(ex, "Error initializing warehouse list"); if (!IsDisposed && IsHandleCreated) CustomMessageBox.Show(Language.Error_Loading_Data + ex.Message, Language.Error_Title, MessageBoxButtons.OK, MessageBoxIcon.Error); }
     }
 
     /// <summary>
@@ -195,11 +195,11 @@ public class FrmWarehouseList : BaseForm
         catch (Exception ex)
         {
             AppLogger.LogError(ex,
-                Core.Resources.Language.Error_LoadingUnitsData);
+                Language.Error_LoadingUnitsData);
             if (!IsDisposed)
             {
-                CustomMessageBox.Show($@"{Core.Resources.Language.Error_Loading_Data}{ex.Message}",
-                    Core.Resources.Language.Error_Title,
+                CustomMessageBox.Show($@"{Language.Error_Loading_Data}{ex.Message}",
+                    Language.Error_Title,
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -233,13 +233,13 @@ public class FrmWarehouseList : BaseForm
 
         var columns = new[]
         {
-            (Name: "Row_No", Header: Core.Resources.Language.RowNo, Width: 50, Type: "Int"),
-            (Name: "Code", Header: Core.Resources.Language.Code, Width: 80, Type: "String"),
-            (Name: "Name", Header: Core.Resources.Language.Name, Width: 150, Type: "String"),
-            (Name: "Description", Header: Core.Resources.Language.Description, Width: 350, Type: "String"),
-            (Name: "SortIndex", Header: Core.Resources.Language.SortIndex, Width: 60, Type: "Int"),
-            (Name: "IsActive", Header: Core.Resources.Language.IsActive, Width: 50, Type: "CheckBox"),
-            (Name: "Id", Header: Core.Resources.Language.Id, Width: 0, Type: "Int")
+            (Name: "Row_No", Header: Language.RowNo, Width: 50, Type: "Int"),
+            (Name: "Code", Header: Language.Code, Width: 80, Type: "String"),
+            (Name: "Name", Header: Language.Name, Width: 150, Type: "String"),
+            (Name: "Description", Header: Language.Description, Width: 350, Type: "String"),
+            (Name: "SortIndex", Header: Language.SortIndex, Width: 60, Type: "Int"),
+            (Name: "IsActive", Header: Language.IsActive, Width: 50, Type: "CheckBox"),
+            (Name: "Id", Header: Language.Id, Width: 0, Type: "Int")
         };
 
         foreach (var col in columns)
@@ -268,7 +268,7 @@ public class FrmWarehouseList : BaseForm
                 };
 
                 if (col.Type == "Int")
-                    column.DefaultCellStyle.Format = Core.Resources.Language.Format_Integer_No_Separator;
+                    column.DefaultCellStyle.Format = Language.Format_Integer_No_Separator;
 
                 // Center Row_No, Code and SortIndex
                 if (col.Name == "Row_No" || col.Name == "Code" || col.Name == "SortIndex")
@@ -283,7 +283,7 @@ public class FrmWarehouseList : BaseForm
     {
         var newWarehouse = new Warehouses
         {
-            Name = Core.Resources.Language.UnitName_Default,
+            Name = Language.UnitName_Default,
             IsActive = true,
             Description = string.Empty
         };
@@ -353,8 +353,8 @@ public class FrmWarehouseList : BaseForm
     /// </summary>
     private async Task DeleteWarehouseAsync(Core.Data.DBContext context, Warehouses warehouse)
     {
-        if (!DialogHelper.ShowQuestion($"{Core.Resources.Language.Question_DeleteWarehouse}{warehouse.Name}{Core.Resources.Language.QuestionMark}",
-                Core.Resources.Language.VerifyAction))
+        if (!DialogHelper.ShowQuestion($"{Language.Question_DeleteWarehouse}{warehouse.Name}{Language.QuestionMark}",
+                Language.VerifyAction))
             return;
 
         try
@@ -363,7 +363,7 @@ public class FrmWarehouseList : BaseForm
                 .FirstOrDefaultAsync(u => u.Id == warehouse.Id);
             if (unit == null)
             {
-                if (!IsDisposed) CustomMessageBox.Show(Core.Resources.Language.UnitNotFound, Core.Resources.Language.Error_Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                if (!IsDisposed) CustomMessageBox.Show(Language.UnitNotFound, Language.Error_Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
 
@@ -379,7 +379,7 @@ public class FrmWarehouseList : BaseForm
             {
                 if (!IsDisposed)
                     CustomMessageBox.Show("This warehouse is used in other documents and cannot be deleted.",
-                        Core.Resources.Language.Error_Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        Language.Error_Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
 
@@ -388,8 +388,8 @@ public class FrmWarehouseList : BaseForm
             if (unit.Id == 1)
             {
                 if (!IsDisposed)
-                    CustomMessageBox.Show(Core.Resources.Language.Message_CannotDeleteMainWarehouse, 
-                        Core.Resources.Language.Error_Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    CustomMessageBox.Show(Language.Message_CannotDeleteMainWarehouse, 
+                        Language.Error_Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
 
@@ -404,23 +404,23 @@ public class FrmWarehouseList : BaseForm
                 // The grid reloads before the success message, so the deleted row is already gone
                 // when the message appears.
                 await LoadDataAsync(null);
-                CustomMessageBox.Show(Core.Resources.Language.WarehouseDeletedSuccessfully, 
-                    Core.Resources.Language.InformationTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                CustomMessageBox.Show(Language.WarehouseDeletedSuccessfully, 
+                    Language.InformationTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
         catch (DbUpdateException ex)
         {
             AppLogger.LogError(ex, $"Error deleting warehouse ID {warehouse.Id}");
             if (!IsDisposed)
-                CustomMessageBox.Show(Core.Resources.Language.Message_CannotDeleteWarehouse,
-                    Core.Resources.Language.Error_Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                CustomMessageBox.Show(Language.Message_CannotDeleteWarehouse,
+                    Language.Error_Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
         catch (Exception ex)
         {
             AppLogger.LogError(ex, $"Error deleting warehouse ID {warehouse.Id}");
             if (!IsDisposed)
-                CustomMessageBox.Show(Core.Resources.Language.Error_DeletingData + ex.Message,
-                    Core.Resources.Language.Error_Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                CustomMessageBox.Show(Language.Error_DeletingData + ex.Message,
+                    Language.Error_Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
 
@@ -436,7 +436,7 @@ public class FrmWarehouseList : BaseForm
                 var warehouse = await context.Warehouses.FirstOrDefaultAsync(u => u.Id == id);
                 if (warehouse != null && !IsDisposed)
                 {
-                    using var form = new FrmWarehouse(warehouse, _dbContextFactory, false, readOnlyMode: true);
+                    using var form = new FrmWarehouse(warehouse, _dbContextFactory, false, isReadOnly: true);
                     await form.ShowAsync(this);
                 }
 
@@ -506,15 +506,15 @@ public class FrmWarehouseList : BaseForm
             // The license is set before every export call, so it is in place before QuestPDF
             // generates the document.
             QuestPDF.Settings.License = LicenseType.Professional;
-            QuestPdfExportHelper.ExportToPdf(_dataGridView, Core.Resources.Language.Warehouse_List, includeTotalRow: true);
+            QuestPdfExportHelper.ExportToPdf(_dataGridView, Language.Warehouse_List, includeTotalRow: true);
         }
         catch (Exception ex)
         {
-            AppLogger.LogError(ex, Core.Resources.Language.Error_ExportPDF);
+            AppLogger.LogError(ex, Language.Error_ExportPDF);
             if (!IsDisposed)
             {
-                CustomMessageBox.Show($@"{Core.Resources.Language.Error_ExportingData}{ex.Message}",
-                    Core.Resources.Language.Error_Title,
+                CustomMessageBox.Show($@"{Language.Error_ExportingData}{ex.Message}",
+                    Language.Error_Title,
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -528,7 +528,7 @@ public class FrmWarehouseList : BaseForm
             // An empty grid shows a warning and writes no file.
             if (_dataGridView.Rows.Count == 0)
             {
-                CustomMessageBox.Show(Core.Resources.Language.Message_DataEmptyForSave, Core.Resources.Language.SaveDataTitle,
+                CustomMessageBox.Show(Language.Message_DataEmptyForSave, Language.SaveDataTitle,
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Warning);
                 return;
@@ -537,17 +537,17 @@ public class FrmWarehouseList : BaseForm
             // '/' cannot appear in a Windows file name, so the date separators become '-' before
             // the date is used as the default file name.
             var defaultFileName = DateTimeHelper.GetCurrentPersianDate().Replace('/', '-').Trim() +
-                                  Core.Resources.Language.Text_Warehouse;
+                                  Language.Text_Warehouse;
 
-            ExcelExportHelper.ExportToExcel(_dataGridView, defaultFileName + Core.Resources.Language.ExcelExtensionDefault, defaultFileName);
+            ExcelExportHelper.ExportToExcel(_dataGridView, defaultFileName + Language.ExcelExtensionDefault, defaultFileName);
         }
         catch (Exception ex)
         {
-            AppLogger.LogError(ex, Core.Resources.Language.Error_ExportExcel);
+            AppLogger.LogError(ex, Language.Error_ExportExcel);
             if (!IsDisposed)
             {
-                CustomMessageBox.Show($@"{Core.Resources.Language.Error_SavingData}{ex.Message}",
-                    Core.Resources.Language.Error_Title,
+                CustomMessageBox.Show($@"{Language.Error_SavingData}{ex.Message}",
+                    Language.Error_Title,
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -571,7 +571,7 @@ public class FrmWarehouseList : BaseForm
         }
         catch (Exception ex)
         {
-            AppLogger.LogError(ex, Core.Resources.Language.Error_FormClosing);
+            AppLogger.LogError(ex, Language.Error_FormClosing);
         }
 
         base.OnFormClosing(e);
@@ -611,7 +611,7 @@ public class FrmWarehouseList : BaseForm
         _dataGridView.BorderStyle = BorderStyle.None;
         dataGridViewCellStyle1.Alignment = DataGridViewContentAlignment.MiddleCenter;
         dataGridViewCellStyle1.BackColor = ColorTranslator.FromHtml("#20515A");
-        dataGridViewCellStyle1.Font = new Font(Core.Resources.Language.Font_Family_Name, 10F, FontStyle.Bold);
+        dataGridViewCellStyle1.Font = new Font(Language.Font_Family_Name, 10F, FontStyle.Bold);
         dataGridViewCellStyle1.ForeColor = Color.White;
         dataGridViewCellStyle1.SelectionBackColor = SystemColors.Highlight;
         dataGridViewCellStyle1.SelectionForeColor = SystemColors.HighlightText;
@@ -621,20 +621,20 @@ public class FrmWarehouseList : BaseForm
         _dataGridView.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
         dataGridViewCellStyle2.Alignment = DataGridViewContentAlignment.MiddleLeft;
         dataGridViewCellStyle2.BackColor = ColorTranslator.FromHtml("#E8F0F2");
-        dataGridViewCellStyle2.Font = new Font(Core.Resources.Language.Font_Family_Name, 9.5F);
+        dataGridViewCellStyle2.Font = new Font(Language.Font_Family_Name, 9.5F);
         dataGridViewCellStyle2.ForeColor = ColorTranslator.FromHtml("#1A2E35");
         dataGridViewCellStyle2.SelectionBackColor = Color.SteelBlue;
         dataGridViewCellStyle2.SelectionForeColor = Color.White;
         dataGridViewCellStyle2.WrapMode = DataGridViewTriState.False;
         _dataGridView.DefaultCellStyle = dataGridViewCellStyle2;
         _dataGridView.EnableHeadersVisualStyles = false;
-        _dataGridView.Font = new Font(Core.Resources.Language.Font_Family_Name, 9.5F);
+        _dataGridView.Font = new Font(Language.Font_Family_Name, 9.5F);
         _dataGridView.Location = new Point(0, 34);
         _dataGridView.Name = "_dataGridView";
         _dataGridView.RightToLeft = RightToLeft.Yes;
         dataGridViewCellStyle3.Alignment = DataGridViewContentAlignment.MiddleLeft;
         dataGridViewCellStyle3.BackColor = ColorTranslator.FromHtml("#20515A");
-        dataGridViewCellStyle3.Font = new Font(Core.Resources.Language.Font_Family_Name, 9.5F);
+        dataGridViewCellStyle3.Font = new Font(Language.Font_Family_Name, 9.5F);
         dataGridViewCellStyle3.ForeColor = Color.White;
         dataGridViewCellStyle3.SelectionBackColor = SystemColors.Highlight;
         dataGridViewCellStyle3.SelectionForeColor = SystemColors.HighlightText;
@@ -645,7 +645,7 @@ public class FrmWarehouseList : BaseForm
         _dataGridView.Size = new Size(884, 428);
         _dataGridView.TabIndex = 13;
         _dataGridView.TotalRowBackColor = ColorTranslator.FromHtml("#6aa8b1");
-        _dataGridView.TotalRowFont = new Font(Core.Resources.Language.Font_Family_Name, 9.5F);
+        _dataGridView.TotalRowFont = new Font(Language.Font_Family_Name, 9.5F);
         _dataGridView.TotalRowForeColor = ColorTranslator.FromHtml("#1A2E35");
         _dataGridView.TotalRowHeight = 25;
 
@@ -655,7 +655,7 @@ public class FrmWarehouseList : BaseForm
         BaseToolbar.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
         BaseToolbar.AutoSizeMode = AutoSizeMode.GrowAndShrink;
         BaseToolbar.BackColor = ColorTranslator.FromHtml("#E8F0F2");
-        BaseToolbar.Font = new Font(Core.Resources.Language.Font_Family_Name, 9.5F);
+        BaseToolbar.Font = new Font(Language.Font_Family_Name, 9.5F);
         BaseToolbar.ForeColor = ColorTranslator.FromHtml("#1A2E35");
         BaseToolbar.Location = new Point(0, 1);
         BaseToolbar.Margin = new Padding(0);
@@ -676,7 +676,7 @@ public class FrmWarehouseList : BaseForm
         MinimumSize = new Size(900, 500);
         MinimumFormSize = new Size(900, 500);
         Name = "FrmWarehouseList";
-        Text = Core.Resources.Language.Warehouse_List;
+        Text = Language.Warehouse_List;
 
         ((System.ComponentModel.ISupportInitialize)_dataGridView).EndInit();
         ResumeLayout(false);

@@ -1,12 +1,10 @@
 using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
 using static Belvivex.App.Dtos.Session;
+using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Payment;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.DataGridViewExport;
-using Belvivex.App.Utilities.Errors;
-using Belvivex.App.Utilities.Export;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Utilities.Theming;

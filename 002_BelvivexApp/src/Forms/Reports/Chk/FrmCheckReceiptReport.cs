@@ -10,10 +10,9 @@ using System.Windows.Forms;
 using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
 using static Belvivex.App.Dtos.Session;
+using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Reports.Prs;
-using Belvivex.App.Forms.Reports.Shr;
-using Belvivex.App.Forms.SaleFactors;
 using Belvivex.App.Properties;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.DataGridViewExport;
@@ -1470,7 +1469,7 @@ public class FrmCheckReceiptReport : BaseForm
         // BtnSelectYear
         // 
         BtnSelectYear.BackColor = Color.Transparent;
-        BtnSelectYear.BackgroundImage = Resources.Wizard24x24;
+        BtnSelectYear.BackgroundImage = Properties.Resources.Wizard24x24;
         BtnSelectYear.BackgroundImageLayout = ImageLayout.None;
         BtnSelectYear.FlatAppearance.BorderSize = 0;
         BtnSelectYear.FlatStyle = FlatStyle.Flat;

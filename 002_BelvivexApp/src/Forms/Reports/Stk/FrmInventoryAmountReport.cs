@@ -2,6 +2,7 @@ using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
 using static Belvivex.App.Dtos.Session;
+using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Reports.Prd;
 using Belvivex.App.Utilities.DataGridViewExport;

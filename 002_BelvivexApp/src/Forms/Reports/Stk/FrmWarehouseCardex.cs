@@ -10,6 +10,7 @@ using ClosedXML.Excel;
 using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
 using static Belvivex.App.Dtos.Session;
+using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Common.Selector;
 using Belvivex.App.Utilities;
@@ -230,7 +231,7 @@ namespace Belvivex.App.Forms.Reports.Stk
                         dgvMain.DataSource = null;
                         dgvMain.Enabled = true;
                     }
-                    FrmMain.ShowMarqueeProgress(visible: false);
+                    FrmMain.ShowMarqueeProgress(false);
                 }
                 cts.Dispose();
                 return;
@@ -241,7 +242,7 @@ namespace Belvivex.App.Forms.Reports.Stk
                 dgvMain.Enabled = false;
                 dgvMain.DataSource = null;
             }
-            FrmMain.ShowMarqueeProgress(visible: true, progressText: "در حال بارگذاری کاردکس...");
+            FrmMain.ShowMarqueeProgress(true, "در حال بارگذاری کاردکس...");
 
             await Task.Yield(); // let UI process progress marquee + grid disable first
 
@@ -478,7 +479,7 @@ namespace Belvivex.App.Forms.Reports.Stk
                     {
                         dgvMain.Enabled = true;
                     }
-                    FrmMain.ShowMarqueeProgress(visible: false);
+                    FrmMain.ShowMarqueeProgress(false);
                 }
                 cts.Dispose();
             }
@@ -532,14 +533,14 @@ namespace Belvivex.App.Forms.Reports.Stk
         {
             string date = baseToolbar.TxtFromDate.Text;
             FrmPersianDatePicker.ShowDatePicker(baseToolbar.TxtFromDate, (string? d) =>
-            FromDate(d), this, allowEmpty: true, currentDateText: date);
+            FromDate(d), this, initialDate: date);
         }
 
 		private void TxtToDate_Click(object? sender, EventArgs e)
 		{
             string date = baseToolbar.TxtToDate.Text;
 			FrmPersianDatePicker.ShowDatePicker(baseToolbar.TxtToDate, (string? d) =>
-			ToDate(d), this, allowEmpty: true, currentDateText: date);
+			ToDate(d), this, initialDate: date);
         }
 
         private void CmbSelectType_IndexChanged(object? sender, EventArgs e)
@@ -587,14 +588,12 @@ namespace Belvivex.App.Forms.Reports.Stk
 				using var db = _context.CreateDbContext();
 
 				var selectedProduct = await SelectorService.ShowSelectorAsync<Core.Data.Models.Products>(
-				db: db,
+				context: db,
 				title: "انتخاب کالا/خدمت",
-				p => p.IsActive,
-				displaySelector: p => p.Name,
-				caption: p => p.Code,
-				selectedField: p => p.Code,
-				isMultiSelect: false,
-				extraProperties: new List<ExtraProperty<Core.Data.Models.Products>>
+				filter: p => p.IsActive,
+				customDisplay: p => p.Name,
+				customCode: p => p.Code,
+				additionalProperties: new List<ExtraProperty<Core.Data.Models.Products>>
 				{
 				new ExtraProperty<Core.Data.Models.Products>
 				{

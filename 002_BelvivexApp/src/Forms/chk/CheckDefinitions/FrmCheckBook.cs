@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using ela;
+using Belvivex.App.Dtos;
 using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Common.Selector;
@@ -304,11 +305,11 @@ namespace Belvivex.App.Forms.Chk.CheckDefinitions
                         {
                             DbConstraintRuleBuilder.For
                             (
-                                messageToShow: jfo.bXp(),
-                                loggerMessage: jfo.bXQ(),
+                                message: jfo.bXp(),
+                                title: jfo.bXQ(),
                                 constraintName: jfo.bXq(),
-                                control: TxtName,
-                                messageIcon: MessageBoxIcon.Warning
+                                focus: TxtName,
+                                icon: MessageBoxIcon.Warning
                             )
                         };
 
@@ -316,10 +317,10 @@ namespace Belvivex.App.Forms.Chk.CheckDefinitions
 $@"{jfo.bXR()}{TxtName.Text}{jfo.bXr()}{_CheckBooks.BankAccountId}{jfo.gN()}{jfo.bbw()}{_isNew}{jfo.Bxk()}{_CheckBooks.Id}";
 
                         DbExceptionHelper.Handle(
-                            ex: ex,
+                            dbEx: ex,
                             rules: rules,
-                            additionalLogInfo: null,
-                            contextText: contextText
+                            defaultMessage: null,
+                            logContext: contextText
                         );
 
                         return false;

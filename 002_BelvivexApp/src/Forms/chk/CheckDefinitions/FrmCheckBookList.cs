@@ -1,14 +1,13 @@
 using ClosedXML.Excel;
 using DocumentFormat.OpenXml.Bibliography;
 using Belvivex.App.Controls;
+using Belvivex.App.Dtos;
 using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Stk.StockDefinitions;
 using Belvivex.App.Properties;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.DataGridViewExport;
-using Belvivex.App.Utilities.FastReports;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Utilities.Theming;
@@ -322,7 +321,7 @@ namespace Belvivex.App.Forms.Chk.CheckDefinitions
                 BankAccountId = 0,
             };
             // Create the form instance
-            using var modifyForm = new FrmCheckBook(entityOrDto, this.dbContextFactory, isAdd: true);
+            using var modifyForm = new FrmCheckBook(entityOrDto, this.dbContextFactory, isNew: true);
 
             if (await FormDialogHelper.ShowDialogAsync(modifyForm, this) == DialogResult.OK)
             {
@@ -861,7 +860,7 @@ namespace Belvivex.App.Forms.Chk.CheckDefinitions
             // btnCheckPages
             // 
             btnCheckPages.BackColor = System.Drawing.Color.Transparent;
-            btnCheckPages.BackgroundImage = Resources.Wizard24x24;
+            btnCheckPages.BackgroundImage = Properties.Resources.Wizard24x24;
             btnCheckPages.BackgroundImageLayout = ImageLayout.None;
             btnCheckPages.FlatAppearance.BorderSize = 0;
             btnCheckPages.FlatStyle = FlatStyle.Flat;

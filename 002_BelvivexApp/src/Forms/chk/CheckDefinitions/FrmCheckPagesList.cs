@@ -1,4 +1,5 @@
 using Belvivex.App.Controls;
+using Belvivex.App.Dtos;
 using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.DataGridViewExport;

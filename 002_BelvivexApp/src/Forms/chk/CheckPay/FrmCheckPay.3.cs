@@ -1,25 +1,12 @@
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.cus.Customer;
-using Belvivex.App.Forms.chk.CheckPage;
-using Belvivex.App.Forms.log.BankAccount;
-using Belvivex.App.Services.Checks;
-using Belvivex.App.Services.Common;
-using Belvivex.App.Services.Info;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Helpers;
-using Belvivex.Api;
-using Belvivex.App.Data.Repositories;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Data.Models.Views;
 using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Dtos;
 using Microsoft.Extensions.Options;
-using Belvivex.App.Options;
-using Belvivex.App.Forms.doc.FinancialDocItem;
-using Belvivex.App.Forms.lib.Currency;
-using Belvivex.App.Forms.CostCenterAccountWorkFlow;
 
 namespace Belvivex.App.Forms.chk.CheckPay
 {

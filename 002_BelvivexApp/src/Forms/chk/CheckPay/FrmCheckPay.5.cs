@@ -3,9 +3,7 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Belvivex.App.Classes;
 using Belvivex.App.Forms.Common;
-using Belvivex.Core.Classes;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
 

@@ -1,16 +1,9 @@
 #nullable disable
 
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Common.BarCode;
-using Belvivex.App.Forms.Common.ReportRepositories;
 using Belvivex.App.Forms.Common.Selector;
-using Belvivex.App.Forms.Common.ThirdPartyTools;
-using Belvivex.App.Forms.Presenter;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Models.ViewModels;
-using Belvivex.Core.Services.Contracts;
-using Belvivex.Core.Services.Implementations;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using System;
@@ -19,8 +12,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Belvivex.App.Forms.chk.CheckAccounts;
-using Belvivex.Core.Data.Contracts;
 
 namespace Belvivex.App.Forms.chk.CheckPay
 {

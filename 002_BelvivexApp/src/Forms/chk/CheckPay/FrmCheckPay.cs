@@ -1,6 +1,7 @@
 using Belvivex.App.Controls;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Modules.PrintModule.Services;
+using Belvivex.App.Dtos;
 using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Services.chk;
 using Belvivex.App.Utilities;

@@ -8,8 +8,6 @@ using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
-using Belvivex.Core.Interface;
-using Belvivex.Core.Interface.Chk;
 using Microsoft.EntityFrameworkCore;
 using System;
 using System.Linq;

@@ -1,16 +1,10 @@
-using Belvivex.App.CustomControls.Ui;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.State;
 using Belvivex.App.Utilities;
-using Belvivex.App.Utilities.Filters;
-using Belvivex.App.Utilities.Grid;
-using Belvivex.App.Utilities.Grid.EventArgs;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.ViewModels.Chk;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
-using Belvivex.Core.Utilities.Logging;
 using Microsoft.EntityFrameworkCore;
 
 namespace Belvivex.App.Forms.chk.CheckPay

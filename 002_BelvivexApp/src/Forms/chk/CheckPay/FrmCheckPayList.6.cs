@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using FastReport;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Forms;
 using Belvivex.App.Modules.PrintModule.Forms;
 using Belvivex.App.Modules.PrintModule.Services;
 using Belvivex.App.ViewModels.Chk;

@@ -1,7 +1,6 @@
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.ViewModels.Chk;
-using Belvivex.App.Services.Interfaces;
 using Belvivex.Core.Utilities;
 using Belvivex.Core.Data.Models;
 using Belvivex.App.Utilities;

@@ -1,26 +1,17 @@
 using FastReport;
 using FastReport.Data;
 using FastReport.Export.Pdf;
-using Belvivex.App.Actions.Chk;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Helpers;
-using Belvivex.App.Helpers.Extensions;
-using Belvivex.App.Services.Files;
 using Belvivex.App.Utilities.Cache;
-using Belvivex.App.Utilities.ExportImport;
-using Belvivex.App.Utilities.FilterManager;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.App.Utilities.PrintService;
 using Belvivex.App.ViewModels.Acc;
 using Belvivex.App.ViewModels.Chk;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
-using Belvivex.Core.Extensions;
-using Belvivex.Core.Interface.Utilities.Filters;
 using Microsoft.EntityFrameworkCore;
 using static Belvivex.Core.Constants.AppEnums;
 

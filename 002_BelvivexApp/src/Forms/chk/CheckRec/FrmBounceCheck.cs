@@ -1,8 +1,8 @@
 #pragma warning disable CS8618
+using Belvivex.App.Dtos;
 using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Services.acc;
-using Belvivex.App.Utilities.Extensions;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
@@ -96,10 +96,10 @@ namespace Belvivex.App.Forms.chk.CheckRec
 
             // Takes the float account from the newest Pending history row, the one with the
             // highest Id. For any other status it stays null.
-            if (selectedStatusTypeId == (long)CheckRecStatusEnum.Pending)
+            if (selectedStatusTypeId == (long)CheckRecStatusEnum.Spent)
             {
                 var bouncedDetail = checkRec.CheckRecDetails
-                    .Where(d => d.CheckRecStatusTypeId == (long)CheckRecStatusEnum.Pending)
+                    .Where(d => d.CheckRecStatusTypeId == (long)CheckRecStatusEnum.Spent)
                     .OrderByDescending(d => d.Id)
                     .FirstOrDefault();
 
@@ -114,7 +114,7 @@ namespace Belvivex.App.Forms.chk.CheckRec
 
         private async Task SaveClickAsync()
         {
-            await btnSave.RunFullLockAsync(SaveAsync);
+            await ButtonHelper.RunFullLockAsync(btnSave, SaveAsync);
         }
 
         private async Task<bool> SaveAsync()
@@ -160,12 +160,12 @@ namespace Belvivex.App.Forms.chk.CheckRec
                 await db.SaveChangesAsync();
 
                 long? floatAccountIdForBounce = null;
-                if (oldStatusTypeId == (long)CheckRecStatusEnum.Pending)
+                if (oldStatusTypeId == (long)CheckRecStatusEnum.Spent)
                 {
                     // The row just added has a bounced status, so this query still returns the
                     // newest Pending row from earlier.
                     var pendingDetail = await db.CheckRecDetails
-                        .Where(d => d.CheckRecId == checkRec.Id && d.CheckRecStatusTypeId == (long)CheckRecStatusEnum.Pending)
+                        .Where(d => d.CheckRecId == checkRec.Id && d.CheckRecStatusTypeId == (long)CheckRecStatusEnum.Spent)
                         .OrderByDescending(d => d.Id)
                         .FirstOrDefaultAsync();
 
@@ -271,9 +271,9 @@ namespace Belvivex.App.Forms.chk.CheckRec
                 Description = this.txtDescription.Text,
                 CheckRecStatusTypeId = (selectedStatusTypeId) switch
                 {
-                    (long)CheckRecStatusEnum.Pending => (long)CheckRecStatusEnum.Bounced,
-                    (long)CheckRecStatusEnum.Cash => (long)CheckRecStatusEnum.ConvertedFromCash,
-                    (long)CheckRecStatusEnum.InBank => (long)CheckRecStatusEnum.BouncedFromBank,
+                    (long)CheckRecStatusEnum.Spent => (long)CheckRecStatusEnum.SpentReturned,
+                    (long)CheckRecStatusEnum.Received => (long)CheckRecStatusEnum.ManualReturned,
+                    (long)CheckRecStatusEnum.BankDeposited => (long)CheckRecStatusEnum.BankReturned,
                     _ => throw new Exception(AccountingMessages.InvalidStatusForBouncing)
                 },
                 InsertedBy = Session.Current.UserId,

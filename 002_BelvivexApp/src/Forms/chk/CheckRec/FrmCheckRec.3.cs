@@ -1,6 +1,5 @@
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Settings.Bank;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;

@@ -1,13 +1,8 @@
-using Belvivex.App.Enums;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Logging;
-using Belvivex.App.MainParent.Common;
-using Belvivex.App.Registrar;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Ops;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Enums.Community;
 using Belvivex.Core.Helpers;
 using Belvivex.Core.Utilities;
 using Microsoft.EntityFrameworkCore;

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Dtos;
-using Belvivex.App.Services.BusinessLogic.Common;
 using Belvivex.App.Modules.PrintModule.Services;
 using Belvivex.Core.Data;
 using Microsoft.EntityFrameworkCore;

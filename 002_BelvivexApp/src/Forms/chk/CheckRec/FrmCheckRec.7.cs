@@ -1,8 +1,5 @@
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Finalize;
-using Belvivex.App.Forms.prs.Person;
-using Belvivex.App.Forms.sl.bkAccount;
 using Belvivex.App.Services.chk;
 using Belvivex.App.Services.prs;
 using Belvivex.App.Utilities.Helpers;

@@ -1,13 +1,9 @@
 using Belvivex.App.Forms.Common;
-using Belvivex.Core.Endpoints;
-using Belvivex.Core.Enums.Transaction;
 using Belvivex.App.Dtos;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
-using Belvivex.Core.Data.BL;
 using Belvivex.Core.Data.Models;
 using Belvivex.App.Forms.Common.Selector;
-using Belvivex.UI.Common.Controls.SearchableDropdown;
 using Belvivex.Core.Utilities;
 
 namespace Belvivex.App.Forms.chk.CheckRec

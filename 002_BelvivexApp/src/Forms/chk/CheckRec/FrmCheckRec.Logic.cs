@@ -1,7 +1,6 @@
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Resources;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.Helpers;

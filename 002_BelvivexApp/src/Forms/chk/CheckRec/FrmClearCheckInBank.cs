@@ -1,3 +1,4 @@
+using Belvivex.App.Dtos;
 using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Services.acc;
@@ -111,7 +112,7 @@ namespace Belvivex.App.Forms.chk.CheckRec
             // _selectedBankFloatAccountId stays 0.
             var checkRecDetail = await context.CheckRecDetails
                 .AsNoTracking()
-                .Where(x => x.CheckRecId == _checkRecId && x.CheckRecStatusTypeId == (long)CheckRecStatusEnum.Active)
+                .Where(x => x.CheckRecId == _checkRecId && x.CheckRecStatusTypeId == (long)CheckRecStatusEnum.BankDeposited)
                 .Include(x => x.FloatAccount)
                     .ThenInclude(x => x.BankAccounts)
                 .OrderByDescending(x => x.Id)
@@ -178,7 +179,7 @@ namespace Belvivex.App.Forms.chk.CheckRec
                     DocDate = DateTimeHelper.ToGregorianDate(txtDocDate.Text),
                     CheckRecId = _checkRecId,
                     Description = txtDescription.Text,
-                    CheckRecStatusTypeId = (long)CheckRecStatusEnum.ClearBank,
+                    CheckRecStatusTypeId = (long)CheckRecStatusEnum.BankCollected,
                     FloatAccountId = _selectedBankFloatAccountId,
                     InsertedBy = Session.Current.UserId,
                     InsertServerDateTime = DateTimeHelper.GetServerDateTime(context)
@@ -188,7 +189,7 @@ namespace Belvivex.App.Forms.chk.CheckRec
 
                 // This status change is what blocks a second clearing: ValidateCheckRec accepts
                 // only Active checks, so saving the same check again fails there.
-                checkRec.CheckRecStatusTypeId = (long)CheckRecStatusEnum.ClearBank;
+                checkRec.CheckRecStatusTypeId = (long)CheckRecStatusEnum.BankCollected;
                 checkRec.UpdatedBy = Session.Current.UserId;
                 checkRec.UpdateServerDateTime = DateTimeHelper.GetServerDateTime(context);
                 // The check's version number goes up by one on each status change.
@@ -261,7 +262,7 @@ namespace Belvivex.App.Forms.chk.CheckRec
 
             // Only a check still in Active status can be cleared. Any other status is refused
             // before anything is written.
-            if (checkRec.CheckRecStatusTypeId != (long)CheckRecStatusEnum.Active)
+            if (checkRec.CheckRecStatusTypeId != (long)CheckRecStatusEnum.BankDeposited)
             {
                 return (false, "فقط چک‌های فعال را می‌توان در بانک مقصد واگذار کرد.");
             }
@@ -460,7 +461,7 @@ namespace Belvivex.App.Forms.chk.CheckRec
             // btnPersianCalendar
             // 
             btnPersianCalendar.BackColor = Color.Transparent;
-            btnPersianCalendar.BackgroundImage = Resources.Calendar24x24;
+            btnPersianCalendar.BackgroundImage = Properties.Resources.Calendar24x24;
             btnPersianCalendar.BackgroundImageLayout = ImageLayout.None;
             btnPersianCalendar.FlatAppearance.BorderSize = 0;
             btnPersianCalendar.FlatAppearance.MouseDownBackColor = Color.FromArgb(0, 118, 146);

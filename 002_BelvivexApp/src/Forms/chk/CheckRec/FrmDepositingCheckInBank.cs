@@ -1,4 +1,5 @@
 using Belvivex.App.Controls;
+using Belvivex.App.Dtos;
 using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Services.acc;
@@ -126,7 +127,7 @@ public partial class FrmDepositingCheckInBank : BaseForm
     private void OnDateClick(object? sender, EventArgs e)
     {
       var currentDate = txtDate.Text;
-      FrmPersianDatePicker.ShowDatePicker(txtDate, x => txtDate.Text = x, this, selectedDate: currentDate);
+      FrmPersianDatePicker.ShowDatePicker(txtDate, x => txtDate.Text = x, this, initialDate: currentDate);
     }
 
     private void SetDataGridView()
@@ -173,7 +174,7 @@ public partial class FrmDepositingCheckInBank : BaseForm
     {
       // _checkRecs is non-empty here because an empty load returns earlier. Otherwise All would be
       // true and lock the form.
-      if (_checkRecs.All(x => x.CheckRecStatusTypeId == (long)CheckRecStatusEnum.Depositing))
+      if (_checkRecs.All(x => x.CheckRecStatusTypeId == (long)CheckRecStatusEnum.BankDeposited))
       {
         cmbBank.Enabled = false;
         txtDescription.Enabled = false;
@@ -183,14 +184,14 @@ public partial class FrmDepositingCheckInBank : BaseForm
           icon: MessageBoxIcon.Information);
         return;
       }
-      var depositedChecks = _checkRecs.Where(x => x.CheckRecStatusTypeId == (long)CheckRecStatusEnum.Depositing).ToList();
+      var depositedChecks = _checkRecs.Where(x => x.CheckRecStatusTypeId == (long)CheckRecStatusEnum.BankDeposited).ToList();
       if (depositedChecks.Any())
       {
         var serialNumbers = string.Join(", ", depositedChecks.Select(x => x.SerialNumber));
         // Yes removes the Depositing checks from the list. No closes the form.
         if (DialogHelper.ShowQuestion($"چک های با شماره سریال {serialNumbers} غیر از وضعیت «ثبت» می باشند. آیا مایل به حذف از لیست می باشید؟", "واگذاری چک"))
         {
-          var remainingList = _checkRecs.Where(x => x.CheckRecStatusTypeId != (long)CheckRecStatusEnum.Depositing).ToList();
+          var remainingList = _checkRecs.Where(x => x.CheckRecStatusTypeId != (long)CheckRecStatusEnum.BankDeposited).ToList();
           _checkRecs = remainingList;
           // The ids are kept in step with the list, because the save reloads checks by
           // _checkRecIds.
@@ -284,7 +285,7 @@ public partial class FrmDepositingCheckInBank : BaseForm
 
     private async Task OnBtnSaveClickAsync()
     {
-      await btnSave.RunFullLockAsync(HandleButtonTransferCheckClick);
+      await ButtonHelper.RunFullLockAsync(btnSave, HandleButtonTransferCheckClick);
     }
 
     private void OnBtnExitClick(object sender, EventArgs e)
@@ -365,7 +366,7 @@ public partial class FrmDepositingCheckInBank : BaseForm
               DocDate = DateTimeHelper.ToGregorianDate(txtDate.Text),
               CheckRecId = checkRec.Id,
               Description = txtDescription.Text,
-              CheckRecStatusTypeId = (long)CheckRecStatusEnum.Depositing,
+              CheckRecStatusTypeId = (long)CheckRecStatusEnum.BankDeposited,
               FloatAccountId = fAccountId,
               InsertedBy = Current.UserId,
               InsertServerDateTime = DateTimeHelper.GetServerDateTime(context)
@@ -373,7 +374,7 @@ public partial class FrmDepositingCheckInBank : BaseForm
             checkAccountDetail.Add(detail);
 
             checkRec.TargetBankAccountId = bankId;
-            checkRec.CheckRecStatusTypeId = (long)CheckRecStatusEnum.Depositing;
+            checkRec.CheckRecStatusTypeId = (long)CheckRecStatusEnum.BankDeposited;
             checkRec.UpdatedBy = Current.UserId;
             checkRec.UpdateServerDateTime = DateTimeHelper.GetServerDateTime(context);
             checkRec.UpdateVersion += 1;
@@ -477,7 +478,7 @@ public partial class FrmDepositingCheckInBank : BaseForm
         return (false, "رکوردی با وضعیت «ثبت» یافت نشد.");
       // Any check not in Posted status fails validation, and the message lists all such serial
       // numbers.
-      var postedCheckRecs = checkRecs.Where(x => x.CheckRecStatusTypeId != (long)CheckRecStatusEnum.Posted).ToList();
+      var postedCheckRecs = checkRecs.Where(x => x.CheckRecStatusTypeId != (long)CheckRecStatusEnum.Received).ToList();
       if (postedCheckRecs.Any())
       {
         var serialNumbers = string.Join(", ", postedCheckRecs.Select(x => x.SerialNumber));

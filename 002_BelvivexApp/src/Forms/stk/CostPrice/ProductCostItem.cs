@@ -1,9 +1,6 @@
 using ClosedXML.Excel;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.Helpers;
-using Belvivex.Business.DTO;
-using Belvivex.Business.Services;
-using Belvivex.Core.AppStarter;
 using Belvivex.Core.Constants;
 using Microsoft.EntityFrameworkCore;
 

@@ -1,0 +1,11 @@
+namespace Belvivex.App.Forms.Reports.Stk
+{
+    /// <summary>
+    /// متن‌های ثابت گزارش‌های انبار
+    /// </summary>
+    internal static class AppFixedTexts
+    {
+        /// <summary>نمایش خانه خالی در ردیف‌های گزارش</summary>
+        public const string EmptyValue = "-";
+    }
+}
