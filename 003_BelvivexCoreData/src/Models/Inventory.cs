@@ -8,6 +8,7 @@ namespace Belvivex.Core.Data.Models;
 /// Stock on hand: one row per product and warehouse, holding the quantity in the product's main
 /// unit.
 /// </summary>
+[Table("Inventory", Schema = "stk")]
 public partial class Inventory
 {
     [Key]

@@ -7,6 +7,7 @@ namespace Belvivex.Core.Data.Models;
 /// One counted product of a stock count. Quantity is in UnitId; CalculatedQuantity is the same
 /// amount in the product's main unit.
 /// </summary>
+[Table("InventoryCountDetails", Schema = "stk")]
 public partial class InventoryCountDetails
 {
     [Key]

@@ -9,6 +9,7 @@ namespace Belvivex.Core.Data.Models;
 /// A stock count (stocktaking) of one warehouse; its lines are InventoryCountDetails and the stock
 /// documents it produces point back at it.
 /// </summary>
+[Table("InventoryCounts", Schema = "stk")]
 public partial class InventoryCounts
 {
     [Key]
@@ -65,4 +66,6 @@ public partial class InventoryCounts
     [StringLength(200)] public string? CustomField2 { get; set; }
     [StringLength(200)] public string? CustomField3 { get; set; }
     public Guid? UniqueIdentifierValue { get; set; }
+    [Column(TypeName = "decimal(18, 2)")] public decimal CalculatedInputAmount { get; set; }
+    [Column(TypeName = "decimal(18, 2)")] public decimal CalculatedOutputAmount { get; set; }
 }

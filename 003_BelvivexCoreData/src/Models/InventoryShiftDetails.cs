@@ -7,6 +7,7 @@ namespace Belvivex.Core.Data.Models;
 /// One product line of a warehouse transfer. Quantity is in UnitId; CalculatedQuantity is the same
 /// amount in the product's main unit.
 /// </summary>
+[Table("InventoryShiftDetails", Schema = "stk")]
 public partial class InventoryShiftDetails
 {
     [Key]

@@ -9,6 +9,7 @@ namespace Belvivex.Core.Data.Models;
 /// A transfer of goods from a source warehouse to a destination warehouse; its lines are
 /// InventoryShiftDetails.
 /// </summary>
+[Table("InventoryShifts", Schema = "stk")]
 public partial class InventoryShifts
 {
     [Key]

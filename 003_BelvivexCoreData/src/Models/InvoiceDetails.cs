@@ -1,7 +1,9 @@
 using System;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace Belvivex.Core.Data.Models;
 
+[Table("InvoiceDetails", Schema = "sp")]
 public partial class InvoiceDetails
 {
     /// <summary>

@@ -4,6 +4,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 
 namespace Belvivex.Core.Data.Models;
 
+[Table("InvoiceMaturityCalculations", Schema = "sp")]
 public partial class InvoiceMaturityCalculations
 {
     /// <summary>

@@ -8,6 +8,7 @@ namespace Belvivex.Core.Data.Models;
 /// AmountInDays days, optionally tied to the settlement that paid it. WeightedDays is computed by
 /// the database.
 /// </summary>
+[Table("InvoiceMaturityDetails", Schema = "sp")]
 public partial class InvoiceMaturityDetails
 {
     [Key]

@@ -8,6 +8,7 @@ namespace Belvivex.Core.Data.Models;
 /// <summary>
 /// A settlement (payment) of an invoice.
 /// </summary>
+[Table("InvoiceSettlements", Schema = "sp")]
 public partial class InvoiceSettlements
 {
     [Key]

@@ -9,6 +9,7 @@ namespace Belvivex.Core.Data.Models;
 /// Sale and purchase invoices (and their returns). An invoice may come from an order (OrderId);
 /// its lines are InvoiceDetails and its payments are InvoiceSettlements.
 /// </summary>
+[Table("Invoices", Schema = "sp")]
 public partial class Invoices
 {
     [Key]

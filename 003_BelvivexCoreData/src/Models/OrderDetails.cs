@@ -8,6 +8,7 @@ namespace Belvivex.Core.Data.Models;
 /// the product's main unit (MainUnitId). Amount = Quantity x UnitPrice, then discount, then tax
 /// give TotalAmount.
 /// </summary>
+[Table("OrderDetails", Schema = "sp")]
 public partial class OrderDetails
 {
     [Key]

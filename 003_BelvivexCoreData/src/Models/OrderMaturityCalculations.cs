@@ -9,6 +9,7 @@ namespace Belvivex.Core.Data.Models;
 /// The maturity (due-date) calculation of an order's payment plan; its installments are
 /// OrderMaturityDetails.
 /// </summary>
+[Table("OrderMaturityCalculations", Schema = "sp")]
 public partial class OrderMaturityCalculations
 {
     [Key]

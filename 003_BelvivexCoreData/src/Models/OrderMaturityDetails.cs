@@ -8,6 +8,7 @@ namespace Belvivex.Core.Data.Models;
 /// One installment of an order's maturity calculation: InstallmentValue due after InstallmentAge
 /// days. WeightedDays (value x age) is computed by the database.
 /// </summary>
+[Table("OrderMaturityDetails", Schema = "sp")]
 public partial class OrderMaturityDetails
 {
     [Key]

@@ -9,6 +9,7 @@ namespace Belvivex.Core.Data.Models;
 /// A sale order of a customer (PersonFloatAccountId) from one warehouse. Source tells where it was
 /// entered (for example "MobileAPI"); an invoice made from the order points back through OrderId.
 /// </summary>
+[Table("Orders", Schema = "sp")]
 public partial class Orders
 {
     [Key]

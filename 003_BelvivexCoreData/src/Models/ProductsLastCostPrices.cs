@@ -8,6 +8,7 @@ namespace Belvivex.Core.Data.Models;
 /// The last calculated cost price of a product in a fiscal year, with the method it was calculated
 /// by (see AppEnums.CostPriceCalculationMethod), who calculated it and when.
 /// </summary>
+[Table("ProductsLastCostPrices", Schema = "stk")]
 public partial class ProductsLastCostPrices
 {
     [Key]
@@ -43,7 +44,7 @@ public partial class ProductsLastCostPrices
     public virtual FiscalYears FiscalYear { get; set; } = null!;
 
     public virtual Products Product { get; set; } = null!;
-    public int? FifoLifoLookbackCount { get; set; }
+    public long? FifoLifoLookbackCount { get; set; }
     public DateTime? UpdateServerDateTime { get; set; }
     public int UpdateVersion { get; set; }
 }

@@ -6,16 +6,18 @@ using Microsoft.EntityFrameworkCore;
 namespace Belvivex.Core.Data.Models;
 
 /// <summary>
-/// Version is not unique here, unlike SeedHistory, so it may repeat.
+/// One row per applied schema version (ops.SchemaVersion as the app's SchemaSynchronizer creates it:
+/// key Version, AppliedAt, Summary).
 /// </summary>
 [Table("SchemaVersion", Schema = "ops")]
 public partial class SchemaVersion
 {
     [Key]
-    public long Id { get; set; }
+    [StringLength(150)]
+    public string Version { get; set; }
 
-    public int Version { get; set; }
-
+    [Column("Summary")]
+    [StringLength(500)]
     public string Description { get; set; }
 
     public DateTime AppliedAt { get; set; }

@@ -7,19 +7,23 @@ namespace Belvivex.Core.Data.Models;
 
 /// <summary>
 /// Version is unique, so recording the same version a second time fails on insert.
+/// Columns as the app's SchemaSynchronizer creates ops.SeedHistory (SeedVersion, FileName, ExecutedAt).
 /// </summary>
 [Table("SeedHistory", Schema = "ops")]
-[Index("Version", Name = "UQ_SeedHistory_Version", IsUnique = true)]
+[Index("Version", Name = "UQ_SeedHistory_SeedVersion", IsUnique = true)]
 public partial class SeedHistory
 {
     [Key]
-    public long Id { get; set; }
+    public int Id { get; set; }
 
+    [Column("SeedVersion")]
     public int Version { get; set; }
 
     [Required]
-    [StringLength(255)]
+    [Column("FileName")]
+    [StringLength(200)]
     public string ScriptName { get; set; }
 
+    [Column("ExecutedAt")]
     public DateTime AppliedAt { get; set; }
 }

@@ -10,6 +10,7 @@ namespace Belvivex.Core.Data.Models;
 /// count or a warehouse transfer, each pointed at by its own optional key; its lines are
 /// StockDocDetails.
 /// </summary>
+[Table("StockDocs", Schema = "stk")]
 public partial class StockDocs
 {
     [Key]

@@ -1,11 +1,13 @@
 using System;
 using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace Belvivex.Core.Data.Models;
 
 /// <summary>
 /// Which companies a user may work in; one row per user and company.
 /// </summary>
+[Table("UserCompanies", Schema = "sec")]
 public partial class UserCompanies
 {
     [Key]

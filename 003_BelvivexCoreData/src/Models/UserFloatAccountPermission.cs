@@ -8,6 +8,7 @@ namespace Belvivex.Core.Data.Models;
 /// Which float-account types (and the root type they sit under) a user may access, and how
 /// (AccessTypeId).
 /// </summary>
+[Table("UserFloatAccountPermission", Schema = "sec")]
 public partial class UserFloatAccountPermission
 {
     [Key]
@@ -24,6 +25,8 @@ public partial class UserFloatAccountPermission
     public bool IsActive { get; set; }
 
     public DateTimeOffset? CreatedDate { get; set; }
+
+    public DateTimeOffset? ModifiedDate { get; set; }
 
     [ForeignKey(nameof(FloatAccountRootTypeId))]
     public virtual FloatAccountTypes FloatAccountRootType { get; set; } = null!;

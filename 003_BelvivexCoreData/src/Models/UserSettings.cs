@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace Belvivex.Core.Data.Models;
 
@@ -7,6 +8,7 @@ namespace Belvivex.Core.Data.Models;
 /// A per-user setting: a key with its value stored as text and the name of the value's type
 /// (DataType, "string" unless set).
 /// </summary>
+[Table("UserSettings", Schema = "sec")]
 public partial class UserSettings
 {
     [Key]

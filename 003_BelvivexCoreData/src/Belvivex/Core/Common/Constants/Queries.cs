@@ -10,7 +10,7 @@ public static class Queries
     /// ({2}); no row when there is none. DocNos with other characters (prefixes, suffixes) are skipped.
     /// </summary>
     public const string ORDERS_GET_MAX_NUMERIC_DOC_NO_BY_SCOPE =
-        "SELECT TOP 1 * FROM [Orders] " +
+        "SELECT TOP 1 * FROM [sp].[Orders] " +
         "WHERE [CompanyId] = {0} AND [BranchId] = {1} AND [FiscalYearId] = {2} " +
         "AND LEN([DocNo]) > 0 AND TRANSLATE([DocNo], '0123456789', '##########') = REPLICATE('#', LEN([DocNo])) " +
         "ORDER BY CAST([DocNo] AS BIGINT) DESC";
