@@ -8,7 +8,7 @@ public static class StockOpTypeHelper
     public static List<long> GetAllowedIds(AppEnums.StockFlowType flowType)
     {
         // Any flow type other than Inbound gets the outgoing list.
-        return flowType == AppEnums.StockFlowType.Inbound
+        return flowType == AppEnums.StockFlowType.IN
             ? new List<long> { 1, 4, 5, 6 }
             : new List<long> { 11, 12, 13, 16, 17 };
     }

@@ -947,7 +947,7 @@ public partial class FrmCostPriceManagement : BaseForm
         TabManager.OpenTab(
             AppResources.RptPrdGird,
             () => new FrmPrdProfileReport(_dbContextFactory, productId),
-            replaceIfActive: true);
+            replaceIfExists: true);
     }
 
     private void OnCalculateSelectedClicked(object? sender, EventArgs e)
