@@ -13,7 +13,6 @@ using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Helpers;
-using Belvivex.Core.Services;
 using Belvivex.Core.Utilities;
 
 namespace Belvivex.App.Forms.Acc.AccDefinitions;
@@ -24,7 +23,7 @@ public partial class FrmChartOfAccountList : BaseForm
     {
         try
         {
-            using var context = _contextFactory.CreateDbContext();
+            using var context = _dbContextFactory.CreateDbContext();
             // Only Level 1 accounts are listed, ordered by SortIndex and then Code. The leading
             // entry with Id 0 must use 0L so its anonymous type matches the query's long Id;
             // otherwise Insert does not compile.
@@ -35,11 +34,11 @@ public partial class FrmChartOfAccountList : BaseForm
                 .ToList(); dates.Insert(0, new { Id = 0L, Name = "همه موارد", Code = "" });
             // Set display and value members before DataSource so the bound items show Name and
             // carry Id.
-            cmbMainGroup.DisplayMember = "Name";
-            cmbMainGroup.ValueMember = "Id";
-            cmbMainGroup.DataSource = dates;
+            cmbLevelFilter.DisplayMember = "Name";
+            cmbLevelFilter.ValueMember = "Id";
+            cmbLevelFilter.DataSource = dates;
             // Widens the drop-down beyond the designer's 130 once the names are loaded.
-            cmbMainGroup.DropDownWidth = 200;
+            cmbLevelFilter.DropDownWidth = 200;
         }
         catch (Exception ex)
         {
@@ -85,13 +84,13 @@ public partial class FrmChartOfAccountList : BaseForm
         _maximize = !_maximize;
         if (_maximize)
         {
-            treeItems.CollapseAll();
-            maximize.Image = Resources.Colapse24x24;
+            treeViewChartOfAccounts.CollapseAll();
+            btnCopySelectedAccount.Image = Properties.Resources.Colapse24x24;
         }
         else
         {
-            treeItems.ExpandAll();
-            maximize.Image = Resources.Expand24x24;
+            treeViewChartOfAccounts.ExpandAll();
+            btnCopySelectedAccount.Image = Properties.Resources.Expand24x24;
         }
     }
 
@@ -102,8 +101,8 @@ public partial class FrmChartOfAccountList : BaseForm
         {
             // Detach the selection handlers before cancelling, so events raised during teardown
             // start no new work.
-            treeItems.AfterSelect -= TreeItems_AfterSelect;
-            dgvItems.SelectionChanged -= dgvItems_SelectionChanged;
+            treeViewChartOfAccounts.AfterSelect -= TreeViewChartOfAccounts_AfterSelect;
+            dataGridViewChartOfAccounts.SelectionChanged -= dgvItems_SelectionChanged;
             // Cancel, dispose, then null each source, so pending loads stop and no later code
             // touches a disposed source.
             _cmbCTS?.Cancel();
@@ -141,34 +140,34 @@ public partial class FrmChartOfAccountList : BaseForm
         DataGridViewCellStyle dataGridViewCellStyle1 = new DataGridViewCellStyle();
         DataGridViewCellStyle dataGridViewCellStyle2 = new DataGridViewCellStyle();
         DataGridViewCellStyle dataGridViewCellStyle3 = new DataGridViewCellStyle();
-        dgvItems = new DataGridViewTotals();
-        panelBottom = new BaseToolbar();
-        panel2 = new Panel();
-        cmbMainGroup = new CustomComboBox();
-        label1 = new Label();
-        tabControl = new CustomTabControl();
+        dataGridViewChartOfAccounts = new DataGridViewTotals();
+        baseToolbar = new BaseToolbar();
+        panelHeader = new Panel();
+        cmbLevelFilter = new CustomComboBox();
+        lblPageTitle = new Label();
+        tabControl1 = new CustomTabControl();
         tabPage1 = new TabPage();
         tabPage2 = new TabPage();
-        tableLayoutPanel1 = new TableLayoutPanel();
-        panel3 = new Panel();
-        maximize = new Button();
-        treeItems = new TreeView();
-        tabPageTitle = new Label();
-        ((System.ComponentModel.ISupportInitialize)dgvItems).BeginInit();
-        panel2.SuspendLayout();
-        tabControl.SuspendLayout();
+        tableLayoutPanelStatistical = new TableLayoutPanel();
+        panelSelectedAccountHeader = new Panel();
+        btnCopySelectedAccount = new Button();
+        treeViewChartOfAccounts = new TreeView();
+        lblSelectedAccount = new Label();
+        ((System.ComponentModel.ISupportInitialize)dataGridViewChartOfAccounts).BeginInit();
+        panelHeader.SuspendLayout();
+        tabControl1.SuspendLayout();
         tabPage1.SuspendLayout();
         tabPage2.SuspendLayout();
-        tableLayoutPanel1.SuspendLayout();
-        panel3.SuspendLayout();
+        tableLayoutPanelStatistical.SuspendLayout();
+        panelSelectedAccountHeader.SuspendLayout();
         SuspendLayout();
         // 
-        // dgvItems
+        // dataGridViewChartOfAccounts
         // 
-        dgvItems.AllowUserToAddRows = false;
-        dgvItems.AllowUserToOrderColumns = true;
-        dgvItems.BackgroundColor = Color.FromArgb(127, 179, 201);
-        dgvItems.BorderStyle = BorderStyle.None;
+        dataGridViewChartOfAccounts.AllowUserToAddRows = false;
+        dataGridViewChartOfAccounts.AllowUserToOrderColumns = true;
+        dataGridViewChartOfAccounts.BackgroundColor = Color.FromArgb(127, 179, 201);
+        dataGridViewChartOfAccounts.BorderStyle = BorderStyle.None;
         dataGridViewCellStyle1.Alignment = DataGridViewContentAlignment.MiddleCenter;
         dataGridViewCellStyle1.BackColor = Color.FromArgb(32, 81, 90);
         dataGridViewCellStyle1.Font = new Font("Segoe UI", 10F, FontStyle.Bold);
@@ -176,9 +175,9 @@ public partial class FrmChartOfAccountList : BaseForm
         dataGridViewCellStyle1.SelectionBackColor = SystemColors.Highlight;
         dataGridViewCellStyle1.SelectionForeColor = SystemColors.HighlightText;
         dataGridViewCellStyle1.WrapMode = DataGridViewTriState.True;
-        dgvItems.ColumnHeadersDefaultCellStyle = dataGridViewCellStyle1;
-        dgvItems.ColumnHeadersHeight = 32;
-        dgvItems.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
+        dataGridViewChartOfAccounts.ColumnHeadersDefaultCellStyle = dataGridViewCellStyle1;
+        dataGridViewChartOfAccounts.ColumnHeadersHeight = 32;
+        dataGridViewChartOfAccounts.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
         dataGridViewCellStyle2.Alignment = DataGridViewContentAlignment.MiddleLeft;
         dataGridViewCellStyle2.BackColor = Color.FromArgb(232, 240, 242);
         dataGridViewCellStyle2.Font = new Font("Tahoma", 9.5F);
@@ -186,13 +185,13 @@ public partial class FrmChartOfAccountList : BaseForm
         dataGridViewCellStyle2.SelectionBackColor = Color.SteelBlue;
         dataGridViewCellStyle2.SelectionForeColor = Color.White;
         dataGridViewCellStyle2.WrapMode = DataGridViewTriState.False;
-        dgvItems.DefaultCellStyle = dataGridViewCellStyle2;
-        dgvItems.Dock = DockStyle.Fill;
-        dgvItems.EnableHeadersVisualStyles = false;
-        dgvItems.Font = new Font("Tahoma", 9.5F);
-        dgvItems.Location = new Point(3, 3);
-        dgvItems.Name = "dgvItems";
-        dgvItems.RightToLeft = RightToLeft.Yes;
+        dataGridViewChartOfAccounts.DefaultCellStyle = dataGridViewCellStyle2;
+        dataGridViewChartOfAccounts.Dock = DockStyle.Fill;
+        dataGridViewChartOfAccounts.EnableHeadersVisualStyles = false;
+        dataGridViewChartOfAccounts.Font = new Font("Tahoma", 9.5F);
+        dataGridViewChartOfAccounts.Location = new Point(3, 3);
+        dataGridViewChartOfAccounts.Name = "dataGridViewChartOfAccounts";
+        dataGridViewChartOfAccounts.RightToLeft = RightToLeft.Yes;
         dataGridViewCellStyle3.Alignment = DataGridViewContentAlignment.MiddleLeft;
         dataGridViewCellStyle3.BackColor = Color.FromArgb(32, 81, 90);
         dataGridViewCellStyle3.Font = new Font("Tahoma", 9.5F);
@@ -200,99 +199,99 @@ public partial class FrmChartOfAccountList : BaseForm
         dataGridViewCellStyle3.SelectionBackColor = SystemColors.Highlight;
         dataGridViewCellStyle3.SelectionForeColor = SystemColors.HighlightText;
         dataGridViewCellStyle3.WrapMode = DataGridViewTriState.True;
-        dgvItems.RowHeadersDefaultCellStyle = dataGridViewCellStyle3;
-        dgvItems.RowHeadersWidth = 20;
-        dgvItems.RowHeadersWidthSizeMode = DataGridViewRowHeadersWidthSizeMode.DisableResizing;
-        dgvItems.Size = new Size(878, 384);
-        dgvItems.TabIndex = 13;
-        dgvItems.TotalRowBackColor = Color.FromArgb(106, 168, 177);
-        dgvItems.TotalRowFont = new Font("Tahoma", 9.5F);
-        dgvItems.TotalRowForeColor = Color.FromArgb(26, 46, 53);
-        dgvItems.TotalRowHeight = 25;
+        dataGridViewChartOfAccounts.RowHeadersDefaultCellStyle = dataGridViewCellStyle3;
+        dataGridViewChartOfAccounts.RowHeadersWidth = 20;
+        dataGridViewChartOfAccounts.RowHeadersWidthSizeMode = DataGridViewRowHeadersWidthSizeMode.DisableResizing;
+        dataGridViewChartOfAccounts.Size = new Size(878, 384);
+        dataGridViewChartOfAccounts.TabIndex = 13;
+        dataGridViewChartOfAccounts.TotalRowBackColor = Color.FromArgb(106, 168, 177);
+        dataGridViewChartOfAccounts.TotalRowFont = new Font("Tahoma", 9.5F);
+        dataGridViewChartOfAccounts.TotalRowForeColor = Color.FromArgb(26, 46, 53);
+        dataGridViewChartOfAccounts.TotalRowHeight = 25;
         // 
-        // panelBottom
+        // baseToolbar
         // 
-        panelBottom.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-        panelBottom.AutoSizeMode = AutoSizeMode.GrowAndShrink;
-        panelBottom.BackColor = Color.FromArgb(232, 240, 242);
-        panelBottom.Font = new Font("Tahoma", 9.5F);
-        panelBottom.ForeColor = Color.FromArgb(26, 46, 53);
-        panelBottom.Location = new Point(266, 3);
-        panelBottom.Margin = new Padding(0);
-        panelBottom.MinimumSize = new Size(500, 24);
-        panelBottom.Name = "panelBottom";
-        panelBottom.RightToLeft = RightToLeft.Yes;
-        panelBottom.Size = new Size(618, 24);
-        panelBottom.TabIndex = 15;
+        baseToolbar.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+        baseToolbar.AutoSizeMode = AutoSizeMode.GrowAndShrink;
+        baseToolbar.BackColor = Color.FromArgb(232, 240, 242);
+        baseToolbar.Font = new Font("Tahoma", 9.5F);
+        baseToolbar.ForeColor = Color.FromArgb(26, 46, 53);
+        baseToolbar.Location = new Point(266, 3);
+        baseToolbar.Margin = new Padding(0);
+        baseToolbar.MinimumSize = new Size(500, 24);
+        baseToolbar.Name = "baseToolbar";
+        baseToolbar.RightToLeft = RightToLeft.Yes;
+        baseToolbar.Size = new Size(618, 24);
+        baseToolbar.TabIndex = 15;
         // 
-        // panel2
+        // panelHeader
         // 
-        panel2.BackColor = Color.FromArgb(232, 240, 242);
-        panel2.Controls.Add(cmbMainGroup);
-        panel2.Controls.Add(label1);
-        panel2.Font = new Font("Tahoma", 9.5F);
-        panel2.ForeColor = Color.FromArgb(26, 46, 53);
-        panel2.Location = new Point(0, 1);
-        panel2.Name = "panel2";
-        panel2.Size = new Size(266, 30);
-        panel2.TabIndex = 16;
+        panelHeader.BackColor = Color.FromArgb(232, 240, 242);
+        panelHeader.Controls.Add(cmbLevelFilter);
+        panelHeader.Controls.Add(lblPageTitle);
+        panelHeader.Font = new Font("Tahoma", 9.5F);
+        panelHeader.ForeColor = Color.FromArgb(26, 46, 53);
+        panelHeader.Location = new Point(0, 1);
+        panelHeader.Name = "panelHeader";
+        panelHeader.Size = new Size(266, 30);
+        panelHeader.TabIndex = 16;
         // 
-        // cmbMainGroup
+        // cmbLevelFilter
         // 
-        cmbMainGroup.BackColor = Color.FromArgb(255, 255, 255);
-        cmbMainGroup.DrawMode = DrawMode.OwnerDrawFixed;
-        cmbMainGroup.DropDownStyle = ComboBoxStyle.DropDownList;
-        cmbMainGroup.DropDownWidth = 130;
-        cmbMainGroup.FlatStyle = FlatStyle.Flat;
-        cmbMainGroup.Font = new Font("Tahoma", 9.5F);
-        cmbMainGroup.ForeColor = Color.FromArgb(26, 46, 53);
-        cmbMainGroup.FormattingEnabled = true;
-        cmbMainGroup.IntegralHeight = false;
-        cmbMainGroup.ItemHeight = 19;
-        cmbMainGroup.Items.AddRange(new object[] { "همه موارد", "منتقل شده است" });
-        cmbMainGroup.Location = new Point(3, 3);
-        cmbMainGroup.MaxDropDownItems = 15;
-        cmbMainGroup.Name = "cmbMainGroup";
-        cmbMainGroup.Size = new Size(135, 25);
-        cmbMainGroup.TabIndex = 18;
-        cmbMainGroup.SelectedIndexChanged += CmbDate_SelectedIndexChangedAsync;
+        cmbLevelFilter.BackColor = Color.FromArgb(255, 255, 255);
+        cmbLevelFilter.DrawMode = DrawMode.OwnerDrawFixed;
+        cmbLevelFilter.DropDownStyle = ComboBoxStyle.DropDownList;
+        cmbLevelFilter.DropDownWidth = 130;
+        cmbLevelFilter.FlatStyle = FlatStyle.Flat;
+        cmbLevelFilter.Font = new Font("Tahoma", 9.5F);
+        cmbLevelFilter.ForeColor = Color.FromArgb(26, 46, 53);
+        cmbLevelFilter.FormattingEnabled = true;
+        cmbLevelFilter.IntegralHeight = false;
+        cmbLevelFilter.ItemHeight = 19;
+        cmbLevelFilter.Items.AddRange(new object[] { "همه موارد", "منتقل شده است" });
+        cmbLevelFilter.Location = new Point(3, 3);
+        cmbLevelFilter.MaxDropDownItems = 15;
+        cmbLevelFilter.Name = "cmbLevelFilter";
+        cmbLevelFilter.Size = new Size(135, 25);
+        cmbLevelFilter.TabIndex = 18;
+        cmbLevelFilter.SelectedIndexChanged += CmbDate_SelectedIndexChangedAsync;
         // 
-        // label1
+        // lblPageTitle
         // 
-        label1.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-        label1.AutoSize = true;
-        label1.BackColor = Color.Transparent;
-        label1.Font = new Font("Tahoma", 9.5F);
-        label1.ForeColor = Color.FromArgb(26, 46, 53);
-        label1.Location = new Point(145, 6);
-        label1.Name = "label1";
-        label1.Size = new Size(111, 16);
-        label1.TabIndex = 17;
-        label1.Text = "گروه اصلی حساب :";
+        lblPageTitle.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+        lblPageTitle.AutoSize = true;
+        lblPageTitle.BackColor = Color.Transparent;
+        lblPageTitle.Font = new Font("Tahoma", 9.5F);
+        lblPageTitle.ForeColor = Color.FromArgb(26, 46, 53);
+        lblPageTitle.Location = new Point(145, 6);
+        lblPageTitle.Name = "lblPageTitle";
+        lblPageTitle.Size = new Size(111, 16);
+        lblPageTitle.TabIndex = 17;
+        lblPageTitle.Text = "گروه اصلی حساب :";
         // 
-        // tabControl
+        // tabControl1
         // 
-        tabControl.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-        tabControl.Controls.Add(tabPage1);
-        tabControl.Controls.Add(tabPage2);
-        tabControl.DrawMode = TabDrawMode.OwnerDrawFixed;
-        tabControl.Font = new Font("Tahoma", 9.5F);
-        tabControl.ForeColor = Color.FromArgb(26, 46, 53);
-        tabControl.ItemSize = new Size(80, 32);
-        tabControl.Location = new Point(0, 37);
-        tabControl.MaxTabWidth = 160;
-        tabControl.Name = "tabControl";
-        tabControl.Padding = new Point(0, 0);
-        tabControl.RightToLeftLayout = true;
-        tabControl.SelectedIndex = 0;
-        tabControl.Size = new Size(884, 422);
-        tabControl.SizeMode = TabSizeMode.Fixed;
-        tabControl.TabIndex = 17;
+        tabControl1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+        tabControl1.Controls.Add(tabPage1);
+        tabControl1.Controls.Add(tabPage2);
+        tabControl1.DrawMode = TabDrawMode.OwnerDrawFixed;
+        tabControl1.Font = new Font("Tahoma", 9.5F);
+        tabControl1.ForeColor = Color.FromArgb(26, 46, 53);
+        tabControl1.ItemSize = new Size(80, 32);
+        tabControl1.Location = new Point(0, 37);
+        tabControl1.MaxTabWidth = 160;
+        tabControl1.Name = "tabControl1";
+        tabControl1.Padding = new Point(0, 0);
+        tabControl1.RightToLeftLayout = true;
+        tabControl1.SelectedIndex = 0;
+        tabControl1.Size = new Size(884, 422);
+        tabControl1.SizeMode = TabSizeMode.Fixed;
+        tabControl1.TabIndex = 17;
         // 
         // tabPage1
         // 
         tabPage1.BackColor = Color.FromArgb(232, 240, 242);
-        tabPage1.Controls.Add(dgvItems);
+        tabPage1.Controls.Add(dataGridViewChartOfAccounts);
         tabPage1.Font = new Font("Tahoma", 9.5F);
         tabPage1.ForeColor = Color.FromArgb(26, 46, 53);
         tabPage1.Location = new Point(0, 32);
@@ -305,7 +304,7 @@ public partial class FrmChartOfAccountList : BaseForm
         // tabPage2
         // 
         tabPage2.BackColor = Color.FromArgb(232, 240, 242);
-        tabPage2.Controls.Add(tableLayoutPanel1);
+        tabPage2.Controls.Add(tableLayoutPanelStatistical);
         tabPage2.Font = new Font("Tahoma", 9.5F);
         tabPage2.ForeColor = Color.FromArgb(26, 46, 53);
         tabPage2.Location = new Point(0, 32);
@@ -315,100 +314,100 @@ public partial class FrmChartOfAccountList : BaseForm
         tabPage2.TabIndex = 1;
         tabPage2.Text = "درختی";
         // 
-        // tableLayoutPanel1
+        // tableLayoutPanelStatistical
         // 
-        tableLayoutPanel1.BackColor = Color.FromArgb(232, 240, 242);
-        tableLayoutPanel1.ColumnCount = 3;
-        tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 40F));
-        tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 60F));
-        tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 40F));
-        tableLayoutPanel1.Controls.Add(panel3, 0, 0);
-        tableLayoutPanel1.Controls.Add(treeItems, 1, 0);
-        tableLayoutPanel1.Controls.Add(tabPageTitle, 2, 0);
-        tableLayoutPanel1.Dock = DockStyle.Fill;
-        tableLayoutPanel1.Font = new Font("Tahoma", 9.5F);
-        tableLayoutPanel1.ForeColor = Color.FromArgb(26, 46, 53);
-        tableLayoutPanel1.Location = new Point(3, 3);
-        tableLayoutPanel1.Name = "tableLayoutPanel1";
-        tableLayoutPanel1.RowCount = 1;
-        tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
-        tableLayoutPanel1.Size = new Size(878, 384);
-        tableLayoutPanel1.TabIndex = 1;
+        tableLayoutPanelStatistical.BackColor = Color.FromArgb(232, 240, 242);
+        tableLayoutPanelStatistical.ColumnCount = 3;
+        tableLayoutPanelStatistical.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 40F));
+        tableLayoutPanelStatistical.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 60F));
+        tableLayoutPanelStatistical.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 40F));
+        tableLayoutPanelStatistical.Controls.Add(panelSelectedAccountHeader, 0, 0);
+        tableLayoutPanelStatistical.Controls.Add(treeViewChartOfAccounts, 1, 0);
+        tableLayoutPanelStatistical.Controls.Add(lblSelectedAccount, 2, 0);
+        tableLayoutPanelStatistical.Dock = DockStyle.Fill;
+        tableLayoutPanelStatistical.Font = new Font("Tahoma", 9.5F);
+        tableLayoutPanelStatistical.ForeColor = Color.FromArgb(26, 46, 53);
+        tableLayoutPanelStatistical.Location = new Point(3, 3);
+        tableLayoutPanelStatistical.Name = "tableLayoutPanelStatistical";
+        tableLayoutPanelStatistical.RowCount = 1;
+        tableLayoutPanelStatistical.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
+        tableLayoutPanelStatistical.Size = new Size(878, 384);
+        tableLayoutPanelStatistical.TabIndex = 1;
         // 
-        // panel3
+        // panelSelectedAccountHeader
         // 
-        panel3.BackColor = Color.FromArgb(232, 240, 242);
-        panel3.Controls.Add(maximize);
-        panel3.Font = new Font("Tahoma", 9.5F);
-        panel3.ForeColor = Color.FromArgb(26, 46, 53);
-        panel3.Location = new Point(841, 3);
-        panel3.Name = "panel3";
-        panel3.Size = new Size(34, 144);
-        panel3.TabIndex = 1;
+        panelSelectedAccountHeader.BackColor = Color.FromArgb(232, 240, 242);
+        panelSelectedAccountHeader.Controls.Add(btnCopySelectedAccount);
+        panelSelectedAccountHeader.Font = new Font("Tahoma", 9.5F);
+        panelSelectedAccountHeader.ForeColor = Color.FromArgb(26, 46, 53);
+        panelSelectedAccountHeader.Location = new Point(841, 3);
+        panelSelectedAccountHeader.Name = "panelSelectedAccountHeader";
+        panelSelectedAccountHeader.Size = new Size(34, 144);
+        panelSelectedAccountHeader.TabIndex = 1;
         // 
-        // maximize
+        // btnCopySelectedAccount
         // 
-        maximize.BackColor = Color.Transparent;
-        maximize.BackgroundImageLayout = ImageLayout.None;
-        maximize.FlatAppearance.BorderSize = 0;
-        maximize.FlatStyle = FlatStyle.Flat;
-        maximize.Font = new Font("Tahoma", 9.5F);
-        maximize.ForeColor = Color.FromArgb(26, 46, 53);
-        maximize.Image = Resources.RedMark24x24;
-        maximize.Location = new Point(3, 3);
-        maximize.Name = "maximize";
-        maximize.Size = new Size(26, 26);
-        maximize.TabIndex = 2;
-        maximize.UseVisualStyleBackColor = false;
-        maximize.Click += MaximizeBtn_Click;
+        btnCopySelectedAccount.BackColor = Color.Transparent;
+        btnCopySelectedAccount.BackgroundImageLayout = ImageLayout.None;
+        btnCopySelectedAccount.FlatAppearance.BorderSize = 0;
+        btnCopySelectedAccount.FlatStyle = FlatStyle.Flat;
+        btnCopySelectedAccount.Font = new Font("Tahoma", 9.5F);
+        btnCopySelectedAccount.ForeColor = Color.FromArgb(26, 46, 53);
+        btnCopySelectedAccount.Image = Properties.Resources.RedMark24x24;
+        btnCopySelectedAccount.Location = new Point(3, 3);
+        btnCopySelectedAccount.Name = "btnCopySelectedAccount";
+        btnCopySelectedAccount.Size = new Size(26, 26);
+        btnCopySelectedAccount.TabIndex = 2;
+        btnCopySelectedAccount.UseVisualStyleBackColor = false;
+        btnCopySelectedAccount.Click += MaximizeBtn_Click;
         // 
-        // treeItems
+        // treeViewChartOfAccounts
         // 
-        treeItems.BackColor = Color.FromArgb(232, 240, 242);
-        treeItems.BorderStyle = BorderStyle.None;
-        treeItems.Dock = DockStyle.Fill;
-        treeItems.Font = new Font("Tahoma", 9.5F);
-        treeItems.ForeColor = Color.FromArgb(26, 46, 53);
-        treeItems.Location = new Point(339, 3);
-        treeItems.Name = "treeItems";
-        treeItems.RightToLeftLayout = true;
-        treeItems.Size = new Size(496, 378);
-        treeItems.TabIndex = 0;
+        treeViewChartOfAccounts.BackColor = Color.FromArgb(232, 240, 242);
+        treeViewChartOfAccounts.BorderStyle = BorderStyle.None;
+        treeViewChartOfAccounts.Dock = DockStyle.Fill;
+        treeViewChartOfAccounts.Font = new Font("Tahoma", 9.5F);
+        treeViewChartOfAccounts.ForeColor = Color.FromArgb(26, 46, 53);
+        treeViewChartOfAccounts.Location = new Point(339, 3);
+        treeViewChartOfAccounts.Name = "treeViewChartOfAccounts";
+        treeViewChartOfAccounts.RightToLeftLayout = true;
+        treeViewChartOfAccounts.Size = new Size(496, 378);
+        treeViewChartOfAccounts.TabIndex = 0;
         // 
-        // tabPageTitle
+        // lblSelectedAccount
         // 
-        tabPageTitle.AutoSize = true;
-        tabPageTitle.BackColor = Color.Transparent;
-        tabPageTitle.Dock = DockStyle.Fill;
-        tabPageTitle.Font = new Font("Tahoma", 9.5F);
-        tabPageTitle.ForeColor = Color.FromArgb(26, 46, 53);
-        tabPageTitle.Location = new Point(3, 0);
-        tabPageTitle.Name = "tabPageTitle";
-        tabPageTitle.Padding = new Padding(0, 15, 0, 15);
-        tabPageTitle.Size = new Size(330, 384);
-        tabPageTitle.TabIndex = 2;
+        lblSelectedAccount.AutoSize = true;
+        lblSelectedAccount.BackColor = Color.Transparent;
+        lblSelectedAccount.Dock = DockStyle.Fill;
+        lblSelectedAccount.Font = new Font("Tahoma", 9.5F);
+        lblSelectedAccount.ForeColor = Color.FromArgb(26, 46, 53);
+        lblSelectedAccount.Location = new Point(3, 0);
+        lblSelectedAccount.Name = "lblSelectedAccount";
+        lblSelectedAccount.Padding = new Padding(0, 15, 0, 15);
+        lblSelectedAccount.Size = new Size(330, 384);
+        lblSelectedAccount.TabIndex = 2;
         // 
         // FrmChartOfAccountList
         // 
         AutoScaleDimensions = new SizeF(96F, 96F);
         AutoScaleMode = AutoScaleMode.Dpi;
         ClientSize = new Size(884, 461);
-        Controls.Add(tabControl);
-        Controls.Add(panel2);
-        Controls.Add(panelBottom);
+        Controls.Add(tabControl1);
+        Controls.Add(panelHeader);
+        Controls.Add(baseToolbar);
         MinimumFormSize = new Size(900, 500);
         MinimumSize = new Size(900, 500);
         Name = "FrmChartOfAccountList";
         Text = "گزارش لیست حساب‌ها";
-        ((System.ComponentModel.ISupportInitialize)dgvItems).EndInit();
-        panel2.ResumeLayout(false);
-        panel2.PerformLayout();
-        tabControl.ResumeLayout(false);
+        ((System.ComponentModel.ISupportInitialize)dataGridViewChartOfAccounts).EndInit();
+        panelHeader.ResumeLayout(false);
+        panelHeader.PerformLayout();
+        tabControl1.ResumeLayout(false);
         tabPage1.ResumeLayout(false);
         tabPage2.ResumeLayout(false);
-        tableLayoutPanel1.ResumeLayout(false);
-        tableLayoutPanel1.PerformLayout();
-        panel3.ResumeLayout(false);
+        tableLayoutPanelStatistical.ResumeLayout(false);
+        tableLayoutPanelStatistical.PerformLayout();
+        panelSelectedAccountHeader.ResumeLayout(false);
         ResumeLayout(false);
     }
 

@@ -17,7 +17,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
         /// </summary>
         private async Task SeciliHesabiSil()
         {
-            if (dgvHesapPlani.CurrentRow == null)
+            if (dataGridViewChartOfAccounts.CurrentRow == null)
             {
                 CustomMessageBox.Show("Lütfen önce silinecek bir hesap planı seçiniz.", "Bilgi", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
@@ -25,11 +25,11 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
 
             // Rows not bound to a view model, or with a non-positive Id, are ignored without a
             // message.
-            if (dgvHesapPlani.CurrentRow.DataBoundItem is not ChartOfAccountsViewModel selectedRow) return;
+            if (dataGridViewChartOfAccounts.CurrentRow.DataBoundItem is not ChartOfAccountsViewModel selectedRow) return;
             var selectedId = selectedRow.Id;
             if (selectedId <= 0) return;
 
-            await using var _context = await _contextFactory.CreateDbContextAsync();
+            await using var _context = await _dbContextFactory.CreateDbContextAsync();
 
             var item = await _context.ChartOfAccounts
                                      .FirstOrDefaultAsync(x => x.Id == selectedId);
@@ -125,7 +125,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
                 // disposed, though the save has already happened.
                 if (!IsDisposed)
                 {
-                    await VeriYukle();
+                    await RefreshViewAsync();
                     CustomMessageBox.Show($"\"{item.Name}\" hesabı başarıyla silinmiştir.", "Başarılı", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }

@@ -9,9 +9,9 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
 {
     public partial class FrmChartOfAccountList : BaseForm
     {
-        private async Task LoadList_Async(CancellationToken ct = default)
+        private async Task LoadAccountsAsync(CancellationToken ct = default)
         {
-            await using var dbContext = await DbFactory.CreateDbContextAsync(ct);
+            await using var dbContext = await _dbContextFactory.CreateDbContextAsync(ct);
         
             var query = dbContext.ChartOfAccounts
                 .Include(x => x.Parent)
@@ -20,15 +20,15 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
                 .AsQueryable();
         
             // Null or zero means all levels are listed.
-            if (_CurrentLevel.HasValue && _CurrentLevel.Value > 0)
+            if (_selectedLevelFilter.HasValue && _selectedLevelFilter.Value > 0)
             {
-                query = query.Where(x => x.Level == this._CurrentLevel.Value);
+                query = query.Where(x => x.Level == this._selectedLevelFilter.Value);
             }
         
-            if (_SearchParentID > 0)
+            if (_selectedNodeId > 0)
             {
                 // If the chosen parent no longer exists, the branch filter is skipped.
-                var parent = await dbContext.ChartOfAccounts.FirstOrDefaultAsync(x => x.Id == _SearchParentID, ct);
+                var parent = await dbContext.ChartOfAccounts.FirstOrDefaultAsync(x => x.Id == _selectedNodeId, ct);
                 if (parent != null)
                 {
                     // Only the segment before the first dash is kept, so any account selects its
@@ -40,7 +40,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
                 }
             }
         
-            string searchText = ListToolbar.TxtLiveSearch.Text.Trim();
+            string searchText = baseToolbar.TxtLiveSearch.Text.Trim();
             if (!string.IsNullOrWhiteSpace(searchText))
             {
                 query = query.Where(x =>
@@ -72,9 +72,9 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
         
                 if (!IsDisposed)
                 {
-                    DGVMain.DataSource = bindingList;
-                    ThemeManager.SetupAlternatingRows(DGVMain, CurrentTheme);
-                    DGVMain.ClearSelection();
+                    dataGridViewChartOfAccounts.DataSource = bindingList;
+                    ThemeManager.SetupAlternatingRows(dataGridViewChartOfAccounts, CurrentTheme);
+                    dataGridViewChartOfAccounts.ClearSelection();
                 }
             }
         }

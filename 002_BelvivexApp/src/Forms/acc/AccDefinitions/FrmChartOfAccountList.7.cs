@@ -11,20 +11,20 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
 {
     public partial class FrmChartOfAccountList : BaseForm
     {
-        private async Task LoadChartOfAccountsAsync(CancellationToken cancellationToken)
+        private async Task LoadAccountsTreeViewAsync(CancellationToken cancellationToken)
         {
-            await using DBContext context = await contextFactory.CreateDbContextAsync(cancellationToken);
+            await using DBContext context = await _dbContextFactory.CreateDbContextAsync(cancellationToken);
             IQueryable<ChartOfAccounts> q = context.ChartOfAccounts.Include((ChartOfAccounts x) => x.Parent).AsQueryable();
             // A null or zero level means all levels.
-            if (selectedLevel.HasValue && selectedLevel.Value > 0)
+            if (_selectedLevelFilter.HasValue && _selectedLevelFilter.Value > 0)
             {
                 q = from x in q
-                    where x.Level == selectedLevel.Value
+                    where x.Level == _selectedLevelFilter.Value
                     select x;
             }
-            if (parentId > 0)
+            if (_selectedNodeId > 0)
             {
-                ChartOfAccounts parentAccount = await context.ChartOfAccounts.FirstOrDefaultAsync((ChartOfAccounts x) => x.Id == parentId, cancellationToken);
+                ChartOfAccounts parentAccount = await context.ChartOfAccounts.FirstOrDefaultAsync((ChartOfAccounts x) => x.Id == _selectedNodeId, cancellationToken);
                 // An unknown parent id applies no parent filter at all.
                 if (parentAccount != null)
                 {
@@ -32,11 +32,11 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
                     // the path 1-10 does not match but 1-1-3 does. The parent itself is kept by
                     // its Id.
                     q = from x in q
-                        where x.FullPath.StartsWith(parentAccount.FullPath + "-") || x.Id == parentId
+                        where x.FullPath.StartsWith(parentAccount.FullPath + "-") || x.Id == _selectedNodeId
                         select x;
                 }
             }
-            string keyword = listToolbar.TxtLiveSearch.Text.Trim();
+            string keyword = baseToolbar.TxtLiveSearch.Text.Trim();
             if (!string.IsNullOrWhiteSpace(keyword))
             {
                 q = from x in q
@@ -53,10 +53,10 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
             }
             // The sort sets the order of the roots and of each parent's children.
             List<ChartOfAccounts> flat = data.OrderBy((ChartOfAccounts x) => x.FullPath, new DashSeparatedNumberComparer()).ToList();
-            TreevChartOfAccounts.BeginUpdate();
+            treeViewChartOfAccounts.BeginUpdate();
             try
             {
-                TreevChartOfAccounts.Nodes.Clear();
+                treeViewChartOfAccounts.Nodes.Clear();
                 // Nodes are built in a first pass so that a child can attach to its parent even
                 // when it comes earlier in the list.
                 Dictionary<long, TreeNode> map = new Dictionary<long, TreeNode>();
@@ -81,25 +81,25 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
                     {
                         node.NodeFont = Session.FontBig;
                         node.BackColor = Session.CurrentTheme.WarningBackColor;
-                        TreevChartOfAccounts.Nodes.Add(node);
+                        treeViewChartOfAccounts.Nodes.Add(node);
                     }
                 }
-                DecorateNodes(TreevChartOfAccounts.Nodes);
-                if (isExpanded)
+                DecorateNodes(treeViewChartOfAccounts.Nodes);
+                if (_maximize)
                 {
-                    TreevChartOfAccounts.CollapseAll();
-                    BtnExpandColapse.Image = Resources.Colapse24x24;
+                    treeViewChartOfAccounts.CollapseAll();
+                    btnCopySelectedAccount.Image = Properties.Resources.Colapse24x24;
                 }
                 else
                 {
-                    TreevChartOfAccounts.ExpandAll();
-                    BtnExpandColapse.Image = Resources.Expand24x24;
+                    treeViewChartOfAccounts.ExpandAll();
+                    btnCopySelectedAccount.Image = Properties.Resources.Expand24x24;
                 }
             }
             finally
             {
                 // Runs even on failure, so the tree never stays frozen without redraws.
-                TreevChartOfAccounts.EndUpdate();
+                treeViewChartOfAccounts.EndUpdate();
             }
         }
 
@@ -107,51 +107,51 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
         {
             // The flag is raised only while the controls change, and it is cleared even on
             // failure. The reload happens once, afterwards.
-            isResetting = true;
+            _isRefreshing = true;
             try
             {
-                listToolbar.TxtLiveSearch.Text = string.Empty;
-                CmbParentAccount.SelectedIndex = 0;
-                parentId = 0;
-                if (listToolbar.CmbLevel.Items.Count > 0)
+                baseToolbar.TxtLiveSearch.Text = string.Empty;
+                cmbLevelFilter.SelectedIndex = 0;
+                _selectedNodeId = 0;
+                if (baseToolbar.CmbLevel.Items.Count > 0)
                 {
                     // Falls back to the first item when no entry matches.
                     int selectedIndex = 0;
-                    for (int i = 0; i < listToolbar.CmbLevel.Items.Count; i++)
+                    for (int i = 0; i < baseToolbar.CmbLevel.Items.Count; i++)
                     {
-                        string item = listToolbar.CmbLevel.Items[i]?.ToString();
+                        string item = baseToolbar.CmbLevel.Items[i]?.ToString();
                         if (!string.IsNullOrEmpty(item) && item.StartsWith(Strings.A(54432)))
                         {
                             selectedIndex = i;
                             break;
                         }
                     }
-                    listToolbar.CmbLevel.SelectedIndex = selectedIndex;
-                    selectedLevel = 1;
+                    baseToolbar.CmbLevel.SelectedIndex = selectedIndex;
+                    _selectedLevelFilter = 1;
                 }
             }
             finally
             {
-                isResetting = false;
+                _isRefreshing = false;
             }
-            await LoadDataAsync();
+            await RefreshViewAsync();
         }
 
         private async Task InitializeToolbarAsync()
         {
-            listToolbar.AddClicked += Toolbar_AddClicked;
-            listToolbar.DeleteClicked += Toolbar_DeleteClicked;
-            listToolbar.ViewClicked += Toolbar_ViewClicked;
-            listToolbar.EditClicked += Toolbar_EditClicked;
-            listToolbar.RefreshClicked += Toolbar_RefreshClicked;
-            listToolbar.ToPDFClicked += Toolbar_ToPDFClicked;
-            listToolbar.ToExcelClicked += Toolbar_ToExcelClicked;
-            listToolbar.LiveSearchChanged += Toolbar_LiveSearchChanged;
-            listToolbar.CancelSearchClicked += Toolbar_CancelSearchClicked;
-            listToolbar.ExitClicked += Toolbar_ExitClicked;
-            listToolbar.CmbLevelIndexChanged += Toolbar_CmbLevelIndexChanged;
-            listToolbar.CmbLevel.Width = 130;
-            await listToolbar.AutoHideUnusedButtonsAsync();
+            baseToolbar.AddClicked += Toolbar_AddClicked;
+            baseToolbar.DeleteClicked += Toolbar_DeleteClicked;
+            baseToolbar.ViewClicked += Toolbar_ViewClicked;
+            baseToolbar.EditClicked += Toolbar_EditClicked;
+            baseToolbar.RefreshClicked += Toolbar_RefreshClicked;
+            baseToolbar.ToPDFClicked += Toolbar_ToPDFClicked;
+            baseToolbar.ToExcelClicked += Toolbar_ToExcelClicked;
+            baseToolbar.LiveSearchChanged += Toolbar_LiveSearchChanged;
+            baseToolbar.CancelSearchClicked += Toolbar_CancelSearchClicked;
+            baseToolbar.ExitClicked += Toolbar_ExitClicked;
+            baseToolbar.CmbLevelIndexChanged += Toolbar_CmbLevelIndexChanged;
+            baseToolbar.CmbLevel.Width = 130;
+            await baseToolbar.AutoHideUnusedButtonsAsync();
         }
     }
 }

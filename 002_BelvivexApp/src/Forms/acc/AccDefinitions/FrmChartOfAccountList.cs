@@ -74,6 +74,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
                     // Columns are built before the first grid load so the bound rows fill these
                     // named columns. With AutoGenerateColumns off, nothing else would be created.
                     InitializeGridColumns();
+                    InitializeListControls();
                     // This catch covers the column setup. Errors inside the started load are left
                     // to RunSafe.
                     EventHandlerExtensions.RunSafe(() => LoadAccountsAsync());
