@@ -335,7 +335,7 @@ namespace Belvivex.App.Forms.Reports.Stk
                 var result = await _stockDocService.RebuildInventoryAsync();
                 if (result.Success)
                 {
-                    CustomMessageBox.Show(string.Format(AppMessage.Success_RebuildInventory, result.RecordsProcessed),
+                    CustomMessageBox.Show(string.Format(AppMessage.Success_RebuildInventory, result.RebuildInventoryAsync),
                     AppMessage.Info, MessageBoxButtons.OK, MessageBoxIcon.Information);
 
                     // The reload keeps the current warehouse and search text, so the rebuilt
