@@ -1,3 +1,5 @@
+using Belvivex.App.Controls;
+
 namespace Belvivex.App.Forms.Prs
 {
     /// <summary>

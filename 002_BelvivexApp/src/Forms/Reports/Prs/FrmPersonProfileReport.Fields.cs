@@ -1,3 +1,5 @@
+using Belvivex.App.Controls;
+
 namespace Belvivex.App.Forms.Reports.Prs
 {
     /// <summary>
