@@ -20,6 +20,7 @@ using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Utilities.Theming;
 using Belvivex.Core.Constants;
+using Belvivex.Core.Helpers;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
@@ -138,7 +139,7 @@ public class FrmCheckReceiptReport : BaseForm
     {
         if (!PermissionService.Check("FmCheckReceiptReport"))
         {
-            CustomMessageBox.Show("شما مجوز دسترسی به فرم گزارش فاکتور نقض سند را ندارید", "مجوز", 2000);
+            CustomMessageBox.Show("شما مجوز دسترسی به فرم گزارش فاکتور نقض سند را ندارید", "مجوز", autoCloseDelay: 2000);
             Close();
         }
         Toolbar.BtnView.Visible = PermissionService.Check("FmCheckReceiptReport_Preview");
@@ -150,7 +151,7 @@ public class FrmCheckReceiptReport : BaseForm
 
     private void FromDateClicked(object? sender, EventArgs e)
     {
-        FrmPersianDatePicker.ShowDatePicker(Toolbar.TxtFromDate, FromDateSelected, this, isModal: true, 10, Toolbar.TxtFromDate.Text);
+        FrmPersianDatePicker.ShowDatePicker(Toolbar.TxtFromDate, FromDateSelected, this, belowControl: true, 10, Toolbar.TxtFromDate.Text);
     }
 
     private void FromDateSelected(string newText)
@@ -175,7 +176,7 @@ public class FrmCheckReceiptReport : BaseForm
 
     private void ToDateClicked(object? sender, EventArgs e)
     {
-        FrmPersianDatePicker.ShowDatePicker(Toolbar.TxtToDate, ToDateSelected, this, isModal: true, 10, Toolbar.TxtToDate.Text);
+        FrmPersianDatePicker.ShowDatePicker(Toolbar.TxtToDate, ToDateSelected, this, belowControl: true, 10, Toolbar.TxtToDate.Text);
     }
 
     private void ToDateSelected(string newText)

@@ -176,35 +176,35 @@ namespace Belvivex.App.Forms.Reports.Goods
             if (IsDisposed) return;
 
             _tabHost.OpenTab(My[lang:"fa", code:"001" , mode:Belvivex.App.My.ContextLanguageMode.PerCallSite, text:"گزارش فروش و خرید دوره‌ای"],
-                create: CreateSalePeriodicReport);
+                formFactory: CreateSalePeriodicReport);
         }
 
         private void tsbtnUser_Click(object? sender, EventArgs e)
         {
             if (IsDisposed) return;
             _tabHost.OpenTab(My[lang:"fa", code:"001" , mode:Belvivex.App.My.ContextLanguageMode.PerCallSite, text:"جزئیات فروش و خرید دوره‌ای"],
-                create: CreateSalePeriodicDetailReport);
+                formFactory: CreateSalePeriodicDetailReport);
         }
 
         private void tsbtnWarehouseType_Click(object? sender, EventArgs e)
         {
             if (IsDisposed) return;
             _tabHost.OpenTab(My[lang:"fa", code:"001" , mode:Belvivex.App.My.ContextLanguageMode.PerCallSite, text:"گزارش فروش و خرید خالص دوره‌ای"],
-                create: CreateNetSalePeriodicReport);
+                formFactory: CreateNetSalePeriodicReport);
         }
 
         private void tsbtnWarehouse_Click(object? sender, EventArgs e)
         {
             if (IsDisposed) return;
             _tabHost.OpenTab(My[lang:"fa", code:"001" , mode:Belvivex.App.My.ContextLanguageMode.PerCallSite, text:"چک‌های تسویه شده و سررسید"],
-                create: CreateSettlementsMaturityReport);
+                formFactory: CreateSettlementsMaturityReport);
         }
 
         private void tsbtnCategory_Click(object? sender, EventArgs e)
         {
             if (IsDisposed) return;
             _tabHost.OpenTab(My[lang:"fa", code:"001" , mode:Belvivex.App.My.ContextLanguageMode.PerCallSite, text:"چک‌های تسویه شده و سررسید پیش‌فاکتور و سفارش فروش"],
-                create: CreatePrsSettleMaturityReport);
+                formFactory: CreatePrsSettleMaturityReport);
         }
 
         #endregion
