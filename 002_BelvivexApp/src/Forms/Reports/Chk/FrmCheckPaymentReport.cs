@@ -9,6 +9,7 @@ using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Utilities.Theming;
 using Belvivex.Core.Constants;
+using Belvivex.Core.Helpers;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
@@ -126,7 +127,7 @@ namespace Belvivex.App.Forms.Reports.Chk
         {
             if (!PermissionService.Check(StClsReports_PayTableFiles.CheckPaymentReport))
             {
-                CustomMessageBox.Show("شما مجوز دسترسی به این گزارش را ندارید.", "خطای مجوز دسترسی", 2000);
+                CustomMessageBox.Show("شما مجوز دسترسی به این گزارش را ندارید.", "خطای مجوز دسترسی", autoCloseDelay: 2000);
                 Close();
             }
 
