@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Dtos;
+using Belvivex.App.Properties;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Ops;
 using Belvivex.App.Utilities.Logger;
