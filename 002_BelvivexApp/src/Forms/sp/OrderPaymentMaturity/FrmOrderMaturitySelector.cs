@@ -348,8 +348,8 @@ public class FrmOrderMaturitySelector : BaseForm
         // The report is looked up by this form's Name and the calculation id.
         await ReportPrinter.ShowAsync(
             async () => await _reportService.GetReportAsync(
-                reportCode: this.Name,
-                referenceId: maturityId
+                formName: this.Name,
+                recordId: maturityId
             ),
             ResourceCode.PrintRow
         );
@@ -688,8 +688,8 @@ public class FrmOrderMaturitySelector : BaseForm
         // report code is this form's Name, which the designer sets, so renaming the form changes
         // which report is requested.
         var result = await _reportService.GetReportDataAsync(
-            reportCode: this.Name,
-            referenceId: orderId
+            formName: this.Name,
+            recordId: orderId
         );
 
         if (result == null)
