@@ -145,7 +145,7 @@ namespace Belvivex.App
         /// </summary>
         private void OnFloatAccountLedger() => Show(FormFactory.CreateFloatAccountTurnoverForm
             (
-                floatAccountId: 0,
+                accountId: 0,
                 fromDate: DateTimeHelper.GetStartOfMonth(DateTime.Now, 6),
                 toDate: DateTime.Now
             ));

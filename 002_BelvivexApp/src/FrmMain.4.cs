@@ -259,7 +259,7 @@ public partial class FrmMain : BaseForm
             try
             {
                 var updateService = Program.ServiceProvider.GetRequiredService<ISoftwareUpdateService>();
-                var result = await updateService.CheckForUpdatesAsync(CancellationToken.None);
+                var result = await updateService.CheckForUpdateAsync(CancellationToken.None);
                 if (!result.IsSuccess)
                 {
                     CustomMessageBox.Show(result.ErrorMessage, MsgUpdateWarningTitle,

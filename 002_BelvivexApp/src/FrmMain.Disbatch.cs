@@ -84,7 +84,6 @@ namespace Belvivex.App
         private Form CreateCheckBookListForm() => new FrmCheckBookList(_dbContextFactory);
         private Form CreateChartOfAccountListForm() => new FrmChartOfAccountList(_dbContextFactory);
         private Form CreateFloatAccountListForm() => new FrmFloatAccountList(_dbContextFactory);
-        private Form CreateFloatAccountTypeListForm() => new FrmFloatAccountTypeList(_dbContextFactory);
         private Form CreateDepartmentAccountListForm() => new FrmDepartmentAccountList(_dbContextFactory);
         private Form CreateProjectAccountListForm() => new FrmProjectAccountList(_dbContextFactory);
         private Form CreateBankAccountListForm() => new FrmBankAccountList(_dbContextFactory);

@@ -347,6 +347,15 @@ namespace Belvivex.App
             services.AddSingleton<f, LicenseServerUrlProvider>();
             services.AddTransient<LicenseValidator>();
 
+            // Software update client (absolute URLs from LicenseServiceSettings.ServerUrl) and its parts.
+            services.AddTransient<MachineTokenService>();
+            services.AddTransient<UserContextService>();
+            services.AddHttpClient<ISoftwareUpdateService, SoftwareUpdateService>(client =>
+            {
+                client.Timeout = TimeSpan.FromMinutes(10);
+                client.DefaultRequestHeaders.Add("User-Agent", UserAgentStrings.RemoteServicesClient);
+            });
+
             // ============================================
             // CALENDAR & REMINDER SERVICES
             // ============================================
@@ -427,7 +436,6 @@ namespace Belvivex.App
             // ============================================
             // PERSON (AND RELATED) FORMS
             // ============================================
-            services.AddTransient<FrmPersonInfo>();
             services.AddTransient<FrmPersonProfileReport>();
             services.AddTransient<FrmPersonValidation>();
 

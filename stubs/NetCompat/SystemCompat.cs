@@ -14,3 +14,22 @@ public static class SystemCompatExtensions
         }
     }
 }
+
+public static class StringCompatExtensions
+{
+    extension(ObjectDisposedException)
+    {
+        /// <summary>Throws ObjectDisposedException for <paramref name="instance"/> when <paramref name="condition"/> is true (.NET 7).</summary>
+        public static void ThrowIf(bool condition, object instance)
+        {
+            if (condition) throw new ObjectDisposedException(instance?.GetType().FullName);
+        }
+    }
+
+    extension(long)
+    {
+        /// <summary>Parses a span of characters (.NET Core long.Parse(ReadOnlySpan&lt;char&gt;, NumberStyles)).</summary>
+        public static long Parse(ReadOnlySpan<char> s, System.Globalization.NumberStyles style = System.Globalization.NumberStyles.Integer, IFormatProvider? provider = null) =>
+            long.Parse(s.ToString(), style, provider);
+    }
+}

@@ -415,7 +415,7 @@ namespace A
 
                 // The payload and signature passed here are the exact strings verified above,
                 // together with the values derived from them.
-                LocalLicenseCache.Save(
+                LocalLicenseCache.SaveDeviceLicense(
                     hardwareId: hardwareId,
                     phoneNumber: phoneNumber,
                     userName: licenseResponse.UserInfo?.FullName ?? My.LicenseServiceEx_Empty,

@@ -9,5 +9,8 @@ namespace Belvivex.App.Properties
 
         /// <summary>Font family of the windows: the font chosen for the session, else Tahoma.</summary>
         public string Font => Belvivex.App.Dtos.Session.CurrentFont?.FontFamily?.Name ?? "Tahoma";
+
+        /// <summary>Font family for Persian/Arabic script in grids and headers.</summary>
+        public static string ArabicFontName => "Tahoma";
     }
 }

@@ -20,7 +20,7 @@ namespace Belvivex.App.Forms.Base;
 /// </summary>
 internal class FrmSoftwareUpdate : Belvivex.App.Forms.Common.BaseForm
 {
-    private readonly G _updateService;
+    private readonly ISoftwareUpdateService _updateService;
     private Belvivex.App.Services.ops.UpdateCheckResult? _updateInfo;
     private readonly bool _isCheckMode;
     private System.Threading.CancellationTokenSource? _downloadCts;
@@ -49,7 +49,7 @@ internal class FrmSoftwareUpdate : Belvivex.App.Forms.Common.BaseForm
     private Panel _pnlVersionInfo;
     private Panel _pnlStatus;
     private Button _btnDownloadFile;
-    public FrmSoftwareUpdate(G updateService, Belvivex.App.Services.ops.UpdateCheckResult? update, bool checkOnly = false)
+    public FrmSoftwareUpdate(ISoftwareUpdateService updateService, Belvivex.App.Services.ops.UpdateCheckResult? update, bool checkOnly = false)
     {
         // A release is required unless the form is opened in check mode.
         if (update == null && !checkOnly)
@@ -155,11 +155,11 @@ internal class FrmSoftwareUpdate : Belvivex.App.Forms.Common.BaseForm
             var progress = new Progress<DownloadProgress>(OnDownloadProgress);
             _lblStatus.BackColor = Session.CurrentTheme.InfoBackColor;
             _lblStatus.Text = ela.jfo.bTF();
-            var tempPath = await _updateService.A(_updateInfo, progress, _downloadCts.Token);
+            var tempPath = await _updateService.DownloadAndVerifyAsync(_updateInfo, progress, _downloadCts.Token);
             _lblStatus.Text = ela.jfo.bTf();
             // Keeps the status text on screen for at least 500 ms before the next call.
             await Task.Delay(500);
-            _updateService.A(tempPath);
+            _updateService.LaunchAndClose(tempPath);
         }
         catch (OperationCanceledException)
         {
@@ -234,7 +234,7 @@ internal class FrmSoftwareUpdate : Belvivex.App.Forms.Common.BaseForm
         Cursor = Cursors.WaitCursor;
         try
         {
-            var all = await _updateService.a(default(CancellationToken));
+            var all = await _updateService.FetchSoftwareUpdateListAsync(default(CancellationToken));
             if (!all.IsSuccess)
             {
                 CustomMessageBox.Show(all.ErrorMessage, ela.jfo.Fu(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
@@ -308,7 +308,7 @@ internal class FrmSoftwareUpdate : Belvivex.App.Forms.Common.BaseForm
             // In check mode the version is null, and string concatenation treats null as empty.
             _lblStatus.Text = ela.jfo.bsy() + version + ela.jfo.sa();
             _lblStatus.BackColor = Session.CurrentTheme.InfoBackColor;
-            var info = await _updateService.A(version, default(CancellationToken));
+            var info = await _updateService.FetchVersionInfoAsync(version, default(CancellationToken));
             if (!info.IsSuccess)
             {
                 _lblStatus.BackColor = Session.CurrentTheme.DangerBackColor;

@@ -67,7 +67,7 @@ namespace Belvivex.App.Forms.Common
             // btnWizard
             // 
             btnWizard.BackColor = Color.Transparent;
-            btnWizard.BackgroundImage = Resources.Wizard24x24;
+            btnWizard.BackgroundImage = Properties.Resources.Wizard24x24;
             btnWizard.BackgroundImageLayout = ImageLayout.None;
             btnWizard.FlatAppearance.BorderSize = 0;
             btnWizard.FlatStyle = FlatStyle.Flat;

@@ -256,7 +256,7 @@ namespace Belvivex.App.Forms.sec
                 }
 
                 FloatAccountPermissionHelper.FillAccessTypes(cbo_AccessLevel, false);
-                FloatAccountPermissionHelper.SetSelectedType(cbo_AccessLevel, DataAccessType.View);
+                FloatAccountPermissionHelper.SetSelectedType(cbo_AccessLevel, DataAccessType.Read);
 
                 await UpdateCurrentAccessAsync();
             }

@@ -2,7 +2,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Controls;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
@@ -11,6 +11,7 @@ using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using System.Runtime.ExceptionServices;
 using Belvivex.App.Properties;
+using Settings = Belvivex.App.Properties.Settings;
 
 namespace Belvivex.App.Forms.sec
 {
@@ -237,7 +238,7 @@ namespace Belvivex.App.Forms.sec
 
             if (user == null || this.IsDisposed) return;
 
-            using var frm = new FrmUser(user, _dbContextFactory, isNew: false, isDisplayOnly: true);
+            using var frm = new FrmUser(user, _dbContextFactory, isNew: false, isReadOnly: true);
             await frm.ShowAsync(this);
         }
 

@@ -4,6 +4,10 @@ namespace Belvivex.App.Services.ops;
 
 public class AppearanceSettings
 {
+    /// <summary>Theme and font a user has before choosing one.</summary>
+    public static string DefaultTheme => jfo.Bq();
+    public static string DefaultFont => jfo.aR();
+
     /// <summary>
     /// Both defaults are read from jfo for each new instance, at construction.
     /// </summary>

@@ -13,7 +13,7 @@ namespace Belvivex.App.Services.ops
         /// <summary>
         /// دریافت اطلاعات دیتابیس و سرور از connection string
         /// </summary>
-        (string serverName, string databaseName) GetDatabaseInfo();
+        (string Database, string Server) GetDatabaseInfo();
 
         /// <summary>
         /// دریافت نام دیتابیس از connection string

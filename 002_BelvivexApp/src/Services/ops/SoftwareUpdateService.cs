@@ -307,8 +307,8 @@ namespace Belvivex.App.Services.ops
 
                 var totalBytes = response.Content.Headers.ContentLength ?? update.FileSizeBytes;
 
-                await using var contentStream = await response.Content.ReadAsStreamAsync(ct);
-                await using var fileStream = File.Create(destPath);
+                using var contentStream = await response.Content.ReadAsStreamAsync(ct);
+                using var fileStream = File.Create(destPath);
                 using var hasher = SHA256.Create();
 
                 var buffer = new byte[81920];
@@ -579,85 +579,4 @@ namespace Belvivex.App.Services.ops
     // Request/response DTOs for version-based download
     // ══════════════════════════════════════════════════════
 
-    internal sealed class SoftwareUpdateVersionItem
-    {
-        public string Version { get; set; } = "";
-        public string ConfigurationCodes { get; set; } = "";
-        public string AccountingRuleCodes { get; set; } = "";
-        public string InventoryFlags { get; set; } = "";
-        public string InvoiceTimeFlags { get; set; } = "";
-        public string ReportedAmountFlags { get; set; } = "";
-        public string TaxPayerType { get; set; } = "";
-        public string SoftwareActivationCodes { get; set; } = "";
-        public DateTime MassProductDate { get; set; }
-    }
-
-    // software-list response
-    internal class SoftwareUpdateListResult
-    {
-        public bool IsSuccess { get; set; }
-        public string? Message { get; set; }
-        public string? ErrorMessage { get; set; }
-        public List<SoftwareUpdateVersionItem> Versions { get; set; } = new();
-        public string? Nonce { get; set; }
-        public string? Timestamp { get; set; }
-        public static SoftwareUpdateListResult Error(string msg) => new() { IsSuccess = false, Message = msg, ErrorMessage = msg };
-    }
-
-    // version-info response
-    internal class VersionInfoResult
-    {
-        public bool IsSuccess { get; set; }
-        public bool HasUpdate { get; set; }
-        public string? Message { get; set; }
-        public string? ErrorMessage { get; set; }
-        public string? Version { get; set; }
-        public string? DownloadToken { get; set; }
-        public string? TokenSignature { get; set; }
-        public long FileSizeBytes { get; set; }
-        public string? FileSha256 { get; set; }
-        public string? FileSignature { get; set; }
-        public string? Nonce { get; set; }
-        public string? Timestamp { get; set; }
-        public static VersionInfoResult Error(string msg) => new() { IsSuccess = false, Message = msg, ErrorMessage = msg };
-    }
-
-
-    // ── UpdateCheckResult ───────────────────────────────────────
-
-    internal class UpdateCheckResult
-    {
-        public bool HasUpdate { get; set; }
-        public string? LatestVersion { get; set; }
-        public string? ReleaseTitle { get; set; }
-        public string? ReleaseNotesFa { get; set; }
-        public string? DownloadUrl { get; set; }    // Primary download URL
-        public string? BackupUrl { get; set; }    // Backup download URL
-        public string? FileSha256 { get; set; }
-        public long FileSizeBytes { get; set; }
-        public string? FileSignature { get; set; }   // Base64 RSA-SHA256
-        public bool Success { get; set; }
-        public string? Message { get; set; }
-        public string? ErrorMessage { get; set; }
-        public string? Nonce { get; set; }   // Anti-replay
-        public string? Timestamp { get; set; }   // Anti-replay
-
-        // Error conditions, returns Success=false and ErrorMessage
-        public static UpdateCheckResult Error(string msg) => new()
-        {
-            Success = false,
-            Message = msg,
-            ErrorMessage = msg
-        };
-    }
-
-
-    // ── DownloadProgress ─────────────────────────────────────────────
-
-    internal class DownloadProgress
-    {
-        public long BytesReceived { get; set; }
-        public long? TotalBytes { get; set; }
-        public double Percent { get; set; }
-    }
 }

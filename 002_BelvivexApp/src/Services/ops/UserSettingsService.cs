@@ -182,8 +182,8 @@ namespace Belvivex.App.Services.ops
         {
             return new AppearanceSettings
             {
-                SelectedTheme = await GetAsync<string>(userId, AppearanceSettings.ThemeKey, AppearanceSettings.DefaultTheme),
-                SelectedFont = await GetAsync<string>(userId, AppearanceSettings.FontKey, AppearanceSettings.DefaultFont)
+                SelectedTheme = await GetAsync<string>(userId, UserSettingKeys.AppSelectedTheme, AppearanceSettings.DefaultTheme),
+                SelectedFont = await GetAsync<string>(userId, UserSettingKeys.AppSelectedFont, AppearanceSettings.DefaultFont)
             };
         }
 
@@ -193,9 +193,9 @@ namespace Belvivex.App.Services.ops
         /// </summary>
         public async Task SaveAppearanceSettingsAsync(long userId, AppearanceSettings settings)
         {
-            await SetAsync(userId, AppearanceSettings.ThemeKey, settings.SelectedTheme, 
+            await SetAsync(userId, UserSettingKeys.AppSelectedTheme, settings.SelectedTheme, 
                 "نام تم انتخاب شده");
-            await SetAsync(userId, AppearanceSettings.FontKey, settings.SelectedFont, 
+            await SetAsync(userId, UserSettingKeys.AppSelectedFont, settings.SelectedFont, 
                 "نام فونت برنامه");
         }
 
@@ -207,11 +207,11 @@ namespace Belvivex.App.Services.ops
             // Every calendar flag defaults to true when the user has never saved it.
             return new CalendarSettings
             {
-                ShowEvents = await GetAsync<bool>(userId, CalendarSettings.ShowEventsKey, defaultValue: true),
-                ShowNotes = await GetAsync<bool>(userId, CalendarSettings.ShowNotesKey, defaultValue: true),
-                ShowCheckPays = await GetAsync<bool>(userId, CalendarSettings.ShowCheckPaysKey, defaultValue: true),
-                ShowCheckRecsPending = await GetAsync<bool>(userId, CalendarSettings.ShowCheckRecsPendingKey, defaultValue: true),
-                ShowCheckRecsDeposited = await GetAsync<bool>(userId, CalendarSettings.ShowCheckRecsDepositedKey, defaultValue: true)
+                ShowEvents = await GetAsync<bool>(userId, UserSettingKeys.CalendarShowEvents, defaultValue: true),
+                ShowNotes = await GetAsync<bool>(userId, UserSettingKeys.CalendarShowNotes, defaultValue: true),
+                ShowCheckPays = await GetAsync<bool>(userId, UserSettingKeys.CalendarShowCheckPays, defaultValue: true),
+                ShowCheckRecsPending = await GetAsync<bool>(userId, UserSettingKeys.CalendarShowCheckRecsPending, defaultValue: true),
+                ShowCheckRecsDeposited = await GetAsync<bool>(userId, UserSettingKeys.CalendarShowCheckRecsDeposited, defaultValue: true)
             };
         }
 
@@ -221,15 +221,15 @@ namespace Belvivex.App.Services.ops
         /// </summary>
         public async Task SaveCalendarSettingsAsync(long userId, CalendarSettings settings)
         {
-            await SetAsync(userId, CalendarSettings.ShowEventsKey, settings.ShowEvents,
+            await SetAsync(userId, UserSettingKeys.CalendarShowEvents, settings.ShowEvents,
                 "نمایش رویدادها در تقویم");
-            await SetAsync(userId, CalendarSettings.ShowNotesKey, settings.ShowNotes,
+            await SetAsync(userId, UserSettingKeys.CalendarShowNotes, settings.ShowNotes,
                 "نمایش یادداشت‌ها در تقویم");
-            await SetAsync(userId, CalendarSettings.ShowCheckPaysKey, settings.ShowCheckPays,
+            await SetAsync(userId, UserSettingKeys.CalendarShowCheckPays, settings.ShowCheckPays,
                 "نمایش چک‌های پرداختی در تقویم");
-            await SetAsync(userId, CalendarSettings.ShowCheckRecsPendingKey, settings.ShowCheckRecsPending,
+            await SetAsync(userId, UserSettingKeys.CalendarShowCheckRecsPending, settings.ShowCheckRecsPending,
                 "نمایش چک‌های دریافتی معلق در تقویم");
-            await SetAsync(userId, CalendarSettings.ShowCheckRecsDepositedKey, settings.ShowCheckRecsDeposited,
+            await SetAsync(userId, UserSettingKeys.CalendarShowCheckRecsDeposited, settings.ShowCheckRecsDeposited,
                 "نمایش چک‌های دریافتی وصول شده در تقویم");
         }
 
@@ -240,16 +240,16 @@ namespace Belvivex.App.Services.ops
         {
             return new StartupSettings
             {
-                ShowDashboardOnStartup = await GetAsync<bool>(userId, StartupSettings.ShowDashboardOnStartupKey, defaultValue: true),
-                ShowCalendarOnStartup = await GetAsync<bool>(userId, StartupSettings.ShowCalendarOnStartupKey, defaultValue: true)
+                ShowDashboardOnStartup = await GetAsync<bool>(userId, UserSettingKeys.StartupShowDashboard, defaultValue: true),
+                ShowCalendarOnStartup = await GetAsync<bool>(userId, UserSettingKeys.StartupShowCalendar, defaultValue: true)
             };
         }
 
         public async Task SaveStartupSettingsAsync(long userId, StartupSettings settings)
         {
-            await SetAsync(userId, StartupSettings.ShowDashboardOnStartupKey, settings.ShowDashboardOnStartup,
+            await SetAsync(userId, UserSettingKeys.StartupShowDashboard, settings.ShowDashboardOnStartup,
                 "نمایش داشبورد در ابتدای برنامه");
-            await SetAsync(userId, StartupSettings.ShowCalendarOnStartupKey, settings.ShowCalendarOnStartup,
+            await SetAsync(userId, UserSettingKeys.StartupShowCalendar, settings.ShowCalendarOnStartup,
                 "نمایش تقویم در ابتدای برنامه");
         }
 
@@ -258,14 +258,14 @@ namespace Belvivex.App.Services.ops
         // ==========================================
         public async Task<DashboardSettings> GetDashboardSettingsAsync(long userId)
         {
-            var raw = await GetAsync<string>(userId, DashboardSettings.VisibleCardsKey, defaultValue: string.Empty);
+            var raw = await GetAsync<string>(userId, UserSettingKeys.DashboardVisibleCards, defaultValue: string.Empty);
             var settings = new DashboardSettings();
 
             if (!string.IsNullOrWhiteSpace(raw))
             {
                 // Entries are trimmed and empty ones dropped, so " a, ,b" gives "a" and "b". A
                 // card name that contains a comma would be split into two entries.
-                foreach (var part in raw.Split(',', StringSplitOptions.TrimEntries | StringSplitOptions.RemoveEmptyEntries))
+                foreach (var part in raw.Split(',').Select(p => p.Trim()).Where(p => p.Length > 0))
                 {
                     settings.VisibleCards.Add(part);
                 }
@@ -279,13 +279,13 @@ namespace Belvivex.App.Services.ops
             // An empty card list is stored as an empty string, which reads back as no visible
             // cards.
             var raw = string.Join(",", settings.VisibleCards);
-            await SetAsync(userId, DashboardSettings.VisibleCardsKey, raw,
+            await SetAsync(userId, UserSettingKeys.DashboardVisibleCards, raw,
                 "کارت‌های نمایش داده شده در داشبورد");
         }
 
         public async Task<string?> GetEmptyTabsBackgroundPathAsync(long userId)
         {
-            var path = await GetAsync<string>(userId, EmptyTabsBackgroundPathKey, defaultValue: string.Empty);
+            var path = await GetAsync<string>(userId, UserSettingKeys.EmptyTabsBackgroundPath, defaultValue: string.Empty);
             // An unset or blank path is returned as null rather than an empty string.
             return string.IsNullOrWhiteSpace(path) ? null : path;
         }
@@ -296,11 +296,11 @@ namespace Belvivex.App.Services.ops
             // value.
             if (string.IsNullOrWhiteSpace(path))
             {
-                await DeleteAsync(userId, EmptyTabsBackgroundPathKey);
+                await DeleteAsync(userId, UserSettingKeys.EmptyTabsBackgroundPath);
                 return;
             }
 
-            await SetAsync(userId, EmptyTabsBackgroundPathKey, path,
+            await SetAsync(userId, UserSettingKeys.EmptyTabsBackgroundPath, path,
                 "مسیر تصویر پس‌زمینه تب‌های خالی داشبورد");
         }
 

@@ -1,5 +1,5 @@
 using Belvivex.App.Utilities.Logger;
-using Belvivex.Core.Constants.AppEnums;
+using static Belvivex.Core.Constants.AppEnums;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
@@ -262,7 +262,7 @@ namespace Belvivex.App.Services.sec
         {
             var rootType = await GetRootTypeByCodeAsync(rootCode);
             // An unknown or inactive root code means no access.
-            if (rootType is null) return DataAccessType.NoAccess;
+            if (rootType is null) return DataAccessType.None;
 
             return await GetAccessLevelAsync(userId, rootType.Id, typeId);
         }

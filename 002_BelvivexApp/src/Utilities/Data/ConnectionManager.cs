@@ -1,4 +1,5 @@
 using System;
+using Belvivex.Core.Constants;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Data;

@@ -161,7 +161,7 @@ namespace Belvivex.App.Utilities.Helpers
 
             ToolStripMenuItem applyItem = new("اعمال ")
             {
-                Image = Resources.Apply24x24,
+                Image = Properties.Resources.Apply24x24,
                 ImageScaling = ToolStripItemImageScaling.None,
                 TextImageRelation = TextImageRelation.TextBeforeImage,
                 Font = new Font("Segoe UI", 11),

@@ -10,7 +10,7 @@ public static class DataGridViewThreeDigitFormatter
     /// One state per grid, held only as long as the grid lives. A second Enable call on the same
     /// grid merges its columns into this state.
     /// </summary>
-    private static readonly ConditionalWeakTable<DataGridView, DataGridViewNumberState> States = [];
+    private static readonly ConditionalWeakTable<DataGridView, DataGridViewNumberState> States = new();
 
     /// <summary>
     /// در ستون‌های مقداردار، ورودی عددی با جداسازی سه‌رقمی.
@@ -124,7 +124,7 @@ public static class DataGridViewThreeDigitFormatter
             {
                 // Cancel keeps the cell in edit mode until the text parses.
                 e.Cancel = true;
-                Belvivex.App.Forms.Common.CustomMessageBox.Show("مقدار عدد معتبر نیست.");
+                Belvivex.App.Forms.Common.FrmCustomMessageBox.Show("مقدار عدد معتبر نیست.");
                 return;
             }
 

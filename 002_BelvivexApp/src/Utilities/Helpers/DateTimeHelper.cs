@@ -1,5 +1,6 @@
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Data;
+using Belvivex.Core.Helpers;
 using Microsoft.EntityFrameworkCore;
 using System;
 using System.Globalization;

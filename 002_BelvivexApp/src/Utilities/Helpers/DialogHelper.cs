@@ -87,13 +87,13 @@ namespace Belvivex.App.Utilities.Helpers
         public static void ShowErrorWithDetails(string message, string title, string details)
         {
             CustomMessageBox.Show(message, title, MessageBoxButtons.OK,
-                MessageBoxIcon.Error, details);
+                MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, details: details);
         }
 
         public static void ShowWarningWithDetails(string message, string title, string details)
         {
             CustomMessageBox.Show(message, title, MessageBoxButtons.OK,
-                MessageBoxIcon.Warning, details);
+                MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1, details: details);
         }
 
         #endregion

@@ -70,7 +70,7 @@ internal static class MobilePhoneNumberDisplayFormatter
         var trimmed = number.Trim();
         if (LooksLikeMultipleNumbers(trimmed))
         {
-            var parts = trimmed.Split(MultiNumberSeparators, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+            var parts = trimmed.Split(MultiNumberSeparators, StringSplitOptions.RemoveEmptyEntries).Select(p => p.Trim()).Where(p => p.Length > 0);
             return string.Join(" - ", parts.Select(p => Normalize(p, defaultRegion)).Where(p => p.Length > 0));
         }
 
@@ -170,7 +170,7 @@ internal static class MobilePhoneNumberDisplayFormatter
     /// pieces of 4, 3 and 4 digits, so it stays one number.
     /// </summary>
     private static bool LooksLikeMultipleNumbers(string s) =>
-        s.Split(MultiNumberSeparators, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
+        s.Split(MultiNumberSeparators, StringSplitOptions.RemoveEmptyEntries).Select(p => p.Trim()).Where(p => p.Length > 0)
          .Count(x => x.Count(char.IsDigit) >= 7) >= 2;
 }
 

@@ -8,7 +8,7 @@ public static class MobileInputValidator
     /// <summary>
     /// Marks boxes already wired. The weak table does not keep a box alive.
     /// </summary>
-    private static readonly ConditionalWeakTable<TextBox, object> States = [];
+    private static readonly ConditionalWeakTable<TextBox, object> States = new();
     private static readonly object AttachedMarker = new();
 
     /// <summary>

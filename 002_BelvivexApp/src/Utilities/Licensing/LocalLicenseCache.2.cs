@@ -1,4 +1,5 @@
 using System.Text.Json;
+using A;
 using Microsoft.Win32;
 
 namespace Belvivex.App.Utilities.Licensing
@@ -9,7 +10,7 @@ namespace Belvivex.App.Utilities.Licensing
         /// Stores the server-signed licence of this device (the fields of LicenseLocalData) in the same
         /// encrypted, HMAC-protected store as the other Save; Load returns it as the data element.
         /// </summary>
-        internal static bool Save(
+        internal static bool SaveDeviceLicense(
             string hardwareId,
             string phoneNumber,
             string userName,

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using Timer = System.Windows.Forms.Timer;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;

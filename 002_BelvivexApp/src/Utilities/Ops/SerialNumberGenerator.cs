@@ -126,7 +126,7 @@ public static class SerialNumberGenerator
 
         switch (entityType)
         {
-            case AppEnums.EntityType.Invoice:
+            case AppEnums.EntityType.Invoices:
                 // Faturalar için: InvoiceTypeId filterKey ile eşleşmeli
                 numbers = await context.Invoices
                     .Where(i => i.CompanyId == companyId && i.BranchId == branchId && i.FiscalYearId == fiscalYearId
@@ -135,7 +135,7 @@ public static class SerialNumberGenerator
                     .ToListAsync();
                 break;
 
-            case AppEnums.EntityType.Stock:
+            case AppEnums.EntityType.StockDocs:
                 numbers = await context.StockDocs
                     .Where(s => s.CompanyId == companyId && s.BranchId == branchId && s.FiscalYearId == fiscalYearId
                         && s.StockFlowTypeId.ToString() == (filterKey ?? "") && s.DocNo != null)
@@ -143,7 +143,7 @@ public static class SerialNumberGenerator
                     .ToListAsync();
                 break;
 
-            case AppEnums.EntityType.AccHelper:
+            case AppEnums.EntityType.AccHelperDocs:
                 // Muhasebe Fişleri (TypeId filterKey ile eşleşmeli)
                 numbers = await context.AccHelperDocs
                     .Where(a => a.CompanyId == companyId && a.BranchId == branchId && a.FiscalYearId == fiscalYearId
