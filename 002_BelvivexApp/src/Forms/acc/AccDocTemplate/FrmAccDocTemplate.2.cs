@@ -19,7 +19,7 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
         {
             // Cancel comes before Dispose. A failure in either is logged and not rethrown, so
             // base.OnFormClosing still runs and the close goes ahead.
-            try { BJM.Cancel(); BJM.Dispose(); }
+            try { _cts.Cancel(); _cts.Dispose(); }
             catch (Exception ex) { AppLogger.LogError(ex, ela.jfo.BQL()); }
             base.OnFormClosing(e);
         }
@@ -41,21 +41,23 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
 
         #endregion
 
+#if DUPLICATE_MEMBER // taken out: Dispose stands fuller in FrmAccDocTemplate.Designer.cs (also cancels _cts)
         #region Dispose
 
         protected override void Dispose(bool disposing)
         {
             // Managed members are released only when disposing is true. The finalizer path leaves
             // them alone.
-            if (disposing && BJm != null)
+            if (disposing && components != null)
             {
-                BJm.Dispose();
+                components.Dispose();
             }
 
             base.Dispose(disposing);
         }
 
         #endregion
+#endif
 
         #region Designer Generated Code
 
@@ -67,136 +69,136 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
         private void InitializeComponent()
         {
             DataGridViewCellStyle dataGridViewCellStyle1 = new(), dataGridViewCellStyle2 = new(), dataGridViewCellStyle3 = new();
-            BJN = new BaseToolbar();
-            BJn = new Label();
-            BJO = new TextBox();
-            BJo = new CheckBox();
-            BJP = new Label();
-            BJp = new CustomComboBox();
-            BJQ = new Label();
-            BJq = new TextBox();
-            BJR = new Button();
-            BJr = new Button();
-            BJS = new DataGridViewTotals();
-            BJs = new Button();
-            BJT = new Button();
-            ((System.ComponentModel.ISupportInitialize)BJS).BeginInit();
+            BtnMain = new BaseToolbar();
+            LblTitle = new Label();
+            TxtTitle = new TextBox();
+            ChkIsActive = new CheckBox();
+            LblDocType = new Label();
+            CmbDocType = new CustomComboBox();
+            LblDescription = new Label();
+            TxtDescription = new TextBox();
+            BtnMoveUp = new Button();
+            BtnMoveDown = new Button();
+            GrdDetail = new DataGridViewTotals();
+            BtnAdd = new Button();
+            BtnCancel = new Button();
+            ((System.ComponentModel.ISupportInitialize)GrdDetail).BeginInit();
             SuspendLayout();
-            BJN.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            BJN.AutoSizeMode = AutoSizeMode.GrowAndShrink;
-            BJN.BackColor = Color.FromArgb(235, 242, 244);
-            BJN.Font = new Font(ela.jfo.aq(), 9.2F);
-            BJN.ForeColor = Color.FromArgb(26, 46, 53);
-            BJN.Location = new Point(84, 124);
-            BJN.Margin = new Padding(0, 0, 0, 0);
-            BJN.MinimumSize = new Size(310, 24);
-            BJN.Name = ela.jfo.YO();
-            BJN.Size = new Size(788, 24);
-            BJN.TabIndex = 0;
-            BJn.AutoSize = true;
-            BJn.BackColor = Color.Transparent;
-            BJn.Font = new Font(ela.jfo.aq(), 9.2F);
-            BJn.ForeColor = Color.FromArgb(26, 46, 53);
-            BJn.Location = new Point(14, 16);
-            BJn.Name = ela.jfo.BQl();
-            BJn.Size = new Size(64, 22);
-            BJn.TabIndex = 1;
-            BJn.Text = ela.jfo.BQM();
-            BJO.BackColor = Color.FromArgb(255, 255, 255);
-            BJO.BorderStyle = BorderStyle.None;
-            BJO.Font = new Font(ela.jfo.aq(), 9.2F);
-            BJO.ForeColor = Color.FromArgb(26, 46, 53);
-            BJO.Location = new Point(84, 16);
-            BJO.MaxLength = 200;
-            BJO.Name = ela.jfo.ahf();
-            BJO.Size = new Size(300, 22);
-            BJO.TabIndex = 1;
-            BJo.AutoSize = true;
-            BJo.BackColor = Color.Transparent;
-            BJo.Checked = true;
-            BJo.CheckState = CheckState.Checked;
-            BJo.Font = new Font(ela.jfo.aq(), 9.2F);
-            BJo.ForeColor = Color.FromArgb(26, 46, 53);
-            BJo.Location = new Point(401, 14);
-            BJo.Name = ela.jfo.aFm();
-            BJo.Size = new Size(53, 26);
-            BJo.TabIndex = 2;
-            BJo.Text = ela.jfo.BAe();
-            BJo.UseVisualStyleBackColor = false;
-            BJP.AutoSize = true;
-            BJP.BackColor = Color.Transparent;
-            BJP.Font = new Font(ela.jfo.aq(), 9.2F);
-            BJP.ForeColor = Color.FromArgb(26, 46, 53);
-            BJP.Location = new Point(26, 50);
-            BJP.Name = ela.jfo.BQm();
-            BJP.Size = new Size(52, 22);
-            BJP.TabIndex = 3;
-            BJP.Text = ela.jfo.ajL();
-            BJp.BackColor = Color.FromArgb(168, 203, 216);
-            BJp.DrawMode = DrawMode.OwnerDrawFixed;
-            BJp.DropDownStyle = ComboBoxStyle.DropDownList;
-            BJp.FlatStyle = FlatStyle.Flat;
-            BJp.Font = new Font(ela.jfo.aq(), 9.2F);
-            BJp.ForeColor = Color.FromArgb(26, 46, 53);
-            BJp.IntegralHeight = false;
-            BJp.ItemHeight = 19;
-            BJp.Location = new Point(84, 50);
-            BJp.MaxDropDownItems = 15;
-            BJp.Name = ela.jfo.Bnd();
-            BJp.Size = new Size(235, 25);
-            BJp.TabIndex = 3;
-            BJQ.AutoSize = true;
-            BJQ.BackColor = Color.Transparent;
-            BJQ.Font = new Font(ela.jfo.aq(), 9.2F);
-            BJQ.ForeColor = Color.FromArgb(26, 46, 53);
-            BJQ.Location = new Point(44, 89);
-            BJQ.Name = ela.jfo.BQN();
-            BJQ.Size = new Size(34, 22);
-            BJQ.TabIndex = 5;
-            BJQ.Text = ela.jfo.apd();
-            BJq.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            BJq.BackColor = Color.FromArgb(255, 255, 255);
-            BJq.BorderStyle = BorderStyle.None;
-            BJq.Font = new Font(ela.jfo.aq(), 9.2F);
-            BJq.ForeColor = Color.FromArgb(26, 46, 53);
-            BJq.Location = new Point(84, 89);
-            BJq.MaxLength = 500;
-            BJq.Name = ela.jfo.aar();
-            BJq.Size = new Size(788, 22);
-            BJq.TabIndex = 4;
-            BJR.BackColor = Color.Transparent;
-            BJR.BackgroundImage = Resources.Up24x24;
-            BJR.BackgroundImageLayout = ImageLayout.None;
-            BJR.FlatAppearance.BorderSize = 0;
-            BJR.FlatAppearance.MouseDownBackColor = Color.FromArgb(0, 118, 146);
-            BJR.FlatAppearance.MouseOverBackColor = Color.FromArgb(12, 138, 166);
-            BJR.FlatStyle = FlatStyle.Flat;
-            BJR.Font = new Font(ela.jfo.aq(), 9.2F);
-            BJR.ForeColor = Color.FromArgb(26, 46, 53);
-            BJR.Location = new Point(11, 124);
-            BJR.Name = ela.jfo.aIT();
-            BJR.Size = new Size(26, 27);
-            BJR.TabIndex = 5;
-            BJR.UseVisualStyleBackColor = false;
-            BJr.BackColor = Color.Transparent;
-            BJr.BackgroundImage = Resources.Down24x24;
-            BJr.BackgroundImageLayout = ImageLayout.None;
-            BJr.FlatAppearance.BorderSize = 0;
-            BJr.FlatAppearance.MouseDownBackColor = Color.FromArgb(0, 118, 146);
-            BJr.FlatAppearance.MouseOverBackColor = Color.FromArgb(12, 138, 166);
-            BJr.FlatStyle = FlatStyle.Flat;
-            BJr.Font = new Font(ela.jfo.aq(), 9.2F);
-            BJr.ForeColor = Color.FromArgb(26, 46, 53);
-            BJr.Location = new Point(43, 124);
-            BJr.Margin = new Padding(0, 0, 0, 0);
-            BJr.Name = ela.jfo.aIs();
-            BJr.Size = new Size(26, 27);
-            BJr.TabIndex = 6;
-            BJr.UseVisualStyleBackColor = false;
-            BJS.AllowUserToOrderColumns = true;
-            BJS.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            BJS.BackgroundColor = Color.FromArgb(168, 203, 216);
-            BJS.BorderStyle = BorderStyle.None;
+            BtnMain.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            BtnMain.AutoSizeMode = AutoSizeMode.GrowAndShrink;
+            BtnMain.BackColor = Color.FromArgb(235, 242, 244);
+            BtnMain.Font = new Font(ela.jfo.aq(), 9.2F);
+            BtnMain.ForeColor = Color.FromArgb(26, 46, 53);
+            BtnMain.Location = new Point(84, 124);
+            BtnMain.Margin = new Padding(0, 0, 0, 0);
+            BtnMain.MinimumSize = new Size(310, 24);
+            BtnMain.Name = ela.jfo.YO();
+            BtnMain.Size = new Size(788, 24);
+            BtnMain.TabIndex = 0;
+            LblTitle.AutoSize = true;
+            LblTitle.BackColor = Color.Transparent;
+            LblTitle.Font = new Font(ela.jfo.aq(), 9.2F);
+            LblTitle.ForeColor = Color.FromArgb(26, 46, 53);
+            LblTitle.Location = new Point(14, 16);
+            LblTitle.Name = ela.jfo.BQl();
+            LblTitle.Size = new Size(64, 22);
+            LblTitle.TabIndex = 1;
+            LblTitle.Text = ela.jfo.BQM();
+            TxtTitle.BackColor = Color.FromArgb(255, 255, 255);
+            TxtTitle.BorderStyle = BorderStyle.None;
+            TxtTitle.Font = new Font(ela.jfo.aq(), 9.2F);
+            TxtTitle.ForeColor = Color.FromArgb(26, 46, 53);
+            TxtTitle.Location = new Point(84, 16);
+            TxtTitle.MaxLength = 200;
+            TxtTitle.Name = ela.jfo.ahf();
+            TxtTitle.Size = new Size(300, 22);
+            TxtTitle.TabIndex = 1;
+            ChkIsActive.AutoSize = true;
+            ChkIsActive.BackColor = Color.Transparent;
+            ChkIsActive.Checked = true;
+            ChkIsActive.CheckState = CheckState.Checked;
+            ChkIsActive.Font = new Font(ela.jfo.aq(), 9.2F);
+            ChkIsActive.ForeColor = Color.FromArgb(26, 46, 53);
+            ChkIsActive.Location = new Point(401, 14);
+            ChkIsActive.Name = ela.jfo.aFm();
+            ChkIsActive.Size = new Size(53, 26);
+            ChkIsActive.TabIndex = 2;
+            ChkIsActive.Text = ela.jfo.BAe();
+            ChkIsActive.UseVisualStyleBackColor = false;
+            LblDocType.AutoSize = true;
+            LblDocType.BackColor = Color.Transparent;
+            LblDocType.Font = new Font(ela.jfo.aq(), 9.2F);
+            LblDocType.ForeColor = Color.FromArgb(26, 46, 53);
+            LblDocType.Location = new Point(26, 50);
+            LblDocType.Name = ela.jfo.BQm();
+            LblDocType.Size = new Size(52, 22);
+            LblDocType.TabIndex = 3;
+            LblDocType.Text = ela.jfo.ajL();
+            CmbDocType.BackColor = Color.FromArgb(168, 203, 216);
+            CmbDocType.DrawMode = DrawMode.OwnerDrawFixed;
+            CmbDocType.DropDownStyle = ComboBoxStyle.DropDownList;
+            CmbDocType.FlatStyle = FlatStyle.Flat;
+            CmbDocType.Font = new Font(ela.jfo.aq(), 9.2F);
+            CmbDocType.ForeColor = Color.FromArgb(26, 46, 53);
+            CmbDocType.IntegralHeight = false;
+            CmbDocType.ItemHeight = 19;
+            CmbDocType.Location = new Point(84, 50);
+            CmbDocType.MaxDropDownItems = 15;
+            CmbDocType.Name = ela.jfo.Bnd();
+            CmbDocType.Size = new Size(235, 25);
+            CmbDocType.TabIndex = 3;
+            LblDescription.AutoSize = true;
+            LblDescription.BackColor = Color.Transparent;
+            LblDescription.Font = new Font(ela.jfo.aq(), 9.2F);
+            LblDescription.ForeColor = Color.FromArgb(26, 46, 53);
+            LblDescription.Location = new Point(44, 89);
+            LblDescription.Name = ela.jfo.BQN();
+            LblDescription.Size = new Size(34, 22);
+            LblDescription.TabIndex = 5;
+            LblDescription.Text = ela.jfo.apd();
+            TxtDescription.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            TxtDescription.BackColor = Color.FromArgb(255, 255, 255);
+            TxtDescription.BorderStyle = BorderStyle.None;
+            TxtDescription.Font = new Font(ela.jfo.aq(), 9.2F);
+            TxtDescription.ForeColor = Color.FromArgb(26, 46, 53);
+            TxtDescription.Location = new Point(84, 89);
+            TxtDescription.MaxLength = 500;
+            TxtDescription.Name = ela.jfo.aar();
+            TxtDescription.Size = new Size(788, 22);
+            TxtDescription.TabIndex = 4;
+            BtnMoveUp.BackColor = Color.Transparent;
+            BtnMoveUp.BackgroundImage = Properties.Resources.Up24x24;
+            BtnMoveUp.BackgroundImageLayout = ImageLayout.None;
+            BtnMoveUp.FlatAppearance.BorderSize = 0;
+            BtnMoveUp.FlatAppearance.MouseDownBackColor = Color.FromArgb(0, 118, 146);
+            BtnMoveUp.FlatAppearance.MouseOverBackColor = Color.FromArgb(12, 138, 166);
+            BtnMoveUp.FlatStyle = FlatStyle.Flat;
+            BtnMoveUp.Font = new Font(ela.jfo.aq(), 9.2F);
+            BtnMoveUp.ForeColor = Color.FromArgb(26, 46, 53);
+            BtnMoveUp.Location = new Point(11, 124);
+            BtnMoveUp.Name = ela.jfo.aIT();
+            BtnMoveUp.Size = new Size(26, 27);
+            BtnMoveUp.TabIndex = 5;
+            BtnMoveUp.UseVisualStyleBackColor = false;
+            BtnMoveDown.BackColor = Color.Transparent;
+            BtnMoveDown.BackgroundImage = Properties.Resources.Down24x24;
+            BtnMoveDown.BackgroundImageLayout = ImageLayout.None;
+            BtnMoveDown.FlatAppearance.BorderSize = 0;
+            BtnMoveDown.FlatAppearance.MouseDownBackColor = Color.FromArgb(0, 118, 146);
+            BtnMoveDown.FlatAppearance.MouseOverBackColor = Color.FromArgb(12, 138, 166);
+            BtnMoveDown.FlatStyle = FlatStyle.Flat;
+            BtnMoveDown.Font = new Font(ela.jfo.aq(), 9.2F);
+            BtnMoveDown.ForeColor = Color.FromArgb(26, 46, 53);
+            BtnMoveDown.Location = new Point(43, 124);
+            BtnMoveDown.Margin = new Padding(0, 0, 0, 0);
+            BtnMoveDown.Name = ela.jfo.aIs();
+            BtnMoveDown.Size = new Size(26, 27);
+            BtnMoveDown.TabIndex = 6;
+            BtnMoveDown.UseVisualStyleBackColor = false;
+            GrdDetail.AllowUserToOrderColumns = true;
+            GrdDetail.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            GrdDetail.BackgroundColor = Color.FromArgb(168, 203, 216);
+            GrdDetail.BorderStyle = BorderStyle.None;
             dataGridViewCellStyle1.Alignment = DataGridViewContentAlignment.MiddleCenter;
             dataGridViewCellStyle1.BackColor = Color.FromArgb(143, 184, 200);
             dataGridViewCellStyle1.Font = new Font(ela.jfo.aq(), 8.28F, FontStyle.Bold);
@@ -204,8 +206,8 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
             dataGridViewCellStyle1.SelectionBackColor = SystemColors.Highlight;
             dataGridViewCellStyle1.SelectionForeColor = SystemColors.HighlightText;
             dataGridViewCellStyle1.WrapMode = DataGridViewTriState.True;
-            BJS.ColumnHeadersDefaultCellStyle = dataGridViewCellStyle1;
-            BJS.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+            GrdDetail.ColumnHeadersDefaultCellStyle = dataGridViewCellStyle1;
+            GrdDetail.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             dataGridViewCellStyle2.Alignment = DataGridViewContentAlignment.MiddleLeft;
             dataGridViewCellStyle2.BackColor = Color.FromArgb(232, 240, 242);
             dataGridViewCellStyle2.Font = new Font(ela.jfo.aq(), 9.2F);
@@ -213,12 +215,12 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
             dataGridViewCellStyle2.SelectionBackColor = Color.FromArgb(115, 206, 225);
             dataGridViewCellStyle2.SelectionForeColor = Color.FromArgb(26, 46, 53);
             dataGridViewCellStyle2.WrapMode = DataGridViewTriState.False;
-            BJS.DefaultCellStyle = dataGridViewCellStyle2;
-            BJS.EnableHeadersVisualStyles = false;
-            BJS.Font = new Font(ela.jfo.aq(), 9.2F);
-            BJS.Location = new Point(10, 154);
-            BJS.Name = ela.jfo.aia();
-            BJS.RightToLeft = RightToLeft.Yes;
+            GrdDetail.DefaultCellStyle = dataGridViewCellStyle2;
+            GrdDetail.EnableHeadersVisualStyles = false;
+            GrdDetail.Font = new Font(ela.jfo.aq(), 9.2F);
+            GrdDetail.Location = new Point(10, 154);
+            GrdDetail.Name = ela.jfo.aia();
+            GrdDetail.RightToLeft = RightToLeft.Yes;
             dataGridViewCellStyle3.Alignment = DataGridViewContentAlignment.MiddleLeft;
             dataGridViewCellStyle3.BackColor = Color.FromArgb(143, 184, 200);
             dataGridViewCellStyle3.Font = new Font(ela.jfo.aq(), 9.2F);
@@ -226,73 +228,74 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
             dataGridViewCellStyle3.SelectionBackColor = SystemColors.Highlight;
             dataGridViewCellStyle3.SelectionForeColor = SystemColors.HighlightText;
             dataGridViewCellStyle3.WrapMode = DataGridViewTriState.True;
-            BJS.RowHeadersDefaultCellStyle = dataGridViewCellStyle3;
-            BJS.RowHeadersWidth = 15;
-            BJS.RowHeadersWidthSizeMode = DataGridViewRowHeadersWidthSizeMode.DisableResizing;
-            BJS.Size = new Size(862, 315);
-            BJS.TabIndex = 7;
-            BJS.TotalRowBackColor = Color.FromArgb(106, 168, 177);
-            BJS.TotalRowFont = new Font(ela.jfo.aq(), 9.2F);
-            BJS.TotalRowForeColor = Color.FromArgb(26, 46, 53);
-            BJS.TotalRowHeight = 25;
-            BJs.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            BJs.BackColor = Color.FromArgb(168, 203, 216);
-            BJs.FlatAppearance.BorderSize = 0;
-            BJs.FlatAppearance.MouseDownBackColor = Color.FromArgb(0, 118, 146);
-            BJs.FlatAppearance.MouseOverBackColor = Color.FromArgb(12, 138, 166);
-            BJs.FlatStyle = FlatStyle.Flat;
-            BJs.Font = new Font(ela.jfo.aq(), 9.2F);
-            BJs.ForeColor = Color.FromArgb(26, 46, 53);
-            BJs.Location = new Point(661, 480);
-            BJs.Name = ela.jfo.lU();
-            BJs.Size = new Size(98, 27);
-            BJs.TabIndex = 8;
-            BJs.Text = ela.jfo.aFK();
-            BJs.UseVisualStyleBackColor = false;
-            BJT.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            BJT.BackColor = Color.FromArgb(168, 203, 216);
-            BJT.FlatAppearance.BorderSize = 0;
-            BJT.FlatAppearance.MouseDownBackColor = Color.FromArgb(0, 118, 146);
-            BJT.FlatAppearance.MouseOverBackColor = Color.FromArgb(12, 138, 166);
-            BJT.FlatStyle = FlatStyle.Flat;
-            BJT.Font = new Font(ela.jfo.aq(), 9.2F);
-            BJT.ForeColor = Color.FromArgb(26, 46, 53);
-            BJT.Location = new Point(774, 480);
-            BJT.Name = ela.jfo.Xh();
-            BJT.Size = new Size(98, 27);
-            BJT.TabIndex = 9;
-            BJT.Text = ela.jfo.Om();
-            BJT.UseVisualStyleBackColor = false;
-            AcceptButton = BJs;
+            GrdDetail.RowHeadersDefaultCellStyle = dataGridViewCellStyle3;
+            GrdDetail.RowHeadersWidth = 15;
+            GrdDetail.RowHeadersWidthSizeMode = DataGridViewRowHeadersWidthSizeMode.DisableResizing;
+            GrdDetail.Size = new Size(862, 315);
+            GrdDetail.TabIndex = 7;
+            GrdDetail.TotalRowBackColor = Color.FromArgb(106, 168, 177);
+            GrdDetail.TotalRowFont = new Font(ela.jfo.aq(), 9.2F);
+            GrdDetail.TotalRowForeColor = Color.FromArgb(26, 46, 53);
+            GrdDetail.TotalRowHeight = 25;
+            BtnAdd.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+            BtnAdd.BackColor = Color.FromArgb(168, 203, 216);
+            BtnAdd.FlatAppearance.BorderSize = 0;
+            BtnAdd.FlatAppearance.MouseDownBackColor = Color.FromArgb(0, 118, 146);
+            BtnAdd.FlatAppearance.MouseOverBackColor = Color.FromArgb(12, 138, 166);
+            BtnAdd.FlatStyle = FlatStyle.Flat;
+            BtnAdd.Font = new Font(ela.jfo.aq(), 9.2F);
+            BtnAdd.ForeColor = Color.FromArgb(26, 46, 53);
+            BtnAdd.Location = new Point(661, 480);
+            BtnAdd.Name = ela.jfo.lU();
+            BtnAdd.Size = new Size(98, 27);
+            BtnAdd.TabIndex = 8;
+            BtnAdd.Text = ela.jfo.aFK();
+            BtnAdd.UseVisualStyleBackColor = false;
+            BtnCancel.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+            BtnCancel.BackColor = Color.FromArgb(168, 203, 216);
+            BtnCancel.FlatAppearance.BorderSize = 0;
+            BtnCancel.FlatAppearance.MouseDownBackColor = Color.FromArgb(0, 118, 146);
+            BtnCancel.FlatAppearance.MouseOverBackColor = Color.FromArgb(12, 138, 166);
+            BtnCancel.FlatStyle = FlatStyle.Flat;
+            BtnCancel.Font = new Font(ela.jfo.aq(), 9.2F);
+            BtnCancel.ForeColor = Color.FromArgb(26, 46, 53);
+            BtnCancel.Location = new Point(774, 480);
+            BtnCancel.Name = ela.jfo.Xh();
+            BtnCancel.Size = new Size(98, 27);
+            BtnCancel.TabIndex = 9;
+            BtnCancel.Text = ela.jfo.Om();
+            BtnCancel.UseVisualStyleBackColor = false;
+            AcceptButton = BtnAdd;
             AutoScaleDimensions = new SizeF(96F, 96F);
             AutoScaleMode = AutoScaleMode.Dpi;
             BackgroundImageLayout = ImageLayout.None;
             ClientSize = new Size(884, 517);
-            Controls.Add(BJT);
-            Controls.Add(BJs);
-            Controls.Add(BJS);
-            Controls.Add(BJr);
-            Controls.Add(BJR);
-            Controls.Add(BJq);
-            Controls.Add(BJQ);
-            Controls.Add(BJp);
-            Controls.Add(BJP);
-            Controls.Add(BJo);
-            Controls.Add(BJO);
-            Controls.Add(BJn);
-            Controls.Add(BJN);
+            Controls.Add(BtnCancel);
+            Controls.Add(BtnAdd);
+            Controls.Add(GrdDetail);
+            Controls.Add(BtnMoveDown);
+            Controls.Add(BtnMoveUp);
+            Controls.Add(TxtDescription);
+            Controls.Add(LblDescription);
+            Controls.Add(CmbDocType);
+            Controls.Add(LblDocType);
+            Controls.Add(ChkIsActive);
+            Controls.Add(TxtTitle);
+            Controls.Add(LblTitle);
+            Controls.Add(BtnMain);
             Font = new Font(ela.jfo.aq(), 9.2F, FontStyle.Regular, GraphicsUnit.Point, 178);
             MinimumFormSize = new Size(900, 500);
             MinimumSize = new Size(900, 500);
             Name = ela.jfo.BQn();
             Text = ela.jfo.BQO();
-            ((System.ComponentModel.ISupportInitialize)BJS).EndInit();
+            ((System.ComponentModel.ISupportInitialize)GrdDetail).EndInit();
             ResumeLayout(false);
             PerformLayout();
         }
 
         #endregion
 
+#if DUPLICATE_MEMBER // taken out: handlers of another version of this form; they hand on to members this form does not have (k, m, F, G ...); the jobs stand in FrmAccDocTemplate.cs (SaveTemplateAsync, TxtUp/TxtDown, PasteFromClipboard ...)
         #region Event Handlers
 
         private void OnFrmAccDocTemplateLoad(object s, EventArgs t)
@@ -424,7 +427,7 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
 
         private bool IsDetailValid(AccDocTemplateDetailEditViewModel t)
         {
-            return this.A(t, BJl);
+            return this.A(t, _currentSearch);
         }
 
         #endregion
@@ -448,5 +451,6 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
         {
             return G();
         }
+#endif
     }
 }

@@ -20,7 +20,7 @@ public partial class FrmAccDocTemplate : BaseForm
     private async Task<AccDocTemplateDetailEditViewModel> LoadDetailForEditAsync(AccDocTemplateDetails detail)
     {
         // Each load opens its own context, which is disposed when the method returns.
-        await using var dbContext = await dbContextFactory.CreateDbContextAsync();
+        await using var dbContext = await _dbContextFactory.CreateDbContextAsync();
         var vm = new AccDocTemplateDetailEditViewModel
         {
             Id = detail.Id,
@@ -72,6 +72,7 @@ public partial class FrmAccDocTemplate : BaseForm
         return vm;
     }
 
+#if DUPLICATE_MEMBER // taken out: validation of another version of this form (txtTitle, cmbAccDocType); the same checks stand in SaveTemplateAsync (FrmAccDocTemplate.cs)
     /// <summary>
     /// اعتبارسنجی فرم
     /// </summary>
@@ -125,4 +126,5 @@ public partial class FrmAccDocTemplate : BaseForm
         await Task.CompletedTask;
         return true;
     }
+#endif
 }

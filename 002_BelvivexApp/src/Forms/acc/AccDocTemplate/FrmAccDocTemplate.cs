@@ -42,7 +42,9 @@ public partial class FrmAccDocTemplate : BaseForm
     private string _currentSearch = string.Empty;
     private readonly CancellationTokenSource _cts = new();
 
+#if DUPLICATE_MEMBER // taken out: declared in FrmAccDocTemplate.Designer.cs
     private IContainer components;
+#endif
     private BaseToolbar BtnMain;
     private Label LblTitle;
     private TextBox TxtTitle;
@@ -74,6 +76,9 @@ public partial class FrmAccDocTemplate : BaseForm
         // Doc types must be bound before the template is read, because the doc-type selection
         // below searches the combo items.
         LoadDocTypes();
+        ConfigureGrid();
+        SetupEventHandlers();
+        SetupToolbar();
         // Permissions are applied first so that ApplyModeRestrictions can still disable buttons
         // that permissions left visible.
         UpdatePermissionButtons();
@@ -82,14 +87,14 @@ public partial class FrmAccDocTemplate : BaseForm
         {
             using var db = _dbContextFactory.CreateDbContext();
             _template = await db.AccDocTemplates
-                .Include(t => t.DocType)
-                .Include(t => t.Details)
+                .Include(t => t.AccDocType)
+                .Include(t => t.AccDocTemplateDetails)
                     .ThenInclude(d => d.ChartOfAccount)
-                .Include(t => t.Details)
+                .Include(t => t.AccDocTemplateDetails)
                     .ThenInclude(d => d.FloatAccount)
-                .Include(t => t.Details)
+                .Include(t => t.AccDocTemplateDetails)
                     .ThenInclude(d => d.DepartmentAccount)
-                .Include(t => t.Details)
+                .Include(t => t.AccDocTemplateDetails)
                     .ThenInclude(d => d.ProjectAccount)
                 .FirstOrDefaultAsync(t => t.Id == _templateId);
 
@@ -102,14 +107,14 @@ public partial class FrmAccDocTemplate : BaseForm
                 return;
             }
 
-            TxtTitle.Text = _template.Title;
+            TxtTitle.Text = _template.Name;
             ChkIsActive.Checked = _template.IsActive;
 
             // Matches by Id against the bound items. If the template's doc type is outside the
             // loaded set, the combo keeps its default selection.
             for (int i = 0; i < CmbDocType.Items.Count; i++)
             {
-                if (CmbDocType.Items[i] is AccDocTypes dt && dt.Id == _template.DocTypeId)
+                if (CmbDocType.Items[i] is AccDocTypes dt && dt.Id == _template.AccDocTypeId)
                 {
                     CmbDocType.SelectedIndex = i;
                     break;
@@ -118,7 +123,7 @@ public partial class FrmAccDocTemplate : BaseForm
 
             // Lines are added in SortIndex order through AddDetailToGrid so that both lists start
             // in the same order.
-            foreach (var detail in _template.Details.OrderBy(d => d.SortIndex))
+            foreach (var detail in _template.AccDocTemplateDetails.OrderBy(d => d.SortIndex))
             {
                 var editVm = MapToEditViewModel(detail);
                 AddDetailToGrid(editVm);
@@ -240,7 +245,7 @@ public partial class FrmAccDocTemplate : BaseForm
             // Clearing DataSource before setting DisplayMember and ValueMember lets the new list
             // bind with the right members in one step.
             CmbDocType.DataSource = null;
-            CmbDocType.DisplayMember = nameof(AccDocTypes.Title);
+            CmbDocType.DisplayMember = nameof(AccDocTypes.Name);
             CmbDocType.ValueMember = nameof(AccDocTypes.Id);
             CmbDocType.DataSource = allDocTypes;
         }
@@ -266,7 +271,7 @@ public partial class FrmAccDocTemplate : BaseForm
     private void ClearLiveSearch()
     {
         BtnMain.TxtLiveSearch.Text = string.Empty;
-        _ = EventHandlerExtensions.RunSafe(RefreshGridAsync, Log.ClearSearch());
+        _ = EventHandlerExtensions.RunSafeAsync(RefreshGridAsync, Log.ClearSearch());
     }
 
     private async Task FilterGridAsync()
@@ -428,13 +433,13 @@ public partial class FrmAccDocTemplate : BaseForm
             TemplateId = detail.TemplateId,
             SortIndex = detail.SortIndex,
             ChartOfAccountId = detail.ChartOfAccountId,
-            ChartOfAccountName = detail.ChartOfAccount != null ? $"{detail.ChartOfAccount.Code}{Icon.Equal()}{detail.ChartOfAccount.Name}" : Notification.UnspecifiedAccount(),
+            ChartOfAccountName = detail.ChartOfAccount != null ? $"{detail.ChartOfAccount.Code}{Belvivex.App.Forms.Acc.AccDocTemplate.Icon.Equal()}{detail.ChartOfAccount.Name}" : Notification.UnspecifiedAccount(),
             FloatAccountId = detail.FloatAccountId,
-            FloatAccountName = detail.FloatAccount != null ? $"{detail.FloatAccount.Code}{Icon.Equal()}{detail.FloatAccount.Name}" : null,
+            FloatAccountName = detail.FloatAccount != null ? $"{detail.FloatAccount.Code}{Belvivex.App.Forms.Acc.AccDocTemplate.Icon.Equal()}{detail.FloatAccount.Name}" : null,
             DepartmentAccountId = detail.DepartmentAccountId,
-            DepartmentAccountName = detail.DepartmentAccount != null ? $"{detail.DepartmentAccount.Code}{Icon.Equal()}{detail.DepartmentAccount.Name}" : null,
+            DepartmentAccountName = detail.DepartmentAccount != null ? $"{detail.DepartmentAccount.Code}{Belvivex.App.Forms.Acc.AccDocTemplate.Icon.Equal()}{detail.DepartmentAccount.Name}" : null,
             ProjectAccountId = detail.ProjectAccountId,
-            ProjectAccountName = detail.ProjectAccount != null ? $"{detail.ProjectAccount.Code}{Icon.Equal()}{detail.ProjectAccount.Name}" : null,
+            ProjectAccountName = detail.ProjectAccount != null ? $"{detail.ProjectAccount.Code}{Belvivex.App.Forms.Acc.AccDocTemplate.Icon.Equal()}{detail.ProjectAccount.Name}" : null,
             Description = detail.Description,
             OriginalDetail = detail
         };
@@ -452,13 +457,13 @@ public partial class FrmAccDocTemplate : BaseForm
             TemplateId = detail.TemplateId,
             SortIndex = detail.SortIndex,
             ChartOfAccountId = detail.ChartOfAccountId,
-            ChartOfAccountName = detail.ChartOfAccount != null ? $"{detail.ChartOfAccount.Code}{Icon.Equal()}{detail.ChartOfAccount.Name}" : Notification.UnspecifiedAccount(),
+            ChartOfAccountName = detail.ChartOfAccount != null ? $"{detail.ChartOfAccount.Code}{Belvivex.App.Forms.Acc.AccDocTemplate.Icon.Equal()}{detail.ChartOfAccount.Name}" : Notification.UnspecifiedAccount(),
             FloatAccountId = detail.FloatAccountId,
-            FloatAccountName = detail.FloatAccount != null ? $"{detail.FloatAccount.Code}{Icon.Equal()}{detail.FloatAccount.Name}" : null,
+            FloatAccountName = detail.FloatAccount != null ? $"{detail.FloatAccount.Code}{Belvivex.App.Forms.Acc.AccDocTemplate.Icon.Equal()}{detail.FloatAccount.Name}" : null,
             DepartmentAccountId = detail.DepartmentAccountId,
-            DepartmentAccountName = detail.DepartmentAccount != null ? $"{detail.DepartmentAccount.Code}{Icon.Equal()}{detail.DepartmentAccount.Name}" : null,
+            DepartmentAccountName = detail.DepartmentAccount != null ? $"{detail.DepartmentAccount.Code}{Belvivex.App.Forms.Acc.AccDocTemplate.Icon.Equal()}{detail.DepartmentAccount.Name}" : null,
             ProjectAccountId = detail.ProjectAccountId,
-            ProjectAccountName = detail.ProjectAccount != null ? $"{detail.ProjectAccount.Code}{Icon.Equal()}{detail.ProjectAccount.Name}" : null,
+            ProjectAccountName = detail.ProjectAccount != null ? $"{detail.ProjectAccount.Code}{Belvivex.App.Forms.Acc.AccDocTemplate.Icon.Equal()}{detail.ProjectAccount.Name}" : null,
             Description = detail.Description,
             OriginalDetail = detail
         };
@@ -492,7 +497,7 @@ public partial class FrmAccDocTemplate : BaseForm
 
     private async Task PasteFromClipboard()
     {
-        var clipboardItems = AccDocTemplateClipboard.Paste();
+        var clipboardItems = AccDocTemplateClipboard.GetForPaste(_detailSource.Count + 1);
         if (clipboardItems == null || !clipboardItems.Any()) return;
 
         // Duplicates are judged on the four account ids together. Description plays no part.
@@ -590,7 +595,7 @@ public partial class FrmAccDocTemplate : BaseForm
                 // In View mode the key is still consumed so that no other handler deletes
                 // anything.
                 if (_mode == AppEnums.FormMode.View) return true;
-                _ = EventHandlerExtensions.RunSafe(GrdDetail_TxtDelete, Log.DeleteRow());
+                _ = EventHandlerExtensions.RunSafeAsync(GrdDetail_TxtDelete, Log.DeleteRow());
                 return true;
             }
         }
@@ -613,7 +618,7 @@ public partial class FrmAccDocTemplate : BaseForm
         if (!AccDocTemplateClipboard.HasData)
             return false;
 
-        _ = EventHandlerExtensions.RunSafe(PasteRowsAsync, Log.PasteFromClipboard());
+        _ = EventHandlerExtensions.RunSafeAsync(PasteRowsAsync, Log.PasteFromClipboard());
         return true;
     }
 
@@ -646,9 +651,16 @@ public partial class FrmAccDocTemplate : BaseForm
             {
                 _template = new AccDocTemplates
                 {
-                    Title = TxtTitle.Text.Trim(),
-                    DocTypeId = Convert.ToInt64(CmbDocType.SelectedValue),
-                    IsActive = ChkIsActive.Checked
+                    Name = TxtTitle.Text.Trim(),
+                    AccDocTypeId = Convert.ToInt64(CmbDocType.SelectedValue),
+                    IsActive = ChkIsActive.Checked,
+                    Description = TxtDescription.Text.Trim(),
+                    CompanyId = Session.Current.CompanyId,
+                    BranchId = Session.Current.BranchId,
+                    InsertedBy = Session.Current.UserId,
+                    InsertServerDateTime = DateTime.Now,
+                    UpdateVersion = 1,
+                    UniqueId = Guid.NewGuid()
                 };
                 db.AccDocTemplates.Add(_template);
             }
@@ -656,13 +668,13 @@ public partial class FrmAccDocTemplate : BaseForm
             {
                 // In edit mode the description and the modify fields are set here; the New branch
                 // sets only title, doc type and active flag.
-                _template.Title = TxtTitle.Text.Trim();
-                _template.DocTypeId = Convert.ToInt64(CmbDocType.SelectedValue);
+                _template.Name = TxtTitle.Text.Trim();
+                _template.AccDocTypeId = Convert.ToInt64(CmbDocType.SelectedValue);
                 _template.IsActive = ChkIsActive.Checked;
                 _template.Description = TxtDescription.Text.Trim();
-                _template.ModifyDate = DateTimeHelper.NowToTicks();
-                _template.ModifySerial = DateTimeHelper.NowToTicks();
-                _template.ModifyUserId = Session.CurrentUserId;
+                _template.UpdateServerDateTime = DateTime.Now;
+                _template.UpdateVersion++;
+                _template.UpdatedBy = Session.Current.UserId;
 
                 // Editing replaces lines wholesale: every stored line is deleted and the current
                 // list is inserted again.
@@ -711,7 +723,7 @@ public partial class FrmAccDocTemplate : BaseForm
                 .ToListAsync();
 
             CmbDocType.DataSource = null;
-            CmbDocType.DisplayMember = nameof(AccDocTypes.Title);
+            CmbDocType.DisplayMember = nameof(AccDocTypes.Name);
             CmbDocType.ValueMember = nameof(AccDocTypes.Id);
             CmbDocType.DataSource = allDocTypes;
             return true;
@@ -735,7 +747,7 @@ public partial class FrmAccDocTemplate : BaseForm
         // Only the clicked row is left selected before the detail form opens.
         GrdDetail.ClearSelection();
         GrdDetail.Rows[e.RowIndex].Selected = true;
-        _ = EventHandlerExtensions.RunSafe(OpenDetailForm, Log.EditDetail());
+        _ = EventHandlerExtensions.RunSafeAsync(OpenDetailForm, Log.EditDetail());
     }
 
     private void CloseForm()

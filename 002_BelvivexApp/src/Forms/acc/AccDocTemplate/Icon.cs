@@ -5,5 +5,5 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate;
 /// </summary>
 internal static class Icon
 {
-    public static string Equal() => nameof(Equal);
+    public static string Equal() => " - ";
 }
