@@ -41,6 +41,8 @@ public partial class DBContext : DbContext
 
     public virtual DbSet<AccHelperDocs> AccHelperDocs { get; set; }
 
+    public virtual DbSet<UsersAccess> UsersAccess { get; set; }
+
     public virtual DbSet<AccessPermission> AccessPermission { get; set; }
 
     public virtual DbSet<AccessRole> AccessRole { get; set; }
