@@ -8,6 +8,22 @@ using QuestPDF.Infrastructure;
 
 namespace QuestPDF.Elements
 {
+    /// <summary>A place in the layout that takes one element. (Kept out of QuestPDF.Infrastructure: the app's forms
+    /// import that namespace beside System.ComponentModel and mean ComponentModel's IContainer.)</summary>
+    public interface IContainer
+    {
+        Element? Child { get; set; }
+    }
+
+    public interface IDocumentContainer
+    {
+    }
+
+    public interface IDocument
+    {
+        void Compose(IDocumentContainer container);
+    }
+
     public abstract class Element
     {
         internal abstract float Measure(RenderContext ctx, float width);

@@ -76,18 +76,4 @@ namespace QuestPDF.Infrastructure
         public TextStyle FontColor(string color) => With(color: color);
     }
 
-    /// <summary>A place in the layout that takes one element.</summary>
-    public interface IContainer
-    {
-        QuestPDF.Elements.Element? Child { get; set; }
-    }
-
-    public interface IDocumentContainer
-    {
-    }
-
-    public interface IDocument
-    {
-        void Compose(IDocumentContainer container);
-    }
 }

@@ -1,8 +1,7 @@
 using FastReport;
 using FastReport.Utils;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Modules.ReceiptModule.Forms.AddBill.Helpers;
-using Belvivex.App.Modules.ReceiptModule.Forms.AddBill.Utilities;
+using Belvivex.App.Properties;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;

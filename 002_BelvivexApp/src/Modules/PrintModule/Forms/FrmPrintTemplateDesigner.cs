@@ -12,7 +12,8 @@ namespace Belvivex.App.Modules.PrintModule.Forms
     using FastReport.Data;
     using FastReport.Design.StandardDesigner;
     using FastReport.Utils;
-    using Belvivex.App.Dtos.Session;
+    using Units = FastReport.Utils.Units;
+    using static Belvivex.App.Dtos.Session;
     using Belvivex.App.Forms.Common;
     using Belvivex.App.Utilities.Helpers;
     using Belvivex.App.Utilities.Logger;

@@ -1,9 +1,7 @@
 using Belvivex.Core.Constants;
-using Belvivex.App.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
-using Belvivex.Core.Constants.AppEnums;
-using Belvivex.App.Modules.ReportModule.Services;
+using static Belvivex.Core.Constants.AppEnums;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Microsoft.EntityFrameworkCore;
@@ -20,7 +18,7 @@ public partial class ReportDataService : IReportDataService
     {
         try
         {
-            using var ctx = _dbFactory.CreateDbContext();
+            using var ctx = _dbContextFactory.CreateDbContext();
             var shift = await ctx.InventoryShifts.AsNoTracking().Where(s => s.Id == shiftId).Select(s => new
                 { s.Id, s.DocNo, s.DocDate, s.Description, s.CustomField1, s.CustomField2, s.CustomField3, s.RecordStatusTypeId, SourceWarehouseName = s.SourceWarehouse.Name, SourceWarehouseCode = s.SourceWarehouse.Code, SourceWarehouseAddress = s.SourceWarehouse.Address, DestinationWarehouseName = s.DestinationWarehouse.Name, DestinationWarehouseCode = s.DestinationWarehouse.Code, DestinationWarehouseAddress = s.DestinationWarehouse.Address, BranchName = s.Branch.Name, CompanyName = s.Company.Name, InsertedByUser = s.InsertedByNavigation.Name, InsertedDateTime = s.InsertServerDateTime, UpdatedByUser = s.UpdatedByNavigation.Name, UpdatedDateTime = s.UpdateServerDateTime, s.CompanyId }).FirstOrDefaultAsync();
             // A missing document returns the same empty shape as the failure path, so the caller
@@ -63,7 +61,7 @@ public partial class ReportDataService : IReportDataService
                 GeneratedAt = DateTime.Now.ToString("HH:mm:ss"), GeneratedDatePersian = DateTimeHelper.ToPersianDate(DateTime.Now), CurrencyName = AppStrings.Currency, CurrencySymbol = AppSettingsHolder.GetCurrencyName(), PersianDate = DateTimeHelper.GetCurrentPersianDate()
             };
 
-            return await GenerateReportResultAsync(header, details.Cast<object>().ToList(), shift.CompanyId);
+            return await BuildReportResultAsync(shift.CompanyId, null, header, details.Cast<object>().ToList());
         }
         catch (Exception ex)
         {

@@ -1,5 +1,3 @@
-using Belvivex.App.Data;
-using Belvivex.App.Modules.PrintModule.Interfaces;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Constants;
@@ -132,7 +130,7 @@ public partial class ReportDataService : IReportDataService
                 .Cast<object>()
                 .ToListAsync();
 
-            return await BuildReportResultAsync(info, details, header.CompanyId, null);
+            return await BuildReportResultAsync(header.CompanyId, null, info, details);
         }
         catch (Exception exception)
         {

@@ -1,10 +1,8 @@
 using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.Core.Contracts;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
-using Belvivex.Reporting.UniversalDataSetService;
 using System.Data;
 using InvoiceMaturityCalculations = Belvivex.Core.Data.Models.InvoiceMaturityCalculations;
 using InvoiceMaturityDetails = Belvivex.Core.Data.Models.InvoiceMaturityDetails;
@@ -14,9 +12,8 @@ namespace Belvivex.App.Modules.PrintModule.Services;
 /// <summary>
 /// Fetches report data from various sources and transforms to a generic ReportResult
 /// </summary>
-public partial class ReportDataService(IDbContextFactory<MyDbContext> dbContextFactory) : IReportDataService
+public partial class ReportDataService : IReportDataService
 {
-    private readonly IDbContextFactory<MyDbContext> _dbContextFactory = dbContextFactory;
 
     /// <summary>
     /// The repeated Include(c =&gt; c.Invoice) paths load both Province and County on the same
@@ -212,7 +209,7 @@ public partial class ReportDataService(IDbContextFactory<MyDbContext> dbContextF
             };
 
             // The invoice's CompanyId picks the company information shown on the report.
-            var result = await BuildReportResultFromOptionsAsync(model, details.Cast<object>().ToList(), header.CompanyId);
+            var result = await BuildReportResultAsync(header.CompanyId, null, model, details.Cast<object>().ToList());
             return result;
         }
         catch (Exception ex)

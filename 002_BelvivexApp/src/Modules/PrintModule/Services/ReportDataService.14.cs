@@ -1,10 +1,8 @@
+using Belvivex.Core.Data;
 using Belvivex.Core.Dtos;
-using Belvivex.Core.Observers;
-using Belvivex.Data.Contexts;
 using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Data.Models;
-using Belvivex.App.Modules.PrintModule.Models;
 
 using Belvivex.App.Utilities.Logger;
 
@@ -12,10 +10,10 @@ namespace Belvivex.App.Modules.PrintModule.Services
 {
     public partial class ReportDataService : IReportDataService
     {
-        private readonly IDbContextFactory<ApplicationDbContext> _dbContextFactory;
-        private readonly ApplicationDbContext _context;
+        private readonly IDbContextFactory<DBContext> _dbContextFactory;
+        private readonly DBContext _context;
 
-        public ReportDataService(IDbContextFactory<ApplicationDbContext> dbContextFactory, ApplicationDbContext context)
+        public ReportDataService(IDbContextFactory<DBContext> dbContextFactory, DBContext context)
         {
             _dbContextFactory = dbContextFactory;
             _context = context;
@@ -132,7 +130,7 @@ namespace Belvivex.App.Modules.PrintModule.Services
                     ReportGeneratedDate = DateTime.Now.ToString("yyyy-MM-dd"),
                     ReportGeneratedPersianDate = DateTimeHelper.ToPersianDate(DateTime.Now),
 
-                    ReportType = nameof(SaleInvoiceReport),
+                    ReportType = "SaleInvoiceReport",
 
                     CurrencyName = AppSettingsHolder.GetCurrencyName(),
                     CurrentDate = Belvivex.App.Utilities.Helpers.DateTimeHelper.GetCurrentPersianDate(),
@@ -209,7 +207,7 @@ namespace Belvivex.App.Modules.PrintModule.Services
                 // The print call is awaited inside the try, so its exceptions are logged and
                 // turned into the empty result as well. Details are cast to object to match the
                 // Details list type.
-                return await GetPrintResultAsync(fullReportData, sourceTypeedDetails.Cast<object>().ToList(), calculation.Order.CompanyId);
+                return await BuildReportResultAsync(calculation.Order.CompanyId, null, fullReportData, sourceTypeedDetails.Cast<object>().ToList());
             }
             catch (Exception ex)
             {

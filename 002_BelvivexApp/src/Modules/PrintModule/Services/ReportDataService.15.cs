@@ -1,8 +1,6 @@
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
-using Belvivex.Core.Services;
-using Belvivex.App.Modules.PrintModule.Adapters;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Dtos;
 using Belvivex.App.Utilities.Helpers;
@@ -22,7 +20,7 @@ namespace Belvivex.App.Modules.PrintModule.Services
             {
                 // The context is disposed when the method ends, so both queries run to completion
                 // before it returns.
-                using var context = _dbFactory.CreateDbContext();
+                using var context = _dbContextFactory.CreateDbContext();
 
                 // دریافت اطلاعات سفارش
                 var order = await context.Orders
@@ -144,7 +142,7 @@ namespace Belvivex.App.Modules.PrintModule.Services
 
                 // ToList<object>() copies the anonymous detail rows into a new list typed as
                 // object.
-                var reportResult = await BuildReportResult(header, orderDetails.ToList<object>(), order.CompanyId);
+                var reportResult = await BuildReportResultAsync(order.CompanyId, null, header, orderDetails.ToList<object>());
                 return reportResult;
             }
             catch (Exception ex)

@@ -1,10 +1,9 @@
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Constants;
-using Belvivex.Core.Constants.AppEnums;
+using static Belvivex.Core.Constants.AppEnums;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
-using Belvivex.Core.Interfaces;
 using Microsoft.EntityFrameworkCore;
 
 namespace Belvivex.App.Modules.PrintModule.Services
@@ -16,7 +15,7 @@ namespace Belvivex.App.Modules.PrintModule.Services
         {
             try
             {
-                using var context = Vb.CreateDbContext();
+                using var context = _dbContextFactory.CreateDbContext();
                 // One projected query loads the header with its warehouse, counterparty, address
                 // and invoice fields. The explicit Invoice null checks make the invoice number and
                 // date null when no invoice is linked.
@@ -168,7 +167,7 @@ namespace Belvivex.App.Modules.PrintModule.Services
                     CurrentPersianDate = DateTimeHelper.GetCurrentPersianDate()
                 };
                 // The company id lets the shared builder attach that company's info to the result.
-                return await GetReportDataAsync(header, Details, doc.CompanyId);
+                return await BuildReportResultAsync(doc.CompanyId, null, header, Details);
             }
             catch(Exception ex)
             {

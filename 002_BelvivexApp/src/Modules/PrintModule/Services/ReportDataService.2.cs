@@ -1,7 +1,6 @@
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.Core.Constants.AppEnums;
-using Belvivex.Core.Data.DataBase;
+using static Belvivex.Core.Constants.AppEnums;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
 using Microsoft.EntityFrameworkCore;
@@ -21,7 +20,7 @@ namespace Belvivex.App.Modules.PrintModule.Services
             {
                 // The context lives until the method ends, which is after the awaited overload
                 // call at the end, so it is not disposed while that call is running.
-                using var context = _contextFactory.CreateDbContext();
+                using var context = _dbContextFactory.CreateDbContext();
 
                 // The query is read-only and projects only the fields the print needs. Names from
                 // related records are pulled in the same query, and any null ones are replaced
@@ -189,11 +188,11 @@ namespace Belvivex.App.Modules.PrintModule.Services
                     CurrentPersianTime = DateTimeHelper.GetCurrentPersianDate(),
                 };
 
-                return await PrepareReportDataAsync(
-                    header,
-                    details.Cast<object>().ToList(),
+                return await BuildReportResultAsync(
                     document.CompanyId,
-                    null);
+                    null,
+                    header,
+                    details.Cast<object>().ToList());
             }
             catch (Exception ex)
             {

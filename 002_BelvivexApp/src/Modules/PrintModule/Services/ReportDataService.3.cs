@@ -23,7 +23,7 @@ public partial class ReportDataService : IReportDataService
         try
         {
             // One context serves both queries and is disposed when the method returns.
-            using var context = _contextFactory.CreateDbContext();
+            using var context = _dbContextFactory.CreateDbContext();
 
             // Inside the projection, EF turns the navigations into joins. A missing related row
             // gives null fields instead of a null-reference exception. The report metadata calls
@@ -120,10 +120,8 @@ public partial class ReportDataService : IReportDataService
             // undefined ones, shows as the "unknown" label.
             var checkPayStatusDisplayName = checkPayStatusAppEnum switch
             {
-                AppEnums.CheckPayStatusEnum.Cashed => "پاس شده",
-                AppEnums.CheckPayStatusEnum.CashedOut => "برگشت شده",
-                AppEnums.CheckPayStatusEnum.Blocked => "مسدود",
-                AppEnums.CheckPayStatusEnum.Stopped => "توقف پرداخت",
+                AppEnums.CheckPayStatusEnum.Passed => "پاس شده",
+                AppEnums.CheckPayStatusEnum.Returned => "برگشت شده",
                 _ => "نامشخص"
             };
 
@@ -217,7 +215,7 @@ public partial class ReportDataService : IReportDataService
 
             // The company id is passed on so that the company's details can be attached to the
             // result.
-            return await CreateReportResultAsync(header, details, checkPay.CompanyId, null);
+            return await BuildReportResultAsync(checkPay.CompanyId, null, header, details);
         }
         catch (Exception ex)
         {

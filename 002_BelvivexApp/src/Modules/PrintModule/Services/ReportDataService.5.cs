@@ -3,7 +3,7 @@ using Belvivex.App.Services;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Constants;
-using Belvivex.Core.Constants.AppEnums;
+using static Belvivex.Core.Constants.AppEnums;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
 using Microsoft.EntityFrameworkCore;
@@ -26,7 +26,7 @@ namespace Belvivex.App.Modules.PrintModule.Services
             {
                 // One context per call, disposed when the method exits. Both queries below share
                 // it, and AsNoTracking suits this read-only use.
-                using var context = _contextFactory.CreateDbContext();
+                using var context = _dbContextFactory.CreateDbContext();
                 // Currency, the current dates and ReportType are not columns. EF Core evaluates
                 // them on the client in this top-level projection, so they are stamped when the
                 // row is read.
@@ -222,7 +222,7 @@ namespace Belvivex.App.Modules.PrintModule.Services
 
                 // Passing the cheque's own CompanyId means the company block follows the cheque,
                 // not the current session.
-                var reportResult = await GenericPrepareReportDataWithCompanyInfo(header, details, chequeData.CompanyId);
+                var reportResult = await BuildReportResultAsync(chequeData.CompanyId, null, header, details);
                 return reportResult;
             }
             catch (Exception ex)

@@ -1,7 +1,7 @@
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Data;
-using Belvivex.Core.Data.Consts;
+using Belvivex.Core.Constants;
 using Belvivex.Core.Dtos;
 using Microsoft.EntityFrameworkCore;
 
@@ -221,7 +221,7 @@ public partial class ReportDataService : IReportDataService
             };
             
             // Get company information
-            return await GetReportResult(header, details, floatAccount.CompanyId, null);
+            return await BuildReportResultAsync(floatAccount.CompanyId, null, header, details);
         }
         catch (Exception ex)
         {

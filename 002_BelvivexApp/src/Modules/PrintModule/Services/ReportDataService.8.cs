@@ -174,7 +174,7 @@ namespace Belvivex.App.Modules.PrintModule.Services
 
                 // CompanyId from the count selects the company info. Details are passed as plain
                 // objects for the shared report builder.
-                return await GetCommonReportDataAsync(headerData, details.Cast<object>().ToList(), header.CompanyId, null);
+                return await BuildReportResultAsync(header.CompanyId, null, headerData, details.Cast<object>().ToList());
             }
             catch (Exception ex)
             {

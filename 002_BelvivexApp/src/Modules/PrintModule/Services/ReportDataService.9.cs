@@ -2,13 +2,13 @@ using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Dtos;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Constants;
-using Belvivex.Core.Constants.AppEnums;
+using static Belvivex.Core.Constants.AppEnums;
 using Belvivex.Core.Data;
 using Microsoft.EntityFrameworkCore;
 
 namespace Belvivex.App.Modules.PrintModule.Services
 {
-    public partial class ReportDataService(IDbContextFactory<AppDbContext> dbFactory) : IReportDataService
+    public partial class ReportDataService : IReportDataService
     {
         public async Task<ReportResult> GetProductCartexReportAsync(long productId)
         {
@@ -16,7 +16,7 @@ namespace Belvivex.App.Modules.PrintModule.Services
             {
                 // A fresh context comes from the factory on each call and is disposed when the
                 // method returns.
-                using var context = dbFactory.CreateDbContext();
+                using var context = _dbContextFactory.CreateDbContext();
 
                 // Filters on the inventory row's own Id, not on ProductId, so exactly one stock
                 // record (one product in one warehouse) is read. The query is read-only, so
@@ -284,7 +284,7 @@ namespace Belvivex.App.Modules.PrintModule.Services
 
                 // CompanyId is passed along so the company information can be attached to the
                 // result.
-                return await BuildFromRowAsync(header, props, stockRecord.CompanyId);
+                return await BuildReportResultAsync(stockRecord.CompanyId, null, header, props);
             }
             catch (Exception ex)
             {

@@ -501,5 +501,75 @@ namespace Belvivex.App.Modules.PrintModule.Services
                 };
             }
         }
+
+        private const string SaleOrderFormName = "FrmSaleOrder";
+
+        /// <summary>
+        /// Folder of the written files (Documents/Belvivex/Exports), created when missing.
+        /// </summary>
+        private static string ExportFolder()
+        {
+            var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Belvivex", "Exports");
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+
+        /// <summary>
+        /// Writes the order's report to a PDF file: with the form's default template when there is one, else the
+        /// order's data as plain tables. On failure the path field carries the error text.
+        /// </summary>
+        public async Task<(bool Success, string FilePath)> GenerateSaleInvoiceInPdfAsync(long orderId)
+        {
+            try
+            {
+                var data = await _reportDataService.GetReportDataAsync(SaleOrderFormName, orderId);
+                var dataSet = new DataSet("Report");
+                dataSet.Tables.Add(ConvertToDataTable(data.Header ?? new object(), "MainData"));
+                dataSet.Tables.Add(ConvertToDataTable(data.Details ?? new List<object>(), "DetailsData"));
+                dataSet.Tables.Add(ConvertCompanyInfoToDataTable(data.CompanyInfo ?? new object(), "CompanyInfo"));
+
+                var report = await PrepareReportAsync(SaleOrderFormName, dataSet);
+                if (report == null)
+                {
+                    report = new FastReport.Report();
+                    report.RegisterData(dataSet, "Report");
+                }
+                using (report)
+                {
+                    if (!report.IsPrepared) report.Prepare();
+                    var path = Path.Combine(ExportFolder(), $"SaleOrder-{orderId}-{DateTime.Now:yyyyMMddHHmmss}.pdf");
+                    report.Export(new FastReport.Export.PdfSimple.PDFSimpleExport(), path);
+                    return (true, path);
+                }
+            }
+            catch (Exception ex)
+            {
+                AppLogger.LogError(ex);
+                return (false, ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Writes the order's header and rows to an Excel file (sheets MainData, DetailsData). On failure the path
+        /// field carries the error text.
+        /// </summary>
+        public async Task<(bool Success, string FilePath)> GenerateSaleInvoiceInExcelAsync(long orderId)
+        {
+            try
+            {
+                var data = await _reportDataService.GetReportDataAsync(SaleOrderFormName, orderId);
+                using var workbook = new ClosedXML.Excel.XLWorkbook();
+                workbook.Worksheets.Add(ConvertToDataTable(data.Header ?? new object(), "MainData"));
+                workbook.Worksheets.Add(ConvertToDataTable(data.Details ?? new List<object>(), "DetailsData"));
+                var path = Path.Combine(ExportFolder(), $"SaleOrder-{orderId}-{DateTime.Now:yyyyMMddHHmmss}.xlsx");
+                workbook.SaveAs(path);
+                return (true, path);
+            }
+            catch (Exception ex)
+            {
+                AppLogger.LogError(ex);
+                return (false, ex.Message);
+            }
+        }
     }
 }

@@ -14,5 +14,9 @@ namespace Belvivex.App.Modules.PrintModule.Services
         /// </summary>
         public List<object> Details { get; set; } = new List<object>();
         public object CompanyInfo { get; set; }
+        /// <summary>Outcome of a file output (PDF/Excel) and the written file.</summary>
+        public bool Success { get; set; }
+        public string FilePath { get; set; }
+        public string ErrorMessage { get; set; }
     }
 }

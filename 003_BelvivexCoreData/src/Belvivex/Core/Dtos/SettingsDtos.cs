@@ -24,5 +24,7 @@ public class SettingsDto
 public static class AppSettingsHolder
 {
     public static SettingsDto CurrentSettings { get; set; } = new SettingsDto();
+    /// <summary>Full name of the signed-in user, printed on documents.</summary>
+    public static string UserFullName { get; set; } = string.Empty;
     public static string GetCurrencyName() => Belvivex.Core.Constants.AppEnumHelper.GetName(CurrentSettings.DefaultCurrency);
 }
