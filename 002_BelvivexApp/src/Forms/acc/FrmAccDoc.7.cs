@@ -23,11 +23,11 @@ namespace Belvivex.App.Forms.acc
             {
                 using var dbContext = await _dbContextFactory.CreateDbContextAsync();
 
-                // The filtered Include sets the detail order by SortIndex. The repeated unfiltered
+                // EF Core 3.1 has no filtered Include, so the details are put in SortIndex order when they are read below. The repeated unfiltered
                 // Includes of AccDocDetails only add each lookup navigation and keep that order.
                 IQueryable<AccDocs> query = dbContext.AccDocs
                     .Include(x => x.AccDocType)
-                    .Include(x => x.AccDocDetails.OrderBy(d => d.SortIndex))
+                    .Include(x => x.AccDocDetails)
                     .ThenInclude(d => d.ChartOfAccount)
                     .Include(x => x.AccDocDetails)
                     .ThenInclude(d => d.FloatAccount)
@@ -75,7 +75,7 @@ namespace Belvivex.App.Forms.acc
                 _allDetails.Clear();
                 _makeAccDocDetails.Clear();
 
-                var details = _currentDocument.AccDocDetails ?? new List<AccDocDetails>();
+                var details = (_currentDocument.AccDocDetails ?? new List<AccDocDetails>()).OrderBy(d => d.SortIndex).ToList();
 
                 foreach (var detail in details)
                 {

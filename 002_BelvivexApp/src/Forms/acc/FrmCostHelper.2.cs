@@ -10,169 +10,169 @@ namespace Belvivex.App.Forms.acc
         /// </summary>
         private void InitializeComponent()
         {
-            txtCostTitle = new System.Windows.Forms.TextBox();
-            btnSelectCost = new System.Windows.Forms.Button();
-            lblNumber = new System.Windows.Forms.Label();
-            txtNumber = new System.Windows.Forms.TextBox();
-            lblCode = new System.Windows.Forms.Label();
-            txtCode = new System.Windows.Forms.TextBox();
-            btnClose = new System.Windows.Forms.Button();
-            btnDelete = new System.Windows.Forms.Button();
+            txtDepartmentIdSelected = new System.Windows.Forms.TextBox();
+            btnExportToExcelFile = new System.Windows.Forms.Button();
+            lblDocNo = new System.Windows.Forms.Label();
+            txtDocNo = new System.Windows.Forms.TextBox();
+            lblNetTotal = new System.Windows.Forms.Label();
+            txtNetTotal = new System.Windows.Forms.TextBox();
+            btnCancel = new System.Windows.Forms.Button();
+            btnDocNo = new System.Windows.Forms.Button();
             lblDescription = new System.Windows.Forms.Label();
             txtDescription = new System.Windows.Forms.TextBox();
-            btnCalendar = new System.Windows.Forms.Button();
-            txtDate = new System.Windows.Forms.MaskedTextBox();
-            txtNarration = new System.Windows.Forms.TextBox();
-            btnSave = new System.Windows.Forms.Button();
-            btnSelectNarration = new System.Windows.Forms.Button();
-            btnSelectSecondAccount = new System.Windows.Forms.Button();
-            txtSecondAccountName = new System.Windows.Forms.TextBox();
-            btnSelectFirstAccount = new System.Windows.Forms.Button();
-            txtFirstAccountName = new System.Windows.Forms.TextBox();
-            txtSecondAccountCode = new System.Windows.Forms.TextBox();
-            txtFirstAccountCode = new System.Windows.Forms.TextBox();
-            lblHeader = new System.Windows.Forms.Label();
-            chkFirstDebit = new System.Windows.Forms.CheckBox();
-            chkFirstCredit = new System.Windows.Forms.CheckBox();
-            chkSecondCredit = new System.Windows.Forms.CheckBox();
-            chkSecondDebit = new System.Windows.Forms.CheckBox();
-            pnlDetail = new System.Windows.Forms.Panel();
-            txtDetailCode = new System.Windows.Forms.TextBox();
-            btnSelectDetail = new System.Windows.Forms.Button();
-            txtDetailName = new System.Windows.Forms.TextBox();
-            txtReference = new System.Windows.Forms.TextBox();
-            lblReference = new System.Windows.Forms.Label();
-            pnlReference = new System.Windows.Forms.Panel();
-            lblReferenceInfo = new System.Windows.Forms.Label();
-            txtCenterName = new System.Windows.Forms.TextBox();
-            btnSelectCenter = new System.Windows.Forms.Button();
-            txtCenterCode = new System.Windows.Forms.TextBox();
-            pnlCenter = new System.Windows.Forms.Panel();
-            txtTotal = new System.Windows.Forms.TextBox();
-            lblTotal = new System.Windows.Forms.Label();
-            pnlDetail.SuspendLayout();
-            pnlReference.SuspendLayout();
-            pnlCenter.SuspendLayout();
+            btcChangeDocDate = new System.Windows.Forms.Button();
+            txtDocDate = new System.Windows.Forms.MaskedTextBox();
+            txtMoreExplanations = new System.Windows.Forms.TextBox();
+            btnSelectProject = new System.Windows.Forms.Button();
+            btnClear = new System.Windows.Forms.Button();
+            btnDepartmentTitle = new System.Windows.Forms.Button();
+            txtProjectTitle = new System.Windows.Forms.TextBox();
+            btnSelectDocType = new System.Windows.Forms.Button();
+            txtFloatAccountTitle = new System.Windows.Forms.TextBox();
+            txtFloatAccountIdSelected = new System.Windows.Forms.TextBox();
+            txtDocTypeIdSelected = new System.Windows.Forms.TextBox();
+            lblExpenseDebit = new System.Windows.Forms.Label();
+            chkExpenseDebitOnTotalDoc = new System.Windows.Forms.CheckBox();
+            chkExpenseDebitOnIndividual = new System.Windows.Forms.CheckBox();
+            chkVatAccountDebitOnCost = new System.Windows.Forms.CheckBox();
+            chkVatAccountDebitOnCredit = new System.Windows.Forms.CheckBox();
+            pnlExpenseLoader = new System.Windows.Forms.Panel();
+            txtProjectIdSelected = new System.Windows.Forms.TextBox();
+            btnDeleteCost = new System.Windows.Forms.Button();
+            txtDepartmentTitle = new System.Windows.Forms.TextBox();
+            txtTax = new System.Windows.Forms.TextBox();
+            lblTax = new System.Windows.Forms.Label();
+            pnlVatAccount = new System.Windows.Forms.Panel();
+            lblDocType = new System.Windows.Forms.Label();
+            txtDocTypeTitle = new System.Windows.Forms.TextBox();
+            btnLoadExpense = new System.Windows.Forms.Button();
+            txtExpenseTitle = new System.Windows.Forms.TextBox();
+            pnlDepartmentDebitOnCredit = new System.Windows.Forms.Panel();
+            txtBillSum = new System.Windows.Forms.TextBox();
+            lblBillSum = new System.Windows.Forms.Label();
+            pnlExpenseLoader.SuspendLayout();
+            pnlVatAccount.SuspendLayout();
+            pnlDepartmentDebitOnCredit.SuspendLayout();
             SuspendLayout();
             // 
-            // txtCostTitle
+            // txtDepartmentIdSelected
             // 
-            txtCostTitle.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-            txtCostTitle.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
-            txtCostTitle.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            txtCostTitle.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            txtCostTitle.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
-            txtCostTitle.Location = new System.Drawing.Point(161, 51);
-            txtCostTitle.Name = ela.jfo.BOM();
-            txtCostTitle.ReadOnly = true;
-            txtCostTitle.Size = new System.Drawing.Size(276, 22);
-            txtCostTitle.TabIndex = 1;
-            txtCostTitle.Text = ela.jfo.ajL();
+            txtDepartmentIdSelected.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
+            txtDepartmentIdSelected.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
+            txtDepartmentIdSelected.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            txtDepartmentIdSelected.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            txtDepartmentIdSelected.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
+            txtDepartmentIdSelected.Location = new System.Drawing.Point(161, 51);
+            txtDepartmentIdSelected.Name = ela.jfo.BOM();
+            txtDepartmentIdSelected.ReadOnly = true;
+            txtDepartmentIdSelected.Size = new System.Drawing.Size(276, 22);
+            txtDepartmentIdSelected.TabIndex = 1;
+            txtDepartmentIdSelected.Text = ela.jfo.ajL();
             // 
-            // btnSelectCost
+            // btnExportToExcelFile
             // 
-            btnSelectCost.BackColor = System.Drawing.Color.Transparent;
-            btnSelectCost.BackgroundImage = Belvivex.App.Properties.Resources.Wizard24x24;
-            btnSelectCost.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            btnSelectCost.FlatAppearance.BorderSize = 0;
-            btnSelectCost.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            btnSelectCost.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            btnSelectCost.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            btnSelectCost.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            btnSelectCost.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            btnSelectCost.Location = new System.Drawing.Point(58, 50);
-            btnSelectCost.Name = ela.jfo.BOm();
-            btnSelectCost.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            btnSelectCost.Size = new System.Drawing.Size(97, 27);
-            btnSelectCost.TabIndex = 0;
-            btnSelectCost.Text = ela.jfo.ajL();
-            btnSelectCost.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            btnSelectCost.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
-            btnSelectCost.UseVisualStyleBackColor = false;
+            btnExportToExcelFile.BackColor = System.Drawing.Color.Transparent;
+            btnExportToExcelFile.BackgroundImage = Belvivex.App.Properties.Resources.Wizard24x24;
+            btnExportToExcelFile.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            btnExportToExcelFile.FlatAppearance.BorderSize = 0;
+            btnExportToExcelFile.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            btnExportToExcelFile.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            btnExportToExcelFile.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            btnExportToExcelFile.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            btnExportToExcelFile.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            btnExportToExcelFile.Location = new System.Drawing.Point(58, 50);
+            btnExportToExcelFile.Name = ela.jfo.BOm();
+            btnExportToExcelFile.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            btnExportToExcelFile.Size = new System.Drawing.Size(97, 27);
+            btnExportToExcelFile.TabIndex = 0;
+            btnExportToExcelFile.Text = ela.jfo.ajL();
+            btnExportToExcelFile.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            btnExportToExcelFile.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
+            btnExportToExcelFile.UseVisualStyleBackColor = false;
             // 
-            // lblNumber
+            // lblDocNo
             // 
-            lblNumber.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
-            lblNumber.AutoSize = true;
-            lblNumber.BackColor = System.Drawing.Color.Transparent;
-            lblNumber.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            lblNumber.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            lblNumber.Location = new System.Drawing.Point(547, 45);
-            lblNumber.Name = ela.jfo.rq();
-            lblNumber.Size = new System.Drawing.Size(63, 22);
-            lblNumber.TabIndex = 150;
-            lblNumber.Text = ela.jfo.aji();
+            lblDocNo.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
+            lblDocNo.AutoSize = true;
+            lblDocNo.BackColor = System.Drawing.Color.Transparent;
+            lblDocNo.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            lblDocNo.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            lblDocNo.Location = new System.Drawing.Point(547, 45);
+            lblDocNo.Name = ela.jfo.rq();
+            lblDocNo.Size = new System.Drawing.Size(63, 22);
+            lblDocNo.TabIndex = 150;
+            lblDocNo.Text = ela.jfo.aji();
             // 
-            // txtNumber
+            // txtDocNo
             // 
-            txtNumber.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
-            txtNumber.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            txtNumber.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            txtNumber.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            txtNumber.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            txtNumber.Location = new System.Drawing.Point(623, 45);
-            txtNumber.Name = ela.jfo.aid();
-            txtNumber.Size = new System.Drawing.Size(79, 22);
-            txtNumber.TabIndex = 17;
-            txtNumber.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
+            txtDocNo.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
+            txtDocNo.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
+            txtDocNo.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            txtDocNo.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            txtDocNo.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            txtDocNo.Location = new System.Drawing.Point(623, 45);
+            txtDocNo.Name = ela.jfo.aid();
+            txtDocNo.Size = new System.Drawing.Size(79, 22);
+            txtDocNo.TabIndex = 17;
+            txtDocNo.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
             // 
-            // lblCode
+            // lblNetTotal
             // 
-            lblCode.AutoSize = true;
-            lblCode.BackColor = System.Drawing.Color.Transparent;
-            lblCode.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            lblCode.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            lblCode.Location = new System.Drawing.Point(94, 81);
-            lblCode.Name = ela.jfo.adZ();
-            lblCode.Size = new System.Drawing.Size(58, 22);
-            lblCode.TabIndex = 218;
-            lblCode.Text = ela.jfo.aPs();
+            lblNetTotal.AutoSize = true;
+            lblNetTotal.BackColor = System.Drawing.Color.Transparent;
+            lblNetTotal.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            lblNetTotal.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            lblNetTotal.Location = new System.Drawing.Point(94, 81);
+            lblNetTotal.Name = ela.jfo.adZ();
+            lblNetTotal.Size = new System.Drawing.Size(58, 22);
+            lblNetTotal.TabIndex = 218;
+            lblNetTotal.Text = ela.jfo.aPs();
             // 
-            // txtCode
+            // txtNetTotal
             // 
-            txtCode.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-            txtCode.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            txtCode.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            txtCode.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            txtCode.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            txtCode.Location = new System.Drawing.Point(161, 81);
-            txtCode.Name = ela.jfo.aqe();
-            txtCode.Size = new System.Drawing.Size(144, 22);
-            txtCode.TabIndex = 1;
+            txtNetTotal.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
+            txtNetTotal.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
+            txtNetTotal.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            txtNetTotal.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            txtNetTotal.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            txtNetTotal.Location = new System.Drawing.Point(161, 81);
+            txtNetTotal.Name = ela.jfo.aqe();
+            txtNetTotal.Size = new System.Drawing.Size(144, 22);
+            txtNetTotal.TabIndex = 1;
             // 
-            // btnClose
+            // btnCancel
             // 
-            btnClose.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
-            btnClose.BackColor = System.Drawing.Color.FromArgb(168, 203, 216);
-            btnClose.FlatAppearance.BorderSize = 0;
-            btnClose.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            btnClose.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            btnClose.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            btnClose.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            btnClose.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            btnClose.Location = new System.Drawing.Point(604, 423);
-            btnClose.Name = ela.jfo.Xh();
-            btnClose.Size = new System.Drawing.Size(98, 27);
-            btnClose.TabIndex = 14;
-            btnClose.Text = ela.jfo.sH();
-            btnClose.UseVisualStyleBackColor = false;
+            btnCancel.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
+            btnCancel.BackColor = System.Drawing.Color.FromArgb(168, 203, 216);
+            btnCancel.FlatAppearance.BorderSize = 0;
+            btnCancel.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            btnCancel.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            btnCancel.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            btnCancel.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            btnCancel.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            btnCancel.Location = new System.Drawing.Point(604, 423);
+            btnCancel.Name = ela.jfo.Xh();
+            btnCancel.Size = new System.Drawing.Size(98, 27);
+            btnCancel.TabIndex = 14;
+            btnCancel.Text = ela.jfo.sH();
+            btnCancel.UseVisualStyleBackColor = false;
             // 
-            // btnDelete
+            // btnDocNo
             // 
-            btnDelete.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
-            btnDelete.BackColor = System.Drawing.Color.FromArgb(168, 203, 216);
-            btnDelete.FlatAppearance.BorderSize = 0;
-            btnDelete.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            btnDelete.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            btnDelete.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            btnDelete.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            btnDelete.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            btnDelete.Location = new System.Drawing.Point(495, 423);
-            btnDelete.Name = ela.jfo.lU();
-            btnDelete.Size = new System.Drawing.Size(98, 27);
-            btnDelete.TabIndex = 13;
-            btnDelete.Text = ela.jfo.aaP();
-            btnDelete.UseVisualStyleBackColor = false;
+            btnDocNo.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
+            btnDocNo.BackColor = System.Drawing.Color.FromArgb(168, 203, 216);
+            btnDocNo.FlatAppearance.BorderSize = 0;
+            btnDocNo.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            btnDocNo.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            btnDocNo.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            btnDocNo.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            btnDocNo.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            btnDocNo.Location = new System.Drawing.Point(495, 423);
+            btnDocNo.Name = ela.jfo.lU();
+            btnDocNo.Size = new System.Drawing.Size(98, 27);
+            btnDocNo.TabIndex = 13;
+            btnDocNo.Text = ela.jfo.aaP();
+            btnDocNo.UseVisualStyleBackColor = false;
             // 
             // lblDescription
             // 
@@ -200,501 +200,501 @@ namespace Belvivex.App.Forms.acc
             txtDescription.Size = new System.Drawing.Size(541, 67);
             txtDescription.TabIndex = 11;
             // 
-            // btnCalendar
+            // btcChangeDocDate
             // 
-            btnCalendar.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
-            btnCalendar.BackColor = System.Drawing.Color.Transparent;
-            btnCalendar.BackgroundImage = Belvivex.App.Properties.Resources.Calendar24x24;
-            btnCalendar.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            btnCalendar.FlatAppearance.BorderSize = 0;
-            btnCalendar.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            btnCalendar.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            btnCalendar.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            btnCalendar.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            btnCalendar.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            btnCalendar.ImageAlign = System.Drawing.ContentAlignment.TopCenter;
-            btnCalendar.ImeMode = System.Windows.Forms.ImeMode.NoControl;
-            btnCalendar.Location = new System.Drawing.Point(557, 14);
-            btnCalendar.Margin = new System.Windows.Forms.Padding(0);
-            btnCalendar.Name = ela.jfo.BOP();
-            btnCalendar.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            btnCalendar.Size = new System.Drawing.Size(62, 27);
-            btnCalendar.TabIndex = 15;
-            btnCalendar.Text = ela.jfo.vg();
-            btnCalendar.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            btnCalendar.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
-            btnCalendar.UseVisualStyleBackColor = false;
+            btcChangeDocDate.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
+            btcChangeDocDate.BackColor = System.Drawing.Color.Transparent;
+            btcChangeDocDate.BackgroundImage = Belvivex.App.Properties.Resources.Calendar24x24;
+            btcChangeDocDate.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            btcChangeDocDate.FlatAppearance.BorderSize = 0;
+            btcChangeDocDate.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            btcChangeDocDate.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            btcChangeDocDate.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            btcChangeDocDate.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            btcChangeDocDate.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            btcChangeDocDate.ImageAlign = System.Drawing.ContentAlignment.TopCenter;
+            btcChangeDocDate.ImeMode = System.Windows.Forms.ImeMode.NoControl;
+            btcChangeDocDate.Location = new System.Drawing.Point(557, 14);
+            btcChangeDocDate.Margin = new System.Windows.Forms.Padding(0);
+            btcChangeDocDate.Name = ela.jfo.BOP();
+            btcChangeDocDate.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            btcChangeDocDate.Size = new System.Drawing.Size(62, 27);
+            btcChangeDocDate.TabIndex = 15;
+            btcChangeDocDate.Text = ela.jfo.vg();
+            btcChangeDocDate.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            btcChangeDocDate.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
+            btcChangeDocDate.UseVisualStyleBackColor = false;
             // 
-            // txtDate
+            // txtDocDate
             // 
-            txtDate.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
-            txtDate.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            txtDate.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            txtDate.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            txtDate.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            txtDate.Location = new System.Drawing.Point(623, 15);
-            txtDate.Mask = ela.jfo.ll();
-            txtDate.Name = ela.jfo.BEM();
-            txtDate.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            txtDate.Size = new System.Drawing.Size(79, 22);
-            txtDate.TabIndex = 16;
-            txtDate.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
+            txtDocDate.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
+            txtDocDate.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
+            txtDocDate.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            txtDocDate.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            txtDocDate.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            txtDocDate.Location = new System.Drawing.Point(623, 15);
+            txtDocDate.Mask = ela.jfo.ll();
+            txtDocDate.Name = ela.jfo.BEM();
+            txtDocDate.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            txtDocDate.Size = new System.Drawing.Size(79, 22);
+            txtDocDate.TabIndex = 16;
+            txtDocDate.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
             // 
-            // txtNarration
+            // txtMoreExplanations
             // 
-            txtNarration.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-            txtNarration.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            txtNarration.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            txtNarration.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            txtNarration.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            txtNarration.Location = new System.Drawing.Point(161, 313);
-            txtNarration.Name = ela.jfo.aPv();
-            txtNarration.Size = new System.Drawing.Size(541, 22);
-            txtNarration.TabIndex = 10;
+            txtMoreExplanations.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
+            txtMoreExplanations.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
+            txtMoreExplanations.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            txtMoreExplanations.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            txtMoreExplanations.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            txtMoreExplanations.Location = new System.Drawing.Point(161, 313);
+            txtMoreExplanations.Name = ela.jfo.aPv();
+            txtMoreExplanations.Size = new System.Drawing.Size(541, 22);
+            txtMoreExplanations.TabIndex = 10;
             // 
-            // btnSave
+            // btnSelectProject
             // 
-            btnSave.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
-            btnSave.BackColor = System.Drawing.Color.FromArgb(168, 203, 216);
-            btnSave.FlatAppearance.BorderSize = 0;
-            btnSave.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            btnSave.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            btnSave.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            btnSave.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            btnSave.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            btnSave.Location = new System.Drawing.Point(386, 423);
-            btnSave.Name = ela.jfo.BOr();
-            btnSave.Size = new System.Drawing.Size(98, 27);
-            btnSave.TabIndex = 12;
-            btnSave.Text = ela.jfo.BkG();
-            btnSave.UseVisualStyleBackColor = false;
+            btnSelectProject.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
+            btnSelectProject.BackColor = System.Drawing.Color.FromArgb(168, 203, 216);
+            btnSelectProject.FlatAppearance.BorderSize = 0;
+            btnSelectProject.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            btnSelectProject.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            btnSelectProject.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            btnSelectProject.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            btnSelectProject.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            btnSelectProject.Location = new System.Drawing.Point(386, 423);
+            btnSelectProject.Name = ela.jfo.BOr();
+            btnSelectProject.Size = new System.Drawing.Size(98, 27);
+            btnSelectProject.TabIndex = 12;
+            btnSelectProject.Text = ela.jfo.BkG();
+            btnSelectProject.UseVisualStyleBackColor = false;
             // 
-            // btnSelectNarration
+            // btnClear
             // 
-            btnSelectNarration.BackColor = System.Drawing.Color.Transparent;
-            btnSelectNarration.BackgroundImage = Belvivex.App.Properties.Resources.Wizard24x24;
-            btnSelectNarration.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            btnSelectNarration.FlatAppearance.BorderSize = 0;
-            btnSelectNarration.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            btnSelectNarration.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            btnSelectNarration.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            btnSelectNarration.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            btnSelectNarration.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            btnSelectNarration.Location = new System.Drawing.Point(83, 312);
-            btnSelectNarration.Margin = new System.Windows.Forms.Padding(0);
-            btnSelectNarration.Name = ela.jfo.BOS();
-            btnSelectNarration.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            btnSelectNarration.Size = new System.Drawing.Size(72, 27);
-            btnSelectNarration.TabIndex = 9;
-            btnSelectNarration.TabStop = false;
-            btnSelectNarration.Text = ela.jfo.aPw();
-            btnSelectNarration.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            btnSelectNarration.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
-            btnSelectNarration.UseVisualStyleBackColor = false;
+            btnClear.BackColor = System.Drawing.Color.Transparent;
+            btnClear.BackgroundImage = Belvivex.App.Properties.Resources.Wizard24x24;
+            btnClear.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            btnClear.FlatAppearance.BorderSize = 0;
+            btnClear.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            btnClear.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            btnClear.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            btnClear.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            btnClear.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            btnClear.Location = new System.Drawing.Point(83, 312);
+            btnClear.Margin = new System.Windows.Forms.Padding(0);
+            btnClear.Name = ela.jfo.BOS();
+            btnClear.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            btnClear.Size = new System.Drawing.Size(72, 27);
+            btnClear.TabIndex = 9;
+            btnClear.TabStop = false;
+            btnClear.Text = ela.jfo.aPw();
+            btnClear.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            btnClear.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
+            btnClear.UseVisualStyleBackColor = false;
             // 
-            // btnSelectSecondAccount
+            // btnDepartmentTitle
             // 
-            btnSelectSecondAccount.BackColor = System.Drawing.Color.Transparent;
-            btnSelectSecondAccount.BackgroundImage = Belvivex.App.Properties.Resources.Wizard24x24;
-            btnSelectSecondAccount.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            btnSelectSecondAccount.FlatAppearance.BorderSize = 0;
-            btnSelectSecondAccount.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            btnSelectSecondAccount.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            btnSelectSecondAccount.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            btnSelectSecondAccount.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            btnSelectSecondAccount.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            btnSelectSecondAccount.ImageAlign = System.Drawing.ContentAlignment.TopRight;
-            btnSelectSecondAccount.Location = new System.Drawing.Point(33, 280);
-            btnSelectSecondAccount.Name = ela.jfo.BOs();
-            btnSelectSecondAccount.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            btnSelectSecondAccount.Size = new System.Drawing.Size(122, 27);
-            btnSelectSecondAccount.TabIndex = 7;
-            btnSelectSecondAccount.Text = ela.jfo.Bns();
-            btnSelectSecondAccount.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            btnSelectSecondAccount.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
-            btnSelectSecondAccount.UseVisualStyleBackColor = false;
+            btnDepartmentTitle.BackColor = System.Drawing.Color.Transparent;
+            btnDepartmentTitle.BackgroundImage = Belvivex.App.Properties.Resources.Wizard24x24;
+            btnDepartmentTitle.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            btnDepartmentTitle.FlatAppearance.BorderSize = 0;
+            btnDepartmentTitle.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            btnDepartmentTitle.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            btnDepartmentTitle.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            btnDepartmentTitle.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            btnDepartmentTitle.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            btnDepartmentTitle.ImageAlign = System.Drawing.ContentAlignment.TopRight;
+            btnDepartmentTitle.Location = new System.Drawing.Point(33, 280);
+            btnDepartmentTitle.Name = ela.jfo.BOs();
+            btnDepartmentTitle.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            btnDepartmentTitle.Size = new System.Drawing.Size(122, 27);
+            btnDepartmentTitle.TabIndex = 7;
+            btnDepartmentTitle.Text = ela.jfo.Bns();
+            btnDepartmentTitle.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            btnDepartmentTitle.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
+            btnDepartmentTitle.UseVisualStyleBackColor = false;
             // 
-            // txtSecondAccountName
+            // txtProjectTitle
             // 
-            txtSecondAccountName.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
-            txtSecondAccountName.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            txtSecondAccountName.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            txtSecondAccountName.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
-            txtSecondAccountName.Location = new System.Drawing.Point(251, 281);
-            txtSecondAccountName.Name = ela.jfo.BOT();
-            txtSecondAccountName.ReadOnly = true;
-            txtSecondAccountName.Size = new System.Drawing.Size(303, 22);
-            txtSecondAccountName.TabIndex = 229;
+            txtProjectTitle.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
+            txtProjectTitle.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            txtProjectTitle.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            txtProjectTitle.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
+            txtProjectTitle.Location = new System.Drawing.Point(251, 281);
+            txtProjectTitle.Name = ela.jfo.BOT();
+            txtProjectTitle.ReadOnly = true;
+            txtProjectTitle.Size = new System.Drawing.Size(303, 22);
+            txtProjectTitle.TabIndex = 229;
             // 
-            // btnSelectFirstAccount
+            // btnSelectDocType
             // 
-            btnSelectFirstAccount.BackColor = System.Drawing.Color.Transparent;
-            btnSelectFirstAccount.BackgroundImage = Belvivex.App.Properties.Resources.Wizard24x24;
-            btnSelectFirstAccount.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            btnSelectFirstAccount.FlatAppearance.BorderSize = 0;
-            btnSelectFirstAccount.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            btnSelectFirstAccount.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            btnSelectFirstAccount.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            btnSelectFirstAccount.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            btnSelectFirstAccount.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            btnSelectFirstAccount.ImageAlign = System.Drawing.ContentAlignment.TopRight;
-            btnSelectFirstAccount.Location = new System.Drawing.Point(33, 247);
-            btnSelectFirstAccount.Name = ela.jfo.BOt();
-            btnSelectFirstAccount.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            btnSelectFirstAccount.Size = new System.Drawing.Size(122, 27);
-            btnSelectFirstAccount.TabIndex = 5;
-            btnSelectFirstAccount.Text = ela.jfo.BNO();
-            btnSelectFirstAccount.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            btnSelectFirstAccount.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
-            btnSelectFirstAccount.UseVisualStyleBackColor = false;
+            btnSelectDocType.BackColor = System.Drawing.Color.Transparent;
+            btnSelectDocType.BackgroundImage = Belvivex.App.Properties.Resources.Wizard24x24;
+            btnSelectDocType.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            btnSelectDocType.FlatAppearance.BorderSize = 0;
+            btnSelectDocType.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            btnSelectDocType.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            btnSelectDocType.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            btnSelectDocType.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            btnSelectDocType.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            btnSelectDocType.ImageAlign = System.Drawing.ContentAlignment.TopRight;
+            btnSelectDocType.Location = new System.Drawing.Point(33, 247);
+            btnSelectDocType.Name = ela.jfo.BOt();
+            btnSelectDocType.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            btnSelectDocType.Size = new System.Drawing.Size(122, 27);
+            btnSelectDocType.TabIndex = 5;
+            btnSelectDocType.Text = ela.jfo.BNO();
+            btnSelectDocType.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            btnSelectDocType.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
+            btnSelectDocType.UseVisualStyleBackColor = false;
             // 
-            // txtFirstAccountName
+            // txtFloatAccountTitle
             // 
-            txtFirstAccountName.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
-            txtFirstAccountName.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            txtFirstAccountName.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            txtFirstAccountName.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
-            txtFirstAccountName.Location = new System.Drawing.Point(251, 248);
-            txtFirstAccountName.Name = ela.jfo.BOU();
-            txtFirstAccountName.ReadOnly = true;
-            txtFirstAccountName.Size = new System.Drawing.Size(303, 22);
-            txtFirstAccountName.TabIndex = 227;
+            txtFloatAccountTitle.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
+            txtFloatAccountTitle.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            txtFloatAccountTitle.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            txtFloatAccountTitle.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
+            txtFloatAccountTitle.Location = new System.Drawing.Point(251, 248);
+            txtFloatAccountTitle.Name = ela.jfo.BOU();
+            txtFloatAccountTitle.ReadOnly = true;
+            txtFloatAccountTitle.Size = new System.Drawing.Size(303, 22);
+            txtFloatAccountTitle.TabIndex = 227;
             // 
-            // txtSecondAccountCode
+            // txtFloatAccountIdSelected
             // 
-            txtSecondAccountCode.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            txtSecondAccountCode.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            txtSecondAccountCode.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            txtSecondAccountCode.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            txtSecondAccountCode.Location = new System.Drawing.Point(161, 281);
-            txtSecondAccountCode.Name = ela.jfo.BOu();
-            txtSecondAccountCode.Size = new System.Drawing.Size(84, 22);
-            txtSecondAccountCode.TabIndex = 8;
+            txtFloatAccountIdSelected.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
+            txtFloatAccountIdSelected.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            txtFloatAccountIdSelected.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            txtFloatAccountIdSelected.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            txtFloatAccountIdSelected.Location = new System.Drawing.Point(161, 281);
+            txtFloatAccountIdSelected.Name = ela.jfo.BOu();
+            txtFloatAccountIdSelected.Size = new System.Drawing.Size(84, 22);
+            txtFloatAccountIdSelected.TabIndex = 8;
             // 
-            // txtFirstAccountCode
+            // txtDocTypeIdSelected
             // 
-            txtFirstAccountCode.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            txtFirstAccountCode.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            txtFirstAccountCode.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            txtFirstAccountCode.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            txtFirstAccountCode.Location = new System.Drawing.Point(161, 248);
-            txtFirstAccountCode.Name = ela.jfo.BOV();
-            txtFirstAccountCode.Size = new System.Drawing.Size(84, 22);
-            txtFirstAccountCode.TabIndex = 6;
+            txtDocTypeIdSelected.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
+            txtDocTypeIdSelected.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            txtDocTypeIdSelected.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            txtDocTypeIdSelected.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            txtDocTypeIdSelected.Location = new System.Drawing.Point(161, 248);
+            txtDocTypeIdSelected.Name = ela.jfo.BOV();
+            txtDocTypeIdSelected.Size = new System.Drawing.Size(84, 22);
+            txtDocTypeIdSelected.TabIndex = 6;
             // 
-            // lblHeader
+            // lblExpenseDebit
             // 
-            lblHeader.AutoSize = true;
-            lblHeader.BackColor = System.Drawing.Color.Transparent;
-            lblHeader.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            lblHeader.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            lblHeader.Location = new System.Drawing.Point(12, 12);
-            lblHeader.Name = ela.jfo.BOv();
-            lblHeader.Padding = new System.Windows.Forms.Padding(4);
-            lblHeader.Size = new System.Drawing.Size(60, 30);
-            lblHeader.TabIndex = 233;
-            lblHeader.Text = ela.jfo.ajL();
-            lblHeader.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            lblExpenseDebit.AutoSize = true;
+            lblExpenseDebit.BackColor = System.Drawing.Color.Transparent;
+            lblExpenseDebit.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            lblExpenseDebit.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            lblExpenseDebit.Location = new System.Drawing.Point(12, 12);
+            lblExpenseDebit.Name = ela.jfo.BOv();
+            lblExpenseDebit.Padding = new System.Windows.Forms.Padding(4);
+            lblExpenseDebit.Size = new System.Drawing.Size(60, 30);
+            lblExpenseDebit.TabIndex = 233;
+            lblExpenseDebit.Text = ela.jfo.ajL();
+            lblExpenseDebit.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
-            // chkFirstDebit
+            // chkExpenseDebitOnTotalDoc
             // 
-            chkFirstDebit.AutoSize = true;
-            chkFirstDebit.BackColor = System.Drawing.Color.Transparent;
-            chkFirstDebit.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            chkFirstDebit.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            chkFirstDebit.Location = new System.Drawing.Point(560, 249);
-            chkFirstDebit.Name = ela.jfo.BOW();
-            chkFirstDebit.Size = new System.Drawing.Size(63, 26);
-            chkFirstDebit.TabIndex = 234;
-            chkFirstDebit.Text = ela.jfo.b();
-            chkFirstDebit.UseVisualStyleBackColor = false;
+            chkExpenseDebitOnTotalDoc.AutoSize = true;
+            chkExpenseDebitOnTotalDoc.BackColor = System.Drawing.Color.Transparent;
+            chkExpenseDebitOnTotalDoc.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            chkExpenseDebitOnTotalDoc.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            chkExpenseDebitOnTotalDoc.Location = new System.Drawing.Point(560, 249);
+            chkExpenseDebitOnTotalDoc.Name = ela.jfo.BOW();
+            chkExpenseDebitOnTotalDoc.Size = new System.Drawing.Size(63, 26);
+            chkExpenseDebitOnTotalDoc.TabIndex = 234;
+            chkExpenseDebitOnTotalDoc.Text = ela.jfo.b();
+            chkExpenseDebitOnTotalDoc.UseVisualStyleBackColor = false;
             // 
-            // chkFirstCredit
+            // chkExpenseDebitOnIndividual
             // 
-            chkFirstCredit.AutoSize = true;
-            chkFirstCredit.BackColor = System.Drawing.Color.Transparent;
-            chkFirstCredit.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            chkFirstCredit.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            chkFirstCredit.Location = new System.Drawing.Point(635, 249);
-            chkFirstCredit.Name = ela.jfo.BOw();
-            chkFirstCredit.Size = new System.Drawing.Size(70, 26);
-            chkFirstCredit.TabIndex = 235;
-            chkFirstCredit.Text = ela.jfo.C();
-            chkFirstCredit.UseVisualStyleBackColor = false;
+            chkExpenseDebitOnIndividual.AutoSize = true;
+            chkExpenseDebitOnIndividual.BackColor = System.Drawing.Color.Transparent;
+            chkExpenseDebitOnIndividual.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            chkExpenseDebitOnIndividual.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            chkExpenseDebitOnIndividual.Location = new System.Drawing.Point(635, 249);
+            chkExpenseDebitOnIndividual.Name = ela.jfo.BOw();
+            chkExpenseDebitOnIndividual.Size = new System.Drawing.Size(70, 26);
+            chkExpenseDebitOnIndividual.TabIndex = 235;
+            chkExpenseDebitOnIndividual.Text = ela.jfo.C();
+            chkExpenseDebitOnIndividual.UseVisualStyleBackColor = false;
             // 
-            // chkSecondCredit
+            // chkVatAccountDebitOnCost
             // 
-            chkSecondCredit.AutoSize = true;
-            chkSecondCredit.BackColor = System.Drawing.Color.Transparent;
-            chkSecondCredit.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            chkSecondCredit.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            chkSecondCredit.Location = new System.Drawing.Point(635, 282);
-            chkSecondCredit.Name = ela.jfo.BOX();
-            chkSecondCredit.Size = new System.Drawing.Size(70, 26);
-            chkSecondCredit.TabIndex = 237;
-            chkSecondCredit.Text = ela.jfo.C();
-            chkSecondCredit.UseVisualStyleBackColor = false;
+            chkVatAccountDebitOnCost.AutoSize = true;
+            chkVatAccountDebitOnCost.BackColor = System.Drawing.Color.Transparent;
+            chkVatAccountDebitOnCost.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            chkVatAccountDebitOnCost.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            chkVatAccountDebitOnCost.Location = new System.Drawing.Point(635, 282);
+            chkVatAccountDebitOnCost.Name = ela.jfo.BOX();
+            chkVatAccountDebitOnCost.Size = new System.Drawing.Size(70, 26);
+            chkVatAccountDebitOnCost.TabIndex = 237;
+            chkVatAccountDebitOnCost.Text = ela.jfo.C();
+            chkVatAccountDebitOnCost.UseVisualStyleBackColor = false;
             // 
-            // chkSecondDebit
+            // chkVatAccountDebitOnCredit
             // 
-            chkSecondDebit.AutoSize = true;
-            chkSecondDebit.BackColor = System.Drawing.Color.Transparent;
-            chkSecondDebit.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            chkSecondDebit.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            chkSecondDebit.Location = new System.Drawing.Point(560, 282);
-            chkSecondDebit.Name = ela.jfo.BOx();
-            chkSecondDebit.Size = new System.Drawing.Size(63, 26);
-            chkSecondDebit.TabIndex = 236;
-            chkSecondDebit.Text = ela.jfo.b();
-            chkSecondDebit.UseVisualStyleBackColor = false;
+            chkVatAccountDebitOnCredit.AutoSize = true;
+            chkVatAccountDebitOnCredit.BackColor = System.Drawing.Color.Transparent;
+            chkVatAccountDebitOnCredit.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            chkVatAccountDebitOnCredit.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            chkVatAccountDebitOnCredit.Location = new System.Drawing.Point(560, 282);
+            chkVatAccountDebitOnCredit.Name = ela.jfo.BOx();
+            chkVatAccountDebitOnCredit.Size = new System.Drawing.Size(63, 26);
+            chkVatAccountDebitOnCredit.TabIndex = 236;
+            chkVatAccountDebitOnCredit.Text = ela.jfo.b();
+            chkVatAccountDebitOnCredit.UseVisualStyleBackColor = false;
             // 
-            // pnlDetail
+            // pnlExpenseLoader
             // 
-            pnlDetail.BackColor = System.Drawing.Color.FromArgb(235, 242, 244);
-            pnlDetail.Controls.Add(txtDetailCode);
-            pnlDetail.Controls.Add(btnSelectDetail);
-            pnlDetail.Controls.Add(txtDetailName);
-            pnlDetail.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            pnlDetail.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            pnlDetail.Location = new System.Drawing.Point(3, 172);
-            pnlDetail.Name = ela.jfo.Boe();
-            pnlDetail.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            pnlDetail.Size = new System.Drawing.Size(708, 36);
-            pnlDetail.TabIndex = 3;
-            pnlDetail.Visible = false;
+            pnlExpenseLoader.BackColor = System.Drawing.Color.FromArgb(235, 242, 244);
+            pnlExpenseLoader.Controls.Add(txtProjectIdSelected);
+            pnlExpenseLoader.Controls.Add(btnDeleteCost);
+            pnlExpenseLoader.Controls.Add(txtDepartmentTitle);
+            pnlExpenseLoader.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            pnlExpenseLoader.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            pnlExpenseLoader.Location = new System.Drawing.Point(3, 172);
+            pnlExpenseLoader.Name = ela.jfo.Boe();
+            pnlExpenseLoader.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            pnlExpenseLoader.Size = new System.Drawing.Size(708, 36);
+            pnlExpenseLoader.TabIndex = 3;
+            pnlExpenseLoader.Visible = false;
             // 
-            // txtDetailCode
+            // txtProjectIdSelected
             // 
-            txtDetailCode.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            txtDetailCode.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            txtDetailCode.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            txtDetailCode.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            txtDetailCode.Location = new System.Drawing.Point(466, 7);
-            txtDetailCode.Name = ela.jfo.BoF();
-            txtDetailCode.Size = new System.Drawing.Size(84, 22);
-            txtDetailCode.TabIndex = 1;
-            txtDetailCode.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
+            txtProjectIdSelected.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
+            txtProjectIdSelected.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            txtProjectIdSelected.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            txtProjectIdSelected.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            txtProjectIdSelected.Location = new System.Drawing.Point(466, 7);
+            txtProjectIdSelected.Name = ela.jfo.BoF();
+            txtProjectIdSelected.Size = new System.Drawing.Size(84, 22);
+            txtProjectIdSelected.TabIndex = 1;
+            txtProjectIdSelected.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             // 
-            // btnSelectDetail
+            // btnDeleteCost
             // 
-            btnSelectDetail.BackColor = System.Drawing.Color.Transparent;
-            btnSelectDetail.BackgroundImage = Belvivex.App.Properties.Resources.Wizard24x24;
-            btnSelectDetail.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            btnSelectDetail.FlatAppearance.BorderColor = System.Drawing.Color.White;
-            btnSelectDetail.FlatAppearance.BorderSize = 0;
-            btnSelectDetail.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            btnSelectDetail.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            btnSelectDetail.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            btnSelectDetail.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            btnSelectDetail.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            btnSelectDetail.ImageAlign = System.Drawing.ContentAlignment.TopRight;
-            btnSelectDetail.Location = new System.Drawing.Point(553, 6);
-            btnSelectDetail.Name = ela.jfo.Bof();
-            btnSelectDetail.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            btnSelectDetail.Size = new System.Drawing.Size(152, 27);
-            btnSelectDetail.TabIndex = 0;
-            btnSelectDetail.Text = ela.jfo.BoG();
-            btnSelectDetail.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            btnSelectDetail.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
-            btnSelectDetail.UseVisualStyleBackColor = false;
+            btnDeleteCost.BackColor = System.Drawing.Color.Transparent;
+            btnDeleteCost.BackgroundImage = Belvivex.App.Properties.Resources.Wizard24x24;
+            btnDeleteCost.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            btnDeleteCost.FlatAppearance.BorderColor = System.Drawing.Color.White;
+            btnDeleteCost.FlatAppearance.BorderSize = 0;
+            btnDeleteCost.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            btnDeleteCost.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            btnDeleteCost.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            btnDeleteCost.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            btnDeleteCost.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            btnDeleteCost.ImageAlign = System.Drawing.ContentAlignment.TopRight;
+            btnDeleteCost.Location = new System.Drawing.Point(553, 6);
+            btnDeleteCost.Name = ela.jfo.Bof();
+            btnDeleteCost.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            btnDeleteCost.Size = new System.Drawing.Size(152, 27);
+            btnDeleteCost.TabIndex = 0;
+            btnDeleteCost.Text = ela.jfo.BoG();
+            btnDeleteCost.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            btnDeleteCost.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
+            btnDeleteCost.UseVisualStyleBackColor = false;
             // 
-            // txtDetailName
+            // txtDepartmentTitle
             // 
-            txtDetailName.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
-            txtDetailName.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            txtDetailName.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            txtDetailName.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
-            txtDetailName.Location = new System.Drawing.Point(6, 7);
-            txtDetailName.Name = ela.jfo.Bog();
-            txtDetailName.ReadOnly = true;
-            txtDetailName.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
-            txtDetailName.Size = new System.Drawing.Size(451, 22);
-            txtDetailName.TabIndex = 2;
+            txtDepartmentTitle.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
+            txtDepartmentTitle.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            txtDepartmentTitle.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            txtDepartmentTitle.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
+            txtDepartmentTitle.Location = new System.Drawing.Point(6, 7);
+            txtDepartmentTitle.Name = ela.jfo.Bog();
+            txtDepartmentTitle.ReadOnly = true;
+            txtDepartmentTitle.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
+            txtDepartmentTitle.Size = new System.Drawing.Size(451, 22);
+            txtDepartmentTitle.TabIndex = 2;
             // 
-            // txtReference
+            // txtTax
             // 
-            txtReference.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
-            txtReference.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            txtReference.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            txtReference.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            txtReference.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            txtReference.Location = new System.Drawing.Point(403, 2);
-            txtReference.Name = ela.jfo.BoH();
-            txtReference.Size = new System.Drawing.Size(144, 22);
-            txtReference.TabIndex = 0;
-            txtReference.Visible = false;
+            txtTax.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
+            txtTax.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
+            txtTax.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            txtTax.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            txtTax.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            txtTax.Location = new System.Drawing.Point(403, 2);
+            txtTax.Name = ela.jfo.BoH();
+            txtTax.Size = new System.Drawing.Size(144, 22);
+            txtTax.TabIndex = 0;
+            txtTax.Visible = false;
             // 
-            // lblReference
+            // lblTax
             // 
-            lblReference.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
-            lblReference.AutoSize = true;
-            lblReference.BackColor = System.Drawing.Color.Transparent;
-            lblReference.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            lblReference.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            lblReference.Location = new System.Drawing.Point(556, 2);
-            lblReference.Name = ela.jfo.rr();
-            lblReference.Size = new System.Drawing.Size(70, 22);
-            lblReference.TabIndex = 240;
-            lblReference.Text = ela.jfo.vi();
+            lblTax.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
+            lblTax.AutoSize = true;
+            lblTax.BackColor = System.Drawing.Color.Transparent;
+            lblTax.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            lblTax.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            lblTax.Location = new System.Drawing.Point(556, 2);
+            lblTax.Name = ela.jfo.rr();
+            lblTax.Size = new System.Drawing.Size(70, 22);
+            lblTax.TabIndex = 240;
+            lblTax.Text = ela.jfo.vi();
             // 
-            // pnlReference
+            // pnlVatAccount
             // 
-            pnlReference.BackColor = System.Drawing.Color.FromArgb(235, 242, 244);
-            pnlReference.Controls.Add(lblReferenceInfo);
-            pnlReference.Controls.Add(txtReference);
-            pnlReference.Controls.Add(lblReference);
-            pnlReference.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            pnlReference.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            pnlReference.Location = new System.Drawing.Point(78, 110);
-            pnlReference.Name = ela.jfo.Boh();
-            pnlReference.Size = new System.Drawing.Size(630, 27);
-            pnlReference.TabIndex = 2;
+            pnlVatAccount.BackColor = System.Drawing.Color.FromArgb(235, 242, 244);
+            pnlVatAccount.Controls.Add(lblDocType);
+            pnlVatAccount.Controls.Add(txtTax);
+            pnlVatAccount.Controls.Add(lblTax);
+            pnlVatAccount.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            pnlVatAccount.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            pnlVatAccount.Location = new System.Drawing.Point(78, 110);
+            pnlVatAccount.Name = ela.jfo.Boh();
+            pnlVatAccount.Size = new System.Drawing.Size(630, 27);
+            pnlVatAccount.TabIndex = 2;
             // 
-            // lblReferenceInfo
+            // lblDocType
             // 
-            lblReferenceInfo.BackColor = System.Drawing.Color.Transparent;
-            lblReferenceInfo.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            lblReferenceInfo.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            lblReferenceInfo.Location = new System.Drawing.Point(6, 2);
-            lblReferenceInfo.Name = ela.jfo.BoI();
-            lblReferenceInfo.Size = new System.Drawing.Size(391, 20);
-            lblReferenceInfo.TabIndex = 242;
-            lblReferenceInfo.Text = ela.jfo.Boi();
+            lblDocType.BackColor = System.Drawing.Color.Transparent;
+            lblDocType.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            lblDocType.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            lblDocType.Location = new System.Drawing.Point(6, 2);
+            lblDocType.Name = ela.jfo.BoI();
+            lblDocType.Size = new System.Drawing.Size(391, 20);
+            lblDocType.TabIndex = 242;
+            lblDocType.Text = ela.jfo.Boi();
             // 
-            // txtCenterName
+            // txtDocTypeTitle
             // 
-            txtCenterName.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
-            txtCenterName.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            txtCenterName.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            txtCenterName.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
-            txtCenterName.Location = new System.Drawing.Point(6, 7);
-            txtCenterName.Name = ela.jfo.BON();
-            txtCenterName.ReadOnly = true;
-            txtCenterName.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
-            txtCenterName.Size = new System.Drawing.Size(451, 22);
-            txtCenterName.TabIndex = 2;
+            txtDocTypeTitle.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
+            txtDocTypeTitle.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            txtDocTypeTitle.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            txtDocTypeTitle.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
+            txtDocTypeTitle.Location = new System.Drawing.Point(6, 7);
+            txtDocTypeTitle.Name = ela.jfo.BON();
+            txtDocTypeTitle.ReadOnly = true;
+            txtDocTypeTitle.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
+            txtDocTypeTitle.Size = new System.Drawing.Size(451, 22);
+            txtDocTypeTitle.TabIndex = 2;
             // 
-            // btnSelectCenter
+            // btnLoadExpense
             // 
-            btnSelectCenter.BackColor = System.Drawing.Color.Transparent;
-            btnSelectCenter.BackgroundImage = Belvivex.App.Properties.Resources.Wizard24x24;
-            btnSelectCenter.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            btnSelectCenter.FlatAppearance.BorderColor = System.Drawing.Color.White;
-            btnSelectCenter.FlatAppearance.BorderSize = 0;
-            btnSelectCenter.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            btnSelectCenter.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            btnSelectCenter.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            btnSelectCenter.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            btnSelectCenter.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            btnSelectCenter.ImageAlign = System.Drawing.ContentAlignment.TopRight;
-            btnSelectCenter.Location = new System.Drawing.Point(553, 6);
-            btnSelectCenter.Name = ela.jfo.BOO();
-            btnSelectCenter.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            btnSelectCenter.Size = new System.Drawing.Size(152, 27);
-            btnSelectCenter.TabIndex = 0;
-            btnSelectCenter.Text = ela.jfo.C();
-            btnSelectCenter.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            btnSelectCenter.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
-            btnSelectCenter.UseVisualStyleBackColor = false;
+            btnLoadExpense.BackColor = System.Drawing.Color.Transparent;
+            btnLoadExpense.BackgroundImage = Belvivex.App.Properties.Resources.Wizard24x24;
+            btnLoadExpense.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            btnLoadExpense.FlatAppearance.BorderColor = System.Drawing.Color.White;
+            btnLoadExpense.FlatAppearance.BorderSize = 0;
+            btnLoadExpense.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            btnLoadExpense.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            btnLoadExpense.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            btnLoadExpense.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            btnLoadExpense.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            btnLoadExpense.ImageAlign = System.Drawing.ContentAlignment.TopRight;
+            btnLoadExpense.Location = new System.Drawing.Point(553, 6);
+            btnLoadExpense.Name = ela.jfo.BOO();
+            btnLoadExpense.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            btnLoadExpense.Size = new System.Drawing.Size(152, 27);
+            btnLoadExpense.TabIndex = 0;
+            btnLoadExpense.Text = ela.jfo.C();
+            btnLoadExpense.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            btnLoadExpense.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
+            btnLoadExpense.UseVisualStyleBackColor = false;
             // 
-            // txtCenterCode
+            // txtExpenseTitle
             // 
-            txtCenterCode.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            txtCenterCode.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            txtCenterCode.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            txtCenterCode.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            txtCenterCode.Location = new System.Drawing.Point(466, 7);
-            txtCenterCode.Name = ela.jfo.BOR();
-            txtCenterCode.Size = new System.Drawing.Size(84, 22);
-            txtCenterCode.TabIndex = 1;
-            txtCenterCode.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
+            txtExpenseTitle.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
+            txtExpenseTitle.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            txtExpenseTitle.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            txtExpenseTitle.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            txtExpenseTitle.Location = new System.Drawing.Point(466, 7);
+            txtExpenseTitle.Name = ela.jfo.BOR();
+            txtExpenseTitle.Size = new System.Drawing.Size(84, 22);
+            txtExpenseTitle.TabIndex = 1;
+            txtExpenseTitle.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             // 
-            // pnlCenter
+            // pnlDepartmentDebitOnCredit
             // 
-            pnlCenter.BackColor = System.Drawing.Color.FromArgb(235, 242, 244);
-            pnlCenter.Controls.Add(txtCenterCode);
-            pnlCenter.Controls.Add(btnSelectCenter);
-            pnlCenter.Controls.Add(txtCenterName);
-            pnlCenter.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            pnlCenter.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            pnlCenter.Location = new System.Drawing.Point(3, 208);
-            pnlCenter.Name = ela.jfo.BOq();
-            pnlCenter.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            pnlCenter.Size = new System.Drawing.Size(708, 36);
-            pnlCenter.TabIndex = 4;
-            pnlCenter.Visible = false;
+            pnlDepartmentDebitOnCredit.BackColor = System.Drawing.Color.FromArgb(235, 242, 244);
+            pnlDepartmentDebitOnCredit.Controls.Add(txtExpenseTitle);
+            pnlDepartmentDebitOnCredit.Controls.Add(btnLoadExpense);
+            pnlDepartmentDebitOnCredit.Controls.Add(txtDocTypeTitle);
+            pnlDepartmentDebitOnCredit.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            pnlDepartmentDebitOnCredit.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            pnlDepartmentDebitOnCredit.Location = new System.Drawing.Point(3, 208);
+            pnlDepartmentDebitOnCredit.Name = ela.jfo.BOq();
+            pnlDepartmentDebitOnCredit.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            pnlDepartmentDebitOnCredit.Size = new System.Drawing.Size(708, 36);
+            pnlDepartmentDebitOnCredit.TabIndex = 4;
+            pnlDepartmentDebitOnCredit.Visible = false;
             // 
-            // txtTotal
+            // txtBillSum
             // 
-            txtTotal.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-            txtTotal.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
-            txtTotal.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            txtTotal.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            txtTotal.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
-            txtTotal.Location = new System.Drawing.Point(161, 143);
-            txtTotal.Name = ela.jfo.ajO();
-            txtTotal.ReadOnly = true;
-            txtTotal.Size = new System.Drawing.Size(144, 22);
-            txtTotal.TabIndex = 242;
+            txtBillSum.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
+            txtBillSum.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
+            txtBillSum.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            txtBillSum.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            txtBillSum.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
+            txtBillSum.Location = new System.Drawing.Point(161, 143);
+            txtBillSum.Name = ela.jfo.ajO();
+            txtBillSum.ReadOnly = true;
+            txtBillSum.Size = new System.Drawing.Size(144, 22);
+            txtBillSum.TabIndex = 242;
             // 
-            // lblTotal
+            // lblBillSum
             // 
-            lblTotal.AutoSize = true;
-            lblTotal.BackColor = System.Drawing.Color.Transparent;
-            lblTotal.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            lblTotal.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            lblTotal.Location = new System.Drawing.Point(101, 143);
-            lblTotal.Name = ela.jfo.wp();
-            lblTotal.Size = new System.Drawing.Size(52, 22);
-            lblTotal.TabIndex = 243;
-            lblTotal.Text = ela.jfo.wa();
+            lblBillSum.AutoSize = true;
+            lblBillSum.BackColor = System.Drawing.Color.Transparent;
+            lblBillSum.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            lblBillSum.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            lblBillSum.Location = new System.Drawing.Point(101, 143);
+            lblBillSum.Name = ela.jfo.wp();
+            lblBillSum.Size = new System.Drawing.Size(52, 22);
+            lblBillSum.TabIndex = 243;
+            lblBillSum.Text = ela.jfo.wa();
             // 
             // FrmCostHelper
             // 
-            AcceptButton = btnSave;
+            AcceptButton = btnSelectProject;
             AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             ClientSize = new System.Drawing.Size(717, 461);
-            Controls.Add(txtTotal);
-            Controls.Add(lblTotal);
-            Controls.Add(pnlReference);
-            Controls.Add(pnlDetail);
-            Controls.Add(chkSecondCredit);
-            Controls.Add(chkSecondDebit);
-            Controls.Add(chkFirstCredit);
-            Controls.Add(chkFirstDebit);
-            Controls.Add(lblHeader);
-            Controls.Add(txtSecondAccountCode);
-            Controls.Add(txtFirstAccountCode);
-            Controls.Add(btnSelectSecondAccount);
-            Controls.Add(txtSecondAccountName);
-            Controls.Add(btnSelectFirstAccount);
-            Controls.Add(txtFirstAccountName);
-            Controls.Add(btnSelectNarration);
-            Controls.Add(btnSave);
-            Controls.Add(pnlCenter);
-            Controls.Add(btnCalendar);
-            Controls.Add(txtDate);
-            Controls.Add(btnClose);
-            Controls.Add(btnDelete);
-            Controls.Add(txtNarration);
+            Controls.Add(txtBillSum);
+            Controls.Add(lblBillSum);
+            Controls.Add(pnlVatAccount);
+            Controls.Add(pnlExpenseLoader);
+            Controls.Add(chkVatAccountDebitOnCost);
+            Controls.Add(chkVatAccountDebitOnCredit);
+            Controls.Add(chkExpenseDebitOnIndividual);
+            Controls.Add(chkExpenseDebitOnTotalDoc);
+            Controls.Add(lblExpenseDebit);
+            Controls.Add(txtFloatAccountIdSelected);
+            Controls.Add(txtDocTypeIdSelected);
+            Controls.Add(btnDepartmentTitle);
+            Controls.Add(txtProjectTitle);
+            Controls.Add(btnSelectDocType);
+            Controls.Add(txtFloatAccountTitle);
+            Controls.Add(btnClear);
+            Controls.Add(btnSelectProject);
+            Controls.Add(pnlDepartmentDebitOnCredit);
+            Controls.Add(btcChangeDocDate);
+            Controls.Add(txtDocDate);
+            Controls.Add(btnCancel);
+            Controls.Add(btnDocNo);
+            Controls.Add(txtMoreExplanations);
             Controls.Add(txtDescription);
-            Controls.Add(txtCode);
-            Controls.Add(txtCostTitle);
-            Controls.Add(txtNumber);
+            Controls.Add(txtNetTotal);
+            Controls.Add(txtDepartmentIdSelected);
+            Controls.Add(txtDocNo);
             Controls.Add(lblDescription);
-            Controls.Add(lblCode);
-            Controls.Add(btnSelectCost);
-            Controls.Add(lblNumber);
+            Controls.Add(lblNetTotal);
+            Controls.Add(btnExportToExcelFile);
+            Controls.Add(lblDocNo);
             Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
             MinimumFormSize = new System.Drawing.Size(730, 500);
             MinimumSize = new System.Drawing.Size(730, 500);
             Name = ela.jfo.BoJ();
             Text = ela.jfo.BOy();
-            pnlDetail.ResumeLayout(false);
-            pnlReference.ResumeLayout(false);
-            pnlReference.PerformLayout();
-            pnlCenter.ResumeLayout(false);
+            pnlExpenseLoader.ResumeLayout(false);
+            pnlVatAccount.ResumeLayout(false);
+            pnlVatAccount.PerformLayout();
+            pnlDepartmentDebitOnCredit.ResumeLayout(false);
             ResumeLayout(false);
             PerformLayout();
         }

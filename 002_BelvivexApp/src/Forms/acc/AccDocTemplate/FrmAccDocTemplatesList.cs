@@ -443,7 +443,7 @@ public partial class FrmAccDocTemplatesList : BaseForm
     {
         try
         {
-            if (await FormDialogHelper.ShowDialogAsync(new FrmAccDocTemplate(_dbContextFactory), owner: this)
+            if (await FormDialogHelper.ShowDialogAsync(new FrmAccDocTemplate(_dbContextFactory, AppEnums.FormMode.New), owner: this)
                 == DialogResult.OK)
                 await LoadDataAsync();
         }
