@@ -10,6 +10,7 @@ using Belvivex.App.Utilities.Data;
 using Belvivex.App.Utilities.DataGridViewExport;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
+using Belvivex.App.Forms.sp.SaleInvoiceSettlements;
 using Belvivex.Core.Data;
 using Microsoft.Data.SqlClient;
 using Microsoft.EntityFrameworkCore;
@@ -818,7 +819,7 @@ public class frmImportToGrid : BaseForm
         {
             Alignment = DataGridViewContentAlignment.MiddleCenter,
             BackColor = Color.FromArgb(32, 81, 90),
-            Font = new Font(App.GetDefaultFontName()!, 10F, FontStyle.Bold),
+            Font = new Font(FontHelper.GetDefaultFontName(), 10F, FontStyle.Bold),
             ForeColor = Color.White,
             SelectionBackColor = SystemColors.Highlight,
             SelectionForeColor = SystemColors.HighlightText,
@@ -831,7 +832,7 @@ public class frmImportToGrid : BaseForm
         {
             Alignment = DataGridViewContentAlignment.MiddleLeft,
             BackColor = Color.FromArgb(232, 240, 242),
-            Font = new Font(App.GetDefaultFontName()!, 9.2F),
+            Font = new Font(FontHelper.GetDefaultFontName(), 9.2F),
             ForeColor = Color.FromArgb(26, 46, 53),
             SelectionBackColor = Color.SteelBlue,
             SelectionForeColor = Color.White,
@@ -839,7 +840,7 @@ public class frmImportToGrid : BaseForm
         };
         dataGridView.Dock = DockStyle.Fill;
         dataGridView.EnableHeadersVisualStyles = false;
-        dataGridView.Font = new Font(App.GetDefaultFontName()!, 9.2F);
+        dataGridView.Font = new Font(FontHelper.GetDefaultFontName(), 9.2F);
         dataGridView.Location = new Point(0, 0);
         dataGridView.Name = "dataGridView";
         dataGridView.ReadOnly = true;
@@ -848,7 +849,7 @@ public class frmImportToGrid : BaseForm
         {
             Alignment = DataGridViewContentAlignment.MiddleLeft,
             BackColor = Color.FromArgb(32, 81, 90),
-            Font = new Font(App.GetDefaultFontName()!, 9.2F),
+            Font = new Font(FontHelper.GetDefaultFontName(), 9.2F),
             ForeColor = Color.White,
             SelectionBackColor = SystemColors.Highlight,
             SelectionForeColor = SystemColors.HighlightText,
@@ -866,7 +867,7 @@ public class frmImportToGrid : BaseForm
         btnSave.Enabled = false;
         btnSave.FlatAppearance.BorderSize = 0;
         btnSave.FlatStyle = FlatStyle.Flat;
-        btnSave.Font = new Font(App.GetDefaultFontName()!, 9.2F);
+        btnSave.Font = new Font(FontHelper.GetDefaultFontName(), 9.2F);
         btnSave.ForeColor = Color.FromArgb(26, 46, 53);
         btnSave.Location = new Point(108, 10);
         btnSave.Name = "btnSave";
@@ -882,7 +883,7 @@ public class frmImportToGrid : BaseForm
         btnCancel.BackColor = Color.FromArgb(127, 179, 201);
         btnCancel.FlatAppearance.BorderSize = 0;
         btnCancel.FlatStyle = FlatStyle.Flat;
-        btnCancel.Font = new Font(App.GetDefaultFontName()!, 9.2F);
+        btnCancel.Font = new Font(FontHelper.GetDefaultFontName(), 9.2F);
         btnCancel.ForeColor = Color.FromArgb(26, 46, 53);
         btnCancel.Location = new Point(12, 10);
         btnCancel.Name = "btnCancel";
@@ -897,11 +898,11 @@ public class frmImportToGrid : BaseForm
         // 
         btnDownloadTemplate.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         btnDownloadTemplate.BackColor = Color.Transparent;
-        btnDownloadTemplate.BackgroundImage = Resources.Down24x24;
+        btnDownloadTemplate.BackgroundImage = Properties.Resources.Down24x24;
         btnDownloadTemplate.BackgroundImageLayout = ImageLayout.None;
         btnDownloadTemplate.FlatAppearance.BorderSize = 0;
         btnDownloadTemplate.FlatStyle = FlatStyle.Flat;
-        btnDownloadTemplate.Font = new Font(App.GetDefaultFontName()!, 9.2F);
+        btnDownloadTemplate.Font = new Font(FontHelper.GetDefaultFontName(), 9.2F);
         btnDownloadTemplate.ForeColor = Color.FromArgb(26, 46, 53);
         btnDownloadTemplate.Location = new Point(722, 5);
         btnDownloadTemplate.Name = "btnDownloadTemplate";
@@ -920,7 +921,7 @@ public class frmImportToGrid : BaseForm
         btnExportErrors.BackColor = Color.FromArgb(127, 179, 201);
         btnExportErrors.FlatAppearance.BorderSize = 0;
         btnExportErrors.FlatStyle = FlatStyle.Flat;
-        btnExportErrors.Font = new Font(App.GetDefaultFontName()!, 9.2F);
+        btnExportErrors.Font = new Font(FontHelper.GetDefaultFontName(), 9.2F);
         btnExportErrors.ForeColor = Color.FromArgb(26, 46, 53);
         btnExportErrors.Location = new Point(743, 10);
         btnExportErrors.Name = "btnExportErrors";
@@ -935,7 +936,7 @@ public class frmImportToGrid : BaseForm
         // 
         lblTotalRecords.AutoSize = true;
         lblTotalRecords.BackColor = Color.Transparent;
-        lblTotalRecords.Font = new Font(App.GetDefaultFontName()!, 9.2F);
+        lblTotalRecords.Font = new Font(FontHelper.GetDefaultFontName(), 9.2F);
         lblTotalRecords.ForeColor = Color.FromArgb(26, 46, 53);
         lblTotalRecords.Location = new Point(22, 5);
         lblTotalRecords.Name = "lblTotalRecords";
@@ -947,7 +948,7 @@ public class frmImportToGrid : BaseForm
         // 
         lblValidRecords.AutoSize = true;
         lblValidRecords.BackColor = Color.Transparent;
-        lblValidRecords.Font = new Font(App.GetDefaultFontName()!, 9.2F);
+        lblValidRecords.Font = new Font(FontHelper.GetDefaultFontName(), 9.2F);
         lblValidRecords.ForeColor = Color.FromArgb(26, 46, 53);
         lblValidRecords.Location = new Point(22, 31);
         lblValidRecords.Name = "lblValidRecords";
@@ -959,7 +960,7 @@ public class frmImportToGrid : BaseForm
         // 
         lblErrorRecords.AutoSize = true;
         lblErrorRecords.BackColor = Color.Transparent;
-        lblErrorRecords.Font = new Font(App.GetDefaultFontName()!, 9.2F);
+        lblErrorRecords.Font = new Font(FontHelper.GetDefaultFontName(), 9.2F);
         lblErrorRecords.ForeColor = Color.FromArgb(26, 46, 53);
         lblErrorRecords.Location = new Point(22, 57);
         lblErrorRecords.Name = "lblErrorRecords";
@@ -972,7 +973,7 @@ public class frmImportToGrid : BaseForm
         txtErrors.BackColor = SystemColors.Control;
         txtErrors.BorderStyle = BorderStyle.None;
         txtErrors.Dock = DockStyle.Fill;
-        txtErrors.Font = new Font(App.GetDefaultFontName()!, 9.2F);
+        txtErrors.Font = new Font(FontHelper.GetDefaultFontName(), 9.2F);
         txtErrors.ForeColor = Color.FromArgb(26, 46, 53);
         txtErrors.Location = new Point(0, 0);
         txtErrors.Multiline = true;
@@ -994,7 +995,7 @@ public class frmImportToGrid : BaseForm
         panelTop.Controls.Add(lblValidRecords);
         panelTop.Controls.Add(lblErrorRecords);
         panelTop.Dock = DockStyle.Top;
-        panelTop.Font = new Font(App.GetDefaultFontName()!, 9.2F);
+        panelTop.Font = new Font(FontHelper.GetDefaultFontName(), 9.2F);
         panelTop.ForeColor = Color.FromArgb(26, 46, 53);
         panelTop.Location = new Point(4, 4);
         panelTop.Name = "panelTop";
@@ -1005,11 +1006,11 @@ public class frmImportToGrid : BaseForm
         // 
         btnExportExcel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         btnExportExcel.BackColor = Color.Transparent;
-        btnExportExcel.BackgroundImage = Resources.Excel24x24;
+        btnExportExcel.BackgroundImage = Properties.Resources.Excel24x24;
         btnExportExcel.BackgroundImageLayout = ImageLayout.None;
         btnExportExcel.FlatAppearance.BorderSize = 0;
         btnExportExcel.FlatStyle = FlatStyle.Flat;
-        btnExportExcel.Font = new Font(App.GetDefaultFontName()!, 9.2F);
+        btnExportExcel.Font = new Font(FontHelper.GetDefaultFontName(), 9.2F);
         btnExportExcel.ForeColor = Color.FromArgb(26, 46, 53);
         btnExportExcel.Location = new Point(534, 5);
         btnExportExcel.Name = "btnExportExcel";
@@ -1024,7 +1025,7 @@ public class frmImportToGrid : BaseForm
         // 
         progressBar.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         progressBar.BackColor = Color.FromArgb(232, 240, 242);
-        progressBar.Font = new Font(App.GetDefaultFontName()!, 9.2F);
+        progressBar.Font = new Font(FontHelper.GetDefaultFontName(), 9.2F);
         progressBar.ForeColor = Color.FromArgb(26, 46, 53);
         progressBar.Location = new Point(610, 33);
         progressBar.Name = "progressBar";
@@ -1036,7 +1037,7 @@ public class frmImportToGrid : BaseForm
         // 
         lblProgress.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         lblProgress.BackColor = Color.Transparent;
-        lblProgress.Font = new Font(App.GetDefaultFontName()!, 9.2F);
+        lblProgress.Font = new Font(FontHelper.GetDefaultFontName(), 9.2F);
         lblProgress.ForeColor = Color.FromArgb(26, 46, 53);
         lblProgress.Location = new Point(610, 55);
         lblProgress.Name = "lblProgress";
@@ -1050,11 +1051,11 @@ public class frmImportToGrid : BaseForm
         // 
         btnSelect.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         btnSelect.BackColor = Color.Transparent;
-        btnSelect.BackgroundImage = Resources.Up24x24;
+        btnSelect.BackgroundImage = Properties.Resources.Up24x24;
         btnSelect.BackgroundImageLayout = ImageLayout.None;
         btnSelect.FlatAppearance.BorderSize = 0;
         btnSelect.FlatStyle = FlatStyle.Flat;
-        btnSelect.Font = new Font(App.GetDefaultFontName()!, 9.2F);
+        btnSelect.Font = new Font(FontHelper.GetDefaultFontName(), 9.2F);
         btnSelect.ForeColor = Color.FromArgb(26, 46, 53);
         btnSelect.Location = new Point(566, 5);
         btnSelect.Name = "btnSelect";
@@ -1073,7 +1074,7 @@ public class frmImportToGrid : BaseForm
         panelButtons.Controls.Add(btnSave);
         panelButtons.Controls.Add(btnCancel);
         panelButtons.Dock = DockStyle.Bottom;
-        panelButtons.Font = new Font(App.GetDefaultFontName()!, 9.2F);
+        panelButtons.Font = new Font(FontHelper.GetDefaultFontName(), 9.2F);
         panelButtons.ForeColor = Color.FromArgb(26, 46, 53);
         panelButtons.Location = new Point(4, 447);
         panelButtons.Name = "panelButtons";
@@ -1084,7 +1085,7 @@ public class frmImportToGrid : BaseForm
         // 
         splitContainer.BackColor = Color.FromArgb(232, 240, 242);
         splitContainer.Dock = DockStyle.Fill;
-        splitContainer.Font = new Font(App.GetDefaultFontName()!, 9.2F);
+        splitContainer.Font = new Font(FontHelper.GetDefaultFontName(), 9.2F);
         splitContainer.ForeColor = Color.FromArgb(26, 46, 53);
         splitContainer.Location = new Point(4, 83);
         splitContainer.Name = "splitContainer";
@@ -1094,7 +1095,7 @@ public class frmImportToGrid : BaseForm
         // 
         splitContainer.Panel1.BackColor = Color.FromArgb(232, 240, 242);
         splitContainer.Panel1.Controls.Add(dataGridView);
-        splitContainer.Panel1.Font = new Font(App.GetDefaultFontName()!, 9.2F);
+        splitContainer.Panel1.Font = new Font(FontHelper.GetDefaultFontName(), 9.2F);
         splitContainer.Panel1.ForeColor = Color.FromArgb(26, 46, 53);
         splitContainer.Panel1.RightToLeft = RightToLeft.Yes;
         // 
@@ -1102,7 +1103,7 @@ public class frmImportToGrid : BaseForm
         // 
         splitContainer.Panel2.BackColor = Color.FromArgb(232, 240, 242);
         splitContainer.Panel2.Controls.Add(txtErrors);
-        splitContainer.Panel2.Font = new Font(App.GetDefaultFontName()!, 9.2F);
+        splitContainer.Panel2.Font = new Font(FontHelper.GetDefaultFontName(), 9.2F);
         splitContainer.Panel2.ForeColor = Color.FromArgb(26, 46, 53);
         splitContainer.Panel2.RightToLeft = RightToLeft.Yes;
         splitContainer.Size = new Size(876, 364);
@@ -1117,7 +1118,7 @@ public class frmImportToGrid : BaseForm
         Controls.Add(splitContainer);
         Controls.Add(panelTop);
         Controls.Add(panelButtons);
-        Font = new Font(App.GetDefaultFontName()!, 8F);
+        Font = new Font(FontHelper.GetDefaultFontName(), 8F);
         FormBorderStyle = FormBorderStyle.Sizable;
         MinimumFormSize = new Size(850, 550);
         MinimumSize = new Size(850, 550);

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
-using Belvivex.Core.Services.DB;
-using Belvivex.Core.Services.Auth;
 using Belvivex.App.Modules.ImportModule.Services;
 using Microsoft.EntityFrameworkCore;
 using ClosedXML.Excel;

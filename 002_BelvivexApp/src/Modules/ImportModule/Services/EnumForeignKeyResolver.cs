@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using Belvivex.Core.Models;
 
 namespace Belvivex.App.Modules.ImportModule.Services
 {

@@ -1,7 +1,5 @@
 using ClosedXML.Excel;
 using Belvivex.App.Modules.ImportModule.Services;
-using Belvivex.Core.Services.Auth;
-using Belvivex.Core.Services.DB;
 using Microsoft.Data.SqlClient;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json.Linq;
