@@ -676,6 +676,22 @@ public static class AppEnums
         OUTPUT = 2,
     }
 
+    /// <summary>Names of common fields (grid column names of the lists).</summary>
+    public enum eFieldName
+    {
+        Id,
+        Name,
+    }
+
+    /// <summary>CRUD operations (permission checks of the lists).</summary>
+    public enum eCrudType : byte
+    {
+        All = 0,
+        Create = 1,
+        Update = 2,
+        Delete = 3,
+    }
+
     /// <summary>
     /// Form keys of the custom fields (FormsCustomFields.RelatedFormName): the form's class name.
     /// </summary>
