@@ -8,6 +8,6 @@ namespace Belvivex.App.Services.stk
         /// <summary>
         /// خالی کردن جدول موجودی انبارها پیش از بازسازی آن از روی اسناد انبار
         /// </summary>
-        public static string TruncateInventoryCommand() => "TRUNCATE TABLE [Inventory]";
+        public static string TruncateInventoryCommand() => "TRUNCATE TABLE [stk].[Inventory]";
     }
 }
