@@ -1,5 +1,5 @@
-using PersianDateAndTime;
-using static PersianDateAndTime.Strings.PersianWords;
+using Belvivex.Resource;
+using static Belvivex.Resource.PersianWords;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Ops.Calendar;

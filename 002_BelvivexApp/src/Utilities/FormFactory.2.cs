@@ -99,7 +99,7 @@ public static class FormFactory
     public static FrmSaleInvoiceList CreateSaleInvoiceListForm()
         => new FrmSaleInvoiceList(
             DbFactory,
-            App.ServiceProvider.GetRequiredService<IInvoiceService>(),
+            ServiceProvider.GetRequiredService<IInvoiceService>(),
             ServiceProvider.GetRequiredService<IReportService>(),
             ServiceProvider.GetRequiredService<ICustomFieldsService>());
     /// <summary>
@@ -108,9 +108,9 @@ public static class FormFactory
     public static FrmInvoiceSettlementPanel CreateInvoiceSettlementPanel(long? invoiceId = null, long? personFloatAccountId = null)
         => new FrmInvoiceSettlementPanel(
             DbFactory,
-            App.ServiceProvider.GetRequiredService<ICheckRecService>(),
-            App.ServiceProvider.GetRequiredService<IReportService>(),
-            App.ServiceProvider.GetRequiredService<IAccountingDocumentService>(),
+            ServiceProvider.GetRequiredService<ICheckRecService>(),
+            ServiceProvider.GetRequiredService<IReportService>(),
+            ServiceProvider.GetRequiredService<IAccountingDocumentService>(),
             invoiceId,
             personFloatAccountId);
 
@@ -226,8 +226,8 @@ public static class FormFactory
     public static FrmCheckRecList CreateCheckRecListForm()
         => new FrmCheckRecList(
             DbFactory,
-            App.ServiceProvider.GetRequiredService<ICheckRecService>(),
-            App.ServiceProvider.GetRequiredService<IReportService>(),
+            ServiceProvider.GetRequiredService<ICheckRecService>(),
+            ServiceProvider.GetRequiredService<IReportService>(),
             ServiceProvider.GetRequiredService<ICustomFieldsService>());
 
     /// <summary>
@@ -237,7 +237,7 @@ public static class FormFactory
         => new FrmCashingCheck(
             checkRecId,
             DbFactory,
-            App.ServiceProvider.GetRequiredService<IAccountingDocumentService>());
+            ServiceProvider.GetRequiredService<IAccountingDocumentService>());
 
     /// <summary>
     /// The caller's list instance is passed straight to the form and is not copied here. An empty
@@ -247,25 +247,25 @@ public static class FormFactory
         => new FrmDepositingCheckInBank(
             checkRecIds,
             DbFactory,
-            App.ServiceProvider.GetRequiredService<IAccountingDocumentService>());
+            ServiceProvider.GetRequiredService<IAccountingDocumentService>());
 
     public static FrmClearCheckInBank CreateClearCheckInBankForm(long checkRecId)
         => new FrmClearCheckInBank(
             checkRecId,
             DbFactory,
-            App.ServiceProvider.GetRequiredService<IAccountingDocumentService>());
+            ServiceProvider.GetRequiredService<IAccountingDocumentService>());
 
     public static FrmHandOverCheck CreateHandOverCheckRecForm(long checkRecId)
         => new FrmHandOverCheck(
             checkRecId,
             DbFactory,
-            App.ServiceProvider.GetRequiredService<IAccountingDocumentService>());
+            ServiceProvider.GetRequiredService<IAccountingDocumentService>());
 
     public static FrmBounceCheck CreateBounceCheckRecForm(long checkRecId)
         => new FrmBounceCheck(
             checkRecId,
             DbFactory,
-            App.ServiceProvider.GetRequiredService<IAccountingDocumentService>());
+            ServiceProvider.GetRequiredService<IAccountingDocumentService>());
 
     /// <summary>
     /// The constructor order differs from the other check forms. DbFactory and the services come
@@ -286,10 +286,10 @@ public static class FormFactory
     public static FrmCheckPayList CreateCheckPayListForm()
         => new FrmCheckPayList(
             DbFactory,
-            App.ServiceProvider.GetRequiredService<ICheckPayService>(),
-            App.ServiceProvider.GetRequiredService<IReportService>(),
-            App.ServiceProvider.GetRequiredService<IAccountingDocumentService>(),
-            App.ServiceProvider.GetRequiredService<ICustomFieldsService>());
+            ServiceProvider.GetRequiredService<ICheckPayService>(),
+            ServiceProvider.GetRequiredService<IReportService>(),
+            ServiceProvider.GetRequiredService<IAccountingDocumentService>(),
+            ServiceProvider.GetRequiredService<ICustomFieldsService>());
 
     #endregion
 
