@@ -12,6 +12,9 @@ using NpgsqlTypes;
 namespace Microsoft.Data.SqlClient;
 
 public sealed class SqlCommand : DbCommand
+#if NETFRAMEWORK
+    , IAsyncDisposable
+#endif
 {
     private SqlConnection _connection;
     private readonly SqlParameterCollection _parameters = new();
@@ -272,4 +275,13 @@ public sealed class SqlCommand : DbCommand
         _running = null;
         base.Dispose(disposing);
     }
+
+#if NETFRAMEWORK
+    /// <summary>DisposeAsync (await using) of the newer frameworks' DbCommand; net48's has none.</summary>
+    public ValueTask DisposeAsync()
+    {
+        Dispose();
+        return default;
+    }
+#endif
 }

@@ -8,6 +8,9 @@ using Npgsql;
 namespace Microsoft.Data.SqlClient;
 
 public sealed class SqlConnection : DbConnection
+#if NETFRAMEWORK
+    , IAsyncDisposable
+#endif
 {
     private string _connectionString = "";
     private readonly bool _owned = true;
@@ -90,4 +93,13 @@ public sealed class SqlConnection : DbConnection
         if (disposing && _owned) Inner.Dispose();
         base.Dispose(disposing);
     }
+
+#if NETFRAMEWORK
+    /// <summary>DisposeAsync (await using) of the newer frameworks' DbConnection; net48's has none.</summary>
+    public ValueTask DisposeAsync()
+    {
+        Dispose();
+        return default;
+    }
+#endif
 }

@@ -9,6 +9,9 @@ using System.Globalization;
 namespace Microsoft.Data.SqlClient;
 
 public sealed class SqlDataReader : DbDataReader
+#if NETFRAMEWORK
+    , IAsyncDisposable
+#endif
 {
     private readonly DbDataReader _inner;
     private readonly Action _onClose;
@@ -104,4 +107,13 @@ public sealed class SqlDataReader : DbDataReader
         }
         base.Dispose(disposing);
     }
+
+#if NETFRAMEWORK
+    /// <summary>DisposeAsync (await using) of the newer frameworks' DbDataReader; net48's has none.</summary>
+    public ValueTask DisposeAsync()
+    {
+        Dispose();
+        return default;
+    }
+#endif
 }
