@@ -20,6 +20,7 @@ namespace Belvivex.App.Modules.PrintModule.Services
         Task<ReportResult> GetReportDataAsync(string formName, long recordId, DateTime? fromDate = null, DateTime? toDate = null);
         Task<(bool Success, string FilePath)> GenerateSaleInvoiceInPdfAsync(long orderId);
         Task<(bool Success, string FilePath)> GenerateSaleInvoiceInExcelAsync(long orderId);
+        Task PreviewDynamicReportAsync(IEnumerable<object> rows, string reportName, Dictionary<string, string> columnMapping);
     }
 
     /// <summary>One row of a form's template list (no template bytes).</summary>

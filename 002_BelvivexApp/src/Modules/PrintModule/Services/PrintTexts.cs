@@ -51,4 +51,31 @@ namespace Belvivex.App.Modules.PrintModule.Services
             Check = 4
         }
     }
+
+    /// <summary>Marks put around numbers and between date and time on the cheque print.</summary>
+    public static class HashConstants
+    {
+        public const string CenterDotHashChar = "\u200E";
+        public const string AtSymbol = " - ";
+    }
+
+    /// <summary>Date formats of the cheque print.</summary>
+    public static class AppReportRoutes
+    {
+        public const string FormatPatern = "yyyy/MM/dd HH:mm";
+        public const string RoutesFormatDate = "HH:mm";
+    }
+
+    public static class AppPrintConstants
+    {
+        public const string ChequeHeader = "چک دریافتی";
+    }
+
+    /// <summary>Type of a received cheque as the cheque print names it (issued, in collection, returned).</summary>
+    public enum CheckTypeEnum
+    {
+        Sader = 1,
+        Voshol = 2,
+        Bargashti = 3
+    }
 }

@@ -21,6 +21,7 @@ namespace Belvivex.App.Modules.PrintModule.Services
             if (Has("Invoice")) return GetInvoiceReportDataAsync(recordId);
             if (Has("AccDoc")) return PrepareReportDataAsync(recordId);
             if (Has("CheckPay")) return GetCheckPayReportDataAsync(recordId);
+            if (Has("CheckRec")) return GetChequeData(recordId);
             if (Has("FloatAccountTurnover")) return GetAccountCardReportData(null, recordId, fromDate, toDate);
             if (Has("InventoryCount")) return GetInventoryCountPrintDataAsync(recordId);
             if (Has("InventoryShift")) return GetInventoryShiftReportDataAsync(recordId);

@@ -1,4 +1,3 @@
-using Belvivex.App.Constants;
 using Belvivex.App.Services;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;

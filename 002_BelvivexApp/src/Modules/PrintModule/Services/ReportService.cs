@@ -571,5 +571,44 @@ namespace Belvivex.App.Modules.PrintModule.Services
                 return (false, ex.Message);
             }
         }
+
+        /// <summary>
+        /// Shows rows of a list (JSON objects or plain objects) as a report: the mapped fields only, each under
+        /// its mapped caption, in mapping order. Uses the report name's default template when there is one.
+        /// </summary>
+        public async Task PreviewDynamicReportAsync(IEnumerable<object> rows, string reportName, Dictionary<string, string> columnMapping)
+        {
+            var table = new DataTable("MainData");
+            foreach (var pair in columnMapping)
+                table.Columns.Add(table.Columns.Contains(pair.Value) ? pair.Value + " (" + pair.Key + ")" : pair.Value, typeof(string));
+
+            foreach (var item in rows ?? Enumerable.Empty<object>())
+            {
+                var row = table.NewRow();
+                var i = 0;
+                foreach (var field in columnMapping.Keys)
+                {
+                    object? value = item is Newtonsoft.Json.Linq.JObject json
+                        ? json[field]?.ToString()
+                        : item?.GetType().GetProperty(field)?.GetValue(item);
+                    row[i++] = value?.ToString() ?? string.Empty;
+                }
+                table.Rows.Add(row);
+            }
+
+            var dataSet = new DataSet("Report");
+            dataSet.Tables.Add(table);
+            var report = await PrepareReportAsync(reportName, dataSet);
+            if (report == null)
+            {
+                report = new FastReport.Report();
+                report.RegisterData(dataSet, "Report");
+                report.GetDataSource("MainData")!.Enabled = true;
+            }
+            using (report)
+            {
+                report.Show();
+            }
+        }
     }
 }
