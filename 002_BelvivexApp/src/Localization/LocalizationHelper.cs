@@ -1,50 +1,51 @@
 namespace Belvivex.App.Localization;
 
 /// <summary>
-/// Text table of FrmSalePurchasePeriodicReport.cs; each entry returns its own name.
+/// Texts of the periodic sales/purchases report (FrmSalePurchasePeriodicReport). RowNumber is a
+/// column name and the Type entries are column-kind tokens, so those keep their own names.
 /// </summary>
 internal static class LocalizationHelper
 {
-    public const string PleaseWait = nameof(PleaseWait);
-    public const string LoadingData = nameof(LoadingData);
-    public const string UnexpectedError = nameof(UnexpectedError);
-    public const string Error = nameof(Error);
-    public const string PeriodicReport = nameof(PeriodicReport);
-    public const string ErrorExportingToPDF = nameof(ErrorExportingToPDF);
-    public const string ReportDataIsEmpty = nameof(ReportDataIsEmpty);
-    public const string Confirmation = nameof(Confirmation);
-    public const string ErrorWhileExporting = nameof(ErrorWhileExporting);
-    public const string ThereIsNoDataForDisplay = nameof(ThereIsNoDataForDisplay);
-    public const string ShowAll = nameof(ShowAll);
-    public const string AllProducts = nameof(AllProducts);
-    public const string SelectYears = nameof(SelectYears);
-    public const string PeriodTypeDay = nameof(PeriodTypeDay);
-    public const string PeriodTypeWeek = nameof(PeriodTypeWeek);
-    public const string PeriodTypeMonth = nameof(PeriodTypeMonth);
-    public const string PeriodTypeSeason = nameof(PeriodTypeSeason);
-    public const string PeriodTypeYear = nameof(PeriodTypeYear);
-    public const string All = nameof(All);
-    public const string Week = nameof(Week);
-    public const string IsConnectingToDataSource = nameof(IsConnectingToDataSource);
-    public const string InProgressAnalyze = nameof(InProgressAnalyze);
-    public const string InProgressAnalyzeCompletion = nameof(InProgressAnalyzeCompletion);
-    public const string CreateReport = nameof(CreateReport);
-    public const string ErrorLoadingData = nameof(ErrorLoadingData);
-    public const string ErrorInLoadingPeriodicReport = nameof(ErrorInLoadingPeriodicReport);
+    public const string PleaseWait = "لطفا صبر کنید...";
+    public const string LoadingData = "در حال بارگذاری اطلاعات...";
+    public const string UnexpectedError = "خطای پیش‌بینی نشده";
+    public const string Error = "خطا";
+    public const string PeriodicReport = "گزارش دوره‌ای";
+    public const string ErrorExportingToPDF = "خطا در خروجی PDF";
+    public const string ReportDataIsEmpty = "داده‌ای برای گزارش وجود ندارد";
+    public const string Confirmation = "تایید";
+    public const string ErrorWhileExporting = "خطا در خروجی گرفتن";
+    public const string ThereIsNoDataForDisplay = "داده‌ای برای نمایش وجود ندارد";
+    public const string ShowAll = "همه انبارها";
+    public const string AllProducts = "همه کالاها";
+    public const string SelectYears = "انتخاب سال‌ها";
+    public const string PeriodTypeDay = "روزانه";
+    public const string PeriodTypeWeek = "هفتگی";
+    public const string PeriodTypeMonth = "ماهانه";
+    public const string PeriodTypeSeason = "فصلی";
+    public const string PeriodTypeYear = "سالانه";
+    public const string All = "همه";
+    public const string Week = "هفته";
+    public const string IsConnectingToDataSource = "در حال اتصال به پایگاه داده...";
+    public const string InProgressAnalyze = "در حال تحلیل اطلاعات...";
+    public const string InProgressAnalyzeCompletion = "در حال تکمیل تحلیل...";
+    public const string CreateReport = "در حال ساخت گزارش...";
+    public const string ErrorLoadingData = "خطا در بارگذاری اطلاعات";
+    public const string ErrorInLoadingPeriodicReport = "خطا در بارگذاری گزارش دوره‌ای";
     public const string RowNumber = nameof(RowNumber);
-    public const string ColumnRowNumber = nameof(ColumnRowNumber);
+    public const string ColumnRowNumber = "ردیف";
     public const string TypeString = nameof(TypeString);
-    public const string DateRange = nameof(DateRange);
-    public const string Quantity = nameof(Quantity);
+    public const string DateRange = "بازه زمانی";
+    public const string Quantity = "مقدار";
     public const string TypeDecimal = nameof(TypeDecimal);
-    public const string AmountBeforeDiscount = nameof(AmountBeforeDiscount);
-    public const string TotalDiscount = nameof(TotalDiscount);
-    public const string AmountAfterDiscount = nameof(AmountAfterDiscount);
-    public const string TotalTax = nameof(TotalTax);
-    public const string FinalAmount = nameof(FinalAmount);
+    public const string AmountBeforeDiscount = "مبلغ قبل از تخفیف";
+    public const string TotalDiscount = "جمع تخفیف";
+    public const string AmountAfterDiscount = "مبلغ پس از تخفیف";
+    public const string TotalTax = "جمع مالیات";
+    public const string FinalAmount = "مبلغ نهایی";
     public const string TypeNumeric = nameof(TypeNumeric);
-    public const string SalesReturn = nameof(SalesReturn);
-    public const string Sale = nameof(Sale);
-    public const string PurchaseReturn = nameof(PurchaseReturn);
-    public const string Purchase = nameof(Purchase);
+    public const string SalesReturn = "برگشت از فروش";
+    public const string Sale = "فروش";
+    public const string PurchaseReturn = "برگشت از خرید";
+    public const string Purchase = "خرید";
 }
