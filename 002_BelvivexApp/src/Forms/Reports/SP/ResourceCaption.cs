@@ -1,20 +1,20 @@
 namespace Belvivex.App.Forms.Reports.SP;
 
 /// <summary>
-/// Text table of FrmSpPeriodicReportDetail.cs; each entry returns its own name.
+/// Column headers and captions of FrmSpPeriodicReportDetail.
 /// </summary>
 internal static class ResourceCaption
 {
-    public const string DisplayRow = nameof(DisplayRow);
-    public const string DisplayTimeInterval = nameof(DisplayTimeInterval);
-    public const string DisplayProductName = nameof(DisplayProductName);
-    public const string DisplayMeasureUnit = nameof(DisplayMeasureUnit);
-    public const string DisplayMainQuantity = nameof(DisplayMainQuantity);
-    public const string DisplayAmount = nameof(DisplayAmount);
-    public const string DisplayDiscountAmount = nameof(DisplayDiscountAmount);
-    public const string DisplayAfterDiscountAmount = nameof(DisplayAfterDiscountAmount);
-    public const string DisplayTaxAmount = nameof(DisplayTaxAmount);
-    public const string DisplayTotalAmount = nameof(DisplayTotalAmount);
-    public const string FrmProductProfileReportDetailCaption = nameof(FrmProductProfileReportDetailCaption);
-    public const string HtmlExportFileExtension = nameof(HtmlExportFileExtension);
+    public const string DisplayRow = "ردیف";
+    public const string DisplayTimeInterval = "بازه زمانی";
+    public const string DisplayProductName = "نام کالا";
+    public const string DisplayMeasureUnit = "واحد";
+    public const string DisplayMainQuantity = "مقدار";
+    public const string DisplayAmount = "مبلغ";
+    public const string DisplayDiscountAmount = "تخفیف";
+    public const string DisplayAfterDiscountAmount = "پس از تخفیف";
+    public const string DisplayTaxAmount = "مالیات";
+    public const string DisplayTotalAmount = "جمع کل";
+    public const string FrmProductProfileReportDetailCaption = "گزارش دوره‌ای جزئیات فروش و خرید";
+    public const string HtmlExportFileExtension = ".html";
 }

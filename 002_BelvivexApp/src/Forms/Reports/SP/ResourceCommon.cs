@@ -1,14 +1,14 @@
 namespace Belvivex.App.Forms.Reports.SP;
 
 /// <summary>
-/// Text table of FrmSpPeriodicReportDetail.cs; each entry returns its own name.
+/// Common texts of FrmSpPeriodicReportDetail.
 /// </summary>
 internal static class ResourceCommon
 {
-    public const string Error = nameof(Error);
-    public const string AllItems = nameof(AllItems);
-    public const string ErrorInProcessing = nameof(ErrorInProcessing);
-    public const string ErrorInDataOutputToPdf = nameof(ErrorInDataOutputToPdf);
-    public const string ErrorInDataOutputToExcel = nameof(ErrorInDataOutputToExcel);
-    public const string IncompleteInformationForPreview = nameof(IncompleteInformationForPreview);
+    public const string Error = "خطا: ";
+    public const string AllItems = "همه کالاها";
+    public const string ErrorInProcessing = "خطا در پردازش";
+    public const string ErrorInDataOutputToPdf = "خطا در خروجی PDF";
+    public const string ErrorInDataOutputToExcel = "خطا در خروجی اکسل";
+    public const string IncompleteInformationForPreview = "اطلاعات برای پیش‌نمایش کامل نیست";
 }
