@@ -38,21 +38,33 @@ namespace Belvivex.App.Forms.Reports.Prs
                         (fa.Person.PhoneNumber != null && fa.Person.PhoneNumber.Contains(text)));
                 }
 
-                var rows = await query
-                    .Select(fa => new DebtorCustomerViewModel
+                var balances = await query
+                    .Select(fa => new
                     {
-                        PersonFloatAccountId = fa.Id,
-                        PersonFloatAccountCode = fa.Code,
-                        PersonFloatAccountName = fa.Name,
-                        DebtAmount = fa.AccDocDetails.Sum(d => (decimal?)(d.Debit - d.Credit)) ?? 0m,
-                        MobileNumber = fa.Person.MobileNumber,
-                        PhoneNumber = fa.Person.PhoneNumber,
-                        IsActive = fa.IsActive,
-                        PersonId = fa.PersonId ?? 0
+                        fa.Id,
+                        fa.Code,
+                        fa.Name,
+                        Debt = fa.AccDocDetails.Sum(d => (decimal?)(d.Debit - d.Credit)) ?? 0m,
+                        fa.Person.MobileNumber,
+                        fa.Person.PhoneNumber,
+                        fa.IsActive,
+                        fa.PersonId
                     })
-                    .Where(r => r.DebtAmount > 0)
-                    .OrderByDescending(r => r.DebtAmount)
+                    .Where(x => x.Debt > 0)
+                    .OrderByDescending(x => x.Debt)
                     .ToListAsync(cts.Token);
+
+                var rows = balances.Select(x => new DebtorCustomerViewModel
+                {
+                    PersonFloatAccountId = x.Id,
+                    PersonFloatAccountCode = x.Code,
+                    PersonFloatAccountName = x.Name,
+                    DebtAmount = x.Debt,
+                    MobileNumber = x.MobileNumber,
+                    PhoneNumber = x.PhoneNumber,
+                    IsActive = x.IsActive,
+                    PersonId = x.PersonId ?? 0
+                }).ToList();
 
                 if (IsDisposed) return;
                 _lastFilteredData = rows;
