@@ -35,7 +35,11 @@ public class AccDocDetailGenerator : IAccDocDetailGenerator
 
     // The copy uses a case-insensitive comparer, so template field names match parameter keys
     // whatever their case. The caller's dictionary is left unchanged.
-    var mergedParams = new Dictionary<string, object>(sourceParams, StringComparer.OrdinalIgnoreCase);
+    // Keys that differ only in case (for example the helper's department and project flags) would
+    // make the copy constructor throw; copied one by one, the later key wins.
+    var mergedParams = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+    foreach (var pair in sourceParams)
+        mergedParams[pair.Key] = pair.Value;
 
     long? departmentAccountId = null;
     long? projectAccountId = null;

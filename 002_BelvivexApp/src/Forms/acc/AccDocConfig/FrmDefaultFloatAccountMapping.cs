@@ -383,7 +383,7 @@ namespace Belvivex.App.Forms.acc.AccDocConfig
 
             // The predicate reuses baseQuery, so the selector offers exactly the filtered set
             // counted above. It runs on the same ctx, which stays open until this method returns.
-            var selected = await SelectorService.ShowSelectorAsync(
+            var selected = await SelectorService.ShowSelectorAsync<FloatAccounts>(
                 ctx,
                 searchTitle,
                 a => baseQuery.Any(f => f.Id == a.Id),
