@@ -1,11 +1,11 @@
 namespace Belvivex.App.Forms.Reports.SP;
 
 /// <summary>
-/// Text table of FrmLastSalePerCustomerReport.cs; each entry returns its own name.
+/// Text table of FrmLastSalePerCustomerReport.cs; member and column names keep their own names, texts are Persian.
 /// </summary>
 internal static class SharedTerms
 {
-    public const string Status = nameof(Status);
+    public const string Status = "وضعیت";
     public const string Person = nameof(Person);
     public const string Name = nameof(Name);
     public const string Id = nameof(Id);
@@ -19,13 +19,13 @@ internal static class SharedTerms
     public const string Tax = nameof(Tax);
     public const string RowNumber = nameof(RowNumber);
     public const string DocDate = nameof(DocDate);
-    public const string InvoiceDue = nameof(InvoiceDue);
+    public const string InvoiceDue = "تاریخ فاکتور";
     public const string MonthTitle = nameof(MonthTitle);
     public const string DormantDays = nameof(DormantDays);
     public const string StatusTitle = nameof(StatusTitle);
     public const string ProvinceName = nameof(ProvinceName);
     public const string DocNo = nameof(DocNo);
-    public const string InvoiceNo = nameof(InvoiceNo);
+    public const string InvoiceNo = "شماره فاکتور";
     public const string PersonCode = nameof(PersonCode);
     public const string PersonName = nameof(PersonName);
     public const string Export = nameof(Export);
