@@ -1,34 +1,37 @@
 namespace Belvivex.App.Modules.ProductPickers.Forms;
 
 /// <summary>
-/// Text table of FrmInvShiftProductSelector.cs; each entry returns its own name.
+/// Text table of FrmInvShiftProductSelector.cs.
 /// </summary>
 internal static class LangCulture
 {
-    public const string IsSelected = nameof(IsSelected);
-    public const string SortedIndex = nameof(SortedIndex);
-    public const string WarehouseName = nameof(WarehouseName);
-    public const string ProductCode = nameof(ProductCode);
-    public const string ProductName = nameof(ProductName);
-    public const string StockQuantity = nameof(StockQuantity);
-    public const string AverageCost = nameof(AverageCost);
-    public const string MainUnit = nameof(MainUnit);
-    public const string EmptyCell = nameof(EmptyCell);
-    public const string Delete = nameof(Delete);
-    public const string Unit = nameof(Unit);
-    public const string Quantity = nameof(Quantity);
-    public const string CalculatedQuantity = nameof(CalculatedQuantity);
-    public const string RemainingAfterTransfer = nameof(RemainingAfterTransfer);
-    public const string TotalCost = nameof(TotalCost);
-    public const string Product = nameof(Product);
-    public const string QuantityZero = nameof(QuantityZero);
-    public const string StockLow = nameof(StockLow);
-    public const string RequiredQuantity = nameof(RequiredQuantity);
-    public const string ProductRemaining = nameof(ProductRemaining);
-    public const string SourceStockNotFullyAvailable = nameof(SourceStockNotFullyAvailable);
-    public const string NewLine = nameof(NewLine);
-    public const string AndMore = nameof(AndMore);
-    public const string MoreProducts = nameof(MoreProducts);
-    public const string Warning = nameof(Warning);
-    public const string NoProductsSelected = nameof(NoProductsSelected);
+    public const string IsSelected = "انتخاب";
+    public const string SortedIndex = "ردیف";
+    public const string WarehouseName = "انبار";
+    public const string ProductCode = "کد کالا";
+    public const string ProductName = "نام کالا";
+    public const string StockQuantity = "موجودی";
+    public const string AverageCost = "میانگین بهای تمام شده";
+    public const string MainUnit = "واحد اصلی";
+    public const string EmptyCell = "-";
+    public const string Delete = "حذف";
+    public const string Unit = "واحد";
+    public const string Quantity = "مقدار";
+    public const string CalculatedQuantity = "مقدار به واحد اصلی";
+    public const string RemainingAfterTransfer = "مانده پس از انتقال";
+    public const string TotalCost = "جمع بها";
+    public const string Product = "کالای ";
+    public const string QuantityZero = ": مقدار صفر است";
+    public const string StockLow = ": موجودی ";
+    public const string RequiredQuantity = "، مقدار لازم ";
+    public const string ProductRemaining = "، مانده ";
+    public const string SourceStockNotFullyAvailable = "موجودی انبار مبدأ برای این کالاها کافی نیست:
+";
+    public const string NewLine = "
+";
+    public const string AndMore = "
+و ";
+    public const string MoreProducts = " کالای دیگر";
+    public const string Warning = "هشدار";
+    public const string NoProductsSelected = "هیچ کالایی انتخاب نشده است";
 }
