@@ -148,6 +148,10 @@ public partial class TaxInvoiceDetails
     [Column("tax17")]
     public double Tax17 { get; set; }
 
+    /// <summary>Identity of the line when an edited copy is matched back to it (the row's Id; not a column).</summary>
+    [NotMapped]
+    public long Resdid => Id;
+
     [ForeignKey(nameof(TaxInvoiceId))]
     [InverseProperty("TaxInvoiceDetails")]
     public virtual TaxInvoices TaxInvoice { get; set; } = null!;

@@ -1,5 +1,5 @@
 using Belvivex.App.Controls;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Modules.TaxModule.Configs;
 using Belvivex.App.Modules.TaxModule.Enums;
@@ -457,12 +457,10 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             double? settlementAmount = NumberGroupings.GetValue(txtSettlementAmount);
 
             var result = SettlementCalculator.CalculateAndAssign(
-                settlementType: (TaxEnums.SettlementType)settlementType,
-                details: _rows,
-                pdis: null,
-                adis: null,
-                settlementAmount: settlementAmount,
-                applyScale: true
+                setm: (TaxEnums.SettlementType)settlementType,
+                lines: _rows,
+                capInput: settlementAmount,
+                preferCap: true
             );
 
             NumberGroupings.SetValue(txtDiscountTotal, result.Cap);

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Security;
 using Belvivex.App.Modules.TaxModule.Services;
 using Belvivex.Core.Data.Models;
 using Microsoft.Extensions.DependencyInjection;
@@ -15,8 +14,6 @@ using TaxCollectData.Library.Dto;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Modules.TaxModule.ViewModels;
 using Belvivex.App.Modules.PrintModule.Services;
-using Belvivex.App.Utilities.Helpers.Print;
-using Belvivex.App.Modules.PrintModule.Templates.EinvoiceTemplate;
 using Belvivex.App.Modules.TaxModule.Enums;
 using static Belvivex.App.Modules.TaxModule.Enums.TaxEnums;
 
@@ -310,7 +307,7 @@ public partial class FrmTaxInvoiceList : BaseForm
                     return;
                 }
 
-                var frmBsmi = Program.serviceProvider.GetRequiredService<FrmTaxInvoicePrepration>();
+                var frmBsmi = Program.ServiceProvider.GetRequiredService<FrmTaxInvoicePrepration>();
                 frmBsmi.SetInvoice(invoice);
                 _ = await frmBsmi.ShowDialogAsync(this);
                 // The list reloads after the dialog closes, whatever the dialog returns.
@@ -361,8 +358,8 @@ public partial class FrmTaxInvoiceList : BaseForm
             }
             try
             {
-                var reportService = Program.serviceProvider.GetRequiredService<IReportService>();
-                var dbFactory = Program.serviceProvider.GetRequiredService<IDbContextFactory<Belvivex.Core.Data.DBContext>>();
+                var reportService = Program.ServiceProvider.GetRequiredService<IReportService>();
+                var dbFactory = Program.ServiceProvider.GetRequiredService<IDbContextFactory<Belvivex.Core.Data.DBContext>>();
 
                 ReportResult result = await reportService.PrintAndSaveReportAsync(selectedData.Id, dbFactory);
 

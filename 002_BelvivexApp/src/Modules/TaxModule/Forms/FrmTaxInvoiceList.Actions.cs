@@ -2,8 +2,6 @@ using System;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Helpers;
-using Belvivex.App.Modules.TaxModule.Helpers;
 using Belvivex.App.Modules.TaxModule.ViewModels;
 using Belvivex.Core.Data.Models;
 

@@ -14,226 +14,226 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle13 = new System.Windows.Forms.DataGridViewCellStyle();
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle14 = new System.Windows.Forms.DataGridViewCellStyle();
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle15 = new System.Windows.Forms.DataGridViewCellStyle();
-            this.sA = new Controls.BaseToolbar();
-            this.sa = new System.Windows.Forms.ToolStrip();
-            this.sC = new System.Windows.Forms.ToolStripButton();
-            this.sb = new System.Windows.Forms.ToolStripButton();
-            this.sH = new System.Windows.Forms.ToolStripButton();
-            this.sE = new System.Windows.Forms.ToolStripButton();
-            this.sd = new System.Windows.Forms.ToolStripButton();
-            this.sI = new System.Windows.Forms.ToolStripButton();
-            this.sB = new System.Windows.Forms.ToolStripButton();
-            this.sc = new System.Windows.Forms.ToolStripButton();
-            this.sG = new System.Windows.Forms.ToolStripButton();
-            this.sg = new System.Windows.Forms.ToolStripButton();
-            this.sD = new System.Windows.Forms.ToolStripButton();
-            this.sh = new System.Windows.Forms.ToolStripLabel();
-            this.se = new System.Windows.Forms.SplitContainer();
-            this.sF = new Controls.DataGridViewTotals();
-            this.sf = new Controls.DataGridViewTotals();
-            this.sa.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.se)).BeginInit();
-            this.se.Panel1.SuspendLayout();
-            this.se.Panel2.SuspendLayout();
-            this.se.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.sF)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this.sf)).BeginInit();
+            this.toolbar = new Controls.BaseToolbar();
+            this.toolStrip = new System.Windows.Forms.ToolStrip();
+            this.btnSendToTax = new System.Windows.Forms.ToolStripButton();
+            this.btnEditDraft = new System.Windows.Forms.ToolStripButton();
+            this.btnApproveUseNew = new System.Windows.Forms.ToolStripButton();
+            this.btnRevokeByTaxId = new System.Windows.Forms.ToolStripButton();
+            this.btnRowOperations = new System.Windows.Forms.ToolStripButton();
+            this.btnToggleMaster = new System.Windows.Forms.ToolStripButton();
+            this.btnNewInvoice = new System.Windows.Forms.ToolStripButton();
+            this.btnRefreshTaxStatus = new System.Windows.Forms.ToolStripButton();
+            this.btnServiceInfo = new System.Windows.Forms.ToolStripButton();
+            this.btnApproveDirectCopy = new System.Windows.Forms.ToolStripButton();
+            this.btnRevokeWithNew = new System.Windows.Forms.ToolStripButton();
+            this.lblStatus = new System.Windows.Forms.ToolStripLabel();
+            this.splitContainer = new System.Windows.Forms.SplitContainer();
+            this.dgvInvoices = new Controls.DataGridViewTotals();
+            this.dgvItems = new Controls.DataGridViewTotals();
+            this.toolStrip.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.splitContainer)).BeginInit();
+            this.splitContainer.Panel1.SuspendLayout();
+            this.splitContainer.Panel2.SuspendLayout();
+            this.splitContainer.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.dgvInvoices)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.dgvItems)).BeginInit();
             this.SuspendLayout();
 
-            this.sA.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
-            this.sA.BackColor = System.Drawing.ColorTranslator.FromHtml("#ebf2f4");
-            this.sA.Dock = System.Windows.Forms.DockStyle.Top;
-            this.sA.Font = new System.Drawing.Font("Tajawal", 9.2f);
-            this.sA.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
-            this.sA.Location = new System.Drawing.Point(4, 4);
-            this.sA.Margin = new System.Windows.Forms.Padding(0);
-            this.sA.MinimumSize = new System.Drawing.Size(310, 24);
-            this.sA.Name = "_basetoolbar1";
-            this.sA.Size = new System.Drawing.Size(1060, 29);
-            this.sA.TabIndex = 0;
+            this.toolbar.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
+            this.toolbar.BackColor = System.Drawing.ColorTranslator.FromHtml("#ebf2f4");
+            this.toolbar.Dock = System.Windows.Forms.DockStyle.Top;
+            this.toolbar.Font = new System.Drawing.Font("Tajawal", 9.2f);
+            this.toolbar.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
+            this.toolbar.Location = new System.Drawing.Point(4, 4);
+            this.toolbar.Margin = new System.Windows.Forms.Padding(0);
+            this.toolbar.MinimumSize = new System.Drawing.Size(310, 24);
+            this.toolbar.Name = "_basetoolbar1";
+            this.toolbar.Size = new System.Drawing.Size(1060, 29);
+            this.toolbar.TabIndex = 0;
 
-            this.sa.BackColor = System.Drawing.SystemColors.Menu;
-            this.sa.Font = new System.Drawing.Font("Tajawal", 9.2f);
-            this.sa.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
-            this.sa.GripStyle = System.Windows.Forms.ToolStripGripStyle.Hidden;
-            this.sa.ImageScalingSize = new System.Drawing.Size(20, 20);
-            this.sa.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.sI,
-            this.sB,
-            this.sb,
-            this.sC,
-            this.sc,
-            this.sG,
-            this.sg,
-            this.sd,
-            this.sH,
-            this.sD,
-            this.sE,
-            this.sh});
-            this.sa.Location = new System.Drawing.Point(4, 33);
-            this.sa.Name = "tlsActions";
-            this.sa.Padding = new System.Windows.Forms.Padding(5, 2, 5, 2);
+            this.toolStrip.BackColor = System.Drawing.SystemColors.Menu;
+            this.toolStrip.Font = new System.Drawing.Font("Tajawal", 9.2f);
+            this.toolStrip.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
+            this.toolStrip.GripStyle = System.Windows.Forms.ToolStripGripStyle.Hidden;
+            this.toolStrip.ImageScalingSize = new System.Drawing.Size(20, 20);
+            this.toolStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.btnToggleMaster,
+            this.btnNewInvoice,
+            this.btnEditDraft,
+            this.btnSendToTax,
+            this.btnRefreshTaxStatus,
+            this.btnServiceInfo,
+            this.btnApproveDirectCopy,
+            this.btnRowOperations,
+            this.btnApproveUseNew,
+            this.btnRevokeWithNew,
+            this.btnRevokeByTaxId,
+            this.lblStatus});
+            this.toolStrip.Location = new System.Drawing.Point(4, 33);
+            this.toolStrip.Name = "tlsActions";
+            this.toolStrip.Padding = new System.Windows.Forms.Padding(5, 2, 5, 2);
 
-            this.sa.Size = new System.Drawing.Size(1060, 33);
-            this.sa.TabIndex = 1;
+            this.toolStrip.Size = new System.Drawing.Size(1060, 33);
+            this.toolStrip.TabIndex = 1;
 
-            this.sI.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
-            this.sI.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
-            this.sI.Image = global::Belvivex.App.Properties.Resources.App24x24;
-            this.sI.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.sI.Margin = new System.Windows.Forms.Padding(8, 1, 2, 2);
-            this.sI.Name = "btnback";
-            this.sI.Size = new System.Drawing.Size(116, 26);
-            this.sI.Text = "الرجوع";
-            this.sI.ToolTipText = "تحديث";
-            this.sI.Click += new System.EventHandler(this.B);
+            this.btnToggleMaster.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
+            this.btnToggleMaster.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
+            this.btnToggleMaster.Image = global::Belvivex.App.Properties.Resources.App24x24;
+            this.btnToggleMaster.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.btnToggleMaster.Margin = new System.Windows.Forms.Padding(8, 1, 2, 2);
+            this.btnToggleMaster.Name = "btnback";
+            this.btnToggleMaster.Size = new System.Drawing.Size(116, 26);
+            this.btnToggleMaster.Text = "الرجوع";
+            this.btnToggleMaster.ToolTipText = "تحديث";
+            this.btnToggleMaster.Click += new System.EventHandler(this.B);
 
-            this.sB.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
-            this.sB.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
-            this.sB.Image = global::Belvivex.App.Properties.Resources.Down24x24;
-            this.sB.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.sB.Margin = new System.Windows.Forms.Padding(8, 1, 2, 2);
-            this.sB.Name = "btnclose";
-            this.sB.Size = new System.Drawing.Size(69, 26);
-            this.sB.Text = "اغلاق";
-            this.sB.ToolTipText = "تحديث";
-            this.sB.Click += new System.EventHandler(this.b);
-
-
-            this.sb.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
-            this.sb.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
-            this.sb.Image = global::Belvivex.App.Properties.Resources.Script24x24;
-            this.sb.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.sb.Margin = new System.Windows.Forms.Padding(8, 1, 2, 2);
-            this.sb.Name = "btnRefresh";
-            this.sb.Size = new System.Drawing.Size(85, 26);
-            this.sb.Text = "تحديث";
-            this.sb.ToolTipText = "تحديث";
-            this.sb.Click += new System.EventHandler(this.C);
-
-            this.sC.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
-            this.sC.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
-            this.sC.Image = global::Belvivex.App.Properties.Resources.Up24x24;
-            this.sC.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.sC.Margin = new System.Windows.Forms.Padding(8, 1, 2, 2);
-            this.sC.Name = "btnCalculator";
-            this.sC.Size = new System.Drawing.Size(61, 26);
-            this.sC.Text = "طباعة";
-            this.sC.ToolTipText = "تحديث";
-            this.sC.Click += new System.EventHandler(this.c);
-
-            this.sc.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
-            this.sc.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
-            this.sc.Image = global::Belvivex.App.Properties.Resources.Question24x24;
-            this.sc.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.sc.Margin = new System.Windows.Forms.Padding(8, 1, 2, 2);
-            this.sc.Name = "btnTelephone";
-            this.sc.Size = new System.Drawing.Size(105, 26);
-            this.sc.Text = "مساعده";
-            this.sc.ToolTipText = "تحديث";
-            this.sc.Click += new System.EventHandler(this.D);
-
-            this.sG.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
-            this.sG.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
-            this.sG.Image = global::Belvivex.App.Properties.Resources.How_to24x24;
-            this.sG.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.sG.Margin = new System.Windows.Forms.Padding(8, 1, 2, 2);
-            this.sG.Name = "btnHelp";
-            this.sG.Size = new System.Drawing.Size(101, 26);
-            this.sG.Text = "تصدير";
-            this.sG.Click += new System.EventHandler(this.d);
-
-            this.sg.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
-            this.sg.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
-            this.sg.Image = global::Belvivex.App.Properties.Resources.Edit24x24;
-            this.sg.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.sg.Margin = new System.Windows.Forms.Padding(8, 1, 2, 2);
-            this.sg.Name = "btnAdd";
-            this.sg.Size = new System.Drawing.Size(65, 26);
-            this.sg.Text = "اضافه";
-            this.sg.Click += new System.EventHandler(this.E);
-
-            this.sd.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
-            this.sd.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
-            this.sd.Image = global::Belvivex.App.Properties.Resources.Cancel24x24;
-            this.sd.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.sd.Margin = new System.Windows.Forms.Padding(8, 1, 2, 2);
-            this.sd.Name = "btnReset";
-            this.sd.Size = new System.Drawing.Size(61, 26);
-            this.sd.Text = "اعاده";
-            this.sd.ToolTipText = "تحديث";
-            this.sd.Click += new System.EventHandler(this.F);
-
-            this.sH.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
-            this.sH.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
-            this.sH.Image = global::Belvivex.App.Properties.Resources.Trackback24x24;
-            this.sH.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.sH.Margin = new System.Windows.Forms.Padding(8, 1, 2, 2);
-            this.sH.Name = "btnCancel";
-            this.sH.Size = new System.Drawing.Size(75, 26);
-            this.sH.Text = "الغاء";
-            this.sH.ToolTipText = "تحديث";
-            this.sH.Click += new System.EventHandler(this.e);
-
-            this.sD.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
-            this.sD.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
-            this.sD.Image = global::Belvivex.App.Properties.Resources.Wizard24x24;
-            this.sD.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.sD.Margin = new System.Windows.Forms.Padding(8, 1, 2, 2);
-            this.sD.Name = "btnDelete";
-            this.sD.Size = new System.Drawing.Size(139, 26);
-            this.sD.Text = "عرض المهام";
-            this.sD.ToolTipText = "تحديث";
-            this.sD.Click += new System.EventHandler(this.f);
-
-            this.sE.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
-            this.sE.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
-            this.sE.Image = global::Belvivex.App.Properties.Resources.Del24x24;
-            this.sE.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.sE.Margin = new System.Windows.Forms.Padding(8, 1, 2, 2);
-            this.sE.Name = "btnArchives";
-            this.sE.Size = new System.Drawing.Size(61, 26);
-            this.sE.Text = "الارشيف";
-            this.sE.ToolTipText = "تحديث";
-            this.sE.Click += new System.EventHandler(this.G);
-
-            this.sh.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
-            this.sh.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
-            this.sh.Name = "lblStatus";
-            this.sh.Size = new System.Drawing.Size(13, 22);
-            this.sh.Text = " ";
-
-            this.se.BackColor = System.Drawing.ColorTranslator.FromHtml("#ebf2f4");
-            this.se.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.se.Font = new System.Drawing.Font("Tajawal", 9.2f);
-            this.se.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
-            this.se.Location = new System.Drawing.Point(4, 66);
-            this.se.Name = "splitContainer1";
-            this.se.Orientation = System.Windows.Forms.Orientation.Horizontal;
+            this.btnNewInvoice.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
+            this.btnNewInvoice.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
+            this.btnNewInvoice.Image = global::Belvivex.App.Properties.Resources.Down24x24;
+            this.btnNewInvoice.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.btnNewInvoice.Margin = new System.Windows.Forms.Padding(8, 1, 2, 2);
+            this.btnNewInvoice.Name = "btnclose";
+            this.btnNewInvoice.Size = new System.Drawing.Size(69, 26);
+            this.btnNewInvoice.Text = "اغلاق";
+            this.btnNewInvoice.ToolTipText = "تحديث";
+            this.btnNewInvoice.Click += new System.EventHandler(this.b);
 
 
-            this.se.Panel1.BackColor = System.Drawing.ColorTranslator.FromHtml("#ebf2f4");
-            this.se.Panel1.Controls.Add(this.sF);
-            this.se.Panel1.Font = new System.Drawing.Font("Tajawal", 9.2f);
-            this.se.Panel1.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
-            this.se.Panel1.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
+            this.btnEditDraft.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
+            this.btnEditDraft.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
+            this.btnEditDraft.Image = global::Belvivex.App.Properties.Resources.Script24x24;
+            this.btnEditDraft.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.btnEditDraft.Margin = new System.Windows.Forms.Padding(8, 1, 2, 2);
+            this.btnEditDraft.Name = "btnRefresh";
+            this.btnEditDraft.Size = new System.Drawing.Size(85, 26);
+            this.btnEditDraft.Text = "تحديث";
+            this.btnEditDraft.ToolTipText = "تحديث";
+            this.btnEditDraft.Click += new System.EventHandler(this.C);
 
-            this.se.Panel2.BackColor = System.Drawing.ColorTranslator.FromHtml("#ebf2f4");
-            this.se.Panel2.Controls.Add(this.sf);
-            this.se.Panel2.Font = new System.Drawing.Font("Tajawal", 9.2f);
-            this.se.Panel2.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
-            this.se.Panel2.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
+            this.btnSendToTax.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
+            this.btnSendToTax.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
+            this.btnSendToTax.Image = global::Belvivex.App.Properties.Resources.Up24x24;
+            this.btnSendToTax.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.btnSendToTax.Margin = new System.Windows.Forms.Padding(8, 1, 2, 2);
+            this.btnSendToTax.Name = "btnCalculator";
+            this.btnSendToTax.Size = new System.Drawing.Size(61, 26);
+            this.btnSendToTax.Text = "طباعة";
+            this.btnSendToTax.ToolTipText = "تحديث";
+            this.btnSendToTax.Click += new System.EventHandler(this.c);
 
-            this.se.Size = new System.Drawing.Size(1060, 491);
-            this.se.SplitterDistance = 312;
-            this.se.SplitterWidth = 15;
-            this.se.TabIndex = 3;
+            this.btnRefreshTaxStatus.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
+            this.btnRefreshTaxStatus.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
+            this.btnRefreshTaxStatus.Image = global::Belvivex.App.Properties.Resources.Question24x24;
+            this.btnRefreshTaxStatus.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.btnRefreshTaxStatus.Margin = new System.Windows.Forms.Padding(8, 1, 2, 2);
+            this.btnRefreshTaxStatus.Name = "btnTelephone";
+            this.btnRefreshTaxStatus.Size = new System.Drawing.Size(105, 26);
+            this.btnRefreshTaxStatus.Text = "مساعده";
+            this.btnRefreshTaxStatus.ToolTipText = "تحديث";
+            this.btnRefreshTaxStatus.Click += new System.EventHandler(this.D);
 
-            this.sF.AllowUserToAddRows = false;
-            this.sF.AllowUserToDeleteRows = false;
-            this.sF.AllowUserToOrderColumns = true;
-            this.sF.BackgroundColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
-            this.sF.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.btnServiceInfo.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
+            this.btnServiceInfo.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
+            this.btnServiceInfo.Image = global::Belvivex.App.Properties.Resources.How_to24x24;
+            this.btnServiceInfo.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.btnServiceInfo.Margin = new System.Windows.Forms.Padding(8, 1, 2, 2);
+            this.btnServiceInfo.Name = "btnHelp";
+            this.btnServiceInfo.Size = new System.Drawing.Size(101, 26);
+            this.btnServiceInfo.Text = "تصدير";
+            this.btnServiceInfo.Click += new System.EventHandler(this.d);
+
+            this.btnApproveDirectCopy.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
+            this.btnApproveDirectCopy.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
+            this.btnApproveDirectCopy.Image = global::Belvivex.App.Properties.Resources.Edit24x24;
+            this.btnApproveDirectCopy.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.btnApproveDirectCopy.Margin = new System.Windows.Forms.Padding(8, 1, 2, 2);
+            this.btnApproveDirectCopy.Name = "btnAdd";
+            this.btnApproveDirectCopy.Size = new System.Drawing.Size(65, 26);
+            this.btnApproveDirectCopy.Text = "اضافه";
+            this.btnApproveDirectCopy.Click += new System.EventHandler(this.E);
+
+            this.btnRowOperations.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
+            this.btnRowOperations.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
+            this.btnRowOperations.Image = global::Belvivex.App.Properties.Resources.Cancel24x24;
+            this.btnRowOperations.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.btnRowOperations.Margin = new System.Windows.Forms.Padding(8, 1, 2, 2);
+            this.btnRowOperations.Name = "btnReset";
+            this.btnRowOperations.Size = new System.Drawing.Size(61, 26);
+            this.btnRowOperations.Text = "اعاده";
+            this.btnRowOperations.ToolTipText = "تحديث";
+            this.btnRowOperations.Click += new System.EventHandler(this.F);
+
+            this.btnApproveUseNew.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
+            this.btnApproveUseNew.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
+            this.btnApproveUseNew.Image = global::Belvivex.App.Properties.Resources.Trackback24x24;
+            this.btnApproveUseNew.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.btnApproveUseNew.Margin = new System.Windows.Forms.Padding(8, 1, 2, 2);
+            this.btnApproveUseNew.Name = "btnCancel";
+            this.btnApproveUseNew.Size = new System.Drawing.Size(75, 26);
+            this.btnApproveUseNew.Text = "الغاء";
+            this.btnApproveUseNew.ToolTipText = "تحديث";
+            this.btnApproveUseNew.Click += new System.EventHandler(this.e);
+
+            this.btnRevokeWithNew.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
+            this.btnRevokeWithNew.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
+            this.btnRevokeWithNew.Image = global::Belvivex.App.Properties.Resources.Wizard24x24;
+            this.btnRevokeWithNew.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.btnRevokeWithNew.Margin = new System.Windows.Forms.Padding(8, 1, 2, 2);
+            this.btnRevokeWithNew.Name = "btnDelete";
+            this.btnRevokeWithNew.Size = new System.Drawing.Size(139, 26);
+            this.btnRevokeWithNew.Text = "عرض المهام";
+            this.btnRevokeWithNew.ToolTipText = "تحديث";
+            this.btnRevokeWithNew.Click += new System.EventHandler(this.f);
+
+            this.btnRevokeByTaxId.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
+            this.btnRevokeByTaxId.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
+            this.btnRevokeByTaxId.Image = global::Belvivex.App.Properties.Resources.Del24x24;
+            this.btnRevokeByTaxId.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.btnRevokeByTaxId.Margin = new System.Windows.Forms.Padding(8, 1, 2, 2);
+            this.btnRevokeByTaxId.Name = "btnArchives";
+            this.btnRevokeByTaxId.Size = new System.Drawing.Size(61, 26);
+            this.btnRevokeByTaxId.Text = "الارشيف";
+            this.btnRevokeByTaxId.ToolTipText = "تحديث";
+            this.btnRevokeByTaxId.Click += new System.EventHandler(this.G);
+
+            this.lblStatus.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
+            this.lblStatus.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
+            this.lblStatus.Name = "lblStatus";
+            this.lblStatus.Size = new System.Drawing.Size(13, 22);
+            this.lblStatus.Text = " ";
+
+            this.splitContainer.BackColor = System.Drawing.ColorTranslator.FromHtml("#ebf2f4");
+            this.splitContainer.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.splitContainer.Font = new System.Drawing.Font("Tajawal", 9.2f);
+            this.splitContainer.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
+            this.splitContainer.Location = new System.Drawing.Point(4, 66);
+            this.splitContainer.Name = "splitContainer1";
+            this.splitContainer.Orientation = System.Windows.Forms.Orientation.Horizontal;
+
+
+            this.splitContainer.Panel1.BackColor = System.Drawing.ColorTranslator.FromHtml("#ebf2f4");
+            this.splitContainer.Panel1.Controls.Add(this.dgvInvoices);
+            this.splitContainer.Panel1.Font = new System.Drawing.Font("Tajawal", 9.2f);
+            this.splitContainer.Panel1.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
+            this.splitContainer.Panel1.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
+
+            this.splitContainer.Panel2.BackColor = System.Drawing.ColorTranslator.FromHtml("#ebf2f4");
+            this.splitContainer.Panel2.Controls.Add(this.dgvItems);
+            this.splitContainer.Panel2.Font = new System.Drawing.Font("Tajawal", 9.2f);
+            this.splitContainer.Panel2.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
+            this.splitContainer.Panel2.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
+
+            this.splitContainer.Size = new System.Drawing.Size(1060, 491);
+            this.splitContainer.SplitterDistance = 312;
+            this.splitContainer.SplitterWidth = 15;
+            this.splitContainer.TabIndex = 3;
+
+            this.dgvInvoices.AllowUserToAddRows = false;
+            this.dgvInvoices.AllowUserToDeleteRows = false;
+            this.dgvInvoices.AllowUserToOrderColumns = true;
+            this.dgvInvoices.BackgroundColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
+            this.dgvInvoices.BorderStyle = System.Windows.Forms.BorderStyle.None;
             dataGridViewCellStyle10.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleCenter;
             dataGridViewCellStyle10.BackColor = System.Drawing.ColorTranslator.FromHtml("#8fb8c8");
             dataGridViewCellStyle10.Font = new System.Drawing.Font("Tajawal", 8.28f, System.Drawing.FontStyle.Bold);
@@ -241,9 +241,9 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             dataGridViewCellStyle10.SelectionBackColor = System.Drawing.ColorTranslator.FromHtml("#80a9b9");
             dataGridViewCellStyle10.SelectionForeColor = System.Drawing.Color.Black;
             dataGridViewCellStyle10.WrapMode = System.Windows.Forms.DataGridViewTriState.True;
-            this.sF.ColumnHeadersDefaultCellStyle = dataGridViewCellStyle10;
-            this.sF.ColumnHeadersHeight = 32;
-            this.sF.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
+            this.dgvInvoices.ColumnHeadersDefaultCellStyle = dataGridViewCellStyle10;
+            this.dgvInvoices.ColumnHeadersHeight = 32;
+            this.dgvInvoices.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
             dataGridViewCellStyle11.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft;
             dataGridViewCellStyle11.BackColor = System.Drawing.SystemColors.Window;
             dataGridViewCellStyle11.Font = new System.Drawing.Font("Tajawal", 9.2f);
@@ -251,14 +251,14 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             dataGridViewCellStyle11.SelectionBackColor = System.Drawing.ColorTranslator.FromHtml("#73cee1");
             dataGridViewCellStyle11.SelectionForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
             dataGridViewCellStyle11.WrapMode = System.Windows.Forms.DataGridViewTriState.False;
-            this.sF.DefaultCellStyle = dataGridViewCellStyle11;
-            this.sF.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.sF.EnableHeadersVisualStyles = false;
-            this.sF.Font = new System.Drawing.Font("Tajawal", 9.2f);
-            this.sF.Location = new System.Drawing.Point(0, 0);
-            this.sF.Name = "grdMain";
-            this.sF.ReadOnly = true;
-            this.sF.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
+            this.dgvInvoices.DefaultCellStyle = dataGridViewCellStyle11;
+            this.dgvInvoices.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.dgvInvoices.EnableHeadersVisualStyles = false;
+            this.dgvInvoices.Font = new System.Drawing.Font("Tajawal", 9.2f);
+            this.dgvInvoices.Location = new System.Drawing.Point(0, 0);
+            this.dgvInvoices.Name = "grdMain";
+            this.dgvInvoices.ReadOnly = true;
+            this.dgvInvoices.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
             dataGridViewCellStyle12.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleCenter;
             dataGridViewCellStyle12.BackColor = System.Drawing.ColorTranslator.FromHtml("#8fb8c8");
             dataGridViewCellStyle12.Font = new System.Drawing.Font("Tajawal", 9.75f);
@@ -266,23 +266,23 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             dataGridViewCellStyle12.SelectionBackColor = System.Drawing.ColorTranslator.FromHtml("#80a9b9");
             dataGridViewCellStyle12.SelectionForeColor = System.Drawing.Color.Black;
             dataGridViewCellStyle12.WrapMode = System.Windows.Forms.DataGridViewTriState.True;
-            this.sF.RowHeadersDefaultCellStyle = dataGridViewCellStyle12;
-            this.sF.RowHeadersWidth = 15;
-            this.sF.RowHeadersWidthSizeMode = System.Windows.Forms.DataGridViewRowHeadersWidthSizeMode.DisableResizing;
-            this.sF.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
-            this.sF.ShowTotals = true;
-            this.sF.Size = new System.Drawing.Size(1060, 312);
-            this.sF.TabIndex = 0;
-            this.sF.TotalRowBackColor = System.Drawing.Color.Empty;
-            this.sF.TotalRowFont = new System.Drawing.Font("Tajawal", 9.75f);
-            this.sF.TotalRowForeColor = System.Drawing.Color.Empty;
-            this.sF.TotalRowHeight = 25;
+            this.dgvInvoices.RowHeadersDefaultCellStyle = dataGridViewCellStyle12;
+            this.dgvInvoices.RowHeadersWidth = 15;
+            this.dgvInvoices.RowHeadersWidthSizeMode = System.Windows.Forms.DataGridViewRowHeadersWidthSizeMode.DisableResizing;
+            this.dgvInvoices.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
+            this.dgvInvoices.ShowTotals = true;
+            this.dgvInvoices.Size = new System.Drawing.Size(1060, 312);
+            this.dgvInvoices.TabIndex = 0;
+            this.dgvInvoices.TotalRowBackColor = System.Drawing.Color.Empty;
+            this.dgvInvoices.TotalRowFont = new System.Drawing.Font("Tajawal", 9.75f);
+            this.dgvInvoices.TotalRowForeColor = System.Drawing.Color.Empty;
+            this.dgvInvoices.TotalRowHeight = 25;
 
-            this.sf.AllowUserToAddRows = false;
-            this.sf.AllowUserToDeleteRows = false;
-            this.sf.AllowUserToOrderColumns = true;
-            this.sf.BackgroundColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
-            this.sf.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.dgvItems.AllowUserToAddRows = false;
+            this.dgvItems.AllowUserToDeleteRows = false;
+            this.dgvItems.AllowUserToOrderColumns = true;
+            this.dgvItems.BackgroundColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
+            this.dgvItems.BorderStyle = System.Windows.Forms.BorderStyle.None;
             dataGridViewCellStyle13.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleCenter;
             dataGridViewCellStyle13.BackColor = System.Drawing.ColorTranslator.FromHtml("#8fb8c8");
             dataGridViewCellStyle13.Font = new System.Drawing.Font("Tajawal", 8.28f, System.Drawing.FontStyle.Bold);
@@ -290,9 +290,9 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             dataGridViewCellStyle13.SelectionBackColor = System.Drawing.ColorTranslator.FromHtml("#80a9b9");
             dataGridViewCellStyle13.SelectionForeColor = System.Drawing.Color.Black;
             dataGridViewCellStyle13.WrapMode = System.Windows.Forms.DataGridViewTriState.True;
-            this.sf.ColumnHeadersDefaultCellStyle = dataGridViewCellStyle13;
-            this.sf.ColumnHeadersHeight = 32;
-            this.sf.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
+            this.dgvItems.ColumnHeadersDefaultCellStyle = dataGridViewCellStyle13;
+            this.dgvItems.ColumnHeadersHeight = 32;
+            this.dgvItems.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
             dataGridViewCellStyle14.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft;
             dataGridViewCellStyle14.BackColor = System.Drawing.SystemColors.Window;
             dataGridViewCellStyle14.Font = new System.Drawing.Font("Tajawal", 9.2f);
@@ -300,14 +300,14 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             dataGridViewCellStyle14.SelectionBackColor = System.Drawing.ColorTranslator.FromHtml("#73cee1");
             dataGridViewCellStyle14.SelectionForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
             dataGridViewCellStyle14.WrapMode = System.Windows.Forms.DataGridViewTriState.False;
-            this.sf.DefaultCellStyle = dataGridViewCellStyle14;
-            this.sf.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.sf.EnableHeadersVisualStyles = false;
-            this.sf.Font = new System.Drawing.Font("Tajawal", 9.2f);
-            this.sf.Location = new System.Drawing.Point(0, 0);
-            this.sf.Name = "grdMain2";
-            this.sf.ReadOnly = true;
-            this.sf.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
+            this.dgvItems.DefaultCellStyle = dataGridViewCellStyle14;
+            this.dgvItems.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.dgvItems.EnableHeadersVisualStyles = false;
+            this.dgvItems.Font = new System.Drawing.Font("Tajawal", 9.2f);
+            this.dgvItems.Location = new System.Drawing.Point(0, 0);
+            this.dgvItems.Name = "grdMain2";
+            this.dgvItems.ReadOnly = true;
+            this.dgvItems.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
             dataGridViewCellStyle15.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleCenter;
             dataGridViewCellStyle15.BackColor = System.Drawing.ColorTranslator.FromHtml("#8fb8c8");
             dataGridViewCellStyle15.Font = new System.Drawing.Font("Tajawal", 9.75f);
@@ -315,23 +315,23 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             dataGridViewCellStyle15.SelectionBackColor = System.Drawing.ColorTranslator.FromHtml("#80a9b9");
             dataGridViewCellStyle15.SelectionForeColor = System.Drawing.Color.Black;
             dataGridViewCellStyle15.WrapMode = System.Windows.Forms.DataGridViewTriState.True;
-            this.sf.RowHeadersDefaultCellStyle = dataGridViewCellStyle15;
-            this.sf.RowHeadersWidth = 15;
-            this.sf.RowHeadersWidthSizeMode = System.Windows.Forms.DataGridViewRowHeadersWidthSizeMode.DisableResizing;
-            this.sf.RowTemplate.Height = 23;
-            this.sf.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
-            this.sf.Size = new System.Drawing.Size(1060, 164);
-            this.sf.TabIndex = 0;
-            this.sf.TotalRowBackColor = System.Drawing.Color.Empty;
-            this.sf.TotalRowFont = new System.Drawing.Font("Tajawal", 9.75f);
-            this.sf.TotalRowForeColor = System.Drawing.Color.Empty;
-            this.sf.TotalRowHeight = 25;
+            this.dgvItems.RowHeadersDefaultCellStyle = dataGridViewCellStyle15;
+            this.dgvItems.RowHeadersWidth = 15;
+            this.dgvItems.RowHeadersWidthSizeMode = System.Windows.Forms.DataGridViewRowHeadersWidthSizeMode.DisableResizing;
+            this.dgvItems.RowTemplate.Height = 23;
+            this.dgvItems.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
+            this.dgvItems.Size = new System.Drawing.Size(1060, 164);
+            this.dgvItems.TabIndex = 0;
+            this.dgvItems.TotalRowBackColor = System.Drawing.Color.Empty;
+            this.dgvItems.TotalRowFont = new System.Drawing.Font("Tajawal", 9.75f);
+            this.dgvItems.TotalRowForeColor = System.Drawing.Color.Empty;
+            this.dgvItems.TotalRowHeight = 25;
             this.AutoScaleDimensions = new System.Drawing.SizeF(96, 96);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.ClientSize = new System.Drawing.Size(1068, 561);
-            this.Controls.Add(this.se);
-            this.Controls.Add(this.sa);
-            this.Controls.Add(this.sA);
+            this.Controls.Add(this.splitContainer);
+            this.Controls.Add(this.toolStrip);
+            this.Controls.Add(this.toolbar);
             this.Font = new System.Drawing.Font("Tajawal", 9.75f);
             this.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
             this.MinimumFormSize = new System.Drawing.Size(1000, 600);
@@ -339,14 +339,14 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             this.Name = "FrmTaxInvoiceList";
             this.Padding = new System.Windows.Forms.Padding(4);
             this.Text = "فواتير الضريبية";
-            this.sa.ResumeLayout(false);
-            this.sa.PerformLayout();
-            this.se.Panel1.ResumeLayout(false);
-            this.se.Panel2.ResumeLayout(false);
-            ((System.ComponentModel.ISupportInitialize)(this.se)).EndInit();
-            this.se.ResumeLayout(false);
-            ((System.ComponentModel.ISupportInitialize)(this.sF)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(this.sf)).EndInit();
+            this.toolStrip.ResumeLayout(false);
+            this.toolStrip.PerformLayout();
+            this.splitContainer.Panel1.ResumeLayout(false);
+            this.splitContainer.Panel2.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.splitContainer)).EndInit();
+            this.splitContainer.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.dgvInvoices)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.dgvItems)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
 

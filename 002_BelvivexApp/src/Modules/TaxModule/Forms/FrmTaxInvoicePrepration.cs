@@ -1,16 +1,14 @@
 using System;
 using System.Windows.Forms;
-using Belvivex.App.Dtos.Session;
+using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Modules.TaxModule.Services;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data.Models;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.App.Utilities.Config;
 using Belvivex.App.Utilities.Helpers;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Belvivex.Services.CommonServices;
 using Belvivex.App.Modules.TaxModule.Enums;
 using Belvivex.App.Modules.TaxModule.ViewModels;
 using Belvivex.App.Modules.TaxModule.Utilities;
@@ -358,10 +356,8 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             var result = SettlementCalculator.CalculateAndAssign(
                 settlementMethod,
                 _invoiceDetails,
-                externalDiscountFlat: null, // لا يوجد خصم إضافي في هذا الحقل
-                externalDiscountPercentage: null,
-                exDisl: exDisl, // تمرير الخصم الخارجي
-                isCash: true
+                capInput: exDisl, // تمرير الخصم الخارجي
+                preferCap: true
             );
 
             // 3. تحديث حقول الملخص في واجهة المستخدم

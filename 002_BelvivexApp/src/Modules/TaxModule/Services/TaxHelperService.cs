@@ -32,5 +32,13 @@ namespace Belvivex.App.Modules.TaxModule.Services
             // Strictly more than 12 days: exactly 12.0 gives false, 12.5 gives true.
             return diffDays > 12;
         }
+
+        /// <summary>Today's Persian date, yyyy/MM/dd (the fixed-width form InvoiceFdate sorts by).</summary>
+        public static string GetCurrentPersianDate()
+        {
+            var pc = new System.Globalization.PersianCalendar();
+            var now = DateTime.Now;
+            return $"{pc.GetYear(now):0000}/{pc.GetMonth(now):00}/{pc.GetDayOfMonth(now):00}";
+        }
     }
 }

@@ -4,10 +4,7 @@ using Microsoft.EntityFrameworkCore;
 using Belvivex.Core.Data.Models;
 using Belvivex.App.Dtos;
 using Belvivex.App.Utilities.Helpers;
-using Belvivex.DomainServices;
 using Belvivex.Core.Data;
-using Belvivex.Core.Data.Models.Manager;
-using Belvivex.Core.Helper.TaxHelper.REST;
 
 namespace Belvivex.App.Modules.TaxModule.Services;
 

@@ -1,9 +1,8 @@
 using Microsoft.EntityFrameworkCore;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Belvivex.App.Common.Extensions;
-using Belvivex.App.Common.Helper;
 using Belvivex.App.Dtos;
+using Belvivex.App.Modules.TaxModule.ViewModels;
 using TaxCollectData.Library;
 using PhoneNumbers;
 

@@ -3,24 +3,12 @@ using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Dtos;
 using Belvivex.Core;
-using Belvivex.Core.Data.Stored.Procedures;
 using Microsoft.Extensions.DependencyInjection;
-using Belvivex.App.Modules.SalesModule.Services;
-using Belvivex.App.Modules.SystemModule.Services;
 using TaxCollectData.Library.Models;
-using TaxCollectData.Library.Methodes;
-using Belvivex.App.Modules.TaxModule.Dtos;
 using Newtonsoft.Json;
-using static TaxCollectData.Library.Methodes.TaxInvoice;
 using Models = Belvivex.Core.Data.Models;
 using Belvivex.Core.Data;
-using SendStatus = Belvivex.Core.Data.Models.SendStatus;
-using Belvivex.App.Modules.PdfInvoiceModule.Services;
-using Belvivex.App.Modules.FileExportModule.Services;
-using WinForms.DataVisualization.Charting;
-using Belvivex.Core.Data.Dtos;
 using System.Data;
-using Belvivex.App.Modules.SalesModule.Dtos;
 
 
 namespace Belvivex.App.Modules.TaxModule.Services;

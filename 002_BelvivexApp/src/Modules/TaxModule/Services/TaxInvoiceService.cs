@@ -19,7 +19,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
     /// Reads and writes tax invoices and their lines. It also creates cancellation, correction and
     /// return records that are linked to their source by SourceInvoiceId.
     /// </summary>
-    public class TaxInvoiceService : ITaxInvoiceService
+    public partial class TaxInvoiceService : ITaxInvoiceService
     {
         /// <summary>
         /// Every call creates and disposes its own context from this factory, so no context is
@@ -89,20 +89,20 @@ namespace Belvivex.App.Modules.TaxModule.Services
                                                                     InvoiceNote = x.InvoiceNote
                                                                 };
                 // Both date bounds are inclusive.
-                if (filter.DateFrom.HasValue)
+                if (!string.IsNullOrEmpty(filter.DateFrom))
                 {
-                    queryable = queryable.Where((TaxInvoiceListViewModel x) => x.InvoiceFdate.CompareTo(filter.DateFrom.Value) >= 0);
+                    queryable = queryable.Where((TaxInvoiceListViewModel x) => x.InvoiceFdate.CompareTo(filter.DateFrom) >= 0);
                 }
-                if (filter.DateTo.HasValue)
+                if (!string.IsNullOrEmpty(filter.DateTo))
                 {
-                    queryable = queryable.Where((TaxInvoiceListViewModel x) => x.InvoiceFdate.CompareTo(filter.DateTo.Value) <= 0);
+                    queryable = queryable.Where((TaxInvoiceListViewModel x) => x.InvoiceFdate.CompareTo(filter.DateTo) <= 0);
                 }
                 // Only a positive value filters; zero or a negative value means no filter.
-                if (filter.TaxId > 0)
+                if (!string.IsNullOrEmpty(filter.TaxId))
                 {
                     queryable = queryable.Where((TaxInvoiceListViewModel x) => x.taxid == filter.TaxId);
                 }
-                if (filter.IrTaxId > 0)
+                if (!string.IsNullOrEmpty(filter.IrTaxId))
                 {
                     queryable = queryable.Where((TaxInvoiceListViewModel x) => x.irtaxid == filter.IrTaxId);
                 }
@@ -151,7 +151,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
                 // Keeps only rows whose isRevoked is exactly 0.
                 if (filter.ExcludeRevoked)
                 {
-                    queryable = queryable.Where((TaxInvoiceListViewModel x) => x.isRevoked == 0);
+                    queryable = queryable.Where((TaxInvoiceListViewModel x) => x.isRevoked == false);
                 }
                 if (filter.ExcludeZeroSendStatus)
                 {
@@ -232,7 +232,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
             {
                 // Only invoices that are not revoked and have the Normal pattern qualify. When
                 // several share the source id, the one with the latest CreateDate is returned.
-                result = await context.TaxInvoices.Include((TaxInvoices x) => x.TaxInvoiceDetails).Where(x => x.SourceInvoiceId == sourceInvoiceId && x.IsRevoked == 0 && x.Inp == (byte)TaxEnums.InvoicePattern.Normal).OrderByDescending((TaxInvoices x) => x.CreateDate).FirstOrDefaultAsync();
+                result = await context.TaxInvoices.Include((TaxInvoices x) => x.TaxInvoiceDetails).Where(x => x.SourceInvoiceId == sourceInvoiceId && x.IsRevoked == false && x.Inp == (byte)TaxEnums.InvoicePattern.Normal).OrderByDescending((TaxInvoices x) => x.Id).FirstOrDefaultAsync();
             }
             return result;
         }
@@ -523,7 +523,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
                         ReferenceNumber = null,
                         SendStatusId = (byte)TaxEnums.SendStatus.New,
                         ApprovalStatus = "P",
-                        IsRevoked = 0,
+                        IsRevoked = false,
                         Inty = originalInvoice.Inty,
                         Inp = (byte)TaxEnums.InvoicePattern.Cancel,
                         Ins = originalInvoice.Ins,
@@ -634,7 +634,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
                         ReferenceNumber = null,
                         SendStatusId = (byte)TaxEnums.SendStatus.New,
                         ApprovalStatus = "P",
-                        IsRevoked = 0,
+                        IsRevoked = false,
                         Inty = ((originalInvoice.Inty == 1) ? 1 : 2),
                         Inp = 4,
                         Ins = originalInvoice.Ins,
@@ -737,7 +737,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
                             ReferenceNumber = null,
                             SendStatusId = (byte)TaxEnums.SendStatus.New,
                             ApprovalStatus = "P",
-                            IsRevoked = 0,
+                            IsRevoked = false,
                             Inty = originalInvoice.Inty,
                             Inp = (byte)TaxEnums.InvoicePattern.Return,
                             Ins = originalInvoice.Ins,
@@ -768,7 +768,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
                                 Sstt = returnedDetail.Sstt,
                                 Am = returnedDetail.Am,
                                 Mu = returnedDetail.Mu,
-                                Nw = returnedDetail.Nw ?? returnedDetail.Am,
+                                Nw = returnedDetail.Nw != 0 ? returnedDetail.Nw : returnedDetail.Am,
                                 Fee = returnedDetail.Fee,
                                 Cfee = returnedDetail.Cfee,
                                 Cut = returnedDetail.Cut,
@@ -901,7 +901,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
                 result = context.TaxInvoices.Any(r =>
                         r.SourceInvoiceId == referenceInvoiceId
                         && r.SendStatusId != 0
-                        && r.IsRevoked == 0
+                        && r.IsRevoked == false
                         && (r.Inp == (byte)TaxEnums.InvoicePattern.Cancel ||
                             r.Inp == (byte)TaxEnums.InvoicePattern.Corrected ||
                             r.Inp == (byte)TaxEnums.InvoicePattern.Return));
@@ -960,7 +960,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
             bool result;
             await using (context.ConfigureAwait(continueOnCapturedContext: false))
             {
-                bool value = await context.TaxInvoices.AnyAsync(r => r.SourceInvoiceId == originalInvoiceId && r.Inp == 3 && r.SendStatusId != 0 && r.IsRevoked == 0);
+                bool value = await context.TaxInvoices.AnyAsync(r => r.SourceInvoiceId == originalInvoiceId && r.Inp == 3 && r.SendStatusId != 0 && r.IsRevoked == false);
                 result = value;
             }
             return result;

@@ -25,6 +25,8 @@ namespace Belvivex.App.Modules.TaxModule.ViewModels {
         private double _dis;
         private double _vra;
         public string InvoiceDetailNote { get; set; }
+        /// <summary>Quantity as the view screen labels it (the same value as Am).</summary>
+        public double Nu => Am;
 
         public double Am { get => _am;
             // Changes smaller than 0.0001 are ignored, so rebinding the same value neither

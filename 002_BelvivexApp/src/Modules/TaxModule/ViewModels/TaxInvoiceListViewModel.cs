@@ -64,5 +64,10 @@ namespace Belvivex.App.Modules.TaxModule.ViewModels
         public string? InvoiceNote { get; set; }
         public string? nti1 { get; set; }
         public string? nti2 { get; set; }
+
+        /// <summary>The tax id under the name the list's status refresh reads.</summary>
+        public string? TaxId => taxid;
+        /// <summary>Only an invoice that already has a tax id can be asked about at the tax system.</summary>
+        public bool CanSend => !string.IsNullOrWhiteSpace(taxid);
     }
 }

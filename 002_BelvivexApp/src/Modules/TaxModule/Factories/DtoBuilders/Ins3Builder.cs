@@ -1,7 +1,6 @@
 using Belvivex.App.Modules.TaxModule.Configs;
 using Belvivex.App.Modules.TaxModule.Services;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Services;
 using TaxCollectData.Library;
 using TaxCollectData.Library.Abstraction.Providers;
 using TaxCollectData.Library.Algorithms;

@@ -1,7 +1,6 @@
 using Belvivex.App.Modules.TaxModule.Configs;
 using Belvivex.App.Modules.TaxModule.Services;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Services;
 using TaxCollectData.Library;
 using TaxCollectData.Library.Abstraction.Providers;
 using TaxCollectData.Library.Algorithms;
@@ -42,7 +41,7 @@ public class Int1_Inp1_Ins1Builder : IInvoiceDtoBuilder
         // Pads to ten digits, e.g. 42 becomes "0000000042"; longer numbers are not cut.
         string inno = invoice.InvoiceNumber.ToString("D10");
 
-        long? cap = null, insp = null, tvop = null;
+        double? cap = null, insp = null, tvop = null;
         // These stay null unless Setm is exactly 3; a null Setm is sent as 1 below.
         if (invoice.Setm == 3)
         {

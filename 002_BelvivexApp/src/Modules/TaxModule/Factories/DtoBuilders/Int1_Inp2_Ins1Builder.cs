@@ -1,7 +1,6 @@
 using Belvivex.App.Modules.TaxModule.Configs;
 using Belvivex.App.Modules.TaxModule.Services;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Services;
 using TaxCollectData.Library;
 using TaxCollectData.Library.Abstraction.Providers;
 using TaxCollectData.Library.Algorithms;
@@ -46,7 +45,7 @@ public class Int1_Inp2_Ins1Builder : IInvoiceDtoBuilder
         // The second date is sent only when insr is 1.
         long? indati2m = insr == 1 ? invoice.Indati2m : null;
 
-        long? cap = null, insp = null, tvop = null;
+        double? cap = null, insp = null, tvop = null;
         // These stay null unless Setm is exactly 3; a null Setm is sent as 1 below.
         if (invoice.Setm == 3)
         {

@@ -1,0 +1,340 @@
+using Belvivex.App.Controls;
+using Belvivex.App.Dtos;
+using Belvivex.App.Forms.Common;
+using Belvivex.App.Modules.TaxModule.Configs;
+using Belvivex.App.Modules.TaxModule.Services;
+using Belvivex.App.Modules.TaxModule.ViewModels;
+using Belvivex.App.Utilities.Helpers;
+using Belvivex.App.Utilities.Logger;
+using Belvivex.Core.Data.Models;
+using Microsoft.Extensions.DependencyInjection;
+using TaxCollectData.Library.Dto;
+
+namespace Belvivex.App.Modules.TaxModule.Forms
+{
+    /// <summary>
+    /// Joins the pieces of the tax invoice list: the designer's short names (T, t, U, the click
+    /// handlers B, b, C, c, D, d, E, F, e, f, G) and the helpers the other pieces call under their own
+    /// names, all on the list's services (ITaxInvoiceService, ITaxService).
+    /// </summary>
+    public partial class FrmTaxInvoiceList
+    {
+        private CancellationTokenSource? _busyCts;
+        private bool _isBusy;
+
+        // The other pieces name the designer's controls and the constructor's services differently.
+        private DataGridViewTotals _dgvInvoices => dgvInvoices;
+        private DataGridViewTotals dgList => dgvInvoices;
+        private DataGridViewTotals dgDetails => dgvItems;
+        private Belvivex.App.Controls.BaseToolbar _filterPanel => toolbar;
+        private SortableBindingList<TaxInvoiceListViewModel> _invoicesSource => _invoices;
+        private ITaxService _taxApiService => _taxService;
+        private ITaxService TaxApiService => _taxService;
+        private ITaxInvoiceService TaxInvoiceService => _taxInvoiceService;
+
+        #region Designer short names
+
+        /// <summary>Builds the controls (designer) before the constructor uses them.</summary>
+        private void T() => InitializeComponent();
+
+        /// <summary>First load: permission check, toolbar filters, button visibility.</summary>
+        private Task t()
+        {
+            if (!CheckViewPermission())
+                return Task.CompletedTask;
+            LoadFilterOptions();
+            ApplyPermissions();
+            btnToggleMaster.Text = UiStrings.ShowMasterText();
+            return Task.CompletedTask;
+        }
+
+        /// <summary>Loads the invoices matching the toolbar's filter into the master grid.</summary>
+        private async Task U()
+        {
+            _loadCts?.Cancel();
+            _loadCts = new CancellationTokenSource();
+            var token = _loadCts.Token;
+            var rows = await _taxInvoiceService.GetFilteredInvoicesAsync(BuildFilter(), token);
+            if (token.IsCancellationRequested || IsDisposed)
+                return;
+            _invoices.Clear();
+            foreach (var row in rows)
+                _invoices.Add(row);
+            dgvInvoices.DataSource = _invoices;
+            lblStatus.Text = rows.Count.ToString();
+        }
+
+        // Filter changes, search and clear all reload the list.
+        private Task X() => U();
+        private Task x() => U();
+        private Task Y() => U();
+        private Task y() => U();
+        private Task Z() => U();
+        private Task z() => U();
+        private void a(string date) => EventHandlerExtensions.RunSafe(U, UiStrings.RefreshContext());
+        private void B(string date) => EventHandlerExtensions.RunSafe(U, UiStrings.RefreshContext());
+
+        /// <summary>Shown after a refused permission check: the form closes.</summary>
+        private void g(object? sender, EventArgs args)
+        {
+            CustomMessageBox.Show(UiStrings.PermissionDeniedPrefix() + Text + UiStrings.PermissionDeniedSuffix(), UiStrings.WarningTitle(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            Close();
+        }
+
+        /// <summary>Selection changed: the lines of the selected invoice go to the detail grid.</summary>
+        private void e()
+        {
+            _selectionCts?.Cancel();
+            _selectionCts = new CancellationTokenSource();
+            var token = _selectionCts.Token;
+            if (dgvInvoices.CurrentRow?.DataBoundItem is not TaxInvoiceListViewModel selected)
+            {
+                dgvItems.DataSource = null;
+                return;
+            }
+            EventHandlerExtensions.RunSafe(async () =>
+            {
+                var lines = await _taxInvoiceService.GetInvoiceDetailsAsync(selected.Id);
+                if (!token.IsCancellationRequested && !IsDisposed)
+                    dgvItems.DataSource = lines;
+            }, UiStrings.LoadDataContext());
+        }
+
+        /// <summary>Service information: the memory id's record at the tax system.</summary>
+        private async Task aB()
+        {
+            var settings = await Program.ServiceProvider.GetRequiredService<ITaxSettingsProvider>().GetSettingsAsync();
+            using var form = global::Belvivex.App.Utilities.FormFactory.CreateFrmInquiryMemoryIdInfoForm(settings.MemoryId ?? string.Empty);
+            await form.ShowDialogAsync(this);
+        }
+
+        /// <summary>New tax invoices: taken over from saved sale invoices.</summary>
+        private Task ab() => ShowInboxInvoicesAsync();
+
+        // Toolbar buttons (designer wiring).
+        private void B(object? sender, EventArgs args) => OnToggleMasterClick(sender, args);
+        private void b(object? sender, EventArgs args) => OnNewInvoiceClick(sender, args);
+        private void C(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(EditDraftAsync, UiStrings.RefreshContext());
+        private void c(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(SendToTaxAsync, UiStrings.RefreshContext());
+        private void D(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(RefreshTaxStatusAsync, UiStrings.RefreshContext());
+        private void d(object? sender, EventArgs args) => OnServicesInfoClick(sender, args);
+        private void E(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(ReturnAsync, UiStrings.RefreshContext());
+        private void F(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(DeleteSelectedInvoicesAsync, UiStrings.RefreshContext());
+        private void e(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(EconomicCodeInquiryAsync, UiStrings.RefreshContext());
+        private void f(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(CorrectAsync, UiStrings.RefreshContext());
+        private void G(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(CancelByTaxIdAsync, UiStrings.RefreshContext());
+
+        // The designer's own helper handlers (btnAdd_Click ...) call these.
+        private Task A(bool archives = false) => U();
+        private void I() => OnNewInvoiceClick(this, EventArgs.Empty);
+        private void i() => C(this, EventArgs.Empty);
+        private void F() => F(this, EventArgs.Empty);
+        private void f() => EventHandlerExtensions.RunSafe(U, UiStrings.RefreshContext());
+        private void G() => EventHandlerExtensions.RunSafe(U, UiStrings.RefreshContext());
+        private void g() => Close();
+        private void H() => ClearSearch();
+        private void h() => OnSearchEnter();
+        private Task o() => SendToTaxAsync();
+        private Task p() => RefreshTaxStatusAsync();
+        private Task D() => InquirySelectedInvoicesAsync();
+
+        #endregion
+
+        #region Jobs of the toolbar
+
+        private TaxInvoiceListViewModel? GetSelectedInvoiceRow() => dgvInvoices.CurrentRow?.DataBoundItem as TaxInvoiceListViewModel;
+
+        private List<TaxInvoiceListViewModel> GetSelectedInvoiceRows() =>
+            dgvInvoices.SelectedRows.Cast<DataGridViewRow>()
+                .Select(r => r.DataBoundItem as TaxInvoiceListViewModel)
+                .Where(r => r != null)
+                .Select(r => r!)
+                .ToList();
+
+        private List<long> GetSelectedInvoiceIds() => GetSelectedInvoiceRows().Select(r => r.Id).ToList();
+
+        /// <summary>Prepare (edit) the selected invoice before it is sent.</summary>
+        private async Task EditDraftAsync()
+        {
+            if (!HasPermission(UiStrings.PermissionEdit(), btnEditDraft.Text))
+                return;
+            var selected = GetSelectedInvoiceRow();
+            if (selected == null)
+                return;
+            var invoice = await _taxInvoiceService.GetInvoiceByIdAsync(selected.Id);
+            if (invoice == null)
+                return;
+            var form = Program.ServiceProvider.GetRequiredService<FrmTaxInvoicePrepration>();
+            form.SetInvoice(invoice);
+            await form.ShowDialogAsync(this);
+            await U();
+        }
+
+        /// <summary>Sends the selected invoices (packet built, signed and sent by ITaxService).</summary>
+        private async Task SendToTaxAsync()
+        {
+            if (!HasPermission(UiStrings.PermissionSendToTax(), btnSendToTax.Text))
+                return;
+            if (!IsTaxModuleReady())
+                return;
+            var ids = GetSelectedInvoiceIds();
+            if (ids.Count == 0)
+                return;
+            var messages = new List<string>();
+            foreach (var id in ids)
+            {
+                var invoice = await _taxInvoiceService.GetInvoiceByIdAsync(id);
+                if (invoice == null)
+                    continue;
+                var result = await _taxService.SendInvoiceAsync(invoice);
+                messages.Add($"{invoice.InvoiceNumber}: {result.Message}");
+            }
+            CustomMessageBox.Show(string.Join(Environment.NewLine, messages), btnSendToTax.Text);
+            await U();
+        }
+
+        /// <summary>Asks the tax system for the status of sent invoices (by reference number).</summary>
+        private Task RefreshTaxStatusAsync() => InquirySelectedInvoicesAsync();
+
+        /// <summary>Correction of the selected invoice (a new version with ins 2).</summary>
+        private async Task CorrectAsync()
+        {
+            if (!HasPermission(UiStrings.PermissionEdit(), btnRevokeWithNew.Text))
+                return;
+            var selected = GetSelectedInvoiceRow();
+            if (selected == null)
+                return;
+            var invoice = await _taxInvoiceService.GetInvoiceByIdAsync(selected.Id);
+            if (invoice == null)
+                return;
+            var form = Program.ServiceProvider.GetRequiredService<FrmTaxInvoiceCorrection>();
+            form.SetInvoice(invoice);
+            await form.ShowDialogAsync(this);
+            await U();
+        }
+
+        /// <summary>Return from sale of the selected invoice (a new version with ins 4).</summary>
+        private async Task ReturnAsync()
+        {
+            if (!HasPermission(UiStrings.PermissionApprove(), btnApproveDirectCopy.Text))
+                return;
+            var selected = GetSelectedInvoiceRow();
+            if (selected == null)
+                return;
+            var invoice = await _taxInvoiceService.GetInvoiceByIdAsync(selected.Id);
+            if (invoice == null)
+                return;
+            var form = Program.ServiceProvider.GetRequiredService<FrmTaxInvoiceReturn>();
+            form.SetInvoice(invoice);
+            await form.ShowDialogAsync(this);
+            await U();
+        }
+
+        /// <summary>Cancellation of the selected sent invoice (a copy with ins 3 naming its tax id).</summary>
+        private async Task CancelByTaxIdAsync()
+        {
+            if (!HasPermission(UiStrings.PermissionRevoke(), btnRevokeByTaxId.Text))
+                return;
+            var selected = GetSelectedInvoiceRow();
+            if (selected == null)
+                return;
+            if (!ConfirmAction(btnRevokeByTaxId.Text + " " + selected.InvoiceNumber + "?", btnRevokeByTaxId.Text))
+                return;
+            var newId = await _taxInvoiceService.RevokeCopyAsync(selected.Id);
+            CustomMessageBox.Show(newId.HasValue ? newId.Value.ToString() : "-", btnRevokeByTaxId.Text);
+            await U();
+        }
+
+        /// <summary>Person inquiry by the buyer's economic code of the selected invoice.</summary>
+        private async Task EconomicCodeInquiryAsync()
+        {
+            var selected = GetSelectedInvoiceRow();
+            using var form = global::Belvivex.App.Utilities.FormFactory.CreateInquiryPersonByEcoCodeForm(selected?.tinb ?? string.Empty);
+            await form.ShowDialogAsync(this);
+        }
+
+        #endregion
+
+        #region Helpers the other pieces call
+
+        private bool ConfirmAction(string message, string title) =>
+            CustomMessageBox.Show(message, title, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
+
+        /// <summary>Refuses while another operation runs; otherwise asks for confirmation.</summary>
+        private bool ConfirmBusy(string message, string title) => !_isBusy && ConfirmAction(message, title);
+
+        private CancellationToken ShowBusy(string text, bool cancellable)
+        {
+            _isBusy = true;
+            _busyCts?.Dispose();
+            _busyCts = new CancellationTokenSource();
+            UseWaitCursor = true;
+            FrmMain.ShowMarqueeProgress(true, text);
+            return _busyCts.Token;
+        }
+
+        private void HideBusy()
+        {
+            _isBusy = false;
+            UseWaitCursor = false;
+            FrmMain.ShowMarqueeProgress(false);
+        }
+
+        private CancellationToken StartLoading(string text, bool cancellable) => ShowBusy(text, cancellable);
+        private void StopLoading() => HideBusy();
+
+        private void SetLoadingState(bool loading)
+        {
+            if (loading) ShowBusy(UiStrings.LoadDataContext(), false);
+            else HideBusy();
+        }
+
+        private async Task WithLoadingAsync(Func<Task> action, string text, bool allowCancel = false)
+        {
+            ShowBusy(text, allowCancel);
+            try
+            {
+                await action();
+            }
+            catch (Exception ex)
+            {
+                AppLogger.LogError(ex);
+                CustomMessageBox.Show(ex.Message, UiStrings.ErrorTitle(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            finally
+            {
+                HideBusy();
+            }
+        }
+
+        private Task LoadInvoicesPageAsync(int page) => U();
+        private Task LoadTaxDataAsync() => U();
+        private void OnTaxDataLoaded() => lblStatus.Text = _invoices.Count.ToString();
+        private void FormatGrid() => ConfigureGrids();
+
+        /// <summary>True when the taxpayer settings are complete; otherwise says so.</summary>
+        private bool IsTaxModuleReady()
+        {
+            if (_taxService.IsConfigured())
+                return true;
+            CustomMessageBox.Show(UiStrings.TaxNotConfigured(), UiStrings.WarningTitle(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            return false;
+        }
+
+        private static string BuildResultMessage(int total, Dictionary<string, int> updated, int unchanged, int missing)
+        {
+            var lines = new List<string> { $"{total}" };
+            lines.AddRange(updated.Select(kv => $"{kv.Key}: {kv.Value}"));
+            lines.Add($"= {unchanged}");
+            if (missing > 0)
+                lines.Add($"? {missing}");
+            return string.Join(Environment.NewLine, lines);
+        }
+
+        private static string BuildResultDetails(int total, Dictionary<string, int> updated, int unchanged, int missing,
+            List<InvoiceStatusInquiryResponseDto> responses) =>
+            string.Join(Environment.NewLine, responses.Select(r => $"{r.TaxId} | {r.InvoiceStatus} | {r.RegisterDate} {r.RegisterTime}"));
+
+        #endregion
+    }
+}
