@@ -65,12 +65,9 @@ internal static class UiStrings
     public static string UnitSeparator() => " ";
     public static string ShortagePart3() => " معادل ";
     public static string ShortageSuffix() => " بیشتر از موجودی قابل فروش است";
-    public static string ValidationHeader() => "لطفا موارد زیر را اصلاح کنید:
-";
-    public static string LineSeparator() => "
-";
-    public static string MoreErrorsPrefix() => "
-و ";
+    public static string ValidationHeader() => "لطفا موارد زیر را اصلاح کنید:\n";
+    public static string LineSeparator() => "\n";
+    public static string MoreErrorsPrefix() => "\nو ";
     public static string MoreErrorsSuffix() => " مورد دیگر";
     public static string MessageTitle() => "هشدار";
     public static string ConfirmErrorLog() => "Error confirming picked products";
