@@ -25,12 +25,9 @@ internal static class LangCulture
     public const string StockLow = ": موجودی ";
     public const string RequiredQuantity = "، مقدار لازم ";
     public const string ProductRemaining = "، مانده ";
-    public const string SourceStockNotFullyAvailable = "موجودی انبار مبدأ برای این کالاها کافی نیست:
-";
-    public const string NewLine = "
-";
-    public const string AndMore = "
-و ";
+    public const string SourceStockNotFullyAvailable = "موجودی انبار مبدأ برای این کالاها کافی نیست:\n";
+    public const string NewLine = "\n";
+    public const string AndMore = "\nو ";
     public const string MoreProducts = " کالای دیگر";
     public const string Warning = "هشدار";
     public const string NoProductsSelected = "هیچ کالایی انتخاب نشده است";
