@@ -1,8 +1,8 @@
-namespace Belvivex.App.Forms;
+namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity;
 
 /// <summary>
-/// Texts of the invoice maturity calculator and the last-sale-per-customer report. The two
-/// ColAlign entries are alignment tokens the report compares, not texts.
+/// Texts of the invoice maturity calculator. The two ColAlign entries are alignment tokens (see
+/// the report's L), not texts.
 /// </summary>
 internal static class L
 {
