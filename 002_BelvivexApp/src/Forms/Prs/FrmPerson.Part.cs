@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
+using Belvivex.App.Services.acc;
 using Belvivex.App.Services.ops;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
@@ -17,7 +18,8 @@ namespace Belvivex.App.Forms.Prs
     /// needs an account type, a named reference needs a phone number and a study result, and
     /// every mobile, phone, fax and reference number is stored in E.164 after the libphonenumber
     /// check (an invalid number stops the save). A new person gets its float account of the
-    /// chosen type, which is how invoices, cheques and documents reach the person.
+    /// chosen type (coded as the float account service codes them), which is how invoices,
+    /// cheques and documents reach the person.
     /// </summary>
     public partial class FrmPerson : BaseForm
     {
@@ -260,17 +262,18 @@ namespace Belvivex.App.Forms.Prs
                     if (row.Id == 0) person.PersonReferences.Add(reference);
                 }
 
-                // A new person's account: the float account of the chosen type, coded and named
-                // as the person.
+                // A new person's account: the float account of the chosen type, named as the
+                // person, with the next code of that type (type code - sequence).
                 if (_personIsNew)
                 {
+                    var accountCode = await new FloatAccountService(_personFactory).GenerateFloatAccountCodeAsync(person.FloatAccountTypeId);
                     db.FloatAccounts.Add(new FloatAccounts
                     {
                         CompanyId = person.CompanyId,
                         BranchId = person.BranchId,
                         FloatAccountTypeId = person.FloatAccountTypeId,
                         Person = person,
-                        Code = person.Code,
+                        Code = accountCode,
                         Name = person.Name,
                         IsActive = true,
                         InsertedBy = userId,
