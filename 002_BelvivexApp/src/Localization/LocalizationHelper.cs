@@ -4,7 +4,7 @@ namespace Belvivex.App.Localization;
 /// Texts of the periodic sales/purchases report (FrmSalePurchasePeriodicReport). RowNumber is a
 /// column name and the Type entries are column-kind tokens, so those keep their own names.
 /// </summary>
-internal static class LocalizationHelper
+internal static partial class LocalizationHelper
 {
     public const string PleaseWait = "لطفا صبر کنید...";
     public const string LoadingData = "در حال بارگذاری اطلاعات...";
