@@ -139,6 +139,15 @@ public static class AppEnums
         [Code("Block")] [Name("جلوگیری از انجام عملیات")] [Description("جلوگیری از انجام عملیات به دلیل اتمام اعتبار")] Block = 3,
     }
 
+    /// <summary>Category column of a Settings row (stored by name).</summary>
+    public enum SettingCategories
+    {
+        [Code("Default")] [Name("پیش‌فرض")] [Description("پیش‌فرض")] Default = 1,
+        [Code("Invoicing")] [Name("فاکتور")] [Description("فاکتور")] Invoicing = 2,
+        [Code("Item")] [Name("کالا")] [Description("کالا")] Item = 3,
+        [Code("Finance")] [Name("مالی")] [Description("مالی")] Finance = 4,
+    }
+
     public enum CurrencyType
     {
         [Code("Rial")] [Name("ریال")] [Description("ریال")] Rial = 1,
@@ -344,6 +353,12 @@ public static class AppEnums
         [Code("BankReceipt")] [Name("واریز به حساب")] [Description("واریز به حساب")] BankReceipt = 2,
         [Code("PosMachine")] [Name("پوز بانکی")] [Description("پوز بانکی")] PosMachine = 3,
         [Code("CheckReceipt")] [Name("دریافت چک")] [Description("دریافت چک")] CheckReceipt = 4,
+        [Code("TaxMaturityCalculation")] [Name("محاسبه سررسید")] [Description("ردیف محاسبه سررسید (پیشنهادی)")] TaxMaturityCalculation = 5,
+        [Code("Receipt")] [Name("دریافت")] [Description("دریافت وجه فاکتور از طرف حساب")] Receipt = 7,
+        [Code("Payment")] [Name("پرداخت")] [Description("پرداخت وجه فاکتور به طرف حساب")] Payment = 8,
+        [Code("AdjustmentDebit")] [Name("تعدیل بدهکار")] [Description("تعدیل بدهکار فاکتور")] AdjustmentDebit = 9,
+        [Code("Transfer")] [Name("انتقال")] [Description("انتقال مانده فاکتور")] Transfer = 10,
+        [Code("RemainingAccounts")] [Name("مانده حساب")] [Description("تسویه از مانده حساب")] RemainingAccounts = 11,
     }
 
     /// <summary>
@@ -371,12 +386,14 @@ public static class AppEnums
         [Code("CalendarEvent")] [Name("مناسبت تقویمی")] [Description("مناسبت تقویمی")] CalendarEvent = 1,
         [Code("Appointment")] [Name("اداری")] [Description("اداری")] Appointment = 2,
         [Code("CheckPay")] [Name("مالی")] [Description("مالی")] CheckPay = 3,
+        [Code("_all")] [Name("همه")] [Description("همه")] _all = 255,
     }
 
     public enum OrderMaturityDetailStatus
     {
         [Code("Suggested")] [Name("پیشنهادی")] [Description("پیشنهادی")] Suggested = 1,
         [Code("Negotiated")] [Name("مذاکره شده")] [Description("مذاکره شده")] Negotiated = 2,
+        [Code("Revised")] [Name("بازبینی شده")] [Description("بازبینی شده")] Revised = 3,
     }
 
     /// <summary>
@@ -531,6 +548,7 @@ public static class AppEnums
         stk_LoanReturn, stk_RentReturn, stk_ShiftReceipt, stk_InventorySurplus,
         stk_Sales, stk_PurchaseReturn, stk_ProductionConsumption, stk_LoanOut,
         stk_RentOut, stk_ShiftSend, stk_InventoryShortage, stk_RentShortage, stk_Wastage,
+        InvoiceReceipt, InvoicePayment, InvoiceAdjustment,
     }
 
     /// <summary>
