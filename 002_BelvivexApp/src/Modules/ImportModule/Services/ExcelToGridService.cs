@@ -396,7 +396,7 @@ namespace Belvivex.App.Modules.ImportModule.Services
             try
             {
                 // Normal tablo, veritabanından sorgula
-                string searchSql = $"SELECT [id] FROM [{tableName}] WHERE [{lookupField}] = @value";
+                string searchSql = $"SELECT [id] FROM [{tableName.Replace(".", "].[")}] WHERE [{lookupField}] = @value";
 
                 using var cmd = new Microsoft.Data.SqlClient.SqlCommand(searchSql, conn);
                 cmd.Parameters.AddWithValue("@value", normalizedValue);
