@@ -839,6 +839,12 @@ public partial class FrmCalendar : BaseForm
         EventHandlerExtensions.RunSafe(BottomGridBtnDate, ela.jfo.BFm());
     }
 
+    /// <summary>Reloads the month shown (called by the main window after reminders change notes).</summary>
+    public void RefreshData()
+    {
+        EventHandlerExtensions.RunSafe(RefreshCalendarAsync, ela.jfo.BFC());
+    }
+
     private void OnRefreshClicked(object sender, EventArgs e)
     {
         EventHandlerExtensions.RunSafe(RefreshCalendarAsync, ela.jfo.BFC());

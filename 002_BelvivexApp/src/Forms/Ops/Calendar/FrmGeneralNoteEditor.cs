@@ -110,7 +110,7 @@ public class FrmGeneralNoteEditor : BaseForm
 
             var selectedType = cboTypes.SelectedItem as EnumItem<NoteTypeEnum>;
             // If no type is selected, NOTE is saved.
-            _note.NoteType = (byte)(selectedType?.Value ?? NoteTypeEnum.NOTE);
+            _note.NoteType = (byte)(selectedType?.Value ?? NoteTypeEnum.Normal);
             // Index 0..2 is stored as priority 1..3, the inverse of the mapping in BindControls.
             _note.Priority = (byte?)(cbPriority.SelectedIndex + 1);
             _note.Fdate = this.Fdate;

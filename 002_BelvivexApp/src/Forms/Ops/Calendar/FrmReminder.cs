@@ -1,6 +1,7 @@
 using Belvivex.Core.Data;
 using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Utilities.Logger;
+using Belvivex.App.Services.ops.Calendar;
 
 namespace Belvivex.App.Forms.Ops.Calendar
 {

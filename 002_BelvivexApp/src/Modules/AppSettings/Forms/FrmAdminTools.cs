@@ -144,7 +144,7 @@ namespace Belvivex.App.Modules.AppSettings.Forms
 
                 // GetRequiredService throws when the service is not registered rather than
                 // returning null, so this null check only catches a missing Services container.
-                var stockDocService = Belvivex.App.Statics.stals.Services?.GetRequiredService<Belvivex.App.Services.stk.IStockDocService>();
+                var stockDocService = Program.ServiceProvider?.GetRequiredService<Belvivex.App.Services.stk.IStockDocService>();
                 if (stockDocService == null)
                 {
                     CustomMessageBox.Show("Ocurrió un error al obtener el servicio.", FormMethods.GetFormText(ids: false), MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -157,7 +157,7 @@ namespace Belvivex.App.Modules.AppSettings.Forms
                 // false.
                 if (result.Success)
                 {
-                    CustomMessageBox.Show($"El recalculo del inventario finalizó.\nSe actualizaron {result.ProductsUpdated} registros de productos en Inventario", "Éxito", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    CustomMessageBox.Show($"El recalculo del inventario finalizó.\nSe actualizaron {result.Item2} registros de productos en Inventario", "Éxito", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return true;
                 }
                 else
@@ -225,7 +225,7 @@ namespace Belvivex.App.Modules.AppSettings.Forms
                         msg += $" (Sucursal: {branchCode})";
                     }
                     // StartedAt uses a 24-hour clock so entries sort and read unambiguously.
-                    msg += $"\n   Último consecutivo: {kvp.Value.LastNumber}\n   Desde: {kvp.Value.StartedAt:yyyy-MM-dd HH:mm:ss}\n\n";
+                    msg += $"\n   Último consecutivo: {kvp.Value.Number}\n   Desde: {kvp.Value.Time:yyyy-MM-dd HH:mm:ss}\n\n";
                 }
                 msg += $"Total de Reservas Activas: {activeReservations.Count}";
                 CustomMessageBox.Show(msg, "Diagnóstico de Numeración", MessageBoxButtons.OK, MessageBoxIcon.Information);

@@ -6,7 +6,7 @@ using Belvivex.App.Services.ops;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Theming;
 using Belvivex.App.Utilities.UI;
-using BelviVex.Core.Constants;
+using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
@@ -106,7 +106,7 @@ public class FrmAppSetting : BaseForm
         // The service is resolved on every click; the form itself is only built by the lambda
         // passed to OpenTab.
         var customFieldsService =
-            AppServicesProvider.Instance.GetRequiredService<ICustomFieldsService>();
+            Program.ServiceProvider.GetRequiredService<ICustomFieldsService>();
 
         tabHost.OpenTab(CompanySettingTabs.CusomFileds,
             () => new FrmManageCustomFields(_dbContextFactory, customFieldsService),
@@ -119,7 +119,7 @@ public class FrmAppSetting : BaseForm
             return;
 
         var settingsService =
-            AppServicesProvider.Instance.GetRequiredService<ISettingsService>();
+            Program.ServiceProvider.GetRequiredService<ISettingsService>();
 
         tabHost.OpenTab(CompanySettingTabs.CommonSetting,
             () => new FrmDefaultSettings(_dbContextFactory, settingsService),
@@ -161,7 +161,7 @@ public class FrmAppSetting : BaseForm
 
     private void OpenUserSettings()
     {
-        var userSettingsService = AppServicesProvider.Instance.GetRequiredService<IUserSettingsService>();
+        var userSettingsService = Program.ServiceProvider.GetRequiredService<IUserSettingsService>();
 
         tabHost.OpenTab(
             CompanySettingTabs.UserSettings,

@@ -4,11 +4,6 @@ using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Dtos;
-using Belvivex.App.Services.Implementations;
-using Belvivex.App.Services.Implementations.Operations;
-using Belvivex.App.Services.Interfaces.Operations;
-using Belvivex.App.Services.Implementations.System;
-using Belvivex.App.Services.Implementations.AccessControl;
 
 namespace Belvivex.App.Modules.AppSettings.Forms
 {

@@ -84,13 +84,13 @@ namespace Belvivex.App.Modules.AppSettings.Forms
         private void InitControls()
         {
             cbTheme.DataSource = ThemeManager.GetThemeItems();
-            cbTheme.DisplayMember = nameof(NameKeyPair.Name);
-            cbTheme.ValueMember = nameof(NameKeyPair.Key);
+            cbTheme.DisplayMember = nameof(ThemeItem.DisplayName);
+            cbTheme.ValueMember = nameof(ThemeItem.Key);
             cbTheme.SelectedIndexChanged += cbTheme_SelectedIndexChanged;
 
             cbFont.DataSource = ThemeManager.GetFontItems();
-            cbFont.DisplayMember = nameof(NameKeyPair.Name);
-            cbFont.ValueMember = nameof(NameKeyPair.Key);
+            cbFont.DisplayMember = nameof(FontItem.DisplayName);
+            cbFont.ValueMember = nameof(FontItem.Key);
             cbFont.SelectedIndexChanged += cbFont_SelectedIndexChanged;
 
             cbShowEvents.CheckedChanged += Calendar_CheckedChanged;

@@ -100,7 +100,7 @@ public class SettingsService : ISettingsService
                     AppSettingsHolder.CurrentSettings.DefaultCurrency = dto.DefaultCurrency;
                     break;
                 case nameof(SettingsDto.DefaultCostPriceCalculationMethod):
-                    dto.DefaultCostPriceCalculationMethod = Enum.TryParse<AppEnums.CostPriceCalculationMethod>(setting.SettingValue, out var costPriceCalculationMethod) ? costPriceCalculationMethod : AppEnums.CostPriceCalculationMethod.AverageWeighted;
+                    dto.DefaultCostPriceCalculationMethod = Enum.TryParse<AppEnums.CostPriceCalculationMethod>(setting.SettingValue, out var costPriceCalculationMethod) ? costPriceCalculationMethod : AppEnums.CostPriceCalculationMethod.WeightedAverage;
                     AppSettingsHolder.CurrentSettings.DefaultCostPriceCalculationMethod = dto.DefaultCostPriceCalculationMethod;
                     break;
             }
