@@ -492,9 +492,9 @@ namespace Belvivex.App.Forms.acc
             {
             }),
             this,
-            showTime: true,
-            dateMaskLength: 10,
-            initialDateFromCaller: _maskedTextDate.Text);
+            belowControl: true,
+            padding: 10,
+            initialDate: _maskedTextDate.Text);
         }
 
         #endregion

@@ -121,8 +121,8 @@ public class FrmAccountsBalance : BaseForm
             _toolbar.TxtFromDate.Text = pd;
             // Picking a date reloads at once, with no separate refresh step.
             _ = EventHandlerExtensions.RunSafe(LoadData);
-        }, this, isToDate: true,
-        maxLength: 10, currentDate: currentFromDate, mode: FrmPersianDatePicker.DatePickerMode.Default);
+        }, this, belowControl: true,
+        padding: 10, initialDate: currentFromDate, mode: FrmPersianDatePicker.DatePickerMode.Default);
     }
 
     private void ShowToDatePicker()
@@ -132,8 +132,8 @@ public class FrmAccountsBalance : BaseForm
         {
             _toolbar.TxtToDate.Text = pd;
             _ = EventHandlerExtensions.RunSafe(LoadData);
-        }, this, isToDate: true,
-        maxLength: 10, currentDate: currentToDate, mode: FrmPersianDatePicker.DatePickerMode.Default);
+        }, this, belowControl: true,
+        padding: 10, initialDate: currentToDate, mode: FrmPersianDatePicker.DatePickerMode.Default);
     }
 
     private async Task OnCmbDatePeriodIndexChangedAsync()

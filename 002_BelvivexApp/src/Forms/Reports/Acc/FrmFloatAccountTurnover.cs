@@ -725,12 +725,12 @@ namespace Belvivex.App.Forms.Reports.Acc
             string? currentDate = BaseTopToolbarControl.TxtFromDate.Text;
 
             FrmPersianDatePicker.ShowDatePicker(
-                targetTextBox: BaseTopToolbarControl.TxtFromDate,
+                control: BaseTopToolbarControl.TxtFromDate,
                 onDateSelected: m => SetFromDateText(m),
                 parentForm: this,
-                clearButton: true,
-                maxLength: 10,
-                initialValue: currentDate
+                belowControl: true,
+                padding: 10,
+                initialDate: currentDate
             );
         }
 
@@ -747,12 +747,12 @@ namespace Belvivex.App.Forms.Reports.Acc
             string? currentDate = BaseTopToolbarControl.TxtToDate.Text;
 
             FrmPersianDatePicker.ShowDatePicker(
-                targetTextBox: BaseTopToolbarControl.TxtToDate,
+                control: BaseTopToolbarControl.TxtToDate,
                 onDateSelected: m => SetToDateText(m),
                 parentForm: this,
-                clearButton: true,
-                maxLength: 10,
-                initialValue: currentDate
+                belowControl: true,
+                padding: 10,
+                initialDate: currentDate
             );
         }
 

@@ -525,7 +525,7 @@ namespace Belvivex.App.Forms.Reports.Acc
         private void AqoBaseToolbar_FromDateClicked()
         {
             var fromCurrentDate = aqoBaseToolbar.TxtFromDate.Text;
-            FrmPersianDatePicker.ShowDatePicker(aqoBaseToolbar.TxtFromDate, OnFromDateSelected, this, true, calendarType: FrmPersianDatePicker.DatePickerMode.Default, currentDate: fromCurrentDate);
+            FrmPersianDatePicker.ShowDatePicker(aqoBaseToolbar.TxtFromDate, OnFromDateSelected, this, true, mode: FrmPersianDatePicker.DatePickerMode.Default, initialDate: fromCurrentDate);
         }
 
         /// <summary>
@@ -542,7 +542,7 @@ namespace Belvivex.App.Forms.Reports.Acc
         private void AqoBaseToolbar_ToDateClicked()
         {
             var toCurrentDate = aqoBaseToolbar.TxtToDate.Text;
-            FrmPersianDatePicker.ShowDatePicker(aqoBaseToolbar.TxtToDate, OnToDateSelected, this, true, calendarType: FrmPersianDatePicker.DatePickerMode.Default, currentDate: toCurrentDate);
+            FrmPersianDatePicker.ShowDatePicker(aqoBaseToolbar.TxtToDate, OnToDateSelected, this, true, mode: FrmPersianDatePicker.DatePickerMode.Default, initialDate: toCurrentDate);
         }
 
         private void OnToDateSelected(string selectedDate)

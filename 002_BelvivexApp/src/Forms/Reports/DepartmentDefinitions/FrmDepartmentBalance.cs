@@ -544,9 +544,9 @@ namespace Belvivex.App.Forms.Reports.DepartmentDefinitions
                 baseToolbar.TxtFromDate,
                 date => FromDatePersianTextBox_DateSelected(date),
                 parentForm: this,
-                showMiladi: true,
-                inputCharLimit: 10,
-                currentValue: currentDate,
+                belowControl: true,
+                padding: 10,
+                initialDate: currentDate,
                 mode: FrmPersianDatePicker.DatePickerMode.Default
             );
         }
@@ -558,9 +558,9 @@ namespace Belvivex.App.Forms.Reports.DepartmentDefinitions
                 baseToolbar.TxtToDate,
                 date => ToDatePersianTextBox_DateSelected(date),
                 parentForm: this,
-                showMiladi: true,
-                inputCharLimit: 10,
-                currentValue: currentDate,
+                belowControl: true,
+                padding: 10,
+                initialDate: currentDate,
                 mode: FrmPersianDatePicker.DatePickerMode.Default
             );
         }

@@ -646,14 +646,14 @@ namespace Belvivex.App.Forms.Reports.ProjectDefinitions
         private void ShowFromDatePicker()
         {
             string currentValue = _toolbarMain.TxtFromDate.Text;
-            FrmPersianDatePicker.ShowDatePicker(_toolbarMain.TxtFromDate, OnFromDateSelected, owner: this, showAsDialog: true, maxLength: 10, currentValue: currentValue);
+            FrmPersianDatePicker.ShowDatePicker(_toolbarMain.TxtFromDate, OnFromDateSelected, parentForm: this, belowControl: true, padding: 10, initialDate: currentValue);
         }
 
         // فراخوانی تقویم برای بازه انتهای دوره
         private void ShowToDatePicker()
         {
             string currentValue = _toolbarMain.TxtToDate.Text;
-            FrmPersianDatePicker.ShowDatePicker(_toolbarMain.TxtToDate, OnToDateSelected, owner: this, showAsDialog: true, maxLength: 10, currentValue: currentValue);
+            FrmPersianDatePicker.ShowDatePicker(_toolbarMain.TxtToDate, OnToDateSelected, parentForm: this, belowControl: true, padding: 10, initialDate: currentValue);
         }
 
         private void OnFromDateSelected(string selectedDate)

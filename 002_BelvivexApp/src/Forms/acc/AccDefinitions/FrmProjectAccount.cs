@@ -485,7 +485,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
            FrmPersianDatePicker.ShowDatePicker(TxtStartDate, txtId => 
            { 
               TxtStartDate.Text = txtId; 
-           }, this, isWritable:true, iWidth:10, txtEditing: TxtStartDate.Text);
+           }, this, belowControl:true, padding:10, initialDate: TxtStartDate.Text);
         }
 
         private void btnEndDate_Click(object sender, EventArgs e)
@@ -493,7 +493,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
             FrmPersianDatePicker.ShowDatePicker(TxtEndDate, txtId =>
             {
                 TxtEndDate.Text = txtId;
-            }, this, isWritable: true, iWidth: 10, txtEditing: TxtEndDate.Text);
+            }, this, belowControl: true, padding: 10, initialDate: TxtEndDate.Text);
         }
 
         protected override void Dispose(bool disposing)
