@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Threading.Tasks;
+using Microsoft.EntityFrameworkCore;
 
 namespace Belvivex.App.Modules.PrintModule.Services
 {
@@ -20,6 +21,7 @@ namespace Belvivex.App.Modules.PrintModule.Services
         Task<ReportResult> GetReportDataAsync(string formName, long recordId, DateTime? fromDate = null, DateTime? toDate = null);
         Task<(bool Success, string FilePath)> GenerateSaleInvoiceInPdfAsync(long orderId);
         Task<(bool Success, string FilePath)> GenerateSaleInvoiceInExcelAsync(long orderId);
+        Task<ReportResult> PrintAndSaveReportAsync(long taxInvoiceId, IDbContextFactory<Belvivex.Core.Data.DBContext> dbFactory);
         Task PreviewDynamicReportAsync(IEnumerable<object> rows, string reportName, Dictionary<string, string> columnMapping);
     }
 

@@ -610,5 +610,48 @@ namespace Belvivex.App.Modules.PrintModule.Services
                 report.Show();
             }
         }
+
+        /// <summary>
+        /// Prepares the sale invoice report of a tax invoice's source invoice (the form's default template, else its
+        /// data plainly) and saves it as a PDF file. Success with the prepared report and the file; a tax invoice
+        /// that does not exist gives no document.
+        /// </summary>
+        public async Task<ReportResult> PrintAndSaveReportAsync(long taxInvoiceId, IDbContextFactory<DBContext> dbFactory)
+        {
+            try
+            {
+                long sourceInvoiceId;
+                await using (var db = await dbFactory.CreateDbContextAsync())
+                {
+                    sourceInvoiceId = await db.TaxInvoices.AsNoTracking()
+                        .Where(t => t.Id == taxInvoiceId)
+                        .Select(t => t.SourceInvoiceId)
+                        .FirstOrDefaultAsync();
+                }
+                if (sourceInvoiceId == 0)
+                    return new ReportResult { Success = false, ErrorMessage = "Tax invoice not found." };
+
+                const string formName = "FrmSaleInvoice";
+                var data = await _reportDataService.GetReportDataAsync(formName, sourceInvoiceId);
+                var report = await PrepareReportAsync(formName, data);
+                if (report == null)
+                {
+                    var dataSet = new DataSet("Report");
+                    dataSet.Tables.Add(ConvertToDataTable(data.Header ?? new object(), "MainData"));
+                    dataSet.Tables.Add(ConvertToDataTable(data.Details ?? new List<object>(), "DetailsData"));
+                    report = new FastReport.Report();
+                    report.RegisterData(dataSet, "Report");
+                }
+                report.Prepare();
+                var path = Path.Combine(ExportFolder(), $"TaxInvoice-{taxInvoiceId}-{DateTime.Now:yyyyMMddHHmmss}.pdf");
+                report.Export(new FastReport.Export.PdfSimple.PDFSimpleExport(), path);
+                return new ReportResult { Header = data.Header, Details = data.Details, CompanyInfo = data.CompanyInfo, Success = true, FilePath = path, ReportDocument = report };
+            }
+            catch (Exception ex)
+            {
+                AppLogger.LogError(ex);
+                return new ReportResult { Success = false, ErrorMessage = ex.Message };
+            }
+        }
     }
 }

@@ -18,5 +18,7 @@ namespace Belvivex.App.Modules.PrintModule.Services
         public bool Success { get; set; }
         public string FilePath { get; set; }
         public string ErrorMessage { get; set; }
+        /// <summary>The prepared report, when one was made.</summary>
+        public FastReport.Report? ReportDocument { get; set; }
     }
 }
