@@ -1,12 +1,12 @@
 using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
-using Belvivex.App.Extensions;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Properties;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
+using Belvivex.Core.Helpers;
 using Microsoft.EntityFrameworkCore;
 using static Belvivex.Core.Constants.AppEnums;
 
@@ -155,7 +155,7 @@ public class FrmWorksheetQuickAdd : BaseForm
         _cmbActivityType.DataSource = manualTypes;
         _cmbActivityType.DisplayMember = "Name";
         _cmbActivityType.ValueMember = "Value";
-        _cmbActivityType.SelectedValue = (int)WorksheetActivityType.Call;
+        _cmbActivityType.SelectedValue = (int)WorksheetActivityType.PhoneCall;
     }
 
     private async Task LoadAvailableAccountsAsync()
@@ -234,7 +234,7 @@ public class FrmWorksheetQuickAdd : BaseForm
 
         var query = ctx.PersonsWorksheet.AsNoTracking()
             .Where(x => x.PersonId == _personId && x.CompanyId == Session.Current.CompanyId 
-                && x.BranchId == Session.Current.BranchId && !x.IsDeleted && x.Source == (int)WorksheetSource.CRM);
+                && x.BranchId == Session.Current.BranchId && !x.IsDeleted && x.Source == (int)WorksheetSource.Manual);
 
         // Non-admins see only the latest CRM entry they inserted themselves. Admins see the latest
         // from any user.
@@ -547,7 +547,7 @@ public class FrmWorksheetQuickAdd : BaseForm
                 PersonId = _personId,
                 FloatAccountId = targetAccountId,
                 FloatAccountTypeId = targetAccountTypeId,
-                Source = (int)WorksheetSource.CRM,
+                Source = (int)WorksheetSource.Manual,
                 ActivityType = (int)_cmbActivityType.SelectedValue,
                 Note = _txtNote.Text.Trim(),
                 ActivityDate = actDate,
@@ -663,7 +663,7 @@ public class FrmWorksheetQuickAdd : BaseForm
         // 
         _btnDate.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         _btnDate.BackColor = Color.Transparent;
-        _btnDate.BackgroundImage = Resources.Calendar24x24;
+        _btnDate.BackgroundImage = Properties.Resources.Calendar24x24;
         _btnDate.BackgroundImageLayout = ImageLayout.None;
         _btnDate.FlatAppearance.BorderSize = 0;
         _btnDate.FlatAppearance.MouseDownBackColor = Color.FromArgb(0, 118, 146);
@@ -838,7 +838,7 @@ public class FrmWorksheetQuickAdd : BaseForm
         // 
         _btnNextDate.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         _btnNextDate.BackColor = Color.Transparent;
-        _btnNextDate.BackgroundImage = Resources.Calendar24x24;
+        _btnNextDate.BackgroundImage = Properties.Resources.Calendar24x24;
         _btnNextDate.BackgroundImageLayout = ImageLayout.None;
         _btnNextDate.FlatAppearance.BorderSize = 0;
         _btnNextDate.FlatAppearance.MouseDownBackColor = Color.FromArgb(0, 118, 146);

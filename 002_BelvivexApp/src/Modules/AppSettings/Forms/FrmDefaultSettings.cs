@@ -3,7 +3,6 @@ using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Common.Selector;
 using Belvivex.App.Modules.AppSettings.Services;
-using Belvivex.App.Services.fnc;
 using Belvivex.App.Services.prs;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Constants;
@@ -46,13 +45,12 @@ namespace Belvivex.App.Modules.AppSettings.Forms
         /// The region is resolved by libphonenumber from the country code and national number. It
         /// is used only until the loaded settings replace it in the constructor.
         /// </summary>
-        private string _phoneRegion = PhoneNumberUtil.GetInstance().GetRegionCodeForNumber(new PhoneNumber
-        {
-            CountryCode = 90,
-            CountryCodeSource = CountryCodeSource.FROM_NUMBER_WITH_PLUS_SIGN,
-            PreferredDomesticCarrierCode = "0",
-            NationalNumber = 555666777,
-        });
+        private string _phoneRegion = PhoneNumberUtil.GetInstance().GetRegionCodeForNumber(new PhoneNumber.Builder()
+            .SetCountryCode(90)
+            .SetCountryCodeSource(PhoneNumber.Types.CountryCodeSource.FROM_NUMBER_WITH_PLUS_SIGN)
+            .SetPreferredDomesticCarrierCode("0")
+            .SetNationalNumber(555666777)
+            .Build());
         private bool _calculateVatByDefault;
 
         private System.ComponentModel.IContainer components = null;
@@ -168,6 +166,14 @@ namespace Belvivex.App.Modules.AppSettings.Forms
              AppConstants.GlobalTitle);
 
         }
+        /// <summary>Shows an error message box over this form or centred on the screen.</summary>
+        private void ShowMessageBox(string message, string title, AppEnums.MessagePosition position)
+        {
+            if (position == AppEnums.MessagePosition.CenterParent && !IsDisposed)
+                this.Activate();
+            CustomMessageBox.Show(message, title, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+
         private void BtnSelectRegion_Click(object sender, System.EventArgs e)
         {
             EventHandlerExtensions.RunSafe(SelectRegionAsync, AppConstants.GlobalTitle);
@@ -490,7 +496,7 @@ namespace Belvivex.App.Modules.AppSettings.Forms
                     // setting, or FirstIn when no settings are loaded.
                     _defaultCostPriceCalculationMethod =
                         AppSettingsHolder.CurrentSettings?.DefaultCostPriceCalculationMethod
-                        ?? AppEnums.CostPriceCalculationMethod.FirstIn;
+                        ?? AppEnums.CostPriceCalculationMethod.FIFO;
                     TxtDefaultCostPriceCalculationMethod.Text = AppEnumHelper.GetName(_defaultCostPriceCalculationMethod);
                 }
             }
@@ -538,7 +544,7 @@ namespace Belvivex.App.Modules.AppSettings.Forms
                     // Same rule as the cost method: cancelling resets to the in-memory currency,
                     // or Turkish_Lira when no settings are loaded.
                     _defaultCurrency = AppSettingsHolder.CurrentSettings?.DefaultCurrency
-                        ?? AppEnums.CurrencyType.Turkish_Lira;
+                        ?? AppEnums.CurrencyType.Rial;
                     TxtDefaultCurrency.Text = AppEnumHelper.GetName(_defaultCurrency);
                 }
             }

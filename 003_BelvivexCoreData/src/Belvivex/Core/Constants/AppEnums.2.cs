@@ -139,6 +139,13 @@ public static class AppEnums
         [Code("Block")] [Name("جلوگیری از انجام عملیات")] [Description("جلوگیری از انجام عملیات به دلیل اتمام اعتبار")] Block = 3,
     }
 
+    /// <summary>Where a settings message box is placed.</summary>
+    public enum MessagePosition
+    {
+        [Code("CenterParent")] [Name("وسط فرم")] [Description("وسط فرم")] CenterParent = 1,
+        [Code("CenterScreen")] [Name("وسط صفحه")] [Description("وسط صفحه")] CenterScreen = 2,
+    }
+
     /// <summary>Category column of a Settings row (stored by name).</summary>
     public enum SettingCategories
     {
