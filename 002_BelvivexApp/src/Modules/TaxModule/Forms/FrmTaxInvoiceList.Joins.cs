@@ -240,7 +240,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
                 return;
             if (!ConfirmAction(btnRevokeByTaxId.Text + " " + selected.InvoiceNumber + "?", btnRevokeByTaxId.Text))
                 return;
-            var newId = await _taxInvoiceService.RevokeCopyAsync(selected.Id);
+            var newId = await _taxInvoiceService.CreateCancellationRecordAsync(selected.Id);
             CustomMessageBox.Show(newId.HasValue ? newId.Value.ToString() : "-", btnRevokeByTaxId.Text);
             await U();
         }

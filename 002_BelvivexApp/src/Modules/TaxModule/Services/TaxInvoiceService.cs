@@ -232,7 +232,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
             {
                 // Only invoices that are not revoked and have the Normal pattern qualify. When
                 // several share the source id, the one with the latest CreateDate is returned.
-                result = await context.TaxInvoices.Include((TaxInvoices x) => x.TaxInvoiceDetails).Where(x => x.SourceInvoiceId == sourceInvoiceId && x.IsRevoked == false && x.Inp == (byte)TaxEnums.InvoicePattern.Normal).OrderByDescending((TaxInvoices x) => x.Id).FirstOrDefaultAsync();
+                result = await context.TaxInvoices.Include((TaxInvoices x) => x.TaxInvoiceDetails).Where(x => x.SourceInvoiceId == sourceInvoiceId && x.IsRevoked == false && x.Ins == (byte)TaxEnums.InvoicePattern.Normal).OrderByDescending((TaxInvoices x) => x.Id).FirstOrDefaultAsync();
             }
             return result;
         }
@@ -370,6 +370,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
                             // lines.
                             List<TaxInvoiceDetails> newDetails = invoice.TaxInvoiceDetails.Select((TaxInvoiceDetails x) => new TaxInvoiceDetails
                             {
+                                TaxInvoiceId = invoice.Id,
                                 CompanyId = Session.Current.CompanyId,
                                 BranchId = Session.Current.BranchId,
                                 FiscalYearId = Session.Current.FiscalYearId,
@@ -519,14 +520,17 @@ namespace Belvivex.App.Modules.TaxModule.Services
                         SourceInvoiceId = originalInvoice.SourceInvoiceId,
                         InvoiceNumber = lastInvoiceNumber,
                         InvoiceFdate = TaxHelperService.GetCurrentPersianDate(),
-                        Uid = null,
-                        ReferenceNumber = null,
+                        Uid = string.Empty,
+                        ReferenceNumber = string.Empty,
                         SendStatusId = (byte)TaxEnums.SendStatus.New,
                         ApprovalStatus = "P",
                         IsRevoked = false,
                         Inty = originalInvoice.Inty,
-                        Inp = (byte)TaxEnums.InvoicePattern.Cancel,
-                        Ins = originalInvoice.Ins,
+                        Inp = originalInvoice.Inp,
+                        Ins = (byte)TaxEnums.InvoicePattern.Cancel,
+                        Irtaxid = originalInvoice.Taxid,
+                        Indatim = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
+                        Tins = originalInvoice.Tins,
                         Setm = originalInvoice.Setm,
                         Tob = originalInvoice.Tob,
                         Bid = originalInvoice.Bid,
@@ -630,14 +634,17 @@ namespace Belvivex.App.Modules.TaxModule.Services
                         SourceInvoiceId = originalInvoice.SourceInvoiceId,
                         InvoiceNumber = lastInvoiceNumber,
                         InvoiceFdate = TaxHelperService.GetCurrentPersianDate(),
-                        Uid = null,
-                        ReferenceNumber = null,
+                        Uid = string.Empty,
+                        ReferenceNumber = string.Empty,
                         SendStatusId = (byte)TaxEnums.SendStatus.New,
                         ApprovalStatus = "P",
                         IsRevoked = false,
                         Inty = ((originalInvoice.Inty == 1) ? 1 : 2),
-                        Inp = 4,
-                        Ins = originalInvoice.Ins,
+                        Inp = originalInvoice.Inp,
+                        Ins = (byte)TaxEnums.InvoicePattern.Corrected,
+                        Irtaxid = originalInvoice.Taxid,
+                        Indatim = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
+                        Tins = originalInvoice.Tins,
                         Setm = originalInvoice.Setm,
                         Tob = originalInvoice.Tob,
                         Bid = originalInvoice.Bid,
@@ -733,14 +740,17 @@ namespace Belvivex.App.Modules.TaxModule.Services
                             SourceInvoiceId = originalInvoice.SourceInvoiceId,
                             InvoiceNumber = lastInvoiceNumber,
                             InvoiceFdate = TaxHelperService.GetCurrentPersianDate(),
-                            Uid = null,
-                            ReferenceNumber = null,
+                            Uid = string.Empty,
+                            ReferenceNumber = string.Empty,
                             SendStatusId = (byte)TaxEnums.SendStatus.New,
                             ApprovalStatus = "P",
                             IsRevoked = false,
                             Inty = originalInvoice.Inty,
-                            Inp = (byte)TaxEnums.InvoicePattern.Return,
-                            Ins = originalInvoice.Ins,
+                            Inp = originalInvoice.Inp,
+                            Ins = (byte)TaxEnums.InvoicePattern.Return,
+                            Irtaxid = originalInvoice.Taxid,
+                            Indatim = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
+                            Tins = originalInvoice.Tins,
                             Setm = originalInvoice.Setm,
                             Tob = originalInvoice.Tob,
                             Bid = originalInvoice.Bid,
@@ -902,9 +912,9 @@ namespace Belvivex.App.Modules.TaxModule.Services
                         r.SourceInvoiceId == referenceInvoiceId
                         && r.SendStatusId != 0
                         && r.IsRevoked == false
-                        && (r.Inp == (byte)TaxEnums.InvoicePattern.Cancel ||
-                            r.Inp == (byte)TaxEnums.InvoicePattern.Corrected ||
-                            r.Inp == (byte)TaxEnums.InvoicePattern.Return));
+                        && (r.Ins == (byte)TaxEnums.InvoicePattern.Cancel ||
+                            r.Ins == (byte)TaxEnums.InvoicePattern.Corrected ||
+                            r.Ins == (byte)TaxEnums.InvoicePattern.Return));
             }
             return result;
         }
@@ -960,7 +970,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
             bool result;
             await using (context.ConfigureAwait(continueOnCapturedContext: false))
             {
-                bool value = await context.TaxInvoices.AnyAsync(r => r.SourceInvoiceId == originalInvoiceId && r.Inp == 3 && r.SendStatusId != 0 && r.IsRevoked == false);
+                bool value = await context.TaxInvoices.AnyAsync(r => r.SourceInvoiceId == originalInvoiceId && r.Ins == 3 && r.SendStatusId != 0 && r.IsRevoked == false);
                 result = value;
             }
             return result;

@@ -273,7 +273,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
                     invoice.Taxid = invoiceDto.Header.taxid;
                     invoice.Inno = invoiceDto.Header.inno;
                     
-                    await _taxInvoiceService.UpdateInvoiceAsync(invoice);
+                    await _taxInvoiceService.UpdateTaxSatuse(invoice);
                     stopwatch.Stop();
 
                     var emptyResultMsg = "در حال پردازش";
@@ -315,7 +315,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
                 invoice.Taxid = invoiceDto.Header.taxid ?? invoice.Taxid;
                 invoice.Inno = invoiceDto.Header.inno ?? invoice.Inno;
                 
-                await _taxInvoiceService.UpdateInvoiceAsync(invoice);
+                await _taxInvoiceService.UpdateTaxSatuse(invoice);
                 stopwatch.Stop();
 
                 var msg = isSuccess

@@ -1,0 +1,12 @@
+-- Rows of tax.TaxSettings that TaxSettingsService.SaveAsync updates (it inserts none); names are the ones TaxSettingsProvider reads.
+INSERT INTO tax.TaxSettings (SettingName, SettingValue, SettingTitle, Description) SELECT 'Vp', '', 'نام شرکت', 'نام مودی در سامانه مودیان' WHERE NOT EXISTS (SELECT 1 FROM tax.TaxSettings WHERE SettingName = 'Vp');
+INSERT INTO tax.TaxSettings (SettingName, SettingValue, SettingTitle, Description) SELECT 'VQ', '', 'آدرس API', 'آدرس سرویس سامانه مودیان' WHERE NOT EXISTS (SELECT 1 FROM tax.TaxSettings WHERE SettingName = 'VQ');
+INSERT INTO tax.TaxSettings (SettingName, SettingValue, SettingTitle, Description) SELECT 'Vq', '', 'شناسه حافظه مالیاتی', 'شناسه یکتای حافظه مالیاتی (۶ کاراکتر)' WHERE NOT EXISTS (SELECT 1 FROM tax.TaxSettings WHERE SettingName = 'Vq');
+INSERT INTO tax.TaxSettings (SettingName, SettingValue, SettingTitle, Description) SELECT 'Vc', '', 'کد اقتصادی', 'شماره اقتصادی فروشنده' WHERE NOT EXISTS (SELECT 1 FROM tax.TaxSettings WHERE SettingName = 'Vc');
+INSERT INTO tax.TaxSettings (SettingName, SettingValue, SettingTitle, Description) SELECT 'VR', '', 'مسیر گواهی امضا', 'فایل گواهی امضای الکترونیکی' WHERE NOT EXISTS (SELECT 1 FROM tax.TaxSettings WHERE SettingName = 'VR');
+INSERT INTO tax.TaxSettings (SettingName, SettingValue, SettingTitle, Description) SELECT 'Vr', '', 'مسیر کلید خصوصی', 'فایل کلید خصوصی (PKCS#8)' WHERE NOT EXISTS (SELECT 1 FROM tax.TaxSettings WHERE SettingName = 'Vr');
+INSERT INTO tax.TaxSettings (SettingName, SettingValue, SettingTitle, Description) SELECT 'VS', '', 'متن کلید خصوصی', 'محتوای فایل کلید خصوصی' WHERE NOT EXISTS (SELECT 1 FROM tax.TaxSettings WHERE SettingName = 'VS');
+INSERT INTO tax.TaxSettings (SettingName, SettingValue, SettingTitle, Description) SELECT 'Vs', '', 'نوع صورتحساب پیش‌فرض', 'inty' WHERE NOT EXISTS (SELECT 1 FROM tax.TaxSettings WHERE SettingName = 'Vs');
+INSERT INTO tax.TaxSettings (SettingName, SettingValue, SettingTitle, Description) SELECT 'VT', '', 'الگوی صورتحساب پیش‌فرض', 'inp' WHERE NOT EXISTS (SELECT 1 FROM tax.TaxSettings WHERE SettingName = 'VT');
+INSERT INTO tax.TaxSettings (SettingName, SettingValue, SettingTitle, Description) SELECT 'Vt', '', 'موضوع صورتحساب پیش‌فرض', 'ins' WHERE NOT EXISTS (SELECT 1 FROM tax.TaxSettings WHERE SettingName = 'Vt');
+INSERT INTO tax.TaxSettings (SettingName, SettingValue, SettingTitle, Description) SELECT 'VU', '', 'روش تسویه پیش‌فرض', 'setm' WHERE NOT EXISTS (SELECT 1 FROM tax.TaxSettings WHERE SettingName = 'VU');
