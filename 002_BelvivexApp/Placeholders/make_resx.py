@@ -71,7 +71,7 @@ for path in glob.glob(os.path.join(SRC, '**', '*.cs'), recursive=True):
         entries = forms.setdefault(f'{ns}.{form}', {})
         for cast, expr in re.findall(r'\((?:System\.Drawing\.)?(Image|Icon|Bitmap)\)\(?resources\.GetObject\(((?:[^()]|\(\))*)\)', text):
             key = resolve(expr)
-            if key:
+            if key and key.lower() not in {k.lower() for k in entries}:  # resx names ignore case
                 entries[key] = 'icon' if cast == 'Icon' else 'bitmap'
 
 for name, entries in forms.items():

@@ -30,6 +30,7 @@ using Belvivex.App.Services.sec;
 using Belvivex.App.Services.sp;
 using Belvivex.App.Services.stk;
 using Belvivex.App.Utilities.Data;
+using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Utilities.Ops;
 using Belvivex.App.Utilities.Theming;
@@ -180,6 +181,8 @@ namespace Belvivex.App
 
         static void InitializeApplication()
         {
+            // Errors caught by EventHandlerExtensions.RunSafe go to the application log.
+            EventHandlerExtensions.LogError = ex => AppLogger.LogError(ex);
         }
 
         static void RegisterGlobalExceptionHandlers()

@@ -20,7 +20,10 @@ private static bool IsSuppressed(string m){if(string.IsNullOrEmpty(m))return fal
 /// _browserReady is set before the pending document is assigned. On failure, a plain label replaces
 /// the browser and the error is logged.
 /// </summary>
-private void InitializeBrowser(){try{webBrowser.IsWebBrowserContextMenuEnabled=true;webBrowser.WebBrowserShortcutsEnabled=true;webBrowser.ScriptErrorsSuppressed=true;webBrowser.ScrollBarsEnabled=true;webBrowser.DocumentCompleted+=WebBrowser_DocumentCompleted;_browserReady=true;if(!string.IsNullOrEmpty(_pendingHtml)){webBrowser.DocumentText=_pendingHtml;_pendingHtml=ela.jfo.Y();}}catch(Exception ex){ShowFallbackMessage(ex.Message);AppLogger.LogError(ex,ela.jfo.BiH());}}
+private void InitializeBrowser(){
+// Mono has no browser engine behind WebBrowser (nothing would be drawn): the message is shown as text.
+if(Type.GetType("Mono.Runtime")!=null){webBrowser.Visible=false;ShowFallbackMessage();return;}
+try{webBrowser.IsWebBrowserContextMenuEnabled=true;webBrowser.WebBrowserShortcutsEnabled=true;webBrowser.ScriptErrorsSuppressed=true;webBrowser.ScrollBarsEnabled=true;webBrowser.DocumentCompleted+=WebBrowser_DocumentCompleted;_browserReady=true;if(!string.IsNullOrEmpty(_pendingHtml)){webBrowser.DocumentText=_pendingHtml;_pendingHtml=ela.jfo.Y();}}catch(Exception ex){ShowFallbackMessage(ex.Message);AppLogger.LogError(ex,ela.jfo.BiH());}}
 private void WebBrowser_DocumentCompleted(object? sender,WebBrowserDocumentCompletedEventArgs m){AdjustHeightToContent();}
 /// <summary>
 /// A body height under 20 is treated as not yet laid out. The height then falls back to the first

@@ -856,7 +856,7 @@ public static class ConnectionManager
                         {
                             try
                             {
-                                decryptedValue = EncryptionHelper.Decrypt(rawValue.Substring(10));
+                                decryptedValue = EncryptionHelper.Decrypt(rawValue.Substring("ENC:".Length));
                             }
                             catch (Exception ex)
                             {
