@@ -237,8 +237,8 @@ namespace Belvivex.App.Forms.acc
                 DbExceptionHelper.Handle(
                     dbEx: bexf,
                     rules: rules,
-                    fallbackAction: null,
-                    extraMessage:
+                    defaultMessage: null,
+                    logContext:
                         $"نوع ایجاد سند: {_tbDocNumCode.Text} " +
                         $"شماره سند: {typeId} " +
                         $"تاریخ سند: {_maskedTextDate.Text} " +

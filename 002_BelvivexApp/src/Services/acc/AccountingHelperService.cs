@@ -468,7 +468,7 @@ namespace Belvivex.App.Services.acc
                 // The context string carries Id, DocNo, type id, Amount and whether the save was
                 // an insert.
                 DbExceptionHelper.Handle(ex, rules,
-                    contextMessage: ela.jfo.bbu() + helperDoc.Id +
+                    logContext: ela.jfo.bbu() + helperDoc.Id +
                                     ela.jfo.bbV() + helperDoc.DocNo +
                                     ela.jfo.gN() + ela.jfo.bbv() + helperDoc.AccDocTypeId +
                                     ela.jfo.bbW() + helperDoc.Amount +

@@ -73,8 +73,9 @@ namespace Belvivex.App.Services.acc
                             && !string.IsNullOrEmpty(d.FloatAccountSourceField)
                             && d.IsActive == true)
                 .Select(d => new { FieldName = d.FloatAccountSourceField, ConfigName = d.ConfigName, ChartOfAccountKey = d.ChartOfAccount != null ? d.ChartOfAccount.Key : null, ChartOfAccountName = d.ChartOfAccount != null ? d.ChartOfAccount.Name : "", AccDocTypeName = d.AccDocType != null ? d.AccDocType.Name : "" })
-                .DistinctBy(f => f.FieldName)
                 .ToListAsync();
+            // DistinctBy is applied in memory: EF does not translate it and net48 has no Queryable.DistinctBy.
+            docConfigFloatFields = docConfigFloatFields.GroupBy(f => f.FieldName).Select(g => g.First()).ToList();
 
             // قائمة بالحقول الموجودة في مستندات الحسابات
             var result = docConfigFloatFields.Select(f =>

@@ -168,7 +168,7 @@ public class FrmAccountExplorer : BaseForm
         dgvReport.ShowTotals = true;
         // Debit and credit get a totals row; balance is left out. These names must match the
         // column Names given by AddColumn and AddMoneyColumn.
-        dgvReport.ColumnsToSum.AddRange(nameof(AccountExplorerViewModel.TotalDebit), nameof(AccountExplorerViewModel.TotalCredit));
+        dgvReport.ColumnsToSum.AddRange(new[] { nameof(AccountExplorerViewModel.TotalDebit), nameof(AccountExplorerViewModel.TotalCredit) });
 
         // پاک کردن ستون‌های قبلی
         dgvReport.Columns.Clear();

@@ -1019,7 +1019,7 @@ namespace Belvivex.App.Forms.Reports.Acc
             {
                 // QuestPDF requires a license type to be set before it generates a document.
                 QuestPDF.Settings.License = QuestPDF.Infrastructure.LicenseType.Community;
-                QuestPdfExportHelper.ExportToPdf(dataGridView1, ela.jfo.axS(), hasRtl: false);
+                QuestPdfExportHelper.ExportToPdf(dataGridView1, ela.jfo.axS()); // hasRtl: false - the helper follows the grid's RightToLeft
             }
             catch (Exception ex)
             {

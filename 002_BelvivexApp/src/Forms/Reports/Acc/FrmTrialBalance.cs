@@ -49,7 +49,8 @@ namespace Belvivex.App.Forms.Reports.Acc
             _reportService = reportService;
             _allData = new SortableBindingList<TrialBalanceViewModel>();
             _bindingSource = new BindingSource { DataSource = _allData };
-            this.RunWithHiddenLoading(LoadData, 250);
+            // The original passed a 250 ms delay; the shared helper takes only the loading text.
+            this.RunWithHiddenLoading(LoadData);
             Load += OnFormLoad;
         }
 

@@ -584,7 +584,7 @@ namespace Belvivex.App.Forms.Reports.DepartmentDefinitions
                 // QuestPDF needs a license type set before it generates a document. Unlike the
                 // Excel export, an empty grid is not checked first.
                 QuestPDF.Settings.License = QuestPDF.Infrastructure.LicenseType.Community;
-                QuestPdfExportHelper.ExportToPdf(dgvReport, title: "خلاصه مدیریت هزینه", autoOpen: true);
+                QuestPdfExportHelper.ExportToPdf(dgvReport, title: "خلاصه مدیریت هزینه"); // autoOpen: the helper does not open the file
             }
             catch (Exception ex)
             {

@@ -610,7 +610,7 @@ namespace Belvivex.App.Forms.Reports.ProjectDefinitions
                 title: title,
                 filter: ac => ac.IsActive,
                 orderBy: ac => ac.Name,
-                getValue: ac => ac.Id.ToString()
+                customCode: ac => ac.Id.ToString()
             );
 
             if (selectedProject != null)
@@ -718,7 +718,7 @@ namespace Belvivex.App.Forms.Reports.ProjectDefinitions
                 QuestPDF.Settings.License = QuestPDF.Infrastructure.LicenseType.Professional;
                 var gridView = DataGridViewExtra1;
                 var title = "گردش سند" + BaseToolbar1.TxtSelectedFloatAccountName.Text;
-                Utilities.DataGridViewExport.QuestPdfExportHelper.ExportToPdf(gridView, title, showTotalRow: true);
+                Utilities.DataGridViewExport.QuestPdfExportHelper.ExportToPdf(gridView, title); // showTotalRow: the grid's totals row is exported with the rows
             }
             catch (Exception ex)
             {

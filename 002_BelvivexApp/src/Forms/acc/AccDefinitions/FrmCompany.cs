@@ -328,7 +328,7 @@ public partial class FrmCompany : BaseForm
                 dgvCompanies.SelectionChanged -= DgvCompanies_SelectionChanged;
                 dgvCompanies.DataSource = rows;
                 dgvCompanies.SelectionChanged += DgvCompanies_SelectionChanged;
-                dgvCompanies.SetupAlternatingRows(CurrentTheme);
+                ThemeManager.SetupAlternatingRows(dgvCompanies, CurrentTheme);
             }
         }
         catch (Exception ex)

@@ -373,7 +373,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
                     return;
                 }
 
-                await Btn_Save.RunFullLockAsync(ValidateAndSave);
+                await ButtonHelper.RunFullLockAsync(Btn_Save, ValidateAndSave);
             }, "ذخیره‌سازی حساب تفصیل");
 
         private void Btn_Close_Click(object sender, EventArgs e)

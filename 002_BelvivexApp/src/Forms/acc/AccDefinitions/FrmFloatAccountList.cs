@@ -240,7 +240,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
                 {
 
                     BaseGrid.DataSource = sortableList;
-                    BaseGrid.SetupAlternatingRows(CurrentTheme);
+                    ThemeManager.SetupAlternatingRows(BaseGrid, CurrentTheme);
                     BaseGrid.ClearSelection();
                 }
                 // SelectionChanged دستی

@@ -175,29 +175,29 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
                     var rules = new[]
                    {
                         DbConstraintRuleBuilder.For(
-                              code: "2601",
-                              friendlyCode: "ثبت نوع حسابداری",
-                              businessMessage: "این کد حسابداری قبلاً ثبت شده است.",
-                              control: txtCode,
-                              MessageBoxIcon.Warning),
+                              constraintName: "2601",
+                              message: "این کد حسابداری قبلاً ثبت شده است.",
+                              title: "ثبت نوع حسابداری",
+                              focus: txtCode,
+                              icon: MessageBoxIcon.Warning),
                         DbConstraintRuleBuilder.For(
-                              code: "2627",
-                              friendlyCode: "ثبت نوع حسابداری",
-                              businessMessage: "این نوع حسابداری قبلاً ثبت شده است.",
-                              control: txtName,
-                              MessageBoxIcon.Warning),
+                              constraintName: "2627",
+                              message: "این نوع حسابداری قبلاً ثبت شده است.",
+                              title: "ثبت نوع حسابداری",
+                              focus: txtName,
+                              icon: MessageBoxIcon.Warning),
                         DbConstraintRuleBuilder.For(
-                               code: "547",
-                               friendlyCode: "ثبت نوع حسابداری",
-                               businessMessage: "خطا در ثبت: رکورد مرتبطی وجود دارد.",
-                               control: null,
-                               MessageBoxIcon.Error),
+                              constraintName: "547",
+                              message: "خطا در ثبت: رکورد مرتبطی وجود دارد.",
+                              title: "ثبت نوع حسابداری",
+                              focus: null,
+                              icon: MessageBoxIcon.Error),
                         DbConstraintRuleBuilder.For(
-                              code: "547",
-                              friendlyCode: "بروزرسانی نوع حسابداری",
-                              businessMessage: "خطا در بروزرسانی: این نوع حسابداری در سایر بخش‌های سیستم استفاده شده است.",
-                              control: null,
-                              MessageBoxIcon.Error)
+                              constraintName: "547",
+                              message: "خطا در بروزرسانی: این نوع حسابداری در سایر بخش‌های سیستم استفاده شده است.",
+                              title: "بروزرسانی نوع حسابداری",
+                              focus: null,
+                              icon: MessageBoxIcon.Error)
                     };
 
                     // Context text handed to DbExceptionHelper together with the rules.

@@ -421,7 +421,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
                         null,
                         MessageBoxIcon.Error)
                         ],
-                    extraContext: $"Code={TxtCode.Text}, Name={TxtName.Text}, CompanyId={Session.Current.CompanyId}, IsNew={_isNew}, Id={_projectAccounts.Id}");
+                    logContext: $"Code={TxtCode.Text}, Name={TxtName.Text}, CompanyId={Session.Current.CompanyId}, IsNew={_isNew}, Id={_projectAccounts.Id}");
 
                 return false;
             }

@@ -450,7 +450,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
             try
             {
                 QuestPDF.Settings.License = QuestPDF.Infrastructure.LicenseType.Professional;
-                QuestPdfExportHelper.ExportToPdf(ProjectAccountsTable, "لیست پروژه حسابداری", autoOpen: true);
+                QuestPdfExportHelper.ExportToPdf(ProjectAccountsTable, "لیست پروژه حسابداری"); // autoOpen: the helper does not open the file
             }
             catch (Exception ex)
             {

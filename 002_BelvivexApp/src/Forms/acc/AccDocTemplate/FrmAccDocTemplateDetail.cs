@@ -1,4 +1,4 @@
-using Microsoft.EntityFrameworkCore;
+﻿using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.acc.AccountigSelector;
 using Belvivex.App.Forms.Common;
@@ -298,11 +298,10 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
             var selected = await SelectorService.ShowSelectorAsync<DepartmentAccounts>(
             context: context,
             title: "",
-            displaySelector: a => a.Code + " - " + a.Name,
-            copySelector: x => x.Code,
-            orderSelector: x => x.Code,
-            enableSearch: false,
-            extraProperties: new()
+            customDisplay: a => a.Code + " - " + a.Name,
+            customCode: x => x.Code,
+            orderBy: x => x.Code,
+            additionalProperties: new()
             {
             new ExtraProperty<DepartmentAccounts>
             {
@@ -310,7 +309,7 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
                 Expression = x => x.Description ?? string.Empty
             }
             },
-            baseWhere: x => x.IsActive
+            filter: x => x.IsActive
             );
             if (selected != null)
             {
@@ -327,11 +326,10 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
             var selected = await SelectorService.ShowSelectorAsync<ProjectAccounts>(
             context: context,
             title: "",
-            displaySelector: a => a.Code + " - " + a.Name,
-            copySelector: x => x.Code,
-            orderSelector: x => x.Code,
-            enableSearch: false,
-            extraProperties: new()
+            customDisplay: a => a.Code + " - " + a.Name,
+            customCode: x => x.Code,
+            orderBy: x => x.Code,
+            additionalProperties: new()
             {
             new ExtraProperty<ProjectAccounts>
             {
@@ -339,7 +337,7 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
                 Expression = x => x.Description ?? string.Empty
             }
             },
-            baseWhere: x => x.IsActive
+            filter: x => x.IsActive
             );
             if (selected != null)
             {

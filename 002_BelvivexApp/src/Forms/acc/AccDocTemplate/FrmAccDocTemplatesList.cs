@@ -62,7 +62,7 @@ public partial class FrmAccDocTemplatesList : BaseForm
             // ResetBindings, so binding it after starting the load still shows the rows when they
             // arrive.
             BaseGridView.DataSource = _bindingData;
-            BaseGridView.SetupAlternatingRows(CurrentTheme);
+            ThemeManager.SetupAlternatingRows(BaseGridView, CurrentTheme);
         }
         catch (Exception ex)
         {
@@ -558,7 +558,7 @@ public partial class FrmAccDocTemplatesList : BaseForm
                 ];  
                 DbExceptionHelper.Handle(
                     dbEx, rules,
-                    context: $"DeleteVoucherType - Id:{item.Id} Name:{item.Name}");
+                    logContext: $"DeleteVoucherType - Id:{item.Id} Name:{item.Name}");
                 return false;
             }
             catch (Exception ex)
@@ -638,7 +638,7 @@ public partial class FrmAccDocTemplatesList : BaseForm
             var fileName = $"{DateTimeHelper.GetCurrentPersianDate().Replace("/", "-").Trim()}{ResKeys.Form_Title_AccDocTempList}";
             ExcelExportHelper.ExportToExcel(
                 dataGridView: BaseGridView,
-                filePath: $"{fileName}.xlsx",
+                fileName: $"{fileName}.xlsx",
                 sheetName: fileName );
         }
         catch (Exception ex)
@@ -667,9 +667,7 @@ public partial class FrmAccDocTemplatesList : BaseForm
             QuestPDF.Settings.License = LicenseType.Community;
             QuestPdfExportHelper.ExportToPdf(
                 dataGridView: BaseGridView,
-                reportTitle:  ResKeys.Form_Title_AccDocTempList,
-                fixedTable: true
-            );
+                title: ResKeys.Form_Title_AccDocTempList); // fixedTable: the helper always writes one table
         }
         catch (Exception ex)
         {
