@@ -1,10 +1,10 @@
-namespace Belvivex.App.Modules.TaxModule.Forms;
+namespace Belvivex.App;
 
 /// <summary>
-/// Text table of FrmTaxInvoiceList.6.cs; each entry returns its own name, except format strings, font and
+/// Piece of AppResources with the texts of FrmTaxInvoiceList.6.cs (tax invoice inquiry); each entry returns its own name, except format strings, font and
 /// binding member names and the inquiry status codes, which hold the value their use needs.
 /// </summary>
-internal static class AppResources
+internal static partial class AppResources
 {
     public const string CancelledTitle = nameof(CancelledTitle);
     public const string CompleteTitle = nameof(CompleteTitle);
