@@ -228,8 +228,6 @@ namespace QuestPDF.Elements
                     PageNumber = p + 1,
                     TotalPages = total
                 };
-                if (setup.Color != null)
-                    gfx.DrawRectangle(new XSolidBrush(Colors.ToXColor(setup.Color)), 0, 0, setup.Size.Width, setup.Size.Height);
                 setup.Header.Draw(pageCtx, setup.MarginLeft, setup.MarginTop, width);
                 foreach (var item in placed.Where(i => i.Page == p))
                     item.Draw(pageCtx, item.Y);

@@ -19,11 +19,6 @@ namespace QuestPDF.Elements
     {
     }
 
-    public interface IDocument
-    {
-        void Compose(IDocumentContainer container);
-    }
-
     public abstract class Element
     {
         internal abstract float Measure(RenderContext ctx, float width);
@@ -116,39 +111,6 @@ namespace QuestPDF.Elements
         }
     }
 
-    /// <summary>Items side by side; relative items share the width left by constant ones.</summary>
-    public class Row : Element
-    {
-        internal readonly List<(Container Item, float Relative, float Constant)> Items = new List<(Container, float, float)>();
-        internal float SpacingValue;
-
-        internal float[] Widths(float width)
-        {
-            var fixedWidth = Items.Sum(i => i.Constant) + SpacingValue * Math.Max(0, Items.Count - 1);
-            var relative = Items.Sum(i => i.Relative);
-            var left = Math.Max(0, width - fixedWidth);
-            return Items.Select(i => i.Constant > 0 ? i.Constant : (relative > 0 ? left * i.Relative / relative : 0)).ToArray();
-        }
-
-        internal override float Measure(RenderContext ctx, float width)
-        {
-            var widths = Widths(width);
-            return Items.Count == 0 ? 0 : Items.Select((i, n) => i.Item.Measure(ctx, Math.Max(1, widths[n]))).Max();
-        }
-
-        internal override void Draw(RenderContext ctx, float x, float y, float width)
-        {
-            var widths = Widths(width);
-            var offset = 0f;
-            for (var n = 0; n < Items.Count; n++)
-            {
-                var left = ctx.RightToLeft ? x + width - offset - widths[n] : x + offset;
-                Items[n].Item.Draw(ctx, left, y, Math.Max(1, widths[n]));
-                offset += widths[n] + SpacingValue;
-            }
-        }
-    }
-
     /// <summary>A grid: column widths, header cells repeated on each page, then cells filled row by row.</summary>
     public class Table : Element
     {
@@ -211,7 +173,6 @@ namespace QuestPDF.Elements
         internal float MarginLeft = 36, MarginTop = 36, MarginRight = 36, MarginBottom = 36;
         internal bool RightToLeft;
         internal TextStyle DefaultStyle = TextStyle.Default;
-        internal string? Color;
         internal readonly Container Header = new Container();
         internal readonly Container Content = new Container();
         internal readonly Container Footer = new Container();

@@ -40,11 +40,6 @@ namespace QuestPDF.Fluent
             ((Document)container).Pages.Add(setup);
             return container;
         }
-
-        /// <summary>Composes an IDocument and writes it.</summary>
-        public static byte[] GeneratePdf(this IDocument document) => Document.Create(document.Compose).GeneratePdf();
-
-        public static void GeneratePdf(this IDocument document, string filePath) => Document.Create(document.Compose).GeneratePdf(filePath);
     }
 
     public class PageDescriptor
@@ -53,28 +48,12 @@ namespace QuestPDF.Fluent
 
         internal PageDescriptor(PageSetup setup) => _setup = setup;
 
-        private static float Points(float value, Unit unit) => unit switch
-        {
-            Unit.Millimetre => value * 72f / 25.4f,
-            Unit.Centimetre => value * 72f / 2.54f,
-            Unit.Inch => value * 72f,
-            _ => value
-        };
-
         public void Size(PageSize pageSize) => _setup.Size = pageSize;
 
-        public void Margin(float value, Unit unit = Unit.Point)
-        {
-            var v = Points(value, unit);
-            _setup.MarginLeft = _setup.MarginRight = _setup.MarginTop = _setup.MarginBottom = v;
-        }
+        /// <summary>Margin in points on all sides.</summary>
+        public void Margin(float value) => _setup.MarginLeft = _setup.MarginRight = _setup.MarginTop = _setup.MarginBottom = value;
 
-        public void MarginHorizontal(float value, Unit unit = Unit.Point) => _setup.MarginLeft = _setup.MarginRight = Points(value, unit);
-        public void MarginVertical(float value, Unit unit = Unit.Point) => _setup.MarginTop = _setup.MarginBottom = Points(value, unit);
         public void ContentFromRightToLeft() => _setup.RightToLeft = true;
-        public void ContentFromLeftToRight() => _setup.RightToLeft = false;
-        public void PageColor(string color) => _setup.Color = color;
-        public void DefaultTextStyle(TextStyle style) => _setup.DefaultStyle = style;
         public void DefaultTextStyle(Func<TextStyle, TextStyle> handler) => _setup.DefaultStyle = handler(TextStyle.Default);
         public IContainer Header() => _setup.Header;
         public IContainer Content() => _setup.Content;
@@ -97,31 +76,10 @@ namespace QuestPDF.Fluent
             return c;
         }
 
-        public static IContainer PaddingVertical(this IContainer container, float value)
-        {
-            var c = Wrap(container);
-            c.PadTop = c.PadBottom = value;
-            return c;
-        }
-
-        public static IContainer PaddingHorizontal(this IContainer container, float value)
-        {
-            var c = Wrap(container);
-            c.PadLeft = c.PadRight = value;
-            return c;
-        }
-
         public static IContainer PaddingBottom(this IContainer container, float value)
         {
             var c = Wrap(container);
             c.PadBottom = value;
-            return c;
-        }
-
-        public static IContainer PaddingTop(this IContainer container, float value)
-        {
-            var c = Wrap(container);
-            c.PadTop = value;
             return c;
         }
 
@@ -139,30 +97,12 @@ namespace QuestPDF.Fluent
             return c;
         }
 
-        public static IContainer BorderColor(this IContainer container, string color) => container;
-
         public static IContainer AlignCenter(this IContainer container)
         {
             var c = Wrap(container);
             c.Alignment = XStringAlignment.Center;
             return c;
         }
-
-        public static IContainer AlignRight(this IContainer container)
-        {
-            var c = Wrap(container);
-            c.Alignment = XStringAlignment.Far;
-            return c;
-        }
-
-        public static IContainer AlignLeft(this IContainer container)
-        {
-            var c = Wrap(container);
-            c.Alignment = XStringAlignment.Near;
-            return c;
-        }
-
-        public static IContainer AlignMiddle(this IContainer container) => container;
 
         public static TextSpanDescriptor Text(this IContainer container, object? text)
         {
@@ -194,12 +134,6 @@ namespace QuestPDF.Fluent
             container.Child = column;
         }
 
-        public static void Row(this IContainer container, Action<RowDescriptor> handler)
-        {
-            var row = new Row();
-            handler(new RowDescriptor(row));
-            container.Child = row;
-        }
     }
 
     public class TextSpanDescriptor
@@ -209,11 +143,7 @@ namespace QuestPDF.Fluent
         internal TextSpanDescriptor(TextSpan span) => _span = span;
 
         public TextSpanDescriptor FontSize(float size) { _span.Style = _span.Style.FontSize(size); return this; }
-        public TextSpanDescriptor FontFamily(string family) { _span.Style = _span.Style.FontFamily(family); return this; }
         public TextSpanDescriptor Bold() { _span.Style = _span.Style.Bold(); return this; }
-        public TextSpanDescriptor SemiBold() => Bold();
-        public TextSpanDescriptor FontColor(string color) { _span.Style = _span.Style.FontColor(color); return this; }
-        public TextSpanDescriptor Style(TextStyle style) { _span.Style = style.Over(_span.Style); return this; }
     }
 
     public class TextDescriptor
@@ -242,9 +172,6 @@ namespace QuestPDF.Fluent
             _block.Spans.Add(span);
             return new TextSpanDescriptor(span);
         }
-
-        public void AlignCenter() { }
-        public void AlignRight() { }
     }
 
     public class TableDescriptor
@@ -286,7 +213,6 @@ namespace QuestPDF.Fluent
         internal TableColumnsDefinitionDescriptor(Table table) => _table = table;
 
         public void RelativeColumn(float size = 1) => _table.ColumnDefs.Add((size, 0));
-        public void ConstantColumn(float size) => _table.ColumnDefs.Add((0, size));
     }
 
     public class ColumnDescriptor
@@ -305,26 +231,4 @@ namespace QuestPDF.Fluent
         }
     }
 
-    public class RowDescriptor
-    {
-        private readonly Row _row;
-
-        internal RowDescriptor(Row row) => _row = row;
-
-        public void Spacing(float value) => _row.SpacingValue = value;
-
-        public IContainer RelativeItem(float size = 1)
-        {
-            var item = new Container();
-            _row.Items.Add((item, size, 0));
-            return item;
-        }
-
-        public IContainer ConstantItem(float size)
-        {
-            var item = new Container();
-            _row.Items.Add((item, 0, size));
-            return item;
-        }
-    }
 }

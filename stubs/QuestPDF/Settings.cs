@@ -16,16 +16,7 @@ namespace QuestPDF.Infrastructure
     public enum LicenseType
     {
         Community,
-        Professional,
-        Enterprise
-    }
-
-    public enum Unit
-    {
-        Point,
-        Millimetre,
-        Centimetre,
-        Inch
+        Professional
     }
 
     /// <summary>Page size in points (1/72 inch).</summary>
@@ -70,10 +61,8 @@ namespace QuestPDF.Infrastructure
             Color = Color ?? parent.Color
         };
 
-        public TextStyle FontFamily(string family) => With(family: family);
         public TextStyle FontSize(float size) => With(size: size);
-        public TextStyle Bold() => With(bold: true);
-        public TextStyle FontColor(string color) => With(color: color);
+        internal TextStyle Bold() => With(bold: true);
     }
 
 }
