@@ -2,12 +2,8 @@ using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Text.Json;
 using ClosedXML.Excel;
-using Belvivex.App.Docs.ExcelDocs.Core;
-using Belvivex.App.Docs.ExcelDocs.DataTemplates;
 using Belvivex.App.Forms.Common;
 using Belvivex.Core.Data.Models;
-using Belvivex.Modules.Core;
-using Belvivex.Modules.Core.ExtensionMethod;
 using Microsoft.EntityFrameworkCore;
 using QRCoder;
 
