@@ -12,8 +12,6 @@ namespace FastReport.Data
         public bool Enabled { get; set; }
 
         public DataTable Table { get; internal set; } = new DataTable();
-
-        public int RowCount => Table.Rows.Count;
     }
 
     public class TableDataSource : DataSourceBase

@@ -96,7 +96,7 @@ namespace FastReport
 
         public bool IsPrepared { get; private set; }
 
-        public IEnumerable<DataSourceBase> DataSources => _dataSources.Values;
+        internal IEnumerable<DataSourceBase> DataSources => _dataSources.Values;
 
         // ---------------- template ----------------
 
@@ -137,12 +137,6 @@ namespace FastReport
                 Pages.Add(page);
             }
             IsPrepared = false;
-        }
-
-        public void Load(string fileName)
-        {
-            using var stream = File.OpenRead(fileName);
-            Load(stream);
         }
 
         public void Save(Stream stream)
@@ -198,7 +192,7 @@ namespace FastReport
 
         public void RegisterData(DataSet data) => RegisterData(data, data.DataSetName);
 
-        public void RegisterData(DataTable table, string name)
+        private void RegisterData(DataTable table, string name)
         {
             _dataSources[name] = new TableDataSource { Name = name, Table = table, Enabled = false };
             IsPrepared = false;
@@ -212,9 +206,6 @@ namespace FastReport
             _parameters[complexName] = value;
             IsPrepared = false;
         }
-
-        public object? GetParameterValue(string complexName) =>
-            _parameters.TryGetValue(complexName, out var value) ? value : null;
 
         // ---------------- preparing ----------------
 
@@ -257,7 +248,7 @@ namespace FastReport
         }
 
         /// <summary>Replaces [Table.Column] with the value of the current (or first) row and [Name] with a parameter.</summary>
-        public string Evaluate(string text, string? currentSource, DataRow? currentRow)
+        private string Evaluate(string text, string? currentSource, DataRow? currentRow)
         {
             return Expression.Replace(text ?? string.Empty, m =>
             {
