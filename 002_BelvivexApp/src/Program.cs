@@ -55,6 +55,9 @@ namespace Belvivex.App
             private set => _serviceProvider = value;
         }
 
+        /// <summary>Font family name of the session's current font (forms build their fonts with it).</summary>
+        public static string CurrentFontName => Session.CurrentFont.FontFamily.Name;
+
         [STAThread]
         static void Main()
         {

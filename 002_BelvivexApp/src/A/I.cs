@@ -1,5 +1,4 @@
 using Belvivex.App.Dtos;
-using Belvivex.App.Extensions;
 using Belvivex.App.Proxies;
 using Belvivex.App.Services.ops;
 using Belvivex.App.Utilities.Helpers;

@@ -166,10 +166,10 @@ namespace Belvivex.App.Forms.Common
             switch (n)
             {
                 case var k when k == jfo.Im():
-                    TabManager.OpenTab(jfo.IN(), () => new sp.SaleInvoiceSettlements.FrmOverdueInvoices(_dbContextFactory, _reportService, isReceivable: true));
+                    TabManager.OpenTab(jfo.IN(), () => new sp.SaleInvoiceSettlements.FrmOverdueInvoices(_dbContextFactory, _reportService, isOverDue: true));
                     return;
                 case var k when k == jfo.IO():
-                    TabManager.OpenTab(jfo.Io(), () => new sp.SaleInvoiceSettlements.FrmOverdueInvoices(_dbContextFactory, _reportService, isReceivable: false));
+                    TabManager.OpenTab(jfo.Io(), () => new sp.SaleInvoiceSettlements.FrmOverdueInvoices(_dbContextFactory, _reportService, isOverDue: false));
                     return;
                 case var k when k == jfo.IP():
                     TabManager.OpenTab(jfo.ni(), () => new Reports.Prs.FrmDebtorCustomersList(_dbContextFactory));

@@ -34,8 +34,8 @@ public static class DashboardCardKeys
     public const string ReturnedCheckRecs = "ReturnedCheckRecs";
     public const string LowStock = "LowStock";
 
-    /// <summary>(key, title, subtitle) for each card.</summary>
-    public static readonly (string Key, string Title, string Subtitle)[] All = new[]
+    /// <summary>(key, title, permission) for each card.</summary>
+    public static readonly (string Key, string Title, string Permission)[] All = new[]
     {
             (jfo.Im(), jfo.IN(), jfo.In()),
             (jfo.IO(), jfo.Io(), jfo.In()),
