@@ -295,22 +295,25 @@ namespace Belvivex.App.Forms.Reports.Acc
                 if (fromDate > toDate)
                 {
                     CustomMessageBox.Show(AppLanguage.InvalidDateRange, AppLanguage.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    await ToggleCancelButton(false);
                     return;
                 }
 
                 using var context = await _dbContextFactory.CreateDbContextAsync();
 
-                // Reads only voucher items that fall inside the range, both ends inclusive, and
-                // carry a detail account.
-                var voucherItemQuery = context.VAccVoucherItems
-                    .Where(x => x.AccVoucherDate >= fromDate && x.AccVoucherDate <= toDate
+                // The code read the voucher items from a database view (VAccVoucherItems), the opening balances from a
+                // FloatAccountOpeningBalances table and the listed account types from PrintHeaderSetting; none of the
+                // three exists in the data model (003). The same numbers are computed here from the saved documents:
+                // items are AccDocDetails rows of documents dated inside the range (both ends inclusive) that carry a
+                // float account, and the opening balance of an account is its debit minus credit on documents dated
+                // before the range start. The "All" choice lists every float account type.
+                var voucherItemQuery = context.AccDocDetails
+                    .Where(x => x.AccDoc.DocDate >= fromDate && x.AccDoc.DocDate <= toDate
                                 && x.FloatAccountId != null);
 
                 // Apply filters
                 if (selectedFloatAccountTypeId.HasValue)
                 {
-                    voucherItemQuery = voucherItemQuery.Where(x => x.FloatAccountTypeId == selectedFloatAccountTypeId.Value);
+                    voucherItemQuery = voucherItemQuery.Where(x => x.FloatAccount.FloatAccountTypeId == selectedFloatAccountTypeId.Value);
                 }
 
                 // Only the three needed columns are fetched; grouping and summing happen in
@@ -319,14 +322,14 @@ namespace Belvivex.App.Forms.Reports.Acc
                     .Select(g => new
                     {
                         g.FloatAccountId,
-                        g.DebitAmount,
-                        g.CreditAmount
+                        DebitAmount = (decimal?)g.Debit,
+                        CreditAmount = (decimal?)g.Credit
                     })
                     .ToListAsync();
 
                 // Key!.Value cannot throw, because rows with a null FloatAccountId were excluded
-                // in the query. Null amounts count as 0. Items (debit 1,000), (credit 300) and
-                // (debit null, credit 200) give TotalDebit 1,000 and TotalCredit 500.
+                // in the query. Items (debit 1,000), (credit 300) and (credit 200) give
+                // TotalDebit 1,000 and TotalCredit 500.
                 var turnoverData = voucherItems
                     .GroupBy(x => x.FloatAccountId)
                     .Select(g => new
@@ -341,39 +344,21 @@ namespace Belvivex.App.Forms.Reports.Acc
                 // that has an opening balance but no movement in the range never appears.
                 var uniqueAccounts = new HashSet<long>(turnoverData.Keys);
 
-                // Sums opening rows per account when they have no date or are dated on or before
-                // the range start. A row dated on fromDate counts as opening even though vouchers
-                // on that day also count as turnover. This query has no type filter; lookups below
-                // only use ids that are already listed.
-                var openingBalances = await context.FloatAccountOpeningBalances
-                    .Where(x => x.FloatAccountId != null
-                                && (x.Date == null || x.Date <= fromDate))
-                    .GroupBy(x => x.FloatAccountId!.Value)
-                    .Select(g => new
-                    {
-                        FloatAccountId = g.Key,
-                        OpeningBalance = g.Sum(x => x.Balance ?? 0)
-                    })
-                    .ToDictionaryAsync(x => x.FloatAccountId, x => x.OpeningBalance);
+                // Opening balance: debit minus credit on documents dated before the range start.
+                var openingRows = await context.AccDocDetails
+                    .Where(x => x.FloatAccountId != null && x.AccDoc.DocDate < fromDate)
+                    .Select(x => new { FloatAccountId = x.FloatAccountId!.Value, x.Debit, x.Credit })
+                    .ToListAsync();
+                var openingBalances = openingRows
+                    .GroupBy(x => x.FloatAccountId)
+                    .ToDictionary(g => g.Key, g => g.Sum(x => x.Debit - x.Credit));
 
                 // Apply account type filter (specific type or all)
-                IQueryable<VAccFloatAccount> accountsQuery = context.VAccFloatAccounts;
+                IQueryable<FloatAccounts> accountsQuery = context.FloatAccounts;
 
                 if (selectedFloatAccountTypeId.HasValue)
                 {
-                    accountsQuery = accountsQuery.Where(x => x.TypeId == selectedFloatAccountTypeId.Value);
-                }
-                else
-                {
-                    // If AllAccountTypes is not set, filter by PrintHeaderSettings
-                    var accountTypeIds = PrintHeaderSetting.GetQueryable(context)
-                        .Where(x => x.IsAllFloatAccounts == true && x.ReportIdentifier != null)
-                        .Select(s => s.ReportIdentifier!.Value)
-                        .ToList();
-
-                    // ReportIdentifier values are matched against TypeId. If no setting row
-                    // qualifies, the list is empty and the "All" choice shows no rows.
-                    accountsQuery = accountsQuery.Where(x => accountTypeIds.Contains(x.TypeId));
+                    accountsQuery = accountsQuery.Where(x => x.FloatAccountTypeId == selectedFloatAccountTypeId.Value);
                 }
 
                 // Sorting by Code here fixes the row order; the in-memory Where and Select below
@@ -385,9 +370,9 @@ namespace Belvivex.App.Forms.Reports.Acc
                         x.Id,
                         x.Code,
                         x.Name,
-                        x.AccountTypeName,
-                        x.PersonName,
-                        x.TypeId
+                        AccountTypeName = x.FloatAccountType.Name,
+                        PersonName = x.Person != null ? x.Person.Name : null,
+                        TypeId = x.FloatAccountTypeId
                     })
                     .ToListAsync();
 
