@@ -2,13 +2,14 @@ namespace Belvivex.App.Common.Enums;
 
 /// <summary>
 /// Outcome of a send to the tax system, stored in TaxInvoices.SendStatusId and
-/// TaxInvoiceSendLogs.SendStatusId (same numbers as TaxEnums.SendStatus).
+/// TaxInvoiceSendLogs.SendStatusId (numbers of TaxEnums.SendStatus: a failure or error may be sent
+/// again (4), a warning counts as registered (3)).
 /// </summary>
 public enum TaxSendStatus
 {
-    Sent = 3,
-    Success = 4,
-    Error = 5,
-    Failed = 6,
-    Warning = 10
+    Sent = 2,
+    Success = 3,
+    Error = 4,
+    Failed = 4,
+    Warning = 3
 }

@@ -3,8 +3,8 @@ using Belvivex.Core.Constants;
 namespace Belvivex.App.Modules.TaxModule.Enums;
 
 /// <summary>
-/// Codes of the tax module. SendStatus is stored (0 = unset, 1 = taken over from a sale invoice,
-/// 2 = new version not yet sent) in TaxInvoices.SendStatusId (the same numbers as
+/// Codes of the tax module. SendStatus is stored (0 = unset; 1 and 4 may be sent, 2 waits for the
+/// result, 3 is registered, 5 is not to be sent, 6 is a new version not yet sent) in TaxInvoices.SendStatusId (the same numbers as
 /// Belvivex.App.Common.Enums.TaxSendStatus); the others are the tax system's field codes
 /// (inty, ins/irtaxid kind, setm, tob) and the approval statuses the tax system reports.
 /// </summary>
@@ -13,14 +13,14 @@ public static class TaxEnums
     public enum SendStatus
     {
         [Name("ارسال نشده")] NotSent = 1,
-        [Name("جدید")] New = 2,
-        [Name("ارسال شده - در انتظار استعلام")] SentWaitingForInquiry = 3,
-        [Name("ثبت موفق")] InquiryResultSuccess = 4,
-        [Name("ثبت ناموفق")] InquiryResultFailed = 5,
-        [Name("ارسال ناموفق")] Failed = 6,
-        [Name("پاسخ ناموفق")] FailedResponse = 7,
-        [Name("یافت نشد")] NotFound = 8,
-        [Name("عدم ارسال")] DoNotSend = 9
+        [Name("ارسال شده - در انتظار نتیجه")] SentWaitingForInquiry = 2,
+        [Name("ثبت موفق")] InquiryResultSuccess = 3,
+        [Name("ثبت ناموفق")] InquiryResultFailed = 4,
+        [Name("عدم ارسال")] DoNotSend = 5,
+        [Name("جدید")] New = 6,
+        [Name("ارسال ناموفق")] Failed = 7,
+        [Name("پاسخ ناموفق")] FailedResponse = 8,
+        [Name("یافت نشد")] NotFound = 9
     }
 
     /// <summary>Status names exactly as the tax system reports them (parsed with Enum.TryParse).</summary>

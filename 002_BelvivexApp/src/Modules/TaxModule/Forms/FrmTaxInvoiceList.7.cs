@@ -55,7 +55,7 @@ public partial class FrmTaxInvoiceList : BaseForm
         }
         
         // Null means no report could be found or read for this form name and invoice id.
-        var reportResult = await reportService.GetReportDataAsync(Name, selectedId: selected.Id);
+        var reportResult = await reportService.GetReportDataAsync(Name, recordId: selected.Id);
         if (reportResult is null)
         {
             CustomMessageBox.Show("گزارش یافت یا خوانده نشد.", "خطا", MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -84,7 +84,7 @@ public partial class FrmTaxInvoiceList : BaseForm
         }
         
         await ReportPrinter.ShowAsync(
-            () => reportService.PrintReport(Name, selected.Id),
+            () => reportService.GetReportAsync(Name, selected.Id),
             "در حال بارگذاری گزارش...");
     }
     
@@ -339,7 +339,7 @@ public partial class FrmTaxInvoiceList : BaseForm
                 return;
             }
             
-            var report = await AppEnvironment.ActiveServiceProvider!.GetRequiredService<IReportService>().PrintReport(Name, selected.Id);
+            var report = await AppEnvironment.ActiveServiceProvider!.GetRequiredService<IReportService>().GetReportAsync(Name, selected.Id);
             if (report == null)
             {
                 DialogHelper.ShowWarning("گزارش یافت یا خوانده نشد.", @"اخطار");

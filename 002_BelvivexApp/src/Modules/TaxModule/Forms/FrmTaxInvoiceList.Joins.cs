@@ -3,6 +3,7 @@ using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Modules.TaxModule.Configs;
 using Belvivex.App.Modules.TaxModule.Services;
+using Belvivex.App.Modules.TaxModule.Utilities;
 using Belvivex.App.Modules.TaxModule.ViewModels;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
@@ -31,6 +32,10 @@ namespace Belvivex.App.Modules.TaxModule.Forms
         private ITaxService _taxApiService => _taxService;
         private ITaxService TaxApiService => _taxService;
         private ITaxInvoiceService TaxInvoiceService => _taxInvoiceService;
+        private ITaxInvoiceService _tiService => _taxInvoiceService;
+        private ITaxService _taxSendService => _taxService;
+        private SortableBindingList<TaxInvoiceListViewModel> _viewModels => _invoices;
+        private ToolStripLabel lblRecordCount => lblStatus;
 
         #region Designer short names
 
@@ -45,6 +50,16 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             LoadFilterOptions();
             ApplyPermissions();
             btnToggleMaster.Text = UiStrings.ShowMasterText();
+            toolbar.SearchClicked += (s, e) => OnSearchEnter();
+            toolbar.FromDateClicked += (s, e) => PickFromDate();
+            toolbar.ToDateClicked += (s, e) => PickToDate();
+            toolbar.CmbSelectTypeIndexChanged += (s, e) => OnSendStatusFilterChanged();
+            toolbar.CmbSelectType2IndexChanged += (s, e) => OnApprovalStatusFilterChanged();
+            toolbar.ShowItemChanged += (s, e) => OnRevokedFilterChanged();
+            toolbar.ShowItem2Changed += (s, e) => OnLatestVersionFilterChanged();
+            toolbar.RefreshClicked += (s, e) => EventHandlerExtensions.RunSafe(U, UiStrings.RefreshContext());
+            toolbar.QuickPrintClicked += (s, e) => EventHandlerExtensions.RunSafe(BtnPrintDirect_ClickAsync, UiStrings.RefreshContext());
+            toolbar.PrintInTemplateClicked += (s, e) => EventHandlerExtensions.RunSafe(BtnPreview_ClickAsync, UiStrings.RefreshContext());
             return Task.CompletedTask;
         }
 
@@ -115,10 +130,10 @@ namespace Belvivex.App.Modules.TaxModule.Forms
         private void B(object? sender, EventArgs args) => OnToggleMasterClick(sender, args);
         private void b(object? sender, EventArgs args) => OnNewInvoiceClick(sender, args);
         private void C(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(EditDraftAsync, UiStrings.RefreshContext());
-        private void c(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(SendToTaxAsync, UiStrings.RefreshContext());
+        private void c(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(BtnSend_ClickAsync, UiStrings.RefreshContext());
         private void D(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(RefreshTaxStatusAsync, UiStrings.RefreshContext());
         private void d(object? sender, EventArgs args) => OnServicesInfoClick(sender, args);
-        private void E(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(ReturnAsync, UiStrings.RefreshContext());
+        private void E(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(BtnReturn_ClickAsync, UiStrings.RefreshContext());
         private void F(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(DeleteSelectedInvoicesAsync, UiStrings.RefreshContext());
         private void e(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(EconomicCodeInquiryAsync, UiStrings.RefreshContext());
         private void f(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(CorrectAsync, UiStrings.RefreshContext());
@@ -134,7 +149,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
         private void g() => Close();
         private void H() => ClearSearch();
         private void h() => OnSearchEnter();
-        private Task o() => SendToTaxAsync();
+        private Task o() => BtnSend_ClickAsync();
         private Task p() => RefreshTaxStatusAsync();
         private Task D() => InquirySelectedInvoicesAsync();
 
@@ -150,6 +165,13 @@ namespace Belvivex.App.Modules.TaxModule.Forms
                 .Where(r => r != null)
                 .Select(r => r!)
                 .ToList();
+
+        private TaxInvoiceListViewModel? GetSelectedItem() => GetSelectedInvoiceRow();
+        private TaxInvoiceFilterDto GetCurrentFilter() => BuildFilter();
+        private static string GetApprovalStatusLabel(string status) => ApprovalStatusHelper.ToPersian(status);
+        private CancellationToken CreateAndLinkCancellationToken(string text, bool resetInProgress) => ShowBusy(text, true);
+        private void ResetBtnState() => HideBusy();
+        private Task RefreshListAsync(bool keepSelection) => U();
 
         private List<long> GetSelectedInvoiceIds() => GetSelectedInvoiceRows().Select(r => r.Id).ToList();
 
@@ -170,29 +192,6 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             await U();
         }
 
-        /// <summary>Sends the selected invoices (packet built, signed and sent by ITaxService).</summary>
-        private async Task SendToTaxAsync()
-        {
-            if (!HasPermission(UiStrings.PermissionSendToTax(), btnSendToTax.Text))
-                return;
-            if (!IsTaxModuleReady())
-                return;
-            var ids = GetSelectedInvoiceIds();
-            if (ids.Count == 0)
-                return;
-            var messages = new List<string>();
-            foreach (var id in ids)
-            {
-                var invoice = await _taxInvoiceService.GetInvoiceByIdAsync(id);
-                if (invoice == null)
-                    continue;
-                var result = await _taxService.SendInvoiceAsync(invoice);
-                messages.Add($"{invoice.InvoiceNumber}: {result.Message}");
-            }
-            CustomMessageBox.Show(string.Join(Environment.NewLine, messages), btnSendToTax.Text);
-            await U();
-        }
-
         /// <summary>Asks the tax system for the status of sent invoices (by reference number).</summary>
         private Task RefreshTaxStatusAsync() => InquirySelectedInvoicesAsync();
 
@@ -208,23 +207,6 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             if (invoice == null)
                 return;
             var form = Program.ServiceProvider.GetRequiredService<FrmTaxInvoiceCorrection>();
-            form.SetInvoice(invoice);
-            await form.ShowDialogAsync(this);
-            await U();
-        }
-
-        /// <summary>Return from sale of the selected invoice (a new version with ins 4).</summary>
-        private async Task ReturnAsync()
-        {
-            if (!HasPermission(UiStrings.PermissionApprove(), btnApproveDirectCopy.Text))
-                return;
-            var selected = GetSelectedInvoiceRow();
-            if (selected == null)
-                return;
-            var invoice = await _taxInvoiceService.GetInvoiceByIdAsync(selected.Id);
-            if (invoice == null)
-                return;
-            var form = Program.ServiceProvider.GetRequiredService<FrmTaxInvoiceReturn>();
             form.SetInvoice(invoice);
             await form.ShowDialogAsync(this);
             await U();
