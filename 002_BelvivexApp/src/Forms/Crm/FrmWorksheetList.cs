@@ -8,9 +8,8 @@ using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.DataGridViewExport;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
-using Belvivex.App.Utilities.Printing.Reports;
 using Belvivex.Core.Constants;
-using Belvivex.Core.Constants.Routing;
+using Belvivex.Core.Helpers;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using QuestPDF.Infrastructure;
@@ -429,7 +428,7 @@ namespace Belvivex.App.Forms.Crm
             {
                 // The row is captured at click time, so the tab keeps this person even if the grid
                 // selection changes before the form is created.
-                return new FrmPersonProfileReport(_dbContextFactory, row.PersonId);
+                return new FrmPersonProfileReport(_dbContextFactory, row.FloatAccountId);
             }, true);
         }
         private void TlBMain_PersonWorkSheetClicked(object? sender, EventArgs e)

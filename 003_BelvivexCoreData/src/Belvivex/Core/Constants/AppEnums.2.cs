@@ -601,6 +601,7 @@ public static class AppEnums
         [Code("Note")] [Name("یادداشت")] [Description("یادداشت عمومی")] Note = 4,
         [Code("Sms")] [Name("پیامک")] [Description("ارسال پیامک")] Sms = 5,
         [Code("Visit")] [Name("بازدید حضوری")] [Description("بازدید حضوری از مشتری")] Visit = 6,
+        [Code("Email")] [Name("ایمیل")] [Description("ارسال ایمیل")] Email = 7,
         [Code("InvoiceIssued")] [Name("صدور فاکتور")] [Description("فاکتور صادر شده")] InvoiceIssued = 10,
         [Code("InvoiceReturned")] [Name("برگشت فاکتور")] [Description("برگشت از فاکتور")] InvoiceReturned = 11,
         [Code("PaymentReceived")] [Name("دریافت وجه")] [Description("دریافت وجه (نقد/بانک)")] PaymentReceived = 20,
