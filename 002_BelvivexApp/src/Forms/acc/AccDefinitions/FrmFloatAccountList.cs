@@ -27,7 +27,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
     /// current top-level type filter and the live search text. Toolbar buttons add, view, edit and
     /// delete rows and export the grid.
     /// </summary>
-    public class FrmFloatAccountList : BaseForm
+    public partial class FrmFloatAccountList : BaseForm
     {
         private long _selectedFloatAccountTypeId = 0;
 
