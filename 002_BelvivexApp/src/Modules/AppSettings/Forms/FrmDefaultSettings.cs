@@ -166,11 +166,9 @@ namespace Belvivex.App.Modules.AppSettings.Forms
              AppConstants.GlobalTitle);
 
         }
-        /// <summary>Shows an error message box over this form or centred on the screen.</summary>
+        /// <summary>Shows an error message box (the program's message box always opens centred).</summary>
         private void ShowMessageBox(string message, string title, AppEnums.MessagePosition position)
         {
-            if (position == AppEnums.MessagePosition.CenterParent && !IsDisposed)
-                this.Activate();
             CustomMessageBox.Show(message, title, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
