@@ -32,7 +32,7 @@ namespace Belvivex.App.Forms.Prd
             _productListFactory = dbContextFactory;
             _productListCustomFields = customFieldsService;
             InitializeProductListLayout();
-            this.RunWithHiddenLoading(LoadProductsAsync);
+            this.RunWithHiddenLoading(LoadProductRowsAsync);
         }
 
         /// <summary>One row of the product list.</summary>
@@ -51,7 +51,7 @@ namespace Belvivex.App.Forms.Prd
         /// <summary>The rows shown now (after the search).</summary>
         internal IReadOnlyList<ProductRow> Rows => _productRows;
 
-        private async Task LoadProductsAsync()
+        private async Task LoadProductRowsAsync()
         {
             try
             {
@@ -91,7 +91,7 @@ namespace Belvivex.App.Forms.Prd
 
         private long CurrentProductId() => _productGrid.CurrentRow?.DataBoundItem is ProductRow row ? row.Id : 0;
 
-        private async Task OpenProductAsync(bool isNew, bool isReadOnly)
+        private async Task OpenProductFormAsync(bool isNew, bool isReadOnly)
         {
             Products product;
             if (isNew)
@@ -113,7 +113,7 @@ namespace Belvivex.App.Forms.Prd
 
             using var form = FormFactory.CreateProductForm(product, isNew, isReadOnly);
             if (await FormDialogHelper.ShowDialogAsync(form, this) == DialogResult.OK && !IsDisposed)
-                await LoadProductsAsync();
+                await LoadProductRowsAsync();
         }
 
         private async Task DeleteProductAsync()
@@ -132,7 +132,7 @@ namespace Belvivex.App.Forms.Prd
                 db.ProductImages.RemoveRange(db.ProductImages.Where(c => c.ProductId == row.Id));
                 db.Products.Remove(product);
                 await db.SaveChangesAsync();
-                await LoadProductsAsync();
+                await LoadProductRowsAsync();
             }
             catch (DbUpdateException ex)
             {
@@ -158,12 +158,12 @@ namespace Belvivex.App.Forms.Prd
             _productToolbar.Name = "bottomToolbar";
             _productToolbar.Dock = DockStyle.Top;
             _productToolbar.RightToLeft = RightToLeft.Yes;
-            _productToolbar.AddClicked += (s, e) => EventHandlerExtensions.RunSafe(() => OpenProductAsync(true, false));
-            _productToolbar.EditClicked += (s, e) => EventHandlerExtensions.RunSafe(() => OpenProductAsync(false, false));
-            _productToolbar.ViewClicked += (s, e) => EventHandlerExtensions.RunSafe(() => OpenProductAsync(false, true));
+            _productToolbar.AddClicked += (s, e) => EventHandlerExtensions.RunSafe(() => OpenProductFormAsync(true, false));
+            _productToolbar.EditClicked += (s, e) => EventHandlerExtensions.RunSafe(() => OpenProductFormAsync(false, false));
+            _productToolbar.ViewClicked += (s, e) => EventHandlerExtensions.RunSafe(() => OpenProductFormAsync(false, true));
             _productToolbar.DeleteClicked += (s, e) => EventHandlerExtensions.RunSafe(DeleteProductAsync);
-            _productToolbar.RefreshClicked += (s, e) => EventHandlerExtensions.RunSafe(LoadProductsAsync);
-            _productToolbar.LiveSearchChanged += (s, e) => EventHandlerExtensions.RunSafe(LoadProductsAsync);
+            _productToolbar.RefreshClicked += (s, e) => EventHandlerExtensions.RunSafe(LoadProductRowsAsync);
+            _productToolbar.LiveSearchChanged += (s, e) => EventHandlerExtensions.RunSafe(LoadProductRowsAsync);
             _productToolbar.ProfileViewClicked += (s, e) => OpenProfile();
             _productToolbar.ExitClicked += (s, e) => Close();
 
@@ -185,7 +185,7 @@ namespace Belvivex.App.Forms.Prd
             })
                 _productGrid.Columns.Add(new DataGridViewTextBoxColumn { Name = name, HeaderText = header, DataPropertyName = name, Width = width });
             _productGrid.Columns.Add(new DataGridViewCheckBoxColumn { Name = nameof(ProductRow.IsActive), HeaderText = "فعال", DataPropertyName = nameof(ProductRow.IsActive), Width = 50 });
-            _productGrid.CellDoubleClick += (s, e) => { if (e.RowIndex >= 0) EventHandlerExtensions.RunSafe(() => OpenProductAsync(false, false)); };
+            _productGrid.CellDoubleClick += (s, e) => { if (e.RowIndex >= 0) EventHandlerExtensions.RunSafe(() => OpenProductFormAsync(false, false)); };
 
             Controls.Add(_productGrid);
             Controls.Add(_productToolbar);

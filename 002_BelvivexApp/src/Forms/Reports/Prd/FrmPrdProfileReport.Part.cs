@@ -73,22 +73,22 @@ namespace Belvivex.App.Forms.Reports.Prd
 
                 if (IsDisposed) return;
                 _lblProduct.Text = $"{product.Code} - {product.Name}";
-                AddRow("کد کالا", product.Code);
-                AddRow("نام کالا", product.Name);
-                AddRow("نام لاتین", product.NameEnglish);
-                AddRow("بارکد", product.Barcode);
-                AddRow("گروه کالا", product.ProductCategory?.Name);
-                AddRow("واحد اصلی", product.Unit?.Name);
-                AddRow("واحد پیش‌فرض", product.DefaultUnit?.Name);
+                AddProfileFact("کد کالا", product.Code);
+                AddProfileFact("نام کالا", product.Name);
+                AddProfileFact("نام لاتین", product.NameEnglish);
+                AddProfileFact("بارکد", product.Barcode);
+                AddProfileFact("گروه کالا", product.ProductCategory?.Name);
+                AddProfileFact("واحد اصلی", product.Unit?.Name);
+                AddProfileFact("واحد پیش‌فرض", product.DefaultUnit?.Name);
                 foreach (var c in conversions)
-                    AddRow("ضریب تبدیل " + c.Unit, c.ConversionRate.ToString("0.######") + " " + product.Unit?.Name);
+                    AddProfileFact("ضریب تبدیل " + c.Unit, c.ConversionRate.ToString("0.######") + " " + product.Unit?.Name);
                 foreach (var p in prices.GroupBy(p => new { p.Unit, p.PriceType }).Select(g => g.OrderByDescending(x => x.StartDate).First()))
-                    AddRow($"قیمت {p.PriceType} ({p.Unit})", p.Price.ToString("N0"));
-                AddRow("گروه مالیاتی", product.TaxGroup?.Name);
-                AddRow("نقطه سفارش", product.OrderPoint?.ToString("0.##"));
-                AddRow("وضعیت", product.IsActive ? "فعال" : "غیرفعال");
+                    AddProfileFact($"قیمت {p.PriceType} ({p.Unit})", p.Price.ToString("N0"));
+                AddProfileFact("گروه مالیاتی", product.TaxGroup?.Name);
+                AddProfileFact("نقطه سفارش", product.OrderPoint?.ToString("0.##"));
+                AddProfileFact("وضعیت", product.IsActive ? "فعال" : "غیرفعال");
                 foreach (var t in totals.OrderBy(t => t.TypeId))
-                    AddRow("فاکتورهای " + InvoiceTypeName(t.TypeId), $"مقدار {t.Quantity:0.##} {product.Unit?.Name}، مبلغ {t.Amount:N0}");
+                    AddProfileFact("فاکتورهای " + InvoiceTypeName(t.TypeId), $"مقدار {t.Quantity:0.##} {product.Unit?.Name}، مبلغ {t.Amount:N0}");
             }
             catch (Exception ex)
             {
@@ -107,7 +107,7 @@ namespace Belvivex.App.Forms.Reports.Prd
             _ => typeId.ToString()
         };
 
-        private void AddRow(string title, string value) => _profileRows.Rows.Add(title, string.IsNullOrWhiteSpace(value) ? "-" : value);
+        private void AddProfileFact(string title, string value) => _profileRows.Rows.Add(title, string.IsNullOrWhiteSpace(value) ? "-" : value);
 
         private async Task SelectProductAsync()
         {

@@ -27,14 +27,14 @@ namespace Belvivex.App.Forms.Reports.Prs
             _profileFactory = dbContextFactory;
             _profileAccountId = personFloatAccountId;
             InitializeProfileLayout();
-            this.RunWithHiddenLoading(LoadProfileAsync);
+            this.RunWithHiddenLoading(LoadAccountProfileAsync);
         }
 
         /// <summary>
         /// Fills the grid with one row per fact about the account. With no account (null or 0)
         /// the grid stays empty until one is picked.
         /// </summary>
-        private async Task LoadProfileAsync()
+        private async Task LoadAccountProfileAsync()
         {
             _profileRows.Rows.Clear();
             if (_profileAccountId is not > 0)
@@ -72,32 +72,32 @@ namespace Belvivex.App.Forms.Reports.Prs
                 if (IsDisposed) return;
                 var person = account.Person;
                 _lblAccount.Text = $"{account.Code} - {account.Name}";
-                AddRow("کد حساب", account.Code);
-                AddRow("نام حساب", account.Name);
-                AddRow("نوع حساب", account.FloatAccountType?.Name);
-                AddRow("وضعیت", account.IsActive ? "فعال" : "غیرفعال");
+                AddProfileFact("کد حساب", account.Code);
+                AddProfileFact("نام حساب", account.Name);
+                AddProfileFact("نوع حساب", account.FloatAccountType?.Name);
+                AddProfileFact("وضعیت", account.IsActive ? "فعال" : "غیرفعال");
                 if (person != null)
                 {
-                    AddRow("کد شخص", person.Code);
-                    AddRow("نام شخص", person.Name);
-                    AddRow("کد ملی", person.NationalCode);
-                    AddRow("کد اقتصادی", person.EconomicCode);
-                    AddRow("موبایل", PhoneNumberFormatter.Format(person.MobileNumber));
-                    AddRow("تلفن", PhoneNumberFormatter.Format(person.PhoneNumber));
-                    AddRow("ایمیل", person.Email);
-                    AddRow("استان", person.Province?.Name);
-                    AddRow("شهرستان", person.County?.Name);
-                    AddRow("شهر", person.City?.Name);
-                    AddRow("آدرس", person.Address);
-                    AddRow("کد پستی", person.PostalCode);
-                    AddRow("سقف اعتبار", person.CreditLimit?.ToString("N0"));
+                    AddProfileFact("کد شخص", person.Code);
+                    AddProfileFact("نام شخص", person.Name);
+                    AddProfileFact("کد ملی", person.NationalCode);
+                    AddProfileFact("کد اقتصادی", person.EconomicCode);
+                    AddProfileFact("موبایل", PhoneNumberFormatter.Format(person.MobileNumber));
+                    AddProfileFact("تلفن", PhoneNumberFormatter.Format(person.PhoneNumber));
+                    AddProfileFact("ایمیل", person.Email);
+                    AddProfileFact("استان", person.Province?.Name);
+                    AddProfileFact("شهرستان", person.County?.Name);
+                    AddProfileFact("شهر", person.City?.Name);
+                    AddProfileFact("آدرس", person.Address);
+                    AddProfileFact("کد پستی", person.PostalCode);
+                    AddProfileFact("سقف اعتبار", person.CreditLimit?.ToString("N0"));
                 }
-                AddRow("جمع بدهکار", debit.ToString("N0"));
-                AddRow("جمع بستانکار", credit.ToString("N0"));
-                AddRow("مانده", (debit - credit).ToString("N0") + (debit > credit ? " (بدهکار)" : debit < credit ? " (بستانکار)" : ""));
+                AddProfileFact("جمع بدهکار", debit.ToString("N0"));
+                AddProfileFact("جمع بستانکار", credit.ToString("N0"));
+                AddProfileFact("مانده", (debit - credit).ToString("N0") + (debit > credit ? " (بدهکار)" : debit < credit ? " (بستانکار)" : ""));
                 foreach (var group in invoices.OrderBy(g => g.TypeId))
-                    AddRow("فاکتورهای " + InvoiceTypeName(group.TypeId), $"{group.Count} فاکتور، جمع {group.Total:N0}");
-                AddRow("آخرین فاکتور", lastInvoiceDate.HasValue ? DateTimeHelper.ToPersianDate(lastInvoiceDate) : "-");
+                    AddProfileFact("فاکتورهای " + InvoiceTypeName(group.TypeId), $"{group.Count} فاکتور، جمع {group.Total:N0}");
+                AddProfileFact("آخرین فاکتور", lastInvoiceDate.HasValue ? DateTimeHelper.ToPersianDate(lastInvoiceDate) : "-");
             }
             catch (Exception ex)
             {
@@ -116,14 +116,14 @@ namespace Belvivex.App.Forms.Reports.Prs
             _ => typeId.ToString()
         };
 
-        private void AddRow(string title, string value) => _profileRows.Rows.Add(title, string.IsNullOrWhiteSpace(value) ? "-" : value);
+        private void AddProfileFact(string title, string value) => _profileRows.Rows.Add(title, string.IsNullOrWhiteSpace(value) ? "-" : value);
 
         private async Task SelectAccountAsync()
         {
             var selected = await new PersonService(_profileFactory).SelectPersonFloatAccountAsync();
             if (selected == null || IsDisposed) return;
             _profileAccountId = selected.Id;
-            await LoadProfileAsync();
+            await LoadAccountProfileAsync();
         }
 
         private void InitializeProfileLayout()
