@@ -1,6 +1,7 @@
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Common.Selector;
+using Belvivex.App.Properties;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
