@@ -36,6 +36,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
         private ITaxService _taxSendService => _taxService;
         private SortableBindingList<TaxInvoiceListViewModel> _viewModels => _invoices;
         private ToolStripLabel lblRecordCount => lblStatus;
+        private ITaxInvoiceService TaxService => _taxInvoiceService;
 
         #region Designer short names
 
@@ -130,20 +131,20 @@ namespace Belvivex.App.Modules.TaxModule.Forms
         private void B(object? sender, EventArgs args) => OnToggleMasterClick(sender, args);
         private void b(object? sender, EventArgs args) => OnNewInvoiceClick(sender, args);
         private void C(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(EditDraftAsync, UiStrings.RefreshContext());
-        private void c(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(BtnSend_ClickAsync, UiStrings.RefreshContext());
+        private void c(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(SendToTaxSystemAsync, UiStrings.RefreshContext());
         private void D(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(RefreshTaxStatusAsync, UiStrings.RefreshContext());
         private void d(object? sender, EventArgs args) => OnServicesInfoClick(sender, args);
         private void E(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(BtnReturn_ClickAsync, UiStrings.RefreshContext());
-        private void F(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(DeleteSelectedInvoicesAsync, UiStrings.RefreshContext());
+        private void F(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(RowOperationsAsync, UiStrings.RefreshContext());
         private void e(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(EconomicCodeInquiryAsync, UiStrings.RefreshContext());
-        private void f(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(CorrectAsync, UiStrings.RefreshContext());
+        private void f(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(CorrectInvoiceAsync, UiStrings.RefreshContext());
         private void G(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(CancelByTaxIdAsync, UiStrings.RefreshContext());
 
         // The designer's own helper handlers (btnAdd_Click ...) call these.
         private Task A(bool archives = false) => U();
         private void I() => OnNewInvoiceClick(this, EventArgs.Empty);
         private void i() => C(this, EventArgs.Empty);
-        private void F() => F(this, EventArgs.Empty);
+        private void F() => EventHandlerExtensions.RunSafe(DeleteSelectedInvoicesAsync, UiStrings.RefreshContext());
         private void f() => EventHandlerExtensions.RunSafe(U, UiStrings.RefreshContext());
         private void G() => EventHandlerExtensions.RunSafe(U, UiStrings.RefreshContext());
         private void g() => Close();
@@ -173,6 +174,51 @@ namespace Belvivex.App.Modules.TaxModule.Forms
         private void ResetBtnState() => HideBusy();
         private Task RefreshListAsync(bool keepSelection) => U();
 
+        private TaxInvoiceListViewModel? GetSelectedInvoice() => GetSelectedInvoiceRow();
+        private static string GetApprovalStatusDescription(string status) => ApprovalStatusHelper.ToPersian(status);
+        private bool HasAccess(string permission, string actionName) => HasPermission(permission, actionName);
+        private CancellationToken ShowLoading(string text, bool modal = false) => ShowBusy(text, true);
+        private void HideLoading() => HideBusy();
+
+        /// <summary>Sends one invoice (packet built, signed and sent by ITaxService) and reloads the list.</summary>
+        private async Task SendInvoiceAsync(TaxInvoiceListViewModel? selected)
+        {
+            if (selected == null || !IsTaxModuleReady())
+                return;
+            var invoice = await _taxInvoiceService.GetInvoiceByIdAsync(selected.Id);
+            if (invoice == null)
+                return;
+            var result = await _taxService.SendInvoiceAsync(invoice);
+            CustomMessageBox.Show(result.Message, btnSendToTax.Text, MessageBoxButtons.OK, result.Success ? MessageBoxIcon.Information : MessageBoxIcon.Warning);
+            await U();
+        }
+
+        /// <summary>Sends the selected invoices one after the other; the answers are shown together.</summary>
+        private async Task SendSelectedInvoicesAsync()
+        {
+            if (!IsTaxModuleReady())
+                return;
+            var messages = new List<string>();
+            foreach (var id in GetSelectedInvoiceIds())
+            {
+                var invoice = await _taxInvoiceService.GetInvoiceByIdAsync(id);
+                if (invoice == null)
+                    continue;
+                try
+                {
+                    var result = await _taxService.SendInvoiceAsync(invoice);
+                    messages.Add($"{invoice.InvoiceNumber}: {result.Message}");
+                }
+                catch (Exception ex)
+                {
+                    AppLogger.LogError(ex);
+                    messages.Add($"{invoice.InvoiceNumber}: {ex.Message}");
+                }
+            }
+            CustomMessageBox.Show(string.Join(Environment.NewLine, messages), btnSendToTax.Text);
+            await U();
+        }
+
         private List<long> GetSelectedInvoiceIds() => GetSelectedInvoiceRows().Select(r => r.Id).ToList();
 
         /// <summary>Prepare (edit) the selected invoice before it is sent.</summary>
@@ -195,21 +241,12 @@ namespace Belvivex.App.Modules.TaxModule.Forms
         /// <summary>Asks the tax system for the status of sent invoices (by reference number).</summary>
         private Task RefreshTaxStatusAsync() => InquirySelectedInvoicesAsync();
 
-        /// <summary>Correction of the selected invoice (a new version with ins 2).</summary>
-        private async Task CorrectAsync()
+        /// <summary>Row operations: the send status of the selected invoice is changed by hand.</summary>
+        private async Task RowOperationsAsync()
         {
-            if (!HasPermission(UiStrings.PermissionEdit(), btnRevokeWithNew.Text))
-                return;
             var selected = GetSelectedInvoiceRow();
-            if (selected == null)
-                return;
-            var invoice = await _taxInvoiceService.GetInvoiceByIdAsync(selected.Id);
-            if (invoice == null)
-                return;
-            var form = Program.ServiceProvider.GetRequiredService<FrmTaxInvoiceCorrection>();
-            form.SetInvoice(invoice);
-            await form.ShowDialogAsync(this);
-            await U();
+            if (selected != null)
+                await ChangeSendStatusAsync(selected);
         }
 
         /// <summary>Cancellation of the selected sent invoice (a copy with ins 3 naming its tax id).</summary>
@@ -222,8 +259,13 @@ namespace Belvivex.App.Modules.TaxModule.Forms
                 return;
             if (!ConfirmAction(btnRevokeByTaxId.Text + " " + selected.InvoiceNumber + "?", btnRevokeByTaxId.Text))
                 return;
+            // Like the correction and return forms, the new version is sent at once.
             var newId = await _taxInvoiceService.CreateCancellationRecordAsync(selected.Id);
-            CustomMessageBox.Show(newId.HasValue ? newId.Value.ToString() : "-", btnRevokeByTaxId.Text);
+            var cancellation = newId.HasValue ? await _taxInvoiceService.GetInvoiceByIdAsync(newId.Value) : null;
+            if (cancellation == null)
+                CustomMessageBox.Show("-", btnRevokeByTaxId.Text);
+            else
+                CustomMessageBox.Show((await _taxService.SendInvoiceAsync(cancellation)).Message, btnRevokeByTaxId.Text);
             await U();
         }
 
