@@ -61,6 +61,9 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             toolbar.RefreshClicked += (s, e) => EventHandlerExtensions.RunSafe(U, UiStrings.RefreshContext());
             toolbar.QuickPrintClicked += (s, e) => EventHandlerExtensions.RunSafe(BtnPrintDirect_ClickAsync, UiStrings.RefreshContext());
             toolbar.PrintInTemplateClicked += (s, e) => EventHandlerExtensions.RunSafe(BtnPreview_ClickAsync, UiStrings.RefreshContext());
+            // Approval status of sent invoices, asked by tax id (same permission as the status refresh).
+            toolbar.BtnCustom1.Visible = Session.PermissionService.Check(UiStrings.PermissionSendToTax());
+            toolbar.BtnCustom1Clicked += (s, e) => EventHandlerExtensions.RunSafe(SendSelectedInvoiceAsync, UiStrings.RefreshContext());
             return Task.CompletedTask;
         }
 
@@ -151,7 +154,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
         private void H() => ClearSearch();
         private void h() => OnSearchEnter();
         private Task o() => BtnSend_ClickAsync();
-        private Task p() => RefreshTaxStatusAsync();
+        private Task p() => SendSelectedInvoiceAsync();
         private Task D() => InquirySelectedInvoicesAsync();
 
         #endregion
