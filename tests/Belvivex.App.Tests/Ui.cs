@@ -1,0 +1,75 @@
+using System.Threading;
+
+namespace Belvivex.App.Tests;
+
+/// <summary>Runs window code on one STA thread with a Windows Forms message loop (X display from xvfb-run).</summary>
+internal static class Ui
+{
+    public static void Run(Action action)
+    {
+        Exception? error = null;
+        var thread = new Thread(() =>
+        {
+            try
+            {
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                action();
+            }
+            catch (Exception ex)
+            {
+                error = ex;
+            }
+        });
+        thread.SetApartmentState(ApartmentState.STA);
+        thread.Start();
+        thread.Join();
+        if (error != null)
+        {
+            throw new Exception("UI thread: " + error.Message, error);
+        }
+    }
+
+    /// <summary>Pumps the message loop (awaited continuations run here) until the condition holds or the time is up.</summary>
+    public static bool PumpUntil(Func<bool> condition, int timeoutMs = 20000)
+    {
+        var end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
+        while (DateTime.UtcNow < end)
+        {
+            Application.DoEvents();
+            if (condition())
+            {
+                return true;
+            }
+            Thread.Sleep(20);
+        }
+        Application.DoEvents();
+        return condition();
+    }
+
+    /// <summary>Waits for a task started on this thread while the message loop keeps running.</summary>
+    public static void Wait(Task task, int timeoutMs = 60000)
+    {
+        Assert.True(PumpUntil(() => task.IsCompleted, timeoutMs), "timed out");
+        task.GetAwaiter().GetResult();
+    }
+
+    public static IEnumerable<Control> Descendants(Control root)
+    {
+        foreach (Control child in root.Controls)
+        {
+            yield return child;
+            foreach (var inner in Descendants(child))
+            {
+                yield return inner;
+            }
+        }
+    }
+
+    public static object? Call(object target, string method, params object?[] args) =>
+        target.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)!
+            .Invoke(target, args);
+
+    public static T Field<T>(object target, string name) =>
+        (T)target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)!
+            .GetValue(target)!;
+}
