@@ -32,14 +32,14 @@ internal static class AppConstants
     public const string Format_Number = "#,0";
     public const string InvoiceDetailNote = nameof(InvoiceDetailNote);
     public const string Mu = nameof(Mu);
-    public const string Name = nameof(Name);
+    public const string Name = "Name";
     public const string Number_Format_Integer = "#,0";
     public const string Prdis = nameof(Prdis);
     public const string Sstid = nameof(Sstid);
     public const string Sstt = nameof(Sstt);
     public const string TaxSuccessSave = nameof(TaxSuccessSave);
     public const string Tsstam = nameof(Tsstam);
-    public const string Type = nameof(Type);
+    public const string Type = "Value";
     public const string Vam = nameof(Vam);
     public const string Vop = nameof(Vop);
     public const string Vra = nameof(Vra);
