@@ -136,7 +136,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
         }
 
         /// <summary>Checks the fields; returns the first problem or null.</summary>
-        internal string? Validate(out long floatAccountId)
+        internal string? ValidateFields(out long floatAccountId)
         {
             floatAccountId = CmbFloatAccount.SelectedValue is long id ? id : 0;
             if (string.IsNullOrWhiteSpace(TxtCode.Text)) return "کد حساب بانکی را وارد کنید.";
@@ -149,7 +149,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
         internal async Task<bool> SaveAsync()
         {
             if (_isReadOnly) return false;
-            var problem = Validate(out long floatAccountId);
+            var problem = ValidateFields(out long floatAccountId);
             if (problem != null)
             {
                 CustomMessageBox.Show(problem, "خطا", MessageBoxButtons.OK, MessageBoxIcon.Warning);

@@ -1,0 +1,214 @@
+using Belvivex.App.Dtos;
+using Belvivex.App.Forms.Acc.AccDefinitions;
+using Belvivex.App.Services.acc;
+using Belvivex.App.Utilities.Cache;
+using Belvivex.App.Utilities.DataGridViewExport;
+using Belvivex.App.Utilities.Ops;
+using Belvivex.Core.Constants;
+using Belvivex.Core.Data;
+using Belvivex.Core.Data.Models;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+
+namespace Belvivex.App.Tests;
+
+/// <summary>
+/// Accounting (part acc) on the fixture's scratch database, through the services as Program registers them
+/// (IAccountingDocumentService, IAccountingHelperService, IAccDocDetailGenerator) and the part's own forms:
+/// a document issued from its type's configs is balanced and numbered, deleted again, a type without
+/// configs is refused, an optional line without amount is left out, the accounting helper issues a balanced
+/// document, a bank account is defined in FrmBankAccount, a report grid is exported to Excel.
+/// </summary>
+[Collection("App")]
+public class AccTests
+{
+    private readonly AppFixture _app;
+    private readonly string _tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+
+    public AccTests(AppFixture app) => _app = app;
+
+    private IDbContextFactory<DBContext> Factory => _app.Services.GetRequiredService<IDbContextFactory<DBContext>>();
+    private IAccountingDocumentService DocService => _app.Services.GetRequiredService<IAccountingDocumentService>();
+
+    private static long NewSourceId() => DateTime.UtcNow.Ticks % 1_000_000_000L + new Random().Next(1000);
+
+    /// <summary>A document type with two config lines: debit account 1 and credit account 2, both from the amount field.</summary>
+    private (long TypeId, long DebitAccountId, long CreditAccountId) CreateTypeWithConfigs(bool isAccHelper = false)
+    {
+        using var db = _app.CreateDbContext();
+        var debit = new ChartOfAccounts { Code = "D" + _tag, Key = "KD" + _tag, Name = "بدهکار " + _tag, Level = 1, FullPath = "D" + _tag, IsActive = true, UniqueId = Guid.NewGuid() };
+        var credit = new ChartOfAccounts { Code = "C" + _tag, Key = "KC" + _tag, Name = "بستانکار " + _tag, Level = 1, FullPath = "C" + _tag, IsActive = true, UniqueId = Guid.NewGuid() };
+        var type = new AccDocTypes { Code = "T" + _tag, Name = "نوع " + _tag, IsActive = true, IsAccHelper = isAccHelper, UniqueId = Guid.NewGuid(), InsertDateTime = DateTime.Now };
+        db.AddRange(debit, credit, type);
+        db.SaveChanges();
+        db.AccDocConfigs.AddRange(Config(type, debit, 1, AppEnums.ChartOfAccountSide.Debit), Config(type, credit, 2, AppEnums.ChartOfAccountSide.Credit));
+        db.SaveChanges();
+        AccDocTypeCache.InitializeAsync(Factory).GetAwaiter().GetResult();
+        return (type.Id, debit.Id, credit.Id);
+    }
+
+    private static AccDocConfigs Config(AccDocTypes type, ChartOfAccounts account, int sort, string side) => new()
+    {
+        AccDocTypeId = type.Id, AccDocTypeCode = type.Code, ConfigKey = type.Code + "_" + sort, ConfigName = account.Name,
+        ChartOfAccountId = account.Id, ChartOfAccountKey = account.Key, SortIndex = sort, SideType = side,
+        AmountSourceField = ela.jfo.aY(), IsActive = true, UniqueId = Guid.NewGuid()
+    };
+
+    [Fact] // job: an accounting document issued from its type's configs is saved balanced and numbered
+    public async Task Document_from_configs_is_saved_balanced_and_numbered()
+    {
+        var (typeId, debitId, creditId) = CreateTypeWithConfigs();
+        long sourceId = NewSourceId();
+        using (var db = _app.CreateDbContext())
+        {
+            var (ok, _, message) = await DocService.CreateDocumentAsync(db, typeId, sourceId, DateTime.Today, "فروش",
+                new Dictionary<string, object> { [ela.jfo.aY()] = 1500m }, true);
+            Assert.True(ok, message);
+            await db.SaveChangesAsync();
+        }
+        using var check = _app.CreateDbContext();
+        var doc = await check.AccDocs.Include(a => a.AccDocDetails).SingleAsync(a => a.SourceId == sourceId && a.AccDocTypeId == typeId);
+        Assert.Equal(2, doc.AccDocDetails.Count);
+        Assert.Equal(1500m, doc.AccDocDetails.Single(d => d.ChartOfAccountId == debitId).Debit);
+        Assert.Equal(1500m, doc.AccDocDetails.Single(d => d.ChartOfAccountId == creditId).Credit);
+        Assert.Equal(doc.AccDocDetails.Sum(d => d.Debit), doc.AccDocDetails.Sum(d => d.Credit));
+        Assert.Equal(doc.TotalDebit, doc.TotalCredit);
+        Assert.False(string.IsNullOrEmpty(doc.DocNo));
+    }
+
+    [Fact] // job: delete the document issued for a source
+    public async Task Document_of_a_source_is_deleted()
+    {
+        var (typeId, _, _) = CreateTypeWithConfigs();
+        long sourceId = NewSourceId();
+        using (var db = _app.CreateDbContext())
+        {
+            var (created, _, createMessage) = await DocService.CreateDocumentAsync(db, typeId, sourceId, DateTime.Today, "فروش",
+                new Dictionary<string, object> { [ela.jfo.aY()] = 10m }, true);
+            Assert.True(created, createMessage);
+            await db.SaveChangesAsync();
+            var (ok, message) = await DocService.DeleteDocumentAsync(db, typeId, sourceId);
+            Assert.True(ok, message);
+            await db.SaveChangesAsync();
+        }
+        using var check = _app.CreateDbContext();
+        Assert.False(await check.AccDocs.AnyAsync(a => a.SourceId == sourceId && a.AccDocTypeId == typeId && a.RecordStatusTypeId == 1));
+    }
+
+    [Fact] // rule: numbering never hands out a document number twice
+    public async Task Numbering_gives_a_new_number_each_time()
+    {
+        using var db = _app.CreateDbContext();
+        var first = await SerialNumberGenerator.GetNextNumberAsync(db, AppEnums.EntityType.AccDocs);
+        var second = await SerialNumberGenerator.GetNextNumberAsync(db, AppEnums.EntityType.AccDocs);
+        Assert.False(string.IsNullOrEmpty(first));
+        Assert.NotEqual(first, second);
+    }
+
+    [Fact] // rule: an optional config line whose amount field is missing is left out of the document
+    public async Task Optional_line_without_amount_is_left_out()
+    {
+        var (typeId, _, _) = CreateTypeWithConfigs();
+        using (var db = _app.CreateDbContext())
+        {
+            var config = db.AccDocConfigs.First(c => c.AccDocTypeId == typeId && c.SortIndex == 2);
+            config.IsOptional = true;
+            config.AmountSourceField = "Other";
+            db.SaveChanges();
+        }
+        var generator = _app.Services.GetRequiredService<IAccDocDetailGenerator>();
+        var lines = await generator.GenerateDocDetailsAsync(typeId, 0, new Dictionary<string, object> { [ela.jfo.aY()] = 5m });
+        Assert.Single(lines);
+    }
+
+    [Fact] // error path: a document type without configs issues no document and keeps none
+    public async Task Type_without_configs_is_refused()
+    {
+        long sourceId = NewSourceId();
+        using var db = _app.CreateDbContext();
+        var empty = new AccDocTypes { Code = "E" + _tag, Name = "بدون ردیف " + _tag, IsActive = true, UniqueId = Guid.NewGuid(), InsertDateTime = DateTime.Now };
+        db.AccDocTypes.Add(empty);
+        db.SaveChanges();
+        var (ok, _, message) = await DocService.CreateDocumentAsync(db, empty.Id, sourceId, DateTime.Today, "x",
+            new Dictionary<string, object> { [ela.jfo.aY()] = 1m }, true);
+        Assert.False(ok);
+        Assert.False(string.IsNullOrEmpty(message));
+        Assert.False(db.AccDocs.Any(a => a.SourceId == sourceId));
+    }
+
+    [Fact] // job: the accounting helper (FrmAccHelper's service) saves its voucher and issues a balanced document
+    public async Task Helper_voucher_issues_a_balanced_document()
+    {
+        var (typeId, _, _) = CreateTypeWithConfigs(isAccHelper: true);
+        var helper = _app.Services.GetRequiredService<IAccountingHelperService>();
+        Assert.Contains(await helper.GetDocumentTypesAsync(), t => t.Id == typeId);
+        var doc = new AccHelperDocs { AccDocTypeId = typeId, DocNo = "H" + _tag, DocDate = DateTime.Today, Amount = 250m, VatAmount = 0m, Description = "کارمزد" };
+        var (ok, message, refId) = await helper.SaveDocumentAsync(doc, new List<AccountingHelperViewModel>());
+        Assert.True(ok, message);
+        using var check = _app.CreateDbContext();
+        var acc = await check.AccDocs.Include(a => a.AccDocDetails).SingleAsync(a => a.Id == refId);
+        Assert.Equal(250m, acc.AccDocDetails.Sum(d => d.Debit));
+        Assert.Equal(250m, acc.AccDocDetails.Sum(d => d.Credit));
+    }
+
+    [Fact] // job: define a bank account in FrmBankAccount (the dialog FrmBankAccountList opens for "new")
+    public void Bank_account_is_defined_in_its_form()
+    {
+        long floatAccountId;
+        using (var db = _app.CreateDbContext())
+        {
+            var type = new FloatAccountTypes { CompanyId = Session.Current.CompanyId, Code = "B" + _tag, Name = "بانک " + _tag, NameEnglish = "Bank", Level = 1, FullPath = "بانک", IsActive = true, UniqueId = Guid.NewGuid() };
+            db.FloatAccountTypes.Add(type);
+            db.SaveChanges();
+            var fa = new FloatAccounts { CompanyId = Session.Current.CompanyId, BranchId = Session.Current.BranchId, FloatAccountTypeId = type.Id, Code = "F" + _tag, Name = "حساب بانک " + _tag, IsActive = true, UniqueId = Guid.NewGuid() };
+            db.FloatAccounts.Add(fa);
+            db.SaveChanges();
+            floatAccountId = fa.Id;
+        }
+
+        var entity = new BankAccounts { Name = "حساب جدید", IsActive = true, CompanyId = Session.Current.CompanyId, BranchId = Session.Current.BranchId, InsertedBy = Session.Current.UserId };
+        Ui.Run(() =>
+        {
+            using var form = new FrmBankAccount(entity, Factory, true, false);
+            form.Show();
+            Assert.True(Ui.PumpUntil(() => Ui.Field<ComboBox>(form, "CmbFloatAccount").Items.Count > 0), "float accounts not listed");
+            Ui.Field<TextBox>(form, "TxtCode").Text = "BA" + _tag;
+            Ui.Field<TextBox>(form, "TxtName").Text = "ملت " + _tag;
+            Ui.Field<ComboBox>(form, "CmbFloatAccount").SelectedValue = floatAccountId;
+            Ui.Field<TextBox>(form, "TxtAccountNumber").Text = "123456";
+            var save = (Task<bool>)Ui.Call(form, "SaveAsync")!;
+            Ui.Wait(save);
+            Assert.True(save.Result);
+        });
+
+        using var check = _app.CreateDbContext();
+        var saved = check.BankAccounts.Single(b => b.Code == "BA" + _tag);
+        Assert.Equal(floatAccountId, saved.FloatAccountId);
+        Assert.Equal("123456", saved.AccountNumber);
+    }
+
+    [Fact] // job: report grids export to Excel (ExcelExportHelper, ClosedXML): visible columns in order, typed cells
+    public void Report_grid_exports_to_excel()
+    {
+        Ui.Run(() =>
+        {
+            using var grid = new DataGridView { AllowUserToAddRows = false };
+            grid.Columns.Add("Code", "کد");
+            grid.Columns.Add("Hidden", "پنهان");
+            grid.Columns["Hidden"].Visible = false;
+            grid.Columns.Add(new DataGridViewTextBoxColumn { Name = "Debit", HeaderText = "بدهکار", ValueType = typeof(decimal) });
+            grid.Rows.Add("1", "x", 1500m);
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xlsx");
+            Assert.Equal(1, ExcelExportHelper.ExportToExcelFile(grid, path, "تراز"));
+            using (var wb = new ClosedXML.Excel.XLWorkbook(path))
+            {
+                var ws = wb.Worksheet(1);
+                Assert.Equal("کد", ws.Cell(1, 1).GetString());
+                Assert.Equal("بدهکار", ws.Cell(1, 2).GetString());
+                Assert.Equal(1500m, ws.Cell(2, 2).GetValue<decimal>());
+            }
+            File.Delete(path);
+        });
+    }
+}
