@@ -1,4 +1,5 @@
 using System.Threading;
+using Xunit;
 
 namespace Belvivex.App.Tests;
 
