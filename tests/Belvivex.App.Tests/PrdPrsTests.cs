@@ -69,7 +69,8 @@ public class PrdPrsTests
             using var list = new FrmCityList(Factory);
             using (Dialogs.Answer(f =>
             {
-                if (f is not FrmCity city || !f.Visible) return false;
+                // The dialog fills its boxes when it has loaded; the county name is the last one.
+                if (f is not FrmCity city || !f.Visible || Ui.Field<TextBox>(city, "txtCountyName").Text.Length == 0) return false;
                 Ui.Field<TextBox>(city, "txtName").Text = "تجریش " + _tag;
                 Ui.Field<TextBox>(city, "txtCode").Text = _tag;
                 Ui.Call(city, "BtnOk_Click", null, EventArgs.Empty);
@@ -108,7 +109,8 @@ public class PrdPrsTests
         {
             using var form = FormFactory.CreatePersonForm(0, true);
             form.Show();
-            Assert.True(Ui.PumpUntil(() => Ui.Field<ComboBox>(form, "_cmbProvince").Items.Count > 0), "person form did not load");
+            // The new person's code is the last thing the form's load sets.
+            Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "_txtCode").Text.Length > 0), "person form did not load");
             Ui.Field<TextBox>(form, "_txtName").Text = name;
             Ui.Field<TextBox>(form, "_txtMobile").Text = "09121234567";
             Ui.Field<ComboBox>(form, "_cmbAccountType").SelectedValue = typeId;
@@ -200,7 +202,9 @@ public class PrdPrsTests
         Ui.Run(() =>
         {
             using var form = new FrmDebtorCustomersList(Factory);
-            Ui.Wait((Task)Ui.Call(form, "LoadDataAsync", "")!);
+            form.Show();
+            using (Dialogs.Answer())
+                Ui.Wait((Task)Ui.Call(form, "LoadDataAsync", "")!);
             rows = Ui.Field<List<FrmDebtorCustomersList.DebtorCustomerViewModel>>(form, "_lastFilteredData");
         });
 
@@ -230,7 +234,8 @@ public class PrdPrsTests
             using (var form = FormFactory.CreateProductForm(new Products(), true))
             {
                 form.Show();
-                Assert.True(Ui.PumpUntil(() => Ui.Field<ComboBox>(form, "_cmbUnit").Items.Count > 0), "product form did not load");
+                // The code, name and unit boxes are filled together at the end of the form's load.
+                Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "_txtCode").Text.Length > 0), "product form did not load");
                 Ui.Field<TextBox>(form, "_txtName").Text = name;
                 Ui.Field<ComboBox>(form, "_cmbAccountType").SelectedValue = typeId;
                 Ui.Field<ComboBox>(form, "_cmbUnit").SelectedValue = eachId;
