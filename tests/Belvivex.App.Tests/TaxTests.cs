@@ -1,0 +1,262 @@
+using System.Diagnostics;
+using Belvivex.App.Dtos;
+using Belvivex.App.Modules.TaxModule.Configs;
+using Belvivex.App.Modules.TaxModule.Enums;
+using Belvivex.App.Modules.TaxModule.Factories.DtoBuilders;
+using Belvivex.App.Modules.TaxModule.Services;
+using Belvivex.App.Common.Enums;
+using Belvivex.Core.Data;
+using Belvivex.Core.Data.Models;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.DependencyInjection;
+using TaxCollectData.Library.Algorithms;
+using TaxCollectData.Library.Providers;
+using Xunit;
+
+namespace Belvivex.App.Tests;
+
+/// <summary>
+/// Tax module (part tax): settings, taking sale invoices over into tax invoices, sending (packet built,
+/// signed with a real RSA key, encrypted), inquiry, correction/return/cancellation records and the
+/// person/memory-id inquiries, through the module's services as Program registers them, on the App
+/// fixture's database. The national tax server is the local stand-in of stubs/TaxCollectData.
+/// </summary>
+[Collection("App")]
+public class TaxTests : IDisposable
+{
+    private readonly AppFixture _app;
+    private readonly string _tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+    private readonly string _dir = Path.Combine(Path.GetTempPath(), "taxtests_" + Guid.NewGuid().ToString("N").Substring(0, 8));
+    private readonly IDbContextFactory<DBContext> _factory;
+    private readonly long _saleInvoiceId;
+    private readonly Guid _saleUniqueId = Guid.NewGuid();
+
+    public TaxTests(AppFixture app)
+    {
+        _app = app;
+        _factory = app.Services.GetRequiredService<IDbContextFactory<DBContext>>();
+        Directory.CreateDirectory(_dir);
+        Environment.SetEnvironmentVariable("TAXCOLLECT_SERVER_STORE", Path.Combine(_dir, "server.json"));
+        using var db = _app.CreateDbContext();
+        long companyId = Session.Current.CompanyId, branchId = Session.Current.BranchId, yearId = Session.Current.FiscalYearId;
+
+        var customers = new FloatAccountTypes { CompanyId = companyId, Code = "T" + _tag, Name = "مشتریان " + _tag };
+        var person = new Persons { CompanyId = companyId, BranchId = branchId, FloatAccountType = customers, Code = "P" + _tag, Name = "علی رضایی " + _tag, NationalCode = _tag, EconomicCode = "12345678901", TaxPayerTypeId = 2 };
+        var customer = new FloatAccounts { CompanyId = companyId, BranchId = branchId, FloatAccountType = customers, Person = person, Code = "F" + _tag, Name = "علی رضایی " + _tag };
+        var piece = new Units { Code = "U" + _tag, Name = "عدد " + _tag, CodeInTaxSystem = "1627" };
+        var product = new Products { CompanyId = companyId, BranchId = branchId, FloatAccountType = customers, Code = "K" + _tag, Name = "کالا " + _tag, Unit = piece, DefaultUnit = piece, CodeInTaxSystem = "2720000114542" };
+        db.AddRange(customer, product);
+        db.SaveChanges();
+        var warehouse = new Warehouses { CompanyId = companyId, BranchId = branchId, Name = "انبار " + _tag, IsActive = true, InsertedBy = _app.AdminId };
+        db.Warehouses.Add(warehouse);
+        db.SaveChanges();
+
+        // A saved sale invoice (two lines, 9% VAT) as the sale invoice form leaves it.
+        var sale = new Invoices
+        {
+            CompanyId = companyId, BranchId = branchId, FiscalYearId = yearId, WarehouseId = warehouse.Id, PersonFloatAccountId = customer.Id,
+            DocNo = "T" + _tag, DocDate = DateTime.Today, InvoiceTypeId = 1, UniqueId = _saleUniqueId,
+            Amount = 300000, AfterDiscountAmount = 300000, TaxAmount = 27000, TotalAmount = 327000
+        };
+        sale.InvoiceDetails.Add(new InvoiceDetails { ProductId = product.Id, UnitId = piece.Id, MainUnitId = piece.Id, Quantity = 2, UnitPrice = 100000, Amount = 200000, AfterDiscountAmount = 200000, TaxPercent = 9, TaxAmount = 18000, TotalAmount = 218000, CompanyId = companyId, BranchId = branchId, FiscalYearId = yearId });
+        sale.InvoiceDetails.Add(new InvoiceDetails { ProductId = product.Id, UnitId = piece.Id, MainUnitId = piece.Id, Quantity = 1, UnitPrice = 100000, Amount = 100000, AfterDiscountAmount = 100000, TaxPercent = 9, TaxAmount = 9000, TotalAmount = 109000, CompanyId = companyId, BranchId = branchId, FiscalYearId = yearId });
+        db.Invoices.Add(sale);
+
+        // The settings rows the seed script (Resources/Sql/Seed/000100_tax_settings.sql) creates.
+        foreach (var name in new[] { TaxSettingKeys.CompanyName, TaxSettingKeys.ApiUrl, TaxSettingKeys.MemoryId, TaxSettingKeys.EconomicCode, TaxSettingKeys.CertificatePath,
+                     TaxSettingKeys.PrivateKeyPath, TaxSettingKeys.PrivateKeyContent, TaxSettingKeys.DefaultInty, TaxSettingKeys.DefaultInp, TaxSettingKeys.DefaultIns, TaxSettingKeys.DefaultSetm })
+            if (!db.TaxSettings.Any(s => s.SettingName == name))
+                db.TaxSettings.Add(new TaxSettings { SettingName = name, SettingValue = "", SettingTitle = name, Description = name });
+        db.SaveChanges();
+        _saleInvoiceId = sale.Id;
+        Provider().InvalidateCache();
+    }
+
+    public void Dispose()
+    {
+        Provider().InvalidateCache();
+    }
+
+    // The services as Program.RegisterServices wires them.
+    private ITaxSettingsProvider Provider() => _app.Services.GetRequiredService<ITaxSettingsProvider>();
+    private ITaxInvoiceService InvoiceService() => _app.Services.GetRequiredService<ITaxInvoiceService>();
+    private ITaxService TaxService() => _app.Services.GetRequiredService<ITaxService>();
+    private IInvoiceFetchService FetchService() => _app.Services.GetRequiredService<IInvoiceFetchService>();
+
+    /// <summary>Taxpayer key and certificate as the tax portal issues them (PKCS#8 PEM + X.509).</summary>
+    private (string key, string cert) MakeKeys(string name)
+    {
+        var key = Path.Combine(_dir, name + ".key");
+        var cert = Path.Combine(_dir, name + ".crt");
+        var p = Process.Start(new ProcessStartInfo("openssl", $"req -x509 -newkey rsa:2048 -nodes -keyout {key} -out {cert} -days 30 -subj /CN=taxpayer")
+        { UseShellExecute = false, RedirectStandardError = true })!;
+        p.StandardError.ReadToEnd();
+        p.WaitForExit();
+        return (key, cert);
+    }
+
+    private async Task SaveSettingsAsync(string key, string cert)
+    {
+        await _app.Services.GetRequiredService<ITaxSettingsService>().SaveAsync(new TaxSettingsDto
+        {
+            CompanyName = "شرکت نمونه", ApiUrl = "https://tp.tax.gov.ir/requestsmanager/api/v2", MemoryId = "A1B2C3",
+            EconomicCode = "10101010101", CertificatePath = cert, PrivateKeyPath = key, PrivateKeyContent = File.ReadAllText(key),
+            DefaultInty = "1", DefaultInp = "1", DefaultIns = "1", DefaultSetm = "1"
+        });
+        Provider().InvalidateCache();
+    }
+
+    private async Task<TaxInvoices> FetchedInvoiceAsync()
+    {
+        await FetchService().FetchAsync(new FetchInvoiceRequestDto { SourceInvoiceId = _saleInvoiceId, SourceUniqueId = _saleUniqueId });
+        return (await InvoiceService().GetInvoiceBySourceIdAsync(_saleInvoiceId))!;
+    }
+
+    // Job: tax settings — enter and save, read back.
+    [Fact]
+    public async Task Settings_are_saved_and_read_back()
+    {
+        var (key, cert) = MakeKeys("s");
+        await SaveSettingsAsync(key, cert);
+        var read = await Provider().GetSettingsAsync();
+        Assert.Equal("A1B2C3", read.MemoryId);
+        Assert.Equal("10101010101", read.EconomicCode);
+        Assert.Equal(key, read.PrivateKeyPath);
+        Assert.True(TaxService().IsConfigured());
+    }
+
+    // Job: build tax invoices from saved sale invoices (transfer).
+    [Fact]
+    public async Task Sale_invoice_is_taken_over_once_with_its_lines()
+    {
+        Assert.Contains(await FetchService().GetReadyInvoicesAsync(), r => r.Id == _saleInvoiceId);
+        var invoice = await FetchedInvoiceAsync();
+        Assert.Equal(_saleInvoiceId, invoice.SourceInvoiceId);
+        Assert.Equal(1, invoice.Ins);
+        Assert.Equal((int)TaxEnums.SendStatus.NotSent, invoice.SendStatusId);
+        Assert.Equal(2, invoice.TaxInvoiceDetails.Count);
+        Assert.Equal(327000, invoice.Tbill);
+        Assert.Equal("12345678901", invoice.Tinb);
+        Assert.DoesNotContain(await FetchService().GetReadyInvoicesAsync(), r => r.Id == _saleInvoiceId);
+    }
+
+    // Job: send to the tax system and inquire (signed, encrypted packet; state kept on the invoice and the send log).
+    [Fact]
+    public async Task Sent_invoice_is_accepted_and_its_status_inquired()
+    {
+        var (key, cert) = MakeKeys("k");
+        await SaveSettingsAsync(key, cert);
+        var invoice = await FetchedInvoiceAsync();
+
+        var result = await TaxService().SendInvoiceAsync(invoice);
+
+        Assert.True(result.Success, result.Message);
+        var saved = (await InvoiceService().GetInvoiceByIdAsync(invoice.Id))!;
+        Assert.Equal((int)TaxSendStatus.Success, saved.SendStatusId);
+        Assert.Equal(22, saved.Taxid.Length);
+        Assert.False(string.IsNullOrEmpty(saved.ReferenceNumber));
+        var status = await TaxService().GetTaxApi().InquiryInvoiceStatusAsync(new List<string> { saved.Taxid });
+        Assert.Equal(nameof(TaxEnums.ApprovalStatus.AWAITING_REACTION), status.Single().InvoiceStatus);
+        await Task.Delay(500);
+        using var db = _factory.CreateDbContext();
+        Assert.Contains(db.TaxInvoiceSendLogs, l => l.TaxInvoiceId == invoice.Id && l.IsSuccess);
+    }
+
+    // Rule: a packet signed with a key that does not belong to the certificate is refused; the invoice keeps the error.
+    [Fact]
+    public async Task Packet_signed_with_a_foreign_key_is_refused()
+    {
+        var (key, _) = MakeKeys("a");
+        var (_, otherCert) = MakeKeys("b");
+        await SaveSettingsAsync(key, otherCert);
+        var invoice = await FetchedInvoiceAsync();
+
+        var result = await TaxService().SendInvoiceAsync(invoice);
+
+        Assert.False(result.Success);
+        Assert.Equal((int)TaxSendStatus.Error, (await InvoiceService().GetInvoiceByIdAsync(invoice.Id))!.SendStatusId);
+    }
+
+    // Job: correction and return of a sent invoice, and cancellation of it, accepted as referring to it.
+    [Fact]
+    public async Task Correction_return_and_cancellation_refer_to_the_sent_invoice()
+    {
+        var (key, cert) = MakeKeys("c");
+        await SaveSettingsAsync(key, cert);
+        var invoice = await FetchedInvoiceAsync();
+        Assert.True((await TaxService().SendInvoiceAsync(invoice)).Success);
+        var sent = (await InvoiceService().GetInvoiceByIdAsync(invoice.Id))!;
+
+        var returnId = await InvoiceService().CreateReturnRecordAsync(sent.Id, sent.TaxInvoiceDetails.Take(1).ToList());
+        Assert.NotNull(returnId);
+        var ret = (await InvoiceService().GetInvoiceByIdAsync(returnId!.Value))!;
+        Assert.Equal(4, ret.Ins);
+        Assert.Equal(sent.Taxid, ret.Irtaxid);
+        var returned = await TaxService().SendInvoiceAsync(ret);
+        Assert.True(returned.Success, returned.Message);
+
+        var cancelId = await InvoiceService().CreateCancellationRecordAsync(sent.Id);
+        Assert.NotNull(cancelId);
+        var cancel = (await InvoiceService().GetInvoiceByIdAsync(cancelId!.Value))!;
+        Assert.Equal(3, cancel.Ins);
+        Assert.True((await TaxService().SendInvoiceAsync(cancel)).Success);
+        var status = await TaxService().GetTaxApi().InquiryInvoiceStatusAsync(new List<string> { sent.Taxid });
+        Assert.Equal("CANCELED", status.Single().InvoiceStatus);
+    }
+
+    // Rule: a cancellation without the original's tax id is not sent.
+    [Fact]
+    public async Task Cancellation_without_original_tax_id_is_not_sent()
+    {
+        var (key, cert) = MakeKeys("d");
+        await SaveSettingsAsync(key, cert);
+        var invoice = await FetchedInvoiceAsync();
+        invoice.Ins = 3;
+        invoice.Irtaxid = null;
+        await Assert.ThrowsAsync<InvalidOperationException>(() => TaxService().SendInvoiceAsync(invoice));
+    }
+
+    // Job: inquiry of a person by economic code, and of the memory id.
+    [Fact]
+    public async Task Person_and_memory_id_inquiries_answer_for_the_code_asked()
+    {
+        var (key, cert) = MakeKeys("e");
+        await SaveSettingsAsync(key, cert);
+        var api = TaxService().GetTaxApi();
+        Assert.Equal("12345678901", api.GetTaxpayer("12345678901").EconomicCode);
+        Assert.Contains("404", Assert.ThrowsAny<Exception>(() => api.GetTaxpayer("12")).Message);
+        Assert.Equal("A1B2C3", api.GetFiscalInformation("a1b2c3").MemoryId);
+    }
+}
+
+/// <summary>Rules of packet building that need no database: tax id, builder choice, article 9 (insr).</summary>
+public class TaxRuleTests
+{
+    // Rules of packet building: tax id format and check digit, builder choice, article 9 (insr).
+    [Fact]
+    public void Tax_id_has_22_characters_and_a_verhoeff_check_digit()
+    {
+        Assert.Equal(3, new VerhoeffAlgorithm().Generate("236"));
+        var id = new TaxIdProvider(new VerhoeffAlgorithm()).GenerateTaxId("A1B2C3", 42, new DateTime(2024, 3, 20));
+        Assert.Equal(22, id.Length);
+        Assert.StartsWith("A1B2C3", id);
+        Assert.Equal("000000002A", id.Substring(11, 10));
+    }
+
+    [Fact]
+    public void Builder_is_chosen_by_type_pattern_and_subject()
+    {
+        var factory = new InvoiceDtoBuilderFactory(new TaxSettingsProvider(null!), new TaxHelperService());
+        Assert.IsType<Int1_Inp1_Ins1Builder>(factory.GetBuilder(1, 1, 1));
+        Assert.IsType<Ins3Builder>(factory.GetBuilder(2, 2, 3));
+        Assert.Throws<NotSupportedException>(() => factory.GetBuilder(1, 3, 1));
+    }
+
+    [Fact]
+    public void Invoice_older_than_12_days_is_article_9()
+    {
+        var helper = new TaxHelperService();
+        Assert.Equal(1, helper.CalculateInsr(DateTimeOffset.UtcNow.AddDays(-13).ToUnixTimeMilliseconds()));
+        Assert.Null(helper.CalculateInsr(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()));
+    }
+}
