@@ -177,9 +177,9 @@ public class TaxTests : IDisposable
         Assert.Equal((int)TaxSendStatus.Error, (await InvoiceService().GetInvoiceByIdAsync(invoice.Id))!.SendStatusId);
     }
 
-    // Job: correction and return of a sent invoice, and cancellation of it, accepted as referring to it.
+    // Job: return of a sent invoice and its cancellation, accepted as referring to it.
     [Fact]
-    public async Task Correction_return_and_cancellation_refer_to_the_sent_invoice()
+    public async Task Return_and_cancellation_refer_to_the_sent_invoice()
     {
         var (key, cert) = MakeKeys("c");
         await SaveSettingsAsync(key, cert);
