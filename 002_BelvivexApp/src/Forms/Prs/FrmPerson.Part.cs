@@ -19,7 +19,8 @@ namespace Belvivex.App.Forms.Prs
     /// every mobile, phone, fax and reference number is stored in E.164 after the libphonenumber
     /// check (an invalid number stops the save). A new person gets its float account of the
     /// chosen type (coded as the float account service codes them), which is how invoices,
-    /// cheques and documents reach the person.
+    /// cheques and documents reach the person. A saved person opens its references check
+    /// (FrmPersonValidation) and its float accounts (FrmPersonFloatAccounts) from here.
     /// </summary>
     public partial class FrmPerson : BaseForm
     {
@@ -344,8 +345,15 @@ namespace Belvivex.App.Forms.Prs
             _btnSave.Click += (s, e) => EventHandlerExtensions.RunSafe(SavePersonFormAsync);
             _btnCancel.Click += (s, e) => { DialogResult = DialogResult.Cancel; Close(); };
             _btnSave.Visible = !_personIsReadOnly;
+            // A saved person's references check and float accounts open from here.
+            var btnReferences = new Button { Name = "btnPersonValidation", Text = "بررسی معرفین", Size = new Size(110, 32), Enabled = !_personIsNew && _personId > 0 };
+            var btnAccounts = new Button { Name = "btnPersonFloatAccounts", Text = "حساب‌های شخص", Size = new Size(110, 32), Enabled = !_personIsNew && _personId > 0 };
+            btnReferences.Click += (s, e) => new Reports.Prs.FrmPersonValidation(_personId, _personFactory).Show(this);
+            btnAccounts.Click += (s, e) => new FrmPersonFloatAccounts(_personId, _personFactory).Show(this);
             buttons.Controls.Add(_btnSave);
             buttons.Controls.Add(_btnCancel);
+            buttons.Controls.Add(btnReferences);
+            buttons.Controls.Add(btnAccounts);
 
             Controls.Add(_dgvReferences);
             Controls.Add(table);
