@@ -918,11 +918,14 @@ public partial class FrmSaleInvoice : BaseForm
         ResumeLayout(false);
     }
 
-    private Belvivex.App.Controls.BaseToolbar baseToolbar1;
-    private Button buttonOk;
+    // The code pieces name this control toolbar.
+    private Belvivex.App.Controls.BaseToolbar baseToolbar1 { get => toolbar; set => toolbar = value; }
+    // The code pieces name this control btnConfirm.
+    private Button buttonOk { get => btnConfirm; set => btnConfirm = value; }
     private Button buttonNavNext;
     private Button buttonNavPrev;
-    private Belvivex.App.Controls.CustomTabControl customTabControl1;
+    // The code pieces name this control tabControl.
+    private Belvivex.App.Controls.CustomTabControl customTabControl1 { get => tabControl; set => tabControl = value; }
     private Button buttonCopyRowDown;
     private Button buttonCopyRowUp;
     private Label labelCurrency;
@@ -938,23 +941,32 @@ public partial class FrmSaleInvoice : BaseForm
     private TextBox textBoxCustomer;
     private Button buttonAddCustomer;
     private Button buttonDate;
-    private MaskedTextBox maskedTextBoxDate;
+    // The code pieces name this control mskTxtPersianDueDate.
+    private MaskedTextBox maskedTextBoxDate { get => mskTxtPersianDueDate; set => mskTxtPersianDueDate = value; }
     private Button buttonAddWarehouse;
     private Button buttonWizard;
-    private DataGridViewTotals dataGridView1;
-    private ContextMenuStrip contextMenuStrip1;
-    private ToolStripMenuItem removeRowToolStripMenuItem;
+    // The code pieces name this control dgDetail.
+    private DataGridViewTotals dataGridView1 { get => dgDetail; set => dgDetail = value; }
+    // The code pieces name this control contextMenu1.
+    private ContextMenuStrip contextMenuStrip1 { get => contextMenu1; set => contextMenu1 = value; }
+    // The code pieces name this control toolStripMenuItem1.
+    private ToolStripMenuItem removeRowToolStripMenuItem { get => toolStripMenuItem1; set => toolStripMenuItem1 = value; }
     private Button buttonSaleDate;
-    private Button buttonPopupCustomer;
-    private MaskedTextBox maskedTextBoxPubDate;
+    // The code pieces name this control btnSelectCustomer.
+    private Button buttonPopupCustomer { get => btnSelectCustomer; set => btnSelectCustomer = value; }
+    // The code pieces name this control mskTxtPersianDate.
+    private MaskedTextBox maskedTextBoxPubDate { get => mskTxtPersianDate; set => mskTxtPersianDate = value; }
     private TextBox textBoxDetails;
-    private TextBox textBoxFinalAmount;
+    // The code pieces name this control txtSumWithVat.
+    private TextBox textBoxFinalAmount { get => txtSumWithVat; set => txtSumWithVat = value; }
     private Label labelFinalAmount;
     private Label labelSaleDate;
     private Label labelCus;
     private Label labelPubDate;
-    private TextBox textBoxDescription;
-    private TextBox textBoxNumber;
+    // The code pieces name this control txtDescription.
+    private TextBox textBoxDescription { get => txtDescription; set => txtDescription = value; }
+    // The code pieces name this control txtCode.
+    private TextBox textBoxNumber { get => txtCode; set => txtCode = value; }
     private Label labelN;
     private TextBox textBoxAgentName;
     private Label textBoxAgentNumber;

@@ -107,6 +107,7 @@ namespace Belvivex.App.Forms.sp
             bool isReadOnly = false)
         {
             InitializeComponent();
+            CreateCodeOnlyControls();
 
             _dbContextFactory = dbContextFactory;
             _invoiceService = invoiceService;
@@ -222,7 +223,7 @@ namespace Belvivex.App.Forms.sp
             CopyInvoiceData(invoice);
             _customerId = _invoice.PersonFloatAccount.Person.Id;
             // An invoice with no warehouse falls back to 1, the same default new invoices use.
-            _warehouseId = _invoice.WarehouseId ?? 1;
+            _warehouseId = _invoice.WarehouseId > 0 ? _invoice.WarehouseId : 1;
 
             _invoiceDetailsBindingSource.DataSource = _invoiceDetails;
             _invoiceDetails.Clear();
@@ -242,7 +243,7 @@ namespace Belvivex.App.Forms.sp
 
             lbCode.Text = _invoice.OrderCode;
             txtCode.Text = _invoice.DocNo;
-            lblPersonFloat.Text = _invoice.PersonFloatAccount.Title;
+            lblPersonFloat.Text = _invoice.PersonFloatAccount.Name;
             mskTxtPersianDate.Text = _invoice.DocDate.ToPersianDate();
             txtDescription.Text = _invoice.Description;
             txtCustomField1.Text = _invoice.CustomField1;

@@ -63,6 +63,11 @@ namespace Belvivex.App.Services.sp
             Invoices invoice,
             InvoiceType invoiceType);
 
+        /// <summary>
+        /// شماره پیشنهادی بعدی سند برای نوع فاکتور (همان سری شماره‌ای که فاکتور جدید می‌گیرد)
+        /// </summary>
+        Task<string> GetNextOrderNoAsync(DateTime date, long invoiceTypeId);
+
         #region متدهای کمکی برای فرم
 
         /// <summary>

@@ -535,6 +535,16 @@ public class InvoiceService : IInvoiceService
     }
 
     /// <summary>
+    /// Suggested next number for a new invoice of this type: the same StockDoc series keyed by the
+    /// invoice type id that FillInvoiceHeaderForNewInvoiceAsync numbers from. Nothing is reserved.
+    /// </summary>
+    public async Task<string> GetNextOrderNoAsync(DateTime date, long invoiceTypeId)
+    {
+        await using var context = await _dbContextFactory.CreateDbContextAsync();
+        return await SerialNumberGenerator.GetNextNumberAsync(context, AppEnums.EntityType.StockDocs, invoiceTypeId.ToString());
+    }
+
+    /// <summary>
     /// Fills header fields for a new invoice in memory; nothing is saved. SaveInvoiceAsync sets the
     /// insert audit fields again when it saves.
     /// </summary>

@@ -43,6 +43,25 @@ namespace Belvivex.App.Utilities.Helpers
         }
 
         /// <summary>
+        /// Grid only: the percent is applied to the numeric cells of the column itself.
+        /// </summary>
+        public DataGridViewPercentAdder(DataGridView dataGridView)
+            : this(dataGridView, dataGridView?.DataSource as BindingSource,
+                   (columnName, percent) => ApplyPercentToCells(dataGridView!, columnName, percent), null)
+        {
+        }
+
+        private static void ApplyPercentToCells(DataGridView grid, string columnName, decimal percent)
+        {
+            foreach (DataGridViewRow row in grid.Rows)
+            {
+                var cell = row.Cells[columnName];
+                if (!row.IsNewRow && cell.Value != null && decimal.TryParse(cell.Value.ToString(), out var value))
+                    cell.Value = value + value * percent / 100m;
+            }
+        }
+
+        /// <summary>
         /// فعال سازی قابلیت افزودن درصد در ستون‌های مشخص
         /// </summary>
         public void EnablePercentColumns(string[] columns, Image[]? images = null, string[]? defaultValues = null)

@@ -15,7 +15,7 @@ public static class DataGridViewThreeDigitFormatter
     /// <summary>
     /// در ستون‌های مقداردار، ورودی عددی با جداسازی سه‌رقمی.
     /// </summary>
-    public static void EnableThreeDigitGrouping(DataGridView dataGridView, params string[] numericColumnNames)
+    public static void EnableThreeDigitGrouping(this DataGridView dataGridView, params string[] numericColumnNames)
     {
         ArgumentNullException.ThrowIfNull(dataGridView);
         ArgumentNullException.ThrowIfNull(numericColumnNames);

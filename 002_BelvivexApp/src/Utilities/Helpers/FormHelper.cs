@@ -8,7 +8,7 @@ namespace Belvivex.App.Utilities.Helpers
     /// </summary>
     public static class FormHelper
     {
-        public static void SetControlReadOnlyOrDisabled(Control parent)
+        public static void SetControlReadOnlyOrDisabled(this Control parent)
         {
             foreach (Control control in parent.Controls)
             {
