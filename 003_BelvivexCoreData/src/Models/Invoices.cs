@@ -15,6 +15,12 @@ public partial class Invoices
     [Key]
     public long Id { get; set; }
 
+    // Audit stamps under the names the purchase-return form skips when it copies an invoice (same columns as Insert*/Update*).
+    [NotMapped] public DateTime? CreatedAt { get => InsertServerDateTime; set => InsertServerDateTime = value; }
+    [NotMapped] public long? CreatedByUserId { get => InsertedBy; set => InsertedBy = value; }
+    [NotMapped] public DateTime? UpdatedAt { get => UpdateServerDateTime; set => UpdateServerDateTime = value; }
+    [NotMapped] public long? UpdatedByUserId { get => UpdatedBy; set => UpdatedBy = value; }
+
     public long CompanyId { get; set; }
 
     public long BranchId { get; set; }
