@@ -68,6 +68,41 @@ namespace Belvivex.App.Forms.sp
                 btnSelectProduct, btnNew, btnEdit
             });
             tabPage2.Controls.Add(strip);
+
+            WireToolbar();
+        }
+
+        /// <summary>The toolbar's add/edit/delete/exit buttons run the form's own new/edit/delete paths.</summary>
+        private void WireToolbar()
+        {
+            toolbar.BtnAdd.Click += (_, _) => CreateNewInvoice();
+            toolbar.BtnEdit.Click += (_, _) => EditInvoice();
+            toolbar.BtnDelete.Click += (_, _) => _ = EventHandlerExtensions.RunSafe(DeleteInvoiceAsync, "حذف فاکتور");
+            toolbar.BtnExit.Click += (_, _) => Close();
+        }
+
+        private async Task DeleteInvoiceAsync()
+        {
+            if (_invoiceId is null or <= 0)
+            {
+                DialogHelper.ShowError("Invoice id is not valid.", AppStrings.Error);
+                return;
+            }
+
+            if (!DialogHelper.ShowQuestion("فاکتور حذف شود؟", "تایید"))
+            {
+                return;
+            }
+
+            var (success, errorMessage) = await _invoiceService.DeleteInvoiceAsync(_invoiceId.Value, AppEnums.InvoiceType.Sale);
+            if (!success)
+            {
+                DialogHelper.ShowError(errorMessage ?? AppStrings.Error, AppStrings.Error);
+                return;
+            }
+
+            DialogResult = DialogResult.OK;
+            Close();
         }
 
         private static Panel CustomFieldPanel(Button caption, TextBox box)
