@@ -5,8 +5,12 @@ using Belvivex.App.Modules.PrintModule.Services;
 using Belvivex.App.Modules.PrintModule.Utilities;
 using Belvivex.App.Services.ops;
 using Belvivex.App.Services.sp;
+using System.ComponentModel;
+using Belvivex.App.Modules.ProductPickers.Forms;
 using Belvivex.App.Utilities.Helpers;
+using Belvivex.App.ViewModels.Sp;
 using Belvivex.Core.Data;
+using Belvivex.Core.Dtos;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
 using static Belvivex.Core.Constants.AppEnums;
@@ -24,6 +28,8 @@ namespace Belvivex.App.Forms.sp
         private readonly bool _isNewInvoice;
         private readonly bool _isReadOnly;
         private Invoices _invoice = new() { InvoiceTypeId = (long)InvoiceType.Purchase };
+        private readonly BindingList<InvoiceDetailViewModel> _invoiceDetails = new();
+        private readonly BindingSource _detailsBindingSource = new();
 
         /// <summary>
         /// Same shape as the sale invoice form: the id first, the flags last (FormFactory.CreatePurchaseInvoiceForm).
@@ -42,6 +48,7 @@ namespace Belvivex.App.Forms.sp
             InitializeComponent();
 
             btnSave.Enabled = !_isReadOnly;
+            SetupDetailsGrid();
             Load += (_, _) => EventHandlerExtensions.RunSafe(LoadInvoiceFormAsync, nameof(LoadInvoiceFormAsync));
         }
 
@@ -57,6 +64,10 @@ namespace Belvivex.App.Forms.sp
             else
             {
                 _invoice = await _invoiceService.LoadInvoiceAsync(_invoiceId.Value);
+                _invoiceDetails.Clear();
+                foreach (var detail in _invoice.InvoiceDetails.OrderBy(d => d.SortIndex))
+                    _invoiceDetails.Add(await _invoiceService.ConvertToViewModelAsync(detail, _invoiceDetails.Count + 1));
+                RecalculateLines();
             }
 
             mtxtDate.Text = _invoice.DocDate.ToPersianDate();
@@ -116,6 +127,7 @@ namespace Belvivex.App.Forms.sp
             if (mtxtDate.MaskFull)
                 _invoice.DocDate = mtxtDate.Text.ToGregorianDate();
             _invoice.Description = txtDescription.Text;
+            WriteLinesToInvoice();
 
             var (success, invoiceId, error) = await _invoiceService.SaveInvoiceAsync(_invoice, InvoiceType.Purchase, !_isNewInvoice);
             if (!success)
@@ -138,10 +150,139 @@ namespace Belvivex.App.Forms.sp
             await ReportPrinter.ShowAsync(() => _reportService.GetReportAsync(Name, _invoice.Id), "فاکتور خرید");
         }
 
-        // The designer gives these two buttons no text and no piece says what they do.
-        private void btnDostuk100_Click(object? sender, EventArgs e) { }
+        // The two arrow buttons above the grid (Down24x24 / Up24x24 images): move the current line down / up.
+        private void btnDostuk100_Click(object? sender, EventArgs e) => MoveCurrentLine(+1);
 
-        private void btnYekan100_Click(object? sender, EventArgs e) { }
+        private void btnYekan100_Click(object? sender, EventArgs e) => MoveCurrentLine(-1);
+
+        private void MoveCurrentLine(int step)
+        {
+            if (_isReadOnly || _dataGridView.CurrentRow is not { Index: >= 0 } row) return;
+            var from = row.Index;
+            var to = from + step;
+            if (to < 0 || to >= _invoiceDetails.Count) return;
+            var item = _invoiceDetails[from];
+            _invoiceDetails.RemoveAt(from);
+            _invoiceDetails.Insert(to, item);
+            Renumber();
+            _dataGridView.CurrentCell = _dataGridView.Rows[to].Cells[0];
+        }
+
+        private void Renumber()
+        {
+            for (var i = 0; i < _invoiceDetails.Count; i++)
+                _invoiceDetails[i].SortIndex = i + 1;
+            _detailsBindingSource.ResetBindings(false);
+        }
+
+        private void SetupDetailsGrid()
+        {
+            _dataGridView.AutoGenerateColumns = false;
+            _dataGridView.AllowUserToAddRows = false;
+            _dataGridView.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            _dataGridView.ShowTotals = true;
+            _dataGridView.ColumnsToSum.AddRange([nameof(InvoiceDetailViewModel.Amount), nameof(InvoiceDetailViewModel.TaxAmount), nameof(InvoiceDetailViewModel.NetAmount)]);
+            DataGridViewTextBoxColumn Column(string name, string header, bool readOnly) =>
+                new() { Name = name, DataPropertyName = name, HeaderText = header, ReadOnly = readOnly || _isReadOnly };
+            _dataGridView.Columns.AddRange(
+                Column(nameof(InvoiceDetailViewModel.RowNumber), "ردیف", true),
+                Column(nameof(InvoiceDetailViewModel.ProductName), "کالا", true),
+                Column(nameof(InvoiceDetailViewModel.UnitName), "واحد", true),
+                Column(nameof(InvoiceDetailViewModel.Quantity), "تعداد", false),
+                Column(nameof(InvoiceDetailViewModel.UnitPrice), "فی", false),
+                Column(nameof(InvoiceDetailViewModel.Amount), "مبلغ", true),
+                Column(nameof(InvoiceDetailViewModel.DiscountPercent), "درصد تخفیف", false),
+                Column(nameof(InvoiceDetailViewModel.TaxPercent), "درصد مالیات", false),
+                Column(nameof(InvoiceDetailViewModel.TaxAmount), "مالیات", true),
+                Column(nameof(InvoiceDetailViewModel.NetAmount), "مبلغ نهایی", true),
+                Column(nameof(InvoiceDetailViewModel.DetailDescription), "توضیحات", false));
+            _detailsBindingSource.DataSource = _invoiceDetails;
+            _dataGridView.DataSource = _detailsBindingSource;
+            _dataGridView.DataError += (_, e) => e.ThrowException = false;
+            _dataGridView.CellEndEdit += (_, _) => RecalculateLines();
+            _dataGridView.KeyDown += (_, e) =>
+            {
+                if (_isReadOnly) return;
+                if (e.KeyCode == Keys.Insert)
+                {
+                    e.Handled = true;
+                    EventHandlerExtensions.RunSafe(PickProductsAsync, nameof(PickProductsAsync));
+                }
+                else if (e.KeyCode == Keys.Delete && _dataGridView.CurrentRow is { Index: >= 0 } row && row.Index < _invoiceDetails.Count)
+                {
+                    e.Handled = true;
+                    _invoiceDetails.RemoveAt(row.Index);
+                    Renumber();
+                }
+            };
+        }
+
+        /// <summary>Opens the product picker and adds the chosen products as lines.</summary>
+        private async Task PickProductsAsync()
+        {
+            using var picker = new FrmSpProductSelector(_dbContextFactory, _invoice.WarehouseId, InvoiceType.Purchase);
+            if (await FormDialogHelper.ShowDialogAsync(picker, this) != DialogResult.OK) return;
+            foreach (var selection in picker.SelectionResults)
+            {
+                var detail = new InvoiceDetails
+                {
+                    CompanyId = _invoice.CompanyId,
+                    BranchId = _invoice.BranchId,
+                    FiscalYearId = _invoice.FiscalYearId,
+                    ProductId = selection.ProductId,
+                    UnitId = selection.UnitId,
+                    MainUnitId = selection.MainUnitId,
+                    Quantity = selection.Quantity,
+                    UnitPrice = selection.UnitPrice,
+                    TaxPercent = AppSettingsHolder.CurrentSettings.CalculateVatByDefault ? AppSettingsHolder.CurrentSettings.DefaultVatRate : 0m,
+                    Description = string.Empty
+                };
+                _invoiceDetails.Add(await _invoiceService.ConvertToViewModelAsync(detail, _invoiceDetails.Count + 1));
+            }
+
+            RecalculateLines();
+        }
+
+        /// <summary>Line amounts as InvoiceService computes them on save (amount, discount, tax, net).</summary>
+        private void RecalculateLines()
+        {
+            foreach (var item in _invoiceDetails)
+            {
+                item.Amount = item.Quantity * item.UnitPrice;
+                if (item.DiscountPercent is > 0)
+                    item.DiscountAmount = Math.Round(item.Amount * item.DiscountPercent.Value / 100, 0);
+                item.AfterDiscountAmount = item.Amount - (item.DiscountAmount ?? 0);
+                item.TaxAmount = Math.Round((item.AfterDiscountAmount ?? 0) * (item.TaxPercent ?? 0) / 100, 0);
+                item.TotalAmount = (item.AfterDiscountAmount ?? 0) + (item.TaxAmount ?? 0);
+            }
+
+            _detailsBindingSource.ResetBindings(false);
+        }
+
+        private void WriteLinesToInvoice()
+        {
+            _invoice.InvoiceDetails.Clear();
+            foreach (var item in _invoiceDetails)
+            {
+                var detail = item.OriginalInvoiceDetail ?? new InvoiceDetails
+                {
+                    CompanyId = _invoice.CompanyId,
+                    BranchId = _invoice.BranchId,
+                    FiscalYearId = _invoice.FiscalYearId,
+                };
+                detail.ProductId = item.ProductId;
+                detail.UnitId = item.UnitId;
+                detail.MainUnitId = item.MainUnitId;
+                detail.Quantity = item.Quantity;
+                detail.UnitPrice = item.UnitPrice;
+                detail.DiscountPercent = item.DiscountPercent;
+                detail.DiscountAmount = item.DiscountAmount;
+                detail.TaxPercent = item.TaxPercent;
+                detail.Description = item.Description;
+                detail.SortIndex = (int)item.SortIndex;
+                _invoice.InvoiceDetails.Add(detail);
+            }
+        }
 
         // "نمایش تفصیلی": the person's profile report.
         private void DetailedItem_Click(object? sender, EventArgs e)
@@ -150,8 +291,11 @@ namespace Belvivex.App.Forms.sp
                 new Belvivex.App.Forms.Reports.Prs.FrmPersonProfileReport(_dbContextFactory, _invoice.PersonFloatAccountId).Show(this);
         }
 
-        // "انتخاب از برنامه": no plan entity exists in the data library.
-        private void btnSPlan_Click(object? sender, EventArgs e) { }
+        // "انتخاب از برنامه" (pick from the program's product list): the product picker; its lines go into the grid.
+        private void btnSPlan_Click(object? sender, EventArgs e)
+        {
+            if (!_isReadOnly) EventHandlerExtensions.RunSafe(PickProductsAsync, nameof(PickProductsAsync));
+        }
 
         // "انتخاب پروژه"
         private void btnProject_Click(object? sender, EventArgs e)
