@@ -206,9 +206,8 @@ public class FrmProductUnitConversion : BaseForm
             u => u.Name ?? LanguageManager.Texts.NAString,
             u => u.Id.ToString(),
             u => u.Name,
-            selectMultiple: false,
-            extraProperties: extraProps,
-            customSize: new System.Drawing.Size(330, 500));
+            additionalProperties: extraProps,
+            formSize: new System.Drawing.Size(330, 500));
 
         if (selectedUnit != null)
         {

@@ -521,8 +521,7 @@ namespace Belvivex.App.Forms.Prd
 
                 QuestPdfExportHelper.ExportToPdf(
                         _dgv,
-                        "Report",
-                        apendDateToFileName: true
+                        "Report"
                     );
             }
             catch (Exception ex)

@@ -154,7 +154,7 @@ public partial class FrmCounty : BaseForm
 
     private void btnChange_Click(object sender, EventArgs e)
     {
-        EventHandlerExtensions.RunSafe(() => btnChange.RunSingleLockAsync(btnChange_ClickAsync), lang.FormLoading);
+        EventHandlerExtensions.RunSafe(() => ButtonHelper.RunSingleLockAsync(btnChange, btnChange_ClickAsync), lang.FormLoading);
     }
 
     private async Task<bool> btnChange_ClickAsync()
@@ -172,7 +172,7 @@ public partial class FrmCounty : BaseForm
             items: allParents,
             title: lang.SelectProvince,
             displayMember: c => c.Name,
-            getId: c => c.Id.ToString()
+            valueMember: c => c.Id.ToString()
         );
 
         // Cancelling or choosing nothing keeps the previous province.

@@ -563,8 +563,7 @@ namespace Belvivex.App.Forms.Prs
                 // اجرای متد داخلی
                 QuestPdfExportHelper.ExportToPdf(
                     DgvCategoryList,
-                    ReportDesigningStrings.CategoriesList,
-                    showDialog: true
+                    ReportDesigningStrings.CategoriesList
                 );
             }
             catch (Exception ex)

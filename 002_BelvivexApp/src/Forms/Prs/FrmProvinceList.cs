@@ -79,7 +79,7 @@ namespace Belvivex.App.Forms.Prs
                 // QuestPDF requires a license type before it generates a document, so it is set on
                 // every export.
                 QuestPDF.Settings.License = LicenseType.Community;
-                QuestPdfExportHelper.ExportToPdf(dgvList, "100%", showTotals: true);
+                QuestPdfExportHelper.ExportToPdf(dgvList, "100%");
             }
             catch (Exception ex)
             {

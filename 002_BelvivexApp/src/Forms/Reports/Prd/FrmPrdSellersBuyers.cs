@@ -564,7 +564,7 @@ namespace Belvivex.App.Forms.Reports.Prd
                 // QuestPDF refuses to generate documents until a license type is set, so this must
                 // come before the export call.
                 QuestPDF.Settings.License = LicenseType.Professional;
-                await QuestPdfExportHelper.ExportToPdfAsync(DgvMain, DocumentPaths.ExportedOfPecFormat + fileName, autoOpen: true);
+                await QuestPdfExportHelper.ExportToPdfAsync(DgvMain, DocumentPaths.ExportedOfPecFormat + fileName);
             }
             catch (Exception ex)
             {

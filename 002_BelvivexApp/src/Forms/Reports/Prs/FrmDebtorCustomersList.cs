@@ -265,7 +265,7 @@ namespace Belvivex.App.Forms.Reports.Prs
                 QuestPDF.Settings.License = QuestPDF.Infrastructure.LicenseType.Professional;
 
                 
-                QuestPdfExportHelper.ExportToPdf(grdDebtorCustomers, "لیست بدهکاران و مشتریان", isRtl: true);
+                QuestPdfExportHelper.ExportToPdf(grdDebtorCustomers, "لیست بدهکاران و مشتریان");
             }
             catch (Exception ex)
             {
