@@ -22,7 +22,7 @@ using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using static Belvivex.Core.Constants.AppEnums;
-using Strings = Belvivex.App.Constants.Strings;
+using Strings = Belvivex.App.Properties.Strings;
 
 namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
 {

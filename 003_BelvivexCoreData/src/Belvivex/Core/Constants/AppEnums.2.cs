@@ -366,6 +366,8 @@ public static class AppEnums
         [Code("AdjustmentDebit")] [Name("تعدیل بدهکار")] [Description("تعدیل بدهکار فاکتور")] AdjustmentDebit = 9,
         [Code("Transfer")] [Name("انتقال")] [Description("انتقال مانده فاکتور")] Transfer = 10,
         [Code("RemainingAccounts")] [Name("مانده حساب")] [Description("تسویه از مانده حساب")] RemainingAccounts = 11,
+        [Code("Refund")] [Name("استرداد")] [Description("استرداد وجه فاکتور")] Refund = 12,
+        [Code("Discount")] [Name("تخفیف")] [Description("تخفیف تسویه فاکتور")] Discount = 13,
     }
 
     /// <summary>
@@ -556,6 +558,7 @@ public static class AppEnums
         stk_Sales, stk_PurchaseReturn, stk_ProductionConsumption, stk_LoanOut,
         stk_RentOut, stk_ShiftSend, stk_InventoryShortage, stk_RentShortage, stk_Wastage,
         InvoiceReceipt, InvoicePayment, InvoiceAdjustment,
+        InvoiceSettlementReceipt, InvoiceSettlementPayment, InvoiceSettlementRefund,
     }
 
     /// <summary>
