@@ -8,6 +8,7 @@ using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
+using Belvivex.Core.Helpers;
 using Microsoft.EntityFrameworkCore;
 using System.ComponentModel;
 using System.Text.RegularExpressions;
@@ -551,9 +552,7 @@ namespace Belvivex.App.Forms.chk.CheckPay
                 TXTDocDate,
                 (date) => _ = this.TxtShamsi_TextChanged(),
                 this,
-                deferSelectionWhenNoProvider: true,
-                visibleCalendarsWhenInline: 10,
-                initialDateShamsi: currentDate);
+                initialDate: currentDate);
         }
 
         /// <summary>
@@ -568,9 +567,7 @@ namespace Belvivex.App.Forms.chk.CheckPay
                 txtDueDate,
                 (date) => _ = this.TxtShamsiDueDate_TextChanged(),
                 this,
-                deferSelectionWhenNoProvider: true,
-                visibleCalendarsWhenInline: 10,
-                initialDateShamsi: currentDate);
+                initialDate: currentDate);
         }
 
         /// <summary>
