@@ -1,6 +1,5 @@
 using Belvivex.App.Controls;
 using static Belvivex.App.Dtos.Session;
-using Belvivex.App.Extensions;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Reports.Prs;
 using Belvivex.App.Modules;
