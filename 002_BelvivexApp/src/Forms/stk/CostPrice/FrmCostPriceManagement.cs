@@ -5,7 +5,6 @@ using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
 using static Belvivex.App.Dtos.Session;
 using Belvivex.App.Dtos;
-using Belvivex.App.Extensions;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Reports.Prd;
 using Belvivex.App.Utilities;
