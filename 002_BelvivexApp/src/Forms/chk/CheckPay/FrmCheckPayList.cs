@@ -84,7 +84,7 @@ namespace Belvivex.App.Forms.chk.CheckPay
                 // Skips the message box if the form has already been disposed.
                 if (!IsDisposed)
                 {
-                    Common.CustomMessageBox.Show("خطا در بارگذاری: " + ex.Message, "خطا", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    CustomMessageBox.Show("خطا در بارگذاری: " + ex.Message, "خطا", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
         }
@@ -141,8 +141,8 @@ namespace Belvivex.App.Forms.chk.CheckPay
                 };
                 items.AddRange(AppEnumHelper.GetEnumItems<Belvivex.Core.Constants.AppEnums.CheckPayStatusEnum>().Select(x => new CheckStatusDto()
                 {
-                    Id = x.Value,
-                    Name = x.Title,
+                    Id = x.Id,
+                    Name = x.Name,
                     Description = x.Description
                 }));
 
@@ -161,7 +161,7 @@ namespace Belvivex.App.Forms.chk.CheckPay
             catch (Exception ex)
             {
                 AppLogger.LogError(ex);
-                Common.CustomMessageBox.Show("خطا در بارگذاری وضعیت: " + ex.Message, "خطا", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                CustomMessageBox.Show("خطا در بارگذاری وضعیت: " + ex.Message, "خطا", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 // After a failure the status filter is left empty rather than half-filled.
                 _toolbar!.CmbSelectType.DataSource = null;
             }
@@ -189,7 +189,7 @@ namespace Belvivex.App.Forms.chk.CheckPay
                 // opened.
                 if (personFloatAccountId <= 0)
                 {
-                    Common.CustomMessageBox.Show(ela.jfo.BmG());
+                    CustomMessageBox.Show(ela.jfo.BmG());
                     return;
                 }
 
@@ -207,12 +207,12 @@ namespace Belvivex.App.Forms.chk.CheckPay
                         personViewForm.Text = ela.jfo.EV();
                         return personViewForm;
                     },
-                    allowMultiple: true);
+                    false);
             }
             catch (Exception ex)
             {
                 AppLogger.LogError(ex);
-                Common.CustomMessageBox.Show(ela.jfo.zz() + ex.Message, "خطا", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                CustomMessageBox.Show(ela.jfo.zz() + ex.Message, "خطا", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
@@ -237,7 +237,7 @@ namespace Belvivex.App.Forms.chk.CheckPay
                 // Zero or a negative id means no linked person, so the worksheet is not opened.
                 if (personId <= 0)
                 {
-                    Common.CustomMessageBox.Show(ela.jfo.BmG());
+                    CustomMessageBox.Show(ela.jfo.BmG());
                     return;
                 }
 
@@ -247,7 +247,7 @@ namespace Belvivex.App.Forms.chk.CheckPay
             catch (Exception ex)
             {
                 AppLogger.LogError(ex);
-                Common.CustomMessageBox.Show(ela.jfo.zz() + ex.Message, "خطا", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                CustomMessageBox.Show(ela.jfo.zz() + ex.Message, "خطا", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
@@ -279,7 +279,7 @@ namespace Belvivex.App.Forms.chk.CheckPay
             {
                 if (!IsDisposed)
                 {
-                    Common.CustomMessageBox.Show(ela.jfo.Ym() + ex.Message);
+                    CustomMessageBox.Show(ela.jfo.Ym() + ex.Message);
                 }
             }
         }
@@ -299,7 +299,7 @@ namespace Belvivex.App.Forms.chk.CheckPay
                 if (_dataGridView.Rows.Count == 0)
                 {
                     // An empty grid stops here with a warning, so no empty file is written.
-                    Common.CustomMessageBox.Show(ela.jfo.sJ(), ela.jfo.sj(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    CustomMessageBox.Show(ela.jfo.sJ(), ela.jfo.sj(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return;
                 }
 
@@ -316,7 +316,7 @@ namespace Belvivex.App.Forms.chk.CheckPay
                 // Only show error if form is still valid
                 if (!IsDisposed)
                 {
-                    Common.CustomMessageBox.Show(ela.jfo.sh() + ex.Message,ela.jfo.Fu(),MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    CustomMessageBox.Show(ela.jfo.sh() + ex.Message,ela.jfo.Fu(),MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
         }
@@ -341,7 +341,7 @@ namespace Belvivex.App.Forms.chk.CheckPay
             }
             else
             {
-                Common.CustomMessageBox.Show(ela.jfo.abi(), ela.jfo.mf(), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                CustomMessageBox.Show(ela.jfo.abi(), ela.jfo.mf(), MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
 

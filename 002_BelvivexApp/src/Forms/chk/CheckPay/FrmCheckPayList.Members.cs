@@ -1,0 +1,225 @@
+using Belvivex.App.Controls;
+using Belvivex.App.Utilities;
+using Belvivex.App.Utilities.Helpers;
+using Belvivex.App.ViewModels.Chk;
+using Belvivex.Core.Constants;
+using Belvivex.Core.Helpers;
+using Microsoft.EntityFrameworkCore;
+using static Belvivex.App.Dtos.Session;
+
+namespace Belvivex.App.Forms.chk.CheckPay;
+
+/// <summary>
+/// Members FrmCheckPayList.cs calls and no kept piece defines: its controls, the list load and the
+/// row actions (edit, status change, delete, info, description) through ICheckPayService.
+/// </summary>
+public partial class FrmCheckPayList
+{
+    private void InitializeComponent()
+    {
+        _components = new System.ComponentModel.Container();
+        _toolTip = new ToolTip(_components);
+        _toolbar = new BaseToolbar { Dock = DockStyle.Top };
+        _panelSearchDate = new Panel { Dock = DockStyle.Top, Height = 32, RightToLeft = RightToLeft.Yes };
+        _dataGridView = new DataGridViewTotals
+        {
+            Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AllowUserToOrderColumns = true,
+            SelectionMode = DataGridViewSelectionMode.FullRowSelect, MultiSelect = true
+        };
+        _lblDateFrom = new Label { Text = nameof(_txtDateFrom), AutoSize = true };
+        _txtDateFrom = new MaskedTextBox { Mask = "0000/00/00", Width = 90 };
+        _lblDateTo = new Label { Text = nameof(_txtDateTo), AutoSize = true };
+        _txtDateTo = new MaskedTextBox { Mask = "0000/00/00", Width = 90 };
+        _lblStatusHint = new Label { AutoSize = true };
+        _btnSearch = new Button { Text = nameof(_btnSearch), AutoSize = true };
+        _btnStop = new Button { Text = nameof(_btnStop), AutoSize = true };
+        _btnAddPay = new Button { Text = nameof(_btnAddPay), AutoSize = true };
+        _btnAddReceive = new Button { Text = nameof(_btnAddReceive), AutoSize = true };
+        _btnDelete = new Button { Text = nameof(_btnDelete), AutoSize = true };
+        _btnChangeStatus = new Button { Text = nameof(_btnChangeStatus), AutoSize = true };
+        var flow = new FlowLayoutPanel { Dock = DockStyle.Fill, RightToLeft = RightToLeft.Yes };
+        flow.Controls.AddRange(new Control[] { _lblDateFrom, _txtDateFrom, _lblDateTo, _txtDateTo, _btnSearch, _btnStop,
+            _btnAddPay, _btnAddReceive, _btnChangeStatus, _btnDelete, _lblStatusHint });
+        _panelSearchDate.Controls.Add(flow);
+        Controls.Add(_dataGridView);
+        Controls.Add(_panelSearchDate);
+        Controls.Add(_toolbar);
+        ClientSize = new System.Drawing.Size(934, 500);
+        MinimumSize = new System.Drawing.Size(950, 500);
+        RightToLeft = RightToLeft.Yes;
+
+        _dataGridView.CellDoubleClick += DataGridView_CellDoubleClick;
+        _toolbar.BtnAdd.Click += (s, e) => EventHandlerExtensions.RunSafe(AddCheckPayAsync);
+        _btnAddPay.Click += (s, e) => EventHandlerExtensions.RunSafe(AddCheckPayAsync);
+        _toolbar.BtnEdit.Click += (s, e) => EventHandlerExtensions.RunSafe(EditSelectedItemAsync);
+        _toolbar.BtnView.Click += (s, e) => EventHandlerExtensions.RunSafe(ViewSelectedItemAsync);
+        _toolbar.BtnDelete.Click += Toolbar_MultiDelete;
+        _btnDelete.Click += Toolbar_MultiDelete;
+        _btnChangeStatus.Click += Toolbar_ChangeStatus;
+        _btnAddReceive.Click += Toolbar_AddDescription;
+        _toolbar.BtnCustom1.Click += ToolBar_InfoClick;
+        _toolbar.BtnProfileView.Click += (s, e) => Toolbar_FullView();
+        _toolbar.BtnPersonWorkSheet.Click += (s, e) => Toolbar_PersonWorkSheet();
+        _toolbar.BtnToPDF.Click += (s, e) => Toolbar_ToPdf();
+        _toolbar.BtnToExcel.Click += (s, e) => Toolbar_ToExcel();
+        _toolbar.BtnToChart.Click += (s, e) => Toolbar_ToChart();
+        _toolbar.BtnExit.Click += (s, e) => Toolbar_Exit();
+        _toolbar.BtnRefresh.Click += (s, e) => EventHandlerExtensions.RunSafe(LoadBranchDataAsync);
+        _btnSearch.Click += (s, e) => EventHandlerExtensions.RunSafe(LoadBranchDataAsync);
+        _btnStop.Click += (s, e) => _searchCancellationTokenSource?.Cancel();
+        _toolbar.CmbSelectTypeIndexChanged += (s, e) => EventHandlerExtensions.RunSafe(LoadBranchDataAsync);
+    }
+
+    private Task InitializeAsync()
+    {
+        LoadFormPermissions();
+        _txtDateFrom!.Text = DateTimeHelper.ToPersianDate(Current.FiscalYearStartDate);
+        _txtDateTo!.Text = DateTimeHelper.ToPersianDate(Current.FiscalYearEndDate);
+        return Task.CompletedTask;
+    }
+
+    /// <summary>Loads the cheque payments of the current company/branch and fiscal year, filtered by the
+    /// date range and the status chosen in the toolbar (0 = all).</summary>
+    private async Task LoadBranchDataAsync()
+    {
+        _searchCancellationTokenSource?.Cancel();
+        _searchCancellationTokenSource = new CancellationTokenSource();
+        var token = _searchCancellationTokenSource.Token;
+        long status = _toolbar!.CmbSelectType.SelectedValue is long s ? s : 0;
+        DateTime? from = PersianDateValidator.IsValidPersianDate(_txtDateFrom!.Text, out _) ? DateTimeHelper.ToGregorianDate(_txtDateFrom.Text) : null;
+        DateTime? to = PersianDateValidator.IsValidPersianDate(_txtDateTo!.Text, out _) ? DateTimeHelper.ToGregorianDate(_txtDateTo.Text) : null;
+
+        using var context = await _dbContextFactory.CreateDbContextAsync(token);
+        var query = context.CheckPays.AsNoTracking()
+            .Where(c => c.CompanyId == Current.CompanyId && c.BranchId == Current.BranchId && c.FiscalYearId == Current.FiscalYearId);
+        if (status != 0)
+            query = query.Where(c => c.CheckPayStatusTypeId == status);
+        if (from.HasValue)
+            query = query.Where(c => c.DocDate >= from.Value);
+        if (to.HasValue)
+            query = query.Where(c => c.DocDate <= to.Value);
+        var rows = await query
+            .OrderByDescending(c => c.DocDate).ThenByDescending(c => c.Id)
+            .Select(c => new
+            {
+                c.Id, c.DocNo, c.DocDate, c.DueDate, c.BankName, c.SerialNumber, c.SayyadiId, c.Amount,
+                c.CheckPayStatusTypeId, c.Description, c.FloatAccountId,
+                FloatAccountName = c.FloatAccount.Name, PersonId = c.FloatAccount.PersonId, CheckBookName = c.CheckBook.Name
+            })
+            .ToListAsync(token);
+        if (token.IsCancellationRequested || IsDisposed)
+            return;
+        _dataGridView.DataSource = rows.Select(c => new CheckPayListItemViewModel
+        {
+            Id = c.Id, DocNo = c.DocNo, DocDate = DateTimeHelper.ToPersianDate(c.DocDate), DueDate = DateTimeHelper.ToPersianDate(c.DueDate),
+            FloatAccountName = c.FloatAccountName, BankName = c.BankName, CheckBookName = c.CheckBookName, SerialNumber = c.SerialNumber,
+            SayyadiId = c.SayyadiId, Amount = c.Amount, CheckPayStatusTypeId = c.CheckPayStatusTypeId, Description = c.Description,
+            PersonFloatAccountId = c.FloatAccountId, PersonId = c.PersonId ?? 0
+        }).ToList();
+    }
+
+    private CheckPayListItemViewModel? SelectedItem => _dataGridView.CurrentRow?.DataBoundItem as CheckPayListItemViewModel;
+
+    private async Task AddCheckPayAsync()
+    {
+        using var form = FormFactory.CreateCheckPayForm(0, true, false);
+        if (form.ShowDialog(this) == DialogResult.OK)
+            await LoadBranchDataAsync();
+    }
+
+    /// <summary>Opens the selected payment editable when the service allows changing it, else read-only.</summary>
+    private async Task EditSelectedItemAsync()
+    {
+        if (SelectedItem is not { } item)
+            return;
+        bool canModify = await _checkPayService.CanModifyCheckPayAsync(item.Id);
+        using var form = FormFactory.CreateCheckPayForm(item.Id, false, !canModify);
+        if (form.ShowDialog(this) == DialogResult.OK)
+            await LoadBranchDataAsync();
+    }
+
+    private Task ViewSelectedItemAsync()
+    {
+        if (SelectedItem is not { } item)
+            return Task.CompletedTask;
+        using var form = FormFactory.CreateCheckPayForm(item.Id, false, true);
+        form.ShowDialog(this);
+        return Task.CompletedTask;
+    }
+
+    /// <summary>Moves the selected cheque on: an issued cheque is passed (cashed from its bank account) or
+    /// returned; a passed/returned one has its last operation cancelled.</summary>
+    private async Task ChangeStatusAsync()
+    {
+        if (SelectedItem is not { } item)
+            return;
+        using var context = await _dbContextFactory.CreateDbContextAsync();
+        var checkPay = await context.CheckPays.Include(c => c.CheckBook).ThenInclude(b => b.BankAccount)
+            .FirstOrDefaultAsync(c => c.Id == item.Id);
+        if (checkPay is null)
+            return;
+        var today = DateTimeHelper.GetServerDateTime(context).Date;
+        bool done;
+        if (checkPay.CheckPayStatusTypeId == (long)AppEnums.CheckPayStatusEnum.Issued)
+        {
+            var description = ShowTextInputDialog(nameof(ChangeStatusAsync), Text, this);
+            if (description is null)
+                return;
+            done = DialogHelper.ShowQuestion(nameof(AppEnums.CheckPayStatusEnum.Passed))
+                ? await _checkPayService.EncashCheckAsync(context, checkPay, checkPay.CheckBook?.BankAccount?.FloatAccountId ?? 0, description, today)
+                : await _checkPayService.ReturnCheckAsync(context, checkPay, description, today);
+        }
+        else
+        {
+            if (!DialogHelper.ShowQuestion(nameof(_checkPayService.CancelCheckPayLastOperationAsync)))
+                return;
+            done = await _checkPayService.CancelCheckPayLastOperationAsync(context, checkPay);
+        }
+        if (done)
+            await LoadBranchDataAsync();
+    }
+
+    private async Task MultiDeleteAsync()
+    {
+        var ids = _dataGridView.SelectedRows.Cast<DataGridViewRow>()
+            .Select(r => r.DataBoundItem).OfType<CheckPayListItemViewModel>().Select(i => i.Id).ToList();
+        if (ids.Count == 0 && SelectedItem is { } current)
+            ids.Add(current.Id);
+        if (ids.Count == 0 || !DialogHelper.ShowQuestion($"{nameof(MultiDeleteAsync)} ({ids.Count})"))
+            return;
+        foreach (var id in ids)
+        {
+            using var context = await _dbContextFactory.CreateDbContextAsync();
+            await _checkPayService.DeleteCheckPayAsync(context, id);
+        }
+        await LoadBranchDataAsync();
+    }
+
+    private Task OpenInfoViewerAsync()
+    {
+        if (SelectedItem is { } item)
+            CustomMessageBox.Show(
+                $"{item.DocNo}\n{item.DocDate} / {item.DueDate}\n{item.FloatAccountName}\n{item.BankName} {item.CheckBookName} {item.SerialNumber}\n{item.SayyadiId}\n{item.Amount:N0}\n{item.Description}",
+                Text);
+        return Task.CompletedTask;
+    }
+
+    /// <summary>Appends a line the user types to the selected payment's description.</summary>
+    private async Task AddDescriptionAsync()
+    {
+        if (SelectedItem is not { } item)
+            return;
+        var text = ShowTextInputDialog(nameof(AddDescriptionAsync), Text, this);
+        if (string.IsNullOrWhiteSpace(text))
+            return;
+        using var context = await _dbContextFactory.CreateDbContextAsync();
+        var checkPay = await context.CheckPays.FirstOrDefaultAsync(c => c.Id == item.Id);
+        if (checkPay is null)
+            return;
+        checkPay.Description = string.IsNullOrWhiteSpace(checkPay.Description) ? text : checkPay.Description + Environment.NewLine + text;
+        checkPay.UpdatedBy = Current.UserId;
+        checkPay.UpdateServerDateTime = DateTimeHelper.GetServerDateTime(context);
+        await context.SaveChangesAsync();
+        await LoadBranchDataAsync();
+    }
+}
