@@ -62,7 +62,7 @@ namespace Belvivex.App.Forms.stk
                 label6, textBox6, txt_perName, btn_showAddPersonForm, txt_orderinvoiceId, button1,
                 textBox2, textBox3, btn_settings
             });
-            dgv_Details = new Controls.DataGridViewTotals { Dock = DockStyle.Fill, DataSource = ClientsBindingSource };
+            dgv_Details = new Controls.DataGridViewTotals { Dock = DockStyle.Fill };
             cms_delDetails = new ContextMenuStrip(components);
             DelDetails = new ToolStripMenuItem { Text = "حذف ردیف" };
             cms_delDetails.Items.Add(DelDetails);
