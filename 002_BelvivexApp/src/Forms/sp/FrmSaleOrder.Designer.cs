@@ -1062,61 +1062,61 @@ namespace Belvivex.App.Forms.sp
             ResumeLayout(false);
         }
 
-        private Belvivex.App.Controls.BaseToolbar toolbar;
+        private Belvivex.App.Controls.BaseToolbar toolbar { get => ToolBarOrder; set => ToolBarOrder = value; }
         private global::System.Windows.Forms.Button acceptButton;
         private global::System.Windows.Forms.Button cancelButton;
         private global::System.Windows.Forms.Button applyButton;
-        private Belvivex.App.Controls.CustomTabControl tabControl;
-        private global::System.Windows.Forms.TabPage mainTabPage;
+        private Belvivex.App.Controls.CustomTabControl tabControl { get => TabMain; set => TabMain = value; }
+        private global::System.Windows.Forms.TabPage mainTabPage { get => TabPageProducts; set => TabPageProducts = value; }
         private global::System.Windows.Forms.Button moveDownButton;
         private global::System.Windows.Forms.Button moveUpButton;
         private global::System.Windows.Forms.Button notesLookupButton;
-        private global::System.Windows.Forms.TableLayoutPanel filterTableLayout;
-        private global::System.Windows.Forms.Panel filterPanel1;
-        private global::System.Windows.Forms.TextBox filterTextBox1;
-        private global::System.Windows.Forms.Button filterButton1;
-        private global::System.Windows.Forms.Panel filterPanel2;
-        private global::System.Windows.Forms.TextBox filterTextBox2;
-        private global::System.Windows.Forms.Button filterButton2;
-        private global::System.Windows.Forms.Panel filterPanel3;
-        private global::System.Windows.Forms.TextBox filterTextBox3;
-        private global::System.Windows.Forms.Button filterButton3;
-        private global::System.Windows.Forms.Label infoCaptionLabel2;
-        private global::System.Windows.Forms.Label infoValueLabel2;
-        private global::System.Windows.Forms.Label infoCaptionLabel4;
-        private global::System.Windows.Forms.Label infoValueLabel4;
+        private global::System.Windows.Forms.TableLayoutPanel filterTableLayout { get => TlpCustomFields; set => TlpCustomFields = value; }
+        private global::System.Windows.Forms.Panel filterPanel1 { get => PnlCustomField1; set => PnlCustomField1 = value; }
+        private global::System.Windows.Forms.TextBox filterTextBox1 { get => TxtCustomField1; set => TxtCustomField1 = value; }
+        private global::System.Windows.Forms.Button filterButton1 { get => BtnCustomField1; set => BtnCustomField1 = value; }
+        private global::System.Windows.Forms.Panel filterPanel2 { get => PnlCustomField2; set => PnlCustomField2 = value; }
+        private global::System.Windows.Forms.TextBox filterTextBox2 { get => TxtCustomField2; set => TxtCustomField2 = value; }
+        private global::System.Windows.Forms.Button filterButton2 { get => BtnCustomField2; set => BtnCustomField2 = value; }
+        private global::System.Windows.Forms.Panel filterPanel3 { get => PnlCustomField3; set => PnlCustomField3 = value; }
+        private global::System.Windows.Forms.TextBox filterTextBox3 { get => TxtCustomField3; set => TxtCustomField3 = value; }
+        private global::System.Windows.Forms.Button filterButton3 { get => BtnCustomField3; set => BtnCustomField3 = value; }
+        private global::System.Windows.Forms.Label infoCaptionLabel2 { get => LblDate; set => LblDate = value; }
+        private global::System.Windows.Forms.Label infoValueLabel2 { get => LblDescription; set => LblDescription = value; }
+        private global::System.Windows.Forms.Label infoCaptionLabel4 { get => LblStockGoods; set => LblStockGoods = value; }
+        private global::System.Windows.Forms.Label infoValueLabel4 { get => LblCustomFields; set => LblCustomFields = value; }
         private global::System.Windows.Forms.Button optionsButton;
-        private Belvivex.App.Controls.DataGridViewTotals itemsGrid;
-        private global::System.Windows.Forms.ContextMenuStrip gridContextMenu;
-        private global::System.Windows.Forms.ToolStripMenuItem gridMenuItem;
+        private Belvivex.App.Controls.DataGridViewTotals itemsGrid { get => DgvProductsServices; set => DgvProductsServices = value; }
+        private global::System.Windows.Forms.ContextMenuStrip gridContextMenu { get => CtxMainGridOptions; set => CtxMainGridOptions = value; }
+        private global::System.Windows.Forms.ToolStripMenuItem gridMenuItem { get => MnuSelectProduct; set => MnuSelectProduct = value; }
         private global::System.Windows.Forms.Button dateButton;
         private global::System.Windows.Forms.Button codeLookupButton;
-        private global::System.Windows.Forms.MaskedTextBox dateMaskedTextBox;
-        private global::System.Windows.Forms.TextBox codeTextBox;
+        private global::System.Windows.Forms.MaskedTextBox dateMaskedTextBox { get => TxtDate; set => TxtDate = value; }
+        private global::System.Windows.Forms.TextBox codeTextBox { get => TxtProductSearch; set => TxtProductSearch = value; }
         private global::System.Windows.Forms.TextBox nameTextBox;
-        private global::System.Windows.Forms.Label infoCaptionLabel1;
-        private global::System.Windows.Forms.Label infoValueLabel1;
-        private global::System.Windows.Forms.Label infoCaptionLabel3;
-        private global::System.Windows.Forms.Label infoValueLabel3;
-        private global::System.Windows.Forms.TextBox notesTextBox;
-        private global::System.Windows.Forms.TextBox numberTextBox;
-        private global::System.Windows.Forms.Label numberLabel;
-        private global::System.Windows.Forms.TabPage detailsTabPage;
-        private global::System.Windows.Forms.TextBox detailTextBox7;
-        private global::System.Windows.Forms.Label detailLabel7;
-        private global::System.Windows.Forms.TextBox detailTextBox2;
-        private global::System.Windows.Forms.TextBox detailTextBox1;
-        private global::System.Windows.Forms.TextBox detailTextBox6;
-        private global::System.Windows.Forms.Label detailLabel6;
-        private global::System.Windows.Forms.TextBox detailTextBox5;
-        private global::System.Windows.Forms.Label detailLabel5;
-        private global::System.Windows.Forms.TextBox detailTextBox4;
-        private global::System.Windows.Forms.Label detailLabel4;
-        private global::System.Windows.Forms.TextBox detailTextBox3;
-        private global::System.Windows.Forms.Label detailLabel3;
-        private global::System.Windows.Forms.Label detailLabel2;
-        private global::System.Windows.Forms.Label detailLabel1;
-        private global::System.Windows.Forms.TextBox headerInfoTextBox;
+        private global::System.Windows.Forms.Label infoCaptionLabel1 { get => LblPerson; set => LblPerson = value; }
+        private global::System.Windows.Forms.Label infoValueLabel1 { get => LblProductSearch; set => LblProductSearch = value; }
+        private global::System.Windows.Forms.Label infoCaptionLabel3 { get => LblWarehouse; set => LblWarehouse = value; }
+        private global::System.Windows.Forms.Label infoValueLabel3 { get => LblCategory; set => LblCategory = value; }
+        private global::System.Windows.Forms.TextBox notesTextBox { get => TxtDescription; set => TxtDescription = value; }
+        private global::System.Windows.Forms.TextBox numberTextBox { get => TxtDocNo; set => TxtDocNo = value; }
+        private global::System.Windows.Forms.Label numberLabel { get => LblDocNo; set => LblDocNo = value; }
+        private global::System.Windows.Forms.TabPage detailsTabPage { get => TabPageDetails; set => TabPageDetails = value; }
+        private global::System.Windows.Forms.TextBox detailTextBox7 { get => TxtYear; set => TxtYear = value; }
+        private global::System.Windows.Forms.Label detailLabel7 { get => LblYear; set => LblYear = value; }
+        private global::System.Windows.Forms.TextBox detailTextBox2 { get => TxtNetAmount; set => TxtNetAmount = value; }
+        private global::System.Windows.Forms.TextBox detailTextBox1 { get => TxtPriceAmount; set => TxtPriceAmount = value; }
+        private global::System.Windows.Forms.TextBox detailTextBox6 { get => TxtOrderId; set => TxtOrderId = value; }
+        private global::System.Windows.Forms.Label detailLabel6 { get => LblOrderId; set => LblOrderId = value; }
+        private global::System.Windows.Forms.TextBox detailTextBox5 { get => TxtPercentAmount; set => TxtPercentAmount = value; }
+        private global::System.Windows.Forms.Label detailLabel5 { get => LblPercentAmount; set => LblPercentAmount = value; }
+        private global::System.Windows.Forms.TextBox detailTextBox4 { get => TxtTotalAmount; set => TxtTotalAmount = value; }
+        private global::System.Windows.Forms.Label detailLabel4 { get => LblTotalAmount; set => LblTotalAmount = value; }
+        private global::System.Windows.Forms.TextBox detailTextBox3 { get => TxtTaxAmount; set => TxtTaxAmount = value; }
+        private global::System.Windows.Forms.Label detailLabel3 { get => LblTaxAmount; set => LblTaxAmount = value; }
+        private global::System.Windows.Forms.Label detailLabel2 { get => LblNetAmount; set => LblNetAmount = value; }
+        private global::System.Windows.Forms.Label detailLabel1 { get => LblPriceAmount; set => LblPriceAmount = value; }
+        private global::System.Windows.Forms.TextBox headerInfoTextBox { get => hiddenLockId; set => hiddenLockId = value; }
         private global::System.Windows.Forms.Button headerWizardButton;
     }
 }

@@ -35,6 +35,7 @@ public partial class FrmSaleOrder : BaseForm
     bool isReadOnly = false)
     {
         InitializeComponent();
+        CreateCodeOnlyControls();
 
         _dbContextFactory = dbContextFactory;
         _measureUnitService = measureUnitService;
