@@ -64,5 +64,20 @@ namespace Belvivex.App.Services.sp
         /// <param name="productId">شماره ردیف کالا</param>
         /// <param name="priceTypeId">شماره ردیف نوع قیمت</param>
         Task<List<OrderUnitItem>> GetProductUnitsAsync(long productId, long priceTypeId);
+
+        /// <summary>Next document number and today's Persian date for a new order (nothing is saved).</summary>
+        Task<(string DocNo, string DocDate)> PrepareForNewOrder();
+
+        /// <summary>The saved order with its lines, or null when there is none.</summary>
+        Task<SaleOrderLoadResult?> GetOrderByIdAsync(long orderId);
+
+        /// <summary>Deletes the order; the message says what happened.</summary>
+        Task<(bool IsSuccess, string Message)> DeleteOrder(Orders order, bool userForceDelete);
+    }
+
+    /// <summary>An order read back for the order form.</summary>
+    public class SaleOrderLoadResult
+    {
+        public Orders Order { get; set; } = null!;
     }
 }

@@ -457,4 +457,35 @@ public class SaleOrderService : ISaleOrderService
 
         return list;
     }
+
+    public async Task<(string DocNo, string DocDate)> PrepareForNewOrder()
+    {
+        await using var context = await _dbContextFactory.CreateDbContextAsync();
+        var docNo = await SerialNumberGenerator.GetNextNumberAsync(context, AppEnums.EntityType.Orders, null);
+        return (docNo, DateTimeHelper.ToPersianDate(DateTime.Now));
+    }
+
+    public async Task<SaleOrderLoadResult?> GetOrderByIdAsync(long orderId)
+    {
+        await using var context = await _dbContextFactory.CreateDbContextAsync();
+        var exists = await context.Orders.AnyAsync(x => x.Id == orderId);
+        if (!exists)
+            return null;
+
+        return new SaleOrderLoadResult { Order = await LoadOrderAsync(orderId) };
+    }
+
+    /// <summary>
+    /// The form asks the user first (userForceDelete is the answer about a posted accounting
+    /// document); the delete itself is DeleteSaleOrderAsync.
+    /// </summary>
+    public async Task<(bool IsSuccess, string Message)> DeleteOrder(Orders order, bool userForceDelete)
+    {
+        if (order == null || order.Id <= 0)
+            return (false, "سفارشی برای حذف وجود ندارد");
+
+        return await DeleteSaleOrderAsync(order.Id)
+            ? (true, $"سفارش شماره {order.DocNo} حذف شد")
+            : (false, "حذف سفارش انجام نشد");
+    }
 }
