@@ -261,6 +261,9 @@ public partial class FrmCheckRec : BaseForm
         _viewModel.DueDate = DateTimeHelper.ToGregorianDate(txtDueDate.Text);
         _viewModel.FloatAccountId = _selectedFloatAccountId;
         _viewModel.FloatAccount = null!;
+        // The loaded copy is untracked: its details point back at it, which the service would try to track again.
+        foreach (var detail in _viewModel.CheckRecDetails)
+            detail.CheckRec = null!;
         _viewModel.Issuer = txtIssuer.Text.Trim();
         _viewModel.BankName = txtBankName.Text.Trim();
         _viewModel.BranchInfo = txtBranchInfo.Text.Trim();
