@@ -54,12 +54,12 @@ public sealed class AppFixture : IDisposable
         using (var db = CreateDbContext())
         {
             var now = DateTime.Now;
-            var admin = new AccessUser { Username = "admin", Name = "مدیر سیستم", PasswordHash = BCrypt.Net.BCrypt.HashPassword("Admin@1234", 12, false), IsActive = true, IsAdmin = true, CreatedDate = now };
+            var admin = Filled(new AccessUser { Username = "admin", Name = "مدیر سیستم", PasswordHash = BCrypt.Net.BCrypt.HashPassword("Admin@1234", 12, false), IsActive = true, IsAdmin = true, CreatedDate = now });
             db.AccessUser.Add(admin);
-            var company = new Companies { Code = "1", Name = "شرکت نمونه" };
+            var company = Filled(new Companies { Code = "1", Name = "شرکت نمونه" });
             db.Companies.Add(company);
-            db.Branches.Add(new Branches { Code = "1", Name = "مرکزی", Company = company });
-            db.FiscalYears.Add(new FiscalYears { Code = "1404", Name = "سال مالی ۱۴۰۴", StartDate = new DateTime(2025, 3, 21), EndDate = new DateTime(2026, 3, 20) });
+            db.Branches.Add(Filled(new Branches { Code = "1", Name = "مرکزی", Company = company }));
+            db.FiscalYears.Add(Filled(new FiscalYears { Code = "1404", Name = "سال مالی ۱۴۰۴", StartDate = new DateTime(2025, 3, 21), EndDate = new DateTime(2026, 3, 20) }));
             db.SaveChanges();
             AdminId = admin.Id;
         }
@@ -89,6 +89,26 @@ public sealed class AppFixture : IDisposable
         Session.SetPermissionService(new PermissionService(factory.CreateDbContext(), (int)AdminId, true));
         Session.PermissionService.InitializeAsync((int)AdminId, true).GetAwaiter().GetResult();
         Session.SetFloatAccountPermission(Services.GetRequiredService<IUserFloatAccountPermissionService>());
+    }
+
+    /// <summary>
+    /// Empty text for every string property left null: tables made by the login's schema step declare the model's
+    /// non-nullable text columns NOT NULL (the forms always fill them).
+    /// </summary>
+    public static T Filled<T>(T entity) where T : class
+    {
+        foreach (var property in typeof(T).GetProperties(BindingFlags.Public | BindingFlags.Instance))
+        {
+            if (property.PropertyType == typeof(string) && property.CanWrite && property.GetIndexParameters().Length == 0 && property.GetValue(entity) == null)
+            {
+                property.SetValue(entity, string.Empty);
+            }
+            else if (property.PropertyType == typeof(Guid) && property.CanWrite && (Guid)property.GetValue(entity)! == Guid.Empty)
+            {
+                property.SetValue(entity, Guid.NewGuid());
+            }
+        }
+        return entity;
     }
 
     public DBContext CreateDbContext() =>

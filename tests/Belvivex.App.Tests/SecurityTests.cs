@@ -72,15 +72,15 @@ public class SecurityTests
         using (var db = _app.CreateDbContext())
         {
             var now = DateTime.Now;
-            var user = new AccessUser { Username = "clerk" + Guid.NewGuid().ToString("N").Substring(0, 6), Name = "کارمند", PasswordHash = "x", IsActive = true, CreatedDate = now };
+            var user = AppFixture.Filled(new AccessUser { Username = "clerk" + Guid.NewGuid().ToString("N").Substring(0, 6), Name = "کارمند", PasswordHash = "x", IsActive = true, CreatedDate = now });
             db.AccessUser.Add(user);
-            var role = new AccessRole { Name = "فروش", IsActive = true, CreatedDate = now };
+            var role = AppFixture.Filled(new AccessRole { Name = "فروش", IsActive = true, CreatedDate = now });
             db.AccessRole.Add(role);
-            var permission = new AccessPermission { Code = "Sales.Invoice.View", CodeFa = "مشاهده فاکتور فروش", Module = "Sales", OperationName = "View", IsActive = true, CreatedDate = now };
+            var permission = AppFixture.Filled(new AccessPermission { Code = "Sales.Invoice.View", CodeFa = "مشاهده فاکتور فروش", Module = "Sales", OperationName = "View", IsActive = true, CreatedDate = now });
             db.AccessPermission.Add(permission);
             db.SaveChanges();
-            db.AccessRolePermission.Add(new AccessRolePermission { RoleId = role.Id, PermissionId = permission.Id, CreatedDate = now });
-            db.AccessUserRole.Add(new AccessUserRole { UserId = user.Id, RoleId = role.Id, CreatedDate = now });
+            db.AccessRolePermission.Add(AppFixture.Filled(new AccessRolePermission { RoleId = role.Id, PermissionId = permission.Id, CreatedDate = now }));
+            db.AccessUserRole.Add(AppFixture.Filled(new AccessUserRole { UserId = user.Id, RoleId = role.Id, CreatedDate = now }));
             db.SaveChanges();
             userId = user.Id;
         }
@@ -103,12 +103,12 @@ public class SecurityTests
         using (var db = _app.CreateDbContext())
         {
             var company = db.Companies.First();
-            var root = new FloatAccountTypes { CompanyId = company.Id, Code = "9", Name = "اشخاص", NameEnglish = "Persons", Description = "" };
+            var root = AppFixture.Filled(new FloatAccountTypes { CompanyId = company.Id, Code = "9", Name = "اشخاص", NameEnglish = "Persons", Description = "" });
             db.FloatAccountTypes.Add(root);
             db.SaveChanges();
-            var type = new FloatAccountTypes { CompanyId = company.Id, ParentId = root.Id, Code = "91", Name = "مشتریان", NameEnglish = "Customers", Description = "" };
+            var type = AppFixture.Filled(new FloatAccountTypes { CompanyId = company.Id, ParentId = root.Id, Code = "91", Name = "مشتریان", NameEnglish = "Customers", Description = "" });
             db.FloatAccountTypes.Add(type);
-            var user = new AccessUser { Username = "fa" + Guid.NewGuid().ToString("N").Substring(0, 6), Name = "حسابدار", PasswordHash = "x", IsActive = true, CreatedDate = DateTime.Now };
+            var user = AppFixture.Filled(new AccessUser { Username = "fa" + Guid.NewGuid().ToString("N").Substring(0, 6), Name = "حسابدار", PasswordHash = "x", IsActive = true, CreatedDate = DateTime.Now });
             db.AccessUser.Add(user);
             db.SaveChanges();
             rootId = root.Id;

@@ -825,7 +825,11 @@ END";
 
         foreach (var prop in entityType.GetProperties())
         {
-            var typeAnnotation = prop.FindAnnotation("Relational:ColumnType");
+            // The column's DEFAULT: the model's HasDefaultValueSql (raw SQL) or HasDefaultValue (a literal).
+            // Inserts leave such columns out when the entity holds the CLR default, so the table must
+            // have it (UniqueId, IsActive, UpdateVersion ...).
+            var defaultSql = prop.GetDefaultValueSql();
+            object? typeAnnotation = defaultSql != null ? new RawSqlDefault(defaultSql) : prop.GetDefaultValue();
             var propClrType = prop.ClrType;
             var isNullable = prop.IsNullable;
             var isPrimaryKey = prop.IsPrimaryKey();
@@ -841,7 +845,7 @@ END";
                 IsPrimaryKey = isPrimaryKey,
                 IsCompositeKey = isCompositeKey,
                 IsIdentity = isPrimaryKey && propClrType is { } pkType && (pkType == typeof(int) || pkType == typeof(long)) && (primaryKeyProps?.Count ?? 0) == 1,
-                TypeAnnotation = typeAnnotation?.Value
+                TypeAnnotation = typeAnnotation
             });
         }
 
@@ -857,6 +861,22 @@ END";
     /// <param name="table">The table name (e.g. <c>"Cities"</c>).</param>
     /// <param name="entityType">The EF Core entity type whose properties define the table columns.</param>
     private static void CreateTable(DbContext context, string schema, string table, IEntityType entityType)
+    {
+        try
+        {
+            CreateTable(context, schema, table, entityType, withSqlDefaults: true);
+        }
+        catch (Exception ex) when (!IsAlreadyExistsException(ex))
+        {
+            // A default written as SQL text the server cannot take (e.g. FORMAT(GETDATE(), ...) for a
+            // date column) must not cost the whole table: the table is created with its literal
+            // defaults only, and those columns are filled by the program.
+            AppLogger.LogSafe($"[SCHEMA] {schema}.{table}: created without SQL-text defaults ({ex.Message})");
+            CreateTable(context, schema, table, entityType, withSqlDefaults: false);
+        }
+    }
+
+    private static void CreateTable(DbContext context, string schema, string table, IEntityType entityType, bool withSqlDefaults)
     {
         var columns = GetColumnDefinitions(entityType);
         var sb = new StringBuilder();
@@ -875,7 +895,8 @@ END";
             // rejects nullable key columns.
             if (!col.IsNullable || col.IsPrimaryKey) colSb.Append(" NOT NULL");
             if (col.IsPrimaryKey) primaryKeyColumns.Add("[" + col.Name + "]");
-            if (col.TypeAnnotation != null) colSb.Append(" DEFAULT ").Append(DefaultSqlValue(col.TypeAnnotation));
+            if (col.TypeAnnotation != null && (withSqlDefaults || col.TypeAnnotation is not RawSqlDefault))
+                colSb.Append(" DEFAULT ").Append(DefaultSqlValue(col.TypeAnnotation));
             columnDefinitions.Add(colSb.ToString());
         }
 
@@ -1052,6 +1073,7 @@ END";
         // culture, so 1.5 is written as 1.5, never 1,5.
         return value switch
         {
+            RawSqlDefault r => r.Sql,
             string s => "N'" + s.Replace("'", "''") + "'",
             bool b => b ? "1" : "0",
             DateTime => "GETDATE()",
@@ -1147,6 +1169,13 @@ END";
     /// <summary>
     /// One model property, holding what CreateTable and AddColumn need to emit column DDL.
     /// </summary>
+    /// <summary>A default given as SQL text (HasDefaultValueSql), written as is.</summary>
+    private sealed class RawSqlDefault
+    {
+        public RawSqlDefault(string sql) => Sql = sql;
+        public string Sql { get; }
+    }
+
     private class ColumnDefinition
     {
         public string Name { get; set; } = "";
