@@ -206,7 +206,7 @@ namespace Belvivex.App.Forms.sec
             _dataGridView.Columns.Add(new DataGridViewTextBoxColumn { Name = "Role", HeaderText = "الصلاحيات", Width = 300, DataPropertyName = "Role" });
             // The hidden FID column carries the user Id that view, edit and delete read from the
             // current row.
-            _dataGridView.Columns.Add(new DataGridViewTextBoxColumn { Name = "FID", HeaderText = "المعرف", Width = 0, DataPropertyName = "FID", Visible = false });
+            _dataGridView.Columns.Add(new DataGridViewTextBoxColumn { Name = "FID", HeaderText = "المعرف", Width = 5, DataPropertyName = "FID", Visible = false });
         }
 
         private async Task AddAsync()
