@@ -33,6 +33,16 @@ public class PrdPrsTests
 
     private IDbContextFactory<DBContext> Factory => _app.Services.GetRequiredService<IDbContextFactory<DBContext>>();
 
+    /// <summary>Saves seed rows with empty text in their unset text columns (see AppFixture.Filled).</summary>
+    private static void Save(DBContext db)
+    {
+        foreach (var entry in db.ChangeTracker.Entries().Where(e => e.State == EntityState.Added))
+            foreach (var property in entry.Entity.GetType().GetProperties())
+                if (property.PropertyType == typeof(string) && property.CanWrite && property.GetIndexParameters().Length == 0 && property.GetValue(entry.Entity) == null)
+                    property.SetValue(entry.Entity, string.Empty);
+        db.SaveChanges();
+    }
+
     [Fact] // job: a unit is defined in the unit dialog
     public void Unit_is_saved_from_the_unit_form()
     {
@@ -59,7 +69,7 @@ public class PrdPrsTests
         {
             var county = new Counties { Code = _tag, Name = "شمیرانات " + _tag, IsActive = true, Description = "", Province = new Provinces { Code = _tag, Name = "تهران " + _tag, IsActive = true, Description = "" } };
             db.Counties.Add(county);
-            db.SaveChanges();
+            Save(db);
             countyId = county.Id;
         }
 
@@ -99,7 +109,7 @@ public class PrdPrsTests
             var county = new Counties { Code = "P" + _tag, Name = "کرج " + _tag, IsActive = true, Description = "", Province = new Provinces { Code = "P" + _tag, Name = "البرز " + _tag, IsActive = true, Description = "" } };
             var type = new FloatAccountTypes { CompanyId = 1, Code = "C" + _tag, Name = "مشتریان " + _tag, IsActive = true };
             db.AddRange(county, type);
-            db.SaveChanges();
+            Save(db);
             countyId = county.Id;
             typeId = type.Id;
         }
@@ -158,7 +168,7 @@ public class PrdPrsTests
             var person = new Persons { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "D" + _tag, Name = "مریم " + _tag, NationalCode = "-", IsActive = true };
             person.PersonReferences.Add(new PersonReferences { Name = "معرف", PhoneNumber = "+989121234567", StudyResult = "خوب" });
             db.Persons.Add(person);
-            db.SaveChanges();
+            Save(db);
             personId = person.Id;
         }
 
@@ -194,7 +204,7 @@ public class PrdPrsTests
             doc.AccDocDetails.Add(new AccDocDetails { CompanyId = 1, BranchId = 1, FiscalYearId = doc.FiscalYearId, ChartOfAccount = chart, FloatAccount = account, Debit = 500_000m });
             doc.AccDocDetails.Add(new AccDocDetails { CompanyId = 1, BranchId = 1, FiscalYearId = doc.FiscalYearId, ChartOfAccount = chart, FloatAccount = account, Credit = 120_000m });
             db.AccDocs.Add(doc);
-            db.SaveChanges();
+            Save(db);
             accountId = account.Id;
         }
 
@@ -223,7 +233,7 @@ public class PrdPrsTests
             var carton = new Units { Code = "K" + _tag, Name = "کارتن " + _tag, IsActive = true };
             var priceType = new PriceTypes { Code = _tag, Name = "فروش " + _tag, IsActive = true };
             db.AddRange(type, each, carton, priceType);
-            db.SaveChanges();
+            Save(db);
             (typeId, eachId, cartonId, priceTypeId) = (type.Id, each.Id, carton.Id, priceType.Id);
         }
 
@@ -277,11 +287,11 @@ public class PrdPrsTests
             product.ProductUnitConversions.Add(new ProductUnitConversions { CompanyId = 1, BranchId = 1, Code = 1, Unit = carton, ConversionRate = 12m, IsActive = true });
             product.ProductUnitConversions.Add(packConversion);
             db.Products.Add(product);
-            db.SaveChanges();
+            Save(db);
             // A new row's false IsActive is left to the column default (true), so the pack is
             // deactivated afterwards, as an edit does.
             packConversion.IsActive = false;
-            db.SaveChanges();
+            Save(db);
             (productId, eachId, cartonId, packId) = (product.Id, each.Id, carton.Id, pack.Id);
         }
 

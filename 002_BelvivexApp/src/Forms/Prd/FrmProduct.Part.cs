@@ -228,6 +228,7 @@ namespace Belvivex.App.Forms.Prd
                         UpdateVersion = 1
                     };
                 }
+                FillNullTexts(db);
                 await db.SaveChangesAsync();
 
                 // Conversions: one active row per extra unit; rows taken off the grid are made
@@ -262,6 +263,7 @@ namespace Belvivex.App.Forms.Prd
                     if (old != null) old.EndDate = now;
                     db.ProductPrices.Add(new ProductPrices { ProductId = product.Id, PriceTypeId = priceTypeId, UnitId = unitId, Price = price, StartDate = now, IsActive = true, InsertedBy = userId });
                 }
+                FillNullTexts(db);
                 await db.SaveChangesAsync();
 
                 _productEntity.Id = product.Id;
@@ -273,6 +275,18 @@ namespace Belvivex.App.Forms.Prd
                 AppLogger.LogError(ex);
                 CustomMessageBox.Show($"{Captions.msgErrorSavingProduct}: {ex.InnerException?.Message ?? ex.Message}", Captions.error, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
+        }
+
+        /// <summary>
+        /// New rows get empty text instead of null in their text columns: the tables the login's
+        /// schema step creates declare the model's text columns NOT NULL.
+        /// </summary>
+        private static void FillNullTexts(DBContext db)
+        {
+            foreach (var entry in db.ChangeTracker.Entries().Where(e => e.State == EntityState.Added))
+                foreach (var property in entry.Entity.GetType().GetProperties())
+                    if (property.PropertyType == typeof(string) && property.CanWrite && property.GetIndexParameters().Length == 0 && property.GetValue(entry.Entity) == null)
+                        property.SetValue(entry.Entity, string.Empty);
         }
 
         private async Task OpenAttributesAsync()

@@ -84,6 +84,7 @@ namespace Belvivex.App.Forms.Prs
             {
                 await using var db = await _dbContextFactory.CreateDbContextAsync();
                 db.Cities.Add(newCity);
+                FillNullTexts(db);
                 await db.SaveChangesAsync();
                 return (newCity.Id, newCity.Name);
             }
@@ -93,6 +94,18 @@ namespace Belvivex.App.Forms.Prs
                 CustomMessageBox.Show("خطا در ذخیره اطلاعات: " + (ex.InnerException?.Message ?? ex.Message), "خطا", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return (0L, string.Empty);
             }
+        }
+
+        /// <summary>
+        /// New rows get empty text instead of null in their text columns: the tables the login's
+        /// schema step creates declare the model's text columns NOT NULL.
+        /// </summary>
+        private static void FillNullTexts(DBContext db)
+        {
+            foreach (var entry in db.ChangeTracker.Entries().Where(e => e.State == EntityState.Added))
+                foreach (var property in entry.Entity.GetType().GetProperties())
+                    if (property.PropertyType == typeof(string) && property.CanWrite && property.GetIndexParameters().Length == 0 && property.GetValue(entry.Entity) == null)
+                        property.SetValue(entry.Entity, string.Empty);
         }
 
         private long? SelectedId()
@@ -127,7 +140,8 @@ namespace Belvivex.App.Forms.Prs
             {
                 try
                 {
-                    await db.SaveChangesAsync();
+                    FillNullTexts(db);
+                await db.SaveChangesAsync();
                     if (!this.IsDisposed) await LoadDataAsync();
                 }
                 catch (Exception ex)
@@ -158,6 +172,7 @@ namespace Belvivex.App.Forms.Prs
             try
             {
                 db.Cities.Remove(city);
+                FillNullTexts(db);
                 await db.SaveChangesAsync();
                 if (!this.IsDisposed) await LoadDataAsync();
             }

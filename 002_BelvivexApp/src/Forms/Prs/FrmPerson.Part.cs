@@ -282,6 +282,7 @@ namespace Belvivex.App.Forms.Prs
                     });
                 }
 
+                FillNullTexts(db);
                 await db.SaveChangesAsync();
                 SavedPersonId = person.Id;
                 DialogResult = DialogResult.OK;
@@ -292,6 +293,18 @@ namespace Belvivex.App.Forms.Prs
                 AppLogger.LogError(ex);
                 CustomMessageBox.Show("خطا در ذخیره شخص (کد تکراری یا اطلاعات وابسته): " + (ex.InnerException?.Message ?? ex.Message), Pub.Critical, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
+        }
+
+        /// <summary>
+        /// New rows get empty text instead of null in their text columns: the tables the login's
+        /// schema step creates declare the model's text columns NOT NULL.
+        /// </summary>
+        private static void FillNullTexts(DBContext db)
+        {
+            foreach (var entry in db.ChangeTracker.Entries().Where(e => e.State == EntityState.Added))
+                foreach (var property in entry.Entity.GetType().GetProperties())
+                    if (property.PropertyType == typeof(string) && property.CanWrite && property.GetIndexParameters().Length == 0 && property.GetValue(entry.Entity) == null)
+                        property.SetValue(entry.Entity, string.Empty);
         }
 
         private void InitializePersonLayout()
