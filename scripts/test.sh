@@ -10,7 +10,7 @@ export MONO_IOMAP=all
 dotnet build Belvivex.sln -c Release -nologo -v q || { echo "0 passed, 1 failed"; exit 1; }
 passed=0; failed=0; rc=0
 log=$(mktemp)
-for proj in tests/*/*.csproj; do
+for proj in $(dotnet sln Belvivex.sln list | grep -E '^tests/.*\.csproj$'); do
   name=$(basename "$proj" .csproj)
   tfms=$(grep -oE "<TargetFrameworks?>[^<]*" "$proj" | sed 's/<[^>]*>//')
   if [[ "$tfms" == *net10.0* ]]; then
