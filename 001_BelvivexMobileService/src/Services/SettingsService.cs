@@ -141,5 +141,5 @@ public class SettingsService
     /// member gives def.
     /// </summary>
     private static T GetEnum<T>(Dictionary<string, string> d, string k, T def) where T : struct, Enum =>
-        d.TryGetValue(k, out var v) && int.TryParse(v, out var r) && Enum.IsDefined(typeof(T), r) ? (T)(object)r : def;
+        d.TryGetValue(k, out var v) && int.TryParse(v, out var r) && Enum.IsDefined(typeof(T), Enum.ToObject(typeof(T), r)) ? (T)Enum.ToObject(typeof(T), r) : def;
 }
