@@ -501,6 +501,12 @@ public static class FormFactory
         return new FrmPersonWorksheet(DbFactory, personId, safeName, safeMobile, safePhone);
     }
 
+    /// <summary>
+    /// The person's profile view (FrmPersonProfileReport) of a person float account, for opening in a tab.
+    /// </summary>
+    public static Form CreatePersonViewFormInTab(long personFloatAccountId)
+        => new Forms.Reports.Prs.FrmPersonProfileReport(DbFactory, personFloatAccountId);
+
     #endregion
 
     #region Accounting Documents Forms

@@ -767,7 +767,7 @@ namespace Belvivex.App.Utilities.Theming
             }
         }
 
-        public static void SetupAlternatingRows(DataGridView dgv, ThemeSettings theme)
+        public static void SetupAlternatingRows(this DataGridView dgv, ThemeSettings theme)
         {
             if (PreserveControlStyle.ShouldPreserveStyle(dgv)) return;
 

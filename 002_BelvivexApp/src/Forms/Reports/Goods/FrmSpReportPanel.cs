@@ -231,7 +231,7 @@ namespace Belvivex.App.Forms.Reports.Goods
 
         private Form CreateSaleSummaryControl()
         {
-            return new FrmSpReport(_dbContextFactory);
+            return new FrmSpReportDetail(_dbContextFactory);
         }
 
         private Form CreateSaleDetailControl()

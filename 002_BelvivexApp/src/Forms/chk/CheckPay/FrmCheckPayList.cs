@@ -201,7 +201,7 @@ namespace Belvivex.App.Forms.chk.CheckPay
                         var viewForm = FormFactory.CreatePersonViewFormInTab(personFloatAccountId);
                         // Any other form type from the factory is returned unchanged, without the
                         // custom title.
-                        if (viewForm is not FrmAccountViewBaseForName personViewForm)
+                        if (viewForm is not Forms.Reports.Prs.FrmPersonProfileReport personViewForm)
                             return viewForm;
 
                         personViewForm.Text = ela.jfo.EV();

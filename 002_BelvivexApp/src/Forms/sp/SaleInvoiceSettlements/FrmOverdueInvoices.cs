@@ -7,6 +7,7 @@ using Belvivex.App.Modules.PrintModule.Services;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
+using DataGridViewExport = Belvivex.App.Utilities.DataGridViewExport;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using QuestPDF.Infrastructure;
