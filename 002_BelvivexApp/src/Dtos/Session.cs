@@ -28,6 +28,19 @@ namespace Belvivex.App.Dtos
         public string? LicenseCompanyName { get; set; }
         public int? MaxMobileUsers { get; set; }
 
+        /// <summary>The signed-in fiscal year (id, name and bounds of the session), or null before login.</summary>
+        public Belvivex.Core.Data.Models.FiscalYears? FiscalYear => FiscalYearId > 0
+            ? new Belvivex.Core.Data.Models.FiscalYears { Id = FiscalYearId, Name = FiscalYearName, StartDate = FiscalYearStartDate, EndDate = FiscalYearEndDate }
+            : null;
+        /// <summary>The year new documents default to: the signed-in fiscal year.</summary>
+        public Belvivex.Core.Data.Models.FiscalYears? DefaultFiscalYear => FiscalYear;
+        /// <summary>Issuer and receiver of the user's documents: the person linked to the user.</summary>
+        public SessionPerson? IssuerAndReceiver => Person;
+        public bool IsDemoMode { get; set; }
+        /// <summary>A branch that replaces the branch of loaded documents, when set.</summary>
+        public Belvivex.Core.Data.Models.Branches? DefaultBranch { get; set; }
+        public List<Belvivex.Core.Data.Models.Branches>? BranchList { get; set; }
+
         /// <summary>
         /// Valid only with a non-empty hardware id and an expiry strictly after the current UTC
         /// time. The expiry instant itself counts as expired.

@@ -721,6 +721,33 @@ public static class FormFactory
             memoryId);
     #endregion
 
+    #region Modal dialogs
+
+    /// <summary>
+    /// Shows the picker made by create as a modal dialog; the result is completed only when the dialog
+    /// closes with OK and the picker holds a selection.
+    /// </summary>
+    public static PickerResult<T> OpenPickerModal<T>(Func<Form> create, IWin32Window? owner)
+    {
+        using var form = create();
+        var dialogResult = owner == null ? form.ShowDialog() : form.ShowDialog(owner);
+        if (dialogResult == DialogResult.OK && form is IPickerForm<T> picker && picker.HasSelection)
+            return new PickerResult<T> { Completed = true, Entity = picker.SelectedEntity };
+        return new PickerResult<T>();
+    }
+
+    public static Task<PickerResult<T>> OpenPickerModalAsync<T>(Func<Form> create, IWin32Window? owner)
+        => Task.FromResult(OpenPickerModal<T>(create, owner));
+
+    /// <summary>Shows the form as a modal dialog and returns how it was closed.</summary>
+    public static Task<DialogResult> OpenModalAsync(Form form, IWin32Window? owner)
+    {
+        using (form)
+            return Task.FromResult(owner == null ? form.ShowDialog() : form.ShowDialog(owner));
+    }
+
+    #endregion
+
     #region Extension Methods
 
     /// <summary>

@@ -3,6 +3,9 @@ using Belvivex.App.Utilities;
 using Belvivex.App.Dtos;
 using Belvivex.App.Modules.PrintModule.Utilities;
 using Belvivex.Core.Data.Models;
+using Belvivex.Core.Dtos;
+using Belvivex.App.Modules.ProductPickers.Forms;
+using Microsoft.EntityFrameworkCore;
 
 namespace Belvivex.App.Forms.sp;
 
@@ -135,6 +138,9 @@ public partial class FrmSaleOrder
     /// </summary>
     private void SyncViewModelsWithOrderDetails(Orders target)
     {
+        // Header first: number, date, notes, custom fields, customer and warehouse from the controls.
+        UpdateOrderPropertiesFromControls();
+
         target.OrderDetails ??= new List<OrderDetails>();
         target.OrderDetails.Clear();
 
@@ -302,6 +308,138 @@ public partial class FrmSaleOrder
         }
 
         FormFactory.ShowAndClose(FormFactory.CreateSaleOrderForm(CurrentOrderId, false), this);
+    }
+
+    #endregion
+
+    #region Lists, search and settlement
+
+    /// <summary>Fills the warehouse list with the company's active warehouses and selects the order's one.</summary>
+    private async Task LoadWarehouseList()
+    {
+        await using var context = await _dbContextFactory.CreateDbContextAsync();
+        var companyId = Session.Current.CompanyId;
+        var warehouses = await context.Warehouses
+            .AsNoTracking()
+            .Where(w => w.IsActive && w.CompanyId == companyId)
+            .OrderBy(w => w.Id)
+            .Select(w => new Qviw_Stocks { WarehouseId = w.Id, WarehouseName = w.Name })
+            .ToListAsync();
+
+        CmbWarehouse.DataSource = warehouses;
+        CmbWarehouse.DisplayMember = nameof(Qviw_Stocks.WarehouseName);
+        CmbWarehouse.ValueMember = nameof(Qviw_Stocks.WarehouseId);
+
+        var selected = warehouses.FirstOrDefault(w => w.WarehouseId == WarehouseId) ?? warehouses.FirstOrDefault();
+        if (selected != null)
+        {
+            CmbWarehouse.SelectedItem = selected;
+            WarehouseId = selected.WarehouseId;
+        }
+    }
+
+    /// <summary>
+    /// Settlement of the order: the settlement panel of the sale invoice made from this order, or of the
+    /// order's customer while it has no invoice yet.
+    /// </summary>
+    private async void SaleFactorSettlement(object? sender, EventArgs e)
+    {
+        if (order.Id <= 0)
+        {
+            ShowWarning("ابتدا سفارش را ذخیره کنید");
+            return;
+        }
+
+        await RunSafeAsync(async () =>
+        {
+            await using var context = await _dbContextFactory.CreateDbContextAsync();
+            var invoiceId = await context.Invoices.AsNoTracking()
+                .Where(i => i.OrderId == order.Id)
+                .Select(i => (long?)i.Id)
+                .FirstOrDefaultAsync();
+
+            var panel = FormFactory.CreateInvoiceSettlementPanel(invoiceId, order.PersonFloatAccountId);
+            panel.MdiParent = MdiParent;
+            panel.Show();
+        }, "خطا در باز کردن تسویه فاکتور");
+    }
+
+    /// <summary>
+    /// A discount percent the user edited by hand is applied to the line amounts before saving, and the
+    /// recomputed lines go back onto the order.
+    /// </summary>
+    private void UpdateDiscountPercent()
+    {
+        if (!userChangedPercent)
+            return;
+
+        RecalculateAllRows();
+        SyncViewModelsWithOrderDetails(order);
+        userChangedPercent = false;
+    }
+
+    /// <summary>
+    /// Enter in the product box: a product whose code is the typed text is added as a new line (main unit,
+    /// price of the default price type); anything else opens the product picker.
+    /// </summary>
+    private async Task ProcessProductSearchAsync()
+    {
+        var term = TxtProductSearch.Text.Trim();
+        await using var context = await _dbContextFactory.CreateDbContextAsync();
+        var product = await context.Products.AsNoTracking()
+            .Where(p => p.IsActive && p.Code == term)
+            .Select(p => new { p.Id, p.Name, p.UnitId })
+            .FirstOrDefaultAsync();
+
+        if (product == null)
+        {
+            PickProductFromModule();
+            return;
+        }
+
+        var units = await _saleOrderService.GetProductUnitsAsync(product.Id, AppSettingsHolder.CurrentSettings.DefaultPriceTypeId);
+        var unit = units.FirstOrDefault();
+
+        await AddNewRow();
+        var viewModel = OrderDetailViewModels[OrderDetailViewModels.Count - 1];
+        viewModel.ProductCode = term;
+        AddSelectedProductToViewModel(new SpProductSelectionResult
+        {
+            ProductId = product.Id,
+            ProductTitle = product.Name,
+            MainUnitId = product.UnitId,
+            UnitId = unit?.UnitId ?? product.UnitId,
+            UnitName = unit?.UnitName ?? string.Empty,
+            ConversionRate = unit?.ConversionRate ?? 1,
+            Quantity = 1,
+            UnitPrice = unit?.Price ?? 0,
+        }, viewModel);
+
+        TxtProductSearch.SelectAll();
+    }
+
+    /// <summary>A digit typed into an amount box: once it is in, the amount is shown with thousands separators.</summary>
+    private void HandleDecimalKeyDown(object? sender, KeyEventArgs e)
+    {
+        if (sender is not TextBox box)
+            return;
+
+        BeginInvoke(new Action(() =>
+        {
+            var digits = new string(box.Text.Where(char.IsDigit).ToArray());
+            if (decimal.TryParse(digits, out var value))
+            {
+                box.Text = value.TripleDigitSplitter();
+                box.SelectionStart = box.Text.Length;
+            }
+        }));
+    }
+
+    /// <summary>The currency box of a loaded order shows the order's own currency.</summary>
+    private Task CheckIsForeignCurrency()
+    {
+        ChkIsForeignCurrency.Checked = order.IsForeignCurrency;
+        return Task.CompletedTask;
     }
 
     #endregion

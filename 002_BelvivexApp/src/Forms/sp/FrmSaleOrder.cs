@@ -18,6 +18,7 @@ using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
 using Belvivex.App.Services.ops;
+using Belvivex.App.Constants;
 
 namespace Belvivex.App.Forms.sp;
 
@@ -693,7 +694,7 @@ public partial class FrmSaleOrder : BaseForm
 
         // Created only once per form instance. First() throws if TxtPercentAmount holds no child
         // TextBox.
-        percentAdder ??= new DataGridViewPercentAdder(TxtPercentAmount.Controls.OfType<TextBox>().First());
+        percentAdder ??= new DataGridViewPercentAdder(DgvProductsServices);
 
         // فعال کردن فرم
         this.Enabled = true;
@@ -878,7 +879,7 @@ public partial class FrmSaleOrder : BaseForm
 
     private async void BtnAddCategory_Click(object? sender, EventArgs e)
     {
-        var frmCategory = new FrmProductCategory();
+        var frmCategory = new Forms.Prd.FrmProductCategory(new ProductCategories(), _dbContextFactory, isNew: true);
 
         _ = await FormFactory.OpenModalAsync(frmCategory, null);
     }
@@ -1215,12 +1216,12 @@ public partial class FrmSaleOrder : BaseForm
 
         ChkIsForeignCurrency.Checked = order.IsForeignCurrency;
 
-        if (order.DocDate.HasValue)
+        if (order.DocDate != default)
         {
-            TxtDate.Text = order.DocDate.Value.PersianDateStringWithDayOfWeek();
+            TxtDate.Text = order.DocDate.PersianDateStringWithDayOfWeek();
             // The time field is filled only when DocDateString parses. Otherwise it keeps its
             // previous text.
-            if (DateTime.TryParse(order.DocDateString, out DateTime docDate))
+            if (DateTime.TryParse(order.DocDate.ToString("s"), out DateTime docDate))
             {
                 TxtTime.Text = $"{docDate.Hour:D2}:{docDate.Minute:D2}";
             }
@@ -1354,9 +1355,9 @@ public partial class FrmSaleOrder : BaseForm
         order.TaxAmount = OrderDetailViewModels.Sum(vm => vm.Vat);
         order.NetAmount = OrderDetailViewModels.Sum(vm => vm.AmountWithVat);
 
-        TxtTotalAmount.Text = $"{Math.Round(order.TotalAmount.GetValueOrDefault(), 0):n0}";
-        TxtPriceAmount.Text = $"{Math.Round(order.PriceAmount.GetValueOrDefault(), 0):n0}";
-        TxtPercentAmount.Text = $"{Math.Round(order.DiscountAmount.GetValueOrDefault(), 0):n0}";
+        TxtTotalAmount.Text = $"{Math.Round(order.TotalAmount, 0):n0}";
+        TxtPriceAmount.Text = $"{Math.Round(order.PriceAmount, 0):n0}";
+        TxtPercentAmount.Text = $"{Math.Round(order.DiscountAmount, 0):n0}";
         // This replaces the colour CheckPermissionsAndSetControls set for the discount box.
         TxtPercentAmount.BackColor = Color.FromArgb(240, 245, 255);
 
@@ -1505,7 +1506,7 @@ public partial class FrmSaleOrder : BaseForm
             RefDocNo = order.Id.ToString(),
             RefDocNoBasedStyle = order.DocNo,
             AccountId = order.PersonFloatAccountId,
-            Amount = order.NetAmount ?? 0m,
+            Amount = order.NetAmount,
             TransactionTypeId = 1,
         };
 
@@ -1549,7 +1550,7 @@ public partial class FrmSaleOrder : BaseForm
             RefDocNo = order.Id.ToString(),
             RefDocNoBasedStyle = order.DocNo,
             AccountId = order.PersonFloatAccountId,
-            Amount = order.NetAmount ?? 0,
+            Amount = order.NetAmount,
             OpeningCashId = openingCashCheck.OpeningCash?.Id ?? 0,
             TransactionTypeId = 3
         };
@@ -1714,7 +1715,7 @@ public partial class FrmSaleOrder : BaseForm
                     BranchId = order.BranchId,
                     FiscalYearId = order.FiscalYearId,
                     OrderId = order.Id,
-                    ProductId = item.ProductId!.Value,
+                    ProductId = item.ProductId,
                     Quantity = item.Quantity,
                     UnitPrice = item.Price,
                     Amount = item.Amount,
@@ -1953,10 +1954,10 @@ public partial class FrmSaleOrder : BaseForm
             var context = _dbContextFactory.CreateDbContext();
             var warehouseId = WarehouseId > 0 ? WarehouseId : 1;
 
-            var totalStock = context.Stocks
+            var totalStock = context.Inventory
                 .AsNoTracking()
-                .Where(s => s.IsDelete == false && s.ProductId == viewModel.ProductId && s.WarehouseId == warehouseId)
-                .Sum(s => s.Quantity) ?? 0;
+                .Where(s => s.ProductId == viewModel.ProductId && s.WarehouseId == warehouseId)
+                .Sum(s => (decimal?)s.Quantity) ?? 0;
 
             viewModel.StockQuantity = totalStock;
         }
@@ -1982,10 +1983,10 @@ public partial class FrmSaleOrder : BaseForm
             {
                 if (viewModel.ProductId > 0)
                 {
-                    var totalStock = context.Stocks
+                    var totalStock = context.Inventory
                         .AsNoTracking()
-                        .Where(s => s.IsDelete == false && s.ProductId == viewModel.ProductId && s.WarehouseId == warehouseId)
-                        .Sum(s => s.Quantity) ?? 0;
+                        .Where(s => s.ProductId == viewModel.ProductId && s.WarehouseId == warehouseId)
+                        .Sum(s => (decimal?)s.Quantity) ?? 0;
 
                     viewModel.StockQuantity = totalStock;
                 }

@@ -73,6 +73,21 @@ namespace Belvivex.App.Services.sp
 
         /// <summary>Deletes the order; the message says what happened.</summary>
         Task<(bool IsSuccess, string Message)> DeleteOrder(Orders order, bool userForceDelete);
+
+        /// <summary>
+        /// Saves the order from the order form (new when orderId is 0): the customer is the given float
+        /// account, the order's own one, or (by title / the default customer) a known account.
+        /// </summary>
+        Task<(bool IsSuccess, string Message, long OrderId)> SaveOrder(Orders order, AccountFloat person, long orderId);
+
+        /// <summary>The cash desk that takes the order's payments (Status false when none is open).</summary>
+        Task<(bool Status, CashDesks? OpeningCash)> GetOpeningCash();
+
+        /// <summary>Records a payment of an order (cash or card, by TransactionTypeId) into the cash desk.</summary>
+        Task<bool> NewCashPayment(long openingCashId, Invoices invoice);
+
+        /// <summary>The session's fiscal year row and its (Persian) year.</summary>
+        Task<(FiscalYears? FiscalYear, int DataYear)> LoadYearData();
     }
 
     /// <summary>An order read back for the order form.</summary>

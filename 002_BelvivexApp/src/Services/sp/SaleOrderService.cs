@@ -488,4 +488,149 @@ public class SaleOrderService : ISaleOrderService
             ? (true, $"سفارش شماره {order.DocNo} حذف شد")
             : (false, "حذف سفارش انجام نشد");
     }
+    public async Task<(bool IsSuccess, string Message, long OrderId)> SaveOrder(Orders order, AccountFloat person, long orderId)
+    {
+        if (order == null)
+            return (false, "سفارشی برای ذخیره وجود ندارد", 0);
+
+        await using (var context = await _dbContextFactory.CreateDbContextAsync())
+        {
+            // The customer: the picked account, else the order's own, else an account of the typed
+            // title, else the default customer of the settings.
+            long customerId = person?.Id > 0 ? person.Id : order.PersonFloatAccountId;
+            if (customerId <= 0 && !string.IsNullOrWhiteSpace(person?.Title))
+            {
+                var title = person!.Title.Trim();
+                customerId = await context.FloatAccounts
+                    .Where(f => f.CompanyId == Session.Current.CompanyId && f.PersonId != null && f.IsActive && f.Name == title)
+                    .Select(f => f.Id)
+                    .FirstOrDefaultAsync();
+            }
+            if (customerId <= 0)
+                customerId = AppSettingsHolder.CurrentSettings.DefaultPersonFloatAccountId;
+            if (customerId <= 0)
+                return (false, "مشتری سفارش را انتخاب کنید", 0);
+            order.PersonFloatAccountId = customerId;
+
+            bool isEdit = orderId > 0;
+            order.Id = isEdit ? orderId : 0;
+            if (order.CompanyId <= 0) order.CompanyId = Session.Current.CompanyId;
+            if (order.BranchId <= 0) order.BranchId = Session.Current.BranchId;
+            if (order.FiscalYearId <= 0) order.FiscalYearId = Session.Current.FiscalYearId;
+            if (order.DocDate == default) order.DocDate = DateTime.Now;
+            if (string.IsNullOrWhiteSpace(order.DocNo))
+                order.DocNo = await SerialNumberGenerator.GetNextNumberAsync(context, AppEnums.EntityType.Orders, null);
+            if (!isEdit)
+            {
+                order.InsertedBy = Session.Current.UserId;
+                order.InsertServerDateTime = DateTimeHelper.GetServerDateTime(context);
+                order.UpdateVersion = 1;
+                order.UniqueId = Guid.NewGuid();
+                order.RecordStatusTypeId = AppSettingsHolder.CurrentSettings.AutoConfirmSaleOrder
+                    ? (long)AppEnums.RecordStatus.Certain
+                    : (long)AppEnums.RecordStatus.Uncertain;
+            }
+        }
+
+        // Only ids go to the database: the customer object of the form is not an entity of the model.
+        order.PersonFloatAccount = null!;
+        int sortIndex = 0;
+        foreach (var detail in order.OrderDetails)
+        {
+            // Lines are replaced as a whole on edit (SaveOrderAsync), so every line is written anew.
+            detail.Id = 0;
+            detail.OrderId = order.Id;
+            detail.SortIndex = ++sortIndex;
+            if (detail.CompanyId <= 0) detail.CompanyId = order.CompanyId;
+            if (detail.BranchId <= 0) detail.BranchId = order.BranchId;
+            if (detail.FiscalYearId <= 0) detail.FiscalYearId = order.FiscalYearId;
+        }
+
+        try
+        {
+            await ValidateOrderAsync(order);
+        }
+        catch (Exception ex)
+        {
+            return (false, ex.Message, 0);
+        }
+
+        var (success, id) = await SaveOrderAsync(order, isEditMode: orderId > 0);
+        if (!success)
+            return (false, "ذخیره سفارش انجام نشد", 0);
+
+        order.Id = id;
+        return (true, $"سفارش شماره {order.DocNo} ذخیره شد", id);
+    }
+
+    /// <summary>
+    /// The cash desk of the default cash account of the settings, else the first active cash desk of
+    /// the current branch.
+    /// </summary>
+    public async Task<(bool Status, CashDesks? OpeningCash)> GetOpeningCash()
+    {
+        await using var context = await _dbContextFactory.CreateDbContextAsync();
+        var desks = context.CashDesks.AsNoTracking()
+            .Where(c => c.IsActive && c.CompanyId == Session.Current.CompanyId && c.BranchId == Session.Current.BranchId);
+
+        var defaultAccountId = AppSettingsHolder.CurrentSettings.DefaultCashDeskFloatAccountId;
+        var desk = defaultAccountId > 0
+            ? await desks.FirstOrDefaultAsync(c => c.FloatAccountId == defaultAccountId)
+            : null;
+        desk ??= await desks.OrderBy(c => c.Id).FirstOrDefaultAsync();
+
+        return (desk != null, desk);
+    }
+
+    /// <summary>
+    /// Writes the payment as a settlement row of the order (RefDocNo = order id, DocNo = order number):
+    /// source type is the invoice's TransactionTypeId (1 cash, 3 card), source the cash desk.
+    /// </summary>
+    public async Task<bool> NewCashPayment(long openingCashId, Invoices invoice)
+    {
+        if (invoice == null || openingCashId <= 0 || invoice.Amount <= 0)
+            return false;
+
+        try
+        {
+            await using var context = await _dbContextFactory.CreateDbContextAsync();
+            var now = DateTime.Now;
+            context.InvoiceSettlements.Add(new InvoiceSettlements
+            {
+                CompanyId = Session.Current.CompanyId,
+                BranchId = Session.Current.BranchId,
+                FiscalYearId = Session.Current.FiscalYearId,
+                InvoiceId = null,
+                SourceTypeId = invoice.TransactionTypeId,
+                SourceId = openingCashId,
+                SettlementAmount = invoice.Amount,
+                DocNo = invoice.RefDocNoBasedStyle,
+                DocDate = now,
+                EffectiveDate = now,
+                DocReason = $"سفارش فروش {invoice.RefDocNoBasedStyle}",
+                Description = $"سفارش {invoice.RefDocNo}، طرف حساب {invoice.AccountId}",
+                RecordStatusTypeId = (long)AppEnums.RecordStatus.Certain,
+                InsertedBy = Session.Current.UserId,
+                InsertServerDateTime = now,
+                UpdateVersion = 1,
+                UniqueId = Guid.NewGuid()
+            });
+            await context.SaveChangesAsync();
+            return true;
+        }
+        catch (Exception ex)
+        {
+            AppLogger.LogError(ex, $"پرداخت سفارش {invoice.RefDocNoBasedStyle}");
+            return false;
+        }
+    }
+
+    public async Task<(FiscalYears? FiscalYear, int DataYear)> LoadYearData()
+    {
+        await using var context = await _dbContextFactory.CreateDbContextAsync();
+        var fiscalYear = await context.FiscalYears.AsNoTracking()
+            .FirstOrDefaultAsync(f => f.Id == Session.Current.FiscalYearId);
+        var start = fiscalYear?.StartDate ?? DateTime.Now;
+        return (fiscalYear, new System.Globalization.PersianCalendar().GetYear(start));
+    }
 }

@@ -19,6 +19,12 @@ public class SettingsDto
     public long DefaultCashDeskFloatAccountId { get; set; } = 0;
     public decimal DefaultDiscountRate { get; set; }
     public bool CalculateVatByDefault { get; set; }
+    /// <summary>New order lines take DefaultDiscountRate only when this is on.</summary>
+    public bool CalculateDiscountByDefault { get; set; }
+    /// <summary>Prices are in a foreign currency when the default currency is neither rial nor toman.</summary>
+    public bool IsForeignCurrency => DefaultCurrency != AppEnums.CurrencyType.Rial && DefaultCurrency != AppEnums.CurrencyType.Toman;
+    /// <summary>Enter in an empty product code box of the sale order opens the product picker.</summary>
+    public bool CanOpenProductSelectionFormWhenSaleOrderCodeFieldIsEmpty { get; set; } = true;
 }
 
 public static class AppSettingsHolder
