@@ -61,7 +61,7 @@ public partial class OrderMaturityCalculations
     public int MaturityDays { get; set; }
     public bool IsActive { get; set; }
     public decimal TotalAmount { get; set; }
-    public DateTime? MaturityDate { get; set; }
+    public DateTime MaturityDate { get; set; }
     public DateTime? LastInvoiceDate { get; set; }
     public DateTime EffectiveFromDate { get; set; }
     public string? Description { get; set; }

@@ -406,7 +406,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
 
                     RecalculateItem(item);
                     UpdateSummaryRow();
-                });
+                }, this);
             }
         }
 

@@ -7,7 +7,6 @@ using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
-using Belvivex.Core.Services;
 using Microsoft.EntityFrameworkCore;
 using System;
 using System.Collections.Generic;
@@ -186,7 +185,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                 // A zero, negative or unparsable amount is rejected.
                 if (!decimal.TryParse(txtInput.Text.Replace(Belvivex.App.Properties.Resources.Comma, string.Empty), out decimal amt) || amt <= 0)
                 {
-                    CustomMessageBox.Show(Belvivex.App.Properties.Resources.AmountMustBePositive, Belvivex.App.Properties.Resources.Warning);
+                    CustomMessageBox.Show(Belvivex.App.Properties.Resources.AmountMustBePositive, CommonFormTitles.Warning);
                     return (false, 0, DateTime.Now, InvoiceSettlementType.CashInvoice, string.Empty);
                 }
 
@@ -194,7 +193,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                 // already closed, and the caller adds nothing.
                 if (amt > maxAmount)
                 {
-                    CustomMessageBox.Show(Belvivex.App.Properties.Resources.AmountCannotBeGreaterThanRemaining.Replace("{0}", maxAmount.ToString(Belvivex.App.Properties.Resources.CurrencyFormat)), Belvivex.App.Properties.Resources.Warning);
+                    CustomMessageBox.Show(Belvivex.App.Properties.Resources.AmountCannotBeGreaterThanRemaining.Replace("{0}", maxAmount.ToString(Belvivex.App.Properties.Resources.CurrencyFormat)), CommonFormTitles.Warning);
                     return (false, 0, DateTime.Now, InvoiceSettlementType.CashInvoice, string.Empty);
                 }
 

@@ -203,7 +203,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                         warning.AppendLiteral(ela.jfo.aNg());
                         warning.AppendFormatted<decimal>(oldBalance, ela.jfo.fF());
                         warning.AppendLiteral(ela.jfo.amw());
-                        Belvivex.App.Forms.Common.CustomMessageBox.Show(warning.ToStringAndClear(), ela.jfo.Fu(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
+                        Belvivex.App.Forms.Common.FrmCustomMessageBox.Show(warning.ToStringAndClear(), ela.jfo.Fu(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
                         return;
                     }
                     this.aIH = amount;
@@ -429,7 +429,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
             {
                 System.DateTime initialDateToUse = (this.aII != System.DateTime.MinValue) ? this.aII : (this.aIc?.DocDate ?? System.DateTime.Now);
                 string persianDate = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(initialDateToUse));
-                string selectedPersianDate = FrmPersianDatePicker.ShowDatePickerDialog(this, persianDate, FrmPersianDatePicker.DatePickerMode.Default, new System.DateTime?());
+                string selectedPersianDate = FrmPersianDatePicker.ShowDatePickerDialog(this, persianDate, FrmPersianDatePicker.DatePickerMode.Default, null);
                 if (!string.IsNullOrEmpty(selectedPersianDate))
                 {
                     System.DateTime gregorianDate = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToGregorianDate(selectedPersianDate);
@@ -446,7 +446,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
             catch (System.Exception ex)
             {
                 Belvivex.App.Utilities.Logger.AppLogger.LogError(ex);
-                Belvivex.App.Forms.Common.CustomMessageBox.Show(ela.jfo.aNr() + ex.Message, ela.jfo.Fu(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                Belvivex.App.Forms.Common.FrmCustomMessageBox.Show(ela.jfo.aNr() + ex.Message, ela.jfo.Fu(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
             }
         }
 
@@ -558,7 +558,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
             catch (System.Exception ex)
             {
                 Belvivex.App.Utilities.Logger.AppLogger.LogError(ex);
-                Belvivex.App.Forms.Common.CustomMessageBox.Show(ela.jfo.aNt() + ex.Message, ela.jfo.Fu());
+                Belvivex.App.Forms.Common.FrmCustomMessageBox.Show(ela.jfo.aNt() + ex.Message, ela.jfo.Fu());
             }
         }
 

@@ -104,7 +104,7 @@ public static class AppEnumHelper
     /// <summary>
     /// Enum değerinin Description attribute'ını alır
     /// </summary>
-    public static string GetDescription<TEnum>(long value) where TEnum : struct, Enum
+    public static string GetDescription<TEnum>(this long value) where TEnum : struct, Enum
     {
         return GetEnumFieldAttribute<TEnum, DescriptionAttribute>(value);
     }

@@ -361,6 +361,7 @@ public static class AppEnums
         [Code("PosMachine")] [Name("پوز بانکی")] [Description("پوز بانکی")] PosMachine = 3,
         [Code("CheckReceipt")] [Name("دریافت چک")] [Description("دریافت چک")] CheckReceipt = 4,
         [Code("TaxMaturityCalculation")] [Name("محاسبه سررسید")] [Description("ردیف محاسبه سررسید (پیشنهادی)")] TaxMaturityCalculation = 5,
+        [Code("CashInvoice")] CashInvoice = 6,
         [Code("Receipt")] [Name("دریافت")] [Description("دریافت وجه فاکتور از طرف حساب")] Receipt = 7,
         [Code("Payment")] [Name("پرداخت")] [Description("پرداخت وجه فاکتور به طرف حساب")] Payment = 8,
         [Code("AdjustmentDebit")] [Name("تعدیل بدهکار")] [Description("تعدیل بدهکار فاکتور")] AdjustmentDebit = 9,
@@ -368,6 +369,7 @@ public static class AppEnums
         [Code("RemainingAccounts")] [Name("مانده حساب")] [Description("تسویه از مانده حساب")] RemainingAccounts = 11,
         [Code("Refund")] [Name("استرداد")] [Description("استرداد وجه فاکتور")] Refund = 12,
         [Code("Discount")] [Name("تخفیف")] [Description("تخفیف تسویه فاکتور")] Discount = 13,
+        [Code("IncalculableMaturity")] IncalculableMaturity = 14,
     }
 
     /// <summary>
