@@ -94,4 +94,99 @@ public class MainWindowTests
             }
         });
     }
+
+    /// <summary>
+    /// Every command of the main menu runs as a user clicking it runs it: no unhandled error, no error
+    /// message box and no error logged. Dialogs it opens are closed (a timer runs inside their modal loop).
+    /// </summary>
+    [Fact]
+    public void Every_menu_command_opens_without_an_error()
+    {
+        var failures = new List<string>();
+        var errorFile = (string)typeof(Belvivex.App.Utilities.Logger.AppLogger).GetField("ErrorFile", BindingFlags.NonPublic | BindingFlags.Static)!.GetValue(null)!;
+        Ui.Run(() =>
+        {
+            FrmMain Open()
+            {
+                var form = new FrmMain(
+                    _app.Services.GetRequiredService<IDbContextFactory<DBContext>>(),
+                    _app.Services.GetRequiredService<IReportService>(),
+                    _app.Services.GetRequiredService<IReminderService>());
+                form.Show();
+                Assert.True(Ui.PumpUntil(() => form.Visible && form.IsHandleCreated), "main window not shown");
+                return form;
+            }
+            var main = Open();
+            var current = "";
+            Application.ThreadException += (_, e) => failures.Add(current + ": " + e.Exception.GetBaseException());
+            var closer = new System.Windows.Forms.Timer { Interval = 400 };
+            closer.Tick += (_, _) =>
+            {
+                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f != main && f.Modal).ToList())
+                {
+                    if (form is Belvivex.App.Forms.Common.FrmCustomMessageBox)
+                    {
+                        failures.Add(current + ": message " + form.Text + " " + typeof(Belvivex.App.Forms.Common.FrmCustomMessageBox).GetField("_message", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(form));
+                    }
+                    form.DialogResult = DialogResult.Cancel;
+                    form.Close();
+                }
+            };
+            closer.Start();
+            try
+            {
+                var only = Environment.GetEnvironmentVariable("MENU_SWEEP_ONLY");
+                foreach (var name in MenuCommands(main.MainMenuStrip!.Items).Select(i => i.Name).ToList())
+                {
+                    if (main.IsDisposed)
+                    {
+                        main = Open();
+                    }
+                    var item = MenuCommands(main.MainMenuStrip!.Items).First(i => i.Name == name);
+                    current = item.Name + " (" + item.Text + ")";
+                    if (only != null && !current.Contains(only)) continue;
+                    var logged = File.Exists(errorFile) ? new FileInfo(errorFile).Length : 0;
+                    try { item.PerformClick(); }
+                    catch (Exception ex) { failures.Add(current + ": " + ex.GetBaseException()); }
+                    Ui.PumpUntil(() => false, 1500);
+                    if (File.Exists(errorFile) && new FileInfo(errorFile).Length > logged)
+                    {
+                        using var log = new FileStream(errorFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                        log.Position = logged;
+                        failures.Add(current + ": logged " + new StreamReader(log).ReadToEnd());
+                    }
+                    foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f != main && !f.Modal).ToList())
+                    {
+                        form.Close();
+                    }
+                    foreach (var tab in Ui.Descendants(main).OfType<Form>().ToList())
+                    {
+                        tab.Close();
+                    }
+                }
+            }
+            finally
+            {
+                closer.Stop();
+                main.Hide();
+                main.Dispose();
+            }
+        });
+        Assert.True(failures.Count == 0, string.Join(Environment.NewLine, failures));
+    }
+
+    private static IEnumerable<ToolStripMenuItem> MenuCommands(ToolStripItemCollection items)
+    {
+        foreach (var item in items.OfType<ToolStripMenuItem>())
+        {
+            if (item.DropDownItems.Count > 0)
+            {
+                foreach (var inner in MenuCommands(item.DropDownItems)) yield return inner;
+            }
+            else if (item.Enabled)
+            {
+                yield return item;
+            }
+        }
+    }
 }
