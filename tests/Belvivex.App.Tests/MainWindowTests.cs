@@ -102,7 +102,9 @@ public class MainWindowTests
     [Fact]
     public void Every_menu_command_opens_without_an_error()
     {
-        var failures = new List<string>();
+        var failures = new System.Collections.ObjectModel.ObservableCollection<string>();
+        var progress = Environment.GetEnvironmentVariable("MENU_SWEEP_LOG");
+        failures.CollectionChanged += (_, e) => { if (progress != null) File.AppendAllLines(progress, e.NewItems!.Cast<string>()); };
         var errorFile = (string)typeof(Belvivex.App.Utilities.Logger.AppLogger).GetField("ErrorFile", BindingFlags.NonPublic | BindingFlags.Static)!.GetValue(null)!;
         Ui.Run(() =>
         {
