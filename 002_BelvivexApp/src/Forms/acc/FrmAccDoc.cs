@@ -79,7 +79,7 @@ namespace Belvivex.App.Forms.acc
         #endregion
 
         #region Constructor
-        public FrmAccDoc(IDbContextFactory<DBContext> dbContextFactory, AppEnums.FormMode mode, long documentId = 0)
+        public FrmAccDoc(IDbContextFactory<DBContext> dbContextFactory, AppEnums.FormMode mode = AppEnums.FormMode.New, long documentId = 0)
         {
             InitializeComponent();
             _dbContextFactory = dbContextFactory;

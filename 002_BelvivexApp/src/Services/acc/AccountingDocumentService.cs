@@ -170,11 +170,16 @@ namespace Belvivex.App.Services.acc
                 }
 
                 // حذف سند حسابداری
-                var accDocToDelete = new AccDocs { Id = existingDoc.Id };
-                // A stub with only the Id is attached so the header can be deleted without loading
-                // it. If this context already tracks a document with the same Id, Attach throws,
-                // and the catch below returns that as a failure.
-                context.AccDocs.Attach(accDocToDelete);
+                // A document this context already tracks (e.g. one it has just created) is removed
+                // as it is: attaching a second instance with the same Id throws in EF Core.
+                var accDocToDelete = context.AccDocs.Local.FirstOrDefault(ad => ad.Id == existingDoc.Id);
+                if (accDocToDelete == null)
+                {
+                    accDocToDelete = new AccDocs { Id = existingDoc.Id };
+                    // A stub with only the Id is attached so the header can be deleted without loading
+                    // it.
+                    context.AccDocs.Attach(accDocToDelete);
+                }
                 context.AccDocs.Remove(accDocToDelete);
 
                 // A single save removes the header and its lines together.
