@@ -13,7 +13,11 @@ internal static class Ui
         {
             try
             {
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                // Mono's WindowsFormsSynchronizationContext posts through one static control made on the first
+                // thread that used it; after that thread ends, awaited continuations of a later Run never come
+                // back. Each Run therefore posts through a control of its own thread.
+                WindowsFormsSynchronizationContext.AutoInstall = false;
+                SynchronizationContext.SetSynchronizationContext(new ThreadContext());
                 action();
             }
             catch (Exception ex)
@@ -28,6 +32,19 @@ internal static class Ui
         {
             throw new Exception("UI thread: " + error.Message, error);
         }
+    }
+
+    private sealed class ThreadContext : SynchronizationContext
+    {
+        private readonly Control _marshal = new();
+
+        public ThreadContext() => _marshal.CreateControl();
+
+        public override void Post(SendOrPostCallback d, object? state) => _marshal.BeginInvoke(d, new[] { state });
+
+        public override void Send(SendOrPostCallback d, object? state) => _marshal.Invoke(d, new[] { state });
+
+        public override SynchronizationContext CreateCopy() => this;
     }
 
     /// <summary>Pumps the message loop (awaited continuations run here) until the condition holds or the time is up.</summary>
