@@ -236,6 +236,7 @@ namespace Belvivex.App.Modules.AppSettings.Forms
                 _calSettings.ShowCheckPays = cbShowCheckPays.Checked;
                 _calSettings.ShowCheckRecsPending = cbShowCheckRecsPending.Checked;
                 _calSettings.ShowCheckRecsDeposited = cbShowCheckRecsDeposited.Checked;
+                await _userSettingsService.SaveCalendarSettingsAsync(_userId, _calSettings);
 
                 _startupSettings.ShowDashboardOnStartup = cbDashboardOnStartup.Checked;
                 _startupSettings.ShowCalendarOnStartup = cbCalendarOnStartup.Checked;
