@@ -101,9 +101,9 @@ public partial class FrmMain
     private void onOpenCurrencyExchange(object? sender, EventArgs e) => OpenPage(sender, CreateBankAccountListForm);
     private void mnuCashExchange2Bank_Click(object? sender, EventArgs e) => OpenPage(sender, CreateCashDeskListForm);
     private void mnuBankExchange2Cash_Click(object? sender, EventArgs e) => OpenPage(sender, CreateBankAccountListForm);
-    // تحویل به بانک: cheques deposited in the bank
-    private void mnuDailyCashClose_Click(object? sender, EventArgs e) =>
-        OpenRegistered<Belvivex.App.Forms.chk.CheckRec.FrmDepositingCheckInBank>(sender);
+    // تحویل به بانک: the received cheques' list; its deposit command opens FrmDepositingCheckInBank
+    // with the selected cheques (FormFactory.CreateDepositingCheckRecInBankForm)
+    private void mnuDailyCashClose_Click(object? sender, EventArgs e) => OnShowCheckRecList();
     // فاکتور فروش / فاکتور خرید / مشاهده فاکتورها
     private void onClickSell(object? sender, EventArgs e) => OpenSaleInvoice(sender, e);
     private void onclickPurchase(object? sender, EventArgs e) => OpenPurchaseInvoice(sender, e);

@@ -52,6 +52,14 @@ namespace Belvivex.App.Services.stk
                     doc.CompanyId = Session.Current.CompanyId;
                     doc.BranchId = Session.Current.BranchId;
                     doc.FiscalYearId = Session.Current.FiscalYearId;
+                    // The lines are inserted with the document by the first save, so they need
+                    // their company, branch and year before it.
+                    foreach (var detail in doc.StockDocDetails)
+                    {
+                        detail.CompanyId = Session.Current.CompanyId;
+                        detail.BranchId = Session.Current.BranchId;
+                        detail.FiscalYearId = Session.Current.FiscalYearId;
+                    }
                     context.StockDocs.Add(doc);
                     // This first save gives the document its Id, which the loop then copies onto
                     // each line.
@@ -113,6 +121,12 @@ namespace Belvivex.App.Services.stk
                             ProductId = detail.ProductId,
                             UnitId = detail.UnitId,
                             MainUnitId = detail.MainUnitId,
+                            IsInput = detail.IsInput,
+                            IsOutput = detail.IsOutput,
+                            Quantity = detail.Quantity,
+                            CalculatedQuantity = detail.CalculatedQuantity,
+                            InputConversionRate = detail.InputConversionRate,
+                            OutputConversionRate = detail.OutputConversionRate,
                             InputQuantity = detail.InputQuantity,
                             CalculatedInputQuantity = detail.CalculatedInputQuantity,
                             OutputQuantity = detail.OutputQuantity,
