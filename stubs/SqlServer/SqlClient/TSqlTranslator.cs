@@ -534,6 +534,8 @@ internal sealed class TSqlTranslator
                 return "(CAST(" + Literal(tok.Text) + " AS text)::" + pgType + ")";
             }
         }
+        // FORMAT gives text; SQL Server converts it to the column's type when a row takes the default.
+        if (!isText && t[s].Is("FORMAT")) return "CAST(" + EmitStatement(t, s, e) + " AS " + pgType + ")";
         return EmitStatement(t, s, e);
     }
 

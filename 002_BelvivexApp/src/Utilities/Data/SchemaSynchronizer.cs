@@ -292,6 +292,9 @@ internal static partial class SchemaSynchronizer
                 // "T:loc.Cities;C:loc.Cities.Name (NVARCHAR(100) NOT NULL)". Indexes are logged
                 // but not listed. The joined text is stored in the 500-character Summary column.
                 var migrationInfo = createdTables.Count > 0 ? string.Join(";", createdTables) : "(no changes detected)";
+                // The first run on an empty database lists every table, more than the column holds.
+                if (migrationInfo.Length > 500)
+                    migrationInfo = migrationInfo.Substring(0, 500);
                 insertSchemaVersionRow(context, schemaVersion, migrationInfo);
             }
 
@@ -800,8 +803,11 @@ END";
 
             var key = schema + "." + table;
 
-            // A table keyed dbo.SchemaVersion is always left out of the pass.
-            if (!key.Equals("dbo.SchemaVersion", StringComparison.OrdinalIgnoreCase))
+            // A table keyed dbo.SchemaVersion is always left out of the pass. So is the seed history
+            // table: the seed step creates it with the columns its inserts fill (the model's SeedHistory
+            // carries a Name column those inserts leave empty).
+            if (!key.Equals("dbo.SchemaVersion", StringComparison.OrdinalIgnoreCase) &&
+                !key.Equals(SchemaVersionSchema + "." + SeedHistoryTable, StringComparison.OrdinalIgnoreCase))
             {
                 tables[key] = (schema, table, entityType);
             }
@@ -862,22 +868,6 @@ END";
     /// <param name="entityType">The EF Core entity type whose properties define the table columns.</param>
     private static void CreateTable(DbContext context, string schema, string table, IEntityType entityType)
     {
-        try
-        {
-            CreateTable(context, schema, table, entityType, withSqlDefaults: true);
-        }
-        catch (Exception ex) when (!IsAlreadyExistsException(ex))
-        {
-            // A default written as SQL text the server cannot take (e.g. FORMAT(GETDATE(), ...) for a
-            // date column) must not cost the whole table: the table is created with its literal
-            // defaults only, and those columns are filled by the program.
-            AppLogger.LogSafe($"[SCHEMA] {schema}.{table}: created without SQL-text defaults ({ex.Message})");
-            CreateTable(context, schema, table, entityType, withSqlDefaults: false);
-        }
-    }
-
-    private static void CreateTable(DbContext context, string schema, string table, IEntityType entityType, bool withSqlDefaults)
-    {
         var columns = GetColumnDefinitions(entityType);
         var sb = new StringBuilder();
         sb.Append("CREATE TABLE [").Append(schema).Append("].[").Append(table).Append("] (");
@@ -895,13 +885,17 @@ END";
             // rejects nullable key columns.
             if (!col.IsNullable || col.IsPrimaryKey) colSb.Append(" NOT NULL");
             if (col.IsPrimaryKey) primaryKeyColumns.Add("[" + col.Name + "]");
-            if (col.TypeAnnotation != null && (withSqlDefaults || col.TypeAnnotation is not RawSqlDefault))
-                colSb.Append(" DEFAULT ").Append(DefaultSqlValue(col.TypeAnnotation));
+            if (col.TypeAnnotation != null) colSb.Append(" DEFAULT ").Append(DefaultSqlValue(col.TypeAnnotation));
             columnDefinitions.Add(colSb.ToString());
         }
 
         if (primaryKeyColumns.Count > 0)
             columnDefinitions.Add("CONSTRAINT [PK_" + table + "] PRIMARY KEY (" + string.Join(", ", primaryKeyColumns) + ")");
+
+        // Alternate keys (a relationship's HasPrincipalKey) are unique constraints, which the FK pass
+        // needs on the referenced columns.
+        foreach (var key in entityType.GetKeys().Where(k => !k.IsPrimaryKey()))
+            columnDefinitions.Add("CONSTRAINT [" + key.GetName() + "] UNIQUE (" + string.Join(", ", key.Properties.Select(p => "[" + (p.GetColumnName() ?? p.Name) + "]")) + ")");
 
         sb.Append(string.Join(", ", columnDefinitions));
         sb.Append(")");
