@@ -209,7 +209,6 @@ namespace Belvivex.App.Forms.sp
                     .ThenInclude(pd => pd.Product)
                 .Include(d => d.InvoiceDetails)
                     .ThenInclude(pd => pd.Unit)
-                .Include(d => d.InvoiceType)
                 .AsNoTracking()
                 .FirstOrDefaultAsync(p => p.Id == _invoiceId);
 
@@ -221,7 +220,7 @@ namespace Belvivex.App.Forms.sp
             }
 
             CopyInvoiceData(invoice);
-            _customerId = _invoice.PersonFloatAccount.Person.Id;
+            _customerId = _invoice.PersonFloatAccount.Id;
             // An invoice with no warehouse falls back to 1, the same default new invoices use.
             _warehouseId = _invoice.WarehouseId > 0 ? _invoice.WarehouseId : 1;
 
