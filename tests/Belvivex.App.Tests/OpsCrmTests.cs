@@ -1,0 +1,344 @@
+using System.Globalization;
+using Belvivex.App.Dtos;
+using Belvivex.App.Forms.Common;
+using Belvivex.App.Forms.Crm;
+using Belvivex.App.Forms.Ops.Calendar;
+using Belvivex.App.Modules.AppSettings.Forms;
+using Belvivex.App.Modules.AppSettings.Services;
+using Belvivex.App.Modules.PrintModule.Services;
+using Belvivex.App.Services.ops;
+using Belvivex.App.Services.ops.Calendar;
+using Belvivex.App.Services.prs;
+using Belvivex.Core.Constants;
+using Belvivex.Core.Data;
+using Belvivex.Core.Data.Models;
+using Belvivex.Core.Dtos;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+
+namespace Belvivex.App.Tests;
+
+/// <summary>
+/// Calendar, CRM worksheet, dashboard and application settings (part ops-crm-settings) on the fixture's
+/// scratch database, through the part's forms as the main window opens them (FrmCalendar and the note
+/// editor its day dialog opens, FrmWorksheetList and the quick add it opens, FrmPersonWorksheet,
+/// FrmDashboard, FrmDefaultSettings, FrmUserSettings, FrmMobileSettings) and the services Program
+/// registers (ICalendarService, IReminderService, IUserSettingsService, ISettingsService).
+/// </summary>
+[Collection("App")]
+public class OpsCrmTests
+{
+    private readonly AppFixture _app;
+    private readonly string _tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+
+    public OpsCrmTests(AppFixture app) => _app = app;
+
+    private IDbContextFactory<DBContext> Factory => _app.Services.GetRequiredService<IDbContextFactory<DBContext>>();
+
+    private static object? Prop(object target, string name) => target.GetType().GetProperty(name)!.GetValue(target);
+
+    /// <summary>
+    /// Closes every message box a form opens (timer ticks run inside modal loops and Ui.PumpUntil) and
+    /// records its caption and text; the tests expect none unless they say so.
+    /// </summary>
+    private static IDisposable Messages(List<string> messages)
+    {
+        var timer = new System.Windows.Forms.Timer { Interval = 150 };
+        timer.Tick += (_, _) =>
+        {
+            foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && (f is FrmCustomMessageBox || f.GetType().Name == "MessageBoxForm")).ToList())
+            {
+                var text = form is FrmCustomMessageBox
+                    ? Ui.Field<string>(form, "_message") + " " + Ui.Field<string>(form, "_details")
+                    : string.Join(" ", Ui.Descendants(form).Select(c => c.Text));
+                messages.Add(form.Text + ": " + text);
+                form.DialogResult = DialogResult.OK;
+                form.Close();
+            }
+        };
+        timer.Start();
+        return new Stop(timer);
+    }
+
+    private sealed class Stop(System.Windows.Forms.Timer timer) : IDisposable
+    {
+        public void Dispose() { timer.Stop(); timer.Dispose(); }
+    }
+
+    /// <summary>A customer with a float account and one sale invoice dated daysAgo.</summary>
+    private (long PersonId, long AccountId, string Name) SeedCustomerWithSale(int daysAgo)
+    {
+        using var db = _app.CreateDbContext();
+        var user = db.AccessUser.First(u => u.Id == _app.AdminId);
+        var type = new FloatAccountTypes { CompanyId = 1, Code = "W" + _tag, Name = "مشتریان " + _tag, IsActive = true };
+        var person = new Persons { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "W" + _tag, Name = "رضا " + _tag, NationalCode = "-", MobileNumber = "09121234567", IsActive = true };
+        var account = new FloatAccounts { CompanyId = 1, BranchId = 1, FloatAccountType = type, Person = person, Code = "W" + _tag, Name = "رضا " + _tag, IsActive = true };
+        var warehouse = new Warehouses { CompanyId = 1, BranchId = 1, Code = "W" + _tag, Name = "انبار " + _tag, IsActive = true, InsertedBy = _app.AdminId };
+        db.Invoices.Add(AppFixture.Filled(new Invoices
+        {
+            CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, Warehouse = warehouse, PersonFloatAccount = AppFixture.Filled(account),
+            InvoiceTypeId = (long)AppEnums.InvoiceType.Sale, DocNo = "I" + _tag, DocDate = DateTime.Today.AddDays(-daysAgo),
+            TotalAmount = 500_000, PayableAmount = 500_000, InsertedByNavigation = user
+        }));
+        AppFixture.Filled(person);
+        AppFixture.Filled(type);
+        AppFixture.Filled(warehouse);
+        db.SaveChanges();
+        return (person.Id, account.Id, person.Name);
+    }
+
+    [Fact] // job: the calendar shows the month; an hourly note saved in the note editor shows on its day
+    public void Calendar_shows_the_month_and_a_saved_note_on_its_day()
+    {
+        var pc = new PersianCalendar();
+        var day = DateTime.Today;
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using var answer = Messages(messages);
+            using var calendar = new FrmCalendar(Factory, _app.Services.GetRequiredService<ICalendarService>(), _app.Services.GetRequiredService<IUserSettingsService>());
+            calendar.Show();
+            var grid = Ui.Field<DataGridView>(calendar, "dgvCalendar");
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 6 && grid.Columns.Count == 7), "month not shown: " + string.Join(" | ", messages));
+            Assert.EndsWith(pc.GetYear(day).ToString(), Ui.Field<Label>(calendar, "lblMonthYear").Text);
+            var cell = grid.Rows.Cast<DataGridViewRow>().SelectMany(r => r.Cells.Cast<DataGridViewCell>())
+                .Single(c => c.Value != null && (bool)Prop(c.Value, "IsCurrentMonth")! && (DateTime)Prop(c.Value, "FullDate")! == day);
+            Assert.Equal(pc.GetDayOfMonth(day), (int)Prop(cell.Value!, "DayNumber")!);
+
+            // The day dialog's "add appointment": the editor gets the day's Persian date and date.
+            using (var editor = new FrmHourlyNoteEditor(null, Factory) { Fdate = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(day), EventDate = day })
+            {
+                Ui.Field<TextBox>(editor, "txtTitle").Text = "جلسه " + _tag;
+                Ui.Field<DateTimePicker>(editor, "dtpStart").Value = day.AddHours(9);
+                Ui.Field<DateTimePicker>(editor, "dtpEnd").Value = day.AddHours(10);
+                Ui.Call(editor, "BtnSave_Click", null, EventArgs.Empty);
+                Assert.Equal(DialogResult.OK, editor.DialogResult);
+            }
+
+            calendar.RefreshData();
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().SelectMany(r => r.Cells.Cast<DataGridViewCell>())
+                .Any(c => c.Value != null && (DateTime)Prop(c.Value, "FullDate")! == day
+                          && ((List<HourlyNotes>)Prop(c.Value, "HourlyNotes")!).Any(n => n.Title == "جلسه " + _tag))), "note not on its day: " + string.Join(" | ", messages));
+            calendar.Close();
+        });
+        Assert.Empty(messages);
+
+        using var db = _app.CreateDbContext();
+        var saved = db.HourlyNotes.Single(n => n.Title == "جلسه " + _tag);
+        Assert.Equal(_app.AdminId, saved.UserId);
+        Assert.Equal(TimeSpan.FromHours(9), saved.StartTime);
+    }
+
+    [Fact] // rule: the note editor refuses an end time that is not after the start
+    public void Note_editor_refuses_an_end_before_the_start()
+    {
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using var answer = Messages(messages);
+            using var editor = new FrmHourlyNoteEditor(null, Factory) { Fdate = "1404/01/01", EventDate = DateTime.Today };
+            Ui.Field<TextBox>(editor, "txtTitle").Text = "بد " + _tag;
+            Ui.Field<DateTimePicker>(editor, "dtpStart").Value = DateTime.Today.AddHours(11);
+            Ui.Field<DateTimePicker>(editor, "dtpEnd").Value = DateTime.Today.AddHours(10);
+            Assert.False((bool)Ui.Call(editor, "ValidateForm")!);
+        });
+        Assert.Single(messages);
+    }
+
+    [Fact] // job: a note running now is offered as a reminder; dismissed it is not offered again, completed it is stored done
+    public async Task Running_note_is_reminded_until_dismissed_and_is_completed()
+    {
+        var now = DateTime.Now.TimeOfDay;
+        var note = new HourlyNotes
+        {
+            UserId = _app.AdminId, EventDate = DateTime.Today, Fdate = "", Title = "یادآور " + _tag, Location = "", Description = "",
+            StartTime = now > TimeSpan.FromMinutes(5) ? now - TimeSpan.FromMinutes(5) : TimeSpan.Zero,
+            EndTime = now < TimeSpan.FromHours(23.9) ? now + TimeSpan.FromMinutes(5) : new TimeSpan(23, 59, 59)
+        };
+        using (var db = _app.CreateDbContext())
+        {
+            db.HourlyNotes.Add(note);
+            db.SaveChanges();
+        }
+
+        var reminders = _app.Services.GetRequiredService<IReminderService>();
+        var offered = await reminders.GetHourlyRemindersAsync();
+        Assert.True(offered.Single(r => r.Note.Id == note.Id).IsRunning);
+
+        reminders.DismissReminder(note.Id);
+        Assert.DoesNotContain(await reminders.GetHourlyRemindersAsync(), r => r.Note.Id == note.Id);
+
+        await reminders.CompleteReminderAsync(note.Id);
+        using var check = _app.CreateDbContext();
+        Assert.True(check.HourlyNotes.Single(n => n.Id == note.Id).IsCompleted);
+    }
+
+    [Fact] // job: the worksheet list shows a customer to follow up; an activity added from it is listed there and in the person's worksheet
+    public void Worksheet_activity_added_from_the_list_is_listed_and_in_the_timeline()
+    {
+        var (personId, accountId, name) = SeedCustomerWithSale(daysAgo: 40);
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using var answer = Messages(messages);
+            using var list = new FrmWorksheetList(Factory, _app.Services.GetRequiredService<IPersonService>());
+            list.Show();
+            var grid = Ui.Field<DataGridView>(list, "DgvToTotals");
+            FrmWorksheetList.WorksheetListRow? Row() =>
+                grid.Rows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem as FrmWorksheetList.WorksheetListRow).FirstOrDefault(r => r?.PersonId == personId);
+            Assert.True(Ui.PumpUntil(() => Row() != null), "customer not listed: " + string.Join(" | ", messages));
+            Assert.True(Row()!.NeedsFollowUp);
+            Assert.Equal(40, Row()!.DaysSinceLastSale);
+
+            // The toolbar's add on the customer's row opens the quick add for that person and account.
+            grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => (r.DataBoundItem as FrmWorksheetList.WorksheetListRow)?.PersonId == personId).Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+            Ui.Call(list, "TlBMain_AddClicked", null, EventArgs.Empty);
+            FrmWorksheetQuickAdd? quick = null;
+            Assert.True(Ui.PumpUntil(() => (quick = Application.OpenForms.OfType<FrmWorksheetQuickAdd>().FirstOrDefault()) != null
+                                           && !Ui.Field<bool>(quick, "_isFormLoading")), "quick add not opened: " + string.Join(" | ", messages));
+            Ui.Field<TextBox>(quick!, "_txtNote").Text = "پیگیری تلفنی " + _tag;
+            Ui.Wait((Task)Ui.Call(quick!, "SaveAsync")!);
+
+            // Contacted today, the customer leaves the follow-up list; "show all" lists the call.
+            Assert.True(Ui.PumpUntil(() => quick!.IsDisposed && Row() == null), "still to follow up: " + string.Join(" | ", messages));
+            Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "TlBMain").ChkShowItem.Checked = true;
+            Assert.True(Ui.PumpUntil(() => Row()?.TotalCalls == 1), "activity not in the list: " + string.Join(" | ", messages));
+            Assert.False(Row()!.NeedsFollowUp);
+            Assert.Equal(0, Row()!.DaysSinceLastContact);
+            list.Close();
+
+            using var worksheet = new FrmPersonWorksheet(Factory, personId, name);
+            worksheet.Show();
+            var timeline = Ui.Field<DataGridView>(worksheet, "dgvTimeline");
+            Assert.True(Ui.PumpUntil(() => timeline.Rows.Count == 1), "timeline empty: " + string.Join(" | ", messages));
+            Assert.Contains(timeline.Rows[0].Cells.Cast<DataGridViewCell>(), c => (c.Value as string) == "پیگیری تلفنی " + _tag);
+            worksheet.Close();
+        });
+        Assert.Empty(messages);
+
+        using var db = _app.CreateDbContext();
+        var saved = db.PersonsWorksheet.Single(w => w.PersonId == personId);
+        Assert.Equal(accountId, saved.FloatAccountId);
+        Assert.Equal((int)AppEnums.WorksheetActivityType.PhoneCall, saved.ActivityType);
+        Assert.Equal((int)AppEnums.WorksheetSource.Manual, saved.Source);
+    }
+
+    [Fact] // job: the dashboard builds its cards and fills each with its figure
+    public void Dashboard_shows_its_cards_with_figures()
+    {
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using var answer = Messages(messages);
+            // In a tab, as the main window's reports menu opens it.
+            using var host = new Form { ClientSize = new Size(1200, 800) };
+            var tabs = new Belvivex.App.Controls.TabHost { Dock = DockStyle.Fill };
+            host.Controls.Add(tabs);
+            host.Show();
+            FrmDashboard dashboard = null!;
+            tabs.OpenTab("داشبورد", () => dashboard = new FrmDashboard(Factory, _app.Services.GetRequiredService<IReportService>()));
+            var cards = Ui.Field<Dictionary<string, Belvivex.App.Controls.DashboardCard>>(dashboard, "_cards");
+            Assert.True(Ui.PumpUntil(() => cards.Count == DashboardCardKeys.All.Count() && cards.Values.All(c => !c.IsLoading)), "cards not filled: " + string.Join(" | ", messages));
+            Assert.All(cards.Values, c => Assert.False(string.IsNullOrEmpty(c.Description)));
+            dashboard.Close();
+        });
+        Assert.Empty(messages);
+    }
+
+    [Fact] // job: the default settings form saves and the settings service reads the value back
+    public async Task Default_settings_are_saved_and_read_back()
+    {
+        var path = "/tmp/backup_" + _tag;
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using var answer = Messages(messages);
+            var form = new FrmDefaultSettings(Factory, _app.Services.GetRequiredService<ISettingsService>());
+            form.Show();
+            var box = Ui.Field<TextBox>(form, "TxtGenel_YedeklemeDizini");
+            Ui.PumpUntil(() => false, 1500);
+            box.Text = path;
+            // The region the region picker (BtnSelectRegion) returns.
+            typeof(FrmDefaultSettings).GetField("_phoneRegion", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!.SetValue(form, "IR");
+            Ui.Call(form, "BtnKaydet_Click", null, EventArgs.Empty);
+            Assert.True(Ui.PumpUntil(() => form.IsDisposed), "form not closed after save: " + string.Join(" | ", messages));
+        });
+        Assert.Empty(messages);
+
+        var settings = await _app.Services.GetRequiredService<ISettingsService>().LoadAsync();
+        Assert.Equal(path, settings.DefaultBackupPath);
+        Assert.Equal(path, AppSettingsHolder.CurrentSettings.DefaultBackupPath);
+        Assert.Equal("IR", settings.DefaultPhoneRegion);
+        using var db = _app.CreateDbContext();
+        Assert.True(db.MobileSettings.Any(s => s.SettingKey == Belvivex.App.Modules.AppSettings.AppSettingKeys.PosDefaultSettellmentDays));
+    }
+
+    [Fact] // job: the user's calendar choices saved in the user settings form are read back
+    public async Task User_calendar_settings_are_saved_and_read_back()
+    {
+        var service = _app.Services.GetRequiredService<IUserSettingsService>();
+        var before = await service.GetCalendarSettingsAsync(_app.AdminId);
+        try
+        {
+            var messages = new List<string>();
+            Ui.Run(() =>
+            {
+                using var answer = Messages(messages);
+                var form = new FrmUserSettings(service);
+                var initial = Ui.Field<DashboardSettings>(form, "_dashSettings");
+                form.Show();
+                Assert.True(Ui.PumpUntil(() => !ReferenceEquals(initial, Ui.Field<DashboardSettings>(form, "_dashSettings")) && !Ui.Field<bool>(form, "_isLoading")), "settings not loaded: " + string.Join(" | ", messages));
+                Ui.Field<CheckBox>(form, "cbShowCheckRecsDeposited").Checked = !before.ShowCheckRecsDeposited;
+                Ui.Call(form, "btnOK_Click", null, EventArgs.Empty);
+                // The save goes on after the dialog closes, the background path is its last step.
+                Assert.True(Ui.PumpUntil(() =>
+                {
+                    using var db = _app.CreateDbContext();
+                    var wanted = (!before.ShowCheckRecsDeposited).ToString().ToLowerInvariant();
+                    return db.UserSettings.Any(u => u.UserId == _app.AdminId && u.SettingKey == UserSettingKeys.CalendarShowCheckRecsDeposited && u.SettingValue.ToLower() == wanted);
+                }, 40000), "not saved: " + string.Join(" | ", messages));
+            });
+            Assert.Empty(messages);
+
+            service.InvalidateCache();
+            var after = await service.GetCalendarSettingsAsync(_app.AdminId);
+            Assert.Equal(!before.ShowCheckRecsDeposited, after.ShowCheckRecsDeposited);
+        }
+        finally
+        {
+            await service.SaveCalendarSettingsAsync(_app.AdminId, before);
+        }
+    }
+
+    [Fact] // job: a mobile session is listed in the mobile settings page and revoked there
+    public void Mobile_session_is_listed_and_revoked()
+    {
+        long sessionId;
+        using (var db = _app.CreateDbContext())
+        {
+            var session = AppFixture.Filled(new MobileSessions { AccessUserId = _app.AdminId, DeviceName = "گوشی " + _tag, SecretKey = _tag, SecretKeyHash = _tag, IsActive = true, CreatedDate = DateTime.Now });
+            db.MobileSessions.Add(session);
+            db.SaveChanges();
+            sessionId = session.Id;
+        }
+
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using var answer = Messages(messages);
+            using var form = new FrmMobileSettings(Factory);
+            form.Show();
+            var sessions = Ui.Field<DataGridView>(form, "dgvSessions");
+            Assert.True(Ui.PumpUntil(() => sessions.Rows.Cast<DataGridViewRow>().Any(r => (long)r.Cells["Id"].Value == sessionId)), "session not listed: " + string.Join(" | ", messages));
+            Ui.Wait((Task)Ui.Call(form, "RestartRegistrationAsync", sessionId)!);
+            form.Close();
+        });
+        Assert.Empty(messages);
+
+        using var check = _app.CreateDbContext();
+        var revoked = check.MobileSessions.Single(s => s.Id == sessionId);
+        Assert.False(revoked.IsActive);
+        Assert.NotNull(revoked.RevokedDate);
+    }
+}
