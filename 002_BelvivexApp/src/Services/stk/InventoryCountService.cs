@@ -288,6 +288,14 @@ namespace Belvivex.App.Services.stk
                         inventoryCount.DocNo = await SerialNumberGenerator.GetNextNumberAsync(context, AppEnums.EntityType.InventoryCounts);
                     }
 
+                    // The rows are inserted with the header by the save below, so they need their
+                    // company, branch and year before it (as the edit path gives them).
+                    foreach (var detail in inventoryCount.InventoryCountDetails)
+                    {
+                        detail.CompanyId = Session.Current.CompanyId;
+                        detail.BranchId = Session.Current.BranchId;
+                        detail.FiscalYearId = Session.Current.FiscalYearId;
+                    }
                     context.InventoryCounts.Add(inventoryCount);
                     // This save assigns inventoryCount.Id, which the automatic documents need for
                     // InventoryCountId.

@@ -119,6 +119,9 @@ public partial class FrmCheckPay
         txtCheckPageNo.DoubleClick += BtnClearPageNo_Click;
         TXTDocDate.DoubleClick += Txtiban_DoubleClick;
         txtDueDate.DoubleClick += txtDueDate_DoubleClick;
+        // A typed date (not only the picker's) reaches the payment, whose DocDate ValidateForm checks.
+        TXTDocDate.TextChanged += (s, e) => _ = TxtShamsi_TextChanged();
+        txtDueDate.TextChanged += (s, e) => _ = TxtShamsiDueDate_TextChanged();
         BTNSayyad.Click += CreateSayyadNumber_Click;
         BTNEdit.Click += LinkUpdateSayyadi_Click;
         btndrd.Click += LinkDepositDoc_Click;

@@ -1,0 +1,477 @@
+using System.Reflection;
+using Belvivex.App.Forms.Common;
+using Belvivex.App.Forms.stk;
+using Belvivex.App.Forms.stk.CostPrice;
+using Belvivex.App.Services.chk;
+using Belvivex.App.Services.stk;
+using Belvivex.App.Utilities;
+using Belvivex.App.Utilities.Cache;
+using Belvivex.App.ViewModels;
+using Belvivex.App.ViewModels.Stk;
+using Belvivex.Core.Constants;
+using Belvivex.Core.Data;
+using Belvivex.Core.Data.Models;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+using static Belvivex.Core.Constants.AppEnums;
+
+namespace Belvivex.App.Tests;
+
+/// <summary>
+/// Stock (part stk) and cheques (part chk) on the fixture's scratch database, through the parts' forms as
+/// FormFactory builds them (the main window's menu commands call the same methods) and their services as
+/// Program registers them: a stock receipt is saved, listed and edited; an inventory count and an inventory
+/// shift are saved and move the stock; cost prices are computed and stored; a received cheque is saved,
+/// listed and deposited in the bank; a paid cheque is saved, listed and cashed. Picker dialogs are stood in
+/// for by setting what they hand to the form; message boxes are answered Yes/OK.
+/// </summary>
+[Collection("App")]
+public class StockChequeTests
+{
+    private readonly AppFixture _app;
+    private readonly string _tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+    private static readonly DateTime InYear = new(2025, 8, 1); // 1404/05/10, inside the fixture's fiscal year
+
+    public StockChequeTests(AppFixture app) => _app = app;
+
+    private IDbContextFactory<DBContext> Factory => _app.Services.GetRequiredService<IDbContextFactory<DBContext>>();
+
+    private static void Save(DBContext db)
+    {
+        foreach (var entry in db.ChangeTracker.Entries().Where(e => e.State == EntityState.Added))
+            AppFixture.Filled(entry.Entity);
+        db.SaveChanges();
+    }
+
+    private static void SetField(object target, string name, object value) =>
+        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(target, value);
+
+    /// <summary>A product with one unit and two warehouses of the session's company.</summary>
+    private (long ProductId, long UnitId, long WarehouseId, long OtherWarehouseId) SeedProduct()
+    {
+        using var db = _app.CreateDbContext();
+        var type = new FloatAccountTypes { CompanyId = 1, Code = "K" + _tag, Name = "کالاها " + _tag, IsActive = true };
+        var unit = new Units { Code = "K" + _tag, Name = "عدد " + _tag, IsActive = true };
+        var product = new Products { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "K" + _tag, Name = "کالا " + _tag, Unit = unit, DefaultUnit = unit, IsActive = true };
+        var warehouse = new Warehouses { CompanyId = 1, BranchId = 1, Code = "W" + _tag, Name = "انبار " + _tag, IsActive = true, InsertedBy = _app.AdminId };
+        var other = new Warehouses { CompanyId = 1, BranchId = 1, Code = "X" + _tag, Name = "انبار دوم " + _tag, IsActive = true, InsertedBy = _app.AdminId };
+        db.AddRange(product, warehouse, other);
+        Save(db);
+        return (product.Id, unit.Id, warehouse.Id, other.Id);
+    }
+
+    /// <summary>A receipt (or issue) through the stock service, as FrmStockDoc hands it over.</summary>
+    private async Task<long> StockDocAsync(long warehouseId, long productId, long unitId, decimal quantity, decimal price, DateTime date, bool isIn = true)
+    {
+        var doc = new StockDocs
+        {
+            DocDate = date, WarehouseId = warehouseId, StockFlowTypeId = (long)(isIn ? StockFlowType.IN : StockFlowType.OUT),
+            StockOpTypeId = (long)AppEnumHelper.GetStockOpTypesByFlow(isIn ? StockFlowType.IN : StockFlowType.OUT).First().Id,
+            Description = _tag
+        };
+        doc.StockDocDetails.Add(new StockDocDetails
+        {
+            SortIndex = 1, ProductId = productId, UnitId = unitId, MainUnitId = unitId, Quantity = quantity, CalculatedQuantity = quantity,
+            IsInput = isIn, IsOutput = !isIn,
+            InputQuantity = isIn ? quantity : 0, CalculatedInputQuantity = isIn ? quantity : 0, InputConversionRate = isIn ? 1 : 0,
+            OutputQuantity = isIn ? 0 : quantity, CalculatedOutputQuantity = isIn ? 0 : quantity, OutputConversionRate = isIn ? 0 : 1,
+            UnitCostPrice = price, MainUnitCostPrice = price, TotalCostPrice = price * quantity
+        });
+        using var db = _app.CreateDbContext();
+        var (ok, id, message) = await _app.Services.GetRequiredService<IStockDocService>().SaveStockAsync(db, doc, false);
+        Assert.True(ok, message);
+        return id;
+    }
+
+    private decimal Stock(long warehouseId, long productId)
+    {
+        using var db = _app.CreateDbContext();
+        return db.Inventory.Where(i => i.WarehouseId == warehouseId && i.ProductId == productId).Select(i => i.Quantity).FirstOrDefault();
+    }
+
+    [Fact] // job: a stock receipt is entered in FrmStockDoc, saved, listed, reopened and edited; the stock follows
+    public void Stock_receipt_is_saved_listed_and_edited_from_its_forms()
+    {
+        var (productId, unitId, warehouseId, _) = SeedProduct();
+        var messages = new List<string>();
+        long docId = 0;
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                using (var form = FormFactory.CreateStockDocForm(0, (long)StockFlowType.IN, true, false))
+                {
+                    form.Show();
+                    Assert.True(Ui.PumpUntil(() => Ui.Field<ComboBox>(form, "cmbWarehouse").Items.Count > 0), "stock document did not load");
+                    Ui.Field<ComboBox>(form, "cmbWarehouse").SelectedValue = warehouseId;
+                    Ui.Field<MaskedTextBox>(form, "txtDocDate").Text = "1404/05/10";
+                    Ui.Field<DataGridView>(form, "dgvLines").Rows.Add(productId, unitId, "10", "100");
+                    Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
+                    docId = Ui.Field<long>(form, "_savedId");
+                }
+                Assert.True(docId > 0, string.Join(Environment.NewLine, messages));
+                Assert.Equal(10m, Stock(warehouseId, productId));
+
+                using (var list = FormFactory.CreateStockDocListForm())
+                {
+                    var rows = list.LoadDataAsync();
+                    Ui.Wait(rows);
+                    Assert.Contains(rows.Result, r => r.Id == docId && r.TotalCostPrice == 1000m);
+                }
+
+                using (var form = FormFactory.CreateStockDocForm(docId, (long)StockFlowType.IN, false, false))
+                {
+                    form.Show();
+                    var grid = Ui.Field<DataGridView>(form, "dgvLines");
+                    Assert.True(Ui.PumpUntil(() => grid.Rows.Count > 1), "stock document did not reopen");
+                    grid.Rows[0].Cells["colQuantity"].Value = "7";
+                    Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
+                }
+            }
+        });
+
+        Assert.Equal(7m, Stock(warehouseId, productId));
+        using var db = _app.CreateDbContext();
+        var line = db.StockDocDetails.Single(d => d.StockDocId == docId);
+        Assert.True(line.IsInput);
+        Assert.Equal(7m, line.Quantity);
+        Assert.Equal(7m, line.CalculatedInputQuantity);
+        Assert.Equal(1m, line.InputConversionRate);
+        Assert.Equal(1L, line.CompanyId);
+    }
+
+    [Fact] // job: an inventory count saved from FrmInventoryCount sets the stock to the counted quantity
+    public async Task Inventory_count_sets_the_stock_to_the_counted_quantity()
+    {
+        var (productId, unitId, warehouseId, _) = SeedProduct();
+        await StockDocAsync(warehouseId, productId, unitId, 10, 100, InYear);
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                var form = FormFactory.CreateInventoryCountForm(0, true);
+                form.Show();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtDocNo").Text.Length > 0), "inventory count did not load");
+                // What the warehouse picker and the product picker hand to the form.
+                SetField(form, "_warehouseId", warehouseId);
+                Ui.Field<System.ComponentModel.BindingList<InventoryCountDetailViewModel>>(form, "_details").Add(new InventoryCountDetailViewModel
+                {
+                    SortIndex = 1, ProductId = productId, ProductName = "کالا " + _tag, UnitId = unitId, MainUnitId = unitId,
+                    CurrentInventory = 10, CountedQuantity = 8, UnitCost = 100, OriginalInventoryCountDetail = new InventoryCountDetails()
+                });
+                Ui.Field<MaskedTextBox>(form, "mtxtDocDate").Text = "1404/05/11";
+                Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
+                Assert.True(form.IsDisposed, string.Join(Environment.NewLine, messages));
+            }
+        });
+
+        Assert.Equal(8m, Stock(warehouseId, productId));
+        using var db = _app.CreateDbContext();
+        var count = db.InventoryCounts.Include(c => c.InventoryCountDetails).Single(c => c.WarehouseId == warehouseId);
+        Assert.Equal(8m, Assert.Single(count.InventoryCountDetails).CountedQuantity);
+        Assert.True(db.StockDocs.Any(s => s.InventoryCountId == count.Id));
+    }
+
+    [Fact] // job: an inventory shift saved from FrmInventoryShift moves the stock between the warehouses
+    public async Task Inventory_shift_moves_stock_between_warehouses()
+    {
+        var (productId, unitId, fromId, toId) = SeedProduct();
+        await StockDocAsync(fromId, productId, unitId, 10, 100, InYear);
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                var form = FormFactory.CreateInventoryShiftForm(0, true);
+                form.Show();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txt_shiftnum").Text.Length > 0), "inventory shift did not load");
+                // What the two warehouse menus and the product picker hand to the form.
+                var model = Ui.Field<InventoryShifts>(form, "_model");
+                model.SourceWarehouseId = fromId;
+                model.DestinationWarehouseId = toId;
+                var row = new InventoryShiftDetailViewModel
+                {
+                    ProductId = productId, ProductName = "کالا " + _tag, UnitId = unitId, MainUnitId = unitId, StockQuantity = 10,
+                    UnitCost = 100, Quantity = 4, OriginalShiftDetail = new InventoryShiftDetails()
+                };
+                row.SetConversionFactor(1);
+                Ui.Field<System.ComponentModel.BindingList<InventoryShiftDetailViewModel>>(form, "_bindingDetails").Add(row);
+                Ui.Field<MaskedTextBox>(form, "mtb_shiftDate").Text = "1404/05/12";
+                var saved = (Task<bool>)Ui.Call(form, "SaveAsync")!;
+                Ui.Wait(saved);
+                Assert.True(saved.Result, string.Join(Environment.NewLine, messages));
+                form.Dispose();
+            }
+        });
+
+        Assert.Equal(6m, Stock(fromId, productId));
+        Assert.Equal(4m, Stock(toId, productId));
+    }
+
+    [Fact] // job: FrmCostPriceManagement computes the cost price of a product from its documents and stores it
+    public async Task Cost_price_is_computed_and_stored_from_the_cost_price_form()
+    {
+        var (productId, unitId, warehouseId, _) = SeedProduct();
+        await StockDocAsync(warehouseId, productId, unitId, 10, 100, InYear);
+        await StockDocAsync(warehouseId, productId, unitId, 10, 200, InYear.AddDays(1));
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                using var form = FormFactory.CreateCostPriceManagementForm();
+                form.Show();
+                var items = Ui.Field<System.ComponentModel.BindingList<ProductCostItem>>(form, "_productCosts");
+                Assert.True(Ui.PumpUntil(() => items.Any(p => p.ProductId == productId)), "cost price list did not load");
+                Ui.Call(form, "SelectRowByProductId", productId);
+                Ui.Field<Belvivex.App.Controls.BaseToolbar>(form, "Toolbar").CmbSelectType2.SelectedValue = (long)CostPriceCalculationMethod.WeightedAverage;
+                Ui.Wait((Task)Ui.Call(form, "CalculateSelectedCostsAsync")!);
+                Assert.Equal(150m, items.Single(p => p.ProductId == productId).CalculatedCostPrice);
+                Ui.Wait((Task)Ui.Call(form, "SaveCalculatedCostsAsync")!);
+            }
+        });
+
+        using var db = _app.CreateDbContext();
+        var stored = db.ProductsLastCostPrices.Single(p => p.ProductId == productId);
+        Assert.Equal(150m, stored.LastCostPrice);
+        Assert.Equal((long)CostPriceCalculationMethod.WeightedAverage, stored.CalculationMethod);
+    }
+
+    [Fact] // rule: weighted average, FIFO and LIFO cost prices of layers 10@100, 5@100, 10@200 with 5 issued
+    public async Task Cost_price_methods_follow_their_rules()
+    {
+        var (productId, unitId, warehouseId, _) = SeedProduct();
+        await StockDocAsync(warehouseId, productId, unitId, 10, 100, InYear);
+        await StockDocAsync(warehouseId, productId, unitId, 5, 100, InYear.AddDays(1));
+        await StockDocAsync(warehouseId, productId, unitId, 10, 200, InYear.AddDays(2));
+        await StockDocAsync(warehouseId, productId, unitId, 5, 0, InYear.AddDays(3), isIn: false);
+        var costs = _app.Services.GetRequiredService<ICostPriceCalculationService>();
+
+        Assert.Equal(140m, await costs.CalculateCostPriceAsync(productId, CostPriceCalculationMethod.WeightedAverage));
+        Assert.Equal(100m, await costs.CalculateCostPriceAsync(productId, CostPriceCalculationMethod.FIFO));
+        Assert.Equal(200m, await costs.CalculateCostPriceAsync(productId, CostPriceCalculationMethod.LIFO));
+        // Only the last n receipts count with a lookback: the last two are 5@100 and 10@200.
+        Assert.Equal(166.6667m, await costs.CalculateCostPriceAsync(productId, CostPriceCalculationMethod.WeightedAverage, null, 2));
+    }
+
+    /// <summary>
+    /// The accounting document types the cheque services post to, each with a debit and a credit line on the
+    /// amount, and a bank (float account under the bank group 4, with its bank account).
+    /// </summary>
+    // CheckRecService posts a received cheque's document with the CheckRecManualReturned type.
+    private static readonly SystemDocType[] ChequeDocTypes =
+    {
+        SystemDocType.CheckRecReceived, SystemDocType.CheckRecManualReturned, SystemDocType.CheckRecBankDeposited,
+        SystemDocType.CheckPayIssued, SystemDocType.CheckPayPassed
+    };
+
+    private (long PersonAccountId, long BankFloatAccountId, long BankAccountId) SeedCheques()
+    {
+        using var db = _app.CreateDbContext();
+        var debit = new ChartOfAccounts { Code = "QD" + _tag, Key = "KQD" + _tag, Name = "اسناد دریافتنی " + _tag, Level = 1, FullPath = "QD" + _tag, IsActive = true, UniqueId = Guid.NewGuid() };
+        var credit = new ChartOfAccounts { Code = "QC" + _tag, Key = "KQC" + _tag, Name = "اسناد پرداختنی " + _tag, Level = 1, FullPath = "QC" + _tag, IsActive = true, UniqueId = Guid.NewGuid() };
+        db.AddRange(debit, credit);
+        Save(db);
+        foreach (var code in ChequeDocTypes)
+        {
+            if (db.AccDocTypes.Any(t => t.Code == code.ToString())) continue;
+            var docType = new AccDocTypes { Code = code.ToString(), Name = code.ToString(), IsActive = true, IsSystem = true, UniqueId = Guid.NewGuid(), InsertDateTime = DateTime.Now };
+            db.AccDocTypes.Add(docType);
+            Save(db);
+            db.AccDocConfigs.Add(Config(docType, debit, 1, ChartOfAccountSide.Debit));
+            db.AccDocConfigs.Add(Config(docType, credit, 2, ChartOfAccountSide.Credit));
+            Save(db);
+        }
+        AccDocTypeCache.Reset();
+        AccDocTypeCache.InitializeAsync(Factory).GetAwaiter().GetResult();
+
+        // The deposit form lists the float accounts whose type sits under the bank group (type 4).
+        while (!db.FloatAccountTypes.Any(t => t.Id == 4))
+        {
+            db.FloatAccountTypes.Add(new FloatAccountTypes { CompanyId = 1, Code = "G" + Guid.NewGuid().ToString("N").Substring(0, 6), Name = "گروه", IsActive = true });
+            Save(db);
+        }
+        var bankType = new FloatAccountTypes { CompanyId = 1, ParentId = 4, Code = "B" + _tag, Name = "بانک ها " + _tag, IsActive = true };
+        var personType = new FloatAccountTypes { CompanyId = 1, Code = "P" + _tag, Name = "اشخاص " + _tag, IsActive = true };
+        var bank = new FloatAccounts { CompanyId = 1, BranchId = 1, FloatAccountType = bankType, Code = "B" + _tag, Name = "بانک ملت " + _tag, IsActive = true };
+        var person = new FloatAccounts { CompanyId = 1, BranchId = 1, FloatAccountType = personType, Code = "P" + _tag, Name = "رضا " + _tag, IsActive = true };
+        db.AddRange(bank, person);
+        Save(db);
+        var account = new BankAccounts { CompanyId = 1, BranchId = 1, FloatAccountId = bank.Id, Code = "A" + _tag, Name = "جاری ملت " + _tag, IsActive = true, UniqueId = Guid.NewGuid() };
+        db.BankAccounts.Add(account);
+        Save(db);
+        return (person.Id, bank.Id, account.Id);
+    }
+
+    private static AccDocConfigs Config(AccDocTypes type, ChartOfAccounts account, int sort, string side) => new()
+    {
+        AccDocTypeId = type.Id, AccDocTypeCode = type.Code, ConfigKey = type.Code + "_" + sort, ConfigName = account.Name,
+        ChartOfAccountId = account.Id, ChartOfAccountKey = account.Key, SortIndex = sort, SideType = side,
+        AmountSourceField = ela.jfo.aY(), IsActive = true, UniqueId = Guid.NewGuid()
+    };
+
+    [Fact] // job: a received cheque is saved in FrmCheckRec, listed, and deposited in the bank (FrmDepositingCheckInBank)
+    public void Received_cheque_is_saved_listed_and_deposited_in_the_bank()
+    {
+        var (personId, bankFloatAccountId, bankAccountId) = SeedCheques();
+        var serial = "R" + _tag;
+        var messages = new List<string>();
+        long checkId = 0;
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                using (var form = FormFactory.CreateCheckRecForm(0, true))
+                {
+                    form.Show();
+                    Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtDocNo").Text.Length > 0), "cheque form did not load");
+                    SetField(form, "_selectedFloatAccountId", personId); // the float account picker's result
+                    Ui.Field<MaskedTextBox>(form, "txtDocDate").Text = "1404/05/10";
+                    Ui.Field<MaskedTextBox>(form, "txtDueDate").Text = "1404/06/10";
+                    Ui.Field<TextBox>(form, "txtBankName").Text = "ملت";
+                    Ui.Field<TextBox>(form, "txtBankAccountNumber").Text = "123456";
+                    Ui.Field<TextBox>(form, "txtSerialNumber").Text = serial;
+                    Ui.Field<TextBox>(form, "txtAmount").Text = "5000000";
+                    Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
+                    Assert.True(form.DialogResult == DialogResult.OK, string.Join(Environment.NewLine, messages));
+                }
+                using (var db = _app.CreateDbContext())
+                    checkId = db.CheckRecs.Single(c => c.SerialNumber == serial).Id;
+
+                using (var list = FormFactory.CreateCheckRecListForm())
+                {
+                    var rows = list.LoadDataAsync();
+                    Ui.Wait(rows);
+                    Assert.Contains(rows.Result, r => r.Id == checkId && r.Amount == 5000000m && r.StatusId == (long)CheckRecStatusEnum.Received);
+                }
+
+                using (var deposit = FormFactory.CreateDepositingCheckRecInBankForm(new List<long> { checkId }))
+                {
+                    deposit.Show();
+                    var grid = Ui.Field<DataGridView>(deposit, "dgvChecks");
+                    Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 1), "deposit form did not load the cheque");
+                    Ui.Field<MaskedTextBox>(deposit, "txtDate").Text = "1404/05/20";
+                    Ui.Field<ComboBox>(deposit, "cmbBank").SelectedValue = bankFloatAccountId;
+                    var done = (Task<bool>)Ui.Call(deposit, "HandleButtonTransferCheckClick")!;
+                    Ui.Wait(done);
+                    Assert.True(done.Result, string.Join(Environment.NewLine, messages));
+                }
+            }
+        });
+
+        using var read = _app.CreateDbContext();
+        var check = read.CheckRecs.Include(c => c.CheckRecDetails).Single(c => c.Id == checkId);
+        Assert.Equal((long)CheckRecStatusEnum.BankDeposited, check.CheckRecStatusTypeId);
+        Assert.Equal(bankAccountId, check.TargetBankAccountId);
+        Assert.Contains(check.CheckRecDetails, d => d.CheckRecStatusTypeId == (long)CheckRecStatusEnum.BankDeposited);
+        // The receipt's document and the deposit's document.
+        var types = ChequeDocTypes.Where(t => t.ToString().StartsWith("CheckRec")).Select(t => AccDocTypeCache.TryGetId(t)).ToList();
+        Assert.Equal(2, read.AccDocs.Count(a => a.SourceId == checkId && types.Contains(a.AccDocTypeId)));
+        Assert.True(read.AccDocs.Any(a => a.SourceId == checkId && a.AccDocTypeId == AccDocTypeCache.TryGetId(SystemDocType.CheckRecBankDeposited)));
+    }
+
+    [Fact] // job: a paid cheque is saved in FrmCheckPay on a page of a cheque book, listed, and cashed
+    public async Task Paid_cheque_is_saved_listed_and_cashed()
+    {
+        var (personId, bankFloatAccountId, bankAccountId) = SeedCheques();
+        long bookId, pageId;
+        using (var db = _app.CreateDbContext())
+        {
+            var book = new CheckBooks { CompanyId = 1, BranchId = 1, BankAccountId = bankAccountId, Name = "دسته " + _tag, CheckFormatId = 1, FrirsPageSerial = 1001, PagesCount = 2, IsActive = true, UniqueId = Guid.NewGuid() };
+            db.CheckBooks.Add(book);
+            Save(db);
+            var page = new CheckPages { CompanyId = 1, BranchId = 1, CheckBookId = book.Id, PageSerialNo = 1001, UniqueId = Guid.NewGuid() };
+            db.CheckPages.Add(page);
+            Save(db);
+            (bookId, pageId) = (book.Id, page.Id);
+        }
+
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                using (var form = FormFactory.CreateCheckPayForm(0, true))
+                {
+                    form.Show();
+                    Assert.True(Ui.PumpUntil(() => Ui.Field<CheckPays>(form, "_viewModel") != null), "cheque payment form did not load");
+                    // What the float account, cheque book and cheque page pickers hand to the form.
+                    SetField(form, "_selectedFloatAccountId", personId);
+                    SetField(form, "_selectedCompanyBankAccountId", bankAccountId);
+                    SetField(form, "_selectedCheckBookId", bookId);
+                    SetField(form, "_selectedCheckPageId", pageId);
+                    var model = Ui.Field<CheckPays>(form, "_viewModel");
+                    model.CheckBookId = bookId;
+                    model.CheckPageId = pageId;
+                    model.SerialNumber = "1001";
+                    Ui.Field<TextBox>(form, "txtDocNo").Text = "P" + _tag;
+                    Ui.Field<MaskedTextBox>(form, "TXTDocDate").Text = "1404/05/10";
+                    Ui.Field<MaskedTextBox>(form, "txtDueDate").Text = "1404/07/01";
+                    Ui.Field<TextBox>(form, "txtBankName").Text = "ملت";
+                    Ui.Field<TextBox>(form, "txtAmount").Text = "3000000";
+                    Ui.Wait((Task)Ui.Call(form, "SavePaymentAsync", false)!);
+                    Assert.True(form.DialogResult == DialogResult.OK, string.Join(Environment.NewLine, messages));
+                }
+
+                using (var list = FormFactory.CreateCheckPayListForm())
+                {
+                    list.Show();
+                    var grid = Ui.Field<DataGridView>(list, "_dataGridView");
+                    Assert.True(Ui.PumpUntil(() => grid.DataSource is IEnumerable<Belvivex.App.ViewModels.Chk.CheckPayListItemViewModel> rows
+                                                    && rows.Any(r => r.DocNo == "P" + _tag)), "paid cheque not listed");
+                }
+            }
+        });
+
+        using (var db = _app.CreateDbContext())
+        {
+            var checkPay = db.CheckPays.Include(c => c.CheckPayDetails).Single(c => c.CheckPageId == pageId);
+            Assert.Equal(3000000m, checkPay.Amount);
+            Assert.Equal((long)CheckPayStatusEnum.Issued, checkPay.CheckPayStatusTypeId);
+            Assert.True(db.AccDocs.Any(a => a.SourceId == checkPay.Id && a.AccDocTypeId == AccDocTypeCache.TryGetId(SystemDocType.CheckPayIssued)));
+
+            // The list's status command: cashed through the bank of its cheque book.
+            Assert.True(await _app.Services.GetRequiredService<ICheckPayService>().EncashCheckAsync(db, checkPay, bankFloatAccountId, "وصول", InYear.AddDays(30)));
+        }
+        using var read = _app.CreateDbContext();
+        Assert.Equal((long)CheckPayStatusEnum.Passed, read.CheckPays.Single(c => c.CheckPageId == pageId).CheckPayStatusTypeId);
+    }
+
+    /// <summary>Answers message boxes Yes/OK (their texts are kept) and cancels other modal dialogs.</summary>
+    private static class Dialogs
+    {
+        public static IDisposable Answer(List<string> messages)
+        {
+            var handled = new HashSet<Form>();
+            var timer = new System.Windows.Forms.Timer { Interval = 150 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (var form in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (handled.Contains(form) || !form.Visible || !form.Modal) continue;
+                    handled.Add(form);
+                    if (form is FrmCustomMessageBox)
+                    {
+                        messages.Add(form.Text + ": " + typeof(FrmCustomMessageBox).GetField("_message", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(form));
+                        form.DialogResult = DialogResult.Yes;
+                    }
+                    else
+                    {
+                        form.DialogResult = DialogResult.Cancel;
+                    }
+                }
+            };
+            timer.Start();
+            return new Stop(timer);
+        }
+
+        private sealed class Stop : IDisposable
+        {
+            private readonly System.Windows.Forms.Timer _timer;
+            public Stop(System.Windows.Forms.Timer timer) => _timer = timer;
+            public void Dispose() { _timer.Stop(); _timer.Dispose(); }
+        }
+    }
+}
