@@ -297,7 +297,8 @@ namespace Belvivex.App
             // A single instance shared for the application's lifetime and disposed with the
             // provider in Cleanup.
             services.AddSingleton<IUserSettingsService, UserSettingsService>();
-            services.AddTransient<IPermissionService, PermissionService>();
+            // The signed-in user's permissions (the login creates the session's own with the same arguments).
+            services.AddTransient<IPermissionService>(sp => new PermissionService(sp.GetRequiredService<DBContext>(), (int)Session.Current.UserId, Session.Current.IsAdmin));
             services.AddTransient<IUserFloatAccountPermissionService, UserFloatAccountPermissionService>();
             services.AddTransient<ICustomFieldsService, CustomFieldsService>();
             services.AddTransient<ICacheService, CacheService>();

@@ -80,10 +80,10 @@ namespace Belvivex.App.Resources
         public const string DatabaseLabel = "پایگاه داده:";
         public const string DatabaseText = "پایگاه داده";
         public const string DbNotExistsMessagePrefix = "پایگاه داده «";
-        public const string DbNotExistsMessageSuffix = "» وجود ندارد. ساخته شود؟";
+        public const string DbNotExistsMessageSuffix = "» وجود ندارد؛ آن را روی سرور بسازید.";
         public const string DbNotExistsStatusPrefix = "پایگاه داده «";
         public const string DbNotExistsStatusSuffix = "» وجود ندارد";
-        public const string DefaultConnPattern = "Server=127.0.0.1;Database=;User Id=;Password=;TrustServerCertificate=True";
+        public const string DefaultConnPattern = "Server=127.0.0.1;Database=Belvivex;User Id=;Password=;TrustServerCertificate=True";
         public const string DefaultNamePrefix = "اتصال ";
         public const string DelSuccess = "اتصال حذف شد.";
         public const string DeleteConnTooltip = "حذف اتصال";
