@@ -3,6 +3,7 @@ using Belvivex.App.Forms.Acc.AccDefinitions;
 using Belvivex.App.Services.acc;
 using Belvivex.App.Utilities.Cache;
 using Belvivex.App.Utilities.DataGridViewExport;
+using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Ops;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
@@ -186,6 +187,85 @@ public class AccTests
         var saved = check.BankAccounts.Single(b => b.Code == "BA" + _tag);
         Assert.Equal(floatAccountId, saved.FloatAccountId);
         Assert.Equal("123456", saved.AccountNumber);
+    }
+
+    [Fact] // job: a document entered in FrmAccDoc is saved, listed, edited, shown in the trial balance and deleted from the list
+    public void Document_entered_in_its_form_is_saved_edited_reported_and_deleted()
+    {
+        var (_, debitId, creditId) = CreateTypeWithConfigs();
+        var description = "سند دستی " + _tag;
+        var errors = new List<string>();
+        Ui.Run(() =>
+        {
+            // Message boxes are answered Yes (the delete confirmation); error boxes are collected.
+            var answer = new System.Windows.Forms.Timer { Interval = 200 };
+            answer.Tick += (_, _) =>
+            {
+                foreach (var box in Application.OpenForms.OfType<Belvivex.App.Forms.Common.FrmCustomMessageBox>().ToList())
+                {
+                    if (Ui.Field<MessageBoxIcon>(box, "_icon") == MessageBoxIcon.Error) errors.Add(Ui.Field<string>(box, "_message"));
+                    box.DialogResult = DialogResult.Yes;
+                    box.Close();
+                }
+            };
+            answer.Start();
+
+            // Enter: two lines picked for the two accounts, amounts typed, saved.
+            var entry = new Belvivex.App.Forms.acc.FrmAccDoc(Factory, AppEnums.FormMode.New, 0);
+            entry.Show();
+            Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(entry, "_tbDocNumCode").Text != ""), "new document not prepared");
+            Ui.Field<TextBox>(entry, "_tbDescription").Text = description;
+            Ui.Field<MaskedTextBox>(entry, "_maskedTextDate").Text = DateTimeHelper.ToPersianDate(Session.Current.FiscalYearEndDate);
+            foreach (var (account, debit, credit) in new[] { (debitId, 700m, 0m), (creditId, 0m, 700m) })
+            {
+                var line = (Task<Belvivex.App.Forms.acc.AccDocDetailViewModel>)Ui.Call(entry, "CreateDetailViewModelAsync", new AccDocDetails { ChartOfAccountId = account, SortIndex = account == debitId ? 1 : 2 })!;
+                Ui.Wait(line);
+                line.Result.Debit = debit;
+                line.Result.Credit = credit;
+                Ui.Call(entry, "AddToUIAndDataSource", line.Result);
+            }
+            var save = (Task<bool>)Ui.Call(entry, "SaveAsync")!;
+            Ui.Wait(save);
+            Assert.True(save.Result, string.Join(" | ", errors));
+            long id = Ui.Field<AccDocs>(entry, "_currentDocument").Id;
+
+            // Edit: reopened by id, both amounts changed to 900, saved again.
+            var edit = new Belvivex.App.Forms.acc.FrmAccDoc(Factory, AppEnums.FormMode.Edit, id);
+            edit.Show();
+            var lines = Ui.Field<List<Belvivex.App.Forms.acc.AccDocDetailViewModel>>(edit, "_allDetails");
+            Assert.True(Ui.PumpUntil(() => lines.Count == 2), "document not reopened");
+            Assert.Equal(description, Ui.Field<TextBox>(edit, "_tbDescription").Text);
+            foreach (var line in lines) { if (line.Debit > 0) line.Debit = 900m; else line.Credit = 900m; }
+            save = (Task<bool>)Ui.Call(edit, "SaveAsync")!;
+            Ui.Wait(save);
+            Assert.True(save.Result, string.Join(" | ", errors));
+
+            // Report: the trial balance shows the debit account's turnover.
+            using (var trial = Belvivex.App.Utilities.FormFactory.CreateTrialBalanceForm())
+            {
+                trial.Show();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<IEnumerable<Belvivex.App.Forms.Reports.Acc.TrialBalanceViewModel>>(trial, "_allData").Any(r => r.Code == "D" + _tag && r.CurrentDebit == 900m)),
+                    "trial balance does not show the document " + string.Join(" | ", errors));
+            }
+
+            // List and delete: the list (as the menu opens it) shows the document; its delete command removes it.
+            using var list = Belvivex.App.Utilities.FormFactory.CreateAccDocListForm();
+            list.Show();
+            var grid = Ui.Field<DataGridView>(list, "dataGridViewRecData");
+            var toolbar = Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "baseToolbar");
+            Assert.True(Ui.PumpUntil(() => toolbar.TxtFromDate.Text != ""), "list not loaded");
+            toolbar.TxtFromDate.Text = DateTimeHelper.ToPersianDate(Session.Current.FiscalYearStartDate);
+            Ui.Wait((Task)Ui.Call(list, "ReloadAsync")!);
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => Equals(r.Cells["DocumentId"].Value, id))), "document not listed " + string.Join(" | ", errors));
+            grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => Equals(r.Cells["DocumentId"].Value, id)).Cells["DocumentId"];
+            var delete = (Task)Ui.Call(list, "DeleteSelectedAsync")!;
+            Ui.Wait(delete);
+            answer.Stop();
+        });
+
+        Assert.Empty(errors);
+        using var check = _app.CreateDbContext();
+        Assert.False(check.AccDocs.Any(a => a.Description == description));
     }
 
     [Fact] // job: report grids export to Excel (ExcelExportHelper, ClosedXML): visible columns in order, typed cells
