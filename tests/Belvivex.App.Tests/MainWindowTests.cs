@@ -126,9 +126,12 @@ public class MainWindowTests
             {
                 foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f != main && f.Modal).ToList())
                 {
-                    if (form is Belvivex.App.Forms.Common.FrmCustomMessageBox)
+                    // A question (Yes/No, OK/Cancel) is the command asking the user, not an error; it is answered Cancel.
+                    if (form is Belvivex.App.Forms.Common.FrmCustomMessageBox
+                        && !Ui.Descendants(form).OfType<Button>().Any(b => b.DialogResult is DialogResult.Yes or DialogResult.Cancel))
                     {
-                        failures.Add(current + ": message " + form.Text + " " + typeof(Belvivex.App.Forms.Common.FrmCustomMessageBox).GetField("_message", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(form));
+                        var field = (string name) => typeof(Belvivex.App.Forms.Common.FrmCustomMessageBox).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(form);
+                        failures.Add(current + ": message " + form.Text + " " + field("_message") + " " + field("_details"));
                     }
                     form.DialogResult = DialogResult.Cancel;
                     form.Close();
@@ -146,7 +149,7 @@ public class MainWindowTests
                     }
                     var item = MenuCommands(main.MainMenuStrip!.Items).First(i => i.Name == name);
                     current = item.Name + " (" + item.Text + ")";
-                    if (only != null && !current.Contains(only)) continue;
+                    if (only != null && !only.Split(',').Any(current.Contains)) continue;
                     var logged = File.Exists(errorFile) ? new FileInfo(errorFile).Length : 0;
                     try { item.PerformClick(); }
                     catch (Exception ex) { failures.Add(current + ": " + ex.GetBaseException()); }
