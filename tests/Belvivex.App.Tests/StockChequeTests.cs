@@ -263,7 +263,7 @@ public class StockChequeTests
     // CheckRecService posts a received cheque's document with the CheckRecManualReturned type.
     private static readonly SystemDocType[] ChequeDocTypes =
     {
-        SystemDocType.CheckRecReceived, SystemDocType.CheckRecManualReturned, SystemDocType.CheckRecBankDeposited,
+        SystemDocType.CheckRecReceived, SystemDocType.CheckRecManualReturned, SystemDocType.CheckRecBankDeposited, SystemDocType.CheckRecBankCollected,
         SystemDocType.CheckPayIssued, SystemDocType.CheckPayPassed
     };
 
@@ -290,7 +290,8 @@ public class StockChequeTests
         // The deposit form lists the float accounts whose type sits under the bank group (type 4).
         while (!db.FloatAccountTypes.Any(t => t.Id == 4))
         {
-            db.FloatAccountTypes.Add(new FloatAccountTypes { CompanyId = 1, Code = "G" + Guid.NewGuid().ToString("N").Substring(0, 6), Name = "گروه", IsActive = true });
+            var code = "G" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            db.FloatAccountTypes.Add(new FloatAccountTypes { CompanyId = 1, Code = code, Name = "گروه " + code, IsActive = true });
             Save(db);
         }
         var bankType = new FloatAccountTypes { CompanyId = 1, ParentId = 4, Code = "B" + _tag, Name = "بانک ها " + _tag, IsActive = true };
@@ -312,8 +313,8 @@ public class StockChequeTests
         AmountSourceField = ela.jfo.aY(), IsActive = true, UniqueId = Guid.NewGuid()
     };
 
-    [Fact] // job: a received cheque is saved in FrmCheckRec, listed, and deposited in the bank (FrmDepositingCheckInBank)
-    public void Received_cheque_is_saved_listed_and_deposited_in_the_bank()
+    [Fact] // job: a received cheque is saved in FrmCheckRec, listed, deposited in the bank (FrmDepositingCheckInBank) and cleared there (FrmClearCheckInBank)
+    public void Received_cheque_is_saved_listed_deposited_and_cleared_in_the_bank()
     {
         var (personId, bankFloatAccountId, bankAccountId) = SeedCheques();
         var serial = "R" + _tag;
@@ -358,17 +359,28 @@ public class StockChequeTests
                     Ui.Wait(done);
                     Assert.True(done.Result, string.Join(Environment.NewLine, messages));
                 }
+
+                // The next operation on the deposited cheque: cleared in the bank it was deposited in.
+                using (var clear = FormFactory.CreateClearCheckInBankForm(checkId))
+                {
+                    clear.Show();
+                    Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(clear, "txtFloatName").Text.Length > 0), "clear form did not load the bank");
+                    Ui.Field<MaskedTextBox>(clear, "txtDocDate").Text = "1404/06/10";
+                    var done = (Task<bool>)Ui.Call(clear, "SaveDocumentAsync")!;
+                    Ui.Wait(done);
+                    Assert.True(done.Result, string.Join(Environment.NewLine, messages));
+                }
             }
         });
 
         using var read = _app.CreateDbContext();
         var check = read.CheckRecs.Include(c => c.CheckRecDetails).Single(c => c.Id == checkId);
-        Assert.Equal((long)CheckRecStatusEnum.BankDeposited, check.CheckRecStatusTypeId);
+        Assert.Equal((long)CheckRecStatusEnum.BankCollected, check.CheckRecStatusTypeId);
         Assert.Equal(bankAccountId, check.TargetBankAccountId);
         Assert.Contains(check.CheckRecDetails, d => d.CheckRecStatusTypeId == (long)CheckRecStatusEnum.BankDeposited);
-        // The receipt's document and the deposit's document.
+        // The receipt's, the deposit's and the clearing's documents.
         var types = ChequeDocTypes.Where(t => t.ToString().StartsWith("CheckRec")).Select(t => AccDocTypeCache.TryGetId(t)).ToList();
-        Assert.Equal(2, read.AccDocs.Count(a => a.SourceId == checkId && types.Contains(a.AccDocTypeId)));
+        Assert.Equal(3, read.AccDocs.Count(a => a.SourceId == checkId && types.Contains(a.AccDocTypeId)));
         Assert.True(read.AccDocs.Any(a => a.SourceId == checkId && a.AccDocTypeId == AccDocTypeCache.TryGetId(SystemDocType.CheckRecBankDeposited)));
     }
 
