@@ -667,7 +667,7 @@ namespace Belvivex.App.Forms.Reports.SP
                 {
                     Name = col.Name,
                     HeaderText = col.Header,
-                    Width = col.Width,
+                    Width = col.Width > 0 ? col.Width : 5,
                     DataPropertyName = col.Name,
                     Visible = col.Width > 0
                 };

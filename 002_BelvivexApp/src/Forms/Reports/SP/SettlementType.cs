@@ -1,13 +1,14 @@
 namespace Belvivex.App.Forms.Reports.SP;
 
 /// <summary>
-/// Text table of FrmSettlementsMaturityReport.cs; each entry returns its own name.
+/// Period type keys of FrmSettlementsMaturityReport.cs: lower-case names (PopulateSelectList lower-cases the
+/// selected type before comparing it with these).
 /// </summary>
 internal static class SettlementType
 {
-    public const string Month = nameof(Month);
-    public const string Day = nameof(Day);
-    public const string Week = nameof(Week);
-    public const string Season = nameof(Season);
-    public const string Year = nameof(Year);
+    public const string Month = "month";
+    public const string Day = "day";
+    public const string Week = "week";
+    public const string Season = "season";
+    public const string Year = "year";
 }
