@@ -224,7 +224,7 @@ public class OpsCrmTests
         Assert.Equal((int)AppEnums.WorksheetSource.Manual, saved.Source);
     }
 
-    [Fact] // job: the dashboard builds its cards and fills each with its figure
+    [Fact] // job: the dashboard builds its cards and fills each with its figure, also when refreshed behind another tab
     public void Dashboard_shows_its_cards_with_figures()
     {
         var messages = new List<string>();
@@ -241,6 +241,11 @@ public class OpsCrmTests
             var cards = Ui.Field<Dictionary<string, Belvivex.App.Controls.DashboardCard>>(dashboard, "_cards");
             Assert.True(Ui.PumpUntil(() => cards.Count == DashboardCardKeys.All.Count() && cards.Values.All(c => !c.IsLoading)), "cards not filled: " + string.Join(" | ", messages));
             Assert.All(cards.Values, c => Assert.False(string.IsNullOrEmpty(c.Description)));
+
+            // The timer's refresh while another tab is shown.
+            tabs.OpenTab("فرم دیگر", () => new Form());
+            Ui.Wait((Task)Ui.Call(dashboard, "AutoRefreshAsync")!);
+            Assert.All(cards.Values, c => Assert.False(c.IsLoading));
             dashboard.Close();
         });
         Assert.Empty(messages);

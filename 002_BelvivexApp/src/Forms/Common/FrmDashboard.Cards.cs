@@ -62,7 +62,9 @@ namespace Belvivex.App.Forms.Common
                     text = "—";
                 }
                 pair.Value.IsLoading = false;
-                SetCardDescription(pair.Key, text);
+                // The load resumes on the UI thread, so the card is set directly: SetCardDescription's
+                // Invoke needs a window handle, which a dashboard in a tab that is not shown has none of.
+                pair.Value.Description = text;
             }
             UpdateLastUpdateLabel();
         }
