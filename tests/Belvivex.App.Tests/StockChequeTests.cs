@@ -260,7 +260,7 @@ public class StockChequeTests
     /// The accounting document types the cheque services post to, each with a debit and a credit line on the
     /// amount, and a bank (float account under the bank group 4, with its bank account).
     /// </summary>
-    // CheckRecService posts a received cheque's document with the CheckRecManualReturned type.
+    // CheckRecService posts a received cheque's document with the CheckRecReceived type (its edit and delete look it up there).
     private static readonly SystemDocType[] ChequeDocTypes =
     {
         SystemDocType.CheckRecReceived, SystemDocType.CheckRecManualReturned, SystemDocType.CheckRecBankDeposited, SystemDocType.CheckRecBankCollected,

@@ -489,8 +489,7 @@ namespace Belvivex.App.Services.acc
             DBContext context,
             CheckRecs checkRec)
         {
-            // This creates the cancellation voucher for an idle received cheque, using the
-            // CheckIdleCancel doc type.
+            // The received cheque's voucher, under the doc type its edit and delete look up.
             var sourceParams = AccDocSourceParams.CreateFromCheckRec(checkRec);
             bool isWalletTransfer = checkRec.CheckTypeId == 2 || checkRec.CheckTypeId == 3;
             string description;
@@ -507,7 +506,7 @@ namespace Belvivex.App.Services.acc
 
             return await CreateDocumentAsync(
                 context,
-                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.CheckRecManualReturned),
+                Utilities.Cache.AccDocTypeCache.TryGetId(SystemDocType.CheckRecReceived),
                 checkRec.Id,
                 checkRec.DocDate,
                 description,
