@@ -3,6 +3,7 @@ using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Crm;
 using Belvivex.App.Forms.Ops.Calendar;
+using Belvivex.App.Modules.AppSettings;
 using Belvivex.App.Modules.AppSettings.Forms;
 using Belvivex.App.Modules.AppSettings.Services;
 using Belvivex.App.Modules.PrintModule.Services;
@@ -314,6 +315,38 @@ public class OpsCrmTests
         {
             await service.SaveCalendarSettingsAsync(_app.AdminId, before);
         }
+    }
+
+    [Fact] // job: a custom field's label is changed in the custom fields page and saved
+    public void Custom_field_label_is_saved_from_the_custom_fields_page()
+    {
+        var formName = "FrmPerson" + _tag;
+        using (var db = _app.CreateDbContext())
+        {
+            db.FormsCustomFields.Add(AppFixture.Filled(new FormsCustomFields { CompanyId = 1, BranchId = 1, RelatedFormName = formName, RelatedFormFaName = "شخص " + _tag, FieldName = "Custom1", LabelText = "فیلد ۱", IsActive = true }));
+            db.SaveChanges();
+        }
+
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using var answer = Messages(messages);
+            using var form = new FrmManageCustomFields(Factory, _app.Services.GetRequiredService<ICustomFieldsService>());
+            form.Show();
+            var forms = Ui.Field<Belvivex.App.Controls.CustomComboBox>(form, "cboForm");
+            Assert.True(Ui.PumpUntil(() => forms.Items.OfType<FormInfo>().Any(f => f.RelatedFormName == formName)), "form not offered: " + string.Join(" | ", messages));
+            forms.SelectedItem = forms.Items.OfType<FormInfo>().First(f => f.RelatedFormName == formName);
+            var grid = Ui.Field<DataGridView>(form, "dgv");
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => r.DataBoundItem is FormsCustomFields)), "field not listed: " + string.Join(" | ", messages));
+            grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => r.DataBoundItem is FormsCustomFields).Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+            Ui.Call(form, "Dgv_SelectionChanged", null, EventArgs.Empty);
+            Ui.Field<TextBox>(form, "txtLabel").Text = "رنگ چشم";
+            Ui.Wait((Task)Ui.Call(form, "OnBtnUpdateAsync")!);
+        });
+        Assert.Contains(BaseMessages.FieldEditSaved, Assert.Single(messages));
+
+        using var check = _app.CreateDbContext();
+        Assert.Equal("رنگ چشم", check.FormsCustomFields.Single(f => f.RelatedFormName == formName && f.FieldName == "Custom1").LabelText);
     }
 
     [Fact] // job: a mobile session is listed in the mobile settings page and revoked there
