@@ -45,6 +45,9 @@ public class SchemaTests
         Assert.True(again.Success, again.ErrorMessage);
         Assert.False(again.HasChanges);
         Assert.Equal("10007", db.SchemaVersion.Select(v => v.Version).Single());
+        // The first start finished in one pass (its row lists the tables it made): every foreign key,
+        // also the one on ChartOfAccounts' alternate key, found its key, and no table failed.
+        Assert.StartsWith("T:", db.SchemaVersion.Select(v => v.Description).Single());
     }
 }
 
