@@ -29,11 +29,12 @@ public static partial class AppLanguage
     public static string FloatAccountsBalanceSelectType => nameof(FloatAccountsBalanceSelectType);
     public static string FloatAccountsBalanceSelectTypeAll => nameof(FloatAccountsBalanceSelectTypeAll);
     public static string HeaderFontName => nameof(HeaderFontName);
-    public static string Id => nameof(Id);
+    // Id and Name are the value and display members of the type list, a list of KeyValuePair.
+    public static string Id => nameof(KeyValuePair<long?, string>.Key);
     public static string InvalidDateRange => nameof(InvalidDateRange);
     public static string LoadForm => nameof(LoadForm);
     public static string LoadingData => nameof(LoadingData);
-    public static string Name => nameof(Name);
+    public static string Name => nameof(KeyValuePair<long?, string>.Value);
     public static string Notification => nameof(Notification);
     public static string NumberFormat => nameof(NumberFormat);
     public static string PersonName => nameof(PersonName);

@@ -106,11 +106,12 @@ namespace Belvivex.App.Forms.Reports.Acc
             aqoBaseToolbar.ExitClicked += (s, m) => Close();
             aqoBaseToolbar.BtnSelectPerson.Visible = false;
             aqoBaseToolbar.TxtSelectedFloatAccountName.Visible = false;
-            await aqoBaseToolbar.AutoHideUnusedButtonsAsync();
             // The default range is the current fiscal year, shown as Persian dates and converted
-            // back with ToGregorianDate on every load and on the turnover action.
+            // back with ToGregorianDate on every load and on the turnover action. It is set before
+            // the first await: the form's Load starts the first balance load while this still runs.
             aqoBaseToolbar.TxtFromDate.Text = DateTimeHelper.ToPersianDate(Current.FiscalYearStartDate);
             aqoBaseToolbar.TxtToDate.Text = DateTimeHelper.ToPersianDate(Current.FiscalYearEndDate);
+            await aqoBaseToolbar.AutoHideUnusedButtonsAsync();
             aqoBaseToolbar.LblStatus.Text = string.Empty;
         }
 
@@ -255,11 +256,12 @@ namespace Belvivex.App.Forms.Reports.Acc
                     types.Add(new KeyValuePair<long?, string>(type.Id, type.Name));
                 }
 
-                aqoBaseToolbar.CmbSelectType.DataSource = types;
                 // These must name the Key and Value members of KeyValuePair, so that SelectedValue
-                // yields the type id as a long?.
+                // yields the type id as a long?. They are set before the list: binding it selects
+                // the first entry, and the load that selection starts reads SelectedValue.
                 aqoBaseToolbar.CmbSelectType.DisplayMember = AppLanguage.Name;
                 aqoBaseToolbar.CmbSelectType.ValueMember = AppLanguage.Id;
+                aqoBaseToolbar.CmbSelectType.DataSource = types;
                 aqoBaseToolbar.CmbSelectType.SelectedIndex = 0;
             }
             catch (Exception ex)

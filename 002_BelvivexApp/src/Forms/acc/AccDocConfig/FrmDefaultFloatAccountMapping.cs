@@ -142,12 +142,15 @@ namespace Belvivex.App.Forms.acc.AccDocConfig
                 // accounts, only one of them is shown, and the order is not specified. A config
                 // with no chart account gives a null key. That becomes an empty string, then an
                 // empty type name, then no type filter in the selector.
-                var hasFloatConfig = await ctx.AccDocConfigs
+                // EF Core 3.1 cannot translate the first element of a group, so the configs are read
+                // first and grouped in memory.
+                var hasFloatConfig = (await ctx.AccDocConfigs
                         .Include(c => c.ChartOfAccount)
                         .Where(c =>
                             c.UseFloatAccount == true &&
                             !string.IsNullOrEmpty(c.FloatAccountSourceField) &&
                             c.IsActive == true)
+                        .ToListAsync())
                         .GroupBy(c => c.FloatAccountSourceField)
                         .Select(g => new
                         {
@@ -155,7 +158,7 @@ namespace Belvivex.App.Forms.acc.AccDocConfig
                             ChartOfAccountKey = g.Select(x => x.ChartOfAccount != null ? x.ChartOfAccount.Key : null).FirstOrDefault(),
                             ChartOfAccountName = g.Select(x => x.ChartOfAccount != null ? x.ChartOfAccount.Name : "همه حساب‌ها").FirstOrDefault()
                         })
-                        .ToListAsync();
+                        .ToList();
                 _mappings = new BindingList<DefaultFloatAccountMappingViewModel>();
                 foreach (var item in hasFloatConfig)
                 {
