@@ -204,6 +204,25 @@ public class TaxTests : IDisposable
         Assert.Equal("CANCELED", status.Single().InvoiceStatus);
     }
 
+    // Job: correction of a sent invoice (ins 2, naming the original's tax id), sent and accepted.
+    [Fact]
+    public async Task Correction_refers_to_the_sent_invoice_and_is_accepted()
+    {
+        var (key, cert) = MakeKeys("f");
+        await SaveSettingsAsync(key, cert);
+        var invoice = await FetchedInvoiceAsync();
+        Assert.True((await TaxService().SendInvoiceAsync(invoice)).Success);
+        var sent = (await InvoiceService().GetInvoiceByIdAsync(invoice.Id))!;
+
+        var correctionId = await InvoiceService().CreateCorrectionRecordAsync(sent.Id, sent);
+        var correction = (await InvoiceService().GetInvoiceByIdAsync(correctionId!.Value))!;
+        Assert.Equal(2, correction.Ins);
+        Assert.Equal(sent.Taxid, correction.Irtaxid);
+        Assert.Equal(2, correction.TaxInvoiceDetails.Count);
+        var result = await TaxService().SendInvoiceAsync(correction);
+        Assert.True(result.Success, result.Message);
+    }
+
     // Rule: a cancellation without the original's tax id is not sent.
     [Fact]
     public async Task Cancellation_without_original_tax_id_is_not_sent()
