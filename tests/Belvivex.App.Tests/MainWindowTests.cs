@@ -118,7 +118,7 @@ public class MainWindowTests
                 Assert.True(Ui.PumpUntil(() => form.Visible && form.IsHandleCreated), "main window not shown");
                 return form;
             }
-            var main = Open();
+            FrmMain main = null!;
             var current = "";
             Application.ThreadException += (_, e) => failures.Add(current + ": " + e.Exception.GetBaseException());
             var closer = new System.Windows.Forms.Timer { Interval = 400 };
@@ -138,6 +138,8 @@ public class MainWindowTests
                 }
             };
             closer.Start();
+            // The closer runs before the main window opens: its dashboard may raise a box while opening.
+            main = Open();
             try
             {
                 var only = Environment.GetEnvironmentVariable("MENU_SWEEP_ONLY");
