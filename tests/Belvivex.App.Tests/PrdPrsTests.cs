@@ -128,8 +128,13 @@ public class PrdPrsTests
             province.SelectedIndex = province.Items.Cast<object>().ToList().FindIndex(i => i.ToString().Contains("البرز " + _tag));
             Ui.Wait((Task)Ui.Call(form, "LoadCountiesAsync")!);
             Ui.Field<ComboBox>(form, "_cmbCounty").SelectedValue = countyId;
+            // The reference row as typed into the grid. Mono's DataGridView throws when a bound list
+            // grows while the grid shows its new row, so that row is off while the reference goes in.
+            var references = Ui.Field<DataGridView>(form, "_dgvReferences");
+            references.AllowUserToAddRows = false;
             Ui.Field<BindingList<PersonReferences>>(form, "_personReferences")
                 .Add(new PersonReferences { Name = "معرف", PhoneNumber = "02122334455", StudyResult = "مثبت" });
+            references.AllowUserToAddRows = true;
             using (Dialogs.Answer())
                 Ui.Wait((Task)Ui.Call(form, "SavePersonFormAsync")!);
         });
@@ -165,7 +170,7 @@ public class PrdPrsTests
         using (var db = _app.CreateDbContext())
         {
             var type = new FloatAccountTypes { CompanyId = 1, Code = "D" + _tag, Name = "نوع " + _tag, IsActive = true };
-            var person = new Persons { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "D" + _tag, Name = "مریم " + _tag, NationalCode = "-", IsActive = true };
+            var person = new Persons { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "D" + _tag, Name = "مریم " + _tag, NationalCode = "D" + _tag, IsActive = true };
             person.PersonReferences.Add(new PersonReferences { Name = "معرف", PhoneNumber = "+989121234567", StudyResult = "خوب" });
             db.Persons.Add(person);
             Save(db);
@@ -196,7 +201,7 @@ public class PrdPrsTests
         using (var db = _app.CreateDbContext())
         {
             var type = new FloatAccountTypes { CompanyId = 1, Code = "B" + _tag, Name = "بدهکاران " + _tag, IsActive = true };
-            var person = new Persons { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "B" + _tag, Name = "علی " + _tag, NationalCode = "-", IsActive = true };
+            var person = new Persons { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "B" + _tag, Name = "علی " + _tag, NationalCode = "B" + _tag, IsActive = true };
             var account = new FloatAccounts { CompanyId = 1, BranchId = 1, FloatAccountType = type, Person = person, Code = "B" + _tag, Name = "علی " + _tag, IsActive = true };
             var chart = new ChartOfAccounts { Code = "R" + _tag, Key = "KR" + _tag, Name = "دریافتنی " + _tag, Level = 1, FullPath = "R" + _tag, IsActive = true, UniqueId = Guid.NewGuid() };
             var docType = new AccDocTypes { Code = "R" + _tag, Name = "عمومی " + _tag, IsActive = true, UniqueId = Guid.NewGuid(), InsertDateTime = DateTime.Now };
