@@ -182,7 +182,7 @@ public class FrmProductPriceList : BaseForm
                 {
                     Name = Name,
                     HeaderText = Header,
-                    Width = Width,
+                    Width = Math.Max(Width, 5), // a hidden (0) column at the grid's minimum width
                     DataPropertyName = Name,
                     Visible = Width > 0,
                     ReadOnly = ReadOnly

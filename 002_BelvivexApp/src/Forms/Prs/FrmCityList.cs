@@ -243,7 +243,7 @@ namespace Belvivex.App.Forms.Prs
                 DataGridViewColumn column = name == "IsActive" ? new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
                 column.Name = name;
                 column.HeaderText = header;
-                column.Width = width;
+                column.Width = Math.Max(width, 5); // a hidden (0) column at the grid's minimum width
                 column.DataPropertyName = name;
                 column.Visible = width > 0;
                 dataGridView.Columns.Add(column);
@@ -307,6 +307,7 @@ namespace Belvivex.App.Forms.Prs
             {
                 _searchCts?.Cancel();
                 _searchCts?.Dispose();
+                _searchCts = null;
                 components?.Dispose();
             }
             base.Dispose(disposing);

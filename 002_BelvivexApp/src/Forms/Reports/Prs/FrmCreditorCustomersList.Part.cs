@@ -135,7 +135,7 @@ namespace Belvivex.App.Forms.Reports.Prs
                 (nameof(CreditorRow.PersonFloatAccountId), "شناسه", 0)
             })
             {
-                var column = new DataGridViewTextBoxColumn { Name = name, HeaderText = header, DataPropertyName = name, Width = Math.Max(width, 1), Visible = width > 0 };
+                var column = new DataGridViewTextBoxColumn { Name = name, HeaderText = header, DataPropertyName = name, Width = Math.Max(width, 5), Visible = width > 0 };
                 if (name == nameof(CreditorRow.CreditAmount)) column.DefaultCellStyle.Format = "N0";
                 _creditorGrid.Columns.Add(column);
             }
