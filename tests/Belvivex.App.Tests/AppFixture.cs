@@ -56,8 +56,7 @@ public sealed class AppFixture : IDisposable
             var now = DateTime.Now;
             var admin = Filled(new AccessUser { Username = "admin", Name = "مدیر سیستم", PasswordHash = BCrypt.Net.BCrypt.HashPassword("Admin@1234", 12, false), IsActive = true, IsAdmin = true, CreatedDate = now });
             db.AccessUser.Add(admin);
-            var company = Filled(new Companies { Code = "1", Name = "شرکت نمونه" });
-            db.Companies.Add(company);
+            var company = db.Companies.Single(); // company 1, which the schema step seeds and the login works in
             db.Branches.Add(Filled(new Branches { Code = "1", Name = "مرکزی", Company = company }));
             db.FiscalYears.Add(Filled(new FiscalYears { Code = "1404", Name = "سال مالی ۱۴۰۴", StartDate = new DateTime(2025, 3, 21), EndDate = new DateTime(2026, 3, 20) }));
             db.SaveChanges();

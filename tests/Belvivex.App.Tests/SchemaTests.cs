@@ -1,8 +1,18 @@
+using System.Reflection;
+using Belvivex.App.Forms.acc.AccDocConfig;
+using Belvivex.App.Forms.Acc.AccDefinitions;
+using Belvivex.App.Forms.chk.CheckRec;
+using Belvivex.App.Forms.sp;
 using Belvivex.App.Services.ops;
+using Belvivex.App.Utilities;
+using Belvivex.App.Utilities.Cache;
 using Belvivex.App.Utilities.Data;
+using Belvivex.App.Modules.ProductPickers.Forms;
+using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
 namespace Belvivex.App.Tests;
@@ -48,6 +58,94 @@ public class SchemaTests
         // The first start finished in one pass (its row lists the tables it made): every foreign key,
         // also the one on ChartOfAccounts' alternate key, found its key, and no table failed.
         Assert.StartsWith("T:", db.SchemaVersion.Select(v => v.Description).Single());
+    }
+
+    [Fact] // job: on the new database a received cheque and a sale invoice are saved with their accounting documents once accounts and document configuration are entered in their forms
+    public void Cheque_and_sale_invoice_post_to_the_seeded_document_types_once_accounts_and_configuration_are_entered()
+    {
+        var factory = _app.Services.GetRequiredService<IDbContextFactory<DBContext>>();
+        var tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+        var messages = new List<string>();
+        long customerId, productId, unitId, warehouseId, checkId, invoiceId;
+        using (var db = _app.CreateDbContext())
+        {
+            // A customer and a product under the float account types the schema step seeded.
+            var person = AppFixture.Filled(new Persons { CompanyId = 1, BranchId = 1, FloatAccountTypeId = (long)AppEnums.FloatAccountType.Customers, Code = "P" + tag, Name = "علی " + tag, NationalCode = "N" + tag, IsActive = true });
+            var customer = AppFixture.Filled(new FloatAccounts { CompanyId = 1, BranchId = 1, FloatAccountTypeId = (long)AppEnums.FloatAccountType.Customers, Person = person, Code = "P" + tag, Name = "علی " + tag, IsActive = true });
+            var unit = AppFixture.Filled(new Units { Code = "U" + tag, Name = "عدد " + tag, IsActive = true });
+            var product = AppFixture.Filled(new Products { CompanyId = 1, BranchId = 1, FloatAccountTypeId = (long)AppEnums.FloatAccountType.SalableGoods, Code = "K" + tag, Name = "کالا " + tag, Unit = unit, DefaultUnit = unit });
+            var warehouse = AppFixture.Filled(new Warehouses { CompanyId = 1, BranchId = 1, Code = "W" + tag, Name = "انبار " + tag, IsActive = true, InsertedBy = _app.AdminId });
+            db.AddRange(customer, product, warehouse);
+            db.SaveChanges();
+            (customerId, productId, unitId, warehouseId) = (customer.Id, product.Id, unit.Id, warehouse.Id);
+        }
+        AccDocTypeCache.InitializeAsync(factory).GetAwaiter().GetResult(); // as the program's start loads it
+
+        Ui.Run(() =>
+        {
+            using (MessageBoxes.Answer(messages))
+            {
+                // Two accounts, as the chart of accounts list's add command opens the account form.
+                var accounts = new List<long>();
+                foreach (var code in new[] { "D" + tag, "C" + tag })
+                {
+                    using var form = new FrmChartOfAccount(new ChartOfAccounts { Code = "", Name = "", IsActive = true, InsertedBy = _app.AdminId }, factory, true, false);
+                    form.Show();
+                    Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtParent").Text.Length > 0), "account form did not load");
+                    Ui.Field<TextBox>(form, "txtCode").Text = code;
+                    Ui.Field<TextBox>(form, "txtName").Text = "حساب " + code;
+                    Ui.Field<TextBox>(form, "txtNameEnglish").Text = "Account" + code;
+                    Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
+                    using var db = _app.CreateDbContext();
+                    accounts.Add(db.ChartOfAccounts.Single(a => a.Code == code).Id);
+                }
+                // A debit and a credit rule for each seeded type, as the configuration list's add command opens the rule form.
+                foreach (var type in new[] { AppEnums.SystemDocType.CheckRecReceived, AppEnums.SystemDocType.SalesInvoice })
+                    for (var side = 0; side < 2; side++)
+                    {
+                        using var form = new FrmAccDocConfig(factory, null, true, false);
+                        form.Show();
+                        Ui.PumpUntil(() => false, 300);
+                        var types = Ui.Field<ComboBox>(form, "cmbDocType");
+                        types.SelectedItem = ((BindingSource)types.DataSource).Cast<AccDocTypes>().Single(t => t.Code == type.ToString());
+                        typeof(FrmAccDocConfig).GetField("_selectedChartOfAccountId", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(form, accounts[side]); // the account picker's result
+                        Ui.Field<ComboBox>(form, "cmbSide").SelectedValue = side == 0 ? AppEnums.ChartOfAccountSide.Debit : AppEnums.ChartOfAccountSide.Credit;
+                        Ui.Field<NumericUpDown>(form, "nudSortIndex").Value = side + 1;
+                        Ui.Wait((Task)Ui.Call(form, "BtnSaveClickAsync")!);
+                    }
+
+                using (var form = FormFactory.CreateCheckRecForm(0, true))
+                {
+                    form.Show();
+                    Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtDocNo").Text.Length > 0), "cheque form did not load");
+                    typeof(FrmCheckRec).GetField("_selectedFloatAccountId", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(form, customerId); // the float account picker's result
+                    Ui.Field<MaskedTextBox>(form, "txtDocDate").Text = "1404/05/10";
+                    Ui.Field<MaskedTextBox>(form, "txtDueDate").Text = "1404/06/10";
+                    Ui.Field<TextBox>(form, "txtBankName").Text = "ملت";
+                    Ui.Field<TextBox>(form, "txtBankAccountNumber").Text = "123456";
+                    Ui.Field<TextBox>(form, "txtSerialNumber").Text = "R" + tag;
+                    Ui.Field<TextBox>(form, "txtAmount").Text = "5000000";
+                    Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
+                }
+
+                using var invoice = FormFactory.CreateSaleInvoiceForm(0, true);
+                invoice.Show();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(invoice, "txtCode").Text.Length > 0, 60000), "new invoice did not load");
+                typeof(FrmSaleInvoice).GetField("_customerId", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(invoice, customerId); // the customer picker's result
+                typeof(FrmSaleInvoice).GetField("_warehouseId", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(invoice, warehouseId);
+                var picked = new SpProductSelectionResult { ProductId = productId, ProductTitle = "کالا " + tag, UnitId = unitId, MainUnitId = unitId, UnitName = "عدد", ConversionRate = 1, Quantity = 2, UnitPrice = 1500 };
+                Ui.Call(invoice, "AddDetail", Ui.Call(invoice, "CreateInvoiceDetail", picked), "کالا " + tag, null, "عدد");
+                Ui.Wait((Task)Ui.Call(invoice, "SaveInvoiceAsync")!);
+            }
+        });
+
+        using (var db = _app.CreateDbContext())
+        {
+            checkId = db.CheckRecs.Single(c => c.SerialNumber == "R" + tag).Id;
+            invoiceId = db.Invoices.Single(i => i.PersonFloatAccountId == customerId && i.InvoiceTypeId == 1).Id;
+            Assert.True(db.AccDocs.Any(a => a.SourceId == checkId && a.AccDocTypeId == AccDocTypeCache.TryGetId(AppEnums.SystemDocType.CheckRecReceived) && a.TotalDebit == 5000000m), string.Join(" | ", messages));
+            Assert.True(db.AccDocs.Any(a => a.SourceId == invoiceId && a.AccDocTypeId == AccDocTypeCache.TryGetId(AppEnums.SystemDocType.SalesInvoice) && a.TotalDebit == 3000m), string.Join(" | ", messages));
+        }
     }
 }
 

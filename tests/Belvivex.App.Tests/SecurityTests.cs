@@ -1,4 +1,5 @@
 using Belvivex.App.Dtos;
+using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.sec;
 using Belvivex.App.Services.sec;
 using Belvivex.Core.Constants;
@@ -65,35 +66,54 @@ public class SecurityTests
         Assert.True(BCrypt.Net.BCrypt.Verify("Zx!9kq#Lm2", saved.PasswordHash));
     }
 
-    [Fact]
-    public async Task A_role_permission_reaches_a_non_administrator_and_nothing_else_does()
+    [Fact] // job: a role made in the role form with two permissions reaches a non-administrator user
+    public async Task A_role_made_in_the_role_form_reaches_a_non_administrator_user()
     {
+        var roleName = "فروش " + Guid.NewGuid().ToString("N").Substring(0, 6);
+        var username = "clerk" + Guid.NewGuid().ToString("N").Substring(0, 6);
+        var granted = new[] { "کامند:فهرست اشخاص", "کامند:تعریف کالا" };
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (MessageBoxes.Answer(messages))
+            {
+                // The form FrmMain's roles command opens, listing the permissions the schema step seeded.
+                using (var form = new FrmRolePermissions(Factory))
+                {
+                    form.Show();
+                    var list = Ui.Field<CheckedListBox>(form, "_clbPermissions");
+                    Assert.True(Ui.PumpUntil(() => list.Items.Count > 0), "the role form lists no permission");
+                    Ui.PumpUntil(() => false, 1000);
+                    Ui.Call(form, "BtnNew_Click", null, EventArgs.Empty);
+                    Ui.Field<TextBox>(form, "_txtRoleName").Text = roleName;
+                    for (var i = 0; i < list.Items.Count; i++)
+                        if (granted.Contains(((AccessPermission)list.Items[i]).Code)) list.SetItemChecked(i, true);
+                    Ui.Wait((Task)Ui.Call(form, "SaveRoleAsync")!);
+                }
+                using (var form = new FrmUser(new AccessUser(), Factory, isNew: true))
+                {
+                    form.Show();
+                    var roles = Ui.Field<CheckedListBox>(form, "chkListBoxRoles");
+                    Assert.True(Ui.PumpUntil(() => roles.Items.Cast<AccessRole>().Any(r => r.Name == roleName)), "the user form does not list the role");
+                    Ui.Field<TextBox>(form, "txtName").Text = "کارمند";
+                    Ui.Field<TextBox>(form, "txtUsername").Text = username;
+                    Ui.Field<TextBox>(form, "txtPassword").Text = "Zx!9kq#Lm2";
+                    Ui.Field<TextBox>(form, "txtPasswordConfirm").Text = "Zx!9kq#Lm2";
+                    Ui.Field<CheckBox>(form, "chkIsActive").Checked = true;
+                    roles.SetItemChecked(roles.Items.Cast<AccessRole>().ToList().FindIndex(r => r.Name == roleName), true);
+                    Ui.Wait((Task)Ui.Call(form, "SaveChangesAsync")!);
+                }
+            }
+        });
+
         long userId;
         using (var db = _app.CreateDbContext())
-        {
-            var now = DateTime.Now;
-            var user = AppFixture.Filled(new AccessUser { Username = "clerk" + Guid.NewGuid().ToString("N").Substring(0, 6), Name = "کارمند", PasswordHash = "x", IsActive = true, CreatedDate = now });
-            db.AccessUser.Add(user);
-            var role = AppFixture.Filled(new AccessRole { Name = "فروش", IsActive = true, CreatedDate = now });
-            db.AccessRole.Add(role);
-            var permission = AppFixture.Filled(new AccessPermission { Code = "Sales.Invoice.View", CodeFa = "مشاهده فاکتور فروش", Module = "Sales", OperationName = "View", IsActive = true, CreatedDate = now });
-            db.AccessPermission.Add(permission);
-            db.SaveChanges();
-            db.AccessRolePermission.Add(AppFixture.Filled(new AccessRolePermission { RoleId = role.Id, PermissionId = permission.Id, CreatedDate = now }));
-            db.AccessUserRole.Add(AppFixture.Filled(new AccessUserRole { UserId = user.Id, RoleId = role.Id, CreatedDate = now }));
-            db.SaveChanges();
-            userId = user.Id;
-        }
-
-        using var context = Factory.CreateDbContext();
-        var service = new PermissionService(context, (int)userId, false);
+            userId = db.AccessUser.Single(u => u.Username == username).Id;
+        // The permission service as the login sets it up for that user.
+        var service = new PermissionService(Factory.CreateDbContext(), (int)userId, false);
         await service.InitializeAsync((int)userId, false);
-        Assert.True(service.Check("Sales.Invoice.View"));
-        Assert.False(service.Check("Purchase.Invoice.Delete"));
-
-        var admin = new PermissionService(Factory.CreateDbContext(), (int)_app.AdminId, true);
-        await admin.InitializeAsync((int)_app.AdminId, true);
-        Assert.True(admin.Check("Purchase.Invoice.Delete"));
+        Assert.True(service.Check(granted[0]) && service.Check(granted[1]), string.Join(" | ", messages));
+        Assert.False(service.Check("کامند:فهرست کاربران"));
     }
 
     [Fact]
@@ -102,12 +122,9 @@ public class SecurityTests
         long rootId, typeId, userId;
         using (var db = _app.CreateDbContext())
         {
-            var company = db.Companies.First();
-            var root = AppFixture.Filled(new FloatAccountTypes { CompanyId = company.Id, Code = "9", Name = "اشخاص", NameEnglish = "Persons", Description = "" });
-            db.FloatAccountTypes.Add(root);
-            db.SaveChanges();
-            var type = AppFixture.Filled(new FloatAccountTypes { CompanyId = company.Id, ParentId = root.Id, Code = "91", Name = "مشتریان", NameEnglish = "Customers", Description = "" });
-            db.FloatAccountTypes.Add(type);
+            // The persons root and its customers type, as the schema step seeds them.
+            var root = db.FloatAccountTypes.Single(t => t.Id == (long)AppEnums.FloatAccountRootType.Persons);
+            var type = db.FloatAccountTypes.Single(t => t.Id == (long)AppEnums.FloatAccountType.Customers);
             var user = AppFixture.Filled(new AccessUser { Username = "fa" + Guid.NewGuid().ToString("N").Substring(0, 6), Name = "حسابدار", PasswordHash = "x", IsActive = true, CreatedDate = DateTime.Now });
             db.AccessUser.Add(user);
             db.SaveChanges();
@@ -134,5 +151,24 @@ public class SecurityTests
             var service = new UserFloatAccountPermissionService(context);
             Assert.DoesNotContain(typeId, await service.GetAccessibleTypeIdsAsync(userId, rootId));
         }
+    }
+}
+
+/// <summary>Answers the program's message boxes Yes/OK while the UI thread pumps, keeping their texts.</summary>
+internal static class MessageBoxes
+{
+    public static IDisposable Answer(List<string> messages)
+    {
+        var timer = new System.Windows.Forms.Timer { Interval = 150 };
+        timer.Tick += (s, e) =>
+        {
+            foreach (var box in Application.OpenForms.OfType<FrmCustomMessageBox>().Where(b => b.Visible && b.DialogResult == DialogResult.None).ToList())
+            {
+                messages.Add(Ui.Field<string>(box, "_message"));
+                box.DialogResult = DialogResult.Yes;
+            }
+        };
+        timer.Start();
+        return timer;
     }
 }

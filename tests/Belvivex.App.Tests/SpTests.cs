@@ -58,10 +58,8 @@ public class SpTests
         Save(db);
         foreach (var code in new[] { AppEnums.SystemDocType.SalesInvoice, AppEnums.SystemDocType.PurchaseInvoice, AppEnums.SystemDocType.SalesReturnInvoice })
         {
-            if (db.AccDocTypes.Any(t => t.Code == code.ToString())) continue;
-            var docType = new AccDocTypes { Code = code.ToString(), Name = code.ToString(), IsActive = true, UniqueId = Guid.NewGuid(), InsertDateTime = DateTime.Now };
-            db.AccDocTypes.Add(docType);
-            Save(db);
+            if (db.AccDocConfigs.Any(c => c.AccDocTypeCode == code.ToString())) continue;
+            var docType = db.AccDocTypes.Single(t => t.Code == code.ToString()); // seeded by the schema step
             db.AccDocConfigs.Add(Config(docType, debit, 1, AppEnums.ChartOfAccountSide.Debit, true));
             db.AccDocConfigs.Add(Config(docType, credit, 2, AppEnums.ChartOfAccountSide.Credit, false));
             Save(db);

@@ -276,10 +276,8 @@ public class StockChequeTests
         Save(db);
         foreach (var code in ChequeDocTypes)
         {
-            if (db.AccDocTypes.Any(t => t.Code == code.ToString())) continue;
-            var docType = new AccDocTypes { Code = code.ToString(), Name = code.ToString(), IsActive = true, IsSystem = true, UniqueId = Guid.NewGuid(), InsertDateTime = DateTime.Now };
-            db.AccDocTypes.Add(docType);
-            Save(db);
+            if (db.AccDocConfigs.Any(c => c.AccDocTypeCode == code.ToString())) continue;
+            var docType = db.AccDocTypes.Single(t => t.Code == code.ToString()); // seeded by the schema step
             db.AccDocConfigs.Add(Config(docType, debit, 1, ChartOfAccountSide.Debit));
             db.AccDocConfigs.Add(Config(docType, credit, 2, ChartOfAccountSide.Credit));
             Save(db);

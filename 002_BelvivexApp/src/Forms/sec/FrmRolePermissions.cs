@@ -133,6 +133,7 @@ public class FrmRolePermissions : BaseForm
                 {
                     Name = _txtRoleName.Text.Trim(),
                     Description = _txtRoleDescription.Text.Trim(),
+                    IsActive = true,
                     AccessRolePermission = [] // Fix to NULL in save process
                 };
                 // The new role is saved on its own first so the database assigns its Id before the

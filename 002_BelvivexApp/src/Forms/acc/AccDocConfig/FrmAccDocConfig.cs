@@ -486,6 +486,7 @@ namespace Belvivex.App.Forms.acc.AccDocConfig
                 entity.ConfigKey = txbKey.Text.Trim();
                 entity.ConfigName = txbDescription.Text.Trim();
                 entity.ChartOfAccountId = _selectedChartOfAccountId;
+                entity.ChartOfAccountKey = (await context.ChartOfAccounts.FindAsync(_selectedChartOfAccountId))?.Key;
                 entity.SideType = cmbSide.SelectedValue?.ToString();
                 entity.SortIndex = (int)nudSortIndex.Value;
                 // Every rule saved here is non-optional and takes its amount from
