@@ -189,6 +189,45 @@ public class AccTests
         Assert.Equal("123456", saved.AccountNumber);
     }
 
+    [Fact] // job: define a cash desk in FrmCashDesk, its float account type picked under the cash desks' root
+    public void Cash_desk_is_defined_with_a_type_picked_under_the_cash_desks_root()
+    {
+        var entity = new CashDesks { Code = "CD" + _tag, Name = "", IsActive = true, CompanyId = Session.Current.CompanyId, BranchId = Session.Current.BranchId, InsertedBy = Session.Current.UserId };
+        Ui.Run(() =>
+        {
+            using var form = new FrmCashDesk(entity, Factory, true, false);
+            form.Show();
+            var boxes = new List<string>();
+            var picker = new System.Windows.Forms.Timer { Interval = 150 };
+            picker.Tick += (s, e) =>
+            {
+                foreach (var box in Application.OpenForms.OfType<Belvivex.App.Forms.Common.FrmCustomMessageBox>().Where(f => f.Visible).ToList())
+                {
+                    boxes.Add(box.Text + ": " + Ui.Field<string>(box, "_message"));
+                    box.DialogResult = DialogResult.OK;
+                }
+                var selector = Application.OpenForms.OfType<Belvivex.App.Forms.Common.Selector.FrmSelector<FloatAccountTypes>>().FirstOrDefault(f => f.Visible);
+                var grid = selector == null ? null : Ui.Field<DataGridView>(selector, "dgvItems");
+                if (grid?.Rows.Count > 0)
+                {
+                    grid.CurrentCell = grid.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                    Ui.Call(selector!, "SelectCurrentItem");
+                }
+            };
+            picker.Start();
+            Ui.Wait((Task)Ui.Call(form, "SelectFloatAccountTypeAsync")!);
+            Ui.Field<TextBox>(form, "txtName").Text = "صندوق " + _tag;
+            Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
+            picker.Stop();
+            Assert.True(boxes.Count == 1, string.Join(" | ", boxes)); // the saved message only
+        });
+
+        using var check = _app.CreateDbContext();
+        var desk = check.CashDesks.Single(c => c.Code == "CD" + _tag);
+        var type = check.FloatAccounts.Where(f => f.Id == desk.FloatAccountId).Select(f => f.FloatAccountType).Single();
+        Assert.Equal(((long)AppEnums.FloatAccountRootType.CashDesks).ToString(), check.FloatAccountTypes.Single(t => t.Id == type.ParentId).Code);
+    }
+
     [Fact] // job: a document entered in FrmAccDoc is saved, listed, edited, shown in the trial balance and deleted from the list
     public void Document_entered_in_its_form_is_saved_edited_reported_and_deleted()
     {
