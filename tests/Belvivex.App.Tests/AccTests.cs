@@ -173,7 +173,8 @@ public class AccTests
         {
             using var form = new FrmBankAccount(entity, Factory, true, false);
             form.Show();
-            Assert.True(Ui.PumpUntil(() => Ui.Field<ComboBox>(form, "CmbFloatAccount").Items.Count > 0), "float accounts not listed");
+            // The fields are filled last (after the new code is read), so the form has loaded once the code shows.
+            Assert.True(Ui.PumpUntil(() => Ui.Field<ComboBox>(form, "CmbFloatAccount").Items.Count > 0 && Ui.Field<TextBox>(form, "TxtCode").Text != ""), "float accounts not listed");
             Ui.Field<TextBox>(form, "TxtCode").Text = "BA" + _tag;
             Ui.Field<TextBox>(form, "TxtName").Text = "ملت " + _tag;
             Ui.Field<ComboBox>(form, "CmbFloatAccount").SelectedValue = floatAccountId;
@@ -290,5 +291,62 @@ public class AccTests
             }
             File.Delete(path);
         });
+    }
+
+    [Fact] // job: the definition lists open (as the main window's menu creates them) and show their saved rows
+    public void Definition_lists_open_with_their_rows()
+    {
+        string company;
+        using (var db = _app.CreateDbContext())
+        {
+            var type = new FloatAccountTypes { CompanyId = Session.Current.CompanyId, Code = "L" + _tag, Name = "نوع " + _tag, Level = 1, FullPath = "نوع " + _tag, IsActive = true };
+            var account = new FloatAccounts { CompanyId = Session.Current.CompanyId, BranchId = Session.Current.BranchId, FloatAccountType = type, Code = "L" + _tag, Name = "تفصیلی " + _tag, IsActive = true };
+            db.AddRange(AppFixture.Filled(type), AppFixture.Filled(account),
+                AppFixture.Filled(new ChartOfAccounts { Code = "L" + _tag, Key = "KL" + _tag, Name = "کل " + _tag, Level = 1, FullPath = "L" + _tag, IsActive = true }),
+                AppFixture.Filled(new AccDocTypes { Code = "L" + _tag, Name = "نوع سند " + _tag, IsActive = true, InsertDateTime = DateTime.Now }),
+                AppFixture.Filled(new DepartmentAccounts { CompanyId = Session.Current.CompanyId, Code = "Y" + _tag, Name = "واحد " + _tag, IsActive = true }),
+                AppFixture.Filled(new ProjectAccounts { CompanyId = Session.Current.CompanyId, Code = "L" + _tag, Name = "پروژه " + _tag, IsActive = true }));
+            db.SaveChanges();
+            db.AddRange(AppFixture.Filled(new BankAccounts { CompanyId = Session.Current.CompanyId, BranchId = Session.Current.BranchId, FloatAccountId = account.Id, Code = "L" + _tag, Name = "بانک " + _tag, IsActive = true }),
+                AppFixture.Filled(new CashDesks { CompanyId = Session.Current.CompanyId, BranchId = Session.Current.BranchId, FloatAccountId = account.Id, Code = "L" + _tag, Name = "صندوق " + _tag, IsActive = true }));
+            db.SaveChanges();
+            company = db.Companies.First().Name;
+        }
+
+        var errors = new List<string>();
+        Ui.Run(() =>
+        {
+            var boxes = new System.Windows.Forms.Timer { Interval = 200 };
+            boxes.Tick += (_, _) =>
+            {
+                foreach (var box in Application.OpenForms.OfType<Belvivex.App.Forms.Common.FrmCustomMessageBox>().ToList())
+                {
+                    errors.Add(Ui.Field<string>(box, "_message"));
+                    box.Close();
+                }
+            };
+            boxes.Start();
+            var lists = new (Form Form, string Shown)[]
+            {
+                (new FrmChartOfAccountList(Factory), "L" + _tag), (new FrmFloatAccountList(Factory), "L" + _tag),
+                (new FrmBankAccountList(Factory), "L" + _tag), (new FrmAccDocTypesList(Factory), "L" + _tag),
+                (new FrmFiscalYear(Factory), Session.Current.FiscalYearName), (new FrmDepartmentAccountList(Factory), ""),
+                (new FrmProjectAccountList(Factory), "L" + _tag), (new FrmCashDeskList(Factory), "L" + _tag), (new FrmCompany(Factory), company),
+            };
+            foreach (var (form, shown) in lists)
+            {
+                using (form)
+                {
+                    form.Show();
+                    // The department list's columns and first search text are hidden strings (the search text reads "Y"
+                    // here), so only its row is looked for, with a code that the search finds.
+                    Assert.True(Ui.PumpUntil(() => Ui.Descendants(form).OfType<DataGridView>().SelectMany(g => g.Rows.Cast<DataGridViewRow>())
+                        .Any(r => r.Cells.Cast<DataGridViewCell>().Any(c => (c.Value?.ToString() ?? "").Contains(shown)))),
+                        form.GetType().Name + " shows no rows " + string.Join(" | ", errors));
+                }
+            }
+            boxes.Stop();
+        });
+        Assert.Empty(errors);
     }
 }

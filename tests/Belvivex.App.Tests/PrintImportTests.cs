@@ -177,4 +177,41 @@ public class PrintImportTests
         Assert.Equal(2, error.RowNumber);     // the second data row
         Assert.Equal(4, error.Errors.Count);   // required, not an int, not an email, person not found
     }
+
+    [Fact] // job: an order's maturity calculation is listed in FrmOrderMaturitySelector (as the sale order opens it) and the selected one goes to printing
+    public void Order_maturity_calculation_is_listed_and_handed_to_printing()
+    {
+        var ids = Seed();
+        long calculationId;
+        using (var db = _app.CreateDbContext())
+        {
+            var order = db.Orders.Single(o => o.Id == ids.OrderId);
+            var calculation = new OrderMaturityCalculations { CompanyId = order.CompanyId, BranchId = order.BranchId, FiscalYearId = order.FiscalYearId, OrderId = order.Id, MaturityDays = 45, TotalAmount = 200000, IsActive = true, MaturityDate = new DateTime(2025, 6, 16), EffectiveFromDate = order.DocDate, DocDate = order.DocDate, InsertServerDateTime = DateTime.Now };
+            db.OrderMaturityCalculations.Add(calculation);
+            db.SaveChanges();
+            calculationId = calculation.Id;
+        }
+
+        long printedId = 0;
+        Ui.Run(() =>
+        {
+            using var selector = new Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturitySelector(_app.Services.GetRequiredService<IDbContextFactory<DBContext>>(), Reports, ids.OrderId);
+            selector.Show();
+            var grid = Ui.Descendants(selector).OfType<DataGridView>().First();
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => Equals(r.Cells["Id"].Value, calculationId) && Equals(r.Cells["MaturityDays"].Value, 45))), "calculation not listed");
+            var printSelector = new System.Windows.Forms.Timer { Interval = 150 };
+            printSelector.Tick += (_, _) =>
+            {
+                foreach (var form in Application.OpenForms.OfType<Belvivex.App.Modules.PrintModule.Forms.FrmPrintSelector>().ToList())
+                {
+                    printedId = Ui.Field<long>(form, "_recordId");
+                    form.Close();
+                }
+            };
+            printSelector.Start();
+            Ui.Wait((Task)Ui.Call(selector, "PreviewAsync")!);
+            printSelector.Stop();
+        });
+        Assert.Equal(calculationId, printedId);
+    }
 }

@@ -451,6 +451,51 @@ public class StockChequeTests
         Assert.Equal((long)CheckPayStatusEnum.Passed, read.CheckPays.Single(c => c.CheckPageId == pageId).CheckPayStatusTypeId);
     }
 
+    [Fact] // job: the stock lists and reports and the cheque book lists open (as the main window's menu creates them) with their saved rows
+    public async Task Stock_reports_and_cheque_book_lists_open_with_their_rows()
+    {
+        var (productId, unitId, warehouseId, _) = SeedProduct();
+        var docId = await StockDocAsync(warehouseId, productId, unitId, 7, 1000, InYear);
+        var (_, _, bankAccountId) = SeedCheques();
+        long bookId;
+        string docNo;
+        using (var db = _app.CreateDbContext())
+        {
+            var book = new CheckBooks { CompanyId = 1, BranchId = 1, BankAccountId = bankAccountId, Name = "دسته " + _tag, CheckFormatId = 1, FrirsPageSerial = 2001, PagesCount = 1, IsActive = true, UniqueId = Guid.NewGuid() };
+            book.CheckPages.Add(new CheckPages { CompanyId = 1, BranchId = 1, PageSerialNo = 2001, UniqueId = Guid.NewGuid() });
+            db.CheckBooks.Add(book);
+            Save(db);
+            bookId = book.Id;
+            docNo = db.StockDocs.Single(d => d.Id == docId).DocNo;
+        }
+
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                var lists = new (Form Form, string Shown)[]
+                {
+                    (new FrmWarehouseList(Factory), "W" + _tag), (new Forms.Reports.Stk.FrmWarehouseCardex(Factory, productId, warehouseId), docNo),
+                    (new Forms.Reports.Stk.FrmInventoryReport(Factory, _app.Services.GetRequiredService<IStockDocService>()), "K" + _tag),
+                    (new Forms.Reports.Stk.FrmInventoryAmountReport(Factory), "K" + _tag),
+                    (new Forms.Chk.CheckDefinitions.FrmCheckBookList(Factory), "دسته " + _tag), (new Forms.Chk.CheckDefinitions.FrmCheckPagesList(bookId, Factory), "2001"),
+                };
+                foreach (var (form, shown) in lists)
+                {
+                    using (form)
+                    {
+                        form.Show();
+                        Assert.True(Ui.PumpUntil(() => Ui.Descendants(form).OfType<DataGridView>().SelectMany(g => g.Rows.Cast<DataGridViewRow>())
+                            .Any(r => r.Cells.Cast<DataGridViewCell>().Any(c => (c.Value?.ToString() ?? "").Contains(shown)))),
+                            form.GetType().Name + " shows no rows " + string.Join(" | ", messages));
+                    }
+                }
+            }
+        });
+        Assert.Empty(messages);
+    }
+
     /// <summary>Answers message boxes Yes/OK (their texts are kept) and cancels other modal dialogs.</summary>
     private static class Dialogs
     {

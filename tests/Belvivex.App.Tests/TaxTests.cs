@@ -246,6 +246,78 @@ public class TaxTests : IDisposable
         Assert.Contains("404", Assert.ThrowsAny<Exception>(() => api.GetTaxpayer("12")).Message);
         Assert.Equal("A1B2C3", api.GetFiscalInformation("a1b2c3").MemoryId);
     }
+
+    // Job: the tax invoice list (as the menu opens it) prints the chosen invoice (its source sale invoice) and
+    // exports its rows with the toolbar's Excel and PDF buttons.
+    [Fact]
+    public async Task Tax_invoice_list_prints_and_exports_the_chosen_invoice()
+    {
+        // A second sale invoice (a later id) is taken over first, so one of the two tax invoices has an id other
+        // than its sale invoice's: that one is printed, and a print by the tax invoice's own id would show.
+        long copyId;
+        using (var db = _app.CreateDbContext())
+        {
+            var copy = db.Invoices.AsNoTracking().Include(i => i.InvoiceDetails).Single(i => i.Id == _saleInvoiceId);
+            copy.Id = 0;
+            copy.DocNo = "W" + _tag;
+            copy.UniqueId = Guid.NewGuid();
+            foreach (var line in copy.InvoiceDetails) { line.Id = 0; line.InvoiceId = 0; }
+            db.Invoices.Add(copy);
+            db.SaveChanges();
+            await FetchService().FetchAsync(new FetchInvoiceRequestDto { SourceInvoiceId = copy.Id, SourceUniqueId = copy.UniqueId });
+            copyId = copy.Id;
+        }
+        var invoice = new[] { (await InvoiceService().GetInvoiceBySourceIdAsync(copyId))!, await FetchedInvoiceAsync() }.First(t => t.Id != t.SourceInvoiceId);
+        var xlsx = Path.Combine(_dir, "list.xlsx");
+        var pdf = Path.Combine(_dir, "list.pdf");
+        object? printed = null;
+        Ui.Run(() =>
+        {
+            using var list = Belvivex.App.Utilities.FormFactory.CreateTaxInvoiceListForm();
+            list.Show();
+            var grid = Ui.Field<DataGridView>(list, "dgvInvoices");
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => (r.DataBoundItem as Belvivex.App.Modules.TaxModule.ViewModels.TaxInvoiceListViewModel)?.Id == invoice.Id)), "tax invoice not listed");
+            grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => (r.DataBoundItem as Belvivex.App.Modules.TaxModule.ViewModels.TaxInvoiceListViewModel)?.Id == invoice.Id)
+                .Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+
+            // The print selector's data is read and the selector closed; a save dialog is given the file to write.
+            var target = "";
+            var answered = new HashSet<Form>();
+            var dialogs = new System.Windows.Forms.Timer { Interval = 150 };
+            dialogs.Tick += (_, _) =>
+            {
+                foreach (var form in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (form is Belvivex.App.Modules.PrintModule.Forms.FrmPrintSelector selector)
+                    {
+                        printed = Ui.Field<Belvivex.App.Modules.PrintModule.Services.ReportResult>(selector, "_reportResult").Header;
+                        selector.Close();
+                    }
+                    else if (form.GetType().FullName == "System.Windows.Forms.CommonDialog+DialogForm" && form.Visible && answered.Add(form))
+                    {
+                        // Mono's save dialog: the file name typed into its box, then its Save button.
+                        var fileDialog = Ui.Field<FileDialog>(form, "owner");
+                        T Part<T>(string name) => (T)typeof(FileDialog).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!.GetValue(fileDialog)!;
+                        Part<ComboBox>("fileNameComboBox").Text = target;
+                        Part<Button>("openSaveButton").PerformClick();
+                    }
+                }
+            };
+            dialogs.Start();
+            Ui.Wait((Task)Ui.Call(list, "BtnPreview_ClickAsync")!);
+            var toolbar = Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "toolbar");
+            target = xlsx;
+            toolbar.BtnToExcel.PerformClick();
+            target = pdf;
+            toolbar.BtnToPDF.PerformClick();
+            dialogs.Stop();
+        });
+
+        Assert.Equal(invoice.SourceInvoiceId == _saleInvoiceId ? "T" + _tag : "W" + _tag, printed!.GetType().GetProperty("DocNo")!.GetValue(printed));
+        using (var workbook = new ClosedXML.Excel.XLWorkbook(xlsx))
+            Assert.True(workbook.Worksheet(1).LastRowUsed()!.RowNumber() >= 2);
+        Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(pdf), 0, 4));
+    }
 }
 
 /// <summary>Rules of packet building that need no database: tax id, builder choice, article 9 (insr).</summary>

@@ -295,9 +295,12 @@ namespace Belvivex.App.Forms.Reports.Stk
 
                 // Takes only the newest cost row per product by CalculationDateTime. Groups
                 // without a row come back as null and are dropped when the dictionary is built.
-                // Keys cannot repeat because the rows were grouped by ProductId.
-                var lastCosts = await context.ProductsLastCostPrices.AsNoTracking()
+                // Keys cannot repeat because the rows were grouped by ProductId. EF Core 3.1 cannot
+                // translate the first element of a group, so the rows are read first and grouped in
+                // memory.
+                var lastCosts = (await context.ProductsLastCostPrices.AsNoTracking()
                     .Where(x => productIds.Contains(x.ProductId))
+                    .ToListAsync(loadToken))
                     .GroupBy(x => x.ProductId)
                     .Select(g => g.OrderByDescending(c => c.CalculationDateTime)
                                   .Select(c => new
@@ -309,7 +312,7 @@ namespace Belvivex.App.Forms.Reports.Stk
                                       CalculatedBy = c.CalculatedBy
                                   })
                                   .FirstOrDefault())
-                    .ToListAsync(loadToken);
+                    .ToList();
 
                 loadToken.ThrowIfCancellationRequested();
 

@@ -132,7 +132,7 @@ namespace Belvivex.App.Forms.Reports.Stk
                 {
                     Name = colDef.Name,
                     HeaderText = colDef.Header,
-                    Width = colDef.Width,
+                    Width = Math.Max(colDef.Width, 5), // a hidden (0) column at the grid's minimum width
                     DataPropertyName = colDef.Name,
                     Visible = colDef.Width > 0
                 };

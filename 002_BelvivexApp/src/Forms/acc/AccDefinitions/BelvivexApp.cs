@@ -1,7 +1,8 @@
 namespace Belvivex.App.Forms.Acc.AccDefinitions;
 
 /// <summary>
-/// Text table of FrmFloatAccountList.cs; each entry returns its own name.
+/// Text table of FrmFloatAccountList.cs; each entry returns its own name, except the Grid_Header_ column names of the row's
+/// properties, which name the property each column (and the type combo) binds to.
 /// </summary>
 internal static class BelvivexApp
 {
@@ -23,17 +24,17 @@ internal static class BelvivexApp
     public static string Grid_HeaderText_Name => nameof(Grid_HeaderText_Name);
     public static string Grid_HeaderText_ReceiptDate => nameof(Grid_HeaderText_ReceiptDate);
     public static string Grid_HeaderText_RowNumber => nameof(Grid_HeaderText_RowNumber);
-    public static string Grid_Header_Code => nameof(Grid_Header_Code);
+    public static string Grid_Header_Code => "Code";
     public static string Grid_Header_Conditional => nameof(Grid_Header_Conditional);
-    public static string Grid_Header_Description => nameof(Grid_Header_Description);
-    public static string Grid_Header_FloatAccountParent => nameof(Grid_Header_FloatAccountParent);
-    public static string Grid_Header_FullPath => nameof(Grid_Header_FullPath);
-    public static string Grid_Header_Id => nameof(Grid_Header_Id);
-    public static string Grid_Header_IsActive => nameof(Grid_Header_IsActive);
-    public static string Grid_Header_Level => nameof(Grid_Header_Level);
-    public static string Grid_Header_Name => nameof(Grid_Header_Name);
-    public static string Grid_Header_ReceiptDate => nameof(Grid_Header_ReceiptDate);
-    public static string Grid_Header_RowNumber => nameof(Grid_Header_RowNumber);
+    public static string Grid_Header_Description => "Description";
+    public static string Grid_Header_FloatAccountParent => "FloatAccountParent";
+    public static string Grid_Header_FullPath => "FloatAccount";
+    public static string Grid_Header_Id => "Id";
+    public static string Grid_Header_IsActive => "IsActive";
+    public static string Grid_Header_Level => "Level";
+    public static string Grid_Header_Name => "Name";
+    public static string Grid_Header_ReceiptDate => "ReceiptDate";
+    public static string Grid_Header_RowNumber => "RowNumber";
     public static string MessageBox_Delete_ErrorMessage => nameof(MessageBox_Delete_ErrorMessage);
     public static string MessageBox_Delete_ErrorMessage_1 => nameof(MessageBox_Delete_ErrorMessage_1);
     public static string MessageBox_Delete_ErrorMessage_2 => nameof(MessageBox_Delete_ErrorMessage_2);

@@ -143,7 +143,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
                     {
                         Name = column.Name,
                         HeaderText = column.Header,
-                        Width = column.Width,
+                        Width = Math.Max(column.Width, 5), // a hidden (0) column at the grid's minimum width
                         DataPropertyName = column.Name,
                         Visible = column.Width > 0
                     };

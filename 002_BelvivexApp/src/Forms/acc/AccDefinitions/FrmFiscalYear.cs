@@ -236,7 +236,7 @@ public class FrmFiscalYear : BaseForm
                 {
                     Name = col.Name,
                     HeaderText = col.Header,
-                    Width = col.Width,
+                    Width = Math.Max(col.Width, 5), // a hidden (0) column at the grid's minimum width
                     DataPropertyName = col.Name,
                     Visible = col.Width > 0
                 };

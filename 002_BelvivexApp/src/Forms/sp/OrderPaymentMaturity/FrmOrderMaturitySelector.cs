@@ -135,7 +135,7 @@ public class FrmOrderMaturitySelector : BaseForm
             Name = ResourceCode.FColId,
             HeaderText = ResourceCode.SColId,
             DataPropertyName = ResourceCode.FColId,
-            Width = 0,
+            Width = 5,
             Visible = false
         });
 

@@ -1,7 +1,8 @@
 namespace Belvivex.App.Forms.sp.OrderPaymentMaturity;
 
 /// <summary>
-/// Text table of FrmOrderMaturitySelector.cs; each entry returns its own name.
+/// Text table of FrmOrderMaturitySelector.cs; each entry returns its own name, except the FCol column names of
+/// bound columns, which name the CalculationViewModel property each column binds to.
 /// </summary>
 internal static class ResourceCode
 {
@@ -12,28 +13,28 @@ internal static class ResourceCode
     public const string OrderPaymentMaturityReview = nameof(OrderPaymentMaturityReview);
     public const string OrderPaymentMaturityEdit = nameof(OrderPaymentMaturityEdit);
     public const string OrderPaymentMaturityPreview = nameof(OrderPaymentMaturityPreview);
-    public const string FColId = nameof(FColId);
-    public const string FColRowNumber = nameof(FColRowNumber);
+    public const string FColId = "Id";
+    public const string FColRowNumber = "RowNumber";
     public const string SColRowNumber = nameof(SColRowNumber);
     public const string SColId = nameof(SColId);
-    public const string FColMaturityDate = nameof(FColMaturityDate);
+    public const string FColMaturityDate = "MaturityDate";
     public const string SColMaturityDate = nameof(SColMaturityDate);
-    public const string FColMaturityDays = nameof(FColMaturityDays);
+    public const string FColMaturityDays = "MaturityDays";
     public const string SColMaturityDays = nameof(SColMaturityDays);
-    public const string FColAmount = nameof(FColAmount);
+    public const string FColAmount = "TotalAmount";
     public const string SColAmount = nameof(SColAmount);
     public const string YSzN = "N0";
-    public const string FColIsActive = nameof(FColIsActive);
+    public const string FColIsActive = "IsActive";
     public const string SColIsActive = nameof(SColIsActive);
-    public const string FColInsertDate = nameof(FColInsertDate);
+    public const string FColInsertDate = "InsertDate";
     public const string SColInsertDate = nameof(SColInsertDate);
-    public const string FColUpdateDate = nameof(FColUpdateDate);
+    public const string FColUpdateDate = "UpdatedDate";
     public const string SColUpdateDate = nameof(SColUpdateDate);
-    public const string FColInsertedBy = nameof(FColInsertedBy);
+    public const string FColInsertedBy = "InsertedBy";
     public const string SColInsertedBy = nameof(SColInsertedBy);
-    public const string FColUpdatedBy = nameof(FColUpdatedBy);
+    public const string FColUpdatedBy = "UpdatedBy";
     public const string SColUpdatedBy = nameof(SColUpdatedBy);
-    public const string FColDetailCount = nameof(FColDetailCount);
+    public const string FColDetailCount = "DetailCount";
     public const string FColPrint = nameof(FColPrint);
     public const string SColPrint = nameof(SColPrint);
     public const string YesRes = nameof(YesRes);

@@ -1,3 +1,5 @@
+using Microsoft.EntityFrameworkCore;
+
 namespace Belvivex.App.Modules.PrintModule.Services
 {
     /// <summary>
@@ -18,6 +20,7 @@ namespace Belvivex.App.Modules.PrintModule.Services
             if (Has("OrderMaturity")) return GetMaturityCalculationReportAsync(recordId);
             if (Has("InvoiceMaturity")) return GetInvoiceMaturityReportDataAsync(recordId);
             if (Has("SaleOrder")) return GetOrderDataAsync(recordId);
+            if (Has("TaxInvoice")) return GetTaxInvoiceReportDataAsync(recordId);
             if (Has("Invoice")) return GetInvoiceReportDataAsync(recordId);
             if (Has("AccDoc")) return PrepareReportDataAsync(recordId);
             if (Has("CheckPay")) return GetCheckPayReportDataAsync(recordId);
@@ -29,6 +32,23 @@ namespace Belvivex.App.Modules.PrintModule.Services
             if (Has("Prd") || Has("Product")) return GetProductCartexReportAsync(recordId);
 
             throw new ArgumentException("No report data is defined for form " + name, nameof(formName));
+        }
+
+        /// <summary>
+        /// A tax invoice prints its source sale invoice: the tax invoice's SourceInvoiceId is looked up first (as
+        /// ReportService.PrintAndSaveReportAsync does). An unknown tax invoice gives the empty result of an unknown invoice.
+        /// </summary>
+        private async Task<ReportResult> GetTaxInvoiceReportDataAsync(long taxInvoiceId)
+        {
+            long sourceInvoiceId;
+            using (var context = _dbContextFactory.CreateDbContext())
+            {
+                sourceInvoiceId = await context.TaxInvoices.AsNoTracking()
+                    .Where(t => t.Id == taxInvoiceId)
+                    .Select(t => t.SourceInvoiceId)
+                    .FirstOrDefaultAsync();
+            }
+            return await GetInvoiceReportDataAsync(sourceInvoiceId);
         }
     }
 }

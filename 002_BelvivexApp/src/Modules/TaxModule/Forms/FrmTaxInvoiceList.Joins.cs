@@ -61,6 +61,8 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             toolbar.RefreshClicked += (s, e) => EventHandlerExtensions.RunSafe(U, UiStrings.RefreshContext());
             toolbar.QuickPrintClicked += (s, e) => EventHandlerExtensions.RunSafe(BtnPrintDirect_ClickAsync, UiStrings.RefreshContext());
             toolbar.PrintInTemplateClicked += (s, e) => EventHandlerExtensions.RunSafe(BtnPreview_ClickAsync, UiStrings.RefreshContext());
+            toolbar.ToExcelClicked += (s, e) => ExportToExcel();
+            toolbar.ToPDFClicked += (s, e) => ExportToPdf();
             // Approval status of sent invoices, asked by tax id (same permission as the status refresh).
             toolbar.BtnCustom1.Visible = Session.PermissionService.Check(UiStrings.PermissionSendToTax());
             toolbar.BtnCustom1Clicked += (s, e) => EventHandlerExtensions.RunSafe(SendSelectedInvoiceAsync, UiStrings.RefreshContext());
@@ -178,6 +180,40 @@ namespace Belvivex.App.Modules.TaxModule.Forms
         private Task RefreshListAsync(bool keepSelection) => U();
 
         private TaxInvoiceListViewModel? GetSelectedInvoice() => GetSelectedInvoiceRow();
+
+        // The list's exports (FrmTaxInvoiceList.2's, on this list's grid and permission names).
+        private void ExportToExcel()
+        {
+            if (!HasPermission(UiStrings.PermissionExportExcel(), "خروجی Excel"))
+                return;
+            try
+            {
+                // Slashes in the date are replaced because "/" cannot appear in a file name.
+                string fileName = DateTimeHelper.GetCurrentPersianDate().Replace("/", "-").Trim() + "_TaxInvoices";
+                Belvivex.App.Utilities.DataGridViewExport.ExcelExportHelper.ExportToExcel(dgvInvoices, fileName + ".xlsx", fileName);
+            }
+            catch (Exception ex)
+            {
+                AppLogger.LogError(ex);
+                CustomMessageBox.Show("خطا در خروجی Excel:\r\n" + ex.Message, "خطا", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+
+        private void ExportToPdf()
+        {
+            if (!HasPermission(UiStrings.PermissionExportPdf(), "خروجی PDF"))
+                return;
+            try
+            {
+                Belvivex.App.Utilities.DataGridViewExport.QuestPdfExportHelper.ExportToPdf(dgvInvoices, "لیست فاکتورهای مالیاتی", true);
+            }
+            catch (Exception ex)
+            {
+                AppLogger.LogError(ex);
+                CustomMessageBox.Show("خطا در خروجی PDF:\r\n" + ex.Message, "خطا", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+
         private static string GetApprovalStatusDescription(string status) => ApprovalStatusHelper.ToPersian(status);
         private bool HasAccess(string permission, string actionName) => HasPermission(permission, actionName);
         private CancellationToken ShowLoading(string text, bool modal = false) => ShowBusy(text, true);
