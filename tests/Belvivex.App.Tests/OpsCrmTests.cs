@@ -225,9 +225,17 @@ public class OpsCrmTests
         Assert.Equal((int)AppEnums.WorksheetSource.Manual, saved.Source);
     }
 
-    [Fact] // job: the dashboard builds its cards and fills each with its figure, also when refreshed behind another tab
+    [Fact] // job: the dashboard fills its cards with figures from saved invoices and persons, also when refreshed behind another tab
     public void Dashboard_shows_its_cards_with_figures()
     {
+        var (personId, _, name) = SeedCustomerWithSale(10);
+        using (var db = _app.CreateDbContext())
+        {
+            db.Invoices.Single(i => i.DocNo == "I" + _tag).SettlementDueDate = DateTime.Today.AddYears(-5);
+            db.Persons.Single(p => p.Id == personId).Birthday = DateTime.Today.AddYears(-30);
+            db.SaveChanges();
+        }
+        string overdue = DashboardCardKeys.All[0].Key, birthdays = DashboardCardKeys.All[6].Key;
         var messages = new List<string>();
         Ui.Run(() =>
         {
@@ -242,11 +250,19 @@ public class OpsCrmTests
             var cards = Ui.Field<Dictionary<string, Belvivex.App.Controls.DashboardCard>>(dashboard, "_cards");
             Assert.True(Ui.PumpUntil(() => cards.Count == DashboardCardKeys.All.Count() && cards.Values.All(c => !c.IsLoading)), "cards not filled: " + string.Join(" | ", messages));
             Assert.All(cards.Values, c => Assert.False(string.IsNullOrEmpty(c.Description)));
+            Assert.Contains("I" + _tag, cards[overdue].Description);
+            Assert.Contains(name, cards[birthdays].Description);
 
-            // The timer's refresh while another tab is shown.
+            // The invoice is settled; the timer's refresh, while another tab is shown, reads it again.
+            using (var db = _app.CreateDbContext())
+            {
+                db.Invoices.Single(i => i.DocNo == "I" + _tag).SettlementStatusId = (long)AppEnums.InvoiceSettlementStatus.FullySettled;
+                db.SaveChanges();
+            }
             tabs.OpenTab("فرم دیگر", () => new Form());
             Ui.Wait((Task)Ui.Call(dashboard, "AutoRefreshAsync")!);
             Assert.All(cards.Values, c => Assert.False(c.IsLoading));
+            Assert.DoesNotContain("I" + _tag, cards[overdue].Description);
             dashboard.Close();
         });
         Assert.Empty(messages);

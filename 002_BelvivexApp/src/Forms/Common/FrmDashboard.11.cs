@@ -95,7 +95,7 @@ namespace Belvivex.App.Forms.Common
             var tasks = new List<Task>();
 
             if (_cards.ContainsKey(ela.jfo.Im()))
-                tasks.Add(LoadDashboardCard1Async());
+                tasks.Add(LoadPendingInvoicesAsync());
 
             if (_cards.ContainsKey(ela.jfo.IO()))
                 tasks.Add(LoadOldestUnpaidSalesInvoicesAsync());
@@ -113,13 +113,13 @@ namespace Belvivex.App.Forms.Common
                 tasks.Add(LoadDashboardCard6Async());
 
             if (_cards.ContainsKey(ela.jfo.IU()))
-                tasks.Add(LoadDashboardCard7Async());
+                tasks.Add(LoadBirthdayAndStatisticsAsync());
 
             if (_cards.ContainsKey(ela.jfo.Iv()))
                 tasks.Add(LoadDashboardCard8Async());
 
             if (_cards.ContainsKey(ela.jfo.IX()))
-                tasks.Add(LoadDashboardCard9Async());
+                tasks.Add(getMinRequiredProduct());
 
             // Shortcuts, layout and _isLoaded wait for every loader. A loader that throws would
             // skip all three.

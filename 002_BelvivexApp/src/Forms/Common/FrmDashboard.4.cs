@@ -20,14 +20,16 @@ namespace Belvivex.App.Forms.Common
                 // level is not positive never count as short.
                 var query = dbContext.Inventory
                     .Where(i => i.CompanyId == Session.Current.CompanyId && i.BranchId == Session.Current.BranchId)
+                    // EF Core 3.1 aggregates a group's own columns only, so the product's are taken in first.
+                    .Select(t => new { t.ProductId, t.Quantity, Code = t.Product != null ? t.Product.Code : "Unknown", Name = t.Product != null ? t.Product.Name : "Unknown", OrderPoint = t.Product != null ? t.Product.OrderPoint : 0 })
                     .GroupBy(x => x.ProductId)
                     .Select(x => new
                     {
                         ProductId = x.Key,
                         Quantity = x.Sum(t => t.Quantity),
-                        Code = x.Min(t => t.Product != null ? t.Product.Code : "Unknown"),
-                        Name = x.Min(t => t.Product != null ? t.Product.Name : "Unknown"),
-                        OrderPoint = x.Min(t => t.Product != null ? t.Product.OrderPoint : 0)
+                        Code = x.Min(t => t.Code),
+                        Name = x.Min(t => t.Name),
+                        OrderPoint = x.Min(t => t.OrderPoint)
                     })
                     .Where(x => x.Quantity < x.OrderPoint && x.OrderPoint > 0);
 
@@ -67,12 +69,12 @@ namespace Belvivex.App.Forms.Common
                 {
                     tbl += "✅ جميع الأصناف في حدود الأمان.";
                 }
-                this.updateLabelProperties("labelProducts",
+                this.SetTextToLabel("labelProducts",
                      text: tbl );
             }
             catch (Exception ex)
             {
-                this.updateLabelProperties("labelProducts",
+                this.SetTextToLabel("labelProducts",
                      text: "تعذر جلب تنبيهات الأصناف حالياً.");
                 AppLogger.LogError(ex);
             }

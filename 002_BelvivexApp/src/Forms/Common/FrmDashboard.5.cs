@@ -14,7 +14,7 @@ public partial class FrmDashboard : BaseForm
     {
         try
         {
-            await using var context = DbContextFactory.CreateDbContext();
+            await using var context = _dbContextFactory.CreateDbContext();
 
             // Captured once so the overdue filter and the days-late figure are measured against
             // the same local instant.
@@ -65,11 +65,11 @@ public partial class FrmDashboard : BaseForm
                 summary += "هیچ تسویه معوقه‌ای یافت نشد";
             }
 
-            SetControlText("RsLabelPendingInvoicesSum", summary);
+            SetTextToLabel("RsLabelPendingInvoicesSum", summary);
         }
         catch (Exception ex)
         {
-            SetControlText("RsLabelPendingInvoicesSum", "خطا در دریافت اطلاعات");
+            SetTextToLabel("RsLabelPendingInvoicesSum", "خطا در دریافت اطلاعات");
             AppLogger.LogError(ex);
         }
     }

@@ -1,20 +1,31 @@
+using Belvivex.App.Dtos;
 using Belvivex.App.Services.ops;
+using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Constants;
-using Belvivex.Core.Data;
+using Belvivex.Core.Dtos;
+using ela;
 using Microsoft.EntityFrameworkCore;
 
 namespace Belvivex.App.Forms.Common
 {
     /// <summary>
-    /// The dashboard's cards: built from <see cref="DashboardCardKeys.All"/> (only the cards the
-    /// user may see), each filled with one figure read from the database.
-    /// The order of DashboardCardKeys.All is the order of FrmDashboard.OnCardClicked: overdue
-    /// receivable invoices, overdue payable invoices, debtor customers, recent sale orders, recent sale
-    /// invoices, recent purchase invoices, today's birthdays, returned cheques, low stock.
+    /// What no first-commit piece of the dashboard holds: the cards built from
+    /// <see cref="DashboardCardKeys.All"/> (only the cards the user may see), the loaders of the cards
+    /// that have none (debtor customers, recent sale orders, sale and purchase invoices, returned
+    /// cheques; FrmDashboard.11 names them), and the helpers the loaders call to show their text.
     /// </summary>
     public partial class FrmDashboard
     {
         private int _autoRefreshBusy;
+        private readonly ToolTip _cardToolTip = new ToolTip();
+
+        /// <summary>The label each loader names, as the card that shows its text.</summary>
+        private static readonly Dictionary<string, string> CardOfLabel = new Dictionary<string, string>
+        {
+            { "RsLabelPendingInvoicesSum", jfo.Im() },
+            { "lblBirthday", jfo.IU() },
+            { "labelProducts", jfo.IX() }
+        };
 
         private Task LoadDashboardCardsAsync()
         {
@@ -28,12 +39,12 @@ namespace Belvivex.App.Forms.Common
                 {
                     continue;
                 }
-                var card = new Controls.DashboardCard(entry.Key, entry.Title);
+                // Loading until its loader has shown its text.
+                var card = new Controls.DashboardCard(entry.Key, entry.Title) { IsLoading = true };
                 if (_cardIcons.TryGetValue(entry.Key, out string? icon))
                 {
                     card.IconImage = LoadCardImage(icon);
                 }
-                card.CardClicked += (_, key) => OnCardClicked(key);
                 _cards[entry.Key] = card;
                 tlpCards.Controls.Add(card, index % 3, index / 3);
                 index++;
@@ -42,34 +53,46 @@ namespace Belvivex.App.Forms.Common
             return Task.CompletedTask;
         }
 
-        private async Task LoadAllCardDataAsync()
+        /// <summary>
+        /// Shows a loader's text on its card, the whole of it also as the card's tooltip. The loaders
+        /// resume on the UI thread, so the card is set directly (SetCardDescription's Invoke needs a
+        /// window handle, which a dashboard in a tab that is not shown has none of under Mono).
+        /// </summary>
+        private void SetCardTooltip(string key, string text)
+        {
+            if (!_cards.TryGetValue(key, out Controls.DashboardCard? card))
+            {
+                return;
+            }
+            card.Description = text;
+            card.IsLoading = false;
+            _cardToolTip.SetToolTip(card, text);
+            foreach (Control part in card.Controls)
+            {
+                _cardToolTip.SetToolTip(part, text);
+            }
+        }
+
+        private void SetTextToLabel(string labelName, string text) => SetCardTooltip(CardOfLabel[labelName], text);
+
+        /// <summary>Every card is a shortcut to its list (OnCardClicked); a later load does not wire it twice.</summary>
+        private void AddShortcuts()
         {
             foreach (var card in _cards.Values)
             {
-                card.IsLoading = true;
+                card.CardClicked -= Card_Clicked;
+                card.CardClicked += Card_Clicked;
             }
-            var keys = DashboardCardKeys.All.Select(a => a.Key).ToList();
-            foreach (var pair in _cards.ToList())
-            {
-                string text;
-                try
-                {
-                    text = await ReadCardFigureAsync(keys.IndexOf(pair.Key));
-                }
-                catch (Exception ex)
-                {
-                    Utilities.Logger.AppLogger.LogError(ex, "Dashboard card " + pair.Key);
-                    text = "—";
-                }
-                pair.Value.IsLoading = false;
-                // The load resumes on the UI thread, so the card is set directly: SetCardDescription's
-                // Invoke needs a window handle, which a dashboard in a tab that is not shown has none of.
-                pair.Value.Description = text;
-            }
-            UpdateLastUpdateLabel();
         }
 
-        private Task RefreshAllCardsAsync() => LoadAllCardDataAsync();
+        private void Card_Clicked(object? sender, string key) => OnCardClicked(key);
+
+        /// <summary>After a load: the cards are laid out again with their new texts and the header shows the time.</summary>
+        private void UpdateDashboardLayout()
+        {
+            tlpCards.PerformLayout();
+            UpdateLastUpdateLabel();
+        }
 
         /// <summary>Timer refresh; a tick while the previous refresh still runs is skipped.</summary>
         private async Task AutoRefreshAsync()
@@ -82,7 +105,7 @@ namespace Belvivex.App.Forms.Common
             {
                 if (Visible && _isLoaded)
                 {
-                    await LoadAllCardDataAsync();
+                    await LoadDashboardAsync();
                 }
             }
             finally
@@ -91,54 +114,60 @@ namespace Belvivex.App.Forms.Common
             }
         }
 
-        private async Task<string> ReadCardFigureAsync(int cardIndex)
+        /// <summary>Runs one card's figure query and shows it; a failure is logged and the card says so.</summary>
+        private async Task LoadCardAsync(string key, Func<Core.Data.DBContext, Task<string>> figure)
         {
-            using var db = _dbContextFactory.CreateDbContext();
-            DateTime today = DateTime.Today;
-            DateTime monthAgo = today.AddDays(-30);
-            long sale = (long)AppEnums.InvoiceType.Sale;
-            long purchase = (long)AppEnums.InvoiceType.Purchase;
-            long settled = (long)AppEnums.InvoiceSettlementStatus.FullySettled;
-            switch (cardIndex)
+            try
             {
-                case 0:
-                case 1:
-                {
-                    long type = cardIndex == 0 ? sale : purchase;
-                    var q = db.Invoices.Where(i => i.InvoiceTypeId == type && i.SettlementStatusId != settled
-                                                   && i.SettlementDueDate != null && i.SettlementDueDate < today);
-                    int count = await q.CountAsync();
-                    decimal sum = count == 0 ? 0 : await q.SumAsync(i => i.TotalAmount);
-                    return $"{count:N0} فاکتور - {sum:N0} ریال";
-                }
-                case 2:
-                {
-                    var q = db.Invoices.Where(i => i.InvoiceTypeId == sale && i.SettlementStatusId != settled);
-                    int count = await q.CountAsync();
-                    return $"{count:N0} فاکتور تسویه نشده";
-                }
-                case 3:
-                    return $"{await db.Orders.CountAsync(o => o.DocDate >= monthAgo):N0} سفارش در ۳۰ روز اخیر";
-                case 4:
-                    return $"{await db.Invoices.CountAsync(i => i.InvoiceTypeId == sale && i.DocDate >= monthAgo):N0} فاکتور در ۳۰ روز اخیر";
-                case 5:
-                    return $"{await db.Invoices.CountAsync(i => i.InvoiceTypeId == purchase && i.DocDate >= monthAgo):N0} فاکتور در ۳۰ روز اخیر";
-                case 6:
-                {
-                    int month = today.Month, day = today.Day;
-                    int count = await db.Persons.CountAsync(p => p.Birthday != null && p.Birthday.Value.Month == month && p.Birthday.Value.Day == day);
-                    return $"{count:N0} نفر";
-                }
-                case 7:
-                {
-                    long manual = (long)AppEnums.CheckRecStatusEnum.ManualReturned;
-                    long bank = (long)AppEnums.CheckRecStatusEnum.BankReturned;
-                    int count = await db.CheckRecs.CountAsync(c => c.CheckRecStatusTypeId == manual || c.CheckRecStatusTypeId == bank);
-                    return $"{count:N0} چک برگشتی";
-                }
-                default:
-                    return "—";
+                using var db = _dbContextFactory.CreateDbContext();
+                SetCardTooltip(key, await figure(db));
+            }
+            catch (Exception ex)
+            {
+                SetCardTooltip(key, "خطا در دریافت اطلاعات");
+                AppLogger.LogError(ex);
             }
         }
+
+        /// <summary>Customers whose float account owes (debit above credit), as FrmDebtorCustomersList lists them.</summary>
+        private Task LoadDashboardCard3Async() => LoadCardAsync(jfo.IP(), async db =>
+        {
+            long companyId = Session.Current.CompanyId;
+            var debts = db.FloatAccounts
+                .Where(fa => fa.PersonId != null && fa.CompanyId == companyId)
+                .Select(fa => fa.AccDocDetails.Sum(d => (decimal?)(d.Debit - d.Credit)) ?? 0m)
+                .Where(debt => debt > 0);
+            int count = await debts.CountAsync();
+            decimal sum = count == 0 ? 0 : await debts.SumAsync();
+            return $"{count:N0} مشتری بدهکار - {sum:N0} {AppSettingsHolder.GetCurrencyName()}";
+        });
+
+        private Task LoadDashboardCard4Async() => LoadCardAsync(jfo.IQ(), async db =>
+        {
+            DateTime monthAgo = DateTime.Today.AddDays(-30);
+            return $"{await db.Orders.CountAsync(o => o.CompanyId == Session.Current.CompanyId && o.DocDate >= monthAgo):N0} سفارش در ۳۰ روز اخیر";
+        });
+
+        private Task LoadDashboardCard5Async() => LoadInvoicesOfMonthAsync(jfo.Ir(), AppEnums.InvoiceType.Sale);
+
+        private Task LoadDashboardCard6Async() => LoadInvoicesOfMonthAsync(jfo.Is(), AppEnums.InvoiceType.Purchase);
+
+        private Task LoadInvoicesOfMonthAsync(string key, AppEnums.InvoiceType invoiceType) => LoadCardAsync(key, async db =>
+        {
+            long type = (long)invoiceType;
+            DateTime monthAgo = DateTime.Today.AddDays(-30);
+            var invoices = db.Invoices.Where(i => i.CompanyId == Session.Current.CompanyId && i.InvoiceTypeId == type && i.DocDate >= monthAgo);
+            int count = await invoices.CountAsync();
+            decimal sum = count == 0 ? 0 : await invoices.SumAsync(i => i.PayableAmount);
+            return $"{count:N0} فاکتور در ۳۰ روز اخیر - {sum:N0} {AppSettingsHolder.GetCurrencyName()}";
+        });
+
+        private Task LoadDashboardCard8Async() => LoadCardAsync(jfo.Iv(), async db =>
+        {
+            long manual = (long)AppEnums.CheckRecStatusEnum.ManualReturned;
+            long bank = (long)AppEnums.CheckRecStatusEnum.BankReturned;
+            int count = await db.CheckRecs.CountAsync(c => c.CompanyId == Session.Current.CompanyId && (c.CheckRecStatusTypeId == manual || c.CheckRecStatusTypeId == bank));
+            return $"{count:N0} چک برگشتی";
+        });
     }
 }

@@ -138,7 +138,7 @@ namespace Belvivex.App.Forms.Common
             {
                 card.IsLoading = true;
             }
-            EventHandlerExtensions.RunSafe(() => RefreshAllCardsAsync(), jfo.BJX());
+            EventHandlerExtensions.RunSafe(() => LoadDashboardAsync(), jfo.BJX());
         }
         private void SetCardDescription(string n, string o)
         {
@@ -357,7 +357,7 @@ namespace Belvivex.App.Forms.Common
             ApplyCardColors();
             _isLoaded = true;
             StartAutoRefreshTimer();
-            await LoadAllCardDataAsync();
+            await LoadDashboardAsync();
         }
         private void RefreshCardsView()
         {
