@@ -228,11 +228,22 @@ public class OpsCrmTests
     [Fact] // job: the dashboard fills its cards with figures from saved invoices and persons, also when refreshed behind another tab
     public void Dashboard_shows_its_cards_with_figures()
     {
-        var (personId, _, name) = SeedCustomerWithSale(10);
+        // A customer born on this day with a sale invoice due five years ago.
+        var name = "سارا " + _tag;
         using (var db = _app.CreateDbContext())
         {
-            db.Invoices.Single(i => i.DocNo == "I" + _tag).SettlementDueDate = DateTime.Today.AddYears(-5);
-            db.Persons.Single(p => p.Id == personId).Birthday = DateTime.Today.AddYears(-30);
+            var type = new FloatAccountTypes { CompanyId = 1, Code = "D" + _tag, Name = "مشتریان " + _tag, IsActive = true };
+            var person = new Persons { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "D" + _tag, Name = name, NationalCode = "D" + _tag, Birthday = DateTime.Today.AddYears(-30), IsActive = true };
+            var account = new FloatAccounts { CompanyId = 1, BranchId = 1, FloatAccountType = type, Person = person, Code = "D" + _tag, Name = name, IsActive = true };
+            var warehouse = new Warehouses { CompanyId = 1, BranchId = 1, Code = "D" + _tag, Name = "انبار " + _tag, IsActive = true, InsertedBy = _app.AdminId };
+            db.Invoices.Add(AppFixture.Filled(new Invoices
+            {
+                CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, Warehouse = AppFixture.Filled(warehouse), PersonFloatAccount = AppFixture.Filled(account),
+                InvoiceTypeId = (long)AppEnums.InvoiceType.Sale, DocNo = "I" + _tag, DocDate = DateTime.Today.AddDays(-10), SettlementDueDate = DateTime.Today.AddYears(-5),
+                TotalAmount = 500_000, PayableAmount = 500_000, InsertedBy = _app.AdminId
+            }));
+            AppFixture.Filled(person);
+            AppFixture.Filled(type);
             db.SaveChanges();
         }
         string overdue = DashboardCardKeys.All[0].Key, birthdays = DashboardCardKeys.All[6].Key;

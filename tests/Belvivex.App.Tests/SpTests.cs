@@ -325,6 +325,49 @@ public class SpTests
         Assert.Equal("فاکتور مورد نظر یافت نشد", message);
     }
 
+    [Fact] // job: an order's maturity is calculated in FrmOrderMaturityCalculator (its suggestion) and saved with its rows
+    public void Order_maturity_is_calculated_and_saved()
+    {
+        Orders order;
+        using (var db = _app.CreateDbContext())
+        {
+            order = new Orders { CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, WarehouseId = _warehouseId, PersonFloatAccountId = _customerId, DocNo = "O" + _tag, DocDate = DateTime.Today, Amount = 900_000, TotalAmount = 900_000, InsertedBy = _app.AdminId };
+            db.Orders.Add(order);
+            Save(db);
+        }
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            // Message boxes are recorded and answered; the suggestion dialog is accepted with its defaults.
+            var answer = new System.Windows.Forms.Timer { Interval = 100 };
+            answer.Tick += (_, _) =>
+            {
+                foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+                {
+                    if (f is FrmCustomMessageBox) messages.Add(f.Text + ": " + Ui.Field<string>(f, "_message"));
+                    f.DialogResult = f is FrmCustomMessageBox ? DialogResult.Yes : DialogResult.OK;
+                }
+            };
+            answer.Start();
+            // As FrmOrderMaturitySelector's new command opens it.
+            var form = new Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator(_app.Services.GetRequiredService<IDbContextFactory<DBContext>>(), order);
+            form.Show();
+            Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtTotal4").Text.Length > 0 && !Ui.Field<bool>(form, "aIe")), "calculator did not load");
+            Ui.Call(form, "BtnAutoSuggest_Click", null, EventArgs.Empty);
+            var confirm = Ui.Field<Button>(form, "btnConfirm");
+            Assert.True(confirm.Enabled, string.Join(" | ", messages));
+            confirm.PerformClick();
+            Assert.True(Ui.PumpUntil(() => form.IsDisposed), "calculator not closed after save: " + string.Join(" | ", messages));
+            answer.Stop();
+        });
+        Assert.Empty(messages);
+
+        using var check = _app.CreateDbContext();
+        var calculation = check.OrderMaturityCalculations.Include(c => c.OrderMaturityDetails).Single(c => c.OrderId == order.Id && c.IsActive);
+        Assert.Equal(900_000m, calculation.OrderMaturityDetails.Sum(d => d.Amount));
+        Assert.Equal(calculation.MaturityDays, check.Orders.Single(o => o.Id == order.Id).MaturityDays);
+    }
+
     /// <summary>
     /// Answers message boxes with Yes/OK, recording their text, and cancels any other modal dialog
     /// (timer ticks run inside modal loops and Ui.PumpUntil).

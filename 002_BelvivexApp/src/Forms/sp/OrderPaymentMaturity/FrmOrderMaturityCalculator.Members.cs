@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
@@ -19,73 +18,12 @@ using InvoiceSettlementType = Belvivex.Core.Constants.AppEnums.InvoiceSettlement
 namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
 {
     /// <summary>
-    /// The members the kept pieces (FrmOrderMaturityCalculator.cs, .2.cs, .7.cs and the Designer) call and no
-    /// piece defines: the constructor FrmOrderMaturitySelector uses, the state, the controls under the names the
+    /// The members the kept pieces (FrmOrderMaturityCalculator.cs, .2.cs, .7.cs, .Models.cs and the Designer) call
+    /// and no piece defines: the constructor FrmOrderMaturitySelector uses, the state, the controls under the names the
     /// code reads them by, loading, and saving on sp.OrderMaturityCalculations / sp.OrderMaturityDetails.
     /// </summary>
     public partial class FrmOrderMaturityCalculator : BaseForm
     {
-        #region Display models (grid rows and the suggestion calculation)
-
-        /// <summary>
-        /// Display model for payment details in DataGridView
-        /// </summary>
-        public class MaturityDetailDisplayModel
-        {
-            public int RowNumber { get; set; }
-            [Browsable(false)] public long SourceTypeId { get; set; }
-            [Browsable(false)] public long? MaturityDetailId { get; set; }
-            public string PaymentType { get; set; }
-            public string EffectiveDate { get; set; }
-            /// <summary>EffectiveDate is the display text; this value is the date the row is stored with.</summary>
-            [Browsable(false)] public DateTime EffectiveDateValue { get; set; }
-            public decimal Amount { get; set; }
-            public int DaysDiff { get; set; }
-            public decimal WeightedDays { get; set; }
-            [Browsable(false)] public bool IsFromExistingCalculation { get; set; }
-            [Browsable(false)] public AppEnums.OrderMaturityDetailStatus Status { get; set; }
-            public string Description { get; set; }
-
-            [Browsable(false)] public bool IsSuggested => Status == AppEnums.OrderMaturityDetailStatus.Suggested;
-            [Browsable(false)] public bool IsNegotiated => Status == AppEnums.OrderMaturityDetailStatus.Negotiated;
-            [Browsable(false)] public bool IsEditable => IsSuggested || IsNegotiated;
-            public string StatusDisplay => AppEnumHelper.GetName(Status);
-
-            /// <summary>The row amount the totals and the average sum (FrmOrderMaturityCalculator.cs).</summary>
-            [Browsable(false)] public decimal DetailAmount => Amount;
-            /// <summary>Amount x days, the numerator of the weighted average maturity.</summary>
-            [Browsable(false)] public decimal WeightedSum => WeightedDays;
-        }
-
-        public class SuggestionParameters
-        {
-            public int NewDocumentCount { get; set; }
-            public int IntervalDays { get; set; }
-            public int TargetMaturityDays { get; set; }
-            public decimal RemainingAmount { get; set; }
-            public string PaymentType { get; set; }
-        }
-
-        public class MaturitySuggestionResult
-        {
-            public List<NewMaturitySuggestion> NewSuggestedItems { get; set; } = new();
-            public decimal FinalAverageDays { get; set; }
-            public int Difference { get; set; }
-            public bool IsAchievable { get; set; }
-        }
-
-        public class NewMaturitySuggestion
-        {
-            public int Index { get; set; }
-            public DateTime EffectiveDate { get; set; }
-            public decimal Amount { get; set; }
-            public int DaysDiff { get; set; }
-            public decimal Weight { get; set; }
-            public string PaymentType { get; set; }
-        }
-
-        #endregion
-
         #region State
 
         private readonly IDbContextFactory<DBContext> aIC;
@@ -157,6 +95,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
 
             aIJ = new BindingSource(components);
             dgvItems.AutoGenerateColumns = true;
+            dgvItems.PermanentlyHiddenColumns.AddRange(new[] { nameof(MaturityDetailDisplayModel.SourceTypeId), nameof(MaturityDetailDisplayModel.MaturityDetailId), nameof(MaturityDetailDisplayModel.EffectiveDateValue), nameof(MaturityDetailDisplayModel.IsFromExistingCalculation), nameof(MaturityDetailDisplayModel.Status), nameof(MaturityDetailDisplayModel.IsSuggested), nameof(MaturityDetailDisplayModel.IsNegotiated), nameof(MaturityDetailDisplayModel.IsEditable), nameof(MaturityDetailDisplayModel.DetailAmount), nameof(MaturityDetailDisplayModel.WeightedSum) });
             dgvItems.ReadOnly = true;
             dgvItems.DataSource = aIJ;
 
