@@ -5,6 +5,7 @@ using Belvivex.App.Controls;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Forms.sp;
+using Belvivex.App.Forms.sp.SaleInvoiceSettlements;
 using Belvivex.App.Modules.ProductPickers.Forms;
 using Belvivex.App.Services.sp;
 using Belvivex.App.Utilities;
@@ -366,6 +367,59 @@ public class SpTests
         var calculation = check.OrderMaturityCalculations.Include(c => c.OrderMaturityDetails).Single(c => c.OrderId == order.Id && c.IsActive);
         Assert.Equal(900_000m, calculation.OrderMaturityDetails.Sum(d => d.Amount));
         Assert.Equal(calculation.MaturityDays, check.Orders.Single(o => o.Id == order.Id).MaturityDays);
+    }
+
+    [Fact] // job: an open sale invoice is allocated to a received cheque in FrmSettlementAllocationManager and the allocation is saved
+    public void Open_invoice_is_allocated_to_a_receipt_and_saved()
+    {
+        Invoices invoice;
+        CheckRecs check;
+        using (var db = _app.CreateDbContext())
+        {
+            invoice = new Invoices { CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, WarehouseId = _warehouseId, PersonFloatAccountId = _customerId, InvoiceTypeId = (long)AppEnums.InvoiceType.Sale, DocNo = "A" + _tag, DocDate = DateTime.Today, TotalAmount = 500_000, PayableAmount = 500_000, InsertedBy = _app.AdminId };
+            check = new CheckRecs { CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, FloatAccountId = _customerId, CheckRecStatusTypeId = (long)AppEnums.CheckRecStatusEnum.Received, DocNo = "C" + _tag, DocDate = DateTime.Today, DueDate = DateTime.Today.AddDays(30), BankName = "B" + _tag, SerialNumber = "S" + _tag, Amount = 300_000, ShowInSettlement = true };
+            db.AddRange(invoice, check);
+            Save(db);
+        }
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            // The amount dialog is confirmed with the amount it proposes (the cheque's 300,000); message boxes are recorded.
+            var answer = new System.Windows.Forms.Timer { Interval = 100 };
+            answer.Tick += (_, _) =>
+            {
+                foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+                {
+                    if (f is FrmSettlementAllocationAmount) Ui.Field<Button>(f, "btnOk").PerformClick();
+                    else { messages.Add(f.Text + " " + string.Join(" ", Ui.Descendants(f).Select(c => c.Text))); f.DialogResult = DialogResult.OK; }
+                }
+            };
+            answer.Start();
+            var form = FormFactory.CreateSettlementAllocationManager();
+            form.Show();
+            var invoices = Ui.Field<DataGridView>(form, "dgvInvoices");
+            var sources = Ui.Field<DataGridView>(form, "dgvSources");
+            DataGridViewRow? Row<T>(DataGridView grid, Func<T, bool> match) => grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is T item && match(item));
+            Assert.True(Ui.PumpUntil(() => Row<UnsettledInvoiceViewModel>(invoices, r => r.InvoiceId == invoice.Id) != null), "invoice not listed");
+            var invoiceRow = Row<UnsettledInvoiceViewModel>(invoices, r => r.InvoiceId == invoice.Id)!;
+            invoices.CurrentCell = invoiceRow.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+            Assert.True(Ui.PumpUntil(() => Row<UnusedSourceViewModel>(sources, r => r.SourceId == check.Id) != null), "cheque not listed");
+            var sourceRow = Row<UnusedSourceViewModel>(sources, r => r.SourceId == check.Id)!;
+            sources.CurrentCell = sourceRow.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+            Ui.Field<Button>(form, "btnAllocate").PerformClick();
+            // Saved, the invoice is listed again with the allocated amount settled.
+            Assert.True(Ui.PumpUntil(() => Row<UnsettledInvoiceViewModel>(invoices, r => r.InvoiceId == invoice.Id && r.SettledAmount == 300_000m) != null), "allocation not shown: " + string.Join(" | ", messages));
+            answer.Stop();
+            form.Close();
+        });
+        Assert.Empty(messages);
+
+        using var read = _app.CreateDbContext();
+        var settlement = read.InvoiceSettlements.Single(x => x.InvoiceId == invoice.Id);
+        Assert.Equal((check.Id, (long)AppEnums.InvoiceSettlementType.CheckReceipt, 300_000m), (settlement.SourceId, settlement.SourceTypeId, settlement.SettlementAmount));
+        var saved = read.Invoices.Single(x => x.Id == invoice.Id);
+        Assert.Equal(300_000m, saved.SettlementAmount);
+        Assert.Equal((long)AppEnums.InvoiceSettlementStatus.PartiallySettled, saved.SettlementStatusId);
     }
 
     /// <summary>

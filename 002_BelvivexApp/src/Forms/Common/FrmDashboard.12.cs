@@ -10,12 +10,12 @@ namespace Belvivex.App.Forms.Common
         /// </summary>
         private async Task CarregarDados()
         {
-            foreach (var card in BBt.Values)
+            foreach (var card in _cards.Values)
             {
                 card.IsLoading = true;
             }
 
-            await c();
+            await LoadDashboardAsync();
         }
     }
 }

@@ -138,7 +138,7 @@ namespace Belvivex.App.Forms.Common
             {
                 card.IsLoading = true;
             }
-            EventHandlerExtensions.RunSafe(() => LoadDashboardAsync(), jfo.BJX());
+            EventHandlerExtensions.RunSafe(() => CarregarDados(), jfo.BJX());
         }
         private void SetCardDescription(string n, string o)
         {

@@ -15,7 +15,8 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
     /// <summary>
     /// Settlement allocation: the unsettled sale invoices of a customer and the received cheques of
     /// that customer not yet used up by settlements; "allocate" settles the selected invoice from the
-    /// selected cheque through FrmSettlementAllocationAmount and AddSettlementAsync (piece .8).
+    /// selected cheque through FrmSettlementAllocationAmount and AddSettlementAsync (piece .8). The rows are the
+    /// first commit's view models (FrmSettlementAllocationManager.ViewModels.cs).
     /// </summary>
     public partial class FrmSettlementAllocationManager : BaseForm
     {
@@ -30,8 +31,8 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
         private Button btnAllocate = null!;
         private Button btnRefresh = null!;
         private Button btnClose = null!;
-        private List<InvoiceRow> invoiceRows = new();
-        private List<SourceRow> sourceRows = new();
+        private List<UnsettledInvoiceViewModel> invoiceRows = new();
+        private List<UnusedSourceViewModel> sourceRows = new();
 
         public FrmSettlementAllocationManager(
             IDbContextFactory<DBContext> dbContextFactory,
@@ -93,26 +94,30 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
             if (specificInvoiceId > 0)
                 query = query.Where(x => x.Id == specificInvoiceId);
             invoiceRows = await query.OrderBy(x => x.DocDate)
-                .Select(x => new InvoiceRow
+                .Select(x => new UnsettledInvoiceViewModel
                 {
                     InvoiceId = x.Id,
                     PersonFloatAccountId = x.PersonFloatAccountId,
                     DocNo = x.DocNo,
-                    DocDate = DateTimeHelper.ToPersianDate(x.DocDate),
+                    DocDate = x.DocDate,
                     CustomerName = x.PersonFloatAccount.Name,
                     TotalAmount = x.PayableAmount,
-                    SettledAmount = x.SettlementAmount ?? 0
+                    SettledAmount = x.SettlementAmount ?? 0,
+                    SettlementStatusId = x.SettlementStatusId,
+                    DueDate = x.SettlementDueDate
                 }).ToListAsync();
             foreach (var row in invoiceRows)
                 row.RemainingAmount = row.TotalAmount - row.SettledAmount;
             dgvInvoices.DataSource = invoiceRows;
+            ShowColumns(dgvInvoices, nameof(UnsettledInvoiceViewModel.DocNo), nameof(UnsettledInvoiceViewModel.PersianDocDate), nameof(UnsettledInvoiceViewModel.CustomerName),
+                nameof(UnsettledInvoiceViewModel.TotalAmountDisplay), nameof(UnsettledInvoiceViewModel.SettledAmountDisplay), nameof(UnsettledInvoiceViewModel.RemainingAmountDisplay), nameof(UnsettledInvoiceViewModel.StatusDisplay));
             await LoadSourcesAsync();
         }
 
         /// <summary>Received cheques of the selected invoice's customer with an amount not yet used by settlements.</summary>
         private async Task LoadSourcesAsync()
         {
-            if (dgvInvoices.CurrentRow?.DataBoundItem is not InvoiceRow invoice)
+            if (dgvInvoices.CurrentRow?.DataBoundItem is not UnsettledInvoiceViewModel invoice)
             {
                 sourceRows = new();
                 dgvSources.DataSource = sourceRows;
@@ -122,28 +127,30 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
             var checkType = (long)AppEnums.InvoiceSettlementType.CheckReceipt;
             var rows = await db.CheckRecs.AsNoTracking()
                 .Where(c => c.FloatAccountId == invoice.PersonFloatAccountId && c.ShowInSettlement)
-                .Select(c => new SourceRow
+                .Select(c => new UnusedSourceViewModel
                 {
                     SourceId = c.Id,
                     SourceTypeId = checkType,
                     DocNo = c.DocNo,
-                    DueDate = DateTimeHelper.ToPersianDate(c.DueDate),
+                    DueDate = c.DueDate,
                     Description = c.BankName + " | " + c.SerialNumber,
-                    Amount = c.Amount,
+                    TotalAmount = c.Amount,
                     UsedAmount = db.InvoiceSettlements
                         .Where(s => s.SourceTypeId == checkType && s.SourceId == c.Id)
                         .Sum(s => (decimal?)s.SettlementAmount) ?? 0
                 }).ToListAsync();
             foreach (var row in rows)
-                row.AvailableAmount = row.Amount - row.UsedAmount;
-            sourceRows = rows.Where(r => r.AvailableAmount > 0).ToList();
+                row.RemainingAmount = row.TotalAmount - row.UsedAmount;
+            sourceRows = rows.Where(r => r.IsAvailable).ToList();
             dgvSources.DataSource = sourceRows;
+            ShowColumns(dgvSources, nameof(UnusedSourceViewModel.DocNo), nameof(UnusedSourceViewModel.PersianDueDate), nameof(UnusedSourceViewModel.Description),
+                nameof(UnusedSourceViewModel.TotalAmountDisplay), nameof(UnusedSourceViewModel.UsedAmountDisplay), nameof(UnusedSourceViewModel.RemainingAmountDisplay));
         }
 
         private async Task AllocateAsync()
         {
-            if (dgvInvoices.CurrentRow?.DataBoundItem is not InvoiceRow invoiceRow ||
-                dgvSources.CurrentRow?.DataBoundItem is not SourceRow sourceRow)
+            if (dgvInvoices.CurrentRow?.DataBoundItem is not UnsettledInvoiceViewModel invoiceRow ||
+                dgvSources.CurrentRow?.DataBoundItem is not UnusedSourceViewModel sourceRow)
                 return;
 
             Invoices invoice;
@@ -156,7 +163,7 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
 
             using var frm = new FrmSettlementAllocationAmount(invoice, (object?)check ?? sourceRow,
                 $"{sourceRow.DocNo} - {sourceRow.Description}",
-                invoiceRow.RemainingAmount, sourceRow.AvailableAmount);
+                invoiceRow.RemainingAmount, sourceRow.RemainingAmount);
             if (frm.ShowDialog(this) != DialogResult.OK)
                 return;
 
@@ -182,28 +189,11 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
             : settledAmount >= payableAmount ? (long)AppEnums.InvoiceSettlementStatus.FullySettled
             : (long)AppEnums.InvoiceSettlementStatus.PartiallySettled;
 
-        private sealed class InvoiceRow
+        /// <summary>Shows only the given columns of a grid whose columns the bound rows generate.</summary>
+        private static void ShowColumns(DataGridView grid, params string[] names)
         {
-            public long InvoiceId { get; set; }
-            public long PersonFloatAccountId { get; set; }
-            public string? DocNo { get; set; }
-            public string DocDate { get; set; } = "";
-            public string CustomerName { get; set; } = "";
-            public decimal TotalAmount { get; set; }
-            public decimal SettledAmount { get; set; }
-            public decimal RemainingAmount { get; set; }
-        }
-
-        private sealed class SourceRow
-        {
-            public long SourceId { get; set; }
-            public long SourceTypeId { get; set; }
-            public string DocNo { get; set; } = "";
-            public string DueDate { get; set; } = "";
-            public string Description { get; set; } = "";
-            public decimal Amount { get; set; }
-            public decimal UsedAmount { get; set; }
-            public decimal AvailableAmount { get; set; }
+            foreach (DataGridViewColumn column in grid.Columns)
+                column.Visible = names.Contains(column.DataPropertyName);
         }
     }
 }
