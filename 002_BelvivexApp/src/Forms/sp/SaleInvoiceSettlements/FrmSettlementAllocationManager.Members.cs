@@ -66,6 +66,11 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
             StartPosition = FormStartPosition.CenterParent;
 
             dgvInvoices.SelectionChanged += async (_, _) => await LoadSourcesAsync();
+            // The rows generate their columns; only the display ones are shown.
+            dgvInvoices.DataBindingComplete += (_, _) => ShowColumns(dgvInvoices, nameof(UnsettledInvoiceViewModel.DocNo), nameof(UnsettledInvoiceViewModel.PersianDocDate), nameof(UnsettledInvoiceViewModel.CustomerName),
+                nameof(UnsettledInvoiceViewModel.TotalAmountDisplay), nameof(UnsettledInvoiceViewModel.SettledAmountDisplay), nameof(UnsettledInvoiceViewModel.RemainingAmountDisplay), nameof(UnsettledInvoiceViewModel.StatusDisplay));
+            dgvSources.DataBindingComplete += (_, _) => ShowColumns(dgvSources, nameof(UnusedSourceViewModel.DocNo), nameof(UnusedSourceViewModel.PersianDueDate), nameof(UnusedSourceViewModel.Description),
+                nameof(UnusedSourceViewModel.TotalAmountDisplay), nameof(UnusedSourceViewModel.UsedAmountDisplay), nameof(UnusedSourceViewModel.RemainingAmountDisplay));
             btnAllocate.Click += async (_, _) => await AllocateAsync();
             btnRefresh.Click += async (_, _) => await LoadInvoicesAsync();
             btnClose.Click += (_, _) => Close();
@@ -109,8 +114,6 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
             foreach (var row in invoiceRows)
                 row.RemainingAmount = row.TotalAmount - row.SettledAmount;
             dgvInvoices.DataSource = invoiceRows;
-            ShowColumns(dgvInvoices, nameof(UnsettledInvoiceViewModel.DocNo), nameof(UnsettledInvoiceViewModel.PersianDocDate), nameof(UnsettledInvoiceViewModel.CustomerName),
-                nameof(UnsettledInvoiceViewModel.TotalAmountDisplay), nameof(UnsettledInvoiceViewModel.SettledAmountDisplay), nameof(UnsettledInvoiceViewModel.RemainingAmountDisplay), nameof(UnsettledInvoiceViewModel.StatusDisplay));
             await LoadSourcesAsync();
         }
 
@@ -143,8 +146,6 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
                 row.RemainingAmount = row.TotalAmount - row.UsedAmount;
             sourceRows = rows.Where(r => r.IsAvailable).ToList();
             dgvSources.DataSource = sourceRows;
-            ShowColumns(dgvSources, nameof(UnusedSourceViewModel.DocNo), nameof(UnusedSourceViewModel.PersianDueDate), nameof(UnusedSourceViewModel.Description),
-                nameof(UnusedSourceViewModel.TotalAmountDisplay), nameof(UnusedSourceViewModel.UsedAmountDisplay), nameof(UnusedSourceViewModel.RemainingAmountDisplay));
         }
 
         private async Task AllocateAsync()
@@ -189,7 +190,7 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
             : settledAmount >= payableAmount ? (long)AppEnums.InvoiceSettlementStatus.FullySettled
             : (long)AppEnums.InvoiceSettlementStatus.PartiallySettled;
 
-        /// <summary>Shows only the given columns of a grid whose columns the bound rows generate.</summary>
+        /// <summary>Shows only the given columns of a grid.</summary>
         private static void ShowColumns(DataGridView grid, params string[] names)
         {
             foreach (DataGridViewColumn column in grid.Columns)
