@@ -225,9 +225,28 @@ public class OpsCrmTests
         Assert.Equal((int)AppEnums.WorksheetSource.Manual, saved.Source);
     }
 
-    [Fact] // job: the dashboard builds its cards and fills each with its figure, also when refreshed behind another tab
+    [Fact] // job: the dashboard fills its cards with figures from saved invoices and persons, also when refreshed behind another tab
     public void Dashboard_shows_its_cards_with_figures()
     {
+        // A customer born on this day with a sale invoice due five years ago.
+        var name = "سارا " + _tag;
+        using (var db = _app.CreateDbContext())
+        {
+            var type = new FloatAccountTypes { CompanyId = 1, Code = "D" + _tag, Name = "مشتریان " + _tag, IsActive = true };
+            var person = new Persons { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "D" + _tag, Name = name, NationalCode = "D" + _tag, Birthday = DateTime.Today.AddYears(-30), IsActive = true };
+            var account = new FloatAccounts { CompanyId = 1, BranchId = 1, FloatAccountType = type, Person = person, Code = "D" + _tag, Name = name, IsActive = true };
+            var warehouse = new Warehouses { CompanyId = 1, BranchId = 1, Code = "D" + _tag, Name = "انبار " + _tag, IsActive = true, InsertedBy = _app.AdminId };
+            db.Invoices.Add(AppFixture.Filled(new Invoices
+            {
+                CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, Warehouse = AppFixture.Filled(warehouse), PersonFloatAccount = AppFixture.Filled(account),
+                InvoiceTypeId = (long)AppEnums.InvoiceType.Sale, DocNo = "I" + _tag, DocDate = DateTime.Today.AddDays(-10), SettlementDueDate = DateTime.Today.AddYears(-5),
+                TotalAmount = 500_000, PayableAmount = 500_000, InsertedBy = _app.AdminId
+            }));
+            AppFixture.Filled(person);
+            AppFixture.Filled(type);
+            db.SaveChanges();
+        }
+        string overdue = DashboardCardKeys.All[0].Key, birthdays = DashboardCardKeys.All[6].Key;
         var messages = new List<string>();
         Ui.Run(() =>
         {
@@ -242,11 +261,19 @@ public class OpsCrmTests
             var cards = Ui.Field<Dictionary<string, Belvivex.App.Controls.DashboardCard>>(dashboard, "_cards");
             Assert.True(Ui.PumpUntil(() => cards.Count == DashboardCardKeys.All.Count() && cards.Values.All(c => !c.IsLoading)), "cards not filled: " + string.Join(" | ", messages));
             Assert.All(cards.Values, c => Assert.False(string.IsNullOrEmpty(c.Description)));
+            Assert.Contains("I" + _tag, cards[overdue].Description);
+            Assert.Contains(name, cards[birthdays].Description);
 
-            // The timer's refresh while another tab is shown.
+            // The invoice is settled; the timer's refresh, while another tab is shown, reads it again.
+            using (var db = _app.CreateDbContext())
+            {
+                db.Invoices.Single(i => i.DocNo == "I" + _tag).SettlementStatusId = (long)AppEnums.InvoiceSettlementStatus.FullySettled;
+                db.SaveChanges();
+            }
             tabs.OpenTab("فرم دیگر", () => new Form());
             Ui.Wait((Task)Ui.Call(dashboard, "AutoRefreshAsync")!);
             Assert.All(cards.Values, c => Assert.False(c.IsLoading));
+            Assert.DoesNotContain("I" + _tag, cards[overdue].Description);
             dashboard.Close();
         });
         Assert.Empty(messages);
