@@ -203,6 +203,8 @@ public partial class DBContext : DbContext
 
     public virtual DbSet<TaxSettings> TaxSettings { get; set; }
 
+    public virtual DbSet<TsAccountInfos> TsAccountInfos { get; set; }
+
     public virtual DbSet<Units> Units { get; set; }
 
     public virtual DbSet<UserCompanies> UserCompanies { get; set; }

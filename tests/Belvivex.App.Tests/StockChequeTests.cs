@@ -2,6 +2,7 @@ using System.Reflection;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.stk;
 using Belvivex.App.Forms.stk.CostPrice;
+using Belvivex.App.Modules.ProductPickers.Forms;
 using Belvivex.App.Services.chk;
 using Belvivex.App.Services.stk;
 using Belvivex.App.Utilities;
@@ -90,55 +91,83 @@ public class StockChequeTests
         return db.Inventory.Where(i => i.WarehouseId == warehouseId && i.ProductId == productId).Select(i => i.Quantity).FirstOrDefault();
     }
 
-    [Fact] // job: a stock receipt is entered in FrmStockDoc, saved, listed, reopened and edited; the stock follows
-    public void Stock_receipt_is_saved_listed_and_edited_from_its_forms()
+    /// <summary>A new FrmStockDoc of the flow with two lines of the product, saved; returns the document's id.</summary>
+    private long SaveStockDocForm(StockFlowType flow, long warehouseId, long productId, long unitId, params (decimal Quantity, decimal Price)[] lines)
+    {
+        using var form = FormFactory.CreateStockDocForm(0, (long)flow, true);
+        form.Show();
+        Assert.True(Ui.PumpUntil(() => Ui.Field<MaskedTextBox>(form, "MTxtStockDocDate").Text.Length == 10), "stock document did not load");
+        // What the warehouse, operation type and product pickers hand to the form.
+        SetField(form, "_warehouseId", warehouseId);
+        SetField(form, "_stockOpTypeId", (long)AppEnumHelper.GetStockOpTypesByFlow(flow).First().Id);
+        Ui.Wait((Task)Ui.Call(form, "AddSelectedProductsAsync", lines.Select(l => new StockProductSelectionResult
+        {
+            ProductId = productId, UnitId = unitId, MainUnitId = unitId, UnitName = "عدد", Quantity = l.Quantity, ConversionRate = 1, UnitCost = l.Price
+        }).ToList())!);
+        Ui.Field<MaskedTextBox>(form, "MTxtStockDocDate").Text = "1404/05/10";
+        var saved = (Task<bool>)Ui.Call(form, "SaveDocumentAsync")!;
+        Ui.Wait(saved);
+        Assert.True(saved.Result, "stock document not saved");
+        using var db = _app.CreateDbContext();
+        var flowId = (long)flow;
+        return db.StockDocs.Where(d => d.WarehouseId == warehouseId && d.StockFlowTypeId == flowId).Max(d => d.Id);
+    }
+
+    [Fact] // job: a receipt and an issue of two lines each are saved in FrmStockDoc, listed, reopened, edited and deleted; the stock follows
+    public void Stock_receipt_and_issue_are_saved_listed_reopened_edited_and_deleted()
     {
         var (productId, unitId, warehouseId, _) = SeedProduct();
         var messages = new List<string>();
-        long docId = 0;
+        long receiptId = 0, issueId = 0;
         Ui.Run(() =>
         {
             using (Dialogs.Answer(messages))
             {
-                using (var form = FormFactory.CreateStockDocForm(0, (long)StockFlowType.IN, true, false))
-                {
-                    form.Show();
-                    Assert.True(Ui.PumpUntil(() => Ui.Field<ComboBox>(form, "cmbWarehouse").Items.Count > 0), "stock document did not load");
-                    Ui.Field<ComboBox>(form, "cmbWarehouse").SelectedValue = warehouseId;
-                    Ui.Field<MaskedTextBox>(form, "txtDocDate").Text = "1404/05/10";
-                    Ui.Field<DataGridView>(form, "dgvLines").Rows.Add(productId, unitId, "10", "100");
-                    Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
-                    docId = Ui.Field<long>(form, "_savedId");
-                }
-                Assert.True(docId > 0, string.Join(Environment.NewLine, messages));
-                Assert.Equal(10m, Stock(warehouseId, productId));
+                receiptId = SaveStockDocForm(StockFlowType.IN, warehouseId, productId, unitId, (6, 100), (4, 150));
+                issueId = SaveStockDocForm(StockFlowType.OUT, warehouseId, productId, unitId, (3, 0), (2, 0));
+                Assert.Equal(5m, Stock(warehouseId, productId));
 
                 using (var list = FormFactory.CreateStockDocListForm())
                 {
-                    var rows = list.LoadDataAsync();
-                    Ui.Wait(rows);
-                    Assert.Contains(rows.Result, r => r.Id == docId && r.TotalCostPrice == 1000m);
+                    var receipts = list.LoadDataAsync();
+                    Ui.Wait(receipts);
+                    Assert.Contains(receipts.Result, r => r.Id == receiptId && r.TotalCostPrice == 1200m);
+                    Ui.Field<ComboBox>(list, "cmbFlowType").SelectedIndex = 1;
+                    var issues = list.LoadDataAsync();
+                    Ui.Wait(issues);
+                    Assert.Contains(issues.Result, r => r.Id == issueId);
                 }
 
-                using (var form = FormFactory.CreateStockDocForm(docId, (long)StockFlowType.IN, false, false))
+                // The receipt reopened for editing: its first line becomes 8.
+                using (var form = FormFactory.CreateStockDocForm(receiptId, (long)StockFlowType.IN, false, false))
                 {
                     form.Show();
-                    var grid = Ui.Field<DataGridView>(form, "dgvLines");
-                    Assert.True(Ui.PumpUntil(() => grid.Rows.Count > 1), "stock document did not reopen");
-                    grid.Rows[0].Cells["colQuantity"].Value = "7";
-                    Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
+                    var grid = Ui.Field<Belvivex.App.Controls.DataGridViewTotals>(form, "dgvStockDocDetail");
+                    Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 2), "stock document did not reopen");
+                    grid.Rows[0].Cells["Qty"].Value = 8m;
+                    var saved = (Task<bool>)Ui.Call(form, "SaveDocumentAsync")!;
+                    Ui.Wait(saved);
+                    Assert.True(saved.Result, string.Join(Environment.NewLine, messages));
+                }
+                Assert.Equal(7m, Stock(warehouseId, productId));
+
+                // The issue opened from the list for viewing, and deleted there.
+                using (var form = FormFactory.CreateStockDocForm(issueId, (long)StockFlowType.OUT, false, true))
+                {
+                    form.Show();
+                    Assert.True(Ui.PumpUntil(() => Ui.Field<Belvivex.App.Controls.DataGridViewTotals>(form, "dgvStockDocDetail").Rows.Count == 2), "issue did not open");
+                    Ui.Wait((Task)Ui.Call(form, "DeleteDocumentAsync")!);
                 }
             }
         });
 
-        Assert.Equal(7m, Stock(warehouseId, productId));
+        Assert.Equal(12m, Stock(warehouseId, productId));
         using var db = _app.CreateDbContext();
-        var line = db.StockDocDetails.Single(d => d.StockDocId == docId);
-        Assert.True(line.IsInput);
-        Assert.Equal(7m, line.Quantity);
-        Assert.Equal(7m, line.CalculatedInputQuantity);
-        Assert.Equal(1m, line.InputConversionRate);
-        Assert.Equal(1L, line.CompanyId);
+        Assert.False(db.StockDocs.Any(d => d.Id == issueId));
+        var lines = db.StockDocDetails.Where(d => d.StockDocId == receiptId).OrderBy(d => d.SortIndex).ToList();
+        Assert.Equal(new[] { 8m, 4m }, lines.Select(l => l.CalculatedInputQuantity));
+        Assert.All(lines, l => Assert.True(l.IsInput && l.InputConversionRate == 1m && l.CompanyId == 1L));
+        Assert.Equal(1400m, db.StockDocs.Single(d => d.Id == receiptId).TotalCostPrice);
     }
 
     [Fact] // job: an inventory count saved from FrmInventoryCount sets the stock to the counted quantity

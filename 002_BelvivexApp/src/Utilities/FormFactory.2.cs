@@ -299,7 +299,7 @@ public static class FormFactory
     /// isReadOnly has no default here, unlike the other document factories, so callers must always
     /// pass it. stockFlowTypeId is passed between the services and the flags.
     /// </summary>
-    public static FrmStockDoc CreateStockDocForm(long id, long stockFlowTypeId, bool isNew, bool isReadOnly )
+    public static FrmStockDoc CreateStockDocForm(long id, long stockFlowTypeId, bool isNew, bool isReadOnly = false)
         => new FrmStockDoc(
             id,
             DbFactory,

@@ -13,101 +13,17 @@ using Microsoft.EntityFrameworkCore;
 namespace Belvivex.App.Forms.stk
 {
     /// <summary>
-    /// Members the kept piece (FrmInventoryShift.cs) calls and no kept piece defines: the controls it
-    /// declares (the Designer piece belongs to another form), loading, saving/applying through
-    /// IInventoryShiftService, warehouse and product picking, and the grid handlers.
+    /// Members the kept pieces (FrmInventoryShift.cs and its Designer) call and no kept piece defines: the
+    /// toolbar wiring and the designer's row, date and custom field handlers, loading, saving/applying
+    /// through IInventoryShiftService, warehouse and product picking, and the grid handlers.
     /// </summary>
     public partial class FrmInventoryShift
     {
-        private void InitializeComponent()
+        /// <summary>The toolbar's buttons (the designer wires the form's own buttons).</summary>
+        private void WireToolbar()
         {
-            components = new System.ComponentModel.Container();
-            Toolbar = new Controls.BaseToolbar { Dock = DockStyle.Top };
-            tbc_ShiftInfo = new Controls.CustomTabControl { Dock = DockStyle.Fill };
-            tbp_Basic = new TabPage { Text = "مشخصات" };
-            tbp_customFields = new TabPage { Text = "فیلدهای سفارشی" };
-            lbl_shiftnumber = new Label { Text = "شماره", AutoSize = true };
-            txt_shiftnum = new TextBox();
-            lbl_shifttype = new Label { Text = "تاریخ", AutoSize = true };
-            mtb_shiftDate = new MaskedTextBox { Mask = "0000/00/00" };
-            btn_editShiftDate = new Button { Text = "...", Width = 30 };
-            label1 = new Label { Text = "انبار مبدا", AutoSize = true };
-            txt_sourcewarehouse = new TextBox { ReadOnly = true };
-            btn_sourcewarehouse = new Button { Text = "...", Width = 30 };
-            label2 = new Label { Text = "انبار مقصد", AutoSize = true };
-            txt_destinationwarehouse = new TextBox { ReadOnly = true };
-            btn_destinationwarehouse = new Button { Text = "...", Width = 30 };
-            label3 = new Label { Text = "شرح", AutoSize = true };
-            textBox1 = new TextBox { Width = 300 };
-            label4 = new Label { Text = "ایجاد کننده", AutoSize = true };
-            textBox4 = new TextBox();
-            label5 = new Label { Text = "تاریخ ایجاد", AutoSize = true };
-            textBox5 = new TextBox();
-            label6 = new Label { Text = "ویرایش", AutoSize = true };
-            textBox6 = new TextBox();
-            label7 = new Label { Text = "شخص", AutoSize = true };
-            txt_perName = new TextBox();
-            btn_showAddPersonForm = new Button { Text = "...", Width = 30, Visible = false };
-            txt_orderinvoiceId = new TextBox();
-            textBox2 = new TextBox { Visible = false };
-            textBox3 = new TextBox { Visible = false };
-            button1 = new Button { Text = "انتخاب کالا", AutoSize = true };
-            btn_settings = new Button { Text = "تنظیمات", AutoSize = true, Visible = false };
-            var basic = new TableLayoutPanel { Dock = DockStyle.Top, ColumnCount = 6, AutoSize = true };
-            basic.Controls.AddRange(new Control[]
-            {
-                lbl_shiftnumber, txt_shiftnum, lbl_shifttype, mtb_shiftDate, btn_editShiftDate, label7,
-                label1, txt_sourcewarehouse, btn_sourcewarehouse, label2, txt_destinationwarehouse, btn_destinationwarehouse,
-                label3, textBox1, label4, textBox4, label5, textBox5,
-                label6, textBox6, txt_perName, btn_showAddPersonForm, txt_orderinvoiceId, button1,
-                textBox2, textBox3, btn_settings
-            });
-            dgv_Details = new Controls.DataGridViewTotals { Dock = DockStyle.Fill };
-            cms_delDetails = new ContextMenuStrip(components);
-            DelDetails = new ToolStripMenuItem { Text = "حذف ردیف" };
-            cms_delDetails.Items.Add(DelDetails);
-            dgv_Details.ContextMenuStrip = cms_delDetails;
-            tbp_Basic.Controls.Add(dgv_Details);
-            tbp_Basic.Controls.Add(basic);
-
-            custmFldsTableLayoutPanel = new TableLayoutPanel { Dock = DockStyle.Top, ColumnCount = 1, AutoSize = true };
-            panel_cf1 = new Panel { Height = 26, Width = 400 };
-            txtcf1 = new TextBox { Dock = DockStyle.Fill };
-            btn_editCfTitle1 = new Button { Dock = DockStyle.Right, Width = 90 };
-            panel_cf2 = new Panel { Height = 26, Width = 400 };
-            txtcf2 = new TextBox { Dock = DockStyle.Fill };
-            btn_editCfTitle2 = new Button { Dock = DockStyle.Right, Width = 90 };
-            panel_cf3 = new Panel { Height = 26, Width = 400 };
-            txtcf3 = new TextBox { Dock = DockStyle.Fill };
-            btn_editCfTitle3 = new Button { Dock = DockStyle.Right, Width = 90 };
-            panel_cf1.Controls.AddRange(new Control[] { txtcf1, btn_editCfTitle1 });
-            panel_cf2.Controls.AddRange(new Control[] { txtcf2, btn_editCfTitle2 });
-            panel_cf3.Controls.AddRange(new Control[] { txtcf3, btn_editCfTitle3 });
-            custmFldsTableLayoutPanel.Controls.AddRange(new Control[] { panel_cf1, panel_cf2, panel_cf3 });
-            tbp_customFields.Controls.Add(custmFldsTableLayoutPanel);
-            tbc_ShiftInfo.TabPages.Add(tbp_Basic);
-            tbc_ShiftInfo.TabPages.Add(tbp_customFields);
-
-            var bottom = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 38 };
-            btn_save = new Button { Text = "ذخیره", AutoSize = true };
-            btn_Apply = new Button { Text = "اعمال", AutoSize = true };
-            btn_cancel = new Button { Text = "انصراف", AutoSize = true };
-            bottom.Controls.AddRange(new Control[] { btn_save, btn_Apply, btn_cancel });
-
-            Controls.Add(tbc_ShiftInfo);
-            Controls.Add(bottom);
-            Controls.Add(Toolbar);
-            ClientSize = new System.Drawing.Size(1000, 600);
-            RightToLeft = RightToLeft.Yes;
-            Name = nameof(FrmInventoryShift);
-
-            btn_save.Click += btn_save_Click;
-            btn_Apply.Click += btn_Apply_Click;
-            btn_cancel.Click += btn_cancel_Click;
-            btn_sourcewarehouse.Click += btn_sourcewarehouse_Click;
-            btn_destinationwarehouse.Click += btn_destinationwarehouse_Click;
-            DelDetails.Click += DelDetails_Click;
-            button1.Click += (_, _) => _ = EventHandlerExtensions.RunSafe(SelectProductsAsync, "انتخاب کالا");
+            // The designer's mask is a hidden string; the date box takes the app's date mask.
+            mtb_shiftDate.Mask = "0000/00/00";
             Toolbar.BtnAdd.Click += (_, _) => ShowNewShiftForm();
             Toolbar.BtnEdit.Click += (_, _) => ShowEditShiftForm();
             Toolbar.BtnToExcel.Click += (_, _) => ExcelExp();
@@ -116,9 +32,19 @@ namespace Belvivex.App.Forms.stk
             Toolbar.BtnDelete.Click += (_, _) => _ = EventHandlerExtensions.RunSafe(DeleteShiftAsync, "حذف حواله انتقال");
         }
 
+        private void btnAddOwner_Click(object? sender, System.EventArgs e) => _ = EventHandlerExtensions.RunSafe(SelectProductsAsync, "انتخاب کالا");
+        private void btnDown_Click(object? sender, System.EventArgs e) => _ = EventHandlerExtensions.RunSafe(SelectProductsAsync, "انتخاب کالا");
+        private void btnUp_Click(object? sender, System.EventArgs e) => _ = EventHandlerExtensions.RunSafe(DeleteSelectedDetailsAsync, Resources.Logging.ResourcesLogic.DelDetails_Click);
+        private void btnLocation1_Click(object? sender, System.EventArgs e) => ApplyCustomFields();
+        private void btnLocation2_Click(object? sender, System.EventArgs e) => ApplyCustomFields();
+        private void btnLocation3_Click(object? sender, System.EventArgs e) => ApplyCustomFields();
+        private void btnDate2_Click(object? sender, System.EventArgs e) =>
+            FrmPersianDatePicker.ShowDatePicker(mtb_shiftDate, date => mtb_shiftDate.Text = date, this, true, 10, mtb_shiftDate.Text);
+
         /// <summary>New: prepares the header; otherwise loads the stored shift and its rows.</summary>
         private async Task CreateData()
         {
+            WireToolbar();
             ApplyCustomFields();
             ApplyPermissions();
             await using var context = await _dbContextFactory.CreateDbContextAsync();
@@ -276,6 +202,7 @@ namespace Belvivex.App.Forms.stk
                     {
                         _model.SourceWarehouseId = warehouse.Id;
                         txt_sourcewarehouse.Text = warehouse.Name;
+                        button1.Enabled = btn_settings.Enabled = true;
                     }
                     else
                     {

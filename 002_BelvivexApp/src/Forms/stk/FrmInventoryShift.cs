@@ -490,8 +490,8 @@ namespace Belvivex.App.Forms.stk
                 throw new System.InvalidOperationException(Belvivex.App.Resources.Logging.ResourcesLogic.OrderEntityIsInvalidForModelLoading);
             }
 
-            // کپی تمام خصوصیات از Entity به مدل
-            foreach (var property in typeof(Belvivex.Core.Data.Models.InventoryShifts).GetProperties().Where(p => p.CanWrite))
+            // کپی تمام خصوصیات از Entity به مدل (به جز فهرست سطرها که پایین‌تر بازسازی می‌شود)
+            foreach (var property in typeof(Belvivex.Core.Data.Models.InventoryShifts).GetProperties().Where(p => p.CanWrite && p.Name != nameof(Belvivex.Core.Data.Models.InventoryShifts.InventoryShiftDetails)))
             {
                 var value = property.GetValue(order);
                 // String properties are always copied, even when null. Any other property is

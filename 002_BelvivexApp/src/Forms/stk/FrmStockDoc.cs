@@ -1,6 +1,5 @@
 using Belvivex.App.Controls;
 using Belvivex.App.Dtos;
-using Belvivex.App.Extensions;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Modules.ProductPickers.Forms;
 using Belvivex.App.Modules.PrintModule.Services;
@@ -26,6 +25,8 @@ using System.Windows.Forms;
 
 namespace Belvivex.App.Forms.stk
 {
+    using Resources = StockDocTexts;
+
     public partial class FrmStockDoc : Common.BaseForm
     {
         #region فیلدهای خصوصی
@@ -279,18 +280,20 @@ namespace Belvivex.App.Forms.stk
                 // A new document gets warehouse 1000, or 1001 for the user named user10.
                 // FillStockDocFromControls later writes this value onto the document.
                 _warehouseId = 1000;
-                if (Session.CurrentUser.User == "user10")
+                if (Session.Current.UserName == "user10")
                     _warehouseId = 1001;
 
-                var jalaliToday = DateTimeHelper.Get1401AppFormat();
+                var jalaliToday = DateTimeHelper.GetCurrentPersianDate();
                 MTxtStockDocDate.Text = jalaliToday;
             }
+            else
+                _warehouseId = _stockDoc.WarehouseId;
 
-            MTxtStockDocDate.Text = DateTimeHelper.Convert1401AppFormatFromGregorian(_stockDoc.DocDate);
+            MTxtStockDocDate.Text = DateTimeHelper.ToPersianDate(_stockDoc.DocDate, MTxtStockDocDate.Text);
             TxtDocNo.Text = _stockDoc.DocNo;
             if (_stockDoc.PersonFloatAccountId != null && _stockDoc.PersonFloatAccountId > 0)
                 TxtPersonId.Text = _stockDoc.PersonFloatAccountId.ToString();
-            TxtPersonName.Text = _stockDoc.PersonFloatAccount?.PersonCode.Title;
+            TxtPersonName.Text = _stockDoc.PersonFloatAccount?.Name;
             // Holds the loaded person id, or 0 when there is none. It is written back only when
             // positive, so a document without a person keeps a null person.
             oldPersonId = _stockDoc.PersonFloatAccountId ?? 0;
@@ -305,7 +308,7 @@ namespace Belvivex.App.Forms.stk
                     _stockDocDetailBindingList.Clear();
                     var sortIndex = 0;
                     // Rows are ordered by StockDocDetailId, so SortIndex runs 1..n in that order.
-                    foreach (var item in _stockDoc.StockDocDetails.OrderBy(t => t.StockDocDetailId))
+                    foreach (var item in _stockDoc.StockDocDetails.OrderBy(t => t.Id))
                     {
                         var stockProductView = await ConvertToViewModelAsync(item, ++sortIndex);
                         _stockDocDetailBindingList.Add(stockProductView);
@@ -366,12 +369,11 @@ namespace Belvivex.App.Forms.stk
         {
             using var _dbContext0 = _dbContextFactory.CreateDbContext();
             var kk = _dbContext0.StockDocs
-                .Include(t => t.StockFlowType)
-                .Include(t => t.StockOpType)
-                .Include(t => t.Person)
+                .Include(t => t.PersonFloatAccount)
                 .Include(t => t.Warehouse)
-                .Include(t => t.StockDocDetails)
-                .Include(t => t.StockSorting);
+                .Include(t => t.StockDocDetails).ThenInclude(d => d.Product)
+                .Include(t => t.StockDocDetails).ThenInclude(d => d.Unit)
+                .Include(t => t.StockDocDetails).ThenInclude(d => d.MainUnit);
 
             var stockDoc = await kk.FirstOrDefaultAsync(t => t.Id == stockDocId);
             return stockDoc;
@@ -386,10 +388,10 @@ namespace Belvivex.App.Forms.stk
                 throw new InvalidOperationException("اطلاعات سند انتقال نامعتبر است.");
             }
 
-            // Every writable property is copied by assignment, so reference values such as
+            // Every writable property but the line collection (rebuilt below) is copied, so values such as
             // navigations end up shared with the loaded entity. The copy goes into the existing
             // _stockDoc because the field is readonly and other code already holds it.
-            foreach (var prop in typeof(StockDocs).GetProperties().Where(p => p.CanWrite))
+            foreach (var prop in typeof(StockDocs).GetProperties().Where(p => p.CanWrite && p.Name != nameof(StockDocs.StockDocDetails)))
             {
                 var value = prop.GetValue(sourceStockDoc);
                 prop.SetValue(this._stockDoc, value);
@@ -430,7 +432,7 @@ namespace Belvivex.App.Forms.stk
         {
             using var context = await _dbContextFactory.CreateDbContextAsync();
             // Returns an empty string when the warehouse is not found.
-            return (await context.TsWarehouses.FirstOrDefaultAsync(t => t.Id == warehouseId))?.Title ?? "";
+            return (await context.Warehouses.FirstOrDefaultAsync(t => t.Id == warehouseId))?.Name ?? "";
         }
         #endregion
 
@@ -469,11 +471,11 @@ namespace Belvivex.App.Forms.stk
             var stockDetailViewModel = new StockDetailViewModel
             {
                 Id = item.Id,
-                StockDocId = item.StockDocId ?? 0,
-                StockProductId = item.ProductId ?? 0,
+                StockDocId = item.StockDocId,
+                StockProductId = item.ProductId,
                 StockProductName =
                     (item.ProductId != null && item.ProductId > 0)
-                    ? item.Product?.P_PpsPayItemCode?.Title
+                    ? item.Product?.Name
                     : item.NameProduct,
 
                 SortIndex = (int)sortIndex,
@@ -482,7 +484,7 @@ namespace Belvivex.App.Forms.stk
                     : item.OutputQuantity,
                 Unit =
                     item.UnitId != null
-                    ? item.Unit.Title
+                    ? item.Unit.Name
                     : item.UnitValue,
 
                 IsInput = item.IsInput,
@@ -501,7 +503,7 @@ namespace Belvivex.App.Forms.stk
                     : 0,
                 MainUnit =
                     item.MainUnitId != null
-                    ? item.MainUnit.Title
+                    ? item.MainUnit.Name
                     : item.MainUnitValue,
 
                 UnitPrice =
@@ -574,7 +576,7 @@ namespace Belvivex.App.Forms.stk
         /// </summary>
         private void OnAddNew()
         {
-          if (Belvivex.App.Utilities.Helpers.DialogHelper.ShowQuestion(Belvivex.App.Utilities.Resources.L_AskAddNew, Belvivex.App.Utilities.Resources.L_Warning))
+          if (Belvivex.App.Utilities.Helpers.DialogHelper.ShowQuestion(Resources.L_AskAddNew, Resources.L_Warning))
             {
                 // Opens a fresh form with id 0 in new mode for the same flow type, and this form
                 // is replaced by it.
@@ -637,9 +639,9 @@ namespace Belvivex.App.Forms.stk
                 {
                     // Each column Name equals the bound property name. SetControlsByMode and the
                     // Qty alignment lookup below find columns by these names.
-                    Name = nameof(DataModel.RowNumber),
+                    Name = nameof(StockDetailViewModel.SortIndex),
                     HeaderText = Resources.L_Grid_RowNumber,
-                    DataPropertyName = nameof(DataModel.RowNumber),
+                    DataPropertyName = nameof(StockDetailViewModel.SortIndex),
                     Width = 45,
                     ReadOnly = true
                 },

@@ -58,9 +58,10 @@ namespace Belvivex.App.Services.stk
         {
             foreach (var detail in stockDoc.StockDocDetails!)
             {
-                // This query reads the database, not pending additions, so a product repeated in a
-                // document with no stored record gets a second new record.
-                var inventory = await db.Inventory.FirstOrDefaultAsync(i => i.WarehouseId == stockDoc.WarehouseId && i.ProductId == detail.ProductId);
+                // Pending additions are looked at first, so a product repeated in a document with no
+                // stored record gets one record.
+                var inventory = db.Inventory.Local.FirstOrDefault(i => i.WarehouseId == stockDoc.WarehouseId && i.ProductId == detail.ProductId)
+                    ?? await db.Inventory.FirstOrDefaultAsync(i => i.WarehouseId == stockDoc.WarehouseId && i.ProductId == detail.ProductId);
 
                 if (inventory == null)
                 {

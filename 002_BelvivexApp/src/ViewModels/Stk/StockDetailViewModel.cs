@@ -34,15 +34,17 @@ namespace Belvivex.App.ViewModels.Stk
         public bool IsInput { get; set; }
         public bool IsOutput { get; set; }
 
-        public decimal InputQuantity { get; set; }
-        public decimal OutputQuantity { get; set; }
+        /// <summary>مقدار ردیف در ستون ورودی یا خروجی، بسته به جهت ردیف</summary>
+        public decimal InputQuantity => IsOutput || StockFlowTypeId == 2 ? 0 : _qty;
+        public decimal OutputQuantity => IsOutput || StockFlowTypeId == 2 ? _qty : 0;
 
-        /// <summary>مقدار ردیف به واحد انتخابی، بسته به جهت سند (ورودی یا خروجی)</summary>
+        /// <summary>مقدار ردیف به واحد انتخابی؛ جهت آن (ورودی یا خروجی) از پرچم‌های ردیف خوانده می‌شود</summary>
         public decimal Qty
         {
-            get => IsOutput || StockFlowTypeId == 2 ? OutputQuantity : InputQuantity;
+            get => _qty;
             set => SetQuantityForFlowType(value);
         }
+        private decimal _qty;
 
         public decimal ConversionRate { get; set; } = 1;
 
@@ -77,22 +79,19 @@ namespace Belvivex.App.ViewModels.Stk
             : CurrentInventory + InputQuantity * ConversionRate;
 
         /// <summary>
-        /// مقدار را بر اساس جهت سند در ستون ورودی یا خروجی می‌نشاند و ستون دیگر را صفر می‌کند.
+        /// مقدار را می‌نشاند و جهت ردیف را از جهت سند (یا پرچم خروجی) می‌گیرد.
         /// </summary>
         public void SetQuantityForFlowType(decimal quantity)
         {
             _mainQty = null;
+            _qty = quantity;
             if (StockFlowTypeId == 2 || (StockFlowTypeId == null && IsOutput))
             {
-                OutputQuantity = quantity;
-                InputQuantity = 0;
                 IsOutput = true;
                 IsInput = false;
             }
             else
             {
-                InputQuantity = quantity;
-                OutputQuantity = 0;
                 IsInput = true;
                 IsOutput = false;
             }

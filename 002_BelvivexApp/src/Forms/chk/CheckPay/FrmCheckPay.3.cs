@@ -32,32 +32,32 @@ namespace Belvivex.App.Forms.chk.CheckPay
 
         private void FrmCheckPay_Load(object? sender, EventArgs e)
         {
-            h();
+            ApplyActionPermissions();
         }
 
         private void btnCustomerCode_Click(object? sender, EventArgs e)
         {
-            EventHandlerExtensions.RunSafe(() => I(), "");
+            EventHandlerExtensions.RunSafe(() => OpenFloatAccountSelectionFormAsync(), "");
         }
 
         private void btnBank_Click(object? sender, EventArgs e)
         {
-            EventHandlerExtensions.RunSafe(() => i(), "");
+            EventHandlerExtensions.RunSafe(() => OpenBankAccountSelectionFormAsync(), "");
         }
 
         private void btnCheckBooks_Click(object? sender, EventArgs e)
         {
-            EventHandlerExtensions.RunSafe(() => J(), "");
+            EventHandlerExtensions.RunSafe(() => OpenCheckBookSelectionFormAsync(), "");
         }
 
         private void E1_Click(object? sender, EventArgs e)
         {
-            EventHandlerExtensions.RunSafe(() => j(), "");
+            EventHandlerExtensions.RunSafe(() => SaveAndContinueAsync(), "");
         }
 
         private void BFF_Click(object? sender, EventArgs e)
         {
-            K();
+            ClearSelectedCheckBook();
         }
 
         #endregion
@@ -69,7 +69,7 @@ namespace Belvivex.App.Forms.chk.CheckPay
         /// </summary>
         private async Task<bool> SaveAndCloseAsync()
         {
-            if (await F())
+            if (await SaveCheckPayAsync())
             {
                 this.DialogResult = DialogResult.OK;
                 CustomMessageBox.Show("", "", MessageBoxButtons.OK, MessageBoxIcon.Information, 3000);
@@ -85,11 +85,11 @@ namespace Belvivex.App.Forms.chk.CheckPay
         /// </summary>
         private async Task<bool> SaveAndContinueAsync()
         {
-            if (!await F())
+            if (!await SaveCheckPayAsync())
                 return false;
 
             CustomMessageBox.Show("", "", MessageBoxButtons.OK, MessageBoxIcon.Information, 3000);
-            await H();
+            await NewCheckPayAsync();
             return true;
         }
 
@@ -101,7 +101,7 @@ namespace Belvivex.App.Forms.chk.CheckPay
         {
             try
             {
-                if (await F())
+                if (await SaveCheckPayAsync())
                 {
                     this.DialogResult = DialogResult.OK;
                     this.Close();
@@ -130,53 +130,53 @@ namespace Belvivex.App.Forms.chk.CheckPay
 
         private void SetDocDateText(string text)
         {
-            BFf.Text = text;
+            TXTDocDate.Text = text;
         }
 
         private void SetDueDateText(string text)
         {
-            Bez.Text = text;
+            txtDueDate.Text = text;
         }
 
         private async Task BindSheetDataWithFloatBodyAsync()
         {
-            // Returns early while Bej is set or no cheque is loaded, so every field below keeps
+            // Returns early while _isNewMode is set or no cheque is loaded, so every field below keeps
             // whatever it showed before.
-            if (Bej || _currentCheckPay == null) return;
+            if (_isNewMode || _viewModel == null) return;
 
-            BFO.Text = _currentCheckPay.DocNo;
-            BFf.Text = DateTimeHelper.ToPersianDate(_currentCheckPay.DocDate);
-            Bez.Text = DateTimeHelper.ToPersianDate(_currentCheckPay.DueDate);
-            BFi.Text = _currentCheckPay.FloatAccount?.Code ?? string.Empty;
-            BFJ.Text = _currentCheckPay.FloatAccount?.Name ?? string.Empty;
-            Bel = _currentCheckPay.FloatAccountId;
+            txtDocNo.Text = _viewModel.DocNo;
+            TXTDocDate.Text = DateTimeHelper.ToPersianDate(_viewModel.DocDate);
+            txtDueDate.Text = DateTimeHelper.ToPersianDate(_viewModel.DueDate);
+            txtFloatAccountId.Text = _viewModel.FloatAccount?.Code ?? string.Empty;
+            txtFloatAccountName.Text = _viewModel.FloatAccount?.Name ?? string.Empty;
+            _selectedFloatAccountId = _viewModel.FloatAccountId;
             // The bank account and cheque book ids fall back to 0 when the page, book or account
             // navigation is not loaded.
-            BeM = _currentCheckPay.CheckPage?.CheckBook?.BankAccount?.Id ?? 0;
-            BFa.Text = _currentCheckPay.CheckPage?.CheckBook?.BankAccount?.Name ?? string.Empty;
-            BFA.Text = _currentCheckPay.CheckPage?.CheckBook?.BankAccount?.Code ?? string.Empty;
-            Bem = _currentCheckPay.CheckPage?.CheckBook?.Id ?? 0;
-            BFG.Text = _currentCheckPay.CheckPage?.CheckBook?.Name ?? string.Empty;
-            Ben = _currentCheckPay.CheckPage?.CheckBook;
-            BeN = _currentCheckPay.CheckPageId;
+            _selectedCompanyBankAccountId = _viewModel.CheckPage?.CheckBook?.BankAccount?.Id ?? 0;
+            txtBankName.Text = _viewModel.CheckPage?.CheckBook?.BankAccount?.Name ?? string.Empty;
+            txtbank.Text = _viewModel.CheckPage?.CheckBook?.BankAccount?.Code ?? string.Empty;
+            _selectedCheckBookId = _viewModel.CheckPage?.CheckBook?.Id ?? 0;
+            txtCheckBookNo.Text = _viewModel.CheckPage?.CheckBook?.Name ?? string.Empty;
+            _selectedCheckBook = _viewModel.CheckPage?.CheckBook;
+            _selectedCheckPageId = _viewModel.CheckPageId;
             // If CheckPage is null, the concatenation yields only the ControlText.Currency prefix,
             // because a null string joins as empty.
-            BFk.Text = ControlText.Currency + _currentCheckPay.CheckPage?.PageSerialNo;
-            BFB.Text = _currentCheckPay.Amount.ToString();
-            BFE.Text = _currentCheckPay.SayyadiId ?? string.Empty;
-            BFD.Text = _currentCheckPay.DocReason ?? string.Empty;
-            BFc.Text = _currentCheckPay.Description ?? string.Empty;
-            Bes.Text = !Bej ? _currentCheckPay.InsertedByNavigation?.Name ?? "کاربر سامانه" : Session.Current.UserName;
-            BeS.Text = _currentCheckPay.UpdatedByNavigation?.Name ?? "کاربر سامانه";
-            BeY.Text = _currentCheckPay.UpdateVersion.ToString();
-            BeW.Text = DateTimeHelper.ToPersianDate(_currentCheckPay.InsertServerDateTime);
+            txtCheckPageNo.Text = ControlText.Currency + _viewModel.CheckPage?.PageSerialNo;
+            txtAmount.Text = _viewModel.Amount.ToString();
+            txtSayyadNumber.Text = _viewModel.SayyadiId ?? string.Empty;
+            txtDocReason.Text = _viewModel.DocReason ?? string.Empty;
+            txtDescription.Text = _viewModel.Description ?? string.Empty;
+            txtSourceModule.Text = !_isNewMode ? _viewModel.InsertedByNavigation?.Name ?? "کاربر سامانه" : Session.Current.UserName;
+            txtSourceDoc.Text = _viewModel.UpdatedByNavigation?.Name ?? "کاربر سامانه";
+            txtDepositId.Text = _viewModel.UpdateVersion.ToString();
+            txtiBanCode.Text = DateTimeHelper.ToPersianDate(_viewModel.InsertServerDateTime);
             // A missing timestamp shows the same fallback text as the user name fields, not an
             // empty box.
-            BeV.Text = _currentCheckPay.InsertServerDateTime?.ToString("yyyy-MM-dd HH:mm:ss") ?? "کاربر سامانه";
-            BeU.Text = DateTimeHelper.ToPersianDate(_currentCheckPay.UpdateServerDateTime);
-            BeT.Text = _currentCheckPay.UpdateServerDateTime?.ToString("yyyy-MM-dd HH:mm:ss") ?? "کاربر سامانه";
+            txtCompanyId.Text = _viewModel.InsertServerDateTime?.ToString("yyyy-MM-dd HH:mm:ss") ?? "کاربر سامانه";
+            txtBranchId.Text = DateTimeHelper.ToPersianDate(_viewModel.UpdateServerDateTime);
+            txtSourceId.Text = _viewModel.UpdateServerDateTime?.ToString("yyyy-MM-dd HH:mm:ss") ?? "کاربر سامانه";
 
-            await E();
+            await BindCheckGridAsync();
         }
 
         /// <summary>
@@ -184,15 +184,15 @@ namespace Belvivex.App.Forms.chk.CheckPay
         /// </summary>
         public async Task ChangeCheckPayAsync()
         {
-            if (!await _CheckPayService.CanModifyCheckPayAsync(CheckPayKey))
+            if (!await _checkPayService.CanModifyCheckPayAsync(_checkPayId))
                 return;
 
             if (DialogHelper.ShowQuestion(StringHelper.MessageEdit, TitleEdit))
             {
                 // A new form opens only for a positive key, but this form closes after
                 // confirmation either way.
-                if (CheckPayKey > 0)
-                    FormFactory.CreateCheckPayForm(CheckPayKey, false, false).Show();
+                if (_checkPayId > 0)
+                    FormFactory.CreateCheckPayForm(_checkPayId, false, false).Show();
 
                 Close();
             }
@@ -200,19 +200,19 @@ namespace Belvivex.App.Forms.chk.CheckPay
 
         private async Task InitControls()
         {
-            await a();
-            B();
-            b();
-            ThreeDigitFormatter.EnableThreeDigitGrouping(BFB);
-            FourDigitFormatter.EnableFourDigitGrouping(BFE);
+            await LoadCheckPayAsync();
+            InterestingGrid();
+            SetupReadOnlyMode();
+            ThreeDigitFormatter.EnableThreeDigitGrouping(txtAmount);
+            FourDigitFormatter.EnableFourDigitGrouping(txtSayyadNumber);
 
-            // Only one of C or D runs, depending on Bej; d always runs after it.
-            if (Bej)
-                await C();
+            // Only one of C or D runs, depending on _isNewMode; d always runs after it.
+            if (_isNewMode)
+                await NewCheckPayAsync();
             else
-                await D();
+                await BindSheetDataWithFloatBodyAsync();
 
-            await d();
+            await TxtShamsi_TextChanged();
         }
 
         #endregion

@@ -11,182 +11,59 @@ using static Belvivex.App.Dtos.Session;
 namespace Belvivex.App.Forms.chk.CheckPay;
 
 /// <summary>
-/// Members FrmCheckPay.cs calls and no piece of the form defines: its controls, loading, save/edit and the
-/// selection of float account, bank account, cheque book and cheque page.
+/// Members FrmCheckPay.cs and FrmCheckPay.3.cs call and no piece of the form defines: loading, save/edit and
+/// the selection of float account, bank account, cheque book and cheque page.
 /// </summary>
 public partial class FrmCheckPay
 {
-    private void InitializeComponent()
+    private const string TitleEdit = nameof(TitleEdit);
+
+    /// <summary>Starts the form's loading (InitControls); typed dates reach the payment as they change.</summary>
+    private void SetupInitialData()
     {
-        components = new System.ComponentModel.Container();
-        tooltip = new ToolTip(components);
-        toolbarTop = new BaseToolbar { Dock = DockStyle.Top };
-        CTC = new CustomTabControl { Dock = DockStyle.Fill };
-        TBP1 = new TabPage(GeneratedText.DocumentType_CheckPay);
-        TBP2 = new TabPage(GeneratedText.Labels_CheckNumber);
-        TBP3 = new TabPage(GeneratedText.Labels_Description);
-        panel1 = new Panel { Dock = DockStyle.Bottom, Height = 36 };
-        GVD = new DataGridViewTotals { Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false };
-
-        txtDocNo = new TextBox(); lblDocNo = new Label();
-        TXTDocDate = new MaskedTextBox { Mask = "0000/00/00" };
-        txtDueDate = new MaskedTextBox { Mask = "0000/00/00" };
-        txtAmount = new TextBox(); txtSayyadNumber = new TextBox(); txtDescription = new TextBox();
-        txtDocReason = new TextBox(); txtBankName = new TextBox(); txtbank = new TextBox { ReadOnly = true };
-        txtFloatAccountName = new TextBox { ReadOnly = true }; txtFloatAccountId = new TextBox { ReadOnly = true };
-        txtCheckBookNo = new TextBox { ReadOnly = true }; txtCheckPageNo = new TextBox { ReadOnly = true };
-        txtiBanCode = new TextBox(); txtCompanyId = new TextBox(); txtBranchId = new TextBox();
-        txtSourceId = new TextBox(); txtSourceModule = new TextBox(); txtSourceDoc = new TextBox(); txtDepositId = new TextBox();
-        lblBranchId = new Label(); lblSourceId = new Label(); lblSourceModule = new Label(); lblSourceDoc = new Label();
-        lblBanCode = new Label(); lblDepositId = new Label(); label1 = new Label(); label2 = new Label(); label3 = new Label();
-        btnSelectFloatAccountName = new Button { Text = "..." }; btnSelectBankAccount = new Button { Text = "..." };
-        btnSelectCheckBook = new Button { Text = "..." }; btnSelectCheckPageNo = new Button { Text = "..." };
-        BTNSayyad = new Button(); BTNpay = new Button(); BTNEdit = new Button(); btnNext = new Button();
-        btndrd = new Button(); BTNREM = new Button(); button1 = new Button(); button2 = new Button(); btnPrevPage = new Button();
-        BTNADD = new Button(); BTNDEL = new Button();
-
-        var grid = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 3, AutoScroll = true, RightToLeft = RightToLeft.Yes };
-        void Row(Label label, string text, Control box, Button? button = null)
-        {
-            label.Text = text; label.AutoSize = true;
-            box.Width = 260;
-            grid.Controls.Add(label);
-            grid.Controls.Add(box);
-            grid.Controls.Add(button ?? (Control)new Label());
-        }
-        Row(lblDocNo, nameof(txtDocNo), txtDocNo);
-        Row(new Label(), nameof(TXTDocDate), TXTDocDate);
-        Row(label1, nameof(txtFloatAccountName), txtFloatAccountName, btnSelectFloatAccountName);
-        Row(new Label(), nameof(txtFloatAccountId), txtFloatAccountId, button1);
-        Row(label2, nameof(txtbank), txtbank, btnSelectBankAccount);
-        Row(new Label(), nameof(txtBankName), txtBankName, button2);
-        Row(new Label(), nameof(txtCheckBookNo), txtCheckBookNo, btnSelectCheckBook);
-        Row(label3, nameof(txtCheckPageNo), txtCheckPageNo, btnSelectCheckPageNo);
-        Row(new Label(), nameof(txtDueDate), txtDueDate);
-        Row(new Label(), nameof(txtAmount), txtAmount);
-        Row(new Label(), nameof(txtSayyadNumber), txtSayyadNumber, BTNSayyad);
-        Row(new Label(), nameof(txtDocReason), txtDocReason);
-        Row(new Label(), nameof(txtDescription), txtDescription);
-        TBP1.Controls.Add(grid);
-        TBP2.Controls.Add(GVD);
-
-        var extra = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 3, RightToLeft = RightToLeft.Yes };
-        void Row3(Label label, string text, Control box)
-        {
-            label.Text = text; label.AutoSize = true; box.Width = 260;
-            extra.Controls.Add(label); extra.Controls.Add(box); extra.Controls.Add(new Label());
-        }
-        Row3(lblSourceDoc, nameof(txtSourceDoc), txtSourceDoc);
-        Row3(lblSourceModule, nameof(txtSourceModule), txtSourceModule);
-        Row3(lblSourceId, nameof(txtSourceId), txtSourceId);
-        Row3(lblBranchId, nameof(txtBranchId), txtBranchId);
-        Row3(new Label(), nameof(txtCompanyId), txtCompanyId);
-        Row3(lblBanCode, nameof(txtiBanCode), txtiBanCode);
-        Row3(lblDepositId, nameof(txtDepositId), txtDepositId);
-        TBP3.Controls.Add(extra);
-
-        BTNSayyad.Text = GeneratedText.ToolTip_BtnSayyad;
-        BTNEdit.Text = GeneratedText.ToolTip_BtnEditSayyadCheck;
-        btndrd.Text = GeneratedText.ToolTip_ViewLinkedSafeDeposit;
-        BTNpay.Text = GeneratedText.ButtonText_BtnSave;
-        foreach (var b in new[] { BTNpay, BTNEdit, btndrd })
-        {
-            b.AutoSize = true; b.Dock = DockStyle.Left; panel1.Controls.Add(b);
-        }
-        // Buttons the kept code only switches on and off; they carry no work of their own.
-        BTNREM.Visible = btnNext.Visible = btnPrevPage.Visible = BTNADD.Visible = BTNDEL.Visible = false;
-
-        CTC.TabPages.AddRange(new[] { TBP1, TBP2, TBP3 });
-        Controls.Add(CTC);
-        Controls.Add(panel1);
-        Controls.Add(toolbarTop);
-        ClientSize = new System.Drawing.Size(720, 560);
-        RightToLeft = RightToLeft.Yes;
-        StartPosition = FormStartPosition.CenterParent;
-
-        toolbarTop.BtnSave.Click += BtnSave_Click;
-        toolbarTop.BtnEdit.Click += BtnEdit_Click;
-        toolbarTop.BtnExit.Click += BtnExit_Click;
-        toolbarTop.BtnAdd.Click += (s, e) => New_Click();
-        BTNpay.Click += BtnSave_Click;
-        btnSelectFloatAccountName.Click += (s, e) => EventHandlerExtensions.RunSafe(() => OpenFloatAccountSelectionFormAsync(), GeneratedText.ValidationMessages_SelectFloatingAccount);
-        button1.Click += BtnClearAccountName_Click;
-        btnSelectBankAccount.Click += BtnSelectBankAccount_Click;
-        button2.Click += BtnClearBankAccount_Click;
-        btnSelectCheckBook.Click += BtnSelectCheckBook_Click;
-        txtCheckBookNo.DoubleClick += BtnClearBook_Click;
-        btnSelectCheckPageNo.Click += BtnSelectCheckPage_Click;
-        txtCheckPageNo.DoubleClick += BtnClearPageNo_Click;
-        TXTDocDate.DoubleClick += Txtiban_DoubleClick;
-        txtDueDate.DoubleClick += txtDueDate_DoubleClick;
+        // The designer's masks are hidden strings; the date boxes take the app's date mask.
+        TXTDocDate.Mask = txtDueDate.Mask = "0000/00/00";
         // A typed date (not only the picker's) reaches the payment, whose DocDate ValidateForm checks.
         TXTDocDate.TextChanged += (s, e) => _ = TxtShamsi_TextChanged();
         txtDueDate.TextChanged += (s, e) => _ = TxtShamsiDueDate_TextChanged();
-        BTNSayyad.Click += CreateSayyadNumber_Click;
-        BTNEdit.Click += LinkUpdateSayyadi_Click;
-        btndrd.Click += LinkDepositDoc_Click;
+        _ = EventHandlerExtensions.RunSafe(InitControls, Constants.ExceptionMessages.ERROR_LOADING_DATA);
     }
 
-    /// <summary>Loads the payment (or starts a new one) and fills the controls.</summary>
-    private void SetupInitialData()
+    /// <summary>Loads the stored payment with what BindSheetDataWithFloatBodyAsync shows; a new one is started by NewCheckPayAsync.</summary>
+    private async Task LoadCheckPayAsync()
     {
-        InterestingGrid();
-        SetupReadOnlyMode();
-        ApplyActionPermissions();
-
-        using var context = _dbContextFactory.CreateDbContext();
         if (_isNewMode || _checkPayId == 0)
-        {
-            _viewModel = new CheckPays
-            {
-                FiscalYearId = Current.FiscalYearId,
-                RecordStatusTypeId = 1,
-                CheckPayStatusTypeId = 1,
-                UniqueId = Guid.NewGuid(),
-                CheckPayDetails = new List<CheckPayDetails>()
-            };
-            TXTDocDate.Text = DateTimeHelper.ToPersianDate(DateTimeHelper.GetServerDateTime(context));
-            txtDueDate.Text = TXTDocDate.Text;
             return;
-        }
-
-        _viewModel = context.CheckPays
+        using var context = await _dbContextFactory.CreateDbContextAsync();
+        _viewModel = await context.CheckPays
             .Include(c => c.CheckPayDetails)
             .Include(c => c.FloatAccount)
-            .Include(c => c.CheckBook).ThenInclude(b => b.BankAccount)
-            .Include(c => c.CheckPage)
-            .FirstOrDefault(c => c.Id == _checkPayId);
-        if (_viewModel is null)
-            return;
+            .Include(c => c.CheckPage).ThenInclude(p => p.CheckBook).ThenInclude(b => b.BankAccount)
+            .Include(c => c.InsertedByNavigation)
+            .Include(c => c.UpdatedByNavigation)
+            .FirstOrDefaultAsync(c => c.Id == _checkPayId);
+    }
 
-        _suppressCheckLookup = true;
-        txtDocNo!.Text = _viewModel.DocNo;
-        TXTDocDate.Text = DateTimeHelper.ToPersianDate(_viewModel.DocDate);
-        txtDueDate.Text = DateTimeHelper.ToPersianDate(_viewModel.DueDate);
-        txtAmount.Text = _viewModel.Amount.ToString("0.##");
-        txtSayyadNumber.Text = _viewModel.SayyadiId;
-        txtDescription.Text = _viewModel.Description;
-        txtDocReason.Text = _viewModel.DocReason;
-        txtBankName.Text = _viewModel.BankName;
-        txtCompanyId.Text = _viewModel.CompanyId.ToString();
-        txtBranchId.Text = _viewModel.BranchId.ToString();
-        _selectedFloatAccountId = _viewModel.FloatAccountId;
-        txtFloatAccountId.Text = _viewModel.FloatAccount?.Code;
-        txtFloatAccountName.Text = _viewModel.FloatAccount?.Name;
-        _selectedCheckBook = _viewModel.CheckBook;
-        _selectedCheckBookId = _viewModel.CheckBookId;
-        _selectedCompanyBankAccountId = _viewModel.CheckBook?.BankAccountId ?? 0;
-        txtbank.Text = _viewModel.CheckBook?.BankAccount?.Name;
-        txtiBanCode.Text = _viewModel.CheckBook?.BankAccount?.ShebaNumber;
-        txtCheckBookNo.Text = _viewModel.CheckBook?.Name;
-        _selectedCheckPageId = _viewModel.CheckPageId;
-        txtCheckPageNo.Text = _viewModel.CheckPage?.PageSerialNo.ToString();
-        _suppressCheckLookup = false;
-        BindCheckGrid();
+    /// <summary>A new payment of the session's fiscal year, dated today; the page of the last one is cleared.</summary>
+    private async Task NewCheckPayAsync()
+    {
+        using var context = await _dbContextFactory.CreateDbContextAsync();
+        _viewModel = new CheckPays
+        {
+            FiscalYearId = Current.FiscalYearId,
+            RecordStatusTypeId = 1,
+            CheckPayStatusTypeId = 1,
+            UniqueId = Guid.NewGuid(),
+            CheckPayDetails = new List<CheckPayDetails>()
+        };
+        _selectedCheckPageId = 0;
+        txtCheckPageNo.Text = string.Empty;
+        TXTDocDate.Text = DateTimeHelper.ToPersianDate(DateTimeHelper.GetServerDateTime(context));
+        txtDueDate.Text = TXTDocDate.Text;
     }
 
     /// <summary>Shows the selected cheque (book, page, description) in the grid.</summary>
-    private void BindCheckGrid()
+    private Task BindCheckGridAsync()
     {
         GVD.DataSource = _selectedCheckPageId == 0
             ? new List<CheckPageCheckDTO>()
@@ -200,21 +77,21 @@ public partial class FrmCheckPay
                     PageAmount = decimal.TryParse(txtAmount.Text, out var amount) ? amount : 0
                 }
             };
+        return Task.CompletedTask;
     }
 
+    /// <summary>Saves and closes, or saves and starts the next payment (FrmCheckPay.3).</summary>
+    private Task<bool> SavePaymentAsync(bool keepOpen) => keepOpen ? SaveAndContinueAsync() : SaveAndCloseAsync();
+
     /// <summary>Validates, maps and saves the payment through the cheque-payment service.</summary>
-    private async Task SavePaymentAsync(bool keepOpen)
+    private async Task<bool> SaveCheckPayAsync()
     {
         if (_viewModel is null || !ValidateForm())
-            return;
+            return false;
         MapFormToViewModel();
         bool isNew = _isNewMode || _viewModel.Id == 0;
         using var context = await _dbContextFactory.CreateDbContextAsync();
-        if (!await _checkPayService.SaveCheckPayAsync(context, _viewModel, isNew))
-            return;
-        DialogResult = DialogResult.OK;
-        if (!keepOpen)
-            CloseForm();
+        return await _checkPayService.SaveCheckPayAsync(context, _viewModel, isNew);
     }
 
     /// <summary>Re-opens the saved payment editable when the service allows changing it.</summary>
@@ -253,7 +130,6 @@ public partial class FrmCheckPay
         _selectedCompanyBankAccountId = account.Id;
         txtbank.Text = account.Name;
         txtBankName.Text = account.Name;
-        txtiBanCode.Text = account.ShebaNumber;
     }
 
     private async Task OpenCheckBookSelectionFormAsync()
@@ -276,7 +152,6 @@ public partial class FrmCheckPay
             _selectedCompanyBankAccountId = _selectedCheckBook.BankAccountId;
             txtbank.Text = account?.Name;
             txtBankName.Text = account?.Name;
-            txtiBanCode.Text = account?.ShebaNumber;
         }
         if (_viewModel != null)
             _viewModel.CheckBookId = _selectedCheckBookId;
@@ -309,7 +184,7 @@ public partial class FrmCheckPay
             _viewModel.CheckPageId = page.Id;
             _viewModel.SerialNumber = page.PageSerialNo.ToString();
         }
-        BindCheckGrid();
+        await BindCheckGridAsync();
     }
 
     /// <summary>Opens the Sayyad-number box for entry of the number the bank issued for this cheque.</summary>

@@ -45,14 +45,14 @@ namespace Belvivex.App.Forms.chk.CheckPay
             {
                 if (col.Type == typeof(bool))
                 {
-                    var chk = new DataGridViewCheckBoxColumn { Name = col.Name, HeaderText = col.Header, Width = col.Width, DataPropertyName = col.Name, Visible = col.Width > 0 };
+                    var chk = new DataGridViewCheckBoxColumn { Name = col.Name, HeaderText = col.Header, Width = Math.Max(col.Width, 5), DataPropertyName = col.Name, Visible = col.Width > 0 }; // a hidden (0) column at the grid's minimum width
                     dgV.Columns.Add(chk);
                 }
                 else
                 {
                     // ColId is hidden by name even if its width changes; ColFormId stays hidden
                     // only while its width is 0.
-                    var txt = new DataGridViewTextBoxColumn { Name = col.Name, HeaderText = col.Header, Width = col.Width, DataPropertyName = col.Name, ValueType = col.Type, Visible = col.Name != FormConstants.ColId && col.Width > 0 };
+                    var txt = new DataGridViewTextBoxColumn { Name = col.Name, HeaderText = col.Header, Width = Math.Max(col.Width, 5), DataPropertyName = col.Name, ValueType = col.Type, Visible = col.Name != FormConstants.ColId && col.Width > 0 }; // a hidden (0) column at the grid's minimum width
                     // Only decimal or double columns get currency format, so here only the summed
                     // total amount is formatted.
                     if (col.Type == typeof(decimal) || col.Type == typeof(double)) txt.DefaultCellStyle.Format = FormConstants.FormatCurrency;

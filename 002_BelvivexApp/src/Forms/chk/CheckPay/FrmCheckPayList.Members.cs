@@ -10,68 +10,36 @@ using static Belvivex.App.Dtos.Session;
 namespace Belvivex.App.Forms.chk.CheckPay;
 
 /// <summary>
-/// Members FrmCheckPayList.cs calls and no kept piece defines: its controls, the list load and the
+/// Members FrmCheckPayList.cs calls and no kept piece defines: the toolbar wiring, the list load and the
 /// row actions (edit, status change, delete, info, description) through ICheckPayService.
 /// </summary>
 public partial class FrmCheckPayList
 {
-    private void InitializeComponent()
+    /// <summary>The toolbar's buttons and the date buttons on the designer's handlers.</summary>
+    private void WireToolbar()
     {
-        _components = new System.ComponentModel.Container();
-        _toolTip = new ToolTip(_components);
-        _toolbar = new BaseToolbar { Dock = DockStyle.Top };
-        _panelSearchDate = new Panel { Dock = DockStyle.Top, Height = 32, RightToLeft = RightToLeft.Yes };
-        _dataGridView = new DataGridViewTotals
-        {
-            Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AllowUserToOrderColumns = true,
-            SelectionMode = DataGridViewSelectionMode.FullRowSelect, MultiSelect = true
-        };
-        _lblDateFrom = new Label { Text = nameof(_txtDateFrom), AutoSize = true };
-        _txtDateFrom = new MaskedTextBox { Mask = "0000/00/00", Width = 90 };
-        _lblDateTo = new Label { Text = nameof(_txtDateTo), AutoSize = true };
-        _txtDateTo = new MaskedTextBox { Mask = "0000/00/00", Width = 90 };
-        _lblStatusHint = new Label { AutoSize = true };
-        _btnSearch = new Button { Text = nameof(_btnSearch), AutoSize = true };
-        _btnStop = new Button { Text = nameof(_btnStop), AutoSize = true };
-        _btnAddPay = new Button { Text = nameof(_btnAddPay), AutoSize = true };
-        _btnAddReceive = new Button { Text = nameof(_btnAddReceive), AutoSize = true };
-        _btnDelete = new Button { Text = nameof(_btnDelete), AutoSize = true };
-        _btnChangeStatus = new Button { Text = nameof(_btnChangeStatus), AutoSize = true };
-        var flow = new FlowLayoutPanel { Dock = DockStyle.Fill, RightToLeft = RightToLeft.Yes };
-        flow.Controls.AddRange(new Control[] { _lblDateFrom, _txtDateFrom, _lblDateTo, _txtDateTo, _btnSearch, _btnStop,
-            _btnAddPay, _btnAddReceive, _btnChangeStatus, _btnDelete, _lblStatusHint });
-        _panelSearchDate.Controls.Add(flow);
-        Controls.Add(_dataGridView);
-        Controls.Add(_panelSearchDate);
-        Controls.Add(_toolbar);
-        ClientSize = new System.Drawing.Size(934, 500);
-        MinimumSize = new System.Drawing.Size(950, 500);
-        RightToLeft = RightToLeft.Yes;
-
-        _dataGridView.CellDoubleClick += DataGridView_CellDoubleClick;
-        _toolbar.BtnAdd.Click += (s, e) => EventHandlerExtensions.RunSafe(AddCheckPayAsync);
-        _btnAddPay.Click += (s, e) => EventHandlerExtensions.RunSafe(AddCheckPayAsync);
-        _toolbar.BtnEdit.Click += (s, e) => EventHandlerExtensions.RunSafe(EditSelectedItemAsync);
-        _toolbar.BtnView.Click += (s, e) => EventHandlerExtensions.RunSafe(ViewSelectedItemAsync);
-        _toolbar.BtnDelete.Click += Toolbar_MultiDelete;
-        _btnDelete.Click += Toolbar_MultiDelete;
-        _btnChangeStatus.Click += Toolbar_ChangeStatus;
-        _btnAddReceive.Click += Toolbar_AddDescription;
-        _toolbar.BtnCustom1.Click += ToolBar_InfoClick;
-        _toolbar.BtnProfileView.Click += (s, e) => Toolbar_FullView();
-        _toolbar.BtnPersonWorkSheet.Click += (s, e) => Toolbar_PersonWorkSheet();
-        _toolbar.BtnToPDF.Click += (s, e) => Toolbar_ToPdf();
-        _toolbar.BtnToExcel.Click += (s, e) => Toolbar_ToExcel();
-        _toolbar.BtnToChart.Click += (s, e) => Toolbar_ToChart();
-        _toolbar.BtnExit.Click += (s, e) => Toolbar_Exit();
-        _toolbar.BtnRefresh.Click += (s, e) => EventHandlerExtensions.RunSafe(LoadBranchDataAsync);
-        _btnSearch.Click += (s, e) => EventHandlerExtensions.RunSafe(LoadBranchDataAsync);
-        _btnStop.Click += (s, e) => _searchCancellationTokenSource?.Cancel();
-        _toolbar.CmbSelectTypeIndexChanged += (s, e) => EventHandlerExtensions.RunSafe(LoadBranchDataAsync);
+        // The designer's masks are hidden strings; the date boxes take the app's date mask.
+        _txtDateFrom!.Mask = _txtDateTo!.Mask = "0000/00/00";
+        _toolbar!.BtnAdd.Click += D;
+        _toolbar.BtnEdit.Click += e;
+        _toolbar.BtnView.Click += E;
+        _toolbar.BtnDelete.Click += d;
+        _toolbar.BtnRefresh.Click += F;
+        _toolbar.BtnCustom1.Click += c;
+        _toolbar.BtnProfileView.Click += f;
+        _toolbar.BtnPersonWorkSheet.Click += G;
+        _toolbar.BtnToPDF.Click += h;
+        _toolbar.BtnToExcel.Click += I;
+        _toolbar.BtnToChart.Click += i;
+        _toolbar.BtnExit.Click += (s, x) => Toolbar_Exit();
+        _toolbar.CmbSelectTypeIndexChanged += F;
+        _btnSearch.Click += (s, x) => FrmPersianDatePicker.ShowDatePicker(_txtDateFrom!, date => _txtDateFrom!.Text = date, this, true, 10, _txtDateFrom!.Text);
+        _btnAddPay!.Click += (s, x) => FrmPersianDatePicker.ShowDatePicker(_txtDateTo!, date => _txtDateTo!.Text = date, this, true, 10, _txtDateTo!.Text);
     }
 
     private Task InitializeAsync()
     {
+        WireToolbar();
         LoadFormPermissions();
         _txtDateFrom!.Text = DateTimeHelper.ToPersianDate(Current.FiscalYearStartDate);
         _txtDateTo!.Text = DateTimeHelper.ToPersianDate(Current.FiscalYearEndDate);

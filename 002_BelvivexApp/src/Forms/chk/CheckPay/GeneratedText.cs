@@ -60,3 +60,15 @@ public class CheckPageCheckDTO
     public string? Description { get; set; }
     public decimal PageAmount { get; set; }
 }
+
+/// <summary>Texts FrmCheckPay.3.cs reads (the cheque page box's prefix); each entry returns its own name.</summary>
+internal static class ControlText
+{
+    public const string Currency = nameof(Currency);
+}
+
+/// <summary>Texts FrmCheckPay.3.cs reads (the edit question); each entry returns its own name.</summary>
+internal static class StringHelper
+{
+    public const string MessageEdit = nameof(MessageEdit);
+}
