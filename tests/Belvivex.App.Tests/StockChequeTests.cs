@@ -342,10 +342,23 @@ public class StockChequeTests
         AmountSourceField = ela.jfo.aY(), IsActive = true, UniqueId = Guid.NewGuid()
     };
 
-    [Fact] // job: a received cheque is saved in FrmCheckRec, listed, deposited in the bank (FrmDepositingCheckInBank) and cleared there (FrmClearCheckInBank)
-    public void Received_cheque_is_saved_listed_deposited_and_cleared_in_the_bank()
+    [Fact] // job: a received cheque is registered in FrmCheckRec for an invoice (as the invoice's settlement panel opens it), listed, deposited in the bank (FrmDepositingCheckInBank) and cleared there (FrmClearCheckInBank)
+    public void Received_cheque_for_an_invoice_is_saved_listed_deposited_and_cleared()
     {
         var (personId, bankFloatAccountId, bankAccountId) = SeedCheques();
+        long invoiceId;
+        using (var db = _app.CreateDbContext())
+        {
+            var warehouse = new Warehouses { CompanyId = 1, BranchId = 1, Code = "Q" + _tag, Name = "انبار " + _tag, IsActive = true, InsertedBy = _app.AdminId };
+            var invoice = new Invoices
+            {
+                CompanyId = 1, BranchId = 1, FiscalYearId = Belvivex.App.Dtos.Session.Current.FiscalYearId, Warehouse = warehouse, PersonFloatAccountId = personId,
+                InvoiceTypeId = (long)InvoiceType.Sale, DocNo = "I" + _tag, DocDate = InYear, TotalAmount = 8_000_000, PayableAmount = 8_000_000
+            };
+            db.Invoices.Add(invoice);
+            Save(db);
+            invoiceId = invoice.Id;
+        }
         var serial = "R" + _tag;
         var messages = new List<string>();
         long checkId = 0;
@@ -353,18 +366,18 @@ public class StockChequeTests
         {
             using (Dialogs.Answer(messages))
             {
-                using (var form = FormFactory.CreateCheckRecForm(0, true))
+                using (var form = FormFactory.CreateCheckRecForm(0, true, false, invoiceId))
                 {
                     form.Show();
-                    Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtDocNo").Text.Length > 0), "cheque form did not load");
-                    SetField(form, "_selectedFloatAccountId", personId); // the float account picker's result
-                    Ui.Field<MaskedTextBox>(form, "txtDocDate").Text = "1404/05/10";
-                    Ui.Field<MaskedTextBox>(form, "txtDueDate").Text = "1404/06/10";
-                    Ui.Field<TextBox>(form, "txtBankName").Text = "ملت";
-                    Ui.Field<TextBox>(form, "txtBankAccountNumber").Text = "123456";
-                    Ui.Field<TextBox>(form, "txtSerialNumber").Text = serial;
-                    Ui.Field<TextBox>(form, "txtAmount").Text = "5000000";
-                    Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
+                    Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "TxtRelatedInvoiceNo").Text == "I" + _tag
+                                                   && Ui.Field<TextBox>(form, "TxtCurrentAccountName").Text.Length > 0), "cheque form did not load the invoice");
+                    Ui.Field<MaskedTextBox>(form, "TxtIssueDate").Text = "1404/05/10";
+                    Ui.Field<MaskedTextBox>(form, "TxtPayDate").Text = "1404/06/10";
+                    Ui.Field<TextBox>(form, "TxtReceiverBankName").Text = "ملت";
+                    Ui.Field<TextBox>(form, "TxtAccountNumber").Text = "123456";
+                    Ui.Field<TextBox>(form, "TxtCheckSerie").Text = serial;
+                    Ui.Field<TextBox>(form, "TxtCheckAmount").Text = "5000000";
+                    Ui.Wait((Task)Ui.Call(form, "SubmitCheck")!);
                     Assert.True(form.DialogResult == DialogResult.OK, string.Join(Environment.NewLine, messages));
                 }
                 using (var db = _app.CreateDbContext())
@@ -411,6 +424,9 @@ public class StockChequeTests
         var types = ChequeDocTypes.Where(t => t.ToString().StartsWith("CheckRec")).Select(t => AccDocTypeCache.TryGetId(t)).ToList();
         Assert.Equal(3, read.AccDocs.Count(a => a.SourceId == checkId && types.Contains(a.AccDocTypeId)));
         Assert.True(read.AccDocs.Any(a => a.SourceId == checkId && a.AccDocTypeId == AccDocTypeCache.TryGetId(SystemDocType.CheckRecBankDeposited)));
+        // The cheque settles the invoice in part.
+        Assert.Equal(5_000_000m, read.InvoiceSettlements.Single(x => x.SourceTypeId == 4 && x.SourceId == checkId && x.InvoiceId == invoiceId).SettlementAmount);
+        Assert.Equal(2L, read.Invoices.Single(i => i.Id == invoiceId).SettlementStatusId);
     }
 
     [Fact] // job: a paid cheque is saved in FrmCheckPay on a page of a cheque book, listed, and cashed

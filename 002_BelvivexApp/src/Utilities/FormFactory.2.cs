@@ -203,7 +203,7 @@ public static class FormFactory
     /// </summary>
     public static FrmCheckRec CreateCheckRecForm(
         long checkId, 
-        bool isNew, 
+        bool isNew = false, 
         bool isReadOnly = false, 
         long relatedInvoiceId = 0, 
         bool isSettlementUsed = false,

@@ -25,6 +25,22 @@ public class CheckRecService : ICheckRecService
         _accountingDocumentService = accountingDocumentService;
     }
 
+    public string CheckRecNo { get; private set; } = string.Empty;
+
+    /// <summary>
+    /// The next number is one more than the largest numeric DocNo of the session's company, branch and
+    /// fiscal year (1 for the first cheque).
+    /// </summary>
+    public void GetLastCheckRecRow()
+    {
+        using var context = _dbContextFactory.CreateDbContext();
+        var docNos = context.CheckRecs.AsNoTracking()
+            .Where(c => c.CompanyId == Session.Current.CompanyId && c.BranchId == Session.Current.BranchId && c.FiscalYearId == Session.Current.FiscalYearId)
+            .Select(c => c.DocNo)
+            .ToList();
+        CheckRecNo = (docNos.Select(d => long.TryParse(d, out var n) ? n : 0).DefaultIfEmpty(0).Max() + 1).ToString();
+    }
+
     /// <summary>
     /// Saves a received cheque and its accounting voucher as one unit. When externalContext is
     /// given, the caller owns the transaction and the final SaveChanges. Only the add path saves

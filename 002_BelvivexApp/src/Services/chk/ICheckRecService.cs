@@ -50,6 +50,16 @@ namespace Belvivex.App.Services.chk
         /// <returns>نتیجه بررسی: (امکان حذف، پیام خطا)</returns>
         Task<(bool CanDelete, string ErrorMessage)> ValidateCheckForDeleteAsync(long checkRecId);
 
+        /// <summary>
+        /// شماره چک دریافتی بعدی (یکی بیش از آخرین شماره شرکت، شعبه و سال مالی) را در CheckRecNo می‌گذارد
+        /// </summary>
+        void GetLastCheckRecRow();
+
+        /// <summary>
+        /// شماره‌ای که GetLastCheckRecRow برای چک بعدی یافته است
+        /// </summary>
+        string CheckRecNo { get; }
+
 
     }
 }

@@ -5,1375 +5,1375 @@ namespace Belvivex.App.Forms.chk.CheckRec
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FrmCheckRec));
-            this.btnSave = new System.Windows.Forms.Button();
-            this.txtDate = new System.Windows.Forms.MaskedTextBox();
-            this.txtDueDate = new System.Windows.Forms.MaskedTextBox();
-            this.txtPhone = new System.Windows.Forms.TextBox();
-            this.txtSerial = new System.Windows.Forms.TextBox();
-            this.txtTrackingCode = new System.Windows.Forms.TextBox();
-            this.txtDrawer = new System.Windows.Forms.TextBox();
-            this.txtNationalId = new System.Windows.Forms.TextBox();
-            this.lblPhone = new System.Windows.Forms.Label();
-            this.txtPersonName = new System.Windows.Forms.TextBox();
-            this.txtPersonCode = new System.Windows.Forms.TextBox();
-            this.btnClose = new System.Windows.Forms.Button();
-            this.btnSaveNew = new System.Windows.Forms.Button();
-            this.txtAccountNumber = new System.Windows.Forms.TextBox();
-            this.btnDate = new System.Windows.Forms.Button();
-            this.btnDueDate = new System.Windows.Forms.Button();
-            this.lblStatus = new System.Windows.Forms.Label();
-            this.toolbar = new Belvivex.App.Controls.BaseToolbar();
-            this.txtEndorser = new System.Windows.Forms.TextBox();
-            this.txtBank = new System.Windows.Forms.TextBox();
-            this.txtBranch = new System.Windows.Forms.TextBox();
-            this.btnBranch = new System.Windows.Forms.Button();
-            this.tabControl = new Belvivex.App.Controls.CustomTabControl();
-            this.tabCheck = new System.Windows.Forms.TabPage();
-            this.chkPostVoucher = new System.Windows.Forms.CheckBox();
-            this.txtDescription = new System.Windows.Forms.TextBox();
-            this.btnDescription = new System.Windows.Forms.Button();
-            this.btnAmount = new System.Windows.Forms.Button();
-            this.txtAmount = new System.Windows.Forms.TextBox();
-            this.grpCheckInfo = new System.Windows.Forms.GroupBox();
-            this.txtCity = new System.Windows.Forms.TextBox();
-            this.btnCity = new System.Windows.Forms.Button();
-            this.btnBank = new System.Windows.Forms.Button();
-            this.lblTrackingCode = new System.Windows.Forms.Label();
-            this.btnAccountNumber = new System.Windows.Forms.Button();
-            this.btnDrawer = new System.Windows.Forms.Button();
-            this.btnEndorser = new System.Windows.Forms.Button();
-            this.lblSerial = new System.Windows.Forms.Label();
-            this.btnNationalId = new System.Windows.Forms.Button();
-            this.btnCategory = new System.Windows.Forms.Button();
-            this.btnPerson = new System.Windows.Forms.Button();
-            this.txtCategory = new System.Windows.Forms.TextBox();
-            this.tlpReferences = new System.Windows.Forms.TableLayoutPanel();
-            this.pnlCostCenter = new System.Windows.Forms.Panel();
-            this.txtCostCenter = new System.Windows.Forms.TextBox();
-            this.btnCostCenter = new System.Windows.Forms.Button();
-            this.pnlProject = new System.Windows.Forms.Panel();
-            this.txtProject = new System.Windows.Forms.TextBox();
-            this.btnProject = new System.Windows.Forms.Button();
-            this.btnCashDesk = new System.Windows.Forms.Button();
-            this.txtCashDesk = new System.Windows.Forms.TextBox();
-            this.txtDocNumber = new System.Windows.Forms.TextBox();
-            this.lblDocNumber = new System.Windows.Forms.Label();
-            this.tabInfo = new System.Windows.Forms.TabPage();
-            this.txtRecordId = new System.Windows.Forms.TextBox();
-            this.lblRecordId = new System.Windows.Forms.Label();
-            this.txtModifiedBy = new System.Windows.Forms.TextBox();
-            this.txtCreatedBy = new System.Windows.Forms.TextBox();
-            this.txtModifyTime = new System.Windows.Forms.TextBox();
-            this.lblModifyTime = new System.Windows.Forms.Label();
-            this.txtModifyDate = new System.Windows.Forms.TextBox();
-            this.lblModifyDate = new System.Windows.Forms.Label();
-            this.txtCreateTime = new System.Windows.Forms.TextBox();
-            this.lblCreateTime = new System.Windows.Forms.Label();
-            this.txtCreateDate = new System.Windows.Forms.TextBox();
-            this.lblCreateDate = new System.Windows.Forms.Label();
-            this.lblModifiedBy = new System.Windows.Forms.Label();
-            this.lblCreatedBy = new System.Windows.Forms.Label();
-            this.pnlDocument = new System.Windows.Forms.Panel();
-            this.txtDocument = new System.Windows.Forms.TextBox();
-            this.btnDocument = new System.Windows.Forms.Button();
-            this.tabControl.SuspendLayout();
-            this.tabCheck.SuspendLayout();
-            this.grpCheckInfo.SuspendLayout();
-            this.tlpReferences.SuspendLayout();
-            this.pnlCostCenter.SuspendLayout();
-            this.pnlProject.SuspendLayout();
-            this.tabInfo.SuspendLayout();
-            this.pnlDocument.SuspendLayout();
+            this.BtnSubmit = new System.Windows.Forms.Button();
+            this.TxtIssueDate = new System.Windows.Forms.MaskedTextBox();
+            this.TxtPayDate = new System.Windows.Forms.MaskedTextBox();
+            this.TxtPhoneNumber = new System.Windows.Forms.TextBox();
+            this.TxtCheckSerie = new System.Windows.Forms.TextBox();
+            this.TxtSayadiNumber = new System.Windows.Forms.TextBox();
+            this.TxtCustomerName = new System.Windows.Forms.TextBox();
+            this.TxtNationalCode = new System.Windows.Forms.TextBox();
+            this.LblDescription = new System.Windows.Forms.Label();
+            this.TxtCurrentAccountName = new System.Windows.Forms.TextBox();
+            this.TxtCurrentAccountCode = new System.Windows.Forms.TextBox();
+            this.BtnClose = new System.Windows.Forms.Button();
+            this.BtnPrint = new System.Windows.Forms.Button();
+            this.TxtAccountNumber = new System.Windows.Forms.TextBox();
+            this.BtnIssueDate = new System.Windows.Forms.Button();
+            this.BtnPayDate = new System.Windows.Forms.Button();
+            this.RelatedInvoice = new System.Windows.Forms.Label();
+            this.ToolBar = new Belvivex.App.Controls.BaseToolbar();
+            this.TxtRelatedInvoiceNo = new System.Windows.Forms.TextBox();
+            this.TxtReceiverBankName = new System.Windows.Forms.TextBox();
+            this.TxtBranchName = new System.Windows.Forms.TextBox();
+            this.BtnNewBank = new System.Windows.Forms.Button();
+            this.TabMain = new Belvivex.App.Controls.CustomTabControl();
+            this.TabPageCheck = new System.Windows.Forms.TabPage();
+            this.IsGroupReceipt = new System.Windows.Forms.CheckBox();
+            this.TxtCheckDescription = new System.Windows.Forms.TextBox();
+            this.BtnPrintCheck = new System.Windows.Forms.Button();
+            this.BtnCalcDelayDays = new System.Windows.Forms.Button();
+            this.TxtCheckAmount = new System.Windows.Forms.TextBox();
+            this.GrpCustomFields = new System.Windows.Forms.GroupBox();
+            this.TxtRelatedInvoiceID = new System.Windows.Forms.TextBox();
+            this.BtnClearRelatedInvoice = new System.Windows.Forms.Button();
+            this.BtnSearchReceiverBank = new System.Windows.Forms.Button();
+            this.LblSayadiNumber = new System.Windows.Forms.Label();
+            this.BtnNewAccount = new System.Windows.Forms.Button();
+            this.BtnCustomerHistory = new System.Windows.Forms.Button();
+            this.BtnSearchRelatedInvoice = new System.Windows.Forms.Button();
+            this.LblCheckSerie = new System.Windows.Forms.Label();
+            this.BtnAutoSearch = new System.Windows.Forms.Button();
+            this.BtnSearchRecGroup = new System.Windows.Forms.Button();
+            this.BtnSearchCurrentAccount = new System.Windows.Forms.Button();
+            this.TxtRecGroupName = new System.Windows.Forms.TextBox();
+            this.TlpCustomFields = new System.Windows.Forms.TableLayoutPanel();
+            this.PnlCustomField1 = new System.Windows.Forms.Panel();
+            this.TxtCustomField1 = new System.Windows.Forms.TextBox();
+            this.BtnCustomField1 = new System.Windows.Forms.Button();
+            this.PnlCustomField2 = new System.Windows.Forms.Panel();
+            this.TxtCustomField2 = new System.Windows.Forms.TextBox();
+            this.BtnCustomField2 = new System.Windows.Forms.Button();
+            this.BtnSearchCash = new System.Windows.Forms.Button();
+            this.TxtCashName = new System.Windows.Forms.TextBox();
+            this.TxtCheckRecNo = new System.Windows.Forms.TextBox();
+            this.LblCheckRecNo = new System.Windows.Forms.Label();
+            this.TabPageCustomFields = new System.Windows.Forms.TabPage();
+            this.TxtCashCode = new System.Windows.Forms.TextBox();
+            this.LblCheckAmount = new System.Windows.Forms.Label();
+            this.TxtBalance = new System.Windows.Forms.TextBox();
+            this.TxtRegisterUser = new System.Windows.Forms.TextBox();
+            this.TxtDelayDays = new System.Windows.Forms.TextBox();
+            this.LblPayDate = new System.Windows.Forms.Label();
+            this.TxtRemainingAmount = new System.Windows.Forms.TextBox();
+            this.LblIssueDate = new System.Windows.Forms.Label();
+            this.TxtReceiverBankCode = new System.Windows.Forms.TextBox();
+            this.LblReceiverBank = new System.Windows.Forms.Label();
+            this.TxtRecGroupCode = new System.Windows.Forms.TextBox();
+            this.LblCurrentAccount = new System.Windows.Forms.Label();
+            this.LblRecGroup = new System.Windows.Forms.Label();
+            this.LblDelayDays = new System.Windows.Forms.Label();
+            this.PnlCustomField3 = new System.Windows.Forms.Panel();
+            this.TxtCustomField3 = new System.Windows.Forms.TextBox();
+            this.BtnCustomField3 = new System.Windows.Forms.Button();
+            this.TabMain.SuspendLayout();
+            this.TabPageCheck.SuspendLayout();
+            this.GrpCustomFields.SuspendLayout();
+            this.TlpCustomFields.SuspendLayout();
+            this.PnlCustomField1.SuspendLayout();
+            this.PnlCustomField2.SuspendLayout();
+            this.TabPageCustomFields.SuspendLayout();
+            this.PnlCustomField3.SuspendLayout();
             this.SuspendLayout();
             // 
-            // btnSave
+            // BtnSubmit
             // 
-            this.btnSave.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnSave.BackColor = System.Drawing.Color.FromArgb(168, 203, 216);
-            this.btnSave.FlatAppearance.BorderSize = 0;
-            this.btnSave.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            this.btnSave.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            this.btnSave.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnSave.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.btnSave.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.btnSave.Location = new System.Drawing.Point(466, 518);
-            this.btnSave.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
-            this.btnSave.Name = ela.jfo.Bkf();
-            this.btnSave.Size = new System.Drawing.Size(96, 26);
-            this.btnSave.TabIndex = 3;
-            this.btnSave.Text = ela.jfo.BkG();
-            this.btnSave.UseVisualStyleBackColor = false;
-            this.btnSave.Click += new System.EventHandler(this.btnSave_Click);
+            this.BtnSubmit.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.BtnSubmit.BackColor = System.Drawing.Color.FromArgb(168, 203, 216);
+            this.BtnSubmit.FlatAppearance.BorderSize = 0;
+            this.BtnSubmit.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            this.BtnSubmit.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            this.BtnSubmit.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.BtnSubmit.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.BtnSubmit.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.BtnSubmit.Location = new System.Drawing.Point(466, 518);
+            this.BtnSubmit.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
+            this.BtnSubmit.Name = ela.jfo.Bkf();
+            this.BtnSubmit.Size = new System.Drawing.Size(96, 26);
+            this.BtnSubmit.TabIndex = 3;
+            this.BtnSubmit.Text = ela.jfo.BkG();
+            this.BtnSubmit.UseVisualStyleBackColor = false;
+            this.BtnSubmit.Click += new System.EventHandler(this.BtnSubmit_Click);
             // 
-            // txtDate
+            // TxtIssueDate
             // 
-            this.txtDate.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.txtDate.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            this.txtDate.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtDate.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtDate.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.txtDate.Location = new System.Drawing.Point(565, 7);
-            this.txtDate.Mask = ela.jfo.ll();
-            this.txtDate.Name = ela.jfo.Bkg();
-            this.txtDate.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            this.txtDate.Size = new System.Drawing.Size(82, 22);
-            this.txtDate.TabIndex = 1;
-            this.txtDate.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
+            this.TxtIssueDate.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.TxtIssueDate.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
+            this.TxtIssueDate.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtIssueDate.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtIssueDate.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.TxtIssueDate.Location = new System.Drawing.Point(565, 7);
+            this.TxtIssueDate.Mask = ela.jfo.ll();
+            this.TxtIssueDate.Name = ela.jfo.Bkg();
+            this.TxtIssueDate.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            this.TxtIssueDate.Size = new System.Drawing.Size(82, 22);
+            this.TxtIssueDate.TabIndex = 1;
+            this.TxtIssueDate.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
             // 
-            // txtDueDate
+            // TxtPayDate
             // 
-            this.txtDueDate.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            this.txtDueDate.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtDueDate.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtDueDate.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.txtDueDate.Location = new System.Drawing.Point(14, 7);
-            this.txtDueDate.Mask = ela.jfo.ll();
-            this.txtDueDate.Name = ela.jfo.BkH();
-            this.txtDueDate.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            this.txtDueDate.Size = new System.Drawing.Size(84, 22);
-            this.txtDueDate.TabIndex = 3;
-            this.txtDueDate.TabStop = false;
-            this.txtDueDate.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
+            this.TxtPayDate.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
+            this.TxtPayDate.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtPayDate.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtPayDate.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.TxtPayDate.Location = new System.Drawing.Point(14, 7);
+            this.TxtPayDate.Mask = ela.jfo.ll();
+            this.TxtPayDate.Name = ela.jfo.BkH();
+            this.TxtPayDate.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            this.TxtPayDate.Size = new System.Drawing.Size(84, 22);
+            this.TxtPayDate.TabIndex = 3;
+            this.TxtPayDate.TabStop = false;
+            this.TxtPayDate.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
             // 
-            // txtPhone
+            // TxtPhoneNumber
             // 
-            this.txtPhone.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            this.txtPhone.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtPhone.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtPhone.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.txtPhone.Location = new System.Drawing.Point(8, 170);
-            this.txtPhone.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            this.txtPhone.MaxLength = 255;
-            this.txtPhone.Name = ela.jfo.Bkh();
-            this.txtPhone.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            this.txtPhone.Size = new System.Drawing.Size(251, 22);
-            this.txtPhone.TabIndex = 13;
-            this.txtPhone.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
+            this.TxtPhoneNumber.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
+            this.TxtPhoneNumber.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtPhoneNumber.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtPhoneNumber.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.TxtPhoneNumber.Location = new System.Drawing.Point(8, 170);
+            this.TxtPhoneNumber.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            this.TxtPhoneNumber.MaxLength = 255;
+            this.TxtPhoneNumber.Name = ela.jfo.Bkh();
+            this.TxtPhoneNumber.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            this.TxtPhoneNumber.Size = new System.Drawing.Size(251, 22);
+            this.TxtPhoneNumber.TabIndex = 13;
+            this.TxtPhoneNumber.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             // 
-            // txtSerial
+            // TxtCheckSerie
             // 
-            this.txtSerial.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.txtSerial.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            this.txtSerial.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtSerial.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtSerial.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.txtSerial.Location = new System.Drawing.Point(378, 140);
-            this.txtSerial.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            this.txtSerial.MaxLength = 255;
-            this.txtSerial.Name = ela.jfo.aqe();
-            this.txtSerial.Size = new System.Drawing.Size(263, 22);
-            this.txtSerial.TabIndex = 9;
+            this.TxtCheckSerie.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.TxtCheckSerie.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
+            this.TxtCheckSerie.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtCheckSerie.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtCheckSerie.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.TxtCheckSerie.Location = new System.Drawing.Point(378, 140);
+            this.TxtCheckSerie.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            this.TxtCheckSerie.MaxLength = 255;
+            this.TxtCheckSerie.Name = ela.jfo.aqe();
+            this.TxtCheckSerie.Size = new System.Drawing.Size(263, 22);
+            this.TxtCheckSerie.TabIndex = 9;
             // 
-            // txtTrackingCode
+            // TxtSayadiNumber
             // 
-            this.txtTrackingCode.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            this.txtTrackingCode.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtTrackingCode.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtTrackingCode.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.txtTrackingCode.Location = new System.Drawing.Point(8, 140);
-            this.txtTrackingCode.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            this.txtTrackingCode.MaxLength = 255;
-            this.txtTrackingCode.Name = ela.jfo.BKq();
-            this.txtTrackingCode.Size = new System.Drawing.Size(251, 22);
-            this.txtTrackingCode.TabIndex = 10;
+            this.TxtSayadiNumber.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
+            this.TxtSayadiNumber.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtSayadiNumber.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtSayadiNumber.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.TxtSayadiNumber.Location = new System.Drawing.Point(8, 140);
+            this.TxtSayadiNumber.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            this.TxtSayadiNumber.MaxLength = 255;
+            this.TxtSayadiNumber.Name = ela.jfo.BKq();
+            this.TxtSayadiNumber.Size = new System.Drawing.Size(251, 22);
+            this.TxtSayadiNumber.TabIndex = 10;
             // 
-            // txtDrawer
+            // TxtCustomerName
             // 
-            this.txtDrawer.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            this.TxtCustomerName.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
-            this.txtDrawer.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            this.txtDrawer.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtDrawer.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtDrawer.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.txtDrawer.Location = new System.Drawing.Point(9, 80);
-            this.txtDrawer.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            this.txtDrawer.MaxLength = 255;
-            this.txtDrawer.Name = ela.jfo.BkI();
-            this.txtDrawer.Size = new System.Drawing.Size(632, 22);
-            this.txtDrawer.TabIndex = 6;
+            this.TxtCustomerName.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
+            this.TxtCustomerName.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtCustomerName.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtCustomerName.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.TxtCustomerName.Location = new System.Drawing.Point(9, 80);
+            this.TxtCustomerName.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            this.TxtCustomerName.MaxLength = 255;
+            this.TxtCustomerName.Name = ela.jfo.BkI();
+            this.TxtCustomerName.Size = new System.Drawing.Size(632, 22);
+            this.TxtCustomerName.TabIndex = 6;
             // 
-            // txtNationalId
+            // TxtNationalCode
             // 
-            this.txtNationalId.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.txtNationalId.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            this.txtNationalId.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtNationalId.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtNationalId.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.txtNationalId.Location = new System.Drawing.Point(378, 170);
-            this.txtNationalId.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            this.txtNationalId.MaxLength = 255;
-            this.txtNationalId.Name = ela.jfo.Bki();
-            this.txtNationalId.Size = new System.Drawing.Size(263, 22);
-            this.txtNationalId.TabIndex = 12;
+            this.TxtNationalCode.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.TxtNationalCode.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
+            this.TxtNationalCode.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtNationalCode.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtNationalCode.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.TxtNationalCode.Location = new System.Drawing.Point(378, 170);
+            this.TxtNationalCode.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            this.TxtNationalCode.MaxLength = 255;
+            this.TxtNationalCode.Name = ela.jfo.Bki();
+            this.TxtNationalCode.Size = new System.Drawing.Size(263, 22);
+            this.TxtNationalCode.TabIndex = 12;
             // 
-            // lblPhone
+            // LblDescription
             // 
-            this.lblPhone.AutoSize = true;
-            this.lblPhone.BackColor = System.Drawing.Color.Transparent;
-            this.lblPhone.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.lblPhone.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.lblPhone.Location = new System.Drawing.Point(262, 170);
-            this.lblPhone.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
-            this.lblPhone.Name = ela.jfo.BkJ();
-            this.lblPhone.Size = new System.Drawing.Size(81, 22);
-            this.lblPhone.TabIndex = 280;
-            this.lblPhone.Text = ela.jfo.aWR();
+            this.LblDescription.AutoSize = true;
+            this.LblDescription.BackColor = System.Drawing.Color.Transparent;
+            this.LblDescription.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.LblDescription.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.LblDescription.Location = new System.Drawing.Point(262, 170);
+            this.LblDescription.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
+            this.LblDescription.Name = ela.jfo.BkJ();
+            this.LblDescription.Size = new System.Drawing.Size(81, 22);
+            this.LblDescription.TabIndex = 280;
+            this.LblDescription.Text = ela.jfo.aWR();
             // 
-            // txtPersonName
+            // TxtCurrentAccountName
             // 
-            this.txtPersonName.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            this.TxtCurrentAccountName.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
-            this.txtPersonName.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
-            this.txtPersonName.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtPersonName.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtPersonName.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
-            this.txtPersonName.Location = new System.Drawing.Point(14, 66);
-            this.txtPersonName.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            this.txtPersonName.MaxLength = 255;
-            this.txtPersonName.Name = ela.jfo.ajE();
-            this.txtPersonName.ReadOnly = true;
-            this.txtPersonName.Size = new System.Drawing.Size(555, 22);
-            this.txtPersonName.TabIndex = 276;
-            this.txtPersonName.TabStop = false;
+            this.TxtCurrentAccountName.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
+            this.TxtCurrentAccountName.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtCurrentAccountName.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtCurrentAccountName.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
+            this.TxtCurrentAccountName.Location = new System.Drawing.Point(14, 66);
+            this.TxtCurrentAccountName.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            this.TxtCurrentAccountName.MaxLength = 255;
+            this.TxtCurrentAccountName.Name = ela.jfo.ajE();
+            this.TxtCurrentAccountName.ReadOnly = true;
+            this.TxtCurrentAccountName.Size = new System.Drawing.Size(555, 22);
+            this.TxtCurrentAccountName.TabIndex = 276;
+            this.TxtCurrentAccountName.TabStop = false;
             // 
-            // txtPersonCode
+            // TxtCurrentAccountCode
             // 
-            this.txtPersonCode.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.txtPersonCode.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            this.txtPersonCode.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtPersonCode.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtPersonCode.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.txtPersonCode.Location = new System.Drawing.Point(575, 66);
-            this.txtPersonCode.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            this.txtPersonCode.MaxLength = 255;
-            this.txtPersonCode.Name = ela.jfo.ajd();
-            this.txtPersonCode.Size = new System.Drawing.Size(72, 22);
-            this.txtPersonCode.TabIndex = 3;
-            this.txtPersonCode.TabStop = false;
-            this.txtPersonCode.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
-            this.txtPersonCode.Leave += new System.EventHandler(this.txtPersonCode_Leave);
+            this.TxtCurrentAccountCode.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.TxtCurrentAccountCode.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
+            this.TxtCurrentAccountCode.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtCurrentAccountCode.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtCurrentAccountCode.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.TxtCurrentAccountCode.Location = new System.Drawing.Point(575, 66);
+            this.TxtCurrentAccountCode.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            this.TxtCurrentAccountCode.MaxLength = 255;
+            this.TxtCurrentAccountCode.Name = ela.jfo.ajd();
+            this.TxtCurrentAccountCode.Size = new System.Drawing.Size(72, 22);
+            this.TxtCurrentAccountCode.TabIndex = 3;
+            this.TxtCurrentAccountCode.TabStop = false;
+            this.TxtCurrentAccountCode.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
+            this.TxtCurrentAccountCode.Leave += new System.EventHandler(this.txtPersonCode_Leave);
             // 
-            // btnClose
+            // BtnClose
             // 
-            this.btnClose.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnClose.BackColor = System.Drawing.Color.FromArgb(168, 203, 216);
-            this.btnClose.FlatAppearance.BorderSize = 0;
-            this.btnClose.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            this.btnClose.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            this.btnClose.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnClose.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.btnClose.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.btnClose.Location = new System.Drawing.Point(674, 518);
-            this.btnClose.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
-            this.btnClose.Name = ela.jfo.lz();
-            this.btnClose.Size = new System.Drawing.Size(96, 26);
-            this.btnClose.TabIndex = 5;
-            this.btnClose.Text = ela.jfo.aag();
-            this.btnClose.UseVisualStyleBackColor = false;
-            this.btnClose.Click += new System.EventHandler(this.btnClose_Click);
+            this.BtnClose.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.BtnClose.BackColor = System.Drawing.Color.FromArgb(168, 203, 216);
+            this.BtnClose.FlatAppearance.BorderSize = 0;
+            this.BtnClose.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            this.BtnClose.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            this.BtnClose.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.BtnClose.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.BtnClose.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.BtnClose.Location = new System.Drawing.Point(674, 518);
+            this.BtnClose.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
+            this.BtnClose.Name = ela.jfo.lz();
+            this.BtnClose.Size = new System.Drawing.Size(96, 26);
+            this.BtnClose.TabIndex = 5;
+            this.BtnClose.Text = ela.jfo.aag();
+            this.BtnClose.UseVisualStyleBackColor = false;
+            this.BtnClose.Click += new System.EventHandler(this.btnExit_Click);
             // 
-            // btnSaveNew
+            // BtnPrint
             // 
-            this.btnSaveNew.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnSaveNew.BackColor = System.Drawing.Color.FromArgb(168, 203, 216);
-            this.btnSaveNew.FlatAppearance.BorderSize = 0;
-            this.btnSaveNew.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            this.btnSaveNew.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            this.btnSaveNew.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnSaveNew.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.btnSaveNew.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.btnSaveNew.Location = new System.Drawing.Point(570, 518);
-            this.btnSaveNew.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
-            this.btnSaveNew.Name = ela.jfo.lU();
-            this.btnSaveNew.Size = new System.Drawing.Size(96, 26);
-            this.btnSaveNew.TabIndex = 4;
-            this.btnSaveNew.Text = ela.jfo.aaP();
-            this.btnSaveNew.UseVisualStyleBackColor = false;
-            this.btnSaveNew.Click += new System.EventHandler(this.btnSaveNew_Click);
+            this.BtnPrint.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.BtnPrint.BackColor = System.Drawing.Color.FromArgb(168, 203, 216);
+            this.BtnPrint.FlatAppearance.BorderSize = 0;
+            this.BtnPrint.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            this.BtnPrint.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            this.BtnPrint.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.BtnPrint.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.BtnPrint.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.BtnPrint.Location = new System.Drawing.Point(570, 518);
+            this.BtnPrint.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
+            this.BtnPrint.Name = ela.jfo.lU();
+            this.BtnPrint.Size = new System.Drawing.Size(96, 26);
+            this.BtnPrint.TabIndex = 4;
+            this.BtnPrint.Text = ela.jfo.aaP();
+            this.BtnPrint.UseVisualStyleBackColor = false;
+            this.BtnPrint.Click += new System.EventHandler(this.BtnQuickPrint_Click);
             // 
-            // txtAccountNumber
+            // TxtAccountNumber
             // 
-            this.txtAccountNumber.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.txtAccountNumber.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            this.txtAccountNumber.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtAccountNumber.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtAccountNumber.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.txtAccountNumber.Location = new System.Drawing.Point(378, 50);
-            this.txtAccountNumber.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            this.txtAccountNumber.MaxLength = 255;
-            this.txtAccountNumber.Name = ela.jfo.Bkj();
-            this.txtAccountNumber.Size = new System.Drawing.Size(263, 22);
-            this.txtAccountNumber.TabIndex = 4;
+            this.TxtAccountNumber.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.TxtAccountNumber.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
+            this.TxtAccountNumber.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtAccountNumber.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtAccountNumber.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.TxtAccountNumber.Location = new System.Drawing.Point(378, 50);
+            this.TxtAccountNumber.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            this.TxtAccountNumber.MaxLength = 255;
+            this.TxtAccountNumber.Name = ela.jfo.Bkj();
+            this.TxtAccountNumber.Size = new System.Drawing.Size(263, 22);
+            this.TxtAccountNumber.TabIndex = 4;
             // 
-            // btnDate
+            // BtnIssueDate
             // 
-            this.btnDate.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnDate.BackColor = System.Drawing.Color.Transparent;
-            this.btnDate.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.BkK())));
-            this.btnDate.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            this.btnDate.FlatAppearance.BorderSize = 0;
-            this.btnDate.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            this.btnDate.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            this.btnDate.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnDate.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.btnDate.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.btnDate.Location = new System.Drawing.Point(653, 3);
-            this.btnDate.Margin = new System.Windows.Forms.Padding(0);
-            this.btnDate.Name = ela.jfo.Bkk();
-            this.btnDate.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            this.btnDate.Size = new System.Drawing.Size(89, 26);
-            this.btnDate.TabIndex = 0;
-            this.btnDate.Text = ela.jfo.aug();
-            this.btnDate.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.btnDate.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
-            this.btnDate.UseVisualStyleBackColor = false;
-            this.btnDate.Click += new System.EventHandler(this.btnDate_Click);
+            this.BtnIssueDate.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.BtnIssueDate.BackColor = System.Drawing.Color.Transparent;
+            this.BtnIssueDate.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.BkK())));
+            this.BtnIssueDate.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            this.BtnIssueDate.FlatAppearance.BorderSize = 0;
+            this.BtnIssueDate.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            this.BtnIssueDate.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            this.BtnIssueDate.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.BtnIssueDate.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.BtnIssueDate.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.BtnIssueDate.Location = new System.Drawing.Point(653, 3);
+            this.BtnIssueDate.Margin = new System.Windows.Forms.Padding(0);
+            this.BtnIssueDate.Name = ela.jfo.Bkk();
+            this.BtnIssueDate.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            this.BtnIssueDate.Size = new System.Drawing.Size(89, 26);
+            this.BtnIssueDate.TabIndex = 0;
+            this.BtnIssueDate.Text = ela.jfo.aug();
+            this.BtnIssueDate.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.BtnIssueDate.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
+            this.BtnIssueDate.UseVisualStyleBackColor = false;
+            this.BtnIssueDate.Click += new System.EventHandler(this.BtnIssueDate_Click);
             // 
-            // btnDueDate
+            // BtnPayDate
             // 
-            this.btnDueDate.BackColor = System.Drawing.Color.Transparent;
-            this.btnDueDate.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.BkL())));
-            this.btnDueDate.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            this.btnDueDate.FlatAppearance.BorderSize = 0;
-            this.btnDueDate.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            this.btnDueDate.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            this.btnDueDate.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnDueDate.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.btnDueDate.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.btnDueDate.Location = new System.Drawing.Point(104, 6);
-            this.btnDueDate.Margin = new System.Windows.Forms.Padding(0);
-            this.btnDueDate.Name = ela.jfo.Bkl();
-            this.btnDueDate.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            this.btnDueDate.Size = new System.Drawing.Size(106, 26);
-            this.btnDueDate.TabIndex = 2;
-            this.btnDueDate.TabStop = false;
-            this.btnDueDate.Text = ela.jfo.BkM();
-            this.btnDueDate.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.btnDueDate.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
-            this.btnDueDate.UseVisualStyleBackColor = false;
-            this.btnDueDate.Click += new System.EventHandler(this.btnDueDate_Click);
+            this.BtnPayDate.BackColor = System.Drawing.Color.Transparent;
+            this.BtnPayDate.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.BkL())));
+            this.BtnPayDate.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            this.BtnPayDate.FlatAppearance.BorderSize = 0;
+            this.BtnPayDate.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            this.BtnPayDate.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            this.BtnPayDate.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.BtnPayDate.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.BtnPayDate.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.BtnPayDate.Location = new System.Drawing.Point(104, 6);
+            this.BtnPayDate.Margin = new System.Windows.Forms.Padding(0);
+            this.BtnPayDate.Name = ela.jfo.Bkl();
+            this.BtnPayDate.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            this.BtnPayDate.Size = new System.Drawing.Size(106, 26);
+            this.BtnPayDate.TabIndex = 2;
+            this.BtnPayDate.TabStop = false;
+            this.BtnPayDate.Text = ela.jfo.BkM();
+            this.BtnPayDate.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.BtnPayDate.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
+            this.BtnPayDate.UseVisualStyleBackColor = false;
+            this.BtnPayDate.Click += new System.EventHandler(this.BtnPayDate_Click);
             // 
-            // lblStatus
+            // RelatedInvoice
             // 
-            this.lblStatus.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            this.RelatedInvoice.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
-            this.lblStatus.BackColor = System.Drawing.Color.Transparent;
-            this.lblStatus.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.lblStatus.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.lblStatus.Location = new System.Drawing.Point(281, 3);
-            this.lblStatus.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
-            this.lblStatus.Name = ela.jfo.Bkm();
-            this.lblStatus.Size = new System.Drawing.Size(214, 23);
-            this.lblStatus.TabIndex = 292;
-            this.lblStatus.Text = ela.jfo.BkN();
-            this.lblStatus.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            this.RelatedInvoice.BackColor = System.Drawing.Color.Transparent;
+            this.RelatedInvoice.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.RelatedInvoice.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.RelatedInvoice.Location = new System.Drawing.Point(281, 3);
+            this.RelatedInvoice.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
+            this.RelatedInvoice.Name = ela.jfo.Bkm();
+            this.RelatedInvoice.Size = new System.Drawing.Size(214, 23);
+            this.RelatedInvoice.TabIndex = 292;
+            this.RelatedInvoice.Text = ela.jfo.BkN();
+            this.RelatedInvoice.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             // 
-            // toolbar
+            // ToolBar
             // 
-            this.toolbar.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
-            this.toolbar.BackColor = System.Drawing.Color.FromArgb(235, 242, 244);
-            this.toolbar.Dock = System.Windows.Forms.DockStyle.Top;
-            this.toolbar.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.toolbar.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.toolbar.Location = new System.Drawing.Point(0, 0);
-            this.toolbar.Margin = new System.Windows.Forms.Padding(0);
-            this.toolbar.MinimumSize = new System.Drawing.Size(500, 24);
-            this.toolbar.Name = ela.jfo.YO();
-            this.toolbar.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
-            this.toolbar.Size = new System.Drawing.Size(784, 26);
-            this.toolbar.TabIndex = 6;
+            this.ToolBar.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
+            this.ToolBar.BackColor = System.Drawing.Color.FromArgb(235, 242, 244);
+            this.ToolBar.Dock = System.Windows.Forms.DockStyle.Top;
+            this.ToolBar.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.ToolBar.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.ToolBar.Location = new System.Drawing.Point(0, 0);
+            this.ToolBar.Margin = new System.Windows.Forms.Padding(0);
+            this.ToolBar.MinimumSize = new System.Drawing.Size(500, 24);
+            this.ToolBar.Name = ela.jfo.YO();
+            this.ToolBar.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
+            this.ToolBar.Size = new System.Drawing.Size(784, 26);
+            this.ToolBar.TabIndex = 6;
             // 
-            // txtEndorser
+            // TxtRelatedInvoiceNo
             // 
-            this.txtEndorser.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            this.TxtRelatedInvoiceNo.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
-            this.txtEndorser.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            this.txtEndorser.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtEndorser.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtEndorser.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.txtEndorser.Location = new System.Drawing.Point(9, 110);
-            this.txtEndorser.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            this.txtEndorser.MaxLength = 255;
-            this.txtEndorser.Name = ela.jfo.Bkn();
-            this.txtEndorser.Size = new System.Drawing.Size(632, 22);
-            this.txtEndorser.TabIndex = 8;
+            this.TxtRelatedInvoiceNo.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
+            this.TxtRelatedInvoiceNo.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtRelatedInvoiceNo.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtRelatedInvoiceNo.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.TxtRelatedInvoiceNo.Location = new System.Drawing.Point(9, 110);
+            this.TxtRelatedInvoiceNo.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            this.TxtRelatedInvoiceNo.MaxLength = 255;
+            this.TxtRelatedInvoiceNo.Name = ela.jfo.Bkn();
+            this.TxtRelatedInvoiceNo.Size = new System.Drawing.Size(632, 22);
+            this.TxtRelatedInvoiceNo.TabIndex = 8;
             // 
-            // txtBank
+            // TxtReceiverBankName
             // 
-            this.txtBank.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.txtBank.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
-            this.txtBank.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtBank.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtBank.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
-            this.txtBank.Location = new System.Drawing.Point(378, 20);
-            this.txtBank.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            this.txtBank.MaxLength = 255;
-            this.txtBank.Name = ela.jfo.BkO();
-            this.txtBank.ReadOnly = true;
-            this.txtBank.Size = new System.Drawing.Size(263, 22);
-            this.txtBank.TabIndex = 296;
-            this.txtBank.TabStop = false;
+            this.TxtReceiverBankName.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.TxtReceiverBankName.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
+            this.TxtReceiverBankName.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtReceiverBankName.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtReceiverBankName.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
+            this.TxtReceiverBankName.Location = new System.Drawing.Point(378, 20);
+            this.TxtReceiverBankName.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            this.TxtReceiverBankName.MaxLength = 255;
+            this.TxtReceiverBankName.Name = ela.jfo.BkO();
+            this.TxtReceiverBankName.ReadOnly = true;
+            this.TxtReceiverBankName.Size = new System.Drawing.Size(263, 22);
+            this.TxtReceiverBankName.TabIndex = 296;
+            this.TxtReceiverBankName.TabStop = false;
             // 
-            // txtBranch
+            // TxtBranchName
             // 
-            this.txtBranch.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
-            this.txtBranch.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtBranch.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtBranch.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
-            this.txtBranch.Location = new System.Drawing.Point(8, 20);
-            this.txtBranch.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            this.txtBranch.MaxLength = 255;
-            this.txtBranch.Name = ela.jfo.Bko();
-            this.txtBranch.ReadOnly = true;
-            this.txtBranch.Size = new System.Drawing.Size(251, 22);
-            this.txtBranch.TabIndex = 298;
-            this.txtBranch.TabStop = false;
+            this.TxtBranchName.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
+            this.TxtBranchName.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtBranchName.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtBranchName.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
+            this.TxtBranchName.Location = new System.Drawing.Point(8, 20);
+            this.TxtBranchName.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            this.TxtBranchName.MaxLength = 255;
+            this.TxtBranchName.Name = ela.jfo.Bko();
+            this.TxtBranchName.ReadOnly = true;
+            this.TxtBranchName.Size = new System.Drawing.Size(251, 22);
+            this.TxtBranchName.TabIndex = 298;
+            this.TxtBranchName.TabStop = false;
             // 
-            // btnBranch
+            // BtnNewBank
             // 
-            this.btnBranch.BackColor = System.Drawing.Color.Transparent;
-            this.btnBranch.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.BkP())));
-            this.btnBranch.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            this.btnBranch.FlatAppearance.BorderSize = 0;
-            this.btnBranch.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            this.btnBranch.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            this.btnBranch.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnBranch.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.btnBranch.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.btnBranch.Location = new System.Drawing.Point(262, 18);
-            this.btnBranch.Margin = new System.Windows.Forms.Padding(0);
-            this.btnBranch.Name = ela.jfo.Bkp();
-            this.btnBranch.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            this.btnBranch.Size = new System.Drawing.Size(97, 26);
-            this.btnBranch.TabIndex = 1;
-            this.btnBranch.TabStop = false;
-            this.btnBranch.Text = ela.jfo.BkQ();
-            this.btnBranch.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.btnBranch.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
-            this.btnBranch.UseVisualStyleBackColor = false;
-            this.btnBranch.Click += new System.EventHandler(this.btnBranch_Click);
+            this.BtnNewBank.BackColor = System.Drawing.Color.Transparent;
+            this.BtnNewBank.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.BkP())));
+            this.BtnNewBank.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            this.BtnNewBank.FlatAppearance.BorderSize = 0;
+            this.BtnNewBank.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            this.BtnNewBank.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            this.BtnNewBank.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.BtnNewBank.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.BtnNewBank.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.BtnNewBank.Location = new System.Drawing.Point(262, 18);
+            this.BtnNewBank.Margin = new System.Windows.Forms.Padding(0);
+            this.BtnNewBank.Name = ela.jfo.Bkp();
+            this.BtnNewBank.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            this.BtnNewBank.Size = new System.Drawing.Size(97, 26);
+            this.BtnNewBank.TabIndex = 1;
+            this.BtnNewBank.TabStop = false;
+            this.BtnNewBank.Text = ela.jfo.BkQ();
+            this.BtnNewBank.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.BtnNewBank.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
+            this.BtnNewBank.UseVisualStyleBackColor = false;
+            this.BtnNewBank.Click += new System.EventHandler(this.btnBranch_Click);
             // 
-            // tabControl
+            // TabMain
             // 
-            this.tabControl.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+            this.TabMain.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
                         | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
-            this.tabControl.Controls.Add(this.tabCheck);
-            this.tabControl.Controls.Add(this.tabInfo);
-            this.tabControl.DrawMode = System.Windows.Forms.TabDrawMode.OwnerDrawFixed;
-            this.tabControl.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.tabControl.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.tabControl.ItemSize = new System.Drawing.Size(106, 32);
-            this.tabControl.Location = new System.Drawing.Point(0, 33);
-            this.tabControl.MaxTabWidth = 160;
-            this.tabControl.Name = ela.jfo.vY();
-            this.tabControl.Padding = new System.Drawing.Point(0, 0);
-            this.tabControl.RightToLeftLayout = true;
-            this.tabControl.SelectedIndex = 0;
-            this.tabControl.Size = new System.Drawing.Size(784, 479);
-            this.tabControl.SizeMode = System.Windows.Forms.TabSizeMode.Fixed;
-            this.tabControl.TabIndex = 1;
+            this.TabMain.Controls.Add(this.TabPageCheck);
+            this.TabMain.Controls.Add(this.TabPageCustomFields);
+            this.TabMain.DrawMode = System.Windows.Forms.TabDrawMode.OwnerDrawFixed;
+            this.TabMain.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TabMain.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.TabMain.ItemSize = new System.Drawing.Size(106, 32);
+            this.TabMain.Location = new System.Drawing.Point(0, 33);
+            this.TabMain.MaxTabWidth = 160;
+            this.TabMain.Name = ela.jfo.vY();
+            this.TabMain.Padding = new System.Drawing.Point(0, 0);
+            this.TabMain.RightToLeftLayout = true;
+            this.TabMain.SelectedIndex = 0;
+            this.TabMain.Size = new System.Drawing.Size(784, 479);
+            this.TabMain.SizeMode = System.Windows.Forms.TabSizeMode.Fixed;
+            this.TabMain.TabIndex = 1;
             // 
-            // tabCheck
+            // TabPageCheck
             // 
-            this.tabCheck.BackColor = System.Drawing.Color.FromArgb(235, 242, 244);
-            this.tabCheck.Controls.Add(this.chkPostVoucher);
-            this.tabCheck.Controls.Add(this.txtDescription);
-            this.tabCheck.Controls.Add(this.btnDescription);
-            this.tabCheck.Controls.Add(this.btnAmount);
-            this.tabCheck.Controls.Add(this.txtAmount);
-            this.tabCheck.Controls.Add(this.grpCheckInfo);
-            this.tabCheck.Controls.Add(this.txtPersonName);
-            this.tabCheck.Controls.Add(this.txtPersonCode);
-            this.tabCheck.Controls.Add(this.btnCategory);
-            this.tabCheck.Controls.Add(this.btnPerson);
-            this.tabCheck.Controls.Add(this.txtCategory);
-            this.tabCheck.Controls.Add(this.tlpReferences);
-            this.tabCheck.Controls.Add(this.btnCashDesk);
-            this.tabCheck.Controls.Add(this.txtCashDesk);
-            this.tabCheck.Controls.Add(this.txtDocNumber);
-            this.tabCheck.Controls.Add(this.lblDocNumber);
-            this.tabCheck.Controls.Add(this.lblStatus);
-            this.tabCheck.Controls.Add(this.txtDate);
-            this.tabCheck.Controls.Add(this.btnDate);
-            this.tabCheck.Controls.Add(this.txtDueDate);
-            this.tabCheck.Controls.Add(this.btnDueDate);
-            this.tabCheck.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.tabCheck.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.tabCheck.Location = new System.Drawing.Point(0, 32);
-            this.tabCheck.Name = ela.jfo.aIr();
-            this.tabCheck.Padding = new System.Windows.Forms.Padding(3);
-            this.tabCheck.Size = new System.Drawing.Size(784, 447);
-            this.tabCheck.TabIndex = 0;
-            this.tabCheck.Text = ela.jfo.Bkq();
+            this.TabPageCheck.BackColor = System.Drawing.Color.FromArgb(235, 242, 244);
+            this.TabPageCheck.Controls.Add(this.IsGroupReceipt);
+            this.TabPageCheck.Controls.Add(this.TxtCheckDescription);
+            this.TabPageCheck.Controls.Add(this.BtnPrintCheck);
+            this.TabPageCheck.Controls.Add(this.BtnCalcDelayDays);
+            this.TabPageCheck.Controls.Add(this.TxtCheckAmount);
+            this.TabPageCheck.Controls.Add(this.GrpCustomFields);
+            this.TabPageCheck.Controls.Add(this.TxtCurrentAccountName);
+            this.TabPageCheck.Controls.Add(this.TxtCurrentAccountCode);
+            this.TabPageCheck.Controls.Add(this.BtnSearchRecGroup);
+            this.TabPageCheck.Controls.Add(this.BtnSearchCurrentAccount);
+            this.TabPageCheck.Controls.Add(this.TxtRecGroupName);
+            this.TabPageCheck.Controls.Add(this.TlpCustomFields);
+            this.TabPageCheck.Controls.Add(this.BtnSearchCash);
+            this.TabPageCheck.Controls.Add(this.TxtCashName);
+            this.TabPageCheck.Controls.Add(this.TxtCheckRecNo);
+            this.TabPageCheck.Controls.Add(this.LblCheckRecNo);
+            this.TabPageCheck.Controls.Add(this.RelatedInvoice);
+            this.TabPageCheck.Controls.Add(this.TxtIssueDate);
+            this.TabPageCheck.Controls.Add(this.BtnIssueDate);
+            this.TabPageCheck.Controls.Add(this.TxtPayDate);
+            this.TabPageCheck.Controls.Add(this.BtnPayDate);
+            this.TabPageCheck.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TabPageCheck.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.TabPageCheck.Location = new System.Drawing.Point(0, 32);
+            this.TabPageCheck.Name = ela.jfo.aIr();
+            this.TabPageCheck.Padding = new System.Windows.Forms.Padding(3);
+            this.TabPageCheck.Size = new System.Drawing.Size(784, 447);
+            this.TabPageCheck.TabIndex = 0;
+            this.TabPageCheck.Text = ela.jfo.Bkq();
             // 
-            // chkPostVoucher
+            // IsGroupReceipt
             // 
-            this.chkPostVoucher.AutoSize = true;
-            this.chkPostVoucher.BackColor = System.Drawing.Color.Transparent;
-            this.chkPostVoucher.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.chkPostVoucher.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.chkPostVoucher.Location = new System.Drawing.Point(18, 304);
-            this.chkPostVoucher.Name = ela.jfo.BkR();
-            this.chkPostVoucher.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            this.chkPostVoucher.Size = new System.Drawing.Size(179, 26);
-            this.chkPostVoucher.TabIndex = 304;
-            this.chkPostVoucher.Text = ela.jfo.Bkr();
-            this.chkPostVoucher.UseVisualStyleBackColor = false;
+            this.IsGroupReceipt.AutoSize = true;
+            this.IsGroupReceipt.BackColor = System.Drawing.Color.Transparent;
+            this.IsGroupReceipt.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.IsGroupReceipt.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.IsGroupReceipt.Location = new System.Drawing.Point(18, 304);
+            this.IsGroupReceipt.Name = ela.jfo.BkR();
+            this.IsGroupReceipt.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            this.IsGroupReceipt.Size = new System.Drawing.Size(179, 26);
+            this.IsGroupReceipt.TabIndex = 304;
+            this.IsGroupReceipt.Text = ela.jfo.Bkr();
+            this.IsGroupReceipt.UseVisualStyleBackColor = false;
             // 
-            // txtDescription
+            // TxtCheckDescription
             // 
-            this.txtDescription.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+            this.TxtCheckDescription.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
                         | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
-            this.txtDescription.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            this.txtDescription.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtDescription.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtDescription.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.txtDescription.Location = new System.Drawing.Point(14, 364);
-            this.txtDescription.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
-            this.txtDescription.MaxLength = 255;
-            this.txtDescription.Multiline = true;
-            this.txtDescription.Name = ela.jfo.aar();
-            this.txtDescription.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
-            this.txtDescription.Size = new System.Drawing.Size(633, 42);
-            this.txtDescription.TabIndex = 11;
+            this.TxtCheckDescription.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
+            this.TxtCheckDescription.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtCheckDescription.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtCheckDescription.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.TxtCheckDescription.Location = new System.Drawing.Point(14, 364);
+            this.TxtCheckDescription.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
+            this.TxtCheckDescription.MaxLength = 255;
+            this.TxtCheckDescription.Multiline = true;
+            this.TxtCheckDescription.Name = ela.jfo.aar();
+            this.TxtCheckDescription.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
+            this.TxtCheckDescription.Size = new System.Drawing.Size(633, 42);
+            this.TxtCheckDescription.TabIndex = 11;
             // 
-            // btnDescription
+            // BtnPrintCheck
             // 
-            this.btnDescription.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnDescription.BackColor = System.Drawing.Color.Transparent;
-            this.btnDescription.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.BkS())));
-            this.btnDescription.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            this.btnDescription.FlatAppearance.BorderSize = 0;
-            this.btnDescription.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            this.btnDescription.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            this.btnDescription.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnDescription.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.btnDescription.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.btnDescription.Location = new System.Drawing.Point(653, 364);
-            this.btnDescription.Margin = new System.Windows.Forms.Padding(0);
-            this.btnDescription.Name = ela.jfo.ajb();
-            this.btnDescription.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            this.btnDescription.Size = new System.Drawing.Size(115, 26);
-            this.btnDescription.TabIndex = 10;
-            this.btnDescription.TabStop = false;
-            this.btnDescription.Text = ela.jfo.vk();
-            this.btnDescription.TextAlign = System.Drawing.ContentAlignment.BottomCenter;
-            this.btnDescription.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
-            this.btnDescription.UseVisualStyleBackColor = false;
-            this.btnDescription.Click += new System.EventHandler(this.btnDescription_Click);
+            this.BtnPrintCheck.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.BtnPrintCheck.BackColor = System.Drawing.Color.Transparent;
+            this.BtnPrintCheck.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.BkS())));
+            this.BtnPrintCheck.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            this.BtnPrintCheck.FlatAppearance.BorderSize = 0;
+            this.BtnPrintCheck.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            this.BtnPrintCheck.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            this.BtnPrintCheck.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.BtnPrintCheck.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.BtnPrintCheck.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.BtnPrintCheck.Location = new System.Drawing.Point(653, 364);
+            this.BtnPrintCheck.Margin = new System.Windows.Forms.Padding(0);
+            this.BtnPrintCheck.Name = ela.jfo.ajb();
+            this.BtnPrintCheck.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            this.BtnPrintCheck.Size = new System.Drawing.Size(115, 26);
+            this.BtnPrintCheck.TabIndex = 10;
+            this.BtnPrintCheck.TabStop = false;
+            this.BtnPrintCheck.Text = ela.jfo.vk();
+            this.BtnPrintCheck.TextAlign = System.Drawing.ContentAlignment.BottomCenter;
+            this.BtnPrintCheck.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
+            this.BtnPrintCheck.UseVisualStyleBackColor = false;
+            this.BtnPrintCheck.Click += new System.EventHandler(this.BtnPrintCheck_Click);
             // 
-            // btnAmount
+            // BtnCalcDelayDays
             // 
-            this.btnAmount.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnAmount.BackColor = System.Drawing.Color.Transparent;
-            this.btnAmount.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.Bks())));
-            this.btnAmount.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            this.btnAmount.FlatAppearance.BorderSize = 0;
-            this.btnAmount.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            this.btnAmount.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            this.btnAmount.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnAmount.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.btnAmount.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.btnAmount.Location = new System.Drawing.Point(653, 331);
-            this.btnAmount.Margin = new System.Windows.Forms.Padding(0);
-            this.btnAmount.Name = ela.jfo.BkT();
-            this.btnAmount.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            this.btnAmount.Size = new System.Drawing.Size(72, 26);
-            this.btnAmount.TabIndex = 8;
-            this.btnAmount.TabStop = false;
-            this.btnAmount.Text = ela.jfo.aPw();
-            this.btnAmount.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.btnAmount.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
-            this.btnAmount.UseVisualStyleBackColor = false;
-            this.btnAmount.Click += new System.EventHandler(this.btnAmount_Click);
+            this.BtnCalcDelayDays.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.BtnCalcDelayDays.BackColor = System.Drawing.Color.Transparent;
+            this.BtnCalcDelayDays.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.Bks())));
+            this.BtnCalcDelayDays.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            this.BtnCalcDelayDays.FlatAppearance.BorderSize = 0;
+            this.BtnCalcDelayDays.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            this.BtnCalcDelayDays.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            this.BtnCalcDelayDays.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.BtnCalcDelayDays.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.BtnCalcDelayDays.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.BtnCalcDelayDays.Location = new System.Drawing.Point(653, 331);
+            this.BtnCalcDelayDays.Margin = new System.Windows.Forms.Padding(0);
+            this.BtnCalcDelayDays.Name = ela.jfo.BkT();
+            this.BtnCalcDelayDays.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            this.BtnCalcDelayDays.Size = new System.Drawing.Size(72, 26);
+            this.BtnCalcDelayDays.TabIndex = 8;
+            this.BtnCalcDelayDays.TabStop = false;
+            this.BtnCalcDelayDays.Text = ela.jfo.aPw();
+            this.BtnCalcDelayDays.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.BtnCalcDelayDays.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
+            this.BtnCalcDelayDays.UseVisualStyleBackColor = false;
+            this.BtnCalcDelayDays.Click += new System.EventHandler(this.btnAmount_Click);
             // 
-            // txtAmount
+            // TxtCheckAmount
             // 
-            this.txtAmount.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            this.TxtCheckAmount.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
-            this.txtAmount.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            this.txtAmount.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtAmount.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtAmount.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.txtAmount.Location = new System.Drawing.Point(14, 333);
-            this.txtAmount.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            this.txtAmount.MaxLength = 255;
-            this.txtAmount.Name = ela.jfo.aPv();
-            this.txtAmount.Size = new System.Drawing.Size(633, 22);
-            this.txtAmount.TabIndex = 9;
+            this.TxtCheckAmount.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
+            this.TxtCheckAmount.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtCheckAmount.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtCheckAmount.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.TxtCheckAmount.Location = new System.Drawing.Point(14, 333);
+            this.TxtCheckAmount.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            this.TxtCheckAmount.MaxLength = 255;
+            this.TxtCheckAmount.Name = ela.jfo.aPv();
+            this.TxtCheckAmount.Size = new System.Drawing.Size(633, 22);
+            this.TxtCheckAmount.TabIndex = 9;
             // 
-            // grpCheckInfo
+            // GrpCustomFields
             // 
-            this.grpCheckInfo.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            this.GrpCustomFields.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
-            this.grpCheckInfo.BackColor = System.Drawing.Color.Transparent;
-            this.grpCheckInfo.Controls.Add(this.txtCity);
-            this.grpCheckInfo.Controls.Add(this.btnCity);
-            this.grpCheckInfo.Controls.Add(this.txtBank);
-            this.grpCheckInfo.Controls.Add(this.btnBank);
-            this.grpCheckInfo.Controls.Add(this.txtBranch);
-            this.grpCheckInfo.Controls.Add(this.btnBranch);
-            this.grpCheckInfo.Controls.Add(this.lblTrackingCode);
-            this.grpCheckInfo.Controls.Add(this.txtAccountNumber);
-            this.grpCheckInfo.Controls.Add(this.btnAccountNumber);
-            this.grpCheckInfo.Controls.Add(this.txtDrawer);
-            this.grpCheckInfo.Controls.Add(this.btnDrawer);
-            this.grpCheckInfo.Controls.Add(this.txtEndorser);
-            this.grpCheckInfo.Controls.Add(this.btnEndorser);
-            this.grpCheckInfo.Controls.Add(this.txtPhone);
-            this.grpCheckInfo.Controls.Add(this.txtSerial);
-            this.grpCheckInfo.Controls.Add(this.txtTrackingCode);
-            this.grpCheckInfo.Controls.Add(this.txtNationalId);
-            this.grpCheckInfo.Controls.Add(this.lblPhone);
-            this.grpCheckInfo.Controls.Add(this.lblSerial);
-            this.grpCheckInfo.Controls.Add(this.btnNationalId);
-            this.grpCheckInfo.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.grpCheckInfo.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.grpCheckInfo.Location = new System.Drawing.Point(6, 93);
-            this.grpCheckInfo.Name = ela.jfo.Bkt();
-            this.grpCheckInfo.Size = new System.Drawing.Size(770, 204);
-            this.grpCheckInfo.TabIndex = 5;
-            this.grpCheckInfo.TabStop = false;
-            this.grpCheckInfo.Text = ela.jfo.BkU();
+            this.GrpCustomFields.BackColor = System.Drawing.Color.Transparent;
+            this.GrpCustomFields.Controls.Add(this.TxtRelatedInvoiceID);
+            this.GrpCustomFields.Controls.Add(this.BtnClearRelatedInvoice);
+            this.GrpCustomFields.Controls.Add(this.TxtReceiverBankName);
+            this.GrpCustomFields.Controls.Add(this.BtnSearchReceiverBank);
+            this.GrpCustomFields.Controls.Add(this.TxtBranchName);
+            this.GrpCustomFields.Controls.Add(this.BtnNewBank);
+            this.GrpCustomFields.Controls.Add(this.LblSayadiNumber);
+            this.GrpCustomFields.Controls.Add(this.TxtAccountNumber);
+            this.GrpCustomFields.Controls.Add(this.BtnNewAccount);
+            this.GrpCustomFields.Controls.Add(this.TxtCustomerName);
+            this.GrpCustomFields.Controls.Add(this.BtnCustomerHistory);
+            this.GrpCustomFields.Controls.Add(this.TxtRelatedInvoiceNo);
+            this.GrpCustomFields.Controls.Add(this.BtnSearchRelatedInvoice);
+            this.GrpCustomFields.Controls.Add(this.TxtPhoneNumber);
+            this.GrpCustomFields.Controls.Add(this.TxtCheckSerie);
+            this.GrpCustomFields.Controls.Add(this.TxtSayadiNumber);
+            this.GrpCustomFields.Controls.Add(this.TxtNationalCode);
+            this.GrpCustomFields.Controls.Add(this.LblDescription);
+            this.GrpCustomFields.Controls.Add(this.LblCheckSerie);
+            this.GrpCustomFields.Controls.Add(this.BtnAutoSearch);
+            this.GrpCustomFields.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.GrpCustomFields.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.GrpCustomFields.Location = new System.Drawing.Point(6, 93);
+            this.GrpCustomFields.Name = ela.jfo.Bkt();
+            this.GrpCustomFields.Size = new System.Drawing.Size(770, 204);
+            this.GrpCustomFields.TabIndex = 5;
+            this.GrpCustomFields.TabStop = false;
+            this.GrpCustomFields.Text = ela.jfo.BkU();
             // 
-            // txtCity
+            // TxtRelatedInvoiceID
             // 
-            this.txtCity.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
-            this.txtCity.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtCity.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtCity.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
-            this.txtCity.Location = new System.Drawing.Point(8, 50);
-            this.txtCity.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            this.txtCity.MaxLength = 255;
-            this.txtCity.Name = ela.jfo.Bku();
-            this.txtCity.ReadOnly = true;
-            this.txtCity.Size = new System.Drawing.Size(251, 22);
-            this.txtCity.TabIndex = 305;
-            this.txtCity.TabStop = false;
+            this.TxtRelatedInvoiceID.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
+            this.TxtRelatedInvoiceID.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtRelatedInvoiceID.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtRelatedInvoiceID.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
+            this.TxtRelatedInvoiceID.Location = new System.Drawing.Point(8, 50);
+            this.TxtRelatedInvoiceID.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            this.TxtRelatedInvoiceID.MaxLength = 255;
+            this.TxtRelatedInvoiceID.Name = ela.jfo.Bku();
+            this.TxtRelatedInvoiceID.ReadOnly = true;
+            this.TxtRelatedInvoiceID.Size = new System.Drawing.Size(251, 22);
+            this.TxtRelatedInvoiceID.TabIndex = 305;
+            this.TxtRelatedInvoiceID.TabStop = false;
             // 
-            // btnCity
+            // BtnClearRelatedInvoice
             // 
-            this.btnCity.BackColor = System.Drawing.Color.Transparent;
-            this.btnCity.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.BkV())));
-            this.btnCity.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            this.btnCity.FlatAppearance.BorderSize = 0;
-            this.btnCity.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            this.btnCity.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            this.btnCity.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnCity.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.btnCity.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.btnCity.Location = new System.Drawing.Point(262, 48);
-            this.btnCity.Margin = new System.Windows.Forms.Padding(0);
-            this.btnCity.Name = ela.jfo.Bkv();
-            this.btnCity.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            this.btnCity.Size = new System.Drawing.Size(97, 26);
-            this.btnCity.TabIndex = 304;
-            this.btnCity.TabStop = false;
-            this.btnCity.Text = ela.jfo.BkW();
-            this.btnCity.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.btnCity.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
-            this.btnCity.UseVisualStyleBackColor = false;
-            this.btnCity.Click += new System.EventHandler(this.btnCity_Click);
+            this.BtnClearRelatedInvoice.BackColor = System.Drawing.Color.Transparent;
+            this.BtnClearRelatedInvoice.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.BkV())));
+            this.BtnClearRelatedInvoice.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            this.BtnClearRelatedInvoice.FlatAppearance.BorderSize = 0;
+            this.BtnClearRelatedInvoice.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            this.BtnClearRelatedInvoice.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            this.BtnClearRelatedInvoice.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.BtnClearRelatedInvoice.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.BtnClearRelatedInvoice.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.BtnClearRelatedInvoice.Location = new System.Drawing.Point(262, 48);
+            this.BtnClearRelatedInvoice.Margin = new System.Windows.Forms.Padding(0);
+            this.BtnClearRelatedInvoice.Name = ela.jfo.Bkv();
+            this.BtnClearRelatedInvoice.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            this.BtnClearRelatedInvoice.Size = new System.Drawing.Size(97, 26);
+            this.BtnClearRelatedInvoice.TabIndex = 304;
+            this.BtnClearRelatedInvoice.TabStop = false;
+            this.BtnClearRelatedInvoice.Text = ela.jfo.BkW();
+            this.BtnClearRelatedInvoice.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.BtnClearRelatedInvoice.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
+            this.BtnClearRelatedInvoice.UseVisualStyleBackColor = false;
+            this.BtnClearRelatedInvoice.Click += new System.EventHandler(this.btnCity_Click);
             // 
-            // btnBank
+            // BtnSearchReceiverBank
             // 
-            this.btnBank.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnBank.BackColor = System.Drawing.Color.Transparent;
-            this.btnBank.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.Bkw())));
-            this.btnBank.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            this.btnBank.FlatAppearance.BorderSize = 0;
-            this.btnBank.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            this.btnBank.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            this.btnBank.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnBank.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.btnBank.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.btnBank.Location = new System.Drawing.Point(647, 18);
-            this.btnBank.Margin = new System.Windows.Forms.Padding(0);
-            this.btnBank.Name = ela.jfo.BkX();
-            this.btnBank.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            this.btnBank.Size = new System.Drawing.Size(87, 26);
-            this.btnBank.TabIndex = 0;
-            this.btnBank.TabStop = false;
-            this.btnBank.Text = ela.jfo.aWs();
-            this.btnBank.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.btnBank.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
-            this.btnBank.UseVisualStyleBackColor = false;
-            this.btnBank.Click += new System.EventHandler(this.btnBank_Click);
+            this.BtnSearchReceiverBank.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.BtnSearchReceiverBank.BackColor = System.Drawing.Color.Transparent;
+            this.BtnSearchReceiverBank.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.Bkw())));
+            this.BtnSearchReceiverBank.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            this.BtnSearchReceiverBank.FlatAppearance.BorderSize = 0;
+            this.BtnSearchReceiverBank.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            this.BtnSearchReceiverBank.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            this.BtnSearchReceiverBank.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.BtnSearchReceiverBank.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.BtnSearchReceiverBank.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.BtnSearchReceiverBank.Location = new System.Drawing.Point(647, 18);
+            this.BtnSearchReceiverBank.Margin = new System.Windows.Forms.Padding(0);
+            this.BtnSearchReceiverBank.Name = ela.jfo.BkX();
+            this.BtnSearchReceiverBank.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            this.BtnSearchReceiverBank.Size = new System.Drawing.Size(87, 26);
+            this.BtnSearchReceiverBank.TabIndex = 0;
+            this.BtnSearchReceiverBank.TabStop = false;
+            this.BtnSearchReceiverBank.Text = ela.jfo.aWs();
+            this.BtnSearchReceiverBank.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.BtnSearchReceiverBank.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
+            this.BtnSearchReceiverBank.UseVisualStyleBackColor = false;
+            this.BtnSearchReceiverBank.Click += new System.EventHandler(this.BtnSearchReceiverBank_Click);
             // 
-            // lblTrackingCode
+            // LblSayadiNumber
             // 
-            this.lblTrackingCode.AutoSize = true;
-            this.lblTrackingCode.BackColor = System.Drawing.Color.Transparent;
-            this.lblTrackingCode.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.lblTrackingCode.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.lblTrackingCode.Location = new System.Drawing.Point(262, 140);
-            this.lblTrackingCode.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
-            this.lblTrackingCode.Name = ela.jfo.Bkx();
-            this.lblTrackingCode.Size = new System.Drawing.Size(64, 22);
-            this.lblTrackingCode.TabIndex = 302;
-            this.lblTrackingCode.Text = ela.jfo.BKQ();
+            this.LblSayadiNumber.AutoSize = true;
+            this.LblSayadiNumber.BackColor = System.Drawing.Color.Transparent;
+            this.LblSayadiNumber.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.LblSayadiNumber.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.LblSayadiNumber.Location = new System.Drawing.Point(262, 140);
+            this.LblSayadiNumber.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
+            this.LblSayadiNumber.Name = ela.jfo.Bkx();
+            this.LblSayadiNumber.Size = new System.Drawing.Size(64, 22);
+            this.LblSayadiNumber.TabIndex = 302;
+            this.LblSayadiNumber.Text = ela.jfo.BKQ();
             // 
-            // btnAccountNumber
+            // BtnNewAccount
             // 
-            this.btnAccountNumber.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnAccountNumber.BackColor = System.Drawing.Color.Transparent;
-            this.btnAccountNumber.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.BkY())));
-            this.btnAccountNumber.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            this.btnAccountNumber.FlatAppearance.BorderSize = 0;
-            this.btnAccountNumber.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            this.btnAccountNumber.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            this.btnAccountNumber.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnAccountNumber.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.btnAccountNumber.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.btnAccountNumber.Location = new System.Drawing.Point(647, 48);
-            this.btnAccountNumber.Margin = new System.Windows.Forms.Padding(0);
-            this.btnAccountNumber.Name = ela.jfo.Bky();
-            this.btnAccountNumber.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            this.btnAccountNumber.Size = new System.Drawing.Size(85, 26);
-            this.btnAccountNumber.TabIndex = 3;
-            this.btnAccountNumber.TabStop = false;
-            this.btnAccountNumber.Text = ela.jfo.aWQ();
-            this.btnAccountNumber.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.btnAccountNumber.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
-            this.btnAccountNumber.UseVisualStyleBackColor = false;
-            this.btnAccountNumber.Click += new System.EventHandler(this.btnAccountNumber_Click);
+            this.BtnNewAccount.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.BtnNewAccount.BackColor = System.Drawing.Color.Transparent;
+            this.BtnNewAccount.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.BkY())));
+            this.BtnNewAccount.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            this.BtnNewAccount.FlatAppearance.BorderSize = 0;
+            this.BtnNewAccount.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            this.BtnNewAccount.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            this.BtnNewAccount.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.BtnNewAccount.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.BtnNewAccount.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.BtnNewAccount.Location = new System.Drawing.Point(647, 48);
+            this.BtnNewAccount.Margin = new System.Windows.Forms.Padding(0);
+            this.BtnNewAccount.Name = ela.jfo.Bky();
+            this.BtnNewAccount.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            this.BtnNewAccount.Size = new System.Drawing.Size(85, 26);
+            this.BtnNewAccount.TabIndex = 3;
+            this.BtnNewAccount.TabStop = false;
+            this.BtnNewAccount.Text = ela.jfo.aWQ();
+            this.BtnNewAccount.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.BtnNewAccount.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
+            this.BtnNewAccount.UseVisualStyleBackColor = false;
+            this.BtnNewAccount.Click += new System.EventHandler(this.btnAccountNumber_Click);
             // 
-            // btnDrawer
+            // BtnCustomerHistory
             // 
-            this.btnDrawer.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnDrawer.BackColor = System.Drawing.Color.Transparent;
-            this.btnDrawer.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.BkZ())));
-            this.btnDrawer.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            this.btnDrawer.FlatAppearance.BorderSize = 0;
-            this.btnDrawer.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            this.btnDrawer.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            this.btnDrawer.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnDrawer.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.btnDrawer.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.btnDrawer.Location = new System.Drawing.Point(647, 78);
-            this.btnDrawer.Margin = new System.Windows.Forms.Padding(0);
-            this.btnDrawer.Name = ela.jfo.Bkz();
-            this.btnDrawer.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            this.btnDrawer.Size = new System.Drawing.Size(96, 26);
-            this.btnDrawer.TabIndex = 5;
-            this.btnDrawer.TabStop = false;
-            this.btnDrawer.Text = ela.jfo.auI();
-            this.btnDrawer.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.btnDrawer.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
-            this.btnDrawer.UseVisualStyleBackColor = false;
-            this.btnDrawer.Click += new System.EventHandler(this.btnDrawer_Click);
+            this.BtnCustomerHistory.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.BtnCustomerHistory.BackColor = System.Drawing.Color.Transparent;
+            this.BtnCustomerHistory.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.BkZ())));
+            this.BtnCustomerHistory.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            this.BtnCustomerHistory.FlatAppearance.BorderSize = 0;
+            this.BtnCustomerHistory.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            this.BtnCustomerHistory.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            this.BtnCustomerHistory.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.BtnCustomerHistory.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.BtnCustomerHistory.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.BtnCustomerHistory.Location = new System.Drawing.Point(647, 78);
+            this.BtnCustomerHistory.Margin = new System.Windows.Forms.Padding(0);
+            this.BtnCustomerHistory.Name = ela.jfo.Bkz();
+            this.BtnCustomerHistory.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            this.BtnCustomerHistory.Size = new System.Drawing.Size(96, 26);
+            this.BtnCustomerHistory.TabIndex = 5;
+            this.BtnCustomerHistory.TabStop = false;
+            this.BtnCustomerHistory.Text = ela.jfo.auI();
+            this.BtnCustomerHistory.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.BtnCustomerHistory.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
+            this.BtnCustomerHistory.UseVisualStyleBackColor = false;
+            this.BtnCustomerHistory.Click += new System.EventHandler(this.btnDrawer_Click);
             // 
-            // btnEndorser
+            // BtnSearchRelatedInvoice
             // 
-            this.btnEndorser.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnEndorser.BackColor = System.Drawing.Color.Transparent;
-            this.btnEndorser.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.BLA())));
-            this.btnEndorser.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            this.btnEndorser.FlatAppearance.BorderSize = 0;
-            this.btnEndorser.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            this.btnEndorser.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            this.btnEndorser.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnEndorser.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.btnEndorser.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.btnEndorser.Location = new System.Drawing.Point(647, 108);
-            this.btnEndorser.Margin = new System.Windows.Forms.Padding(0);
-            this.btnEndorser.Name = ela.jfo.BLa();
-            this.btnEndorser.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            this.btnEndorser.Size = new System.Drawing.Size(92, 26);
-            this.btnEndorser.TabIndex = 7;
-            this.btnEndorser.TabStop = false;
-            this.btnEndorser.Text = ela.jfo.Q();
-            this.btnEndorser.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.btnEndorser.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
-            this.btnEndorser.UseVisualStyleBackColor = false;
-            this.btnEndorser.Click += new System.EventHandler(this.btnEndorser_Click);
+            this.BtnSearchRelatedInvoice.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.BtnSearchRelatedInvoice.BackColor = System.Drawing.Color.Transparent;
+            this.BtnSearchRelatedInvoice.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.BLA())));
+            this.BtnSearchRelatedInvoice.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            this.BtnSearchRelatedInvoice.FlatAppearance.BorderSize = 0;
+            this.BtnSearchRelatedInvoice.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            this.BtnSearchRelatedInvoice.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            this.BtnSearchRelatedInvoice.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.BtnSearchRelatedInvoice.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.BtnSearchRelatedInvoice.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.BtnSearchRelatedInvoice.Location = new System.Drawing.Point(647, 108);
+            this.BtnSearchRelatedInvoice.Margin = new System.Windows.Forms.Padding(0);
+            this.BtnSearchRelatedInvoice.Name = ela.jfo.BLa();
+            this.BtnSearchRelatedInvoice.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            this.BtnSearchRelatedInvoice.Size = new System.Drawing.Size(92, 26);
+            this.BtnSearchRelatedInvoice.TabIndex = 7;
+            this.BtnSearchRelatedInvoice.TabStop = false;
+            this.BtnSearchRelatedInvoice.Text = ela.jfo.Q();
+            this.BtnSearchRelatedInvoice.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.BtnSearchRelatedInvoice.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
+            this.BtnSearchRelatedInvoice.UseVisualStyleBackColor = false;
+            this.BtnSearchRelatedInvoice.Click += new System.EventHandler(this.btnEndorser_Click);
             // 
-            // lblSerial
+            // LblCheckSerie
             // 
-            this.lblSerial.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.lblSerial.AutoSize = true;
-            this.lblSerial.BackColor = System.Drawing.Color.Transparent;
-            this.lblSerial.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.lblSerial.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.lblSerial.Location = new System.Drawing.Point(647, 140);
-            this.lblSerial.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
-            this.lblSerial.Name = ela.jfo.BLB();
-            this.lblSerial.Size = new System.Drawing.Size(58, 22);
-            this.lblSerial.TabIndex = 303;
-            this.lblSerial.Text = ela.jfo.awb();
+            this.LblCheckSerie.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.LblCheckSerie.AutoSize = true;
+            this.LblCheckSerie.BackColor = System.Drawing.Color.Transparent;
+            this.LblCheckSerie.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.LblCheckSerie.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.LblCheckSerie.Location = new System.Drawing.Point(647, 140);
+            this.LblCheckSerie.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
+            this.LblCheckSerie.Name = ela.jfo.BLB();
+            this.LblCheckSerie.Size = new System.Drawing.Size(58, 22);
+            this.LblCheckSerie.TabIndex = 303;
+            this.LblCheckSerie.Text = ela.jfo.awb();
             // 
-            // btnNationalId
+            // BtnAutoSearch
             // 
-            this.btnNationalId.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnNationalId.BackColor = System.Drawing.Color.Transparent;
-            this.btnNationalId.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.BLb())));
-            this.btnNationalId.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            this.btnNationalId.FlatAppearance.BorderSize = 0;
-            this.btnNationalId.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            this.btnNationalId.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            this.btnNationalId.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnNationalId.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.btnNationalId.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.btnNationalId.Location = new System.Drawing.Point(647, 168);
-            this.btnNationalId.Margin = new System.Windows.Forms.Padding(0);
-            this.btnNationalId.Name = ela.jfo.BLC();
-            this.btnNationalId.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            this.btnNationalId.Size = new System.Drawing.Size(113, 26);
-            this.btnNationalId.TabIndex = 11;
-            this.btnNationalId.TabStop = false;
-            this.btnNationalId.Text = ela.jfo.auJ();
-            this.btnNationalId.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.btnNationalId.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
-            this.btnNationalId.UseVisualStyleBackColor = false;
-            this.btnNationalId.Click += new System.EventHandler(this.btnNationalId_Click);
+            this.BtnAutoSearch.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.BtnAutoSearch.BackColor = System.Drawing.Color.Transparent;
+            this.BtnAutoSearch.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.BLb())));
+            this.BtnAutoSearch.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            this.BtnAutoSearch.FlatAppearance.BorderSize = 0;
+            this.BtnAutoSearch.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            this.BtnAutoSearch.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            this.BtnAutoSearch.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.BtnAutoSearch.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.BtnAutoSearch.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.BtnAutoSearch.Location = new System.Drawing.Point(647, 168);
+            this.BtnAutoSearch.Margin = new System.Windows.Forms.Padding(0);
+            this.BtnAutoSearch.Name = ela.jfo.BLC();
+            this.BtnAutoSearch.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            this.BtnAutoSearch.Size = new System.Drawing.Size(113, 26);
+            this.BtnAutoSearch.TabIndex = 11;
+            this.BtnAutoSearch.TabStop = false;
+            this.BtnAutoSearch.Text = ela.jfo.auJ();
+            this.BtnAutoSearch.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.BtnAutoSearch.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
+            this.BtnAutoSearch.UseVisualStyleBackColor = false;
+            this.BtnAutoSearch.Click += new System.EventHandler(this.BtnAutoSearch_Click);
             // 
-            // btnCategory
+            // BtnSearchRecGroup
             // 
-            this.btnCategory.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnCategory.BackColor = System.Drawing.Color.Transparent;
-            this.btnCategory.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.BLc())));
-            this.btnCategory.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            this.btnCategory.FlatAppearance.BorderSize = 0;
-            this.btnCategory.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            this.btnCategory.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            this.btnCategory.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnCategory.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.btnCategory.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.btnCategory.Location = new System.Drawing.Point(653, 301);
-            this.btnCategory.Margin = new System.Windows.Forms.Padding(0);
-            this.btnCategory.Name = ela.jfo.BLD();
-            this.btnCategory.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            this.btnCategory.Size = new System.Drawing.Size(97, 26);
-            this.btnCategory.TabIndex = 6;
-            this.btnCategory.Text = ela.jfo.T();
-            this.btnCategory.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.btnCategory.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
-            this.btnCategory.UseVisualStyleBackColor = false;
-            this.btnCategory.Click += new System.EventHandler(this.btnCategory_Click);
+            this.BtnSearchRecGroup.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.BtnSearchRecGroup.BackColor = System.Drawing.Color.Transparent;
+            this.BtnSearchRecGroup.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.BLc())));
+            this.BtnSearchRecGroup.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            this.BtnSearchRecGroup.FlatAppearance.BorderSize = 0;
+            this.BtnSearchRecGroup.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            this.BtnSearchRecGroup.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            this.BtnSearchRecGroup.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.BtnSearchRecGroup.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.BtnSearchRecGroup.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.BtnSearchRecGroup.Location = new System.Drawing.Point(653, 301);
+            this.BtnSearchRecGroup.Margin = new System.Windows.Forms.Padding(0);
+            this.BtnSearchRecGroup.Name = ela.jfo.BLD();
+            this.BtnSearchRecGroup.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            this.BtnSearchRecGroup.Size = new System.Drawing.Size(97, 26);
+            this.BtnSearchRecGroup.TabIndex = 6;
+            this.BtnSearchRecGroup.Text = ela.jfo.T();
+            this.BtnSearchRecGroup.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.BtnSearchRecGroup.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
+            this.BtnSearchRecGroup.UseVisualStyleBackColor = false;
+            this.BtnSearchRecGroup.Click += new System.EventHandler(this.btnCategory_Click);
             // 
-            // btnPerson
+            // BtnSearchCurrentAccount
             // 
-            this.btnPerson.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnPerson.BackColor = System.Drawing.Color.Transparent;
-            this.btnPerson.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.BLd())));
-            this.btnPerson.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            this.btnPerson.FlatAppearance.BorderSize = 0;
-            this.btnPerson.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            this.btnPerson.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            this.btnPerson.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnPerson.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.btnPerson.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.btnPerson.Location = new System.Drawing.Point(653, 64);
-            this.btnPerson.Margin = new System.Windows.Forms.Padding(0);
-            this.btnPerson.Name = ela.jfo.BLE();
-            this.btnPerson.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            this.btnPerson.Size = new System.Drawing.Size(113, 26);
-            this.btnPerson.TabIndex = 2;
-            this.btnPerson.TabStop = false;
-            this.btnPerson.Text = ela.jfo.BLe();
-            this.btnPerson.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.btnPerson.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
-            this.btnPerson.UseVisualStyleBackColor = false;
-            this.btnPerson.Click += new System.EventHandler(this.btnPerson_Click);
+            this.BtnSearchCurrentAccount.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.BtnSearchCurrentAccount.BackColor = System.Drawing.Color.Transparent;
+            this.BtnSearchCurrentAccount.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.BLd())));
+            this.BtnSearchCurrentAccount.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            this.BtnSearchCurrentAccount.FlatAppearance.BorderSize = 0;
+            this.BtnSearchCurrentAccount.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            this.BtnSearchCurrentAccount.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            this.BtnSearchCurrentAccount.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.BtnSearchCurrentAccount.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.BtnSearchCurrentAccount.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.BtnSearchCurrentAccount.Location = new System.Drawing.Point(653, 64);
+            this.BtnSearchCurrentAccount.Margin = new System.Windows.Forms.Padding(0);
+            this.BtnSearchCurrentAccount.Name = ela.jfo.BLE();
+            this.BtnSearchCurrentAccount.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            this.BtnSearchCurrentAccount.Size = new System.Drawing.Size(113, 26);
+            this.BtnSearchCurrentAccount.TabIndex = 2;
+            this.BtnSearchCurrentAccount.TabStop = false;
+            this.BtnSearchCurrentAccount.Text = ela.jfo.BLe();
+            this.BtnSearchCurrentAccount.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.BtnSearchCurrentAccount.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
+            this.BtnSearchCurrentAccount.UseVisualStyleBackColor = false;
+            this.BtnSearchCurrentAccount.Click += new System.EventHandler(this.btnPerson_Click);
             // 
-            // txtCategory
+            // TxtRecGroupName
             // 
-            this.txtCategory.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.txtCategory.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
-            this.txtCategory.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtCategory.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtCategory.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
-            this.txtCategory.Location = new System.Drawing.Point(230, 304);
-            this.txtCategory.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            this.txtCategory.MaxLength = 255;
-            this.txtCategory.Name = ela.jfo.BLF();
-            this.txtCategory.ReadOnly = true;
-            this.txtCategory.Size = new System.Drawing.Size(417, 22);
-            this.txtCategory.TabIndex = 7;
+            this.TxtRecGroupName.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.TxtRecGroupName.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
+            this.TxtRecGroupName.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtRecGroupName.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtRecGroupName.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
+            this.TxtRecGroupName.Location = new System.Drawing.Point(230, 304);
+            this.TxtRecGroupName.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            this.TxtRecGroupName.MaxLength = 255;
+            this.TxtRecGroupName.Name = ela.jfo.BLF();
+            this.TxtRecGroupName.ReadOnly = true;
+            this.TxtRecGroupName.Size = new System.Drawing.Size(417, 22);
+            this.TxtRecGroupName.TabIndex = 7;
             // 
-            // tlpReferences
+            // TlpCustomFields
             // 
-            this.tlpReferences.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)
+            this.TlpCustomFields.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
-            this.tlpReferences.BackColor = System.Drawing.Color.FromArgb(235, 242, 244);
-            this.tlpReferences.ColumnCount = 2;
-            this.tlpReferences.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 50F));
-            this.tlpReferences.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 50.000008F));
-            this.tlpReferences.Controls.Add(this.pnlCostCenter, 0, 0);
-            this.tlpReferences.Controls.Add(this.pnlProject, 1, 0);
-            this.tlpReferences.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.tlpReferences.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.tlpReferences.Location = new System.Drawing.Point(5, 410);
-            this.tlpReferences.Name = ela.jfo.re();
-            this.tlpReferences.RowCount = 1;
-            this.tlpReferences.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 50F));
-            this.tlpReferences.Size = new System.Drawing.Size(767, 34);
-            this.tlpReferences.TabIndex = 12;
-            this.tlpReferences.TabStop = true;
+            this.TlpCustomFields.BackColor = System.Drawing.Color.FromArgb(235, 242, 244);
+            this.TlpCustomFields.ColumnCount = 2;
+            this.TlpCustomFields.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 50F));
+            this.TlpCustomFields.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 50.000008F));
+            this.TlpCustomFields.Controls.Add(this.PnlCustomField1, 0, 0);
+            this.TlpCustomFields.Controls.Add(this.PnlCustomField2, 1, 0);
+            this.TlpCustomFields.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TlpCustomFields.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.TlpCustomFields.Location = new System.Drawing.Point(5, 410);
+            this.TlpCustomFields.Name = ela.jfo.re();
+            this.TlpCustomFields.RowCount = 1;
+            this.TlpCustomFields.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 50F));
+            this.TlpCustomFields.Size = new System.Drawing.Size(767, 34);
+            this.TlpCustomFields.TabIndex = 12;
+            this.TlpCustomFields.TabStop = true;
             // 
-            // pnlCostCenter
+            // PnlCustomField1
             // 
-            this.pnlCostCenter.BackColor = System.Drawing.Color.FromArgb(235, 242, 244);
-            this.pnlCostCenter.Controls.Add(this.txtCostCenter);
-            this.pnlCostCenter.Controls.Add(this.btnCostCenter);
-            this.pnlCostCenter.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.pnlCostCenter.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.pnlCostCenter.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.pnlCostCenter.Location = new System.Drawing.Point(387, 3);
-            this.pnlCostCenter.Name = ela.jfo.aIt();
-            this.pnlCostCenter.Size = new System.Drawing.Size(377, 28);
-            this.pnlCostCenter.TabIndex = 0;
+            this.PnlCustomField1.BackColor = System.Drawing.Color.FromArgb(235, 242, 244);
+            this.PnlCustomField1.Controls.Add(this.TxtCustomField1);
+            this.PnlCustomField1.Controls.Add(this.BtnCustomField1);
+            this.PnlCustomField1.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.PnlCustomField1.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.PnlCustomField1.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.PnlCustomField1.Location = new System.Drawing.Point(387, 3);
+            this.PnlCustomField1.Name = ela.jfo.aIt();
+            this.PnlCustomField1.Size = new System.Drawing.Size(377, 28);
+            this.PnlCustomField1.TabIndex = 0;
             // 
-            // txtCostCenter
+            // TxtCustomField1
             // 
-            this.txtCostCenter.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            this.txtCostCenter.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtCostCenter.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtCostCenter.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.txtCostCenter.Location = new System.Drawing.Point(3, 1);
-            this.txtCostCenter.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
-            this.txtCostCenter.Name = ela.jfo.aIU();
-            this.txtCostCenter.Size = new System.Drawing.Size(252, 22);
-            this.txtCostCenter.TabIndex = 1;
+            this.TxtCustomField1.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
+            this.TxtCustomField1.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtCustomField1.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtCustomField1.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.TxtCustomField1.Location = new System.Drawing.Point(3, 1);
+            this.TxtCustomField1.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
+            this.TxtCustomField1.Name = ela.jfo.aIU();
+            this.TxtCustomField1.Size = new System.Drawing.Size(252, 22);
+            this.TxtCustomField1.TabIndex = 1;
             // 
-            // btnCostCenter
+            // BtnCustomField1
             // 
-            this.btnCostCenter.BackColor = System.Drawing.Color.Transparent;
-            this.btnCostCenter.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.azZ())));
-            this.btnCostCenter.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            this.btnCostCenter.FlatAppearance.BorderSize = 0;
-            this.btnCostCenter.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            this.btnCostCenter.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            this.btnCostCenter.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnCostCenter.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.btnCostCenter.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.btnCostCenter.Location = new System.Drawing.Point(264, 1);
-            this.btnCostCenter.Margin = new System.Windows.Forms.Padding(0);
-            this.btnCostCenter.Name = ela.jfo.aIu();
-            this.btnCostCenter.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            this.btnCostCenter.Size = new System.Drawing.Size(110, 26);
-            this.btnCostCenter.TabIndex = 0;
-            this.btnCostCenter.TabStop = false;
-            this.btnCostCenter.Text = ela.jfo.aIV();
-            this.btnCostCenter.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.btnCostCenter.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
-            this.btnCostCenter.UseVisualStyleBackColor = false;
-            this.btnCostCenter.Click += new System.EventHandler(this.btnCostCenter_Click);
+            this.BtnCustomField1.BackColor = System.Drawing.Color.Transparent;
+            this.BtnCustomField1.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.azZ())));
+            this.BtnCustomField1.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            this.BtnCustomField1.FlatAppearance.BorderSize = 0;
+            this.BtnCustomField1.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            this.BtnCustomField1.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            this.BtnCustomField1.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.BtnCustomField1.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.BtnCustomField1.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.BtnCustomField1.Location = new System.Drawing.Point(264, 1);
+            this.BtnCustomField1.Margin = new System.Windows.Forms.Padding(0);
+            this.BtnCustomField1.Name = ela.jfo.aIu();
+            this.BtnCustomField1.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            this.BtnCustomField1.Size = new System.Drawing.Size(110, 26);
+            this.BtnCustomField1.TabIndex = 0;
+            this.BtnCustomField1.TabStop = false;
+            this.BtnCustomField1.Text = ela.jfo.aIV();
+            this.BtnCustomField1.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.BtnCustomField1.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
+            this.BtnCustomField1.UseVisualStyleBackColor = false;
+            this.BtnCustomField1.Click += new System.EventHandler(this.btnCostCenter_Click);
             // 
-            // pnlProject
+            // PnlCustomField2
             // 
-            this.pnlProject.BackColor = System.Drawing.Color.FromArgb(235, 242, 244);
-            this.pnlProject.Controls.Add(this.txtProject);
-            this.pnlProject.Controls.Add(this.btnProject);
-            this.pnlProject.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.pnlProject.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.pnlProject.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.pnlProject.Location = new System.Drawing.Point(3, 3);
-            this.pnlProject.Name = ela.jfo.aIv();
-            this.pnlProject.Size = new System.Drawing.Size(378, 28);
-            this.pnlProject.TabIndex = 1;
+            this.PnlCustomField2.BackColor = System.Drawing.Color.FromArgb(235, 242, 244);
+            this.PnlCustomField2.Controls.Add(this.TxtCustomField2);
+            this.PnlCustomField2.Controls.Add(this.BtnCustomField2);
+            this.PnlCustomField2.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.PnlCustomField2.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.PnlCustomField2.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.PnlCustomField2.Location = new System.Drawing.Point(3, 3);
+            this.PnlCustomField2.Name = ela.jfo.aIv();
+            this.PnlCustomField2.Size = new System.Drawing.Size(378, 28);
+            this.PnlCustomField2.TabIndex = 1;
             // 
-            // txtProject
+            // TxtCustomField2
             // 
-            this.txtProject.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            this.txtProject.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtProject.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtProject.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.txtProject.Location = new System.Drawing.Point(7, 2);
-            this.txtProject.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
-            this.txtProject.Name = ela.jfo.aIW();
-            this.txtProject.Size = new System.Drawing.Size(250, 22);
-            this.txtProject.TabIndex = 1;
+            this.TxtCustomField2.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
+            this.TxtCustomField2.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtCustomField2.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtCustomField2.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.TxtCustomField2.Location = new System.Drawing.Point(7, 2);
+            this.TxtCustomField2.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
+            this.TxtCustomField2.Name = ela.jfo.aIW();
+            this.TxtCustomField2.Size = new System.Drawing.Size(250, 22);
+            this.TxtCustomField2.TabIndex = 1;
             // 
-            // btnProject
+            // BtnCustomField2
             // 
-            this.btnProject.BackColor = System.Drawing.Color.Transparent;
-            this.btnProject.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.azy())));
-            this.btnProject.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            this.btnProject.FlatAppearance.BorderSize = 0;
-            this.btnProject.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            this.btnProject.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            this.btnProject.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnProject.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.btnProject.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.btnProject.Location = new System.Drawing.Point(269, 1);
-            this.btnProject.Margin = new System.Windows.Forms.Padding(0);
-            this.btnProject.Name = ela.jfo.aIw();
-            this.btnProject.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            this.btnProject.Size = new System.Drawing.Size(106, 26);
-            this.btnProject.TabIndex = 0;
-            this.btnProject.TabStop = false;
-            this.btnProject.Text = ela.jfo.aIX();
-            this.btnProject.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.btnProject.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
-            this.btnProject.UseVisualStyleBackColor = false;
-            this.btnProject.Click += new System.EventHandler(this.btnProject_Click);
+            this.BtnCustomField2.BackColor = System.Drawing.Color.Transparent;
+            this.BtnCustomField2.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.azy())));
+            this.BtnCustomField2.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            this.BtnCustomField2.FlatAppearance.BorderSize = 0;
+            this.BtnCustomField2.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            this.BtnCustomField2.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            this.BtnCustomField2.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.BtnCustomField2.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.BtnCustomField2.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.BtnCustomField2.Location = new System.Drawing.Point(269, 1);
+            this.BtnCustomField2.Margin = new System.Windows.Forms.Padding(0);
+            this.BtnCustomField2.Name = ela.jfo.aIw();
+            this.BtnCustomField2.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            this.BtnCustomField2.Size = new System.Drawing.Size(106, 26);
+            this.BtnCustomField2.TabIndex = 0;
+            this.BtnCustomField2.TabStop = false;
+            this.BtnCustomField2.Text = ela.jfo.aIX();
+            this.BtnCustomField2.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.BtnCustomField2.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
+            this.BtnCustomField2.UseVisualStyleBackColor = false;
+            this.BtnCustomField2.Click += new System.EventHandler(this.btnProject_Click);
             // 
-            // btnCashDesk
+            // BtnSearchCash
             // 
-            this.btnCashDesk.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnCashDesk.BackColor = System.Drawing.Color.Transparent;
-            this.btnCashDesk.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.BLf())));
-            this.btnCashDesk.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            this.btnCashDesk.FlatAppearance.BorderSize = 0;
-            this.btnCashDesk.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            this.btnCashDesk.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            this.btnCashDesk.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnCashDesk.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.btnCashDesk.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.btnCashDesk.Location = new System.Drawing.Point(653, 31);
-            this.btnCashDesk.Margin = new System.Windows.Forms.Padding(0);
-            this.btnCashDesk.Name = ela.jfo.BLG();
-            this.btnCashDesk.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            this.btnCashDesk.Size = new System.Drawing.Size(87, 26);
-            this.btnCashDesk.TabIndex = 4;
-            this.btnCashDesk.TabStop = false;
-            this.btnCashDesk.Text = ela.jfo.n();
-            this.btnCashDesk.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.btnCashDesk.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
-            this.btnCashDesk.UseVisualStyleBackColor = false;
-            this.btnCashDesk.Click += new System.EventHandler(this.btnCashDesk_Click);
+            this.BtnSearchCash.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.BtnSearchCash.BackColor = System.Drawing.Color.Transparent;
+            this.BtnSearchCash.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.BLf())));
+            this.BtnSearchCash.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            this.BtnSearchCash.FlatAppearance.BorderSize = 0;
+            this.BtnSearchCash.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            this.BtnSearchCash.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            this.BtnSearchCash.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.BtnSearchCash.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.BtnSearchCash.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.BtnSearchCash.Location = new System.Drawing.Point(653, 31);
+            this.BtnSearchCash.Margin = new System.Windows.Forms.Padding(0);
+            this.BtnSearchCash.Name = ela.jfo.BLG();
+            this.BtnSearchCash.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            this.BtnSearchCash.Size = new System.Drawing.Size(87, 26);
+            this.BtnSearchCash.TabIndex = 4;
+            this.BtnSearchCash.TabStop = false;
+            this.BtnSearchCash.Text = ela.jfo.n();
+            this.BtnSearchCash.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.BtnSearchCash.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
+            this.BtnSearchCash.UseVisualStyleBackColor = false;
+            this.BtnSearchCash.Click += new System.EventHandler(this.BtnSearchCash_Click);
             // 
-            // txtCashDesk
+            // TxtCashName
             // 
-            this.txtCashDesk.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.txtCashDesk.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
-            this.txtCashDesk.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtCashDesk.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtCashDesk.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
-            this.txtCashDesk.Location = new System.Drawing.Point(387, 36);
-            this.txtCashDesk.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            this.txtCashDesk.MaxLength = 255;
-            this.txtCashDesk.Name = ela.jfo.BLg();
-            this.txtCashDesk.ReadOnly = true;
-            this.txtCashDesk.Size = new System.Drawing.Size(260, 22);
-            this.txtCashDesk.TabIndex = 305;
+            this.TxtCashName.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.TxtCashName.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
+            this.TxtCashName.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtCashName.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtCashName.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
+            this.TxtCashName.Location = new System.Drawing.Point(387, 36);
+            this.TxtCashName.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            this.TxtCashName.MaxLength = 255;
+            this.TxtCashName.Name = ela.jfo.BLg();
+            this.TxtCashName.ReadOnly = true;
+            this.TxtCashName.Size = new System.Drawing.Size(260, 22);
+            this.TxtCashName.TabIndex = 305;
             // 
-            // txtDocNumber
+            // TxtCheckRecNo
             // 
-            this.txtDocNumber.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            this.txtDocNumber.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtDocNumber.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtDocNumber.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.txtDocNumber.Location = new System.Drawing.Point(14, 36);
-            this.txtDocNumber.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
-            this.txtDocNumber.Name = ela.jfo.aid();
-            this.txtDocNumber.Size = new System.Drawing.Size(84, 22);
-            this.txtDocNumber.TabIndex = 4;
-            this.txtDocNumber.TabStop = false;
-            this.txtDocNumber.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
+            this.TxtCheckRecNo.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
+            this.TxtCheckRecNo.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtCheckRecNo.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtCheckRecNo.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.TxtCheckRecNo.Location = new System.Drawing.Point(14, 36);
+            this.TxtCheckRecNo.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
+            this.TxtCheckRecNo.Name = ela.jfo.aid();
+            this.TxtCheckRecNo.Size = new System.Drawing.Size(84, 22);
+            this.TxtCheckRecNo.TabIndex = 4;
+            this.TxtCheckRecNo.TabStop = false;
+            this.TxtCheckRecNo.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
             // 
-            // lblDocNumber
+            // LblCheckRecNo
             // 
-            this.lblDocNumber.AutoSize = true;
-            this.lblDocNumber.BackColor = System.Drawing.Color.Transparent;
-            this.lblDocNumber.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.lblDocNumber.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.lblDocNumber.Location = new System.Drawing.Point(104, 36);
-            this.lblDocNumber.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
-            this.lblDocNumber.Name = ela.jfo.rq();
-            this.lblDocNumber.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
-            this.lblDocNumber.Size = new System.Drawing.Size(63, 22);
-            this.lblDocNumber.TabIndex = 4;
-            this.lblDocNumber.Text = ela.jfo.BLH();
+            this.LblCheckRecNo.AutoSize = true;
+            this.LblCheckRecNo.BackColor = System.Drawing.Color.Transparent;
+            this.LblCheckRecNo.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.LblCheckRecNo.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.LblCheckRecNo.Location = new System.Drawing.Point(104, 36);
+            this.LblCheckRecNo.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
+            this.LblCheckRecNo.Name = ela.jfo.rq();
+            this.LblCheckRecNo.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
+            this.LblCheckRecNo.Size = new System.Drawing.Size(63, 22);
+            this.LblCheckRecNo.TabIndex = 4;
+            this.LblCheckRecNo.Text = ela.jfo.BLH();
             // 
-            // tabInfo
+            // TabPageCustomFields
             // 
-            this.tabInfo.BackColor = System.Drawing.Color.FromArgb(235, 242, 244);
-            this.tabInfo.Controls.Add(this.txtRecordId);
-            this.tabInfo.Controls.Add(this.lblRecordId);
-            this.tabInfo.Controls.Add(this.txtModifiedBy);
-            this.tabInfo.Controls.Add(this.txtCreatedBy);
-            this.tabInfo.Controls.Add(this.txtModifyTime);
-            this.tabInfo.Controls.Add(this.lblModifyTime);
-            this.tabInfo.Controls.Add(this.txtModifyDate);
-            this.tabInfo.Controls.Add(this.lblModifyDate);
-            this.tabInfo.Controls.Add(this.txtCreateTime);
-            this.tabInfo.Controls.Add(this.lblCreateTime);
-            this.tabInfo.Controls.Add(this.txtCreateDate);
-            this.tabInfo.Controls.Add(this.lblCreateDate);
-            this.tabInfo.Controls.Add(this.lblModifiedBy);
-            this.tabInfo.Controls.Add(this.lblCreatedBy);
-            this.tabInfo.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.tabInfo.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.tabInfo.Location = new System.Drawing.Point(0, 32);
-            this.tabInfo.Name = ela.jfo.aiE();
-            this.tabInfo.Padding = new System.Windows.Forms.Padding(3);
-            this.tabInfo.Size = new System.Drawing.Size(784, 447);
-            this.tabInfo.TabIndex = 1;
-            this.tabInfo.Text = ela.jfo.aie();
+            this.TabPageCustomFields.BackColor = System.Drawing.Color.FromArgb(235, 242, 244);
+            this.TabPageCustomFields.Controls.Add(this.TxtCashCode);
+            this.TabPageCustomFields.Controls.Add(this.LblCheckAmount);
+            this.TabPageCustomFields.Controls.Add(this.TxtBalance);
+            this.TabPageCustomFields.Controls.Add(this.TxtRegisterUser);
+            this.TabPageCustomFields.Controls.Add(this.TxtDelayDays);
+            this.TabPageCustomFields.Controls.Add(this.LblPayDate);
+            this.TabPageCustomFields.Controls.Add(this.TxtRemainingAmount);
+            this.TabPageCustomFields.Controls.Add(this.LblIssueDate);
+            this.TabPageCustomFields.Controls.Add(this.TxtReceiverBankCode);
+            this.TabPageCustomFields.Controls.Add(this.LblReceiverBank);
+            this.TabPageCustomFields.Controls.Add(this.TxtRecGroupCode);
+            this.TabPageCustomFields.Controls.Add(this.LblCurrentAccount);
+            this.TabPageCustomFields.Controls.Add(this.LblRecGroup);
+            this.TabPageCustomFields.Controls.Add(this.LblDelayDays);
+            this.TabPageCustomFields.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TabPageCustomFields.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.TabPageCustomFields.Location = new System.Drawing.Point(0, 32);
+            this.TabPageCustomFields.Name = ela.jfo.aiE();
+            this.TabPageCustomFields.Padding = new System.Windows.Forms.Padding(3);
+            this.TabPageCustomFields.Size = new System.Drawing.Size(784, 447);
+            this.TabPageCustomFields.TabIndex = 1;
+            this.TabPageCustomFields.Text = ela.jfo.aie();
             // 
-            // txtRecordId
+            // TxtCashCode
             // 
-            this.txtRecordId.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.txtRecordId.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
-            this.txtRecordId.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtRecordId.Enabled = false;
-            this.txtRecordId.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtRecordId.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
-            this.txtRecordId.Location = new System.Drawing.Point(503, 147);
-            this.txtRecordId.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
-            this.txtRecordId.Name = ela.jfo.aiF();
-            this.txtRecordId.ReadOnly = true;
-            this.txtRecordId.Size = new System.Drawing.Size(80, 22);
-            this.txtRecordId.TabIndex = 309;
-            this.txtRecordId.TabStop = false;
+            this.TxtCashCode.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.TxtCashCode.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
+            this.TxtCashCode.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtCashCode.Enabled = false;
+            this.TxtCashCode.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtCashCode.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
+            this.TxtCashCode.Location = new System.Drawing.Point(503, 147);
+            this.TxtCashCode.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
+            this.TxtCashCode.Name = ela.jfo.aiF();
+            this.TxtCashCode.ReadOnly = true;
+            this.TxtCashCode.Size = new System.Drawing.Size(80, 22);
+            this.TxtCashCode.TabIndex = 309;
+            this.TxtCashCode.TabStop = false;
             // 
-            // lblRecordId
+            // LblCheckAmount
             // 
-            this.lblRecordId.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.lblRecordId.AutoSize = true;
-            this.lblRecordId.BackColor = System.Drawing.Color.Transparent;
-            this.lblRecordId.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.lblRecordId.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.lblRecordId.Location = new System.Drawing.Point(591, 150);
-            this.lblRecordId.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
-            this.lblRecordId.Name = ela.jfo.aif();
-            this.lblRecordId.Size = new System.Drawing.Size(74, 22);
-            this.lblRecordId.TabIndex = 310;
-            this.lblRecordId.Text = ela.jfo.aiG();
+            this.LblCheckAmount.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.LblCheckAmount.AutoSize = true;
+            this.LblCheckAmount.BackColor = System.Drawing.Color.Transparent;
+            this.LblCheckAmount.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.LblCheckAmount.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.LblCheckAmount.Location = new System.Drawing.Point(591, 150);
+            this.LblCheckAmount.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
+            this.LblCheckAmount.Name = ela.jfo.aif();
+            this.LblCheckAmount.Size = new System.Drawing.Size(74, 22);
+            this.LblCheckAmount.TabIndex = 310;
+            this.LblCheckAmount.Text = ela.jfo.aiG();
             // 
-            // txtModifiedBy
+            // TxtBalance
             // 
-            this.txtModifiedBy.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.txtModifiedBy.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
-            this.txtModifiedBy.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtModifiedBy.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtModifiedBy.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
-            this.txtModifiedBy.Location = new System.Drawing.Point(292, 54);
-            this.txtModifiedBy.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
-            this.txtModifiedBy.Name = ela.jfo.ahR();
-            this.txtModifiedBy.ReadOnly = true;
-            this.txtModifiedBy.Size = new System.Drawing.Size(291, 22);
-            this.txtModifiedBy.TabIndex = 304;
+            this.TxtBalance.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.TxtBalance.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
+            this.TxtBalance.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtBalance.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtBalance.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
+            this.TxtBalance.Location = new System.Drawing.Point(292, 54);
+            this.TxtBalance.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
+            this.TxtBalance.Name = ela.jfo.ahR();
+            this.TxtBalance.ReadOnly = true;
+            this.TxtBalance.Size = new System.Drawing.Size(291, 22);
+            this.TxtBalance.TabIndex = 304;
             // 
-            // txtCreatedBy
+            // TxtRegisterUser
             // 
-            this.txtCreatedBy.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.txtCreatedBy.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
-            this.txtCreatedBy.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtCreatedBy.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtCreatedBy.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
-            this.txtCreatedBy.Location = new System.Drawing.Point(292, 24);
-            this.txtCreatedBy.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
-            this.txtCreatedBy.Name = ela.jfo.ahq();
-            this.txtCreatedBy.ReadOnly = true;
-            this.txtCreatedBy.Size = new System.Drawing.Size(291, 22);
-            this.txtCreatedBy.TabIndex = 303;
+            this.TxtRegisterUser.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.TxtRegisterUser.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
+            this.TxtRegisterUser.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtRegisterUser.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtRegisterUser.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
+            this.TxtRegisterUser.Location = new System.Drawing.Point(292, 24);
+            this.TxtRegisterUser.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
+            this.TxtRegisterUser.Name = ela.jfo.ahq();
+            this.TxtRegisterUser.ReadOnly = true;
+            this.TxtRegisterUser.Size = new System.Drawing.Size(291, 22);
+            this.TxtRegisterUser.TabIndex = 303;
             // 
-            // txtModifyTime
+            // TxtDelayDays
             // 
-            this.txtModifyTime.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.txtModifyTime.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
-            this.txtModifyTime.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtModifyTime.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtModifyTime.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
-            this.txtModifyTime.Location = new System.Drawing.Point(292, 117);
-            this.txtModifyTime.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
-            this.txtModifyTime.Name = ela.jfo.ahk();
-            this.txtModifyTime.ReadOnly = true;
-            this.txtModifyTime.Size = new System.Drawing.Size(80, 22);
-            this.txtModifyTime.TabIndex = 308;
+            this.TxtDelayDays.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.TxtDelayDays.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
+            this.TxtDelayDays.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtDelayDays.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtDelayDays.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
+            this.TxtDelayDays.Location = new System.Drawing.Point(292, 117);
+            this.TxtDelayDays.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
+            this.TxtDelayDays.Name = ela.jfo.ahk();
+            this.TxtDelayDays.ReadOnly = true;
+            this.TxtDelayDays.Size = new System.Drawing.Size(80, 22);
+            this.TxtDelayDays.TabIndex = 308;
             // 
-            // lblModifyTime
+            // LblPayDate
             // 
-            this.lblModifyTime.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.lblModifyTime.AutoSize = true;
-            this.lblModifyTime.BackColor = System.Drawing.Color.Transparent;
-            this.lblModifyTime.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.lblModifyTime.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.lblModifyTime.Location = new System.Drawing.Point(378, 120);
-            this.lblModifyTime.Name = ela.jfo.ahj();
-            this.lblModifyTime.Size = new System.Drawing.Size(86, 22);
-            this.lblModifyTime.TabIndex = 297;
-            this.lblModifyTime.Text = ela.jfo.ahK();
+            this.LblPayDate.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.LblPayDate.AutoSize = true;
+            this.LblPayDate.BackColor = System.Drawing.Color.Transparent;
+            this.LblPayDate.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.LblPayDate.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.LblPayDate.Location = new System.Drawing.Point(378, 120);
+            this.LblPayDate.Name = ela.jfo.ahj();
+            this.LblPayDate.Size = new System.Drawing.Size(86, 22);
+            this.LblPayDate.TabIndex = 297;
+            this.LblPayDate.Text = ela.jfo.ahK();
             // 
-            // txtModifyDate
+            // TxtRemainingAmount
             // 
-            this.txtModifyDate.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.txtModifyDate.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
-            this.txtModifyDate.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtModifyDate.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtModifyDate.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
-            this.txtModifyDate.Location = new System.Drawing.Point(503, 117);
-            this.txtModifyDate.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
-            this.txtModifyDate.Name = ela.jfo.ahJ();
-            this.txtModifyDate.ReadOnly = true;
-            this.txtModifyDate.Size = new System.Drawing.Size(80, 22);
-            this.txtModifyDate.TabIndex = 307;
+            this.TxtRemainingAmount.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.TxtRemainingAmount.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
+            this.TxtRemainingAmount.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtRemainingAmount.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtRemainingAmount.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
+            this.TxtRemainingAmount.Location = new System.Drawing.Point(503, 117);
+            this.TxtRemainingAmount.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
+            this.TxtRemainingAmount.Name = ela.jfo.ahJ();
+            this.TxtRemainingAmount.ReadOnly = true;
+            this.TxtRemainingAmount.Size = new System.Drawing.Size(80, 22);
+            this.TxtRemainingAmount.TabIndex = 307;
             // 
-            // lblModifyDate
+            // LblIssueDate
             // 
-            this.lblModifyDate.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.lblModifyDate.AutoSize = true;
-            this.lblModifyDate.BackColor = System.Drawing.Color.Transparent;
-            this.lblModifyDate.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.lblModifyDate.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.lblModifyDate.Location = new System.Drawing.Point(591, 120);
-            this.lblModifyDate.Name = ela.jfo.ahp();
-            this.lblModifyDate.Size = new System.Drawing.Size(89, 22);
-            this.lblModifyDate.TabIndex = 298;
-            this.lblModifyDate.Text = ela.jfo.ahQ();
+            this.LblIssueDate.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.LblIssueDate.AutoSize = true;
+            this.LblIssueDate.BackColor = System.Drawing.Color.Transparent;
+            this.LblIssueDate.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.LblIssueDate.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.LblIssueDate.Location = new System.Drawing.Point(591, 120);
+            this.LblIssueDate.Name = ela.jfo.ahp();
+            this.LblIssueDate.Size = new System.Drawing.Size(89, 22);
+            this.LblIssueDate.TabIndex = 298;
+            this.LblIssueDate.Text = ela.jfo.ahQ();
             // 
-            // txtCreateTime
+            // TxtReceiverBankCode
             // 
-            this.txtCreateTime.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.txtCreateTime.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
-            this.txtCreateTime.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtCreateTime.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtCreateTime.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
-            this.txtCreateTime.Location = new System.Drawing.Point(292, 85);
-            this.txtCreateTime.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
-            this.txtCreateTime.Name = ela.jfo.ahi();
-            this.txtCreateTime.ReadOnly = true;
-            this.txtCreateTime.Size = new System.Drawing.Size(80, 22);
-            this.txtCreateTime.TabIndex = 306;
+            this.TxtReceiverBankCode.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.TxtReceiverBankCode.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
+            this.TxtReceiverBankCode.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtReceiverBankCode.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtReceiverBankCode.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
+            this.TxtReceiverBankCode.Location = new System.Drawing.Point(292, 85);
+            this.TxtReceiverBankCode.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
+            this.TxtReceiverBankCode.Name = ela.jfo.ahi();
+            this.TxtReceiverBankCode.ReadOnly = true;
+            this.TxtReceiverBankCode.Size = new System.Drawing.Size(80, 22);
+            this.TxtReceiverBankCode.TabIndex = 306;
             // 
-            // lblCreateTime
+            // LblReceiverBank
             // 
-            this.lblCreateTime.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.lblCreateTime.AutoSize = true;
-            this.lblCreateTime.BackColor = System.Drawing.Color.Transparent;
-            this.lblCreateTime.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.lblCreateTime.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.lblCreateTime.Location = new System.Drawing.Point(378, 88);
-            this.lblCreateTime.Name = ela.jfo.ahh();
-            this.lblCreateTime.Size = new System.Drawing.Size(58, 22);
-            this.lblCreateTime.TabIndex = 299;
-            this.lblCreateTime.Text = ela.jfo.ahI();
+            this.LblReceiverBank.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.LblReceiverBank.AutoSize = true;
+            this.LblReceiverBank.BackColor = System.Drawing.Color.Transparent;
+            this.LblReceiverBank.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.LblReceiverBank.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.LblReceiverBank.Location = new System.Drawing.Point(378, 88);
+            this.LblReceiverBank.Name = ela.jfo.ahh();
+            this.LblReceiverBank.Size = new System.Drawing.Size(58, 22);
+            this.LblReceiverBank.TabIndex = 299;
+            this.LblReceiverBank.Text = ela.jfo.ahI();
             // 
-            // txtCreateDate
+            // TxtRecGroupCode
             // 
-            this.txtCreateDate.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.txtCreateDate.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
-            this.txtCreateDate.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtCreateDate.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtCreateDate.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
-            this.txtCreateDate.Location = new System.Drawing.Point(503, 85);
-            this.txtCreateDate.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
-            this.txtCreateDate.Name = ela.jfo.ahH();
-            this.txtCreateDate.ReadOnly = true;
-            this.txtCreateDate.Size = new System.Drawing.Size(80, 22);
-            this.txtCreateDate.TabIndex = 305;
+            this.TxtRecGroupCode.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.TxtRecGroupCode.BackColor = System.Drawing.Color.FromArgb(240, 245, 247);
+            this.TxtRecGroupCode.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtRecGroupCode.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtRecGroupCode.ForeColor = System.Drawing.Color.FromArgb(74, 93, 102);
+            this.TxtRecGroupCode.Location = new System.Drawing.Point(503, 85);
+            this.TxtRecGroupCode.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
+            this.TxtRecGroupCode.Name = ela.jfo.ahH();
+            this.TxtRecGroupCode.ReadOnly = true;
+            this.TxtRecGroupCode.Size = new System.Drawing.Size(80, 22);
+            this.TxtRecGroupCode.TabIndex = 305;
             // 
-            // lblCreateDate
+            // LblCurrentAccount
             // 
-            this.lblCreateDate.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.lblCreateDate.AutoSize = true;
-            this.lblCreateDate.BackColor = System.Drawing.Color.Transparent;
-            this.lblCreateDate.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.lblCreateDate.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.lblCreateDate.Location = new System.Drawing.Point(591, 88);
-            this.lblCreateDate.Name = ela.jfo.aho();
-            this.lblCreateDate.Size = new System.Drawing.Size(61, 22);
-            this.lblCreateDate.TabIndex = 300;
-            this.lblCreateDate.Text = ela.jfo.ahP();
+            this.LblCurrentAccount.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.LblCurrentAccount.AutoSize = true;
+            this.LblCurrentAccount.BackColor = System.Drawing.Color.Transparent;
+            this.LblCurrentAccount.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.LblCurrentAccount.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.LblCurrentAccount.Location = new System.Drawing.Point(591, 88);
+            this.LblCurrentAccount.Name = ela.jfo.aho();
+            this.LblCurrentAccount.Size = new System.Drawing.Size(61, 22);
+            this.LblCurrentAccount.TabIndex = 300;
+            this.LblCurrentAccount.Text = ela.jfo.ahP();
             // 
-            // lblModifiedBy
+            // LblRecGroup
             // 
-            this.lblModifiedBy.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.lblModifiedBy.AutoSize = true;
-            this.lblModifiedBy.BackColor = System.Drawing.Color.Transparent;
-            this.lblModifiedBy.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.lblModifiedBy.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.lblModifiedBy.Location = new System.Drawing.Point(591, 57);
-            this.lblModifiedBy.Name = ela.jfo.ahn();
-            this.lblModifiedBy.Size = new System.Drawing.Size(94, 22);
-            this.lblModifiedBy.TabIndex = 301;
-            this.lblModifiedBy.Text = ela.jfo.ahO();
+            this.LblRecGroup.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.LblRecGroup.AutoSize = true;
+            this.LblRecGroup.BackColor = System.Drawing.Color.Transparent;
+            this.LblRecGroup.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.LblRecGroup.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.LblRecGroup.Location = new System.Drawing.Point(591, 57);
+            this.LblRecGroup.Name = ela.jfo.ahn();
+            this.LblRecGroup.Size = new System.Drawing.Size(94, 22);
+            this.LblRecGroup.TabIndex = 301;
+            this.LblRecGroup.Text = ela.jfo.ahO();
             // 
-            // lblCreatedBy
+            // LblDelayDays
             // 
-            this.lblCreatedBy.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.lblCreatedBy.AutoSize = true;
-            this.lblCreatedBy.BackColor = System.Drawing.Color.Transparent;
-            this.lblCreatedBy.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.lblCreatedBy.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.lblCreatedBy.Location = new System.Drawing.Point(591, 27);
-            this.lblCreatedBy.Name = ela.jfo.ahm();
-            this.lblCreatedBy.Size = new System.Drawing.Size(79, 22);
-            this.lblCreatedBy.TabIndex = 302;
-            this.lblCreatedBy.Text = ela.jfo.aig();
+            this.LblDelayDays.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.LblDelayDays.AutoSize = true;
+            this.LblDelayDays.BackColor = System.Drawing.Color.Transparent;
+            this.LblDelayDays.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.LblDelayDays.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.LblDelayDays.Location = new System.Drawing.Point(591, 27);
+            this.LblDelayDays.Name = ela.jfo.ahm();
+            this.LblDelayDays.Size = new System.Drawing.Size(79, 22);
+            this.LblDelayDays.TabIndex = 302;
+            this.LblDelayDays.Text = ela.jfo.aig();
             // 
-            // pnlDocument
+            // PnlCustomField3
             // 
-            this.pnlDocument.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.pnlDocument.BackColor = System.Drawing.Color.FromArgb(235, 242, 244);
-            this.pnlDocument.Controls.Add(this.txtDocument);
-            this.pnlDocument.Controls.Add(this.btnDocument);
-            this.pnlDocument.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.pnlDocument.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.pnlDocument.Location = new System.Drawing.Point(8, 515);
-            this.pnlDocument.Name = ela.jfo.aIx();
-            this.pnlDocument.Size = new System.Drawing.Size(385, 34);
-            this.pnlDocument.TabIndex = 2;
+            this.PnlCustomField3.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+            this.PnlCustomField3.BackColor = System.Drawing.Color.FromArgb(235, 242, 244);
+            this.PnlCustomField3.Controls.Add(this.TxtCustomField3);
+            this.PnlCustomField3.Controls.Add(this.BtnCustomField3);
+            this.PnlCustomField3.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.PnlCustomField3.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.PnlCustomField3.Location = new System.Drawing.Point(8, 515);
+            this.PnlCustomField3.Name = ela.jfo.aIx();
+            this.PnlCustomField3.Size = new System.Drawing.Size(385, 34);
+            this.PnlCustomField3.TabIndex = 2;
             // 
-            // txtDocument
+            // TxtCustomField3
             // 
-            this.txtDocument.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
-            this.txtDocument.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.txtDocument.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.txtDocument.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.txtDocument.Location = new System.Drawing.Point(8, 2);
-            this.txtDocument.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
-            this.txtDocument.Name = ela.jfo.aIY();
-            this.txtDocument.Size = new System.Drawing.Size(248, 22);
-            this.txtDocument.TabIndex = 1;
+            this.TxtCustomField3.BackColor = System.Drawing.Color.FromArgb(255, 255, 255);
+            this.TxtCustomField3.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.TxtCustomField3.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.TxtCustomField3.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.TxtCustomField3.Location = new System.Drawing.Point(8, 2);
+            this.TxtCustomField3.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
+            this.TxtCustomField3.Name = ela.jfo.aIY();
+            this.TxtCustomField3.Size = new System.Drawing.Size(248, 22);
+            this.TxtCustomField3.TabIndex = 1;
             // 
-            // btnDocument
+            // BtnCustomField3
             // 
-            this.btnDocument.BackColor = System.Drawing.Color.Transparent;
-            this.btnDocument.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.azY())));
-            this.btnDocument.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            this.btnDocument.FlatAppearance.BorderSize = 0;
-            this.btnDocument.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            this.btnDocument.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            this.btnDocument.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnDocument.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
-            this.btnDocument.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            this.btnDocument.Location = new System.Drawing.Point(268, 3);
-            this.btnDocument.Margin = new System.Windows.Forms.Padding(0);
-            this.btnDocument.Name = ela.jfo.aIy();
-            this.btnDocument.RightToLeft = System.Windows.Forms.RightToLeft.No;
-            this.btnDocument.Size = new System.Drawing.Size(113, 26);
-            this.btnDocument.TabIndex = 0;
-            this.btnDocument.TabStop = false;
-            this.btnDocument.Text = ela.jfo.aIZ();
-            this.btnDocument.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.btnDocument.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
-            this.btnDocument.UseVisualStyleBackColor = false;
-            this.btnDocument.Click += new System.EventHandler(this.btnDocument_Click);
+            this.BtnCustomField3.BackColor = System.Drawing.Color.Transparent;
+            this.BtnCustomField3.BackgroundImage = ((System.Drawing.Image)(resources.GetObject(ela.jfo.azY())));
+            this.BtnCustomField3.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            this.BtnCustomField3.FlatAppearance.BorderSize = 0;
+            this.BtnCustomField3.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            this.BtnCustomField3.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            this.BtnCustomField3.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.BtnCustomField3.Font = new System.Drawing.Font(ela.jfo.aq(), 9.2F);
+            this.BtnCustomField3.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            this.BtnCustomField3.Location = new System.Drawing.Point(268, 3);
+            this.BtnCustomField3.Margin = new System.Windows.Forms.Padding(0);
+            this.BtnCustomField3.Name = ela.jfo.aIy();
+            this.BtnCustomField3.RightToLeft = System.Windows.Forms.RightToLeft.No;
+            this.BtnCustomField3.Size = new System.Drawing.Size(113, 26);
+            this.BtnCustomField3.TabIndex = 0;
+            this.BtnCustomField3.TabStop = false;
+            this.BtnCustomField3.Text = ela.jfo.aIZ();
+            this.BtnCustomField3.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.BtnCustomField3.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
+            this.BtnCustomField3.UseVisualStyleBackColor = false;
+            this.BtnCustomField3.Click += new System.EventHandler(this.btnDocument_Click);
             // 
             // FrmCheckRec
             // 
-            this.AcceptButton = this.btnSave;
+            this.AcceptButton = this.BtnSubmit;
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.ClientSize = new System.Drawing.Size(784, 558);
-            this.Controls.Add(this.tabControl);
-            this.Controls.Add(this.toolbar);
-            this.Controls.Add(this.pnlDocument);
-            this.Controls.Add(this.btnSave);
-            this.Controls.Add(this.btnClose);
-            this.Controls.Add(this.btnSaveNew);
+            this.Controls.Add(this.TabMain);
+            this.Controls.Add(this.ToolBar);
+            this.Controls.Add(this.PnlCustomField3);
+            this.Controls.Add(this.BtnSubmit);
+            this.Controls.Add(this.BtnClose);
+            this.Controls.Add(this.BtnPrint);
             this.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
             this.MinimumFormSize = new System.Drawing.Size(800, 597);
             this.MinimumSize = new System.Drawing.Size(800, 597);
             this.Name = ela.jfo.BLh();
             this.Text = ela.jfo.BLI();
-            this.tabControl.ResumeLayout(false);
-            this.tabCheck.ResumeLayout(false);
-            this.tabCheck.PerformLayout();
-            this.grpCheckInfo.ResumeLayout(false);
-            this.grpCheckInfo.PerformLayout();
-            this.tlpReferences.ResumeLayout(false);
-            this.pnlCostCenter.ResumeLayout(false);
-            this.pnlProject.ResumeLayout(false);
-            this.tabInfo.ResumeLayout(false);
-            this.tabInfo.PerformLayout();
-            this.pnlDocument.ResumeLayout(false);
+            this.TabMain.ResumeLayout(false);
+            this.TabPageCheck.ResumeLayout(false);
+            this.TabPageCheck.PerformLayout();
+            this.GrpCustomFields.ResumeLayout(false);
+            this.GrpCustomFields.PerformLayout();
+            this.TlpCustomFields.ResumeLayout(false);
+            this.PnlCustomField1.ResumeLayout(false);
+            this.PnlCustomField2.ResumeLayout(false);
+            this.TabPageCustomFields.ResumeLayout(false);
+            this.TabPageCustomFields.PerformLayout();
+            this.PnlCustomField3.ResumeLayout(false);
             this.ResumeLayout(false);
         }
     }

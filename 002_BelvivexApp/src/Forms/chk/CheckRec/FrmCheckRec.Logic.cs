@@ -28,7 +28,7 @@ namespace Belvivex.App.Forms.chk.CheckRec
                 await PrepareCheckRecAsync();
 
                 // 1. Çeki kaydet
-                var (saveSuccess, checkRecId, checkNo) = await _checkRecService.SaveCheckRecAsync(_checkRec, !_isEditMode, dbContext);
+                var (saveSuccess, checkRecId, checkNo) = await _checkRecService.SaveCheckRecAsync(_checkRecs, !_isNew, dbContext);
                 if (!saveSuccess)
                 {
                     await transaction.RollbackAsync();
@@ -40,7 +40,7 @@ namespace Belvivex.App.Forms.chk.CheckRec
                 // 2. Fatura ile mahsup ilişkisi oluştur
                 // Faturayı bul
                 var invoice = await dbContext.Invoices
-                    .FirstOrDefaultAsync(i => i.Id == _invoiceId
+                    .FirstOrDefaultAsync(i => i.Id == _relatedInvoiceId
                                            && i.CompanyId == Session.Current.CompanyId
                                            && i.BranchId == Session.Current.BranchId
                                            && i.FiscalYearId == Session.Current.FiscalYearId);
@@ -79,7 +79,7 @@ namespace Belvivex.App.Forms.chk.CheckRec
 
                 // In edit mode the cheque may already have settlements, so only its unused part
                 // can be applied.
-                var checkRemaining = _checkRec.Amount - alreadyLinked;
+                var checkRemaining = _checkRecs.Amount - alreadyLinked;
                 if (checkRemaining <= 0)
                 {
                     await transaction.RollbackAsync();
@@ -109,15 +109,15 @@ namespace Belvivex.App.Forms.chk.CheckRec
                     CompanyId = Session.Current.CompanyId,
                     BranchId = Session.Current.BranchId,
                     FiscalYearId = Session.Current.FiscalYearId,
-                    InvoiceId = _invoiceId,
+                    InvoiceId = _relatedInvoiceId,
                     SourceTypeId = 4L,
                     SourceId = checkRecId,
                     SettlementAmount = settlementAmount,
-                    DocNo = await SerialNumberGenerator.GetNextNumberAsync(dbContext, Belvivex.Core.Constants.AppEnums.EntityType.Check),
+                    DocNo = await SerialNumberGenerator.GetNextNumberAsync(dbContext, Belvivex.Core.Constants.AppEnums.EntityType.InvoiceSettlements),
                     DocDate = DateTime.Now,
-                    EffectiveDate = _checkRec.DueDate,
+                    EffectiveDate = _checkRecs.DueDate,
                     DocReason = $"{CheckRecResources.FaturaNo} {invoice.DocNo} - {CheckRecResources.CekMahsuplasmasi}",
-                    Description = $"{_checkRec.BankName} | {_checkRec.BranchInfo} | {_checkRec.SerialNumber}",
+                    Description = $"{_checkRecs.BankName} | {_checkRecs.BranchInfo} | {_checkRecs.SerialNumber}",
                     InsertedBy = Session.Current.UserId,
                     UpdateVersion = 1,
                     UniqueId = Guid.NewGuid()

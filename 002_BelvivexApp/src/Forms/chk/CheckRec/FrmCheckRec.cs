@@ -34,7 +34,7 @@ namespace Belvivex.App.Forms.chk.CheckRec
         private readonly bool _isReadOnly;
         private readonly bool _isSettlementUsed;
         private readonly long? _checkRecId;
-        private readonly long _relatedInvoiceId;
+        private long _relatedInvoiceId;
 
         private long _defaultFloatAccountId;
         /// <summary>
@@ -122,7 +122,7 @@ namespace Belvivex.App.Forms.chk.CheckRec
         public void SetCheckAmount(decimal amount)
         {
             // The amount is shown with the app's currency precision, not the culture default.
-            this.TxtCheckAmount.Text = amount.ToString(ConEnv.DefaultPriceCurrencyPrecision);
+            this.TxtCheckAmount.Text = amount.ToString(Belvivex.App.Lang.FromToFormats.NoDecimalSeparatorFormat);
         }
         
         public void SetAllocations(List<InvoiceAllocationDto> allocations)
@@ -295,12 +295,12 @@ namespace Belvivex.App.Forms.chk.CheckRec
                     .Where(i => i.Id == _relatedInvoiceId)
                     .Select(i => new
                     {
-                        i.SoftwareProffNo,
-                        i.PayTypeId,
-                        CreateDate = i.CreateDate.ToCurrentPersianShortDateStr(),
-                        PayDate = i.PayDate != null
-                            ? i.PayDate.Value.ToCurrentPersianShortDateStr()
-                            : i.CreateDate.ToCurrentPersianShortDateStr()
+                        i.DocNo,
+                        i.TransactionTypeId,
+                        CreateDate = i.DocDate.ToPersianDate(),
+                        PayDate = i.SettlementDueDate != null
+                            ? i.SettlementDueDate.Value.ToPersianDate()
+                            : i.DocDate.ToPersianDate()
                     })
                     .FirstOrDefaultAsync();
 
@@ -308,8 +308,8 @@ namespace Belvivex.App.Forms.chk.CheckRec
                 // selected.
                 if (entity != null)
                 {
-                    // The description box is filled with the invoice's SoftwareProffNo.
-                    this.TxtCheckDescription.Text = entity.SoftwareProffNo;
+                    // The description box is filled with the invoice's DocNo.
+                    this.TxtCheckDescription.Text = entity.DocNo;
                     this.TxtPayDate.Text = entity.PayDate;
                     this.TxtIssueDate.Text = entity.CreateDate;
 
@@ -327,7 +327,7 @@ namespace Belvivex.App.Forms.chk.CheckRec
                 TxtPayDate,                                          
                 OnPayDateSelected,                          
                 this,
-                isPersian: true,
+                true,
                 10,
                 persianDate);
             
@@ -342,7 +342,7 @@ namespace Belvivex.App.Forms.chk.CheckRec
                 TxtIssueDate, 
                 OnIssueDateSelected, 
                 this,
-                isPersian: true,
+                true,
                 10,
                 persianDate);
             
@@ -352,17 +352,17 @@ namespace Belvivex.App.Forms.chk.CheckRec
 
         private void BtnPayDate_Click(object? sender, EventArgs e)
         {
-            EventHandlerExtensions.RunSafe(async () => await this.PayDatePickerClick(), errorLocation: ProjText.NewInvoice);
+            EventHandlerExtensions.RunSafe(async () => await this.PayDatePickerClick(), ProjText.NewInvoice);
         }
         
         private void BtnIssueDate_Click(object? sender, EventArgs e)
         {
-            EventHandlerExtensions.RunSafe(async () => await this.IssueDatePickerClick(), errorLocation: ProjText.NewInvoice);
+            EventHandlerExtensions.RunSafe(async () => await this.IssueDatePickerClick(), ProjText.NewInvoice);
         }
 
         private void BtnSearchCash_Click(object? sender, EventArgs e)
         {
-            EventHandlerExtensions.RunSafe(async () => await this.SearchCash(), errorLocation: ProjText.Search);
+            EventHandlerExtensions.RunSafe(async () => await this.SearchCash(), ProjText.Search);
         }
 
         private void BtnAutoSearch_Click(object? sender, EventArgs e)
@@ -372,25 +372,25 @@ namespace Belvivex.App.Forms.chk.CheckRec
 
         private void BtnSearchReceiverBank_Click(object? sender, EventArgs e)
         {
-            EventHandlerExtensions.RunSafe(async () => await this.SearchReceiverBank(), errorLocation: ProjText.Search);
+            EventHandlerExtensions.RunSafe(async () => await this.SearchReceiverBank(), ProjText.Search);
         }
 
 //==========برای پرینت چک
         private void BtnPrintCheck_Click(object? sender, EventArgs e)
         {
-            EventHandlerExtensions.RunSafe(async () => await this.PrintCheck(), errorLocation: ProjText.PrintCheck);
+            EventHandlerExtensions.RunSafe(async () => await this.PrintCheck(), ProjText.PrintCheck);
         }
 
         private void BtnSubmit_Click(object? sender, EventArgs e)
         {
-           EventHandlerExtensions.RunSafe(async () => await this.SubmitCheck(), errorLocation: ProjText.SubmitCheck);
+           EventHandlerExtensions.RunSafe(async () => await this.SubmitCheck(), ProjText.SubmitCheck);
         }
 
         private void EditCheckRec()
         {
             // Only pending cheques can be edited. Any other status shows a message and leaves this
             // form open.
-            if (_checkRecs.CheckRecStatusTypeId != (long)CheckRecTypeEnum.pending)
+            if (_checkRecs.CheckRecStatusTypeId != (long)Belvivex.Core.Constants.AppEnums.CheckRecStatusEnum.Received)
             {
                 CustomMessageBox.Show(ProjText.InvoiceAlreadySettlement);
                 return;
