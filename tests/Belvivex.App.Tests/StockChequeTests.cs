@@ -22,10 +22,11 @@ namespace Belvivex.App.Tests;
 /// <summary>
 /// Stock (part stk) and cheques (part chk) on the fixture's scratch database, through the parts' forms as
 /// FormFactory builds them (the main window's menu commands call the same methods) and their services as
-/// Program registers them: a stock receipt is saved, listed and edited; an inventory count and an inventory
-/// shift are saved and move the stock; cost prices are computed and stored; a received cheque is saved,
-/// listed and deposited in the bank; a paid cheque is saved, listed and cashed. Picker dialogs are stood in
-/// for by setting what they hand to the form; message boxes are answered Yes/OK.
+/// Program registers them: a stock receipt and an issue are saved, listed, reopened, edited and deleted; an
+/// inventory count and an inventory shift are saved and move the stock; cost prices are computed and stored;
+/// a received cheque is registered for an invoice, listed, deposited and cleared in the bank; a paid cheque is
+/// saved, listed and cashed. Picker dialogs are stood in for by setting what they hand to the form; message
+/// boxes are answered Yes/OK.
 /// </summary>
 [Collection("App")]
 public class StockChequeTests
@@ -203,7 +204,7 @@ public class StockChequeTests
         Assert.True(db.StockDocs.Any(s => s.InventoryCountId == count.Id));
     }
 
-    [Fact] // job: an inventory shift saved from FrmInventoryShift moves the stock between the warehouses
+    [Fact] // job: an inventory shift saved from FrmInventoryShift moves the stock between the warehouses and reopens with its line
     public async Task Inventory_shift_moves_stock_between_warehouses()
     {
         var (productId, unitId, fromId, toId) = SeedProduct();
@@ -232,6 +233,11 @@ public class StockChequeTests
                 Ui.Wait(saved);
                 Assert.True(saved.Result, string.Join(Environment.NewLine, messages));
                 form.Dispose();
+                // Reopened for editing, the shift shows its line (the loaded lines were lost once).
+                var edit = FormFactory.CreateInventoryShiftForm(model.Id, false);
+                edit.Show();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<System.ComponentModel.BindingList<InventoryShiftDetailViewModel>>(edit, "_bindingDetails").Count == 1), "inventory shift did not reopen");
+                edit.Dispose();
             }
         });
 
