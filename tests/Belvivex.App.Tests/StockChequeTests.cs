@@ -2,6 +2,7 @@ using System.Reflection;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.stk;
 using Belvivex.App.Forms.stk.CostPrice;
+using Belvivex.App.Modules.ProductPickers.Forms;
 using Belvivex.App.Services.chk;
 using Belvivex.App.Services.stk;
 using Belvivex.App.Utilities;
@@ -21,10 +22,11 @@ namespace Belvivex.App.Tests;
 /// <summary>
 /// Stock (part stk) and cheques (part chk) on the fixture's scratch database, through the parts' forms as
 /// FormFactory builds them (the main window's menu commands call the same methods) and their services as
-/// Program registers them: a stock receipt is saved, listed and edited; an inventory count and an inventory
-/// shift are saved and move the stock; cost prices are computed and stored; a received cheque is saved,
-/// listed and deposited in the bank; a paid cheque is saved, listed and cashed. Picker dialogs are stood in
-/// for by setting what they hand to the form; message boxes are answered Yes/OK.
+/// Program registers them: a stock receipt and an issue are saved, listed, reopened, edited and deleted; an
+/// inventory count and an inventory shift are saved and move the stock; cost prices are computed and stored;
+/// a received cheque is registered for an invoice, listed, deposited and cleared in the bank; a paid cheque is
+/// saved, listed and cashed. Picker dialogs are stood in for by setting what they hand to the form; message
+/// boxes are answered Yes/OK.
 /// </summary>
 [Collection("App")]
 public class StockChequeTests
@@ -90,55 +92,83 @@ public class StockChequeTests
         return db.Inventory.Where(i => i.WarehouseId == warehouseId && i.ProductId == productId).Select(i => i.Quantity).FirstOrDefault();
     }
 
-    [Fact] // job: a stock receipt is entered in FrmStockDoc, saved, listed, reopened and edited; the stock follows
-    public void Stock_receipt_is_saved_listed_and_edited_from_its_forms()
+    /// <summary>A new FrmStockDoc of the flow with two lines of the product, saved; returns the document's id.</summary>
+    private long SaveStockDocForm(StockFlowType flow, long warehouseId, long productId, long unitId, params (decimal Quantity, decimal Price)[] lines)
+    {
+        using var form = FormFactory.CreateStockDocForm(0, (long)flow, true);
+        form.Show();
+        Assert.True(Ui.PumpUntil(() => Ui.Field<MaskedTextBox>(form, "MTxtStockDocDate").Text.Length == 10), "stock document did not load");
+        // What the warehouse, operation type and product pickers hand to the form.
+        SetField(form, "_warehouseId", warehouseId);
+        SetField(form, "_stockOpTypeId", (long)AppEnumHelper.GetStockOpTypesByFlow(flow).First().Id);
+        Ui.Wait((Task)Ui.Call(form, "AddSelectedProductsAsync", lines.Select(l => new StockProductSelectionResult
+        {
+            ProductId = productId, UnitId = unitId, MainUnitId = unitId, UnitName = "عدد", Quantity = l.Quantity, ConversionRate = 1, UnitCost = l.Price
+        }).ToList())!);
+        Ui.Field<MaskedTextBox>(form, "MTxtStockDocDate").Text = "1404/05/10";
+        var saved = (Task<bool>)Ui.Call(form, "SaveDocumentAsync")!;
+        Ui.Wait(saved);
+        Assert.True(saved.Result, "stock document not saved");
+        using var db = _app.CreateDbContext();
+        var flowId = (long)flow;
+        return db.StockDocs.Where(d => d.WarehouseId == warehouseId && d.StockFlowTypeId == flowId).Max(d => d.Id);
+    }
+
+    [Fact] // job: a receipt and an issue of two lines each are saved in FrmStockDoc, listed, reopened, edited and deleted; the stock follows
+    public void Stock_receipt_and_issue_are_saved_listed_reopened_edited_and_deleted()
     {
         var (productId, unitId, warehouseId, _) = SeedProduct();
         var messages = new List<string>();
-        long docId = 0;
+        long receiptId = 0, issueId = 0;
         Ui.Run(() =>
         {
             using (Dialogs.Answer(messages))
             {
-                using (var form = FormFactory.CreateStockDocForm(0, (long)StockFlowType.IN, true, false))
-                {
-                    form.Show();
-                    Assert.True(Ui.PumpUntil(() => Ui.Field<ComboBox>(form, "cmbWarehouse").Items.Count > 0), "stock document did not load");
-                    Ui.Field<ComboBox>(form, "cmbWarehouse").SelectedValue = warehouseId;
-                    Ui.Field<MaskedTextBox>(form, "txtDocDate").Text = "1404/05/10";
-                    Ui.Field<DataGridView>(form, "dgvLines").Rows.Add(productId, unitId, "10", "100");
-                    Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
-                    docId = Ui.Field<long>(form, "_savedId");
-                }
-                Assert.True(docId > 0, string.Join(Environment.NewLine, messages));
-                Assert.Equal(10m, Stock(warehouseId, productId));
+                receiptId = SaveStockDocForm(StockFlowType.IN, warehouseId, productId, unitId, (6, 100), (4, 150));
+                issueId = SaveStockDocForm(StockFlowType.OUT, warehouseId, productId, unitId, (3, 0), (2, 0));
+                Assert.Equal(5m, Stock(warehouseId, productId));
 
                 using (var list = FormFactory.CreateStockDocListForm())
                 {
-                    var rows = list.LoadDataAsync();
-                    Ui.Wait(rows);
-                    Assert.Contains(rows.Result, r => r.Id == docId && r.TotalCostPrice == 1000m);
+                    var receipts = list.LoadDataAsync();
+                    Ui.Wait(receipts);
+                    Assert.Contains(receipts.Result, r => r.Id == receiptId && r.TotalCostPrice == 1200m);
+                    Ui.Field<ComboBox>(list, "cmbFlowType").SelectedIndex = 1;
+                    var issues = list.LoadDataAsync();
+                    Ui.Wait(issues);
+                    Assert.Contains(issues.Result, r => r.Id == issueId);
                 }
 
-                using (var form = FormFactory.CreateStockDocForm(docId, (long)StockFlowType.IN, false, false))
+                // The receipt reopened for editing: its first line becomes 8.
+                using (var form = FormFactory.CreateStockDocForm(receiptId, (long)StockFlowType.IN, false, false))
                 {
                     form.Show();
-                    var grid = Ui.Field<DataGridView>(form, "dgvLines");
-                    Assert.True(Ui.PumpUntil(() => grid.Rows.Count > 1), "stock document did not reopen");
-                    grid.Rows[0].Cells["colQuantity"].Value = "7";
-                    Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
+                    var grid = Ui.Field<Belvivex.App.Controls.DataGridViewTotals>(form, "dgvStockDocDetail");
+                    Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 2), "stock document did not reopen");
+                    grid.Rows[0].Cells["Qty"].Value = 8m;
+                    var saved = (Task<bool>)Ui.Call(form, "SaveDocumentAsync")!;
+                    Ui.Wait(saved);
+                    Assert.True(saved.Result, string.Join(Environment.NewLine, messages));
+                }
+                Assert.Equal(7m, Stock(warehouseId, productId));
+
+                // The issue opened from the list for viewing, and deleted there.
+                using (var form = FormFactory.CreateStockDocForm(issueId, (long)StockFlowType.OUT, false, true))
+                {
+                    form.Show();
+                    Assert.True(Ui.PumpUntil(() => Ui.Field<Belvivex.App.Controls.DataGridViewTotals>(form, "dgvStockDocDetail").Rows.Count == 2), "issue did not open");
+                    Ui.Wait((Task)Ui.Call(form, "DeleteDocumentAsync")!);
                 }
             }
         });
 
-        Assert.Equal(7m, Stock(warehouseId, productId));
+        Assert.Equal(12m, Stock(warehouseId, productId));
         using var db = _app.CreateDbContext();
-        var line = db.StockDocDetails.Single(d => d.StockDocId == docId);
-        Assert.True(line.IsInput);
-        Assert.Equal(7m, line.Quantity);
-        Assert.Equal(7m, line.CalculatedInputQuantity);
-        Assert.Equal(1m, line.InputConversionRate);
-        Assert.Equal(1L, line.CompanyId);
+        Assert.False(db.StockDocs.Any(d => d.Id == issueId));
+        var lines = db.StockDocDetails.Where(d => d.StockDocId == receiptId).OrderBy(d => d.SortIndex).ToList();
+        Assert.Equal(new[] { 8m, 4m }, lines.Select(l => l.CalculatedInputQuantity));
+        Assert.All(lines, l => Assert.True(l.IsInput && l.InputConversionRate == 1m && l.CompanyId == 1L));
+        Assert.Equal(1400m, db.StockDocs.Single(d => d.Id == receiptId).TotalCostPrice);
     }
 
     [Fact] // job: an inventory count saved from FrmInventoryCount sets the stock to the counted quantity
@@ -174,7 +204,7 @@ public class StockChequeTests
         Assert.True(db.StockDocs.Any(s => s.InventoryCountId == count.Id));
     }
 
-    [Fact] // job: an inventory shift saved from FrmInventoryShift moves the stock between the warehouses
+    [Fact] // job: an inventory shift saved from FrmInventoryShift moves the stock between the warehouses and reopens with its line
     public async Task Inventory_shift_moves_stock_between_warehouses()
     {
         var (productId, unitId, fromId, toId) = SeedProduct();
@@ -203,6 +233,11 @@ public class StockChequeTests
                 Ui.Wait(saved);
                 Assert.True(saved.Result, string.Join(Environment.NewLine, messages));
                 form.Dispose();
+                // Reopened for editing, the shift shows its line (the loaded lines were lost once).
+                var edit = FormFactory.CreateInventoryShiftForm(model.Id, false);
+                edit.Show();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<System.ComponentModel.BindingList<InventoryShiftDetailViewModel>>(edit, "_bindingDetails").Count == 1), "inventory shift did not reopen");
+                edit.Dispose();
             }
         });
 
@@ -311,10 +346,23 @@ public class StockChequeTests
         AmountSourceField = ela.jfo.aY(), IsActive = true, UniqueId = Guid.NewGuid()
     };
 
-    [Fact] // job: a received cheque is saved in FrmCheckRec, listed, deposited in the bank (FrmDepositingCheckInBank) and cleared there (FrmClearCheckInBank)
-    public void Received_cheque_is_saved_listed_deposited_and_cleared_in_the_bank()
+    [Fact] // job: a received cheque is registered in FrmCheckRec for an invoice (as the invoice's settlement panel opens it), listed, deposited in the bank (FrmDepositingCheckInBank) and cleared there (FrmClearCheckInBank)
+    public void Received_cheque_for_an_invoice_is_saved_listed_deposited_and_cleared()
     {
         var (personId, bankFloatAccountId, bankAccountId) = SeedCheques();
+        long invoiceId;
+        using (var db = _app.CreateDbContext())
+        {
+            var warehouse = new Warehouses { CompanyId = 1, BranchId = 1, Code = "Q" + _tag, Name = "انبار " + _tag, IsActive = true, InsertedBy = _app.AdminId };
+            var invoice = new Invoices
+            {
+                CompanyId = 1, BranchId = 1, FiscalYearId = Belvivex.App.Dtos.Session.Current.FiscalYearId, Warehouse = warehouse, PersonFloatAccountId = personId,
+                InvoiceTypeId = (long)InvoiceType.Sale, DocNo = "I" + _tag, DocDate = InYear, TotalAmount = 8_000_000, PayableAmount = 8_000_000
+            };
+            db.Invoices.Add(invoice);
+            Save(db);
+            invoiceId = invoice.Id;
+        }
         var serial = "R" + _tag;
         var messages = new List<string>();
         long checkId = 0;
@@ -322,18 +370,18 @@ public class StockChequeTests
         {
             using (Dialogs.Answer(messages))
             {
-                using (var form = FormFactory.CreateCheckRecForm(0, true))
+                using (var form = FormFactory.CreateCheckRecForm(0, true, false, invoiceId))
                 {
                     form.Show();
-                    Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtDocNo").Text.Length > 0), "cheque form did not load");
-                    SetField(form, "_selectedFloatAccountId", personId); // the float account picker's result
-                    Ui.Field<MaskedTextBox>(form, "txtDocDate").Text = "1404/05/10";
-                    Ui.Field<MaskedTextBox>(form, "txtDueDate").Text = "1404/06/10";
-                    Ui.Field<TextBox>(form, "txtBankName").Text = "ملت";
-                    Ui.Field<TextBox>(form, "txtBankAccountNumber").Text = "123456";
-                    Ui.Field<TextBox>(form, "txtSerialNumber").Text = serial;
-                    Ui.Field<TextBox>(form, "txtAmount").Text = "5000000";
-                    Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
+                    Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "TxtRelatedInvoiceNo").Text == "I" + _tag
+                                                   && Ui.Field<TextBox>(form, "TxtCurrentAccountName").Text.Length > 0), "cheque form did not load the invoice");
+                    Ui.Field<MaskedTextBox>(form, "TxtIssueDate").Text = "1404/05/10";
+                    Ui.Field<MaskedTextBox>(form, "TxtPayDate").Text = "1404/06/10";
+                    Ui.Field<TextBox>(form, "TxtReceiverBankName").Text = "ملت";
+                    Ui.Field<TextBox>(form, "TxtAccountNumber").Text = "123456";
+                    Ui.Field<TextBox>(form, "TxtCheckSerie").Text = serial;
+                    Ui.Field<TextBox>(form, "TxtCheckAmount").Text = "5000000";
+                    Ui.Wait((Task)Ui.Call(form, "SubmitCheck")!);
                     Assert.True(form.DialogResult == DialogResult.OK, string.Join(Environment.NewLine, messages));
                 }
                 using (var db = _app.CreateDbContext())
@@ -380,6 +428,9 @@ public class StockChequeTests
         var types = ChequeDocTypes.Where(t => t.ToString().StartsWith("CheckRec")).Select(t => AccDocTypeCache.TryGetId(t)).ToList();
         Assert.Equal(3, read.AccDocs.Count(a => a.SourceId == checkId && types.Contains(a.AccDocTypeId)));
         Assert.True(read.AccDocs.Any(a => a.SourceId == checkId && a.AccDocTypeId == AccDocTypeCache.TryGetId(SystemDocType.CheckRecBankDeposited)));
+        // The cheque settles the invoice in part.
+        Assert.Equal(5_000_000m, read.InvoiceSettlements.Single(x => x.SourceTypeId == 4 && x.SourceId == checkId && x.InvoiceId == invoiceId).SettlementAmount);
+        Assert.Equal(2L, read.Invoices.Single(i => i.Id == invoiceId).SettlementStatusId);
     }
 
     [Fact] // job: a paid cheque is saved in FrmCheckPay on a page of a cheque book, listed, and cashed
