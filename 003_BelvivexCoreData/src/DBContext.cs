@@ -141,6 +141,12 @@ public partial class DBContext : DbContext
 
     public virtual DbSet<Persons> Persons { get; set; }
 
+    public virtual DbSet<PersonCustomFieldValue> PersonCustomFieldValues { get; set; }
+
+    public virtual DbSet<PrGenericData> PrGenericData { get; set; }
+
+    public virtual DbSet<PrMaritalStatus> PrMaritalStatus { get; set; }
+
     public virtual DbSet<PersonsImages> PersonsImages { get; set; }
 
     public virtual DbSet<PersonsWorksheet> PersonsWorksheet { get; set; }

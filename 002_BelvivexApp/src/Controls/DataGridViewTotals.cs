@@ -403,6 +403,24 @@ namespace Belvivex.App.Controls
         }
         #endregion
         public event EventHandler? ColumnsChanged;
+
+        /// <summary>The rows of the whole list (all pages), as its owner counted them.</summary>
+        public int TotalItemCount { get; set; }
+
+        /// <summary>Raised by RefreshRequested: the owner loads the rows again (true: keep the scroll position).</summary>
+        public event EventHandler<bool>? RefreshNeeded;
+
+        /// <summary>Asks the owner form to load the rows again.</summary>
+        public void RefreshRequested(bool keepPosition) => RefreshNeeded?.Invoke(this, keepPosition);
+
+        /// <summary>The columns sorted by their header.</summary>
+        public IEnumerable<DataGridViewColumn> SortedColumns =>
+            Columns.Cast<DataGridViewColumn>().Where(c => c.HeaderCell.SortGlyphDirection != SortOrder.None);
+
+        /// <summary>The grid's sort as ORDER BY text ("Name DESC"); empty when unsorted.</summary>
+        public string OrderByClause => SortedColumn == null || SortOrder == SortOrder.None ? string.Empty
+            : (string.IsNullOrEmpty(SortedColumn.DataPropertyName) ? SortedColumn.Name : SortedColumn.DataPropertyName) + (SortOrder == SortOrder.Descending ? " DESC" : " ASC");
+
         public DataGridViewTotals()
         {
             this.AllowUserToOrderColumns = true;

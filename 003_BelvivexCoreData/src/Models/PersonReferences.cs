@@ -27,6 +27,9 @@ public class PersonReferences
     [StringLength(200)]
     public string? WorkInfo { get; set; }
 
+    /// <summary>The reference's family name (the person form's reference grid).</summary>
+    public string? Family { get; set; }
+
     public string? StudyResult { get; set; }
 
     public long? InsertedBy { get; set; }

@@ -100,6 +100,9 @@ public class Persons
 
     public long? CreditControlTypeId { get; set; }
 
+    /// <summary>The price group (price type) of the person, picked in the person form.</summary>
+    public long? PriceGroupId { get; set; }
+
     public bool IsActive { get; set; }
 
     /// <summary>
@@ -177,6 +180,8 @@ public class Persons
 
     [InverseProperty("Person")]
     public virtual ICollection<PersonReferences> PersonReferences { get; set; } = new List<PersonReferences>();
+
+    public virtual ICollection<PersonCustomFieldValue> PersonCustomFieldValues { get; set; } = new List<PersonCustomFieldValue>();
 
     [InverseProperty("Person")]
     public virtual ICollection<PersonsImages> PersonsImages { get; set; } = new List<PersonsImages>();

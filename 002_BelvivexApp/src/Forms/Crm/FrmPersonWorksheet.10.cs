@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Belvivex.Core.Data.Models;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Services.CRM;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.ViewModels.CRM;
 using Belvivex.Core.Data;
@@ -17,7 +16,7 @@ namespace Belvivex.App.Forms.Crm
         private async Task<List<WorksheetTimelineItemViewModel>> LoadTimelineAsync(
             CancellationToken ct)
         {
-            await using var db = await _dbFactory.CreateDbContextAsync(ct);
+            await using var db = await _dbContextFactory.CreateDbContextAsync(ct);
 
             var companyId = Dtos.Session.Current.CompanyId;
             var branchId = Dtos.Session.Current.BranchId;
@@ -37,16 +36,16 @@ namespace Belvivex.App.Forms.Crm
                 query = query.Where(w => w.InsertedBy == Dtos.Session.Current.UserId);
 
             // Each date bound is optional, and an empty filter leaves that side open.
-            if (!string.IsNullOrEmpty(_filterFromPersian))
+            if (!string.IsNullOrEmpty(_fromDate))
             {
-                var from = DateTimeHelper.ToGregorianDate(_filterFromPersian);
+                var from = DateTimeHelper.ToGregorianDate(_fromDate);
                 query = query.Where(w => w.ActivityDate >= from);
             }
-            if (!string.IsNullOrEmpty(_filterToPersian))
+            if (!string.IsNullOrEmpty(_toDate))
             {
                 // The next midnight with a strict "<" keeps the whole end day. An end day D gives
                 // a bound of D+1 00:00, so an entry at D 17:30 still appears.
-                var to = DateTimeHelper.ToGregorianDate(_filterToPersian).Date.AddDays(1);
+                var to = DateTimeHelper.ToGregorianDate(_toDate).Date.AddDays(1);
                 query = query.Where(w => w.ActivityDate < to);
             }
 

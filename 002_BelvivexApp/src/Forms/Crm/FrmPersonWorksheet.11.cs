@@ -12,13 +12,13 @@ namespace Belvivex.App.Forms.Crm
         private async Task LoadAccountChipsAsync()
         {
             // The context is disposed on return, so the chips are plain untracked values.
-            await using DBContext context = await azg.CreateDbContextAsync();
+            await using DBContext context = await _dbContextFactory.CreateDbContextAsync();
             long companyId = Session.Current.CompanyId;
             long branchId = Session.Current.BranchId;
-            // Rows with a null PersonId never match. azk is replaced on each call, sorted by type
+            // Rows with a null PersonId never match. _accountChips is replaced on each call, sorted by type
             // then code, and is empty when nothing matches.
-            azk = await (from x in context.FloatAccounts.AsNoTracking()
-                        where x.PersonId == (long?)azH && x.CompanyId == companyId && x.BranchId == branchId && x.IsActive
+            _accountChips = await (from x in context.FloatAccounts.AsNoTracking()
+                        where x.PersonId == (long?)_personId && x.CompanyId == companyId && x.BranchId == branchId && x.IsActive
                         select new AccountChipItem
                         {
                             Id = x.Id,

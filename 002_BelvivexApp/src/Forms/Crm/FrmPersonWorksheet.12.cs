@@ -38,8 +38,8 @@ namespace Belvivex.App.Forms.Crm
             try
             {
                 await using DBContext db = await this._dbContextFactory.CreateDbContextAsync(token);
-                int companyId = Belvivex.App.Dtos.Session.Current.CompanyId;
-                int branchId = Belvivex.App.Dtos.Session.Current.BranchId;
+                long companyId = Belvivex.App.Dtos.Session.Current.CompanyId;
+                long branchId = Belvivex.App.Dtos.Session.Current.BranchId;
 
                 // Records of this person in the current company and branch
                 var worksheetQuery = (from x in ((IQueryable<Belvivex.Core.Data.Models.PersonsWorksheet>)db.PersonsWorksheet).AsNoTracking()
@@ -103,7 +103,7 @@ namespace Belvivex.App.Forms.Crm
                                               select (DateTime?)x.ActivityDate).FirstOrDefaultAsync(token);
 
                 // Get linked accounts and their balances
-                List<long> accountIds = this._accountChips.Select(x => x.AccountId).ToList();
+                List<long> accountIds = this._accountChips.Select(x => x.Id).ToList();
                 decimal? balance = null;
 
                 // With no linked accounts, balance stays null and the label shows the separate
@@ -141,9 +141,9 @@ namespace Belvivex.App.Forms.Crm
                 // Update general labels
                 if (!this.IsDisposed)
                 {
-                    this.lblPurchaseCount.Text = $"{LanguageHelper.GetLocaloizeValue(268)}{purchaseCount}{LanguageHelper.GetLocaloizeValue(206)}";
-                    this.lblInvoiceStats.Text = (invoiceCount > 0) ? $"{LanguageHelper.GetLocaloizeValue(269)}{invoiceCount}{LanguageHelper.GetLocaloizeValue(216)}{invoiceTotal.ToString(LanguageHelper.GetLocaloizeValue(297))}{LanguageHelper.GetLocaloizeValue(207)}" : LanguageHelper.GetLocaloizeValue(281);
-                    this.lblReceiptStats.Text = (receiptCount > 0) ? $"{LanguageHelper.GetLocaloizeValue(270)}{receiptCount}{LanguageHelper.GetLocaloizeValue(217)}{receiptTotal.ToString(LanguageHelper.GetLocaloizeValue(297))}{LanguageHelper.GetLocaloizeValue(207)}" : LanguageHelper.GetLocaloizeValue(282);
+                    this.label1.Text = $"{LanguageHelper.GetLocaloizeValue(268)}{purchaseCount}{LanguageHelper.GetLocaloizeValue(206)}";
+                    this.label2.Text = (invoiceCount > 0) ? $"{LanguageHelper.GetLocaloizeValue(269)}{invoiceCount}{LanguageHelper.GetLocaloizeValue(216)}{invoiceTotal.ToString(LanguageHelper.GetLocaloizeValue(297))}{LanguageHelper.GetLocaloizeValue(207)}" : LanguageHelper.GetLocaloizeValue(281);
+                    this.label3.Text = (receiptCount > 0) ? $"{LanguageHelper.GetLocaloizeValue(270)}{receiptCount}{LanguageHelper.GetLocaloizeValue(217)}{receiptTotal.ToString(LanguageHelper.GetLocaloizeValue(297))}{LanguageHelper.GetLocaloizeValue(207)}" : LanguageHelper.GetLocaloizeValue(282);
 
                     // Calculate unpaid amount using account balances
                     // Positive = customer owes us, Negative = prepayment
@@ -153,24 +153,24 @@ namespace Belvivex.App.Forms.Crm
                         // amount is shown as its absolute value with a different suffix.
                         if (balance.Value > 0)
                         {
-                            this.lblBalance.Text = $"{LanguageHelper.GetLocaloizeValue(271)}{balance.Value.ToString(LanguageHelper.GetLocaloizeValue(297))}{LanguageHelper.GetLocaloizeValue(208)}";
-                            this.lblBalance.BackColor = Session.CurrentTheme.DangerBackColor;
+                            this.label4.Text = $"{LanguageHelper.GetLocaloizeValue(271)}{balance.Value.ToString(LanguageHelper.GetLocaloizeValue(297))}{LanguageHelper.GetLocaloizeValue(208)}";
+                            this.label4.BackColor = Session.CurrentTheme.DangerBackColor;
                         }
                         else if (balance.Value < 0)
                         {
-                            this.lblBalance.Text = $"{LanguageHelper.GetLocaloizeValue(271)}{Math.Abs(balance.Value).ToString(LanguageHelper.GetLocaloizeValue(297))}{LanguageHelper.GetLocaloizeValue(209)}";
-                            this.lblBalance.BackColor = Session.CurrentTheme.SuccessBackColor;
+                            this.label4.Text = $"{LanguageHelper.GetLocaloizeValue(271)}{Math.Abs(balance.Value).ToString(LanguageHelper.GetLocaloizeValue(297))}{LanguageHelper.GetLocaloizeValue(209)}";
+                            this.label4.BackColor = Session.CurrentTheme.SuccessBackColor;
                         }
                         else
                         {
-                            this.lblBalance.Text = LanguageHelper.GetLocaloizeValue(210);
-                            this.lblBalance.BackColor = Session.CurrentTheme.BackgroundColor;
+                            this.label4.Text = LanguageHelper.GetLocaloizeValue(210);
+                            this.label4.BackColor = Session.CurrentTheme.BackgroundColor;
                         }
                     }
                     else
                     {
-                        this.lblBalance.Text = LanguageHelper.GetLocaloizeValue(283);
-                        this.lblBalance.BackColor = Session.CurrentTheme.BackgroundColor;
+                        this.label4.Text = LanguageHelper.GetLocaloizeValue(283);
+                        this.label4.BackColor = Session.CurrentTheme.BackgroundColor;
                     }
 
                     // Display days from last record
@@ -180,11 +180,11 @@ namespace Belvivex.App.Forms.Crm
                         // activity yesterday at 23:00 viewed today at 08:00 gives 1. Zero uses the
                         // separate same-day text.
                         int daysSinceLast = (DateTime.Today - (lastActivityDate.Value.Date)).Days;
-                        this.lblLastInteraction.Text = ((daysSinceLast != 0) ? $"{LanguageHelper.GetLocaloizeValue(273)}{daysSinceLast}{LanguageHelper.GetLocaloizeValue(211)}" : LanguageHelper.GetLocaloizeValue(212));
+                        this.label5.Text = ((daysSinceLast != 0) ? $"{LanguageHelper.GetLocaloizeValue(273)}{daysSinceLast}{LanguageHelper.GetLocaloizeValue(211)}" : LanguageHelper.GetLocaloizeValue(212));
                     }
                     else
                     {
-                        this.lblLastInteraction.Text = LanguageHelper.GetLocaloizeValue(284);
+                        this.label5.Text = LanguageHelper.GetLocaloizeValue(284);
                     }
                 }
             }

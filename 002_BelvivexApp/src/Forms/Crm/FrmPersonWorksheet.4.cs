@@ -6,6 +6,7 @@ using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.ViewModels.CRM;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Constants;
+using Belvivex.Core.Helpers;
 using Belvivex.Core.Data;
 using Belvivex.App.Forms.Reports.Prs;
 using System.Windows.Forms;
@@ -17,9 +18,9 @@ namespace Belvivex.App.Forms.Crm
         private void EditActivity_Click(object? sender, EventArgs e) => EventHandlerExtensions.RunSafe(() => EditActivityAsync(), "EditActivity");
         private async Task EditActivityAsync()
         {
-            if (!Session.PermissionService.Check(Permissions.CRM.WorksheetEdit)) { DialogHelper.ShowErrorAuto("شما دسترسی ویرایش فعالیت را ندارید", "عدم دسترسی", 5); return; }
+            if (!Session.PermissionService.Check("crm.worksheet.edit")) { DialogHelper.ShowErrorAuto("شما دسترسی ویرایش فعالیت را ندارید", "عدم دسترسی", 5); return; }
             // No selected row, or a row bound to another type, returns quietly.
-            if (grdTimeline.CurrentRow?.DataBoundItem is not WorksheetTimelineItemViewModel item) return;
+            if (DataGridView1.CurrentRow?.DataBoundItem is not WorksheetTimelineItemViewModel item) return;
             // Automatic activities are turned away before the confirmation prompt.
             if (item.IsAutomatic)
             {
@@ -29,7 +30,7 @@ namespace Belvivex.App.Forms.Crm
             if (CustomMessageBox.Show("فعالیت انتخاب شده برای ویرایش باز شود؟", "تأیید", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes) return;
             try
             {
-                await using var ctx = await _contextFactory.CreateDbContextAsync();
+                await using var ctx = await _dbContextFactory.CreateDbContextAsync();
                 long companyId = Session.Current.CompanyId, branchId = Session.Current.BranchId;
                 // Scope is re-checked against the database rather than trusting the grid row:
                 // non-admins match only rows they inserted, and a null result changes nothing
@@ -42,7 +43,7 @@ namespace Belvivex.App.Forms.Crm
                     ws.IsDeleted = true;
                     await ctx.SaveChangesAsync();
                     // Reload after saving so the grid no longer shows the flagged row.
-                    await RefreshDataAsync();
+                    await RefreshGridFullAsync();
                 }
             }
             catch (Exception ex)
@@ -74,9 +75,9 @@ namespace Belvivex.App.Forms.Crm
         {
             if (PersianDateValidator.IsValidPersianDate(date, out string fromErr))
             {
-                toolbar.TxtFromDate.Text = date;
-                fromDate = date;
-                EventHandlerExtensions.RunSafe(() => RefreshDataAsync(), "RefreshData");
+                ObjBaseToolbar1.TxtFromDate.Text = date;
+                _fromDate = date;
+                EventHandlerExtensions.RunSafe(() => RefreshGridFullAsync(), "RefreshData");
                 return;
             }
             CustomMessageBox.Show(fromErr, "خطا", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -86,9 +87,9 @@ namespace Belvivex.App.Forms.Crm
         {
             if (PersianDateValidator.IsValidPersianDate(date, out string toErr))
             {
-                toolbar.TxtToDate.Text = date;
-                toDate = date;
-                EventHandlerExtensions.RunSafe(() => RefreshDataAsync(), "RefreshData");
+                ObjBaseToolbar1.TxtToDate.Text = date;
+                _toDate = date;
+                EventHandlerExtensions.RunSafe(() => RefreshGridFullAsync(), "RefreshData");
                 return;
             }
             CustomMessageBox.Show(toErr, "خطا", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -103,7 +104,8 @@ namespace Belvivex.App.Forms.Crm
         /// </summary>
         private Form OpenPersonProfileReport()
         {
-            return new FrmPersonProfileReport(_contextFactory, _personId);
+            // The report takes the person's account (the worksheet's account, else the first chip), not the person's id.
+            return new FrmPersonProfileReport(_dbContextFactory, _floatAccountId ?? _accountChips.FirstOrDefault()?.Id ?? 0);
         }
     }
 }

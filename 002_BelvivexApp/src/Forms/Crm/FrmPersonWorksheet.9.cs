@@ -1,14 +1,8 @@
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
-using Belvivex.App.Forms.Purchase;
-using Belvivex.App.Forms.Sale;
-using Belvivex.App.Forms.Warehouse;
-using Belvivex.App.Services.Common;
-using Belvivex.App.Services.CRM;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.ViewModels.CRM;
 using Belvivex.Core.Data.Models;
-using Belvivex.Core.Extensions;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -22,7 +16,7 @@ public partial class FrmPersonWorksheet : BaseForm
         if (floatAccountIds.Count == 0)
             return new List<WorksheetTimelineItemViewModel>();
 
-        await using var db = await _dbFactory.CreateDbContextAsync(cancellationToken);
+        await using var db = await _dbContextFactory.CreateDbContextAsync(cancellationToken);
 
         var companyId = Session.Current.CompanyId;
         var branchId = Session.Current.BranchId;

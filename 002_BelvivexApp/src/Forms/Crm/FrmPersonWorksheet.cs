@@ -442,11 +442,11 @@ public partial class FrmPersonWorksheet : BaseForm
         {
             case AppEnums.SystemDocType.Check or AppEnums.SystemDocType.Warrant: return 10;
             case AppEnums.SystemDocType.Card or AppEnums.SystemDocType.Rtgs: return 11;
-            case AppEnums.SystemDocType.Pos: return 30;
+            case AppEnums.SystemDocType.InvoicePosSettle: return 30;
             case AppEnums.SystemDocType.Merchant or AppEnums.SystemDocType.CopTurn: return 31;
             case AppEnums.SystemDocType.PurchaseInvoice or AppEnums.SystemDocType.CheckBankOwner or AppEnums.SystemDocType.MerchantAmount: return 32;
             case AppEnums.SystemDocType.BuyMerchandise: return 30;
-            case AppEnums.SystemDocType.SaleReturn: return 33;
+            case AppEnums.SystemDocType.SalesReturnInvoice: return 33;
             case AppEnums.SystemDocType.Effect or AppEnums.SystemDocType.Expense: return 21;
             case AppEnums.SystemDocType.CashOnDelivery: return 32;
             case AppEnums.SystemDocType.Commerce or AppEnums.SystemDocType.Debt: return 20;

@@ -16,6 +16,8 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Cache;
+using Belvivex.Core.Constants;
+using Belvivex.Core.Helpers;
 
 namespace Belvivex.App.Forms.Prs
 {
@@ -164,7 +166,7 @@ namespace Belvivex.App.Forms.Prs
                 }
                 if (_PersonData.GenderId > 0)
                 {
-                    var gender = await _Context.PrGenders.FirstOrDefaultAsync(g => g.Id == _PersonData.GenderId);
+                    var gender = AppEnumHelper.GetEnumItems<AppEnums.Gender>().FirstOrDefault(g => g.Id == _PersonData.GenderId);
                     if (gender != null)
                     {
                         cmbGenderOption.Text = gender.Name;
@@ -172,7 +174,7 @@ namespace Belvivex.App.Forms.Prs
                 }
                 if (_PersonData.CreditControlTypeId > 0)
                 {
-                    var creditControlType = await _Context.FnPriceGroups.FirstOrDefaultAsync(ct => ct.Id == _PersonData.CreditControlTypeId);
+                    var creditControlType = AppEnumHelper.GetEnumItems<AppEnums.CreditControlType>().FirstOrDefault(ct => ct.Id == _PersonData.CreditControlTypeId);
                     if (creditControlType != null)
                     {
                         cmbCreditControlType.Text = creditControlType.Name;
@@ -180,28 +182,28 @@ namespace Belvivex.App.Forms.Prs
                 }
                 if (_PersonData.PriceGroupId > 0)
                 {
-                    var creditControlType = await _Context.PrPriceGroups.FirstOrDefaultAsync(ct => ct.Id == _PersonData.PriceGroupId);
+                    var creditControlType = await _Context.PriceTypes.FirstOrDefaultAsync(ct => ct.Id == _PersonData.PriceGroupId);
                     if (creditControlType != null)
                     {
                         cmbPriceGroupOption.Text = creditControlType.Name;
                     }
                 }
                 // A null Birthday gives null here, which leaves the mask empty.
-                var birthdays = _PersonData.Birthday?.FormatGregorianToShamsi().FormatDateWithoutTimeToPersian();
+                var birthdays = _PersonData.Birthday?.ToPersianDate();
                 maskBirthday.Text = birthdays;
                 // The full value is shown only for the exact date "1300/01/01". Otherwise only the
                 // first four characters of the Shamsi date, the year, are shown. For example, a
                 // Shamsi date of 1370/05/12 shows "1370".
-                txtBirthday.Text = birthdays == "1300/01/01" ? "1300/01/01" : _PersonData.Birthday?.FormatGregorianToShamsi().Substring(0, 4);
+                txtBirthday.Text = birthdays == "1300/01/01" ? "1300/01/01" : _PersonData.Birthday?.ToPersianDate().Substring(0, 4);
 
-                var personImage = await _PersonImagesService.FindByPersonIdAsync(_PersonData.Id);
+                var personImage = await _PersonImagesService.GetDefaultImageAsync(_PersonData.Id);
                 txtSortIndex.Text = _PersonData.SortIndex.ToString();
                 txtTaxPayerId.Text = _PersonData.TaxPayerId;
                 // The image is kept only when a record exists and it has content. A person without
                 // a photo leaves _personImage unchanged.
-                if (personImage != null && personImage.ImageContent != null)
+                if (personImage != null && personImage.PersonImage != null)
                 {
-                    using var converter = new BytesToImageConverter(personImage.ImageContent);
+                    using var converter = new BytesToImageConverter(personImage.PersonImage);
                     this._personImage = converter.GetImage();
                 }
             }
@@ -212,7 +214,7 @@ namespace Belvivex.App.Forms.Prs
         {
             if (countyId.HasValue)
             {
-                var cities = await _Context.Cities.Where(c => c.CountyId == countyId.Value && c.IsDeleted == false)
+                var cities = await _Context.Cities.Where(c => c.CountyId == countyId.Value && c.IsActive)
                     .AsNoTracking()
                     .Select(c => new CmbItem { Id = c.Id, Name = c.Name })
                     .ToListAsync();
@@ -261,16 +263,16 @@ namespace Belvivex.App.Forms.Prs
             dGVReference.ReadOnly = false;
             dGVReference.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.AllCells;
 
-            // RowNum and Comment are read-only and centered. The other four columns are editable
+            // SortIndex (the row number) and WorkInfo are read-only and centered. The other four columns are editable
             // and left-aligned.
             var headers = new[]
             {
                 new { Header = Pub.FrmPerson_ColReferenceName, Name = nameof(PersonReferences.Name), Width = 120, ReadOnly = false },
                 new { Header = Pub.FrmPerson_ColReferenceFamily, Name = nameof(PersonReferences.Family), Width = 120, ReadOnly = false },
                 new { Header = Pub.FrmPerson_ColReferencePhone, Name = nameof(PersonReferences.PhoneNumber), Width = 150, ReadOnly = false },
-                new { Header = Pub.ColNo, Name = nameof(PersonReferences.RowNum), Width = 50, ReadOnly = true },
+                new { Header = Pub.ColNo, Name = nameof(PersonReferences.SortIndex), Width = 50, ReadOnly = true },
                 new { Header = Pub.FrmPerson_ColReferenceStudyResult, Name = nameof(PersonReferences.StudyResult), Width = 490, ReadOnly = false },
-                new { Header = Pub.ColDescription, Name = nameof(PersonReferences.Comment), Width = 50, ReadOnly = true }
+                new { Header = Pub.ColDescription, Name = nameof(PersonReferences.WorkInfo), Width = 50, ReadOnly = true }
             };
             foreach (var h in headers)
             {
@@ -284,8 +286,8 @@ namespace Belvivex.App.Forms.Prs
                     DefaultCellStyle = new DataGridViewCellStyle
                     {
                         WrapMode = DataGridViewTriState.True,
-                        Alignment = h.Name == nameof(PersonReferences.RowNum) ||
-                                    h.Name == nameof(PersonReferences.Comment)
+                        Alignment = h.Name == nameof(PersonReferences.SortIndex) ||
+                                    h.Name == nameof(PersonReferences.WorkInfo)
                                     ? DataGridViewContentAlignment.MiddleCenter
                                     : DataGridViewContentAlignment.MiddleLeft
                     }
@@ -300,13 +302,13 @@ namespace Belvivex.App.Forms.Prs
 
         private void UpdateRowNumbers()
         {
-            // Numbers follow grid position, starting at 1, and are stored as text. A grid with two
-            // data rows shows "1" and "2".
+            // Numbers follow grid position, starting at 1, and are stored as the reference's
+            // SortIndex. A grid with two data rows shows 1 and 2.
             for (int i = 0; i < dGVReference.Rows.Count; i++)
             {
                 if (!dGVReference.Rows[i].IsNewRow)
                 {
-                    dGVReference.Rows[i].Cells[nameof(PersonReferences.RowNum)].Value = (i + 1).ToString();
+                    dGVReference.Rows[i].Cells[nameof(PersonReferences.SortIndex)].Value = (long)(i + 1);
                 }
             }
         }
@@ -556,46 +558,46 @@ namespace Belvivex.App.Forms.Prs
         /// </summary>
         private async Task LoadPersonCategoryAsync()
         {
-            var data = await _Context.PrPersonCategories.AsNoTracking().ToArrayAsync();
-            await _BindingSource.DataSourceStructure(CmbPersonCategory, data, nameof(PrGenericData.Id), nameof(PrGenericData.Name), new PrGenericData { Name = "" }, _IsFormNewOrNull);
+            var data = await _Context.PersonCategories.AsNoTracking().ToArrayAsync();
+            await _BindingSource.DataSourceStructure(CmbPersonCategory, data, nameof(PersonCategories.Id), nameof(PersonCategories.Name), new PersonCategories { Name = "" }, _IsFormNewOrNull);
         }
 
         private async Task LoadGenderOptionAsync()
         {
-            var data = await _Context.PrGenders.AsNoTracking().ToArrayAsync();
-            await _BindingSource.DataSourceStructure(cmbGenderOption, data, nameof(PrGenericData.Id), nameof(PrGenericData.Name), new PrGenericData { Name = "" }, _IsFormNewOrNull);
+            var data = AppEnumHelper.GetEnumItems<AppEnums.Gender>().ToArray();
+            await _BindingSource.DataSourceStructure(cmbGenderOption, data, nameof(EnumItem<AppEnums.Gender>.Id), nameof(EnumItem<AppEnums.Gender>.Name), new EnumItem<AppEnums.Gender> { Name = "" }, _IsFormNewOrNull);
         }
 
         private async Task LoadMaritalStatusOptionAsync()
         {
             var data = await _Context.PrMaritalStatus.AsNoTracking().ToArrayAsync();
-            await _BindingSource.DataSourceStructure(CmbMaritalStatus, data, nameof(PrGenericData.Id), nameof(PrGenericData.Name), new PrGenericData { Name = "" }, _IsFormNewOrNull);
+            await _BindingSource.DataSourceStructure(CmbMaritalStatus, data, nameof(PrMaritalStatus.Id), nameof(PrMaritalStatus.Name), new PrMaritalStatus { Name = "" }, _IsFormNewOrNull);
         }
 
         private async Task LoadProvinceOptionAsync()
         {
             var data = await _Context.Provinces.AsNoTracking().ToArrayAsync();
-            await _BindingSource.DataSourceStructure(cmbProvince, data, nameof(Province.Id), nameof(Province.Name), new Province { Name = "" }, _IsFormNewOrNull);
+            await _BindingSource.DataSourceStructure(cmbProvince, data, nameof(Provinces.Id), nameof(Provinces.Name), new Provinces { Name = "" }, _IsFormNewOrNull);
         }
 
         private async Task LoadCreditControlTypeOptionAsync()
         {
-            var data = await _Context.FnPriceGroups.AsNoTracking().ToArrayAsync();
-            await _BindingSource.DataSourceStructure(cmbCreditControlType, data, nameof(FnPriceGroup.Id), nameof(FnPriceGroup.Name), new FnPriceGroup { Name = "" }, _IsFormNewOrNull);
+            var data = AppEnumHelper.GetEnumItems<AppEnums.CreditControlType>().ToArray();
+            await _BindingSource.DataSourceStructure(cmbCreditControlType, data, nameof(EnumItem<AppEnums.CreditControlType>.Id), nameof(EnumItem<AppEnums.CreditControlType>.Name), new EnumItem<AppEnums.CreditControlType> { Name = "" }, _IsFormNewOrNull);
         }
 
         private async Task LoadPriceGroupOptionAsync()
         {
-            var data = await _Context.PrPriceGroups.AsNoTracking().ToArrayAsync();
-            await _BindingSource.DataSourceStructure(cmbPriceGroupOption, data, nameof(PrPriceGroup.Id), nameof(PrPriceGroup.Name), new PrPriceGroup { Name = "" }, _IsFormNewOrNull);
+            var data = await _Context.PriceTypes.AsNoTracking().ToArrayAsync();
+            await _BindingSource.DataSourceStructure(cmbPriceGroupOption, data, nameof(PriceTypes.Id), nameof(PriceTypes.Name), new PriceTypes { Name = "" }, _IsFormNewOrNull);
         }
 
         private async Task LoadIndividualOrLegalAsync()
         {
-            // PrGenericData holds several lookup groups. The group code selects which set feeds
-            // each combo.
-            var data = await _Context.PrGenericData.Where(p => p.PrGenericGroup.Code == "03").AsNoTracking().ToArrayAsync();
-            await _BindingSource.DataSourceStructure(cmbIndividualOrLegal, data, nameof(PrGenericData.Id), nameof(PrGenericData.Name), new PrGenericData { Name = "" }, _IsFormNewOrNull);
+            // The person kinds are the tax payer types (real, legal ...). PrGenericData holds the
+            // other lookup groups; the group code selects which set feeds each combo.
+            var data = AppEnumHelper.GetEnumItems<AppEnums.TaxPayerType>().ToArray();
+            await _BindingSource.DataSourceStructure(cmbIndividualOrLegal, data, nameof(EnumItem<AppEnums.TaxPayerType>.Id), nameof(EnumItem<AppEnums.TaxPayerType>.Name), new EnumItem<AppEnums.TaxPayerType> { Name = "" }, _IsFormNewOrNull);
         }
 
         private async Task LoadTitleOptionAsync()

@@ -22,7 +22,9 @@ using Newtonsoft.Json.Linq;
 using Belvivex.App.Forms.Prs;
 
 using Belvivex.App.Services.ops;
+using Belvivex.App.Services.prs;
 using Belvivex.App.Controls;
+using Belvivex.Core.Dtos;
 namespace Belvivex.App.Forms.Prs
 {
     public partial class FrmPersonList : BaseForm
@@ -193,6 +195,8 @@ namespace Belvivex.App.Forms.Prs
                     }
 
                 }
+                // The rows' items, in grid order: view, edit and the worksheet find the person by row index.
+                _personGridDataSource.AddRange(persons);
             }
             catch (OperationCanceledException) { }
             finally
@@ -454,7 +458,7 @@ namespace Belvivex.App.Forms.Prs
                 new SqlParameter("@LocID",_LocID),
                 new SqlParameter("@All",_all ),
                 new SqlParameter("@IsOfficeFilter",_isOfficeFilter),
-                new SqlParameter("@PersonTitle",settings.CurrentSettings.PersonTitle),
+                new SqlParameter("@PersonTitle",AppSettingsHolder.CurrentSettings.PersonTitle),
                 new SqlParameter("@StartDate",0),
                 new SqlParameter("@EndDate",0),
                 new SqlParameter("@WagesPackageID",0),

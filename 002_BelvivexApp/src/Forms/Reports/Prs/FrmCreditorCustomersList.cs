@@ -307,7 +307,7 @@ namespace Belvivex.App.Forms.Reports.Prs
                     {
                         Name = colDef.Name,
                         HeaderText = colDef.Header,
-                        Width = colDef.Width,
+                        Width = Math.Max(colDef.Width, 5), // a hidden (0) column at the grid's minimum width
                         DataPropertyName = colDef.Name,
                         Visible = colDef.Width > 0
                     };
@@ -344,73 +344,34 @@ namespace Belvivex.App.Forms.Reports.Prs
                 // returns before the database work starts and the grid is still updated on the UI
                 // thread.
                 await Task.Yield();
-                // The query below keeps only accounts whose own row and linked float account are
-                // not soft-deleted. Every sum runs in the database, and "?? 0m" turns the NULL
-                // that SQL returns for an empty sum into zero. Credit is (imprest + revenue +
-                // advance + advance-with-send) - discount - total distributed, and only results
-                // above zero come back. For example, 500 + 200 + 100 + 50 - 30 - 600 = 220 is
-                // listed, while a result of 0 or less is dropped. The total distributed covers
-                // every non-deleted item of every non-deleted invoice, so items already counted in
-                // the other sums are subtracted through it as well.
+                // The query below keeps the person accounts of the current company. Every sum runs
+                // in the database, and "?? 0m" turns the NULL that SQL returns for an empty sum into
+                // zero. Credit is the posted credit minus the posted debit over the account's
+                // document lines, and only results above zero come back. For example, credits of
+                // 500 and debits of 280 give 220, which is listed, while a result of 0 or less is
+                // dropped.
                 await using var db = await _dbContextFactory.CreateDbContextAsync(token);
+                var companyId = Current.CompanyId;
 
-                // ۱. استفاده از خصوصیات استاندارد Entity Framework برای محاسبه موجودی (فرمول جدید)
-                var data = await db.PersonFloatAccounts
+                // ۱. استفاده از خصوصیات استاندارد Entity Framework برای محاسبه موجودی
+                var data = await db.FloatAccounts
                     .AsNoTracking()
-                    .Include(p => p.FloatAccount)
-                    .Where(p => p.FloatAccount != null &&
-                                p.FloatAccount.DelDtm == null &&
-                                p.DelDtm == null)
+                    .Where(p => p.PersonId != null &&
+                                p.CompanyId == companyId)
                     .Select(p => new
                     {
                         p.Id,
                         p.Code,
-                        p.PersonName,
-                        p.FloatAccount!.MobileNumber,
-                        p.FloatAccount.PhoneNumber,
+                        PersonName = p.Name,
+                        p.Person!.MobileNumber,
+                        p.Person.PhoneNumber,
                         p.IsActive,
 
-                        // مجموع تنخواه از فاکتورهای فروش منجر به پرداخت آنی
-                        ImprestAmt = p.SaleInvoices
-                            .Where(i => i.DelDtm == null && i.ActionTypeAccountHeadId == 396)
-                            .SelectMany(i => i.InvoiceItems)
-                            .Where(ii => ii.DelDtm == null && ii.ActionTypeAccountHeadId == 405)
-                            .Sum(ii => (decimal?)ii.ForeignCurAmt) ?? 0m,
+                        // مجموع بستانکار اسناد حساب شخص
+                        CreditAmt = p.AccDocDetails.Sum(d => (decimal?)d.Credit) ?? 0m,
 
-                        // مجموع نقش و سایر دخل از فاکتورهای فروش منجر به پرداخت آنی
-                        RevenueAmt = p.SaleInvoices
-                            .Where(i => i.DelDtm == null && i.ActionTypeAccountHeadId == 396)
-                            .SelectMany(i => i.InvoiceItems)
-                            .Where(ii => ii.DelDtm == null && (ii.ActionTypeAccountHeadId == 404 || ii.ActionTypeAccountHeadId == 611))
-                            .Sum(ii => (decimal?)ii.ForeignCurAmt) ?? 0m,
-
-                        // مجموع توزیع شده (کسر شده) در تمام فاکتورهای فروش
-                        TotalDistributedAmt = p.SaleInvoices
-                            .Where(i => i.DelDtm == null)
-                            .SelectMany(i => i.InvoiceItems)
-                            .Where(ii => ii.DelDtm == null)
-                            .Sum(ii => (decimal?)ii.ForeignCurAmt) ?? 0m,
-
-                        // مجموع پیش‌دریافت رسمی حساب شخص در فاکتورهای فروش
-                        AdvanceReceiptAmt = p.SaleInvoices
-                            .Where(i => i.DelDtm == null)
-                            .SelectMany(i => i.InvoiceItems)
-                            .Where(ii => ii.DelDtm == null && ii.PersonFloatAccountId == p.FloatAccountId && ii.ActionTypeAccountHeadId == 404)
-                            .Sum(ii => (decimal?)ii.ForeignCurAmt) ?? 0m,
-
-                        // مجموع پیش‌دریافت رسمی حساب شخص به همراه ارسال (کرایه پس کرایه)
-                        AdvanceReceiptWithSendAmt = p.SaleInvoices
-                            .Where(i => i.DelDtm == null)
-                            .SelectMany(i => i.InvoiceItems)
-                            .Where(ii => ii.DelDtm == null && ii.PersonFloatAccountId == p.FloatAccountId && ii.ActionTypeAccountHeadId == 611)
-                            .Sum(ii => (decimal?)ii.ForeignCurAmt) ?? 0m,
-
-                        // مجموع تخفیف اعمال شده برای حساب شخص در فاکتورهای فروش
-                        DiscountAmt = p.SaleInvoices
-                            .Where(i => i.DelDtm == null)
-                            .SelectMany(i => i.InvoiceItems)
-                            .Where(ii => ii.DelDtm == null && ii.PersonFloatAccountId == p.FloatAccountId && ii.ActionTypeAccountHeadId == 600)
-                            .Sum(ii => (decimal?)ii.ForeignCurAmt) ?? 0m
+                        // مجموع بدهکار اسناد حساب شخص
+                        DebitAmt = p.AccDocDetails.Sum(d => (decimal?)d.Debit) ?? 0m
                     })
                     .Select(x => new
                     {
@@ -420,7 +381,7 @@ namespace Belvivex.App.Forms.Reports.Prs
                         x.MobileNumber,
                         x.PhoneNumber,
                         x.IsActive,
-                        TotalCreditAmount = (x.ImprestAmt + x.RevenueAmt + x.AdvanceReceiptAmt + x.AdvanceReceiptWithSendAmt) - x.DiscountAmt - x.TotalDistributedAmt
+                        TotalCreditAmount = x.CreditAmt - x.DebitAmt
                     })
                     .Where(x => x.TotalCreditAmount > 0) // فقط حساب‌های طلبکار را نمایش بده
                     .ToListAsync(token);
@@ -475,7 +436,7 @@ namespace Belvivex.App.Forms.Reports.Prs
                 MyDataGridView.UpdateTotals();
                 // The title sums only the rows currently shown, so it follows the search filter.
                 // The cast to long drops any fraction, for example 1234.9 becomes 1234.
-                this.Text = $"فہرست طلبکاران ({EntityExtensions.AddThousandSeparator((long)_creditorList.Sum(r => r.CreditAmount))})";
+                this.Text = $"فہرست طلبکاران ({ValueExtensions.TripleDigitSplitter((long)_creditorList.Sum(r => r.CreditAmount))})";
             }
             catch (OperationCanceledException)
             {
@@ -532,7 +493,7 @@ namespace Belvivex.App.Forms.Reports.Prs
                 // The license is set on every export, before QuestPDF is used.
                 QuestPDF.Settings.License = LicenseType.Professional;
                 QuestPdfExportHelper.ExportToPdf(
-                    dgv: MyDataGridView,
+                    dataGridView: MyDataGridView,
                     title: "گزارش فہرست طلبکاران",
                     true
                 );
@@ -562,8 +523,8 @@ namespace Belvivex.App.Forms.Reports.Prs
                     .Trim() + "_فہرست_طلبکاران";
 
                 ExcelExportHelper.ExportToExcel(
-                    dgv: MyDataGridView,
-                    filePath: currentDateForFile + ".xlsx",
+                    dataGridView: MyDataGridView,
+                    fileName: currentDateForFile + ".xlsx",
                     sheetName: currentDateForFile
                 );
             }

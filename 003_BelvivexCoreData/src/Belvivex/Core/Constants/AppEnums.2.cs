@@ -561,6 +561,13 @@ public static class AppEnums
         stk_RentOut, stk_ShiftSend, stk_InventoryShortage, stk_RentShortage, stk_Wastage,
         InvoiceReceipt, InvoicePayment, InvoiceAdjustment,
         InvoiceSettlementReceipt, InvoiceSettlementPayment, InvoiceSettlementRefund,
+        /// <summary>
+        /// Document kinds the person worksheet ranks (FrmPersonWorksheet.GetDocPriority); no document
+        /// type of this program carries these codes.
+        /// </summary>
+        Cheque, StandingCheque, Guarantee, TransactionError, Check, Warrant, Card, Rtgs,
+        Merchant, CopTurn, CheckBankOwner, MerchantAmount, BuyMerchandise, Effect, Expense,
+        CashOnDelivery, Commerce, Debt, PaymentOfSeller, LoansAndFacilities, LoanPayments, IndirectPayments,
     }
 
     /// <summary>

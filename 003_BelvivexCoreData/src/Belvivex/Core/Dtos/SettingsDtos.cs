@@ -25,6 +25,8 @@ public class SettingsDto
     public bool IsForeignCurrency => DefaultCurrency != AppEnums.CurrencyType.Rial && DefaultCurrency != AppEnums.CurrencyType.Toman;
     /// <summary>Enter in an empty product code box of the sale order opens the product picker.</summary>
     public bool CanOpenProductSelectionFormWhenSaleOrderCodeFieldIsEmpty { get; set; } = true;
+    /// <summary>The title the person list's report gives its persons (FrmPersonList, SP_RPT_PersonList).</summary>
+    public string PersonTitle { get; set; } = string.Empty;
 }
 
 public static class AppSettingsHolder
