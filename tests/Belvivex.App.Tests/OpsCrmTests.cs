@@ -10,6 +10,8 @@ using Belvivex.App.Modules.PrintModule.Services;
 using Belvivex.App.Services.ops;
 using Belvivex.App.Services.ops.Calendar;
 using Belvivex.App.Services.prs;
+using Belvivex.App.Utilities;
+using Belvivex.App.ViewModels.CRM;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
@@ -73,7 +75,7 @@ public class OpsCrmTests
         using var db = _app.CreateDbContext();
         var user = db.AccessUser.First(u => u.Id == _app.AdminId);
         var type = new FloatAccountTypes { CompanyId = 1, Code = "W" + _tag, Name = "مشتریان " + _tag, IsActive = true };
-        var person = new Persons { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "W" + _tag, Name = "رضا " + _tag, NationalCode = "-", MobileNumber = "09121234567", IsActive = true };
+        var person = new Persons { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "W" + _tag, Name = "رضا " + _tag, NationalCode = "W" + _tag, MobileNumber = "09121234567", IsActive = true };
         var account = new FloatAccounts { CompanyId = 1, BranchId = 1, FloatAccountType = type, Person = person, Code = "W" + _tag, Name = "رضا " + _tag, IsActive = true };
         var warehouse = new Warehouses { CompanyId = 1, BranchId = 1, Code = "W" + _tag, Name = "انبار " + _tag, IsActive = true, InsertedBy = _app.AdminId };
         db.Invoices.Add(AppFixture.Filled(new Invoices
@@ -211,9 +213,9 @@ public class OpsCrmTests
 
             using var worksheet = new FrmPersonWorksheet(Factory, personId, name);
             worksheet.Show();
-            var timeline = Ui.Field<DataGridView>(worksheet, "dgvTimeline");
+            var timeline = Ui.Field<DataGridView>(worksheet, "DataGridView1");
             Assert.True(Ui.PumpUntil(() => timeline.Rows.Count == 1), "timeline empty: " + string.Join(" | ", messages));
-            Assert.Contains(timeline.Rows[0].Cells.Cast<DataGridViewCell>(), c => (c.Value as string) == "پیگیری تلفنی " + _tag);
+            Assert.Equal("پیگیری تلفنی " + _tag, ((WorksheetTimelineItemViewModel)timeline.Rows[0].DataBoundItem).DisplayText);
             worksheet.Close();
         });
         Assert.Empty(messages);
@@ -223,6 +225,57 @@ public class OpsCrmTests
         Assert.Equal(accountId, saved.FloatAccountId);
         Assert.Equal((int)AppEnums.WorksheetActivityType.PhoneCall, saved.ActivityType);
         Assert.Equal((int)AppEnums.WorksheetSource.Manual, saved.Source);
+    }
+
+    [Fact] // job: a person's worksheet lists its activities with the account chips and balance, and adds one from its toolbar
+    public void Person_worksheet_lists_and_adds_activities_with_account_chips_and_balance()
+    {
+        var (personId, accountId, _) = SeedCustomerWithSale(daysAgo: 3);
+        using (var db = _app.CreateDbContext())
+        {
+            var chart = AppFixture.Filled(new ChartOfAccounts { Code = "H" + _tag, Key = "KH" + _tag, Name = "دریافتنی " + _tag, Level = 1, FullPath = "H" + _tag, IsActive = true, UniqueId = Guid.NewGuid() });
+            var docType = AppFixture.Filled(new AccDocTypes { Code = "H" + _tag, Name = "عمومی " + _tag, IsActive = true, UniqueId = Guid.NewGuid(), InsertDateTime = DateTime.Now });
+            var doc = AppFixture.Filled(new AccDocs { CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, AccDocType = docType, DocNo = "H" + _tag, DocDate = DateTime.Today });
+            doc.AccDocDetails.Add(AppFixture.Filled(new AccDocDetails { CompanyId = 1, BranchId = 1, FiscalYearId = doc.FiscalYearId, ChartOfAccount = chart, FloatAccountId = accountId, Debit = 500_000m }));
+            doc.AccDocDetails.Add(AppFixture.Filled(new AccDocDetails { CompanyId = 1, BranchId = 1, FiscalYearId = doc.FiscalYearId, ChartOfAccount = chart, FloatAccountId = accountId, Credit = 200_000m }));
+            db.AccDocs.Add(doc);
+            db.PersonsWorksheet.Add(AppFixture.Filled(new PersonsWorksheet { CompanyId = 1, BranchId = 1, PersonId = personId, FloatAccountId = accountId, Source = (int)AppEnums.WorksheetSource.Manual, ActivityType = (int)AppEnums.WorksheetActivityType.Meeting, ActivityDate = DateTime.Today.AddDays(-1), Note = "جلسه " + _tag, InsertedBy = _app.AdminId, InsertServerDateTime = DateTime.Now }));
+            db.SaveChanges();
+        }
+
+        // The document-type cache the main window loads when it opens.
+        Assert.True(Belvivex.App.Utilities.Cache.CacheInitializer.InitializeAllAsync(_app.Services).GetAwaiter().GetResult());
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using var answer = Messages(messages);
+            // As the person list opens it.
+            using var worksheet = (FrmPersonWorksheet)FormFactory.CreatePersonWorkSheetFormInTab(personId).CreateForm();
+            worksheet.Show();
+            var grid = Ui.Field<DataGridView>(worksheet, "DataGridView1");
+            List<string?> Listed() => grid.Rows.Cast<DataGridViewRow>().Select(r => ((WorksheetTimelineItemViewModel)r.DataBoundItem).DisplayText).ToList();
+            Assert.True(Ui.PumpUntil(() => Listed().Contains("جلسه " + _tag)), "activity not listed: " + string.Join(" | ", messages));
+            var chips = Ui.Field<FlowLayoutPanel>(worksheet, "flpAccountFilters").Controls.OfType<CheckBox>().ToList();
+            Assert.Equal(accountId, (long)Assert.Single(chips).Tag);
+            Assert.True(Ui.PumpUntil(() => Ui.Field<Label>(worksheet, "label4").Text.Contains("300,000")), "balance not shown: " + Ui.Field<Label>(worksheet, "label4").Text);
+
+            // The toolbar's add opens the quick add for the person; the saved call is listed.
+            var timer = new System.Windows.Forms.Timer { Interval = 150 };
+            timer.Tick += (_, _) =>
+            {
+                var quick = Application.OpenForms.OfType<FrmWorksheetQuickAdd>().FirstOrDefault(f => f.Visible && !Ui.Field<bool>(f, "_isFormLoading"));
+                if (quick == null) return;
+                timer.Stop();
+                Ui.Field<TextBox>(quick, "_txtNote").Text = "تماس " + _tag;
+                Ui.Call(quick, "SaveAsync");
+            };
+            timer.Start();
+            Ui.Call(Ui.Field<Belvivex.App.Controls.BaseToolbar>(worksheet, "ObjBaseToolbar1"), "BtnAdd_Click", null, EventArgs.Empty);
+            timer.Dispose();
+            Assert.True(Ui.PumpUntil(() => Listed().Contains("تماس " + _tag)), "added activity not listed: " + string.Join(" | ", messages));
+            worksheet.Close();
+        });
+        Assert.Empty(messages);
     }
 
     [Fact] // job: the dashboard builds its cards and fills each with its figure, also when refreshed behind another tab

@@ -100,98 +100,167 @@ public class PrdPrsTests
         Assert.Equal("تجریش " + _tag, saved.Name);
     }
 
-    [Fact] // job: a customer is created with place, normalized numbers, a reference and its float account
+    /// <summary>A province with one county, and a float account type (what a new person needs).</summary>
+    private (long ProvinceId, long CountyId, long TypeId) SeedPlaceAndType(string prefix)
+    {
+        using var db = _app.CreateDbContext();
+        var county = new Counties { Code = prefix + _tag, Name = "کرج " + prefix + _tag, IsActive = true, Description = "", Province = new Provinces { Code = prefix + _tag, Name = "البرز " + prefix + _tag, IsActive = true, Description = "" } };
+        var type = new FloatAccountTypes { CompanyId = 1, Code = prefix + _tag, Name = "مشتریان " + prefix + _tag, IsActive = true };
+        db.AddRange(county, type);
+        Save(db);
+        return (county.ProvinceId, county.Id, type.Id);
+    }
+
+    /// <summary>Picks an item of a person form's combo list as a user does (the pick is committed).</summary>
+    private static void Pick(ComboBox combo, long id)
+    {
+        combo.SelectedValue = id;
+        Ui.Call(combo, "OnSelectionChangeCommitted", EventArgs.Empty);
+    }
+
+    /// <summary>Opens the new-person form as the program does and fills name, mobile, account type and place.</summary>
+    private FrmPerson NewPersonForm(string name, string mobile, (long ProvinceId, long CountyId, long TypeId) seed)
+    {
+        var form = FormFactory.CreatePersonForm(0, true);
+        form.Show();
+        // The code is set when the form has bound its new person; the references are bound last.
+        Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtCode").Text.Length > 0 && Ui.Field<DataGridView>(form, "dGVReference").DataSource is BindingList<PersonReferences>), "person form did not load");
+        Ui.Field<TextBox>(form, "txtName").Text = name;
+        Ui.Field<TextBox>(form, "txtMobileNumber").Text = mobile;
+        Pick(Ui.Field<ComboBox>(form, "cmbFloatAccountType"), seed.TypeId);
+        Pick(Ui.Field<ComboBox>(form, "cmbProvince"), seed.ProvinceId);
+        var county = Ui.Field<ComboBox>(form, "cmbCounty");
+        Assert.True(Ui.PumpUntil(() => county.Items.Count > 0), "counties not listed");
+        Pick(county, seed.CountyId);
+        return form;
+    }
+
+    [Fact] // job: a customer is defined with place, normalized numbers, a reference and its float account
     public void Person_is_created_with_place_normalized_numbers_reference_and_account()
     {
-        long countyId, typeId;
-        using (var db = _app.CreateDbContext())
-        {
-            var county = new Counties { Code = "P" + _tag, Name = "کرج " + _tag, IsActive = true, Description = "", Province = new Provinces { Code = "P" + _tag, Name = "البرز " + _tag, IsActive = true, Description = "" } };
-            var type = new FloatAccountTypes { CompanyId = 1, Code = "C" + _tag, Name = "مشتریان " + _tag, IsActive = true };
-            db.AddRange(county, type);
-            Save(db);
-            countyId = county.Id;
-            typeId = type.Id;
-        }
-
+        var seed = SeedPlaceAndType("P");
         var name = "سارا کریمی " + _tag;
         Ui.Run(() =>
         {
-            using var form = FormFactory.CreatePersonForm(0, true);
-            form.Show();
-            // The new person's code is the last thing the form's load sets.
-            Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "_txtCode").Text.Length > 0), "person form did not load");
-            Ui.Field<TextBox>(form, "_txtName").Text = name;
-            Ui.Field<TextBox>(form, "_txtMobile").Text = "09121234567";
-            Ui.Field<ComboBox>(form, "_cmbAccountType").SelectedValue = typeId;
-            var province = Ui.Field<ComboBox>(form, "_cmbProvince");
-            province.SelectedIndex = province.Items.Cast<object>().ToList().FindIndex(i => i.ToString().Contains("البرز " + _tag));
-            Ui.Wait((Task)Ui.Call(form, "LoadCountiesAsync")!);
-            Ui.Field<ComboBox>(form, "_cmbCounty").SelectedValue = countyId;
+            using var answer = Dialogs.Answer();
+            using var form = NewPersonForm(name, "09121234567", seed);
             // The reference row as typed into the grid. Mono's DataGridView throws when a bound list
             // grows while the grid shows its new row, so that row is off while the reference goes in.
-            var references = Ui.Field<DataGridView>(form, "_dgvReferences");
+            var references = Ui.Field<DataGridView>(form, "dGVReference");
             references.AllowUserToAddRows = false;
-            Ui.Field<BindingList<PersonReferences>>(form, "_personReferences")
-                .Add(new PersonReferences { Name = "معرف", PhoneNumber = "02122334455", StudyResult = "مثبت" });
+            ((BindingList<PersonReferences>)references.DataSource).Add(new PersonReferences { Name = "معرف", PhoneNumber = "02122334455", StudyResult = "مثبت" });
             references.AllowUserToAddRows = true;
-            using (Dialogs.Answer())
-                Ui.Wait((Task)Ui.Call(form, "SavePersonFormAsync")!);
+            Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
+            Assert.True(form.IsDisposed, "form not closed after save");
         });
 
         using var read = _app.CreateDbContext();
         var person = read.Persons.Include(p => p.PersonReferences).Include(p => p.FloatAccounts).Single(p => p.Name == name);
         Assert.Equal("+989121234567", person.MobileNumber);
-        Assert.Equal(countyId, person.CountyId);
-        Assert.Equal("+982122334455", Assert.Single(person.PersonReferences).PhoneNumber);
-        Assert.Equal(typeId, Assert.Single(person.FloatAccounts).FloatAccountTypeId);
+        Assert.Equal(seed.CountyId, person.CountyId);
+        Assert.Equal(seed.ProvinceId, person.ProvinceId);
+        var reference = Assert.Single(person.PersonReferences);
+        Assert.Equal("+982122334455", reference.PhoneNumber);
+        Assert.Equal(1, reference.SortIndex);
+        Assert.Equal(seed.TypeId, Assert.Single(person.FloatAccounts).FloatAccountTypeId);
     }
 
     [Fact] // rule: an invalid mobile number stops the person's save
     public void Person_with_an_invalid_mobile_is_refused()
     {
-        bool accepted = true;
+        var seed = SeedPlaceAndType("M");
+        var name = "نامعتبر " + _tag;
         Ui.Run(() =>
         {
-            using var form = FormFactory.CreatePersonForm(0, true);
-            form.Show();
-            Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "_txtCode").Text.Length > 0), "person form did not load");
-            Ui.Field<TextBox>(form, "_txtMobile").Text = "0912";
-            using (Dialogs.Answer())
-                accepted = (bool)Ui.Call(form, "TryNormalizeNumbers", null, null, null)!;
+            using var answer = Dialogs.Answer();
+            using var form = NewPersonForm(name, "0912", seed);
+            Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
+            Assert.False(form.IsDisposed);
         });
-        Assert.False(accepted);
+
+        using var read = _app.CreateDbContext();
+        Assert.False(read.Persons.Any(p => p.Name == name));
     }
 
-    [Fact] // job: a person without documents is deleted with its references after confirmation
-    public void Unused_person_is_deleted_with_its_references()
+    /// <summary>A person with a place, a reference and a float account of its own type.</summary>
+    private (long PersonId, string Name) SeedPerson(string prefix)
     {
-        long personId;
-        using (var db = _app.CreateDbContext())
-        {
-            var type = new FloatAccountTypes { CompanyId = 1, Code = "D" + _tag, Name = "نوع " + _tag, IsActive = true };
-            var person = new Persons { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "D" + _tag, Name = "مریم " + _tag, NationalCode = "D" + _tag, IsActive = true };
-            person.PersonReferences.Add(new PersonReferences { Name = "معرف", PhoneNumber = "+989121234567", StudyResult = "خوب" });
-            db.Persons.Add(person);
-            Save(db);
-            personId = person.Id;
-        }
+        var seed = SeedPlaceAndType(prefix);
+        using var db = _app.CreateDbContext();
+        var person = new Persons { CompanyId = 1, BranchId = 1, FloatAccountTypeId = seed.TypeId, ProvinceId = seed.ProvinceId, CountyId = seed.CountyId, DocDate = DateTime.Today, Code = prefix + _tag, Name = "مریم " + prefix + _tag, NationalCode = prefix + _tag, IsActive = true };
+        person.PersonReferences.Add(new PersonReferences { Name = "معرف", PhoneNumber = "+989121234567", StudyResult = "خوب" });
+        person.FloatAccounts.Add(new FloatAccounts { CompanyId = 1, BranchId = 1, FloatAccountTypeId = seed.TypeId, Code = prefix + _tag, Name = person.Name, IsActive = true });
+        db.Persons.Add(person);
+        Save(db);
+        return (person.Id, person.Name);
+    }
 
-        bool deleted = false;
+    /// <summary>The person list as the main window opens it, searched for the text.</summary>
+    private FrmPersonList SearchedPersonList(string text, long personId)
+    {
+        var list = new FrmPersonList(Factory, _app.Services.GetRequiredService<Belvivex.App.Modules.PrintModule.Services.IReportService>(), _app.Services.GetRequiredService<ICustomFieldsService>());
+        list.Show();
+        var grid = Ui.Field<DataGridView>(list, "personGrid");
+        Assert.True(Ui.PumpUntil(() => grid.Rows.Count > 0), "person list empty");
+        Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "toolbar").TxtLiveSearch.Text = text;
+        Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 1 && (long)grid.Rows[0].Cells[0].Value == personId), "search did not find the person");
+        grid.CurrentCell = grid.Rows[0].Cells[1];
+        return list;
+    }
+
+    [Fact] // job: a person is listed, found by the search, reopened and edited from the person list
+    public void Person_is_listed_found_reopened_and_edited_from_the_list()
+    {
+        var (personId, name) = SeedPerson("L");
+        SeedPerson("K");
         Ui.Run(() =>
         {
-            using (Dialogs.Answer())
-            {
-                var task = _app.Services.GetRequiredService<IPersonService>().DeletePersonAsync(personId);
-                Ui.Wait(task);
-                deleted = task.Result;
-            }
+            using var answer = Dialogs.Answer();
+            using var list = SearchedPersonList("L" + _tag, personId);
+            var toolbar = Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "toolbar");
+            FrmPerson Opened(Func<FrmPerson, bool> which) => Application.OpenForms.OfType<FrmPerson>().FirstOrDefault(which);
+
+            // View: the person reopens read-only with its data and references.
+            Ui.Call(toolbar, "BtnView_Click", null, EventArgs.Empty);
+            FrmPerson view = null;
+            Assert.True(Ui.PumpUntil(() => (view = Opened(f => !Ui.Field<TextBox>(f, "txtName").Enabled || Ui.Field<TextBox>(f, "txtName").ReadOnly)) != null
+                                           && Ui.Field<TextBox>(view, "txtName").Text == name
+                                           && (Ui.Field<DataGridView>(view, "dGVReference").DataSource as BindingList<PersonReferences>)?.Count == 1), "person not reopened");
+            view.Close();
+
+            // Edit: the name changed and saved; the list shows it again.
+            Ui.Call(toolbar, "BtnEdit_Click", null, EventArgs.Empty);
+            FrmPerson edit = null;
+            Assert.True(Ui.PumpUntil(() => (edit = Opened(f => !f.IsDisposed)) != null && Ui.Field<TextBox>(edit, "txtName").Text == name), "person not opened for edit");
+            Ui.Field<TextBox>(edit, "txtName").Text = name + " ویرایش";
+            Ui.Wait((Task)Ui.Call(edit, "SaveAsync")!);
+            var grid = Ui.Field<DataGridView>(list, "personGrid");
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 1 && (string)grid.Rows[0].Cells[2].Value == name + " ویرایش"), "edited name not listed");
         });
 
-        Assert.True(deleted);
+        using var read = _app.CreateDbContext();
+        var person = read.Persons.Include(p => p.PersonReferences).Single(p => p.Id == personId);
+        Assert.Equal(name + " ویرایش", person.Name);
+        Assert.Single(person.PersonReferences);
+    }
+
+    [Fact] // job: a person without documents is deleted from the person list with its references and account
+    public void Unused_person_is_deleted_from_the_list_with_its_references()
+    {
+        var (personId, _) = SeedPerson("D");
+        Ui.Run(() =>
+        {
+            using var answer = Dialogs.Answer();
+            using var list = SearchedPersonList("D" + _tag, personId);
+            Ui.Call(Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "toolbar"), "BtnDelete_Click", null, EventArgs.Empty);
+            var grid = Ui.Field<DataGridView>(list, "personGrid");
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 0), "person still listed");
+        });
+
         using var read = _app.CreateDbContext();
         Assert.False(read.Persons.Any(p => p.Id == personId));
         Assert.False(read.PersonReferences.Any(r => r.PersonId == personId));
+        Assert.False(read.FloatAccounts.Any(a => a.PersonId == personId));
     }
 
     [Fact] // job: the debtor list shows the posted debt of a person account
@@ -225,6 +294,38 @@ public class PrdPrsTests
 
         var row = Assert.Single(rows, r => r.PersonFloatAccountId == accountId);
         Assert.Equal(380_000m, row.DebtAmount);
+    }
+
+    [Fact] // job: the creditor list shows the posted credit of a person account
+    public void Creditor_list_shows_the_posted_credit_of_a_person_account()
+    {
+        long accountId;
+        using (var db = _app.CreateDbContext())
+        {
+            var type = new FloatAccountTypes { CompanyId = 1, Code = "C" + _tag, Name = "بستانکاران " + _tag, IsActive = true };
+            var person = new Persons { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "C" + _tag, Name = "حسن " + _tag, NationalCode = "C" + _tag, IsActive = true };
+            var account = new FloatAccounts { CompanyId = 1, BranchId = 1, FloatAccountType = type, Person = person, Code = "C" + _tag, Name = "حسن " + _tag, IsActive = true };
+            var chart = new ChartOfAccounts { Code = "Q" + _tag, Key = "KQ" + _tag, Name = "پرداختنی " + _tag, Level = 1, FullPath = "Q" + _tag, IsActive = true, UniqueId = Guid.NewGuid() };
+            var docType = new AccDocTypes { Code = "Q" + _tag, Name = "عمومی " + _tag, IsActive = true, UniqueId = Guid.NewGuid(), InsertDateTime = DateTime.Now };
+            var doc = new AccDocs { CompanyId = 1, BranchId = 1, FiscalYearId = db.FiscalYears.First().Id, AccDocType = docType, DocNo = "Q" + _tag, DocDate = DateTime.Today };
+            doc.AccDocDetails.Add(new AccDocDetails { CompanyId = 1, BranchId = 1, FiscalYearId = doc.FiscalYearId, ChartOfAccount = chart, FloatAccount = account, Credit = 500_000m });
+            doc.AccDocDetails.Add(new AccDocDetails { CompanyId = 1, BranchId = 1, FiscalYearId = doc.FiscalYearId, ChartOfAccount = chart, FloatAccount = account, Debit = 120_000m });
+            db.AccDocs.Add(doc);
+            Save(db);
+            accountId = account.Id;
+        }
+
+        FrmCreditorCustomersList.CreditorCustomerViewModel row = null;
+        Ui.Run(() =>
+        {
+            using var form = new FrmCreditorCustomersList(Factory);
+            form.Show();
+            using (Dialogs.Answer())
+                Assert.True(Ui.PumpUntil(() => (row = Ui.Field<List<FrmCreditorCustomersList.CreditorCustomerViewModel>>(form, "_creditorList")
+                    .FirstOrDefault(r => r.PersonFloatAccountId == accountId)) != null), "creditor not listed");
+        });
+
+        Assert.Equal(380_000m, row.CreditAmount);
     }
 
     [Fact] // job: a product with units, a conversion, a price and its account is saved and listed

@@ -87,6 +87,16 @@ namespace Belvivex.App.Forms.Crm
             DataGridView1.CellDoubleClick += DataGridView1_CellDoubleClick;
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                components?.Dispose();
+                _liveSearchTimer?.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         /// <summary>The grid, the permissions and the default filters; wiring the toolbar starts the first load.</summary>
         private Task SetupInitialData()
         {

@@ -200,7 +200,7 @@ namespace Belvivex.App.Forms.Prs
 
             txtCode.Text = _PersonData.Code;
             txtName.Text = _PersonData.Name;
-            maskDocDate.Text = _PersonData.DocDate?.ToPersianDate();
+            maskDocDate.Text = _PersonData.DocDate?.ToPersianDate() ?? string.Empty;
             txtDescription.Text = _PersonData.Description;
             cbIsActive.Checked = _PersonData.IsActive;
             txtCreditLimit.Text = _PersonData.CreditLimit?.ToString("#,0");
@@ -276,15 +276,18 @@ namespace Belvivex.App.Forms.Prs
                 _PersonData.UpdateVersion += 1;
             }
 
-            // References: rows removed from the grid are deleted, named rows added or updated.
+            // References: rows removed from the grid are deleted, named rows added or updated in the
+            // grid's order (their SortIndex).
             var rows = dGVReference.DataSource as BindingList<PersonReferences> ?? new BindingList<PersonReferences>();
             if (_PersonData.Id > 0)
             {
                 var kept = rows.Where(r => r.Id > 0).Select(r => r.Id).ToList();
                 _Context.PersonReferences.RemoveRange(_Context.PersonReferences.Where(r => r.PersonId == _PersonData.Id && !kept.Contains(r.Id)));
             }
+            long sortIndex = 1;
             foreach (var reference in rows.Where(r => !string.IsNullOrWhiteSpace(r.Name)))
             {
+                reference.SortIndex = sortIndex++;
                 if (reference.Id > 0)
                 {
                     reference.UpdatedBy = Current.UserId;

@@ -188,9 +188,10 @@ namespace Belvivex.App.Forms.Prs
                         cmbPriceGroupOption.Text = creditControlType.Name;
                     }
                 }
-                // A null Birthday gives null here, which leaves the mask empty.
+                // A null Birthday gives null here, which leaves the mask empty (given as empty text:
+                // Mono's MaskedTextBox throws on a null Text).
                 var birthdays = _PersonData.Birthday?.ToPersianDate();
-                maskBirthday.Text = birthdays;
+                maskBirthday.Text = birthdays ?? string.Empty;
                 // The full value is shown only for the exact date "1300/01/01". Otherwise only the
                 // first four characters of the Shamsi date, the year, are shown. For example, a
                 // Shamsi date of 1370/05/12 shows "1370".
