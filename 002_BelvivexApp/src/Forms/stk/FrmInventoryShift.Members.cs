@@ -22,8 +22,6 @@ namespace Belvivex.App.Forms.stk
         /// <summary>The toolbar's buttons (the designer wires the form's own buttons).</summary>
         private void WireToolbar()
         {
-            // The designer's mask is a hidden string; the date box takes the app's date mask.
-            mtb_shiftDate.Mask = "0000/00/00";
             Toolbar.BtnAdd.Click += (_, _) => ShowNewShiftForm();
             Toolbar.BtnEdit.Click += (_, _) => ShowEditShiftForm();
             Toolbar.BtnToExcel.Click += (_, _) => ExcelExp();

@@ -27,8 +27,6 @@ namespace Belvivex.App.Forms.stk
             if (!_prepared)
             {
                 _prepared = true;
-                // The designer's mask is a hidden string; the date box takes the app's date mask.
-                MTxtStockDocDate.Mask = "0000/00/00";
                 ReFormatGrid();
                 ApplyPermissions();
                 SetControlsByMode();

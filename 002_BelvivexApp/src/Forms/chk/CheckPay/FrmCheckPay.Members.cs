@@ -21,8 +21,6 @@ public partial class FrmCheckPay
     /// <summary>Starts the form's loading (InitControls); typed dates reach the payment as they change.</summary>
     private void SetupInitialData()
     {
-        // The designer's masks are hidden strings; the date boxes take the app's date mask.
-        TXTDocDate.Mask = txtDueDate.Mask = "0000/00/00";
         // A typed date (not only the picker's) reaches the payment, whose DocDate ValidateForm checks.
         TXTDocDate.TextChanged += (s, e) => _ = TxtShamsi_TextChanged();
         txtDueDate.TextChanged += (s, e) => _ = TxtShamsiDueDate_TextChanged();

@@ -18,8 +18,6 @@ public partial class FrmCheckPayList
     /// <summary>The toolbar's buttons and the date buttons on the designer's handlers.</summary>
     private void WireToolbar()
     {
-        // The designer's masks are hidden strings; the date boxes take the app's date mask.
-        _txtDateFrom!.Mask = _txtDateTo!.Mask = "0000/00/00";
         _toolbar!.BtnAdd.Click += D;
         _toolbar.BtnEdit.Click += e;
         _toolbar.BtnView.Click += E;

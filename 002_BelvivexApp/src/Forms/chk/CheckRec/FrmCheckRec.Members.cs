@@ -28,8 +28,6 @@ namespace Belvivex.App.Forms.chk.CheckRec
             if (!_prepared)
             {
                 _prepared = true;
-                // The designer's masks are hidden strings; the date boxes take the app's date mask.
-                TxtIssueDate.Mask = TxtPayDate.Mask = "0000/00/00";
                 TxtIssueDate.DoubleClick += TxtIssueDate_Click;
                 TxtPayDate.DoubleClick += TxtPayDate_Click;
                 ApplyCustomFields();
