@@ -66,7 +66,7 @@ public class SchemaTests
         var factory = _app.Services.GetRequiredService<IDbContextFactory<DBContext>>();
         var tag = Guid.NewGuid().ToString("N").Substring(0, 6);
         var messages = new List<string>();
-        long customerId, productId, unitId, warehouseId, checkId, invoiceId;
+        long customerId, productId, unitId, warehouseId, checkId, invoiceId = 0;
         using (var db = _app.CreateDbContext())
         {
             // A customer and a product under the float account types the schema step seeded.
@@ -114,35 +114,37 @@ public class SchemaTests
                         Ui.Wait((Task)Ui.Call(form, "BtnSaveClickAsync")!);
                     }
 
-                using (var form = FormFactory.CreateCheckRecForm(0, true))
+                using (var invoice = FormFactory.CreateSaleInvoiceForm(0, true))
+                {
+                    invoice.Show();
+                    Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(invoice, "txtCode").Text.Length > 0, 60000), "new invoice did not load");
+                    typeof(FrmSaleInvoice).GetField("_customerId", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(invoice, customerId); // the customer picker's result
+                    typeof(FrmSaleInvoice).GetField("_warehouseId", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(invoice, warehouseId);
+                    var picked = new SpProductSelectionResult { ProductId = productId, ProductTitle = "کالا " + tag, UnitId = unitId, MainUnitId = unitId, UnitName = "عدد", ConversionRate = 1, Quantity = 2, UnitPrice = 1500 };
+                    Ui.Call(invoice, "AddDetail", Ui.Call(invoice, "CreateInvoiceDetail", picked), "کالا " + tag, null, "عدد");
+                    Ui.Wait((Task)Ui.Call(invoice, "SaveInvoiceAsync")!);
+                }
+                // The customer's cheque for the saved invoice, as the invoice's settlement panel opens the cheque form.
+                using (var db = _app.CreateDbContext())
+                    invoiceId = db.Invoices.Single(i => i.PersonFloatAccountId == customerId && i.InvoiceTypeId == 1).Id;
+                using (var form = Ui.DateMask(FormFactory.CreateCheckRecForm(0, true, false, invoiceId), "TxtIssueDate", "TxtPayDate"))
                 {
                     form.Show();
-                    Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtDocNo").Text.Length > 0), "cheque form did not load");
-                    typeof(FrmCheckRec).GetField("_selectedFloatAccountId", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(form, customerId); // the float account picker's result
-                    Ui.Field<MaskedTextBox>(form, "txtDocDate").Text = "1404/05/10";
-                    Ui.Field<MaskedTextBox>(form, "txtDueDate").Text = "1404/06/10";
-                    Ui.Field<TextBox>(form, "txtBankName").Text = "ملت";
-                    Ui.Field<TextBox>(form, "txtBankAccountNumber").Text = "123456";
-                    Ui.Field<TextBox>(form, "txtSerialNumber").Text = "R" + tag;
-                    Ui.Field<TextBox>(form, "txtAmount").Text = "5000000";
-                    Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
+                    Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "TxtCurrentAccountName").Text.Length > 0), "cheque form did not load the invoice");
+                    Ui.Field<MaskedTextBox>(form, "TxtIssueDate").Text = "1404/05/10";
+                    Ui.Field<MaskedTextBox>(form, "TxtPayDate").Text = "1404/06/10";
+                    Ui.Field<TextBox>(form, "TxtReceiverBankName").Text = "ملت";
+                    Ui.Field<TextBox>(form, "TxtAccountNumber").Text = "123456";
+                    Ui.Field<TextBox>(form, "TxtCheckSerie").Text = "R" + tag;
+                    Ui.Field<TextBox>(form, "TxtCheckAmount").Text = "5000000";
+                    Ui.Wait((Task)Ui.Call(form, "SubmitCheck")!);
                 }
-
-                using var invoice = FormFactory.CreateSaleInvoiceForm(0, true);
-                invoice.Show();
-                Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(invoice, "txtCode").Text.Length > 0, 60000), "new invoice did not load");
-                typeof(FrmSaleInvoice).GetField("_customerId", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(invoice, customerId); // the customer picker's result
-                typeof(FrmSaleInvoice).GetField("_warehouseId", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(invoice, warehouseId);
-                var picked = new SpProductSelectionResult { ProductId = productId, ProductTitle = "کالا " + tag, UnitId = unitId, MainUnitId = unitId, UnitName = "عدد", ConversionRate = 1, Quantity = 2, UnitPrice = 1500 };
-                Ui.Call(invoice, "AddDetail", Ui.Call(invoice, "CreateInvoiceDetail", picked), "کالا " + tag, null, "عدد");
-                Ui.Wait((Task)Ui.Call(invoice, "SaveInvoiceAsync")!);
             }
         });
 
         using (var db = _app.CreateDbContext())
         {
             checkId = db.CheckRecs.Single(c => c.SerialNumber == "R" + tag).Id;
-            invoiceId = db.Invoices.Single(i => i.PersonFloatAccountId == customerId && i.InvoiceTypeId == 1).Id;
             Assert.True(db.AccDocs.Any(a => a.SourceId == checkId && a.AccDocTypeId == AccDocTypeCache.TryGetId(AppEnums.SystemDocType.CheckRecReceived) && a.TotalDebit == 5000000m), string.Join(" | ", messages));
             Assert.True(db.AccDocs.Any(a => a.SourceId == invoiceId && a.AccDocTypeId == AccDocTypeCache.TryGetId(AppEnums.SystemDocType.SalesInvoice) && a.TotalDebit == 3000m), string.Join(" | ", messages));
         }

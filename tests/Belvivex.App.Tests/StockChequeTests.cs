@@ -92,21 +92,10 @@ public class StockChequeTests
         return db.Inventory.Where(i => i.WarehouseId == warehouseId && i.ProductId == productId).Select(i => i.Quantity).FirstOrDefault();
     }
 
-    /// <summary>
-    /// The first commit's designers of these forms give their date boxes a hidden-string mask, whose stand-in (each
-    /// ela.jfo member returns its own name) takes no date; the test gives them the date mask the program's other date
-    /// boxes carry, before the form loads, so that the rest of the job runs.
-    /// </summary>
-    private static T DateMask<T>(T form, params string[] boxes) where T : Form
-    {
-        foreach (var box in boxes) Ui.Field<MaskedTextBox>(form, box).Mask = "0000/00/00";
-        return form;
-    }
-
     /// <summary>A new FrmStockDoc of the flow with two lines of the product, saved; returns the document's id.</summary>
     private long SaveStockDocForm(StockFlowType flow, long warehouseId, long productId, long unitId, params (decimal Quantity, decimal Price)[] lines)
     {
-        using var form = DateMask(FormFactory.CreateStockDocForm(0, (long)flow, true), "MTxtStockDocDate");
+        using var form = Ui.DateMask(FormFactory.CreateStockDocForm(0, (long)flow, true), "MTxtStockDocDate");
         form.Show();
         Assert.True(Ui.PumpUntil(() => Ui.Field<MaskedTextBox>(form, "MTxtStockDocDate").Text.Length == 10), "stock document did not load");
         // What the warehouse, operation type and product pickers hand to the form.
@@ -151,7 +140,7 @@ public class StockChequeTests
                 }
 
                 // The receipt reopened for editing: its first line becomes 8.
-                using (var form = DateMask(FormFactory.CreateStockDocForm(receiptId, (long)StockFlowType.IN, false, false), "MTxtStockDocDate"))
+                using (var form = Ui.DateMask(FormFactory.CreateStockDocForm(receiptId, (long)StockFlowType.IN, false, false), "MTxtStockDocDate"))
                 {
                     form.Show();
                     var grid = Ui.Field<Belvivex.App.Controls.DataGridViewTotals>(form, "dgvStockDocDetail");
@@ -164,7 +153,7 @@ public class StockChequeTests
                 Assert.Equal(7m, Stock(warehouseId, productId));
 
                 // The issue opened from the list for viewing, and deleted there.
-                using (var form = DateMask(FormFactory.CreateStockDocForm(issueId, (long)StockFlowType.OUT, false, true), "MTxtStockDocDate"))
+                using (var form = Ui.DateMask(FormFactory.CreateStockDocForm(issueId, (long)StockFlowType.OUT, false, true), "MTxtStockDocDate"))
                 {
                     form.Show();
                     Assert.True(Ui.PumpUntil(() => Ui.Field<Belvivex.App.Controls.DataGridViewTotals>(form, "dgvStockDocDetail").Rows.Count == 2), "issue did not open");
@@ -225,7 +214,7 @@ public class StockChequeTests
         {
             using (Dialogs.Answer(messages))
             {
-                var form = DateMask(FormFactory.CreateInventoryShiftForm(0, true), "mtb_shiftDate");
+                var form = Ui.DateMask(FormFactory.CreateInventoryShiftForm(0, true), "mtb_shiftDate");
                 form.Show();
                 Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txt_shiftnum").Text.Length > 0), "inventory shift did not load");
                 // What the two warehouse menus and the product picker hand to the form.
@@ -245,7 +234,7 @@ public class StockChequeTests
                 Assert.True(saved.Result, string.Join(Environment.NewLine, messages));
                 form.Dispose();
                 // Reopened for editing, the shift shows its line (the loaded lines were lost once).
-                var edit = DateMask(FormFactory.CreateInventoryShiftForm(model.Id, false), "mtb_shiftDate");
+                var edit = Ui.DateMask(FormFactory.CreateInventoryShiftForm(model.Id, false), "mtb_shiftDate");
                 edit.Show();
                 Assert.True(Ui.PumpUntil(() => Ui.Field<System.ComponentModel.BindingList<InventoryShiftDetailViewModel>>(edit, "_bindingDetails").Count == 1), "inventory shift did not reopen");
                 edit.Dispose();
@@ -381,7 +370,7 @@ public class StockChequeTests
         {
             using (Dialogs.Answer(messages))
             {
-                using (var form = DateMask(FormFactory.CreateCheckRecForm(0, true, false, invoiceId), "TxtIssueDate", "TxtPayDate"))
+                using (var form = Ui.DateMask(FormFactory.CreateCheckRecForm(0, true, false, invoiceId), "TxtIssueDate", "TxtPayDate"))
                 {
                     form.Show();
                     Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "TxtRelatedInvoiceNo").Text == "I" + _tag
@@ -465,7 +454,7 @@ public class StockChequeTests
         {
             using (Dialogs.Answer(messages))
             {
-                using (var form = DateMask(FormFactory.CreateCheckPayForm(0, true), "TXTDocDate", "txtDueDate"))
+                using (var form = Ui.DateMask(FormFactory.CreateCheckPayForm(0, true), "TXTDocDate", "txtDueDate"))
                 {
                     form.Show();
                     Assert.True(Ui.PumpUntil(() => Ui.Field<CheckPays>(form, "_viewModel") != null), "cheque payment form did not load");

@@ -90,4 +90,15 @@ internal static class Ui
     public static T Field<T>(object target, string name) =>
         (T)target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)!
             .GetValue(target)!;
+
+    /// <summary>
+    /// Some first-commit designers (stock document, inventory shift, cheques) give their date boxes a hidden-string mask, whose stand-in (each
+    /// ela.jfo member returns its own name) takes no date; the test gives them the date mask the program's other date
+    /// boxes carry, before the form loads, so that the rest of the job runs.
+    /// </summary>
+    public static T DateMask<T>(T form, params string[] boxes) where T : Form
+    {
+        foreach (var box in boxes) Field<MaskedTextBox>(form, box).Mask = "0000/00/00";
+        return form;
+    }
 }
