@@ -5,15 +5,18 @@ using Belvivex.App.Controls;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Forms.sp;
+using Belvivex.App.Forms.sp.SaleInvoiceSettlements;
 using Belvivex.App.Modules.ProductPickers.Forms;
 using Belvivex.App.Services.sp;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Cache;
 using Belvivex.App.Utilities.Sp;
+using Belvivex.App.ViewModels.Reports;
 using Belvivex.App.ViewModels.Sp;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
+using Belvivex.Core.Dtos;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
@@ -32,8 +35,10 @@ public class SpTests
 {
     private readonly AppFixture _app;
     private readonly string _tag = Guid.NewGuid().ToString("N").Substring(0, 6);
-    private readonly long _customerId, _productId, _unitId, _warehouseId;
+    private readonly long _customerId, _productId, _unitId, _warehouseId, _product2Id;
     private readonly string _customerCode, _productName;
+    /// <summary>A date inside the session's fiscal year (the fixture's year may end before today).</summary>
+    private readonly string _date = DateTimeHelper.ToPersianDate(Session.Current.FiscalYearStartDate.AddDays(10));
 
     public SpTests(AppFixture app)
     {
@@ -44,11 +49,20 @@ public class SpTests
         var customer = new FloatAccounts { CompanyId = 1, BranchId = 1, FloatAccountType = type, Person = person, Code = "S" + _tag, Name = "علی " + _tag, IsActive = true };
         var unit = new Units { Code = "S" + _tag, Name = "عدد " + _tag, IsActive = true };
         var product = new Products { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "S" + _tag, Name = "کالا " + _tag, Unit = unit, DefaultUnit = unit };
+        var product2 = new Products { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "T" + _tag, Name = "کالای دوم " + _tag, Unit = unit, DefaultUnit = unit };
         var warehouse = new Warehouses { CompanyId = 1, BranchId = 1, Code = "S" + _tag, Name = "انبار " + _tag, IsActive = true, InsertedBy = _app.AdminId };
-        db.AddRange(customer, product, warehouse);
+        var priceType = new PriceTypes { Code = "S" + _tag, Name = "فروش " + _tag, IsActive = true };
+        db.AddRange(customer, product, product2, warehouse, priceType);
         Save(db);
-        (_customerId, _productId, _unitId, _warehouseId) = (customer.Id, product.Id, unit.Id, warehouse.Id);
+        (_customerId, _productId, _unitId, _warehouseId, _product2Id) = (customer.Id, product.Id, unit.Id, warehouse.Id, product2.Id);
         (_customerCode, _productName) = (customer.Code, product.Name);
+        // The pickers' prices (the settings' default price type) and the warehouse's stock of both products.
+        AppSettingsHolder.CurrentSettings.DefaultPriceTypeId = priceType.Id;
+        db.AddRange(new ProductPrices { ProductId = product.Id, UnitId = unit.Id, PriceTypeId = priceType.Id, Price = 1000, StartDate = DateTime.Today, IsActive = true },
+            new ProductPrices { ProductId = product2.Id, UnitId = unit.Id, PriceTypeId = priceType.Id, Price = 500, StartDate = DateTime.Today, IsActive = true },
+            new Inventory { CompanyId = 1, BranchId = 1, WarehouseId = warehouse.Id, ProductId = product.Id, Quantity = 100, LastUpdateDateTime = DateTime.Now },
+            new Inventory { CompanyId = 1, BranchId = 1, WarehouseId = warehouse.Id, ProductId = product2.Id, Quantity = 100, LastUpdateDateTime = DateTime.Now });
+        Save(db);
 
         // The document types the invoice service posts to, each with a debit line on the invoice's person
         // and a credit line on a sales/purchase account, both from the payable amount.
@@ -56,7 +70,7 @@ public class SpTests
         var credit = new ChartOfAccounts { Code = "SC" + _tag, Key = "KSC" + _tag, Name = "فروش " + _tag, Level = 1, FullPath = "SC" + _tag, IsActive = true, UniqueId = Guid.NewGuid() };
         db.AddRange(debit, credit);
         Save(db);
-        foreach (var code in new[] { AppEnums.SystemDocType.SalesInvoice, AppEnums.SystemDocType.PurchaseInvoice, AppEnums.SystemDocType.SalesReturnInvoice })
+        foreach (var code in new[] { AppEnums.SystemDocType.SalesInvoice, AppEnums.SystemDocType.PurchaseInvoice, AppEnums.SystemDocType.SalesReturnInvoice, AppEnums.SystemDocType.PurchaseReturnInvoice })
         {
             if (db.AccDocTypes.Any(t => t.Code == code.ToString())) continue;
             var docType = new AccDocTypes { Code = code.ToString(), Name = code.ToString(), IsActive = true, UniqueId = Guid.NewGuid(), InsertDateTime = DateTime.Now };
@@ -92,103 +106,128 @@ public class SpTests
 
     /// <summary>No error or warning box, no unhandled error and no other dialog came up (information boxes may).</summary>
     private static void NoError(List<string> messages) =>
-        Assert.DoesNotContain(messages, m => m.StartsWith("خطا") || m.StartsWith("هشدار") || m.StartsWith("error:") || m.StartsWith("dialog:"));
+        Assert.False(messages.Any(m => m.StartsWith("خطا") || m.StartsWith("Error") || m.StartsWith("هشدار") || m.StartsWith("error:") || m.StartsWith("dialog:")), string.Join(" | ", messages));
 
     private static void SetField(object target, string name, object value) =>
         target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(target, value);
 
-    [Fact] // job: a sale invoice is entered, saved (number, totals, stock and accounting documents), listed, reopened and edited
-    public void Sale_invoice_is_saved_listed_reopened_and_edited()
+    [Fact] // job: a sale invoice with two picked lines is saved (number, totals, stock and accounting documents), listed, reopened, edited and deleted
+    public void Sale_invoice_is_saved_listed_reopened_edited_and_deleted()
     {
         var messages = new List<string>();
-        long invoiceId;
         Ui.Run(() =>
         {
-            using (Dialogs.Answer(messages))
+            using (Dialogs.Answer(messages, (_productId, 3), (_product2Id, 2)))
             {
                 var form = FormFactory.CreateSaleInvoiceForm(0, true);
                 form.Show();
                 Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtCode").Text.Length > 0, 60000), "new invoice did not load" + string.Join(" | ", messages));
-                // The customer and product pickers' results, as their dialogs hand them to the form.
+                // The customer and warehouse pickers' results, as their dialogs hand them to the form.
                 SetField(form, "_customerId", _customerId);
                 SetField(form, "_warehouseId", _warehouseId);
-                Ui.Call(form, "AddDetail", Ui.Call(form, "CreateInvoiceDetail", Picked(3, 1000)), _productName, null, "عدد");
+                Ui.Field<MaskedTextBox>(form, "mskTxtPersianDate").Text = _date;
+                Ui.Field<Button>(form, "buttonWizard").PerformClick();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(form, "_invoiceDetails").Count == 2), "lines not picked" + string.Join(" | ", messages));
                 Ui.Wait((Task)Ui.Call(form, "SaveInvoiceAsync")!);
             }
         });
         NoError(messages);
 
+        long invoiceId;
         using (var db = _app.CreateDbContext())
         {
             var saved = db.Invoices.Include(i => i.InvoiceDetails).Single(i => i.PersonFloatAccountId == _customerId && i.InvoiceTypeId == 1);
             invoiceId = saved.Id;
-            Assert.Equal(3000m, saved.Amount);
+            Assert.Equal(4000m, saved.Amount);
             Assert.False(string.IsNullOrEmpty(saved.DocNo));
-            Assert.Equal(3m, Assert.Single(saved.InvoiceDetails).Quantity);
+            Assert.Equal(2, saved.InvoiceDetails.Count);
             Assert.True(db.StockDocs.Any(s => s.InvoiceId == invoiceId));
-            Assert.True(db.AccDocs.Any(a => a.SourceId == invoiceId && a.AccDocTypeId == AccDocTypeCache.TryGetId(AppEnums.SystemDocType.SalesInvoice)));
+            AssertPosted(db, invoiceId, AppEnums.SystemDocType.SalesInvoice, 4000m);
         }
 
         Ui.Run(() =>
         {
             using (Dialogs.Answer(messages))
             {
-                // Listed.
-                using (var list = FormFactory.CreateSaleInvoiceListForm())
+                // Listed, and reopened for editing from the list; one quantity changed.
+                var list = FormFactory.CreateSaleInvoiceListForm();
+                list.Show();
+                SelectInList(list, "baseToolbar", "DGV", "LoadData", 0, invoiceId);
+                Ui.Field<BaseToolbar>(list, "baseToolbar").BtnEdit.PerformClick();
+                FrmSaleInvoice? form = null;
+                Assert.True(Ui.PumpUntil(() => (form = Application.OpenForms.OfType<FrmSaleInvoice>().FirstOrDefault()) != null
+                    && Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(form, "_invoiceDetails").Count == 2), "invoice did not reopen" + string.Join(" | ", messages));
+                Assert.Equal(_customerId, Ui.Field<long>(form!, "_customerId"));
+                Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(form!, "_invoiceDetails").First(l => l.ProductId == _productId).Quantity = 5;
+                Ui.Wait((Task)Ui.Call(form!, "SaveInvoiceAsync")!);
+                NoError(messages);
+                using (var db = _app.CreateDbContext())
                 {
-                    list.Show();
-                    // The list opens on the current month up to the fiscal year's end; the fixture's year
-                    // may end before today, so the user widens the range to today.
-                    Ui.PumpUntil(() => false, 1500);
-                    Ui.Field<BaseToolbar>(list, "baseToolbar").TxtToDate.Text = DateTimeHelper.GetCurrentPersianDate();
-                    Ui.Wait((Task)Ui.Call(list, "LoadData")!);
-                    Assert.True(Ui.PumpUntil(() => Ui.Descendants(list).OfType<DataGridView>().Any(g => g.Rows.Cast<DataGridViewRow>()
-                        .Any(r => r.Cells.Cast<DataGridViewCell>().Any(c => Equals(c.Value, invoiceId) || (c.Value?.ToString()?.Contains(_customerCode) ?? false))))),
-                        "invoice not listed" + string.Join(" | ", messages));
+                    Assert.Equal(6000m, db.Invoices.Single(i => i.Id == invoiceId).Amount);
+                    AssertPosted(db, invoiceId, AppEnums.SystemDocType.SalesInvoice, 6000m);
                 }
 
-                // Reopened for editing (the list's edit button) and the quantity changed.
-                var form = FormFactory.CreateSaleInvoiceForm(invoiceId, false);
-                form.Show();
-                var lines = Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(form, "_invoiceDetails");
-                Assert.True(Ui.PumpUntil(() => lines.Count == 1), "invoice did not reopen" + string.Join(" | ", messages));
-                Assert.Equal(_customerId, Ui.Field<long>(form, "_customerId"));
-                lines[0].Quantity = 5;
-                Ui.Wait((Task)Ui.Call(form, "SaveInvoiceAsync")!);
+                // Deleted from the list.
+                SelectInList(list, "baseToolbar", "DGV", "LoadData", 0, invoiceId);
+                Ui.Field<BaseToolbar>(list, "baseToolbar").BtnDelete.PerformClick();
+                Assert.True(Ui.PumpUntil(() => { using var db = _app.CreateDbContext(); return !db.Invoices.Any(i => i.Id == invoiceId); }), "invoice not deleted" + string.Join(" | ", messages));
+                list.Close();
             }
         });
         NoError(messages);
-
         using var check = _app.CreateDbContext();
-        var edited = check.Invoices.Include(i => i.InvoiceDetails).Single(i => i.Id == invoiceId);
-        Assert.Equal(_customerId, edited.PersonFloatAccountId);
-        Assert.Equal(5000m, edited.Amount);
-        Assert.Equal(5m, Assert.Single(edited.InvoiceDetails).Quantity);
+        Assert.False(check.StockDocs.Any(s => s.InvoiceId == invoiceId));
+        Assert.False(check.AccDocs.Any(a => a.SourceId == invoiceId && a.AccDocTypeId == AccDocTypeCache.TryGetId(AppEnums.SystemDocType.SalesInvoice)));
     }
 
-    [Fact] // job: a purchase invoice is entered, saved, reopened and edited
-    public void Purchase_invoice_is_saved_reopened_and_edited()
+    /// <summary>The invoice's accounting document, written from the document configuration: the amount on the person's debit and on the account's credit.</summary>
+    private static void AssertPosted(DBContext db, long invoiceId, AppEnums.SystemDocType type, decimal amount)
+    {
+        var doc = db.AccDocs.Single(a => a.SourceId == invoiceId && a.AccDocTypeId == AccDocTypeCache.TryGetId(type));
+        var lines = db.AccDocDetails.Where(d => d.AccDocId == doc.Id).ToList();
+        Assert.Equal(2, lines.Count);
+        Assert.Equal(amount, lines.Sum(l => l.Debit));
+        Assert.Equal(amount, lines.Sum(l => l.Credit));
+    }
+
+    /// <summary>
+    /// In a list as the menu opens it: the fiscal year's dates and the invoice kind chosen, the list loaded and the
+    /// invoice's row made the current one.
+    /// </summary>
+    private static void SelectInList(Form list, string toolbarName, string gridName, string load, int kind, long invoiceId)
+    {
+        var toolbar = Ui.Field<BaseToolbar>(list, toolbarName);
+        var grid = Ui.Field<DataGridView>(list, gridName);
+        Ui.PumpUntil(() => false, 1500);
+        toolbar.TxtFromDate.Text = DateTimeHelper.ToPersianDate(Session.Current.FiscalYearStartDate);
+        toolbar.TxtToDate.Text = DateTimeHelper.ToPersianDate(Session.Current.FiscalYearEndDate);
+        toolbar.CmbSelectType.SelectedIndex = kind;
+        Ui.Wait((Task)Ui.Call(list, load)!);
+        DataGridViewRow? row = null;
+        Assert.True(Ui.PumpUntil(() => (row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r =>
+            Equals(r.DataBoundItem?.GetType().GetProperty("Id")?.GetValue(r.DataBoundItem), invoiceId))) != null), "invoice not listed");
+        grid.CurrentCell = row!.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+    }
+
+    [Fact] // job: a purchase invoice with two picked lines is saved (stock and accounting documents), listed, reopened, edited and deleted
+    public void Purchase_invoice_is_saved_listed_reopened_edited_and_deleted()
     {
         var messages = new List<string>();
         Ui.Run(() =>
         {
-            using (Dialogs.Answer(messages))
+            using (Dialogs.Answer(messages, (_productId, 4), (_product2Id, 2)))
             {
                 var form = FormFactory.CreatePurchaseInvoiceForm(0, true);
                 form.Show();
                 Assert.True(Ui.PumpUntil(() => !string.IsNullOrEmpty(Ui.Field<Invoices>(form, "_invoice").DocNo) && Ui.Field<TextBox>(form, "cmbInvoiceType").Text.Length > 0, 60000), "new purchase invoice did not load" + string.Join(" | ", messages));
-                // The person typed by code, the product picked (as the picker's lines reach the grid).
+                // The person typed by code; the warehouse the form takes is the first active one, set here to the test's.
                 Ui.Field<TextBox>(form, "txtCustomerID").Text = _customerCode;
                 Ui.Wait((Task)Ui.Call(form, "LoadPersonByCodeAsync")!);
                 Assert.Equal("علی " + _tag, Ui.Field<TextBox>(form, "txtCustomerName").Text);
-                var invoice = Ui.Field<Invoices>(form, "_invoice");
-                invoice.WarehouseId = _warehouseId;
-                var service = _app.Services.GetRequiredService<IInvoiceService>();
-                var lines = Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(form, "_invoiceDetails");
-                var detail = new InvoiceDetails { CompanyId = invoice.CompanyId, BranchId = invoice.BranchId, FiscalYearId = invoice.FiscalYearId, ProductId = _productId, UnitId = _unitId, MainUnitId = _unitId, Quantity = 4, UnitPrice = 2500, Description = string.Empty };
-                var task = service.ConvertToViewModelAsync(detail, 1);
-                Ui.Wait(task);
-                lines.Add(task.Result);
+                Ui.Field<Invoices>(form, "_invoice").WarehouseId = _warehouseId;
+                Ui.Field<MaskedTextBox>(form, "mtxtDate").Text = _date;
+                Ui.Field<Button>(form, "btnSalesPlans").PerformClick();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(form, "_invoiceDetails").Count == 2), "lines not picked" + string.Join(" | ", messages));
                 Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
             }
         });
@@ -199,26 +238,38 @@ public class SpTests
         {
             var saved = db.Invoices.Include(i => i.InvoiceDetails).Single(i => i.PersonFloatAccountId == _customerId && i.InvoiceTypeId == 2);
             invoiceId = saved.Id;
-            Assert.Equal(10000m, saved.Amount);
+            Assert.Equal(5000m, saved.Amount);
+            Assert.Equal(2, saved.InvoiceDetails.Count);
             Assert.True(db.StockDocs.Any(s => s.InvoiceId == invoiceId));
+            AssertPosted(db, invoiceId, AppEnums.SystemDocType.PurchaseInvoice, 5000m);
         }
 
         Ui.Run(() =>
         {
             using (Dialogs.Answer(messages))
             {
-                var form = FormFactory.CreatePurchaseInvoiceForm(invoiceId, false);
-                form.Show();
-                var lines = Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(form, "_invoiceDetails");
-                Assert.True(Ui.PumpUntil(() => lines.Count == 1), "purchase invoice did not reopen" + string.Join(" | ", messages));
-                lines[0].Quantity = 6;
-                Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
+                var list = FormFactory.CreatePurchaseInvoiceListForm();
+                list.Show();
+                SelectInList(list, "_baseToolbar", "dataGridView", "LoadPurchaseInvoicesAsync", 0, invoiceId);
+                Ui.Field<BaseToolbar>(list, "_baseToolbar").BtnEdit.PerformClick();
+                FrmPurchaseInvoice? form = null;
+                Assert.True(Ui.PumpUntil(() => (form = Application.OpenForms.OfType<FrmPurchaseInvoice>().FirstOrDefault()) != null
+                    && Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(form, "_invoiceDetails").Count == 2), "purchase invoice did not reopen" + string.Join(" | ", messages));
+                Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(form!, "_invoiceDetails").First(l => l.ProductId == _productId).Quantity = 6;
+                Ui.Wait((Task)Ui.Call(form!, "SaveAsync")!);
+                NoError(messages);
+                using (var db = _app.CreateDbContext())
+                    AssertPosted(db, invoiceId, AppEnums.SystemDocType.PurchaseInvoice, 7000m);
+
+                SelectInList(list, "_baseToolbar", "dataGridView", "LoadPurchaseInvoicesAsync", 0, invoiceId);
+                Ui.Field<BaseToolbar>(list, "_baseToolbar").BtnDelete.PerformClick();
+                Assert.True(Ui.PumpUntil(() => { using var db = _app.CreateDbContext(); return !db.Invoices.Any(i => i.Id == invoiceId); }), "purchase invoice not deleted" + string.Join(" | ", messages));
+                list.Close();
             }
         });
         NoError(messages);
-
         using var check = _app.CreateDbContext();
-        Assert.Equal(15000m, check.Invoices.Single(i => i.Id == invoiceId).Amount);
+        Assert.False(check.StockDocs.Any(s => s.InvoiceId == invoiceId));
     }
 
     [Fact] // job: a sale order is saved in FrmSaleOrder and turned into a sale invoice that points back at it
@@ -233,16 +284,20 @@ public class SpTests
                 var form = FormFactory.CreateSaleOrderForm(0, true);
                 form.Show();
                 Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "TxtDocNo").Text.Length > 0, 60000), "new order did not load" + string.Join(" | ", messages));
+                // The customer as the person picker hands it (the search box stays empty), and the warehouse.
                 SetField(form, "PersonFloatAccountId", _customerId);
                 SetField(form, "WarehouseId", _warehouseId);
-                Ui.Field<TextBox>(form, "TxtPersonSearch").Text = "علی " + _tag;
                 // An order date inside the session's fiscal year (the fixture's year may end before today;
                 // the date box's mask is a hidden string here, so the date is set on the order itself).
                 Ui.Field<Orders>(form, "order").DocDate = Session.Current.FiscalYearStartDate.AddDays(10);
+                // Two rows added, each filled with a picked product.
                 var rows = Ui.Field<System.ComponentModel.BindingList<OrderDetailViewModel>>(form, "OrderDetailViewModels");
-                var row = new OrderDetailViewModel();
-                rows.Add(row);
-                Ui.Call(form, "AddSelectedProductToViewModel", Picked(2, 7000), row);
+                foreach (var picked in new[] { Picked(2, 7000), Picked(1, 3000) })
+                {
+                    Ui.Field<Button>(form, "BtnAddRow").PerformClick();
+                    Assert.True(Ui.PumpUntil(() => rows.Count > 0 && rows[rows.Count - 1].ProductId == 0), "row not added");
+                    Ui.Call(form, "AddSelectedProductToViewModel", picked, rows[rows.Count - 1]);
+                }
                 var saved = (Task<(bool Success, long orderId)>)Ui.Call(form, "SaveOrderData", false)!;
                 Ui.Wait(saved);
                 Assert.True(saved.Result.Success, string.Join(" | ", messages));
@@ -252,7 +307,8 @@ public class SpTests
                 Ui.Call(form, "StartSaleInvoice", null, null);
                 FrmSaleInvoice? invoiceForm = null;
                 Assert.True(Ui.PumpUntil(() => (invoiceForm = Application.OpenForms.OfType<FrmSaleInvoice>().FirstOrDefault()) != null
-                    && Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(invoiceForm, "_invoiceDetails").Count == 1), "invoice from the order did not open" + string.Join(" | ", messages));
+                    && Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(invoiceForm, "_invoiceDetails").Count == 2), "invoice from the order did not open" + string.Join(" | ", messages));
+                Ui.Field<MaskedTextBox>(invoiceForm!, "mskTxtPersianDate").Text = _date;
                 Ui.Wait((Task)Ui.Call(invoiceForm!, "SaveInvoiceAsync")!);
             }
         });
@@ -261,40 +317,131 @@ public class SpTests
         using var db = _app.CreateDbContext();
         var order = db.Orders.Include(o => o.OrderDetails).Single(o => o.Id == orderId);
         Assert.Equal(_customerId, order.PersonFloatAccountId);
-        Assert.Equal(14000m, order.Amount);
+        Assert.Equal(17000m, order.Amount);
         var invoice = db.Invoices.Include(i => i.InvoiceDetails).Single(i => i.OrderId == orderId);
         Assert.Equal(_customerId, invoice.PersonFloatAccountId);
-        Assert.Equal(14000m, invoice.Amount);
+        Assert.Equal(17000m, invoice.Amount);
     }
 
-    [Fact] // job: a sale return is entered for a customer and saved with its stock and accounting documents
-    public void Sale_return_is_saved()
+    [Fact] // job: a sale return with two picked lines (amounts shown) is saved, listed, reopened, edited and deleted
+    public void Sale_return_is_saved_listed_reopened_edited_and_deleted()
     {
         var messages = new List<string>();
         Ui.Run(() =>
         {
-            using (Dialogs.Answer(messages))
+            using (Dialogs.Answer(messages, (_productId, 1), (_product2Id, 2)))
             {
                 var form = FormFactory.CreateSaleReturnInvoiceForm(0, true);
                 form.Show();
                 Assert.True(Ui.PumpUntil(() => Ui.Field<Invoices>(form, "_invoice").CompanyId > 0), "new return did not load" + string.Join(" | ", messages));
                 Ui.Wait((Task)Ui.Call(form, "FindCustomerAsync", _customerCode)!);
                 Ui.Wait((Task)Ui.Call(form, "FindWarehouseAsync", "S" + _tag)!);
+                Ui.Field<MaskedTextBox>(form, "TxtDocDateJalali").Text = _date;
+                Ui.Field<Button>(form, "BtnProductSelectionDialog").PerformClick();
                 var lines = Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(form, "_invoiceDetails");
-                var detail = (InvoiceDetails)Ui.Call(form, "CreateInvoiceDetail", Picked(1, 1000))!;
-                var task = _app.Services.GetRequiredService<IInvoiceService>().ConvertToViewModelAsync(detail, 1);
-                Ui.Wait(task);
-                lines.Add(task.Result);
+                Assert.True(Ui.PumpUntil(() => lines.Count == 2), "lines not picked" + string.Join(" | ", messages));
+                // The picked lines reach the grid with their amounts.
+                Assert.Equal(new[] { 1000m, 1000m }, lines.Select(l => l.NetAmount));
+                Assert.Equal("2,000", Ui.Field<Label>(form, "LblTotalNet").Text);
                 Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
             }
         });
         NoError(messages);
 
-        using var db = _app.CreateDbContext();
-        var saved = db.Invoices.Include(i => i.InvoiceDetails).Single(i => i.PersonFloatAccountId == _customerId && i.InvoiceTypeId == 3);
-        Assert.Equal(_warehouseId, saved.WarehouseId);
-        Assert.Equal(1000m, saved.Amount);
-        Assert.True(db.StockDocs.Any(s => s.InvoiceId == saved.Id));
+        long invoiceId;
+        using (var db = _app.CreateDbContext())
+        {
+            var saved = db.Invoices.Include(i => i.InvoiceDetails).Single(i => i.PersonFloatAccountId == _customerId && i.InvoiceTypeId == 3);
+            invoiceId = saved.Id;
+            Assert.Equal(_warehouseId, saved.WarehouseId);
+            Assert.Equal(2000m, saved.Amount);
+            Assert.True(db.StockDocs.Any(s => s.InvoiceId == invoiceId));
+            AssertPosted(db, invoiceId, AppEnums.SystemDocType.SalesReturnInvoice, 2000m);
+        }
+
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                var list = FormFactory.CreateSaleInvoiceListForm();
+                list.Show();
+                SelectInList(list, "baseToolbar", "DGV", "LoadData", 1, invoiceId);
+                Ui.Field<BaseToolbar>(list, "baseToolbar").BtnEdit.PerformClick();
+                FrmSaleReturnInvoice? form = null;
+                Assert.True(Ui.PumpUntil(() => (form = Application.OpenForms.OfType<FrmSaleReturnInvoice>().FirstOrDefault(f => !Ui.Field<bool>(f, "_isReadOnly"))) != null
+                    && Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(form, "_invoiceDetails").Count == 2), "return did not reopen" + string.Join(" | ", messages));
+                Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(form!, "_invoiceDetails").First(l => l.ProductId == _productId).Quantity = 3;
+                Ui.Wait((Task)Ui.Call(form!, "SaveAsync")!);
+                NoError(messages);
+                using (var db = _app.CreateDbContext())
+                    AssertPosted(db, invoiceId, AppEnums.SystemDocType.SalesReturnInvoice, 4000m);
+
+                SelectInList(list, "baseToolbar", "DGV", "LoadData", 1, invoiceId);
+                Ui.Field<BaseToolbar>(list, "baseToolbar").BtnDelete.PerformClick();
+                Assert.True(Ui.PumpUntil(() => { using var db = _app.CreateDbContext(); return !db.Invoices.Any(i => i.Id == invoiceId); }), "return not deleted" + string.Join(" | ", messages));
+                foreach (var open in Application.OpenForms.OfType<Form>().Where(f => f is FrmSaleReturnInvoice || f == list).ToList()) open.Close();
+            }
+        });
+        NoError(messages);
+    }
+
+    [Fact] // job: a purchase return with two picked lines is saved, listed, reopened, edited and deleted
+    public void Purchase_return_is_saved_listed_reopened_edited_and_deleted()
+    {
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages, (_productId, 2), (_product2Id, 2)))
+            {
+                var form = FormFactory.CreatePurchaseReturnInvoiceForm(0, true);
+                form.Show();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<MaskedTextBox>(form, "txtPersianDate").Text.Length > 0 && Ui.Field<Invoices>(form, "objInvoiceToSave").CompanyId > 0), "new purchase return did not load" + string.Join(" | ", messages));
+                // The person typed by code; the warehouse the form starts with, set to the test's.
+                Ui.Field<TextBox>(form, "txtPersonReference").Text = _customerCode;
+                Ui.Wait((Task)Ui.Call(form, "LoadPersonByCodeAsync")!);
+                SetField(form, "_warehouseId", _warehouseId);
+                Ui.Field<MaskedTextBox>(form, "txtPersianDate").Text = _date;
+                Ui.Field<Button>(form, "btnEditProduct").PerformClick();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(form, "_invoiceDetailsBindingList").Count == 2), "lines not picked" + string.Join(" | ", messages));
+                Ui.Wait((Task)Ui.Call(form, "SaveAsync", true)!);
+            }
+        });
+        NoError(messages);
+
+        long invoiceId;
+        using (var db = _app.CreateDbContext())
+        {
+            var saved = db.Invoices.Include(i => i.InvoiceDetails).Single(i => i.PersonFloatAccountId == _customerId && i.InvoiceTypeId == 4);
+            invoiceId = saved.Id;
+            Assert.Equal(3000m, saved.Amount);
+            Assert.True(db.StockDocs.Any(s => s.InvoiceId == invoiceId));
+            AssertPosted(db, invoiceId, AppEnums.SystemDocType.PurchaseReturnInvoice, 3000m);
+        }
+
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                var list = FormFactory.CreatePurchaseInvoiceListForm();
+                list.Show();
+                SelectInList(list, "_baseToolbar", "dataGridView", "LoadPurchaseInvoicesAsync", 1, invoiceId);
+                Ui.Field<BaseToolbar>(list, "_baseToolbar").BtnEdit.PerformClick();
+                FrmPurchaseReturnInvoice? form = null;
+                Assert.True(Ui.PumpUntil(() => (form = Application.OpenForms.OfType<FrmPurchaseReturnInvoice>().FirstOrDefault()) != null
+                    && Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(form, "_invoiceDetailsBindingList").Count == 2), "purchase return did not reopen" + string.Join(" | ", messages));
+                Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(form!, "_invoiceDetailsBindingList").First(l => l.ProductId == _productId).Quantity = 3;
+                Ui.Wait((Task)Ui.Call(form!, "SaveAsync", true)!);
+                NoError(messages);
+                using (var db = _app.CreateDbContext())
+                    AssertPosted(db, invoiceId, AppEnums.SystemDocType.PurchaseReturnInvoice, 4000m);
+
+                SelectInList(list, "_baseToolbar", "dataGridView", "LoadPurchaseInvoicesAsync", 1, invoiceId);
+                Ui.Field<BaseToolbar>(list, "_baseToolbar").BtnDelete.PerformClick();
+                Assert.True(Ui.PumpUntil(() => { using var db = _app.CreateDbContext(); return !db.Invoices.Any(i => i.Id == invoiceId); }), "purchase return not deleted" + string.Join(" | ", messages));
+                list.Close();
+            }
+        });
+        NoError(messages);
     }
 
     // rule: each invoice kind has its own invoice type id and stock direction (1 in, 2 out)
@@ -310,19 +457,121 @@ public class SpTests
         Assert.Equal(stockFlow, stockFlowId);
     }
 
-    [Fact] // rule: an invoice without a number is refused; an edit of a missing invoice is refused
-    public async Task Invoice_service_refuses_a_new_invoice_without_number_and_an_edit_of_a_missing_one()
+    /// <summary>An invoice of one line of the first product, saved through the invoice service (the arrangement of the jobs below).</summary>
+    private async Task<Invoices> SavedInvoiceAsync(AppEnums.InvoiceType type, decimal quantity)
+    {
+        var invoice = Invoice("", _date, 1);
+        await _app.Services.GetRequiredService<IInvoiceService>().FillInvoiceHeaderForNewInvoiceAsync(invoice, _warehouseId, type);
+        invoice.PersonFloatAccountId = _customerId;
+        invoice.DocDate = DateTimeHelper.ToGregorianDate(_date);
+        invoice.InvoiceDetails.Single().Quantity = quantity;
+        var (ok, _, message) = await _app.Services.GetRequiredService<IInvoiceService>().SaveInvoiceAsync(invoice, type);
+        Assert.True(ok, message);
+        return invoice;
+    }
+
+    private Invoices Invoice(string docNo, string date, int lines) => new()
+    {
+        CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, WarehouseId = _warehouseId, PersonFloatAccountId = _customerId,
+        DocNo = docNo, DocDate = DateTimeHelper.ToGregorianDate(date),
+        InvoiceDetails = Enumerable.Range(0, lines).Select(_ => new InvoiceDetails
+        {
+            CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, ProductId = _productId, UnitId = _unitId, MainUnitId = _unitId, Quantity = 1, UnitPrice = 1000, Description = string.Empty
+        }).ToList()
+    };
+
+    [Fact] // job: the settlement panel opens from the sale list on a saved invoice, with the invoice and its balance
+    public async Task Settlement_panel_opens_on_a_saved_invoice()
+    {
+        var invoice = await SavedInvoiceAsync(AppEnums.InvoiceType.Sale, 2);
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                var list = FormFactory.CreateSaleInvoiceListForm();
+                list.Show();
+                SelectInList(list, "baseToolbar", "DGV", "LoadData", 0, invoice.Id);
+                Ui.Field<BaseToolbar>(list, "baseToolbar").BtnInvoiceSettlement.PerformClick();
+                FrmInvoiceSettlementPanel? panel = null;
+                Assert.True(Ui.PumpUntil(() => (panel = Application.OpenForms.OfType<FrmInvoiceSettlementPanel>().FirstOrDefault()) != null
+                    && Ui.Field<TextBox>(panel, "txtInvoiceNo").Text == invoice.DocNo), "settlement panel did not load" + string.Join(" | ", messages));
+                Assert.Equal("2,000", Ui.Field<TextBox>(panel!, "txtInvoiceAmount").Text);
+                Assert.Equal("2,000", Ui.Field<TextBox>(panel!, "txtRemainingBalance").Text);
+                panel!.Close();
+                list.Close();
+            }
+        });
+        NoError(messages);
+    }
+
+    [Fact] // job: the sales and purchases detail report (its menu item) lists the lines of the saved sale and purchase invoices
+    public async Task Sales_and_purchases_report_shows_the_saved_invoices()
+    {
+        var sale = await SavedInvoiceAsync(AppEnums.InvoiceType.Sale, 3);
+        var purchase = await SavedInvoiceAsync(AppEnums.InvoiceType.Purchase, 7);
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                var report = new Belvivex.App.Forms.Reports.SP.FrmSpReportDetail(_app.Services.GetRequiredService<IDbContextFactory<DBContext>>());
+                report.Show();
+                Ui.PumpUntil(() => false, 1500);
+                // The fiscal year's Persian year, as the report's year picker hands it.
+                SetField(report, "selectedYears", new List<int> { int.Parse(_date.Substring(0, 4)) });
+                Ui.Wait((Task)Ui.Call(report, "LoadReportAsync")!);
+                // The report opens on purchases; the user then picks sales.
+                IEnumerable<SpReportDetailViewModel> Rows() => Ui.Field<DataGridView>(report, "dgvReport").DataSource as IEnumerable<SpReportDetailViewModel> ?? [];
+                Assert.Contains(Rows(), r => r.InvoiceId == purchase.Id && r.Quantity == 7 && r.Amount == 7000m);
+                Ui.Field<ComboBox>(report, "cboOperationType").SelectedValue = (long)AppEnums.InvoiceType.Sale;
+                Assert.True(Ui.PumpUntil(() => Rows().Any(r => r.InvoiceId == sale.Id && r.Quantity == 3 && r.Amount == 3000m)), "sale not shown" + string.Join(" | ", messages));
+                report.Close();
+            }
+        });
+        NoError(messages);
+    }
+
+    [Fact] // job: an empty sale invoice is not saved; the form shows the validation's own message, not a database error
+    public void Empty_sale_invoice_is_refused_with_the_forms_message()
+    {
+        var messages = new List<string>();
+        string docNo = "";
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                var form = FormFactory.CreateSaleInvoiceForm(0, true);
+                form.Show();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtCode").Text.Length > 0, 60000), "new invoice did not load" + string.Join(" | ", messages));
+                docNo = Ui.Field<TextBox>(form, "txtCode").Text;
+                Ui.Field<Button>(form, "btnConfirm").PerformClick();
+                Assert.True(Ui.PumpUntil(() => messages.Count > 0), "no message");
+                form.Close();
+            }
+        });
+        Assert.EndsWith(": لطفا مشتری را انتخاب کنید", Assert.Single(messages));
+        using var db = _app.CreateDbContext();
+        Assert.False(db.Invoices.Any(i => i.DocNo == docNo && i.InvoiceTypeId == 1));
+    }
+
+    [Fact] // rule: the save refuses what the invoice validation refuses (no number, no lines, a date outside the fiscal year) and an edit of a missing invoice
+    public async Task Invoice_service_refuses_invalid_invoices_and_an_edit_of_a_missing_one()
     {
         var service = _app.Services.GetRequiredService<IInvoiceService>();
-        var invoice = new Invoices { CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, WarehouseId = _warehouseId, PersonFloatAccountId = _customerId, DocDate = DateTime.Today, DocNo = "" };
-        var (ok, _, message) = await service.SaveInvoiceAsync(invoice, AppEnums.InvoiceType.Sale);
-        Assert.False(ok);
-        Assert.Equal("شماره سند وارد نشده است", message);
+        async Task<string?> Refused(Invoices invoice, bool edit = false)
+        {
+            var (ok, _, message) = await service.SaveInvoiceAsync(invoice, AppEnums.InvoiceType.Sale, edit);
+            Assert.False(ok);
+            return message;
+        }
 
-        invoice.Id = long.MaxValue - 1;
-        (ok, _, message) = await service.SaveInvoiceAsync(invoice, AppEnums.InvoiceType.Sale, isEditMode: true);
-        Assert.False(ok);
-        Assert.Equal("فاکتور مورد نظر یافت نشد", message);
+        Assert.Equal("شماره سند وارد نشده است", await Refused(Invoice("", _date, 1)));
+        Assert.Equal("فاکتور باید حداقل یک قلم داشته باشد", await Refused(Invoice("X" + _tag, _date, 0)));
+        Assert.StartsWith("تاریخ فاکتور باید بین", await Refused(Invoice("X" + _tag, DateTimeHelper.ToPersianDate(Session.Current.FiscalYearEndDate.AddDays(5)), 1)));
+        var missing = Invoice("X" + _tag, _date, 1);
+        missing.Id = long.MaxValue - 1;
+        Assert.Equal("فاکتور مورد نظر یافت نشد", await Refused(missing, edit: true));
     }
 
     /// <summary>
@@ -331,7 +580,7 @@ public class SpTests
     /// </summary>
     private static class Dialogs
     {
-        public static IDisposable Answer(List<string> messages)
+        public static IDisposable Answer(List<string> messages, params (long ProductId, decimal Quantity)[] picks)
         {
             var handled = new HashSet<Form>();
             var timer = new System.Windows.Forms.Timer { Interval = 150 };
@@ -339,7 +588,23 @@ public class SpTests
             {
                 foreach (var form in Application.OpenForms.Cast<Form>().ToList())
                 {
-                    if (handled.Contains(form) || !form.Visible || !form.Modal) continue;
+                    if (handled.Contains(form) || !form.Visible) continue;
+                    // The picker may be shown as a dialog or over its disabled owner (FormDialogHelper).
+                    if (form is FrmSpProductSelector picker)
+                    {
+                        // The user checks each product once its row is listed, types its quantity and confirms.
+                        var products = Ui.Field<DataGridView>(picker, "dgvProducts").Rows.Cast<DataGridViewRow>().ToList();
+                        if (!picks.All(p => products.Any(r => Equals(r.Cells["ColProductId"].Value, p.ProductId)))) continue;
+                        handled.Add(form);
+                        foreach (var (productId, quantity) in picks)
+                        {
+                            Ui.Call(picker, "DgvProducts_CellClick", picker, new DataGridViewCellEventArgs(0, products.First(r => Equals(r.Cells["ColProductId"].Value, productId)).Index));
+                            Ui.Field<DataGridView>(picker, "dgvSelected").Rows.Cast<DataGridViewRow>().Last().Cells["ColQuantity"].Value = quantity;
+                        }
+                        Ui.Field<Button>(picker, "btnOk").PerformClick();
+                        continue;
+                    }
+                    if (!form.Modal) continue;
                     handled.Add(form);
                     if (form is FrmCustomMessageBox)
                     {

@@ -446,7 +446,9 @@ public partial class FrmPurchaseReturnInvoice : BaseForm
 
         // Id and the audit fields are skipped, so objInvoiceToSave keeps its own Id and
         // creation/update stamps while every other writable property takes the loaded invoice's
-        // value.
+        // value. The lines are taken first: the copy hands over the loaded collection itself,
+        // which the Clear below empties.
+        var details = primaryObj.InvoiceDetails.ToList();
         foreach (var prop in typeof(Invoices).GetProperties().Where(p => p.CanWrite && p.Name != nameof(Invoices.Id) && p.Name != nameof(Invoices.CreatedAt) && p.Name != nameof(Invoices.CreatedByUserId) && p.Name != nameof(Invoices.UpdatedAt) && p.Name != nameof(Invoices.UpdatedByUserId)))
         {
             var value = prop.GetValue(primaryObj);
@@ -455,7 +457,7 @@ public partial class FrmPurchaseReturnInvoice : BaseForm
 
         objInvoiceToSave.InvoiceDetails.Clear();
         // The loaded detail entities themselves are added, not copies.
-        foreach (var item in primaryObj.InvoiceDetails)
+        foreach (var item in details)
         {
             objInvoiceToSave.InvoiceDetails.Add(item);
         }

@@ -374,6 +374,10 @@ namespace Belvivex.App.Forms.sp
                     continue;
                 }
 
+                // The save attaches the lines by their ids: the product and unit read for the grid (one
+                // untracked copy per line) stay behind.
+                detail.Product = null;
+                detail.Unit = null;
                 detail.UnitId = vm.UnitId;
                 detail.Quantity = vm.Quantity;
                 detail.CalculatedQuantity = vm.Quantity * vm.ConversionRate;

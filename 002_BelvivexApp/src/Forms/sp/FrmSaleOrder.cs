@@ -1610,7 +1610,7 @@ public partial class FrmSaleOrder : BaseForm
 
         var person = new AccountFloat
         {
-            Id = order.PersonFloatAccount?.Id ?? 0
+            Id = order.PersonFloatAccount?.Id ?? order.PersonFloatAccountId
         };
 
         // With no linked account, the name typed in the search box is sent as a new person's

@@ -513,7 +513,9 @@ namespace Belvivex.App.Forms.sp
 
             // _invoice is readonly, so the loaded entity's writable properties are copied onto the
             // existing instance instead of replacing the reference. Properties without a setter
-            // are skipped.
+            // are skipped. The lines are taken first: the copy hands _invoice the loaded collection
+            // itself, which the Clear below empties.
+            List<InvoiceDetails> details = invoice.InvoiceDetails.ToList();
             PropertyInfo[] sourceProps = typeof(Invoices).GetProperties();
             foreach (PropertyInfo prop in sourceProps.Where(p => p.CanWrite))
             {
@@ -522,7 +524,7 @@ namespace Belvivex.App.Forms.sp
             }
 
             _invoice.InvoiceDetails.Clear();
-            foreach (InvoiceDetails detail in invoice.InvoiceDetails)
+            foreach (InvoiceDetails detail in details)
             {
                 _invoice.InvoiceDetails.Add(detail);
             }

@@ -51,6 +51,15 @@ public class InvoiceService : IInvoiceService
         AppEnums.InvoiceType invoiceType,
         bool isEditMode = false)
     {
+        try
+        {
+            await ValidateInvoiceAsync(invoice, invoiceType);
+        }
+        catch (Exception ex)
+        {
+            return (false, 0, ex.Message);
+        }
+
         using var context = _dbContextFactory.CreateDbContext();
         // Every return before the commit leaves the transaction uncommitted. Disposing it at the
         // end of the method discards the work whether or not RollbackAsync ran first.
@@ -441,6 +450,9 @@ public class InvoiceService : IInvoiceService
             item.UnitId,
             item.MainUnitId);
 
+        // The line's amounts as the save computes them (a picked line carries only its quantity and price).
+        await UpdateInvoiceTotalsAsync(new Invoices { InvoiceDetails = [item] });
+
         // Load available units and prices for this product
         var availableUnits = await GetProductUnitsAsync(item.ProductId, AppSettingsHolder.CurrentSettings.DefaultPriceTypeId);
 
@@ -461,6 +473,13 @@ public class InvoiceService : IInvoiceService
             TaxPercent = item.TaxPercent,
             PurchaseCost = item.PurchaseCost,
             PurchaseCostTaxAmount = item.PurchaseCostTaxAmount,
+            CalculatedQuantity = item.CalculatedQuantity,
+            Amount = item.Amount,
+            AfterDiscountAmount = item.AfterDiscountAmount,
+            TaxAmount = item.TaxAmount,
+            TotalAmount = item.TotalAmount,
+            FinalAmount = item.FinalAmount,
+            MainUnitCostPrice = item.MainUnitCostPrice,
             Description = item.Description ?? string.Empty,
             OriginalInvoiceDetail = item,
             AvailableUnits = availableUnits

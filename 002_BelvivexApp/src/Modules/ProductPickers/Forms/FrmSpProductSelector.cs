@@ -138,7 +138,7 @@ public class FrmSpProductSelector : BaseForm
             {
                 Name = c.Name,
                 HeaderText = c.Header,
-                Width = c.Width,
+                Width = Math.Max(c.Width, 5), // a hidden (0) column at the grid's minimum width
                 ReadOnly = true,
                 DefaultCellStyle = { Format = c.Format },
                 Visible = c.Width > 0
