@@ -25,10 +25,12 @@ namespace Belvivex.App.Tests;
 
 /// <summary>
 /// Sales and purchases (part sp) on the fixture's scratch database, through the part's own forms as
-/// FormFactory builds them (the main window's menu commands call the same methods): a sale invoice is
-/// entered, saved, listed, reopened and edited; a purchase invoice the same; a saved sale order becomes an
-/// invoice; a sale return is saved. The accounting document types an invoice posts to (SalesInvoice,
-/// PurchaseInvoice, SalesReturnInvoice) are defined first, as a user defines them.
+/// FormFactory builds them (the main window's menu commands call the same methods): a sale invoice, a
+/// purchase invoice, a sale return and a purchase return each get two lines from the product picker and are
+/// saved, listed, reopened, edited and deleted; a saved sale order becomes an invoice; the settlement panel
+/// and the sales/purchases report show a saved invoice; an empty invoice is refused. The accounting document
+/// types an invoice posts to are defined first, as a user defines them, and the picker's products get a
+/// price and stock.
 /// </summary>
 [Collection("App")]
 public class SpTests
@@ -583,6 +585,7 @@ public class SpTests
         public static IDisposable Answer(List<string> messages, params (long ProductId, decimal Quantity)[] picks)
         {
             var handled = new HashSet<Form>();
+            var seen = new Dictionary<Form, DateTime>();
             var timer = new System.Windows.Forms.Timer { Interval = 150 };
             timer.Tick += (s, e) =>
             {
@@ -594,7 +597,17 @@ public class SpTests
                     {
                         // The user checks each product once its row is listed, types its quantity and confirms.
                         var products = Ui.Field<DataGridView>(picker, "dgvProducts").Rows.Cast<DataGridViewRow>().ToList();
-                        if (!picks.All(p => products.Any(r => Equals(r.Cells["ColProductId"].Value, p.ProductId)))) continue;
+                        if (!picks.All(p => products.Any(r => Equals(r.Cells["ColProductId"].Value, p.ProductId))))
+                        {
+                            // A picker that never lists the products is given up (its load failed).
+                            if (!seen.ContainsKey(form)) seen[form] = DateTime.UtcNow;
+                            if (DateTime.UtcNow - seen[form] < TimeSpan.FromSeconds(30)) continue;
+                            handled.Add(form);
+                            messages.Add("dialog: " + form.GetType().Name + " listed no products");
+                            form.DialogResult = DialogResult.Cancel;
+                            form.Close();
+                            continue;
+                        }
                         handled.Add(form);
                         foreach (var (productId, quantity) in picks)
                         {
