@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Data;
 using Belvivex.App.Forms;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.Prd;
@@ -9,6 +10,8 @@ using Belvivex.App.Services.prd;
 using Belvivex.App.Services.prs;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Helpers;
+using Belvivex.App.Dtos;
+using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
@@ -227,54 +230,261 @@ public class PrdPrsTests
         Assert.Equal(380_000m, row.DebtAmount);
     }
 
-    [Fact] // job: a product with units, a conversion, a price and its account is saved and listed
-    public void Product_is_created_with_units_conversion_price_and_account_and_listed()
+    [Fact] // job: a product is defined (type, account, units) from the list, given a conversion and a price, listed, reopened, edited and deleted
+    public void Product_is_defined_with_account_units_conversion_and_price_then_edited_and_deleted()
     {
-        long typeId, eachId, cartonId, priceTypeId;
+        long priceTypeId;
         using (var db = _app.CreateDbContext())
         {
-            var type = new FloatAccountTypes { CompanyId = 1, Code = "G" + _tag, Name = "کالا " + _tag, IsActive = true };
-            var each = new Units { Code = "E" + _tag, Name = "عدد " + _tag, IsActive = true };
-            var carton = new Units { Code = "K" + _tag, Name = "کارتن " + _tag, IsActive = true };
+            // The product form offers the account types under the goods root 0304.
+            var root = db.FloatAccountTypes.FirstOrDefault(t => t.Code == "0304");
+            if (root == null)
+            {
+                db.FloatAccountTypes.Add(root = new FloatAccountTypes { CompanyId = 1, Code = "0304", Name = "کالاها", IsActive = true });
+                Save(db);
+            }
+            db.AddRange(new FloatAccountTypes { CompanyId = 1, ParentId = root.Id, Code = "G" + _tag, Name = "کالا " + _tag, IsActive = true },
+                new Units { Code = "E" + _tag, Name = "عدد " + _tag, IsActive = true }, new Units { Code = "K" + _tag, Name = "کارتن " + _tag, IsActive = true });
             var priceType = new PriceTypes { Code = _tag, Name = "فروش " + _tag, IsActive = true };
-            db.AddRange(type, each, carton, priceType);
+            db.Add(priceType);
             Save(db);
-            (typeId, eachId, cartonId, priceTypeId) = (type.Id, each.Id, carton.Id, priceType.Id);
+            priceTypeId = priceType.Id;
         }
 
         var name = "شیر " + _tag;
-        IReadOnlyList<FrmProdutcList.ProductRow> listed = null;
         Ui.Run(() =>
         {
-            using (var form = FormFactory.CreateProductForm(new Products(), true))
-            {
-                form.Show();
-                // The code, name and unit boxes are filled together at the end of the form's load.
-                Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "_txtCode").Text.Length > 0), "product form did not load");
-                Ui.Field<TextBox>(form, "_txtName").Text = name;
-                Ui.Field<ComboBox>(form, "_cmbAccountType").SelectedValue = typeId;
-                Ui.Field<ComboBox>(form, "_cmbUnit").SelectedValue = eachId;
-                Ui.Field<ComboBox>(form, "_cmbDefaultUnit").SelectedValue = cartonId;
-                Ui.Field<DataGridView>(form, "_dgvConversions").Rows.Add(cartonId, "12");
-                Ui.Field<DataGridView>(form, "_dgvPrices").Rows.Add(priceTypeId, cartonId, "1200000");
-                using (Dialogs.Answer())
-                    Ui.Wait((Task)Ui.Call(form, "SaveProductFormAsync")!);
-            }
-
+            using var host = new Form { ClientSize = new Size(1200, 800) };
+            var tabs = new Belvivex.App.Controls.TabHost { Dock = DockStyle.Fill };
+            host.Controls.Add(tabs);
+            host.Show();
+            Belvivex.App.Controls.TabManager.MainTabHost = tabs;
             using var list = new FrmProdutcList(Factory, _app.Services.GetRequiredService<ICustomFieldsService>());
             list.Show();
-            Ui.Wait((Task)Ui.Call(list, "LoadProductRowsAsync")!);
-            listed = list.Rows;
+            var grid = Ui.Field<DataGridView>(list, "dataGridView");
+            Assert.True(Ui.PumpUntil(() => grid.DataSource != null), "product list did not load");
+
+            // Add: the product form, its type, account type and unit pickers, then save.
+            var picks = new Queue<string>(new[] { "کالا", "کالا " + _tag, "عدد " + _tag, "کارتن " + _tag });
+            Task define = null;
+            using (Dialogs.Answer(f =>
+            {
+                if (picks.Count > 0 && Pick(f, picks.Peek())) { picks.Dequeue(); return true; }
+                if (f is not FrmProduct product || Ui.Field<TextBox>(product, "txtCode").Text.Length == 0) return false;
+                define = DefineAsync(product);
+                return true;
+            }))
+                Ui.Wait((Task)Ui.Call(list, "AddNewProduct")!);
+            Ui.Wait(define);
+
+            async Task DefineAsync(FrmProduct product)
+            {
+                await (Task)Ui.Call(product, "btnProductType_ClickAsync")!;
+                await (Task)Ui.Call(product, "btnFloatAccountType_ClickAsync", (object)null)!;
+                await (Task)Ui.Call(product, "btnUnit_ClickAsync")!;
+                await (Task)Ui.Call(product, "btnDefaultUnit_ClickAsync")!;
+                Ui.Field<TextBox>(product, "txtCode").Text = "P" + _tag;
+                Ui.Field<TextBox>(product, "txtName").Text = name;
+                Ui.Call(product, "btnSave_Click", null, EventArgs.Empty);
+            }
+
+            // A carton of 12 in the unit conversion form, as its list adds it.
+            picks = new Queue<string>(new[] { name, "کارتن " + _tag });
+            using (var conversions = new FrmProductUnitConversionList(Factory))
+            using (Dialogs.Answer(f =>
+            {
+                if (picks.Count > 0 && Pick(f, picks.Peek())) { picks.Dequeue(); return true; }
+                if (f is not FrmProductUnitConversion conversion) return false;
+                _ = ConvertAsync(conversion);
+                return true;
+            }))
+                Ui.Wait((Task)Ui.Call(conversions, "AddNewEntityAsync")!);
+
+            async Task ConvertAsync(FrmProductUnitConversion conversion)
+            {
+                await (Task)Ui.Call(conversion, "BtnFindInventory_ClickAsync")!;
+                await (Task)Ui.Call(conversion, "BtnFindUnit_ClickAsync")!;
+                Ui.Field<TextBox>(conversion, "txtConversionRate").Text = "12";
+                Ui.Call(conversion, "BtnSave_Click", null, EventArgs.Empty);
+            }
+
+            // The carton's sale price in the price list.
+            using (var prices = new FrmProductPriceList(Factory))
+            {
+                prices.Show();
+                var priceGrid = Ui.Field<DataGridView>(prices, "DataGridView");
+                System.Data.DataRow row = null;
+                Assert.True(Ui.PumpUntil(() => (row = (priceGrid.DataSource as System.Data.DataTable)?.Rows.Cast<System.Data.DataRow>()
+                    .FirstOrDefault(r => (string)r["ProductName"] == name && (long)r["PriceTypeId"] == priceTypeId && r["conversionId"] != DBNull.Value)) != null), "price rows not loaded");
+                row["PriceTypeConversion"] = 1_200_000m;
+                row["IsActive"] = true;
+                using (Dialogs.Answer())
+                    Ui.Wait((Task)Ui.Call(prices, "SaveAsync")!);
+            }
+
+            // Listed; reopened from the list and renamed.
+            Ui.Wait((Task)Ui.Call(list, "FillDataGridView", null, CancellationToken.None)!);
+            grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Name"].Value == name).Cells["Code"];
+            Ui.Call(list, "OpenProductFormOrEdit");
+            var edit = Ui.Descendants(host).OfType<FrmProduct>().Single();
+            Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(edit, "txtUnit").Text == "عدد " + _tag), "product form did not load");
+            Ui.Field<TextBox>(edit, "txtName").Text = name + " پرچرب";
+            using (Dialogs.Answer())
+                Ui.Wait((Task)Ui.Call(edit, "SaveAsync")!);
         });
 
+        long productId;
+        using (var read = _app.CreateDbContext())
+        {
+            var product = read.Products.Include(p => p.FloatAccount).Single(p => p.Code == "P" + _tag);
+            productId = product.Id;
+            Assert.Equal(name + " پرچرب", product.Name);
+            Assert.Equal((long)AppEnums.ProductType.Goods, product.ProductTypeId);
+            Assert.Equal("عدد " + _tag, read.Units.Find(product.UnitId).Name);
+            Assert.Equal("کارتن " + _tag, read.Units.Find(product.DefaultUnitId).Name);
+            Assert.Equal("G" + _tag + "-0001", product.FloatAccount.Code);
+            var conversion = read.ProductUnitConversions.Single(c => c.ProductId == product.Id);
+            Assert.Equal(12m, conversion.ConversionRate);
+            Assert.Equal(1_200_000m, read.ProductPrices.Single(p => p.ProductId == product.Id && p.UnitId == conversion.UnitId).Price);
+            // Its conversion and price go first, so that the product itself can be deleted.
+            read.ProductPrices.RemoveRange(read.ProductPrices.Where(p => p.ProductId == product.Id));
+            read.ProductUnitConversions.Remove(conversion);
+            read.SaveChanges();
+        }
+
+        // Deleted from the list after confirmation.
+        Ui.Run(() =>
+        {
+            using var list = new FrmProdutcList(Factory, _app.Services.GetRequiredService<ICustomFieldsService>());
+            list.Show();
+            var grid = Ui.Field<DataGridView>(list, "dataGridView");
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => (long)r.Cells["Id"].Value == productId)), "product not listed");
+            grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(r => (long)r.Cells["Id"].Value == productId).Cells["Code"];
+            using (Dialogs.Answer())
+                Ui.Wait((Task)Ui.Call(list, "DeleteRecordAsync")!);
+        });
+        using var check = _app.CreateDbContext();
+        Assert.False(check.Products.Any(p => p.Id == productId));
+    }
+
+    [Fact] // job: the product list searches by group, exports to Excel and adds an attribute to the selected product
+    public void Product_list_searches_exports_and_adds_an_attribute()
+    {
+        long productId;
+        using (var db = _app.CreateDbContext())
+        {
+            var unit = new Units { Code = "L" + _tag, Name = "لیتر " + _tag, IsActive = true };
+            var type = new FloatAccountTypes { CompanyId = 1, Code = "L" + _tag, Name = "کالا " + _tag, IsActive = true };
+            var category = new ProductCategories { CompanyId = 1, BranchId = 1, Name = "لبنیات " + _tag, IsActive = true };
+            var product = new Products { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "L" + _tag, Name = "ماست " + _tag, Unit = unit, DefaultUnit = unit, ProductCategory = category, IsActive = true };
+            db.AddRange(product, new Products { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "M" + _tag, Name = "نان " + _tag, Unit = unit, DefaultUnit = unit, IsActive = true });
+            Save(db);
+            productId = product.Id;
+        }
+
+        string exported = null;
+        Ui.Run(() =>
+        {
+            using var list = new FrmProdutcList(Factory, _app.Services.GetRequiredService<ICustomFieldsService>());
+            list.Show();
+            var grid = Ui.Field<DataGridView>(list, "dataGridView");
+            Assert.True(Ui.PumpUntil(() => grid.DataSource != null), "product list did not load");
+
+            // Typed in the search box: the products of the group.
+            Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "bottomToolbar").TxtLiveSearch.Text = "لبنیات " + _tag;
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 1 && (long)grid.Rows[0].Cells["Id"].Value == productId), "search did not filter by group");
+
+            // Excel: the save dialog is saved under its suggested name.
+            using (Dialogs.Answer(f =>
+            {
+                if (f.GetType().Name != "DialogForm" || f.AcceptButton == null) return false;
+                f.AcceptButton.PerformClick();
+                return true;
+            }))
+                Ui.Call(list, "ExportToExcel");
+            exported = Directory.GetFiles(Environment.CurrentDirectory, "*فهرست کالا*.xlsx").OrderByDescending(File.GetLastWriteTime).FirstOrDefault();
+
+            // An attribute of the selected product.
+            grid.CurrentCell = grid.Rows[0].Cells["Code"];
+            using (Dialogs.Answer(f =>
+            {
+                if (f is not FrmProductAttributes attribute) return false;
+                Ui.Field<TextBox>(attribute, "txtName").Text = "چربی";
+                Ui.Field<TextBox>(attribute, "txtValue").Text = "۲.۵٪";
+                Ui.Call(attribute, "BtnSave_Click", null, EventArgs.Empty);
+                return true;
+            }))
+                Ui.Wait((Task)Ui.Call(list, "AddAttributeAsync")!);
+        });
+
+        Assert.NotNull(exported);
+        using (var wb = new ClosedXML.Excel.XLWorkbook(exported))
+        {
+            var cells = wb.Worksheet(1).CellsUsed().Select(c => c.GetString()).ToList();
+            Assert.Contains("ماست " + _tag, cells);
+            Assert.DoesNotContain("نان " + _tag, cells);
+        }
+        File.Delete(exported);
         using var read = _app.CreateDbContext();
-        var product = read.Products.Include(p => p.FloatAccount).Single(p => p.Name == name);
-        Assert.Equal(eachId, product.UnitId);
-        Assert.Equal(cartonId, product.DefaultUnitId);
-        Assert.Equal("G" + _tag + "-0001", product.FloatAccount.Code);
-        Assert.Equal(12m, read.ProductUnitConversions.Single(c => c.ProductId == product.Id).ConversionRate);
-        Assert.Equal(1_200_000m, read.ProductPrices.Single(p => p.ProductId == product.Id).Price);
-        Assert.Contains(listed, r => r.Id == product.Id && r.UnitName == "عدد " + _tag);
+        Assert.Equal("۲.۵٪", read.ProductAttributes.Single(a => a.ProductId == productId && a.Name == "چربی").Value);
+    }
+
+    [Fact] // job: the product profile shows the product with its stock, and its sale invoice lines
+    public void Product_profile_shows_stock_and_sale_invoice_lines()
+    {
+        long productId, warehouseId;
+        var date = Session.Current.FiscalYearStartDate.AddDays(10);
+        using (var db = _app.CreateDbContext())
+        {
+            var unit = new Units { Code = "R" + _tag, Name = "بسته " + _tag, IsActive = true };
+            var type = new FloatAccountTypes { CompanyId = 1, Code = "R" + _tag, Name = "کالا " + _tag, IsActive = true };
+            var product = new Products { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "R" + _tag, Name = "پنیر " + _tag, Unit = unit, DefaultUnit = unit, IsActive = true };
+            var warehouse = new Warehouses { CompanyId = 1, BranchId = 1, Code = "R" + _tag, Name = "انبار " + _tag, IsActive = true, InsertedBy = _app.AdminId };
+            var customer = new FloatAccounts { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "C" + _tag, Name = "مشتری " + _tag, IsActive = true };
+            var receipt = new StockDocs { CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, Warehouse = warehouse, DocNo = "S" + _tag, DocDate = date, StockFlowTypeId = (long)AppEnums.StockFlowType.IN, StockOpTypeId = (long)AppEnums.StockOpType.Purchase };
+            receipt.StockDocDetails.Add(new StockDocDetails { CompanyId = 1, BranchId = 1, FiscalYearId = receipt.FiscalYearId, Product = product, Unit = unit, MainUnit = unit, Quantity = 40, CalculatedQuantity = 40, IsInput = true, InputQuantity = 40, CalculatedInputQuantity = 40, InputConversionRate = 1 });
+            var sale = new Invoices { CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, Warehouse = warehouse, PersonFloatAccount = customer, InvoiceTypeId = (long)AppEnums.InvoiceType.Sale, DocNo = "I" + _tag, DocDate = date, InsertedBy = _app.AdminId };
+            sale.InvoiceDetails.Add(new InvoiceDetails { CompanyId = 1, BranchId = 1, FiscalYearId = sale.FiscalYearId, Product = product, Unit = unit, MainUnit = unit, Quantity = 3, CalculatedQuantity = 3, UnitPrice = 90_000, FinalAmount = 270_000 });
+            db.AddRange(receipt, sale);
+            Save(db);
+            (productId, warehouseId) = (product.Id, warehouse.Id);
+        }
+
+        DataTable profile = null;
+        List<object> sales = null;
+        Ui.Run(() =>
+        {
+            // As the product list's profile button opens it.
+            using var form = new Belvivex.App.Forms.Reports.Prd.FrmPrdProfileReport(Factory, productId);
+            form.Show();
+            var profileGrid = Ui.Field<DataGridView>(form, "dgvProfile");
+            Assert.True(Ui.PumpUntil(() => profileGrid.DataSource is DataTable), "profile not loaded");
+            profile = (DataTable)profileGrid.DataSource;
+            // The sale invoices of the product's warehouse in the fiscal year.
+            var warehouses = Ui.Field<Belvivex.App.Controls.BaseToolbar>(form, "baseToolbar").CmbSelectType3;
+            warehouses.SelectedItem = warehouses.Items.Cast<WarehouseDto>().Single(w => w.Id == warehouseId);
+            Ui.Wait((Task)Ui.Call(form, "LoadGrid3Async")!);
+            sales = ((System.Collections.IEnumerable)Ui.Field<DataGridView>(form, "dgvReport3").DataSource).Cast<object>().ToList();
+        });
+
+        var facts = profile.Rows.Cast<DataRow>().ToDictionary(r => (string)r[0], r => (string)r[1]);
+        Assert.Equal("پنیر " + _tag, facts["نام کالا"]);
+        Assert.Equal("40 بسته " + _tag, facts["موجودی انبار " + _tag]);
+        var line = Assert.Single(sales);
+        Assert.Equal(3m, line.GetType().GetProperty("مقدار")!.GetValue(line));
+        Assert.Equal("مشتری " + _tag, line.GetType().GetProperty("طرف_حساب")!.GetValue(line));
+    }
+
+    /// <summary>Picks the row shown as <paramref name="display"/> in a selector dialog once it has loaded.</summary>
+    private static bool Pick(Form form, string display)
+    {
+        if (!form.GetType().Name.StartsWith("FrmSelector")) return false;
+        var grid = Ui.Field<DataGridView>(form, "dgvItems");
+        var row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is { } item && (string)item.GetType().GetProperty("Display")!.GetValue(item) == display);
+        if (row == null) return false;
+        grid.CurrentCell = row.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+        Ui.Call(form, "SelectCurrentItem");
+        return true;
     }
 
     [Fact] // rule: the main unit converts at 1, another unit at its active conversion rate, an inactive one at 1
@@ -334,7 +544,7 @@ public class PrdPrsTests
                     if (form is FrmCustomMessageBox)
                     {
                         handled.Add(form);
-                        form.DialogResult = DialogResult.Yes;
+                        form.DialogResult = (form.AcceptButton as IButtonControl)?.DialogResult ?? DialogResult.Yes;
                     }
                     else if (handler != null && handler(form))
                     {

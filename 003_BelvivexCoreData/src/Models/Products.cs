@@ -90,6 +90,8 @@ namespace Belvivex.Core.Data.Models
         [Column(TypeName = "decimal(18, 0)")]
         public decimal? OrderPoint { get; set; }
         public bool UseSpecificIdentification { get; set; }
+        /// <summary>A product made up of others (the product list's check column).</summary>
+        public bool IsCompiledProd { get; set; }
         public bool IsActive { get; set; }
         /// <summary>
         /// Description and CustomField3 have no StringLength, so they map to nvarchar(max) and

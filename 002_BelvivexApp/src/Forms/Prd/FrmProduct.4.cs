@@ -30,21 +30,21 @@ public partial class FrmProduct : BaseForm
 
     private async Task AddSubstituteProductAsync()
     {
-        if (this._currentProduct == null || this._currentProduct.Id <= 0)
+        if (this._Product == null || this._Product.Id <= 0)
         {
             CustomMessageBox.Show("Abu zuwa za a iya sakawa.", "Kuskure", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return;
         }
         // The button stays disabled during the async selection so a second click cannot start
         // another add, and finally re-enables it on every exit path.
-        this.btnAddSubstitute.Enabled = false;
+        this.btnSubstituteProduct.Enabled = false;
         try
         {
-            await using DBContext dbContext = await this._dbContextFactory.CreateDbContextAsync();
-            HashSet<long> hashSet = this._substituteProducts.Select(s => s.SubstituteProductId).ToHashSet();
+            await using DBContext dbContext = await this._DbContextFactory.CreateDbContextAsync();
+            HashSet<long> hashSet = this._SubstituteProductList.Select(s => s.SubstituteProductId).ToHashSet();
             // Adding the current product's own Id keeps it out of the selector, so a product can
             // never be picked as its own substitute.
-            hashSet.Add(this._currentProduct.Id);
+            hashSet.Add(this._Product.Id);
             IQueryable<Products> query = dbContext.Products.AsNoTracking().Where(s => s.IsActive && !hashSet.Contains(s.Id));
             Products selectedEntity = await Belvivex.App.Forms.Common.Selector.SelectorService.ShowSelectorAsync<Products>(query, "Select Product", (Products s) => s.Code + " - " + s.Name, (Products s) => s.Id.ToString(), null, false, null, new Size(300, 400), null);
             if (selectedEntity == null)
@@ -52,7 +52,7 @@ public partial class FrmProduct : BaseForm
                 return;
             }
             // Guards against the same substitute appearing twice in the list.
-            if (this._substituteProducts.Any((SubstituteProductRow s) => s.SubstituteProductId == selectedEntity.Id))
+            if (this._SubstituteProductList.Any((SubstituteProductRow s) => s.SubstituteProductId == selectedEntity.Id))
             {
                 Belvivex.App.Utilities.Helpers.DialogHelper.ShowWarning("An zabi wannan product tuni.", "Kuskure");
                 return;
@@ -73,23 +73,23 @@ public partial class FrmProduct : BaseForm
                 ProductCode = selectedEntity.Code,
                 ProductName = selectedEntity.Name,
                 Description = description,
-                Priority = ((this._substituteProducts.Count == 0) ? 1 : (this._substituteProducts.Max((SubstituteProductRow s) => s.Priority) + 1))
+                Priority = ((this._SubstituteProductList.Count == 0) ? 1 : (this._SubstituteProductList.Max((SubstituteProductRow s) => s.Priority) + 1))
             };
-            this._substituteProducts.Add(substituteProductRow);
+            this._SubstituteProductList.Add(substituteProductRow);
             this.RefreshSubstituteGrid(null);
         }
         finally
         {
-            this.btnAddSubstitute.Enabled = true;
+            this.btnSubstituteProduct.Enabled = true;
         }
     }
 
     private async Task DeleteAllProductImagesAsync()
     {
         // The confirmation appears only for a product that has been saved.
-        if (this._currentProduct != null && this._currentProduct.Id != 0 && Belvivex.App.Utilities.Helpers.DialogHelper.ShowQuestion("Ana son share wannan product?", "Tabbata"))
+        if (this._Product != null && this._Product.Id != 0 && Belvivex.App.Utilities.Helpers.DialogHelper.ShowQuestion("Ana son share wannan product?", "Tabbata"))
         {
-            await this._productImageService.DeleteAllImagesAsync(this._currentProduct.Id);
+            await this._ProductImagesService.DeleteAllImagesAsync(this._Product.Id);
             this.ClearImagePreview();
             await this.LoadProductImagesAsync();
         }
@@ -103,13 +103,13 @@ public partial class FrmProduct : BaseForm
     {
         try
         {
-            FloatAccountService floatAccountService = new FloatAccountService(this._dbContextFactory);
-            string code = await floatAccountService.GenerateFloatAccountCodeAsync(this._currentProduct.FloatAccountTypeId);
+            FloatAccountService floatAccountService = new FloatAccountService(this._DbContextFactory);
+            string code = await floatAccountService.GenerateFloatAccountCodeAsync(this._Product.FloatAccountTypeId);
             FloatAccounts floatAccount = new FloatAccounts
             {
                 CompanyId = Session.Current.CompanyId,
                 BranchId = Session.Current.BranchId,
-                FloatAccountTypeId = this._currentProduct.FloatAccountTypeId,
+                FloatAccountTypeId = this._Product.FloatAccountTypeId,
                 Code = code,
                 Name = this.txtName.Text,
                 Description = this.txtDescription.Text,

@@ -25,22 +25,22 @@ namespace Belvivex.App.Forms.Prd
             var selected = await SelectorService.ShowSelectorAsync(
                 items: itemsSource,
                 title: ResPrd.ProductType_Select,
-                keySelector: r => r.Id.ToString(),
-                displaySelector: r => r.Name,
-                extraFieldSelector: r => r.Id,
-                showExtraColumn: false,
-                size: new Size(300, 400));
+                valueMember: r => r.Id.ToString(),
+                displayMember: r => r.Name,
+                orderBy: r => r.Id,
+                descending: false,
+                formSize: new Size(300, 400));
 
-            if (selected is not null && m_Entity is not null)
+            if (selected is not null && _Product is not null)
             {
                 // The float account type is cleared only when the product type actually changes,
                 // so picking the same type again keeps it. Zero marks it as unset.
-                if (selected.Id != m_Entity.ProductTypeId)
+                if (selected.Id != _Product.ProductTypeId)
                 {
-                    m_Entity.FloatAccountTypeId = 0;
+                    _Product.FloatAccountTypeId = 0;
                     txtFloatAccountType.Text = string.Empty;
                 }
-                m_Entity.ProductTypeId = selected.Id;
+                _Product.ProductTypeId = selected.Id;
                 txtProductType.Text = selected.Name;
             }
         }
@@ -48,22 +48,22 @@ namespace Belvivex.App.Forms.Prd
         // رویداد کلیک انتخاب گروه محصول
         private async Task SelectProductCategoryAsync()
         {
-            await using var context = await m_DbContextFactory.CreateDbContextAsync();
+            await using var context = await _DbContextFactory.CreateDbContextAsync();
 
             var itemsSource = await context.ProductCategories.AsNoTracking().Select(r => new ProductCategoryItem { Id = r.Id, Name = r.Name }).ToListAsync();
 
             var selected = await SelectorService.ShowSelectorAsync(
                 items: itemsSource,
                 title: ResPrd.ProductCategories,
-                keySelector: r => r.Id.ToString(),
-                displaySelector: r => r.Name,
-                extraFieldSelector: (Func<ProductCategoryItem, object>?)null,
-                showExtraColumn: false,
-                size: new Size(300, 400));
+                valueMember: r => r.Id.ToString(),
+                displayMember: r => r.Name,
+                orderBy: (Func<ProductCategoryItem, object>?)null,
+                descending: false,
+                formSize: new Size(300, 400));
 
-            if (selected is not null && m_Entity is not null)
+            if (selected is not null && _Product is not null)
             {
-                m_Entity.ProductCategoryId = selected.Id;
+                _Product.ProductCategoryId = selected.Id;
                 txtProductCategory.Text = selected.Name;
             }
         }
@@ -71,22 +71,22 @@ namespace Belvivex.App.Forms.Prd
         // رویداد کلیک انتخاب گروه مالیاتی
         private async Task SelectTaxGroupAsync()
         {
-            await using var context = await m_DbContextFactory.CreateDbContextAsync();
+            await using var context = await _DbContextFactory.CreateDbContextAsync();
 
             // The selector receives the live query, so the context must stay open until the dialog
             // returns. The await using disposes it only after this method ends.
             var selected = await SelectorService.ShowSelectorAsync(
-                items: context.TaxGroups.AsNoTracking(),
+                query: context.TaxGroups.AsNoTracking(),
                 title: ResPrd.TaxGroup_Select,
-                keySelector: r => r.Name,
-                displaySelector: r => r.Id.ToString(),
-                extraFieldSelector: (Expression<Func<TaxGroups, object>>?)null,
-                showExtraColumn: false,
-                size: new Size(300, 400));
+                valueMember: r => r.Name,
+                displayMember: r => r.Id.ToString(),
+                orderBy: (Expression<Func<TaxGroups, object>>?)null,
+                descending: false,
+                formSize: new Size(300, 400));
 
-            if (selected is not null && m_Entity is not null)
+            if (selected is not null && _Product is not null)
             {
-                m_Entity.TaxGroupId = selected.Id;
+                _Product.TaxGroupId = selected.Id;
                 txtTaxGroup.Text = selected.Name;
             }
         }
@@ -95,19 +95,19 @@ namespace Belvivex.App.Forms.Prd
         {
             // A record not yet saved has Id zero and no stored images, so this returns without a
             // message.
-            if (m_Entity is null || m_Entity.Id == 0)
+            if (_Product is null || _Product.Id == 0)
                 return;
 
             try
             {
-                var isSuccess = await m_ProductImageManager.SetAsDefaultAsync(docTypeId, m_Entity.Id);
+                var isSuccess = await _ProductImagesService.SetAsDefaultAsync(docTypeId, _Product.Id);
                 // A false result shows nothing to the user. Only exceptions are reported.
                 if (isSuccess)
                 {
                     // Both image views are reloaded so the list and the default preview show the
                     // same default.
-                    await ReloadImagesAsync();
-                    await ReloadDefaultImagesAsync();
+                    await LoadProductImagesAsync();
+                    await LoadProductImagesAsync();
 
                     CustomMessageBox.Show(Res.Saved_Successfully, Res.Information, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
@@ -121,40 +121,40 @@ namespace Belvivex.App.Forms.Prd
         // آماده کردن Product برای ذخیره
         private async Task PrepareEntityForSaveAsync(DBContext context)
         {
-            m_Entity.Code = txtCode.Text;
-            m_Entity.Name = txtName.Text;
-            m_Entity.NameEnglish = txtNameEnglish.Text;
-            m_Entity.NameAlias = txtNameAlias.Text;
-            m_Entity.Barcode = txtBarcode.Text;
-            m_Entity.ModelName = txtModelName.Text;
-            m_Entity.Brand = txtBrand.Text;
+            _Product.Code = txtCode.Text;
+            _Product.Name = txtName.Text;
+            _Product.NameEnglish = txtNameEnglish.Text;
+            _Product.NameAlias = txtNameAlias.Text;
+            _Product.Barcode = txtBarcode.Text;
+            _Product.ModelName = txtModelName.Text;
+            _Product.Brand = txtBrand.Text;
             // Text that does not parse as a number is saved as an order point of zero.
-            m_Entity.OrderPoint = decimal.TryParse(txtOrderPoint.Text, out var value) ? value : 0;
-            m_Entity.Description = txtDescription.Text;
-            m_Entity.DocDate = DateTimeHelper.ToGregorianDate(txtDocDate.Text);
-            m_Entity.CodeInTaxSystem = txtCodeInTaxSystem.Text;
-            m_Entity.IsActive = chkIsActive.Checked;
+            _Product.OrderPoint = decimal.TryParse(txtOrderPoint.Text, out var value) ? value : 0;
+            _Product.Description = txtDescription.Text;
+            _Product.DocDate = DateTimeHelper.ToGregorianDate(txtDocDate.Text);
+            _Product.CodeInTaxSystem = txtCodeInTaxSystem.Text;
+            _Product.IsActive = chkIsActive.Checked;
             // Server time keeps audit times consistent across clients. Local time is used only
             // when no context is given.
             var serverDateTime = context is not null ? DateTimeHelper.GetServerDateTime(context) : DateTime.Now;
-            if (m_IsCreateMode)
+            if (_IsNew)
             {
-                m_Entity.InsertServerDateTime = serverDateTime;
-                m_Entity.InsertedBy = Session.Current.UserId;
+                _Product.InsertServerDateTime = serverDateTime;
+                _Product.InsertedBy = Session.Current.UserId;
                 // New records start at version 1. Each edit then adds one, for example 1 to 2.
-                m_Entity.UpdateVersion = 1;
-                m_Entity.SortIndex = GetNextSortIndex();
-                m_Entity.UniqueId = Guid.NewGuid();
+                _Product.UpdateVersion = 1;
+                _Product.SortIndex = GetNextProductSortIndex();
+                _Product.UniqueId = Guid.NewGuid();
             }
             else
             {
                 // On edit the sort index comes from the text box, and text that does not parse is
                 // saved as zero.
-                m_Entity.SortIndex = long.TryParse(txtSortIndex.Text, out var sortIndex) ? sortIndex : 0;
-                m_Entity.UpdateServerDateTime = serverDateTime;
-                m_Entity.UpdatedBy = Session.Current.UserId;
+                _Product.SortIndex = long.TryParse(txtSortIndex.Text, out var sortIndex) ? sortIndex : 0;
+                _Product.UpdateServerDateTime = serverDateTime;
+                _Product.UpdatedBy = Session.Current.UserId;
                 // Each call adds one to the version, so this must run only once per save.
-                m_Entity.UpdateVersion++;
+                _Product.UpdateVersion++;
             }
         }
     }

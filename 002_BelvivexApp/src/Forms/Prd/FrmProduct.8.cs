@@ -14,7 +14,7 @@ namespace Belvivex.App.Forms.Prd
     {
         private async Task ViewProductImage(long imageID)
         {
-            ProductImages image = await this._productService.GetImageDataAsync(imageID);
+            ProductImages image = await this._ProductImagesService.GetImageDataAsync(imageID);
             // A missing record or an empty image field opens nothing.
             if (image?.ProductImage != null)
             {

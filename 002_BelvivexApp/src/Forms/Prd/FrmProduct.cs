@@ -156,7 +156,7 @@ namespace Belvivex.App.Forms.Prd
 
         private void RefreshCustomFields()
         {
-            CustomFieldsCache.ApplyCustomFields((Control)this, pnlCustomFields1, btnCustomFields1, txtCustomFieldsValues1, pnlCustomFields2, btnCustomFields2, txtCustomFieldsValues2,
+            CustomFieldsCache.ApplyCustomFields(this, pnlCustomFields1, btnCustomFields1, txtCustomFieldsValues1, pnlCustomFields2, btnCustomFields2, txtCustomFieldsValues2,
               pnlCustomFields3, btnCustomFields3, txtCustomFieldsValues3);
         }
 
@@ -170,7 +170,7 @@ namespace Belvivex.App.Forms.Prd
             // the bytes held in memory on this form.
             if (!_IsNew && _Product.Id > 0)
             {
-                imageBytes = await _ProductImagesService.GetProductImageAsync(_Product.Id);
+                imageBytes = (await _ProductImagesService.GetDefaultImageAsync(_Product.Id))?.ProductImage;
 
             }
             else
@@ -309,7 +309,7 @@ namespace Belvivex.App.Forms.Prd
         {
             // ConfigureAwait(true) keeps the continuation on the UI thread, so controls can be
             // touched after the picker closes.
-            await ProductFormFieldActionsExtension.HandleFloatAccountTypeSelectionAsync(this, _Product, _DbContextFactory, null, context).ConfigureAwait(true);
+            await CmbDebitFloatAccount_DoubleClickHandler().ConfigureAwait(true);
         }
 
         private long GetNextProductSortIndex()

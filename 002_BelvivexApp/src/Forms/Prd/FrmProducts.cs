@@ -22,7 +22,7 @@ public partial class FrmProduct : BaseForm
     {
         try
         {
-            using var context = _dbFactory.CreateDbContext();
+            using var context = _DbContextFactory.CreateDbContext();
             context.Database.SetCommandTimeout(TimeSpan.FromMinutes(2));
 
             var existing = await context.ProductSubstitutes
@@ -31,7 +31,7 @@ public partial class FrmProduct : BaseForm
             // ToDictionary throws if two stored rows share a SubstituteProductId; the catch below
             // then reports it and returns false.
             var existingBySkid = existing.ToDictionary(x => x.SubstituteProductId);
-            var uiSubstituteIds = _substituteProducts.Select(x => x.SubstituteProductId).ToHashSet();
+            var uiSubstituteIds = _SubstituteProductList.Select(x => x.SubstituteProductId).ToHashSet();
 
             var toRemove = existing.Where(x => !uiSubstituteIds.Contains(x.SubstituteProductId)).ToList();
             if (toRemove.Count > 0)
@@ -40,9 +40,9 @@ public partial class FrmProduct : BaseForm
             // All rows inserted in this save share one server timestamp.
             var now = DateTimeHelper.GetServerDateTime(context);
 
-            for (int i = 0; i < _substituteProducts.Count; i++)
+            for (int i = 0; i < _SubstituteProductList.Count; i++)
             {
-                var row = _substituteProducts[i];
+                var row = _SubstituteProductList[i];
                 // Priority is the 1-based position in the UI list, so the third row gets priority
                 // 3 and reordering rewrites priorities.
                 int priority = i + 1;
@@ -89,9 +89,9 @@ public partial class FrmProduct : BaseForm
         }
     }
 
-    private async Task CmbDefaultUnit_DoubleClickHandler()
+    private async Task btnDefaultUnit_ClickAsync()
     {
-        await using var context = await _dbFactory.CreateDbContextAsync();
+        await using var context = await _DbContextFactory.CreateDbContextAsync();
         var selected = await SelectorService.ShowSelectorAsync(
             context.Units.AsNoTracking(),
             "انتخاب واحد",
@@ -104,10 +104,10 @@ public partial class FrmProduct : BaseForm
             null
         );
 
-        if (selected is not null && _p is not null)
+        if (selected is not null && _Product is not null)
         {
-            _p.DefaultUnitId = selected.Id;
-            cmbDefaultUnit.Text = selected.Name;
+            _Product.DefaultUnitId = selected.Id;
+            txtDefaultUnit.Text = selected.Name;
         }
     }
 
@@ -115,37 +115,37 @@ public partial class FrmProduct : BaseForm
     {
         try
         {
-            cmbHasFaceCare.Enabled = false;
+            btnFloatAccountType.Enabled = false;
 
             // A ProductTypeId of 1 picks the goods title; any other value picks the services
             // title.
-            string typeTitle = _p.ProductTypeId == 1
+            string typeTitle = _Product.ProductTypeId == 1
                 ? "کالاهای مصرفی خریداری شده"
                 : "مجموع خریدهای مرتبط با خدمات داخلی";
 
-            var accService = new FloatAccountService(_dbFactory);
+            var accService = new FloatAccountService(_DbContextFactory);
             var (accountType, accountTitle) = await accService.SelectAndGenerateCodeAsync(
-                typeTitle: typeTitle,
-                typeExtraCode: "0304"
+                title: typeTitle,
+                rootCode: "0304"
             );
 
             // Nothing changes when no account type comes back.
             if (accountType is not null)
             {
-                _p.FloatAccountTypeId = accountType.Id;
-                cmbDebitFloatAccount.Text = accountType.Name;
+                _Product.FloatAccountTypeId = accountType.Id;
+                txtFloatAccountType.Text = accountType.Name;
             }
         }
         finally
         {
             // Re-enabled even when the selection throws.
-            cmbHasFaceCare.Enabled = true;
+            btnFloatAccountType.Enabled = true;
         }
     }
 
-    private async Task CmbUnit_DoubleClickHandler()
+    private async Task btnUnit_ClickAsync()
     {
-        await using var context = await _dbFactory.CreateDbContextAsync();
+        await using var context = await _DbContextFactory.CreateDbContextAsync();
         var selected = await SelectorService.ShowSelectorAsync(
             context.Units.AsNoTracking(),
             "انتخاب واحد",
@@ -158,12 +158,12 @@ public partial class FrmProduct : BaseForm
             null
         );
 
-        if (selected is not null && _p is not null)
+        if (selected is not null && _Product is not null)
         {
-            _p.UnitId = selected.Id;
-            cmbUnit.Text = selected.Name;
+            _Product.UnitId = selected.Id;
+            txtUnit.Text = selected.Name;
             // The label shows the same main unit name as the combo.
-            lblUnitName.Text = selected.Name;
+            lblUnitConsuming.Text = selected.Name;
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Belvivex.App.Forms.Prd
     {
         private async Task AddNewProduct()
         {
-            await using var db = await DbFactory.CreateDbContextAsync();
+            await using var db = await _dbContextFactory.CreateDbContextAsync();
 
             Products products = new()
             {
@@ -36,12 +36,12 @@ namespace Belvivex.App.Forms.Prd
             else
                 products.SortIndex = 1;
 
-            using var frm = new FrmProduct(products, DbFactory, FinanceCalculationService, true, false);
+            using var frm = new FrmProduct(products, _dbContextFactory, _customFieldsService, true, false);
             if (await frm.ShowDialogAsync(this) == DialogResult.OK)
             {
                 // Refresh Grid
                 if (this.IsDisposed is false)
-                    await loadGridAsync();
+                    await FillDataGridView();
             }
         }
 
@@ -53,14 +53,14 @@ namespace Belvivex.App.Forms.Prd
             try
             {
                 // This suppresses the event on the control
-                _searchPanel.TxtLiveSearch.Text = string.Empty;
+                bottomToolbar.TxtLiveSearch.Text = string.Empty;
             }
             finally
             {
                 _isReloadingGrid = false;
             }
             // Now reload the grid
-            await loadGridAsync();
+            await FillDataGridView();
         }
 
         private async Task<(bool isUsed, bool hasAnything)> ProductUsedInAnyAction(Belvivex.Core.Data.DBContext db, long _pid, long? _pheaderid)

@@ -27,8 +27,8 @@ namespace Belvivex.App.Forms.Prd
             {
                 try
                 {
-                    await using var context = await _factory.CreateDbContextAsync();
-                    var floatAccountService = new FloatAccountService(_factory);
+                    await using var context = await _dbContextFactory.CreateDbContextAsync();
+                    var floatAccountService = new FloatAccountService(_dbContextFactory);
                     int successCount = 0;
                     var failedProducts = new List<string>();
                     int total = products.Count;

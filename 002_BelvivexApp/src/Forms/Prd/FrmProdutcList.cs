@@ -9,6 +9,7 @@ using Belvivex.App.Forms.Common;
 using Belvivex.App.Services.ops;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Data;
+using Belvivex.Core.Data.Models;
 using QuestPDF.Infrastructure;
 using System.ComponentModel;
 using System.Text.Json;
@@ -37,7 +38,7 @@ namespace Belvivex.App.Forms.Prd
             InitializeComponent();
             _dbContextFactory = dbContextFactory;
             _customFieldsService = customFieldsService;
-            _ = this.RunWithHiddenLoading(() => LoadDataAsync());
+            this.RunWithHiddenLoading(() => LoadDataAsync());
 
             Load += (sender, e) =>
             {
@@ -82,16 +83,16 @@ namespace Belvivex.App.Forms.Prd
                 // skips change tracking for this read-only list.
                 using var cts = _dbContextFactory.CreateDbContext();
 
-                var data = await cts.Products.InitFilters("Category")
+                var data = await cts.Products.InitFilters("ProductCategory")
                     .ApplyFilters(new Dictionary<string, string>
                     {
-                    { nameof(Product.Category) + ".Name", searchText }
+                    { nameof(Products.ProductCategory) + ".Name", searchText }
                     })
                     .AsNoTracking()
                     .ToListAsync(ct);
 
                 // Setting a new binding list replaces the whole grid contents.
-                dataGridView.DataSource = new SortableBindingList<Product>(data);
+                dataGridView.DataSource = new SortableBindingList<Products>(data);
             }
             catch (OperationCanceledException)
             {
@@ -106,37 +107,37 @@ namespace Belvivex.App.Forms.Prd
 
         private void ConfigureGridColumns()
         {
-            dgvDetails.AutoGenerateColumns = false;
-            dgvDetails.Columns.Clear();
-            dgvDetails.AllowUserToAddRows = false;
-            dgvDetails.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            dataGridView.AutoGenerateColumns = false;
+            dataGridView.Columns.Clear();
+            dataGridView.AllowUserToAddRows = false;
+            dataGridView.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
 
             var columns = new List<(string Name, string Header, int Width, string Type)>
             {
-                ("ProductCode", "کد کالا", 50, "string"),
-                ("BarcodeNo", "بارکد", 200, "string"),
+                ("Code", "کد کالا", 50, "string"),
+                ("Barcode", "بارکد", 200, "string"),
                 ("FBarcodeNo", "بارکد متغییر", 200, "string"),
                 ("Name", "نام کالا", 300, "string"),
                 ("IsCompiledProd", "محاسبه شونده", 60, "bool"),
                 ("Id", "Id", 0, "int"),
-                ("CategoryId", "CategoryId", 0, "int")
+                ("ProductCategoryId", "ProductCategoryId", 0, "int")
             };
 
             foreach (var (name, header, width, type) in columns)
             {
                 // IsCompiledProd is bound to a check box column so its bool value is shown as a
                 // tick, not as text.
-                if (name == nameof(Product.IsCompiledProd))
+                if (name == nameof(Products.IsCompiledProd))
                 {
                     var checkBoxCol = new DataGridViewCheckBoxColumn
                     {
                         Name = name,
                         HeaderText = header,
-                        Width = width,
+                        Width = Math.Max(width, 5), // a hidden (0) column at the grid's minimum width
                         DataPropertyName = name,
                         Visible = width > 0,
                     };
-                    dgvDetails.Columns.Add(checkBoxCol);
+                    dataGridView.Columns.Add(checkBoxCol);
                     continue;
                 }
 
@@ -144,17 +145,17 @@ namespace Belvivex.App.Forms.Prd
                 {
                     Name = name,
                     HeaderText = header,
-                    Width = width,
+                    Width = Math.Max(width, 5), // a hidden (0) column at the grid's minimum width
                     DataPropertyName = name,
                     Visible = width > 0,
                 };
 
                 if (type == "decimal")
                     col.DefaultCellStyle.Format = "N0";
-                if (name == "ProductCode" || name == "FBarcodeNo")
+                if (name == "Code" || name == "FBarcodeNo")
                     col.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
 
-                dgvDetails.Columns.Add(col);
+                dataGridView.Columns.Add(col);
             }
         }
 
@@ -231,9 +232,9 @@ namespace Belvivex.App.Forms.Prd
                 var row = dgvDetails.Rows[i];
                 // The indexer throws unless the details grid has columns with exactly these names,
                 // as built from the field PropertyName values.
-                row.Cells[nameof(fields.BankIban)].Value = fields.BankIban;
-                row.Cells[nameof(fields.BankAccountNo)].Value = fields.BankAccountNo;
-                row.Cells[nameof(fields.ShabaNo)].Value = fields.ShabaNo;
+                row.Cells[nameof(fields.CustomField1)].Value = fields.CustomField1;
+                row.Cells[nameof(fields.CustomField2)].Value = fields.CustomField2;
+                row.Cells[nameof(fields.CustomField3)].Value = fields.CustomField3;
             }
         }
 
@@ -244,7 +245,7 @@ namespace Belvivex.App.Forms.Prd
             if (dataGridView.SelectedRows.Count != 1)
                 return;
 
-            int selectedId = Convert.ToInt32(dataGridView.SelectedRows[0].Cells[nameof(Product.Id)].Value);
+            int selectedId = Convert.ToInt32(dataGridView.SelectedRows[0].Cells[nameof(Products.Id)].Value);
             using var db = await _dbContextFactory.CreateDbContextAsync();
             var (isValid, _) = await VerifyFormVersionAsync(db, selectedId);
             if (!isValid)
@@ -296,7 +297,7 @@ namespace Belvivex.App.Forms.Prd
                 return;
             }
 
-            int selectedId = Convert.ToInt32(dataGridView.SelectedRows[0].Cells[nameof(Product.Id)].Value);
+            int selectedId = Convert.ToInt32(dataGridView.SelectedRows[0].Cells[nameof(Products.Id)].Value);
             using var db = await _dbContextFactory.CreateDbContextAsync();
             var (isValid, _) = await VerifyFormVersionAsync(db, selectedId);
             if (!isValid)
@@ -332,7 +333,7 @@ namespace Belvivex.App.Forms.Prd
 
             // The value is read as a string and parsed, so a null or non-numeric Id shows an error
             // message instead of throwing.
-            var id = dataGridView.CurrentRow.Cells[nameof(Product.Id)].Value?.ToString();
+            var id = dataGridView.CurrentRow.Cells[nameof(Products.Id)].Value?.ToString();
             if (!int.TryParse(id, out int prodId))
             {
                 CustomMessageBox.Show("شناسه رکورد نامعتبر است.", "خطا", 0, MessageBoxIcon.Error);
@@ -344,7 +345,7 @@ namespace Belvivex.App.Forms.Prd
                 // Edit permission is checked when the factory builds the tab, not when the row is
                 // chosen.
                 var canEdit = PermissionService.Check(PermissionActions.Edit);
-                return new ProductForm(_dbContextFactory, _customFieldsService, new EditModeData { Code = prodId, CanEdit = canEdit });
+                return CreateProductForm(prodId, canEdit);
             }, true);
         }
 
@@ -359,7 +360,7 @@ namespace Belvivex.App.Forms.Prd
                 return;
 
             var confirm = CustomMessageBox.Show(
-                $"آیا از حذف کالا با کد '{dataGridView.CurrentRow.Cells[nameof(Product.ProductCode)].Value}' و نام '{dataGridView.CurrentRow.Cells[nameof(Product.Name)].Value}' اطمینان دارید؟",
+                $"آیا از حذف کالا با کد '{dataGridView.CurrentRow.Cells[nameof(Products.Code)].Value}' و نام '{dataGridView.CurrentRow.Cells[nameof(Products.Name)].Value}' اطمینان دارید؟",
                 "تایید حذف",
                 MessageBoxButtons.OKCancel,
                 MessageBoxIcon.Error);
@@ -369,7 +370,7 @@ namespace Belvivex.App.Forms.Prd
 
             // The Id is read after the dialog closes, so it belongs to whichever row is current at
             // that moment.
-            int id = Convert.ToInt32(dataGridView.CurrentRow.Cells[nameof(Product.Id)].Value);
+            int id = Convert.ToInt32(dataGridView.CurrentRow.Cells[nameof(Products.Id)].Value);
             using var db = await _dbContextFactory.CreateDbContextAsync();
             // ExecuteDeleteAsync deletes in the database without loading the entity and returns
             // the affected row count. 0 means no product had this id.
@@ -416,7 +417,7 @@ namespace Belvivex.App.Forms.Prd
             {
                 // QuestPDF needs a license type set before a document is generated.
                 QuestPDF.Settings.License = QuestPDF.Infrastructure.LicenseType.Community;
-                QuestPdfExportHelper.ExportToPdf(dataGridView, rightAlignHeaders: true);
+                QuestPdfExportHelper.ExportToPdf(dataGridView, isRtl: true);
             }
             catch (Exception ex)
             {
@@ -432,7 +433,7 @@ namespace Belvivex.App.Forms.Prd
         private async Task<(bool IsValid, bool HasChanges)> VerifyFormVersionAsync(DBContext db, long id, long? version = null)
         {
             var currentProduct = await db.Products.Where(x => x.Id == id)
-                .Select(x => new { x.UpdatedAt, x.Hash })
+                .Select(x => new { x.UpdateServerDateTime, x.UpdateVersion })
                 .FirstOrDefaultAsync();
 
             if (currentProduct == null)

@@ -162,6 +162,32 @@ namespace Belvivex.App.Services.ops
             }
             return false;
         }
+
+        /// <summary>
+        /// A field without an active definition keeps the default caption the product form shows
+        /// for it ("CustomField 1" ...).
+        /// </summary>
+        public async Task<List<Belvivex.App.Services.prd.ProductCustomFieldColumn>> GetFieldsAsync()
+        {
+            var defined = await GetActiveCustomFieldsAsync("FrmProduct", Dtos.Session.Current.CompanyId, Dtos.Session.Current.BranchId);
+            var names = new[] { Utilities.Cache.CustomFieldsJungler.CustomField1, Utilities.Cache.CustomFieldsJungler.CustomField2, Utilities.Cache.CustomFieldsJungler.CustomField3 };
+            return names.Select((name, i) => new Belvivex.App.Services.prd.ProductCustomFieldColumn
+            {
+                PropertyName = name,
+                Title = defined.FirstOrDefault(f => f.FieldName == name)?.LabelText ?? "CustomField " + (i + 1),
+                SortOrder = i
+            }).ToList();
+        }
+
+        public async Task<List<Belvivex.App.Services.prd.ProductCustomFieldRow>> GetProductCustomFieldRowsByIdsAsync(List<int> productIds)
+        {
+            using var db = oc.CreateDbContext();
+            var ids = productIds.Select(id => (long)id).ToList();
+            return await db.Products.AsNoTracking()
+                .Where(p => ids.Contains(p.Id))
+                .Select(p => new Belvivex.App.Services.prd.ProductCustomFieldRow { Id = (int)p.Id, CustomField1 = p.CustomField1, CustomField2 = p.CustomField2, CustomField3 = p.CustomField3 })
+                .ToListAsync();
+        }
     }
 
 }

@@ -36,5 +36,16 @@ namespace Belvivex.App.Services.ops
         /// دریافت فیلدهای سفارشی فعال یک فرم
         /// </summary>
         Task<List<FormsCustomFields>> GetActiveCustomFieldsAsync(string formName, long? companyId = null, long? branchId = null);
+
+        /// <summary>
+        /// The three custom fields of the product form (CustomField1-3), each with the label of its
+        /// active definition for the session's company and branch.
+        /// </summary>
+        Task<List<Belvivex.App.Services.prd.ProductCustomFieldColumn>> GetFieldsAsync();
+
+        /// <summary>
+        /// The custom field values of the given products.
+        /// </summary>
+        Task<List<Belvivex.App.Services.prd.ProductCustomFieldRow>> GetProductCustomFieldRowsByIdsAsync(List<int> productIds);
     }
 }

@@ -14,11 +14,11 @@ namespace Belvivex.App.Forms.Reports.Prd
         /// Debounced refresh of the visible grid: each call cancels the previous wait, so a burst
         /// of calls within 500 ms ends in one load.
         /// </summary>
-        private async Task RefreshVisibleGridAsync()
+        private async Task ReloadReportAsync()
         {
             try
             {
-                if (!CanRefresh(_reportFilter))
+                if (!CanRefresh(baseToolbar))
                     return;
 
                 // Stops any load still running before the new wait starts.
@@ -34,7 +34,7 @@ namespace Belvivex.App.Forms.Reports.Prd
                 if (token.IsCancellationRequested)
                     return;
 
-                DataGridView grid = GetActiveGrid();
+                DataGridView grid = GetVisibleGrid();
                 if (grid == null || !grid.Visible)
                 {
                     CustomMessageBox.Show(NoVisibleGridMessage, InfoCaption, MessageBoxButtons.OK, MessageBoxIcon.Information);

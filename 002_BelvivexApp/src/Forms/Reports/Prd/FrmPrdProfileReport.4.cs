@@ -33,10 +33,10 @@ namespace Belvivex.App.Forms.Reports.Prd
                     if (!IsDisposed)
                     {
                         string te = ela.jfo.aAj() + x.Name;
-                        _productSearch.TxtSelectedProductName.Text = te;
-                        TxtBeneFrmLbl.Text = ela.jfo.bna() + _productName;
-                        PopProdList(true);
-                        await GetTax();
+                        baseToolbar.TxtSelectedProductName.Text = te;
+                        baseToolbar.LblStatus.Text = ela.jfo.bna() + _productName;
+                        SetButtonsEnabled(true);
+                        await LoadGrid1Async();
                     }
                 }
             }
