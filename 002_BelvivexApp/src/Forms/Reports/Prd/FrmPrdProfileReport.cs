@@ -211,7 +211,9 @@ namespace Belvivex.App.Forms.Reports.Prd
                 // range.
                 if (warehouses.FirstOrDefault(w => w.Id == 1) != null)
                 {
-                    baseToolbar.CmbSelectType3.SelectedValue = 1L;
+                    // Selected as the item itself: SelectedValue threw (NullReferenceException under Mono)
+                    // with the value member the list is bound with.
+                    baseToolbar.CmbSelectType3.SelectedItem = items.First(w => w.Id == 1);
                     return;
                 }
 
