@@ -1,7 +1,6 @@
 using Belvivex.App.Controls;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities;
-using Belvivex.App.Utilities.Constants;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;

@@ -5,7 +5,6 @@ using Belvivex.App.Forms.Common.Selector;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Theming;
 using Belvivex.Core.Constants;
-using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
 using System.Data;
