@@ -120,6 +120,7 @@ public class SchemaTests
                     Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(invoice, "txtCode").Text.Length > 0, 60000), "new invoice did not load");
                     typeof(FrmSaleInvoice).GetField("_customerId", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(invoice, customerId); // the customer picker's result
                     typeof(FrmSaleInvoice).GetField("_warehouseId", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(invoice, warehouseId);
+                    Ui.Field<MaskedTextBox>(invoice, "mskTxtPersianDate").Text = "1404/05/10"; // a date in the fixture's fiscal year
                     var picked = new SpProductSelectionResult { ProductId = productId, ProductTitle = "کالا " + tag, UnitId = unitId, MainUnitId = unitId, UnitName = "عدد", ConversionRate = 1, Quantity = 2, UnitPrice = 1500 };
                     Ui.Call(invoice, "AddDetail", Ui.Call(invoice, "CreateInvoiceDetail", picked), "کالا " + tag, null, "عدد");
                     Ui.Wait((Task)Ui.Call(invoice, "SaveInvoiceAsync")!);

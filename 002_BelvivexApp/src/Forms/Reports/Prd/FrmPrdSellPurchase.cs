@@ -479,7 +479,7 @@ namespace Belvivex.App.Forms.Reports.Prd
                 {
                     Name = name,
                     HeaderText = header,
-                    Width = width,
+                    Width = Math.Max(width, 5), // a hidden (0) column at the grid's minimum width
                     DataPropertyName = name,
                     Visible = width > 0
                 };

@@ -244,7 +244,7 @@ namespace Belvivex.App.Forms.Reports.Prd
                 {
                     Name = col.Name,
                     HeaderText = col.Header,
-                    Width = col.Width,
+                    Width = Math.Max(col.Width, 5), // a hidden (0) column at the grid's minimum width
                     DataPropertyName = col.Name,
                     Visible = col.Width > 0
                 };

@@ -156,7 +156,7 @@ public class FrmInvCountProductSelector : BaseForm
             {
                 Name = name,
                 HeaderText = header,
-                Width = width,
+                Width = Math.Max(width, 5), // a hidden (0) column at the grid's minimum width
                 ReadOnly = true,
                 DefaultCellStyle = { Format = format },
                 Visible = width > 0

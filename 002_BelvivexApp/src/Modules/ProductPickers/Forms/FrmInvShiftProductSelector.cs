@@ -176,7 +176,7 @@ public class FrmInvShiftProductSelector : BaseForm
             {
                 Name = col.Item1,
                 HeaderText = col.Item2,
-                Width = col.Item3,
+                Width = Math.Max(col.Item3, 5), // a hidden (0) column at the grid's minimum width
                 ReadOnly = true,
                 DefaultCellStyle = { Format = col.Item4 },
                 Visible = col.Item3 > 0
