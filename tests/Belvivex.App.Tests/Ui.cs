@@ -36,15 +36,24 @@ internal static class Ui
 
     private sealed class ThreadContext : SynchronizationContext
     {
-        private readonly Control _marshal = new();
+        private readonly Control _marshal;
 
-        public ThreadContext() => _marshal.CreateControl();
+        public ThreadContext()
+        {
+            _marshal = new Control();
+            _marshal.CreateControl();
+        }
+
+        private ThreadContext(Control marshal) => _marshal = marshal;
 
         public override void Post(SendOrPostCallback d, object? state) => _marshal.BeginInvoke(d, new[] { state });
 
         public override void Send(SendOrPostCallback d, object? state) => _marshal.Invoke(d, new[] { state });
 
-        public override SynchronizationContext CreateCopy() => this;
+        // A copy, not this instance: an execution context restored on a pool thread (a timer's or a cancellation
+        // callback's) then differs from the awaiter's, so the continuation is posted to this thread, not run inline
+        // there (inline, window code ran on the pool thread and corrupted libgdiplus' heap).
+        public override SynchronizationContext CreateCopy() => new ThreadContext(_marshal);
     }
 
     /// <summary>Pumps the message loop (awaited continuations run here) until the condition holds or the time is up.</summary>
