@@ -26,13 +26,7 @@ for proj in $(dotnet sln Belvivex.sln list | grep -E '^tests/.*\.csproj$'); do
     # One process per test class: each class gets its own fixture (its own scratch database), as when run alone.
     for class in $(grep -hoE "public (sealed )?class [A-Za-z]+Tests\b" "$(dirname "$proj")"/*.cs | awk '{print $NF}' | sort -u); do
       ns=$(grep -h -m1 -oE "^namespace [A-Za-z.]+" "$(dirname "$proj")"/*.cs | head -1 | cut -d' ' -f2)
-      # A class whose Mono process crashes before its summary (libgdiplus now and then aborts in malloc/free under
-      # Xvfb: SIGABRT/SIGSEGV) is run once more; a test that fails, or a run that times out, is not.
-      for attempt in 1 2; do
-        (cd "$(dirname "$dll")" && xvfb-run -a -s "-screen 0 1280x1024x24" timeout 1200 mono "$runner" "$(basename "$dll")" -noshadow -parallel none -class "$ns.$class") 2>&1 | tee "$log"
-        code=${PIPESTATUS[0]}
-        if grep -qE "Total: *[0-9]+, Errors:" "$log" || { [ "$code" -ne 134 ] && [ "$code" -ne 139 ]; }; then break; fi
-      done
+      (cd "$(dirname "$dll")" && xvfb-run -a -s "-screen 0 1280x1024x24" timeout 1200 mono "$runner" "$(basename "$dll")" -noshadow -parallel none -class "$ns.$class") 2>&1 | tee "$log"
       line=$(grep -E "Total: *[0-9]+, Errors: *[0-9]+, Failed: *[0-9]+" "$log" | tail -1)
       t=$(echo "$line" | grep -oE "Total: *[0-9]+" | grep -oE "[0-9]+"); e=$(echo "$line" | grep -oE "Errors: *[0-9]+" | grep -oE "[0-9]+")
       f=$(echo "$line" | grep -oE "Failed: *[0-9]+" | grep -oE "[0-9]+"); s=$(echo "$line" | grep -oE "Skipped: *[0-9]+" | grep -oE "[0-9]+")
