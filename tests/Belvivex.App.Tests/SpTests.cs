@@ -158,7 +158,14 @@ public class SpTests
                 Assert.True(Ui.PumpUntil(() => (form = Application.OpenForms.OfType<FrmSaleInvoice>().FirstOrDefault()) != null
                     && Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(form, "_invoiceDetails").Count == 2), "invoice did not reopen" + string.Join(" | ", messages));
                 Assert.Equal(_customerId, Ui.Field<long>(form!, "_customerId"));
-                Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(form!, "_invoiceDetails").First(l => l.ProductId == _productId).Quantity = 5;
+                // The grid shows the line; 5 typed into its quantity cell (was 3).
+                var grid = Ui.Field<DataGridView>(form!, "dgDetail");
+                var line = grid.Rows.Cast<DataGridViewRow>().Single(r => Equals(r.Cells[ConstantStrings.ProductCode].Value, "S" + _tag));
+                Assert.Equal(new object[] { _productName, 3m, 3000m }, new[] { ConstantStrings.UserProductName, ConstantStrings.UserQuantity, ConstantStrings.UserAmount }.Select(c => line.Cells[c].Value));
+                grid.CurrentCell = line.Cells[ConstantStrings.UserQuantity];
+                Assert.True(grid.BeginEdit(true));
+                grid.EditingControl!.Text = "5";
+                Assert.True(grid.EndEdit());
                 Ui.Wait((Task)Ui.Call(form!, "SaveInvoiceAsync")!);
                 NoError(messages);
                 using (var db = _app.CreateDbContext())
@@ -234,10 +241,11 @@ public class SpTests
         NoError(messages);
 
         long invoiceId;
+        string docNo;
         using (var db = _app.CreateDbContext())
         {
             var saved = db.Invoices.Include(i => i.InvoiceDetails).Single(i => i.PersonFloatAccountId == _customerId && i.InvoiceTypeId == 2);
-            invoiceId = saved.Id;
+            (invoiceId, docNo) = (saved.Id, saved.DocNo);
             Assert.Equal(5000m, saved.Amount);
             Assert.Equal(2, saved.InvoiceDetails.Count);
             Assert.True(db.StockDocs.Any(s => s.InvoiceId == invoiceId));
@@ -251,6 +259,7 @@ public class SpTests
                 var list = FormFactory.CreatePurchaseInvoiceListForm();
                 list.Show();
                 SelectInList(list, "_baseToolbar", "dataGridView", "LoadPurchaseInvoicesAsync", 0, invoiceId);
+                Assert.Equal(docNo, Ui.Field<DataGridView>(list, "dataGridView").CurrentRow!.Cells["DocNo"].Value);
                 Ui.Field<BaseToolbar>(list, "_baseToolbar").BtnEdit.PerformClick();
                 FrmPurchaseInvoice? form = null;
                 Assert.True(Ui.PumpUntil(() => (form = Application.OpenForms.OfType<FrmPurchaseInvoice>().FirstOrDefault()) != null
@@ -298,6 +307,9 @@ public class SpTests
                     Assert.True(Ui.PumpUntil(() => rows.Count > 0 && rows[rows.Count - 1].ProductId == 0), "row not added");
                     Ui.Call(form, "AddSelectedProductToViewModel", picked, rows[rows.Count - 1]);
                 }
+                // The grid shows the picked lines.
+                var grid = Ui.Field<DataGridView>(form, "DgvProductsServices");
+                Assert.Equal(new object[] { _productName, 2m, 7000m }, new[] { "colProductName", "colQuantity", "colPrice" }.Select(c => grid.Rows[0].Cells[c].Value));
                 var saved = (Task<(bool Success, long orderId)>)Ui.Call(form, "SaveOrderData", false)!;
                 Ui.Wait(saved);
                 Assert.True(saved.Result.Success, string.Join(" | ", messages));
@@ -308,6 +320,7 @@ public class SpTests
                 FrmSaleInvoice? invoiceForm = null;
                 Assert.True(Ui.PumpUntil(() => (invoiceForm = Application.OpenForms.OfType<FrmSaleInvoice>().FirstOrDefault()) != null
                     && Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(invoiceForm, "_invoiceDetails").Count == 2), "invoice from the order did not open" + string.Join(" | ", messages));
+                Assert.Equal(_productName, Ui.Field<DataGridView>(invoiceForm!, "dgDetail").Rows[0].Cells[ConstantStrings.UserProductName].Value);
                 Ui.Field<MaskedTextBox>(invoiceForm!, "mskTxtPersianDate").Text = _date;
                 Ui.Wait((Task)Ui.Call(invoiceForm!, "SaveInvoiceAsync")!);
             }
@@ -495,7 +508,7 @@ public class SpTests
                 Ui.Field<BaseToolbar>(list, "baseToolbar").BtnInvoiceSettlement.PerformClick();
                 FrmInvoiceSettlementPanel? panel = null;
                 Assert.True(Ui.PumpUntil(() => (panel = Application.OpenForms.OfType<FrmInvoiceSettlementPanel>().FirstOrDefault()) != null
-                    && Ui.Field<TextBox>(panel, "txtInvoiceNo").Text == invoice.DocNo), "settlement panel did not load" + string.Join(" | ", messages));
+                    && Ui.Field<TextBox>(panel, "txtInvoiceNo").Text == invoice.DocNo && Ui.Field<TextBox>(panel, "txtRemainingBalance").Text.Length > 0), "settlement panel did not load" + string.Join(" | ", messages));
                 Assert.Equal("2,000", Ui.Field<TextBox>(panel!, "txtInvoiceAmount").Text);
                 Assert.Equal("2,000", Ui.Field<TextBox>(panel!, "txtRemainingBalance").Text);
                 panel!.Close();
@@ -503,6 +516,45 @@ public class SpTests
             }
         });
         NoError(messages);
+    }
+
+    [Fact] // job: a settlement deleted in the settlement panel goes with its accounting document; the invoice keeps what its remaining settlements give
+    public async Task Settlement_deleted_in_the_panel_updates_the_invoice()
+    {
+        var invoice = await SavedInvoiceAsync(AppEnums.InvoiceType.Sale, 2);
+        InvoiceSettlements receipt;
+        using (var db = _app.CreateDbContext())
+        {
+            // A receipt of 1,500 with its accounting document (as FrmInvoiceSettlement saves it) and a cheque of 500: settled.
+            InvoiceSettlements Settlement(AppEnums.InvoiceSettlementType type, decimal amount) => new() { CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, InvoiceId = invoice.Id, SourceTypeId = (long)type, SettlementAmount = amount, DocNo = "D" + _tag, DocDate = DateTime.Today, EffectiveDate = DateTime.Today };
+            db.InvoiceSettlements.AddRange(receipt = Settlement(AppEnums.InvoiceSettlementType.Receipt, 1500), Settlement(AppEnums.InvoiceSettlementType.CheckReceipt, 500));
+            Save(db);
+            db.AccDocs.Add(new AccDocs { CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, AccDocTypeId = AccDocTypeCache.TryGetId(AppEnums.SystemDocType.InvoiceReceipt), SourceId = receipt.Id, DocNo = "D" + _tag, DocDate = DateTime.Today });
+            var saved = db.Invoices.Single(i => i.Id == invoice.Id);
+            (saved.SettlementAmount, saved.SettlementStatusId) = (2000m, (long)AppEnums.InvoiceSettlementStatus.FullySettled);
+            Save(db);
+        }
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                var panel = FormFactory.CreateInvoiceSettlementPanel(invoice.Id);
+                panel.Show();
+                var grid = Ui.Field<DataGridView>(panel, "datagridviewInvec");
+                DataGridViewRow? row = null;
+                Assert.True(Ui.PumpUntil(() => (row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => Equals(r.DataBoundItem?.GetType().GetProperty("Id")!.GetValue(r.DataBoundItem), receipt.Id))) != null), "settlements not listed");
+                grid.CurrentCell = row!.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                Ui.Field<ToolStripMenuItem>(panel, "حذفسندتسویهToolStripMenuItem").PerformClick();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(panel, "txtPaidAmount").Text == "500"), "not deleted: " + string.Join(" | ", messages));
+                panel.Close();
+            }
+        });
+        NoError(messages);
+        using var check = _app.CreateDbContext();
+        var updated = check.Invoices.Single(i => i.Id == invoice.Id);
+        Assert.Equal((500m, (long)AppEnums.InvoiceSettlementStatus.PartiallySettled), (updated.SettlementAmount ?? 0, updated.SettlementStatusId));
+        Assert.False(check.AccDocs.Any(a => a.SourceId == receipt.Id && a.AccDocTypeId == AccDocTypeCache.TryGetId(AppEnums.SystemDocType.InvoiceReceipt)));
     }
 
     [Fact] // job: the sales and purchases detail report (its menu item) lists the lines of the saved sale and purchase invoices
@@ -617,16 +669,18 @@ public class SpTests
         Assert.Equal(calculation.MaturityDays, check.Orders.Single(o => o.Id == order.Id).MaturityDays);
     }
 
-    [Fact] // job: an open sale invoice is allocated to a received cheque in FrmSettlementAllocationManager and the allocation is saved
+    [Fact] // job: an open sale invoice is allocated to a received cheque in FrmSettlementAllocationManager (a returned cheque is not offered) and the allocation is saved
     public void Open_invoice_is_allocated_to_a_receipt_and_saved()
     {
         Invoices invoice;
-        CheckRecs check;
+        CheckRecs check, returned;
         using (var db = _app.CreateDbContext())
         {
             invoice = new Invoices { CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, WarehouseId = _warehouseId, PersonFloatAccountId = _customerId, InvoiceTypeId = (long)AppEnums.InvoiceType.Sale, DocNo = "A" + _tag, DocDate = DateTime.Today, TotalAmount = 500_000, PayableAmount = 500_000, InsertedBy = _app.AdminId };
             check = new CheckRecs { CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, FloatAccountId = _customerId, CheckRecStatusTypeId = (long)AppEnums.CheckRecStatusEnum.Received, DocNo = "C" + _tag, DocDate = DateTime.Today, DueDate = DateTime.Today.AddDays(30), BankName = "B" + _tag, SerialNumber = "S" + _tag, Amount = 300_000, ShowInSettlement = true };
-            db.AddRange(invoice, check);
+            // A cheque the bank returned pays nothing and is not offered.
+            returned = new CheckRecs { CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, FloatAccountId = _customerId, CheckRecStatusTypeId = (long)AppEnums.CheckRecStatusEnum.BankReturned, DocNo = "R" + _tag, DocDate = DateTime.Today, DueDate = DateTime.Today.AddDays(30), BankName = "B" + _tag, SerialNumber = "R" + _tag, Amount = 200_000, ShowInSettlement = true };
+            db.AddRange(invoice, check, returned);
             Save(db);
         }
         var messages = new List<string>();
@@ -652,6 +706,7 @@ public class SpTests
             var invoiceRow = Row<UnsettledInvoiceViewModel>(invoices, r => r.InvoiceId == invoice.Id)!;
             invoices.CurrentCell = invoiceRow.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
             Assert.True(Ui.PumpUntil(() => Row<UnusedSourceViewModel>(sources, r => r.SourceId == check.Id) != null), "cheque not listed");
+            Assert.Null(Row<UnusedSourceViewModel>(sources, r => r.SourceId == returned.Id));
             var sourceRow = Row<UnusedSourceViewModel>(sources, r => r.SourceId == check.Id)!;
             sources.CurrentCell = sourceRow.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
             Ui.Field<Button>(form, "btnAllocate").PerformClick();

@@ -1131,9 +1131,6 @@ public class FrmPurchaseInvoiceList : BaseForm
         dataGridView.AllowUserToAddRows = false;
         dataGridView.ReadOnly = true;
         dataGridView.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-        // The grid binds to the BindingSource once. Later loads only replace the source's
-        // DataSource.
-        dataGridView.DataSource = _bindingSource;
 
         dataGridView.Columns.Add(new DataGridViewTextBoxColumn
         {
@@ -1197,6 +1194,11 @@ public class FrmPurchaseInvoiceList : BaseForm
             });
         }
 
+        // The grid binds to the BindingSource once, after its columns exist and with a list in the source
+        // (a load may have set it to null): Mono's grid leaves blank the columns it finds no list property
+        // for when it binds. Later loads only replace the source's DataSource.
+        _bindingSource.DataSource = _purchaseInvoiceList;
+        dataGridView.DataSource = _bindingSource;
     }
     #endregion
 

@@ -622,6 +622,9 @@ public partial class FrmSaleOrder : BaseForm
                 Width = 150,
             }
         ]);
+        // Each column binds the OrderDetailViewModel property its name gives after "col" (colQuantity: Quantity).
+        foreach (DataGridViewColumn column in DgvProductsServices.Columns)
+            column.DataPropertyName = column.DataPropertyName.Substring(3);
 
         DgvProductsServices.DataSource = bindingSourceDetails;
 

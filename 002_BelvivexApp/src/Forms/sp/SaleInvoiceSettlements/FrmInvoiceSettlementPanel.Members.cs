@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Microsoft.EntityFrameworkCore;
 using Belvivex.App.Controls;
 using Belvivex.App.Modules.PrintModule.Utilities;
+using Belvivex.App.Utilities.Cache;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
@@ -231,22 +232,74 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
             return ReportPrinter.ShowAsync(() => _reportService.GetReportAsync(nameof(InvoiceSettlements), id.Value), Text);
         }
 
-        /// <summary>Deletes the selected settlement row after confirmation, then reloads.</summary>
+        /// <summary>
+        /// Deletes the selected settlement row after confirmation with its accounting document, and sets the invoice's
+        /// settled amount and status from the remaining settlements, in one transaction (as FrmInvoiceSettlement's save); then reloads.
+        /// </summary>
         private async Task DeleteSettlementAsync()
         {
             var id = SelectedSettlementId();
             if (id == null) return;
             if (CustomMessageBox.Show("سند تسویه انتخاب شده حذف شود؟", Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
                 return;
-            await using (var db = await _dbContextFactory.CreateDbContextAsync())
+            await using (var context = await _dbContextFactory.CreateDbContextAsync())
             {
-                var settlement = await db.InvoiceSettlements.FirstOrDefaultAsync(s => s.Id == id.Value);
-                if (settlement == null) return;
-                db.InvoiceSettlements.Remove(settlement);
-                await db.SaveChangesAsync();
+                await using var transaction = await context.Database.BeginTransactionAsync();
+                try
+                {
+                    // Matching on the invoice as well keeps a grid id from deleting another invoice's settlement.
+                    InvoiceSettlements? settlement = await context.InvoiceSettlements.FirstOrDefaultAsync(d => d.Id == id.Value && d.InvoiceId == _currentInvoiceId);
+                    if (settlement == null) return;
+
+                    var accDocTypeId = GetAccDocTypeId((AppEnums.InvoiceSettlementType)settlement.SourceTypeId);
+                    var accDoc = await context.AccDocs.FirstOrDefaultAsync(d => d.SourceId == settlement.Id && d.AccDocTypeId == accDocTypeId);
+                    if (accDoc != null)
+                    {
+                        // Details are removed with their header so the delete does not hit
+                        // FK_AccDocDetails_AccDocs.
+                        var accDocDetails = await context.AccDocDetails.Where(detail => detail.AccDocId == accDoc.Id).ToListAsync();
+                        if (accDocDetails.Any())
+                            context.AccDocDetails.RemoveRange(accDocDetails);
+                        context.AccDocs.Remove(accDoc);
+                    }
+
+                    context.InvoiceSettlements.Remove(settlement);
+                    // This first save is needed because the sum below queries the database, which
+                    // must no longer hold the deleted row.
+                    await context.SaveChangesAsync();
+
+                    Invoices? invoice = await context.Invoices.FirstOrDefaultAsync(d => d.Id == _currentInvoiceId);
+                    // Throwing here rolls back the settlement delete already saved.
+                    if (invoice == null)
+                        throw new Exception("فاکتور مربوطه پیدا نشد");
+
+                    // Example: settlements of 400,000 and 250,000; deleting the second leaves
+                    // 400,000. With no settlements left the sum is 0.
+                    decimal settledAmount = await context.InvoiceSettlements.Where(d => d.InvoiceId == _currentInvoiceId).SumAsync(d => d.SettlementAmount);
+                    invoice.SettlementAmount = settledAmount;
+                    invoice.SettlementStatusId = DeterminePaymentCondition(invoice.PayableAmount, settledAmount);
+                    invoice.UpdateServerDateTime = DateTime.Now;
+
+                    await context.SaveChangesAsync();
+                    await transaction.CommitAsync();
+                }
+                catch
+                {
+                    await transaction.RollbackAsync();
+                    throw;
+                }
             }
             await ReloadAllDataAsync();
         }
+
+        /// <summary>The document type FrmInvoiceSettlement posts a settlement of this type under (its GetDocTypeId); 0 for the types it posts none for.</summary>
+        private static long GetAccDocTypeId(AppEnums.InvoiceSettlementType settlementType) => settlementType switch
+        {
+            AppEnums.InvoiceSettlementType.Receipt => AccDocTypeCache.TryGetId(AppEnums.SystemDocType.InvoiceReceipt),
+            AppEnums.InvoiceSettlementType.Payment => AccDocTypeCache.TryGetId(AppEnums.SystemDocType.InvoicePayment),
+            AppEnums.InvoiceSettlementType.AdjustmentDebit => AccDocTypeCache.TryGetId(AppEnums.SystemDocType.InvoiceAdjustment),
+            _ => 0
+        };
 
         /// <summary>Print button prints the row's settlement; Edit opens it in FrmInvoiceSettlement.</summary>
         private async Task OnSettlementDataGridViewCellContentClick(DataGridViewCellEventArgs e)

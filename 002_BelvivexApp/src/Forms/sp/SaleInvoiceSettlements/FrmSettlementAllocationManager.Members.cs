@@ -117,7 +117,7 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
             await LoadSourcesAsync();
         }
 
-        /// <summary>Received cheques of the selected invoice's customer with an amount not yet used by settlements.</summary>
+        /// <summary>Received cheques of the selected invoice's customer with an amount not yet used by settlements; a returned cheque (manual or bank) pays nothing and is left out.</summary>
         private async Task LoadSourcesAsync()
         {
             if (dgvInvoices.CurrentRow?.DataBoundItem is not UnsettledInvoiceViewModel invoice)
@@ -129,7 +129,8 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
             await using var db = await dbContextFactory.CreateDbContextAsync();
             var checkType = (long)AppEnums.InvoiceSettlementType.CheckReceipt;
             var rows = await db.CheckRecs.AsNoTracking()
-                .Where(c => c.FloatAccountId == invoice.PersonFloatAccountId && c.ShowInSettlement)
+                .Where(c => c.FloatAccountId == invoice.PersonFloatAccountId && c.ShowInSettlement
+                    && c.CheckRecStatusTypeId != (long)AppEnums.CheckRecStatusEnum.ManualReturned && c.CheckRecStatusTypeId != (long)AppEnums.CheckRecStatusEnum.BankReturned)
                 .Select(c => new UnusedSourceViewModel
                 {
                     SourceId = c.Id,
