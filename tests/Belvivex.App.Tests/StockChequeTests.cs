@@ -3,7 +3,6 @@ using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.stk;
 using Belvivex.App.Forms.stk.CostPrice;
 using Belvivex.App.Modules.ProductPickers.Forms;
-using Belvivex.App.Services.chk;
 using Belvivex.App.Services.stk;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Cache;
@@ -24,9 +23,10 @@ namespace Belvivex.App.Tests;
 /// FormFactory builds them (the main window's menu commands call the same methods) and their services as
 /// Program registers them: a stock receipt and an issue are saved, listed, reopened, edited and deleted; an
 /// inventory count and an inventory shift are saved and move the stock; cost prices are computed and stored;
-/// a received cheque is registered for an invoice, listed, deposited and cleared in the bank; a paid cheque is
-/// saved, listed and cashed. Picker dialogs are stood in for by setting what they hand to the form; message
-/// boxes are answered Yes/OK.
+/// a received cheque is registered for an invoice, listed, deposited and cleared in the bank; paid cheques are
+/// saved, listed, and passed or returned from their list; a cheque book added in its list gets its pages. Picker
+/// dialogs are stood in for by setting what they hand to the form, or answered with a row; message boxes are
+/// answered Yes/OK.
 /// </summary>
 [Collection("App")]
 public class StockChequeTests
@@ -299,7 +299,7 @@ public class StockChequeTests
     private static readonly SystemDocType[] ChequeDocTypes =
     {
         SystemDocType.CheckRecReceived, SystemDocType.CheckRecManualReturned, SystemDocType.CheckRecBankDeposited, SystemDocType.CheckRecBankCollected,
-        SystemDocType.CheckPayIssued, SystemDocType.CheckPayPassed
+        SystemDocType.CheckPayIssued, SystemDocType.CheckPayPassed, SystemDocType.CheckPayReturned
     };
 
     private (long PersonAccountId, long BankFloatAccountId, long BankAccountId) SeedCheques()
@@ -433,41 +433,45 @@ public class StockChequeTests
         Assert.Equal(2L, read.Invoices.Single(i => i.Id == invoiceId).SettlementStatusId);
     }
 
-    [Fact] // job: a paid cheque is saved in FrmCheckPay on a page of a cheque book, listed, and cashed
-    public async Task Paid_cheque_is_saved_listed_and_cashed()
+    [Fact] // job: paid cheques are saved in FrmCheckPay on pages of a cheque book, listed, and from FrmCheckPayList's status button one passed, the other returned
+    public void Paid_cheques_are_saved_listed_passed_and_returned()
     {
-        var (personId, bankFloatAccountId, bankAccountId) = SeedCheques();
-        long bookId, pageId;
+        var (personId, _, bankAccountId) = SeedCheques();
+        long bookId;
+        long[] pageIds;
         using (var db = _app.CreateDbContext())
         {
             var book = new CheckBooks { CompanyId = 1, BranchId = 1, BankAccountId = bankAccountId, Name = "دسته " + _tag, CheckFormatId = 1, FrirsPageSerial = 1001, PagesCount = 2, IsActive = true, UniqueId = Guid.NewGuid() };
             db.CheckBooks.Add(book);
             Save(db);
-            var page = new CheckPages { CompanyId = 1, BranchId = 1, CheckBookId = book.Id, PageSerialNo = 1001, UniqueId = Guid.NewGuid() };
-            db.CheckPages.Add(page);
+            var pages = new[] { 1001L, 1002L }.Select(n => new CheckPages { CompanyId = 1, BranchId = 1, CheckBookId = book.Id, PageSerialNo = n, UniqueId = Guid.NewGuid() }).ToList();
+            db.CheckPages.AddRange(pages);
             Save(db);
-            (bookId, pageId) = (book.Id, page.Id);
+            (bookId, pageIds) = (book.Id, pages.Select(p => p.Id).ToArray());
         }
 
         var messages = new List<string>();
+        var question = DialogResult.Yes; // the list's question: Yes passes the cheque, No returns it
         Ui.Run(() =>
         {
-            using (Dialogs.Answer(messages))
+            using (Dialogs.Answer(messages, f => f.GetType() == typeof(BaseForm) ? TypeDescription(f)
+                : f is FrmCustomMessageBox && Ui.Field<string>(f, "_message") == nameof(CheckPayStatusEnum.Passed) ? question : null))
             {
-                using (var form = Ui.DateMask(FormFactory.CreateCheckPayForm(0, true), "TXTDocDate", "txtDueDate"))
+                for (var i = 0; i < 2; i++)
                 {
+                    using var form = Ui.DateMask(FormFactory.CreateCheckPayForm(0, true), "TXTDocDate", "txtDueDate");
                     form.Show();
                     Assert.True(Ui.PumpUntil(() => Ui.Field<CheckPays>(form, "_viewModel") != null), "cheque payment form did not load");
                     // What the float account, cheque book and cheque page pickers hand to the form.
                     SetField(form, "_selectedFloatAccountId", personId);
                     SetField(form, "_selectedCompanyBankAccountId", bankAccountId);
                     SetField(form, "_selectedCheckBookId", bookId);
-                    SetField(form, "_selectedCheckPageId", pageId);
+                    SetField(form, "_selectedCheckPageId", pageIds[i]);
                     var model = Ui.Field<CheckPays>(form, "_viewModel");
                     model.CheckBookId = bookId;
-                    model.CheckPageId = pageId;
-                    model.SerialNumber = "1001";
-                    Ui.Field<TextBox>(form, "txtDocNo").Text = "P" + _tag;
+                    model.CheckPageId = pageIds[i];
+                    model.SerialNumber = (1001 + i).ToString();
+                    Ui.Field<TextBox>(form, "txtDocNo").Text = "P" + _tag + i;
                     Ui.Field<MaskedTextBox>(form, "TXTDocDate").Text = "1404/05/10";
                     Ui.Field<MaskedTextBox>(form, "txtDueDate").Text = "1404/07/01";
                     Ui.Field<TextBox>(form, "txtBankName").Text = "ملت";
@@ -476,28 +480,92 @@ public class StockChequeTests
                     Assert.True(form.DialogResult == DialogResult.OK, string.Join(Environment.NewLine, messages));
                 }
 
-                using (var list = FormFactory.CreateCheckPayListForm())
+                using var list = FormFactory.CreateCheckPayListForm();
+                list.Show();
+                var grid = Ui.Field<DataGridView>(list, "_dataGridView");
+                Assert.True(Ui.PumpUntil(() => grid.Rows.Count > 0), "paid cheques not listed");
+                Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "_toolbar").CmbSelectType.SelectedValue = 0L; // all statuses, not only the issued ones
+                foreach (var (docNo, answer, status) in new[] { ("P" + _tag + 0, DialogResult.Yes, CheckPayStatusEnum.Passed), ("P" + _tag + 1, DialogResult.No, CheckPayStatusEnum.Returned) })
                 {
-                    list.Show();
-                    var grid = Ui.Field<DataGridView>(list, "_dataGridView");
-                    Assert.True(Ui.PumpUntil(() => grid.DataSource is IEnumerable<Belvivex.App.ViewModels.Chk.CheckPayListItemViewModel> rows
-                                                    && rows.Any(r => r.DocNo == "P" + _tag)), "paid cheque not listed");
+                    DataGridViewRow? Row() => grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.DataBoundItem as Belvivex.App.ViewModels.Chk.CheckPayListItemViewModel)?.DocNo == docNo);
+                    Assert.True(Ui.PumpUntil(() => Row() != null), docNo + " not listed");
+                    grid.CurrentCell = Row()!.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                    question = answer;
+                    Ui.Field<Button>(list, "_btnChangeStatus").PerformClick();
+                    Assert.True(Ui.PumpUntil(() => (Row()?.DataBoundItem as Belvivex.App.ViewModels.Chk.CheckPayListItemViewModel)?.CheckPayStatusTypeId == (long)status),
+                        docNo + " not " + status + ": " + string.Join(" | ", messages));
                 }
             }
         });
 
-        using (var db = _app.CreateDbContext())
-        {
-            var checkPay = db.CheckPays.Include(c => c.CheckPayDetails).Single(c => c.CheckPageId == pageId);
-            Assert.Equal(3000000m, checkPay.Amount);
-            Assert.Equal((long)CheckPayStatusEnum.Issued, checkPay.CheckPayStatusTypeId);
-            Assert.True(db.AccDocs.Any(a => a.SourceId == checkPay.Id && a.AccDocTypeId == AccDocTypeCache.TryGetId(SystemDocType.CheckPayIssued)));
-
-            // The list's status command: cashed through the bank of its cheque book.
-            Assert.True(await _app.Services.GetRequiredService<ICheckPayService>().EncashCheckAsync(db, checkPay, bankFloatAccountId, "وصول", InYear.AddDays(30)));
-        }
         using var read = _app.CreateDbContext();
-        Assert.Equal((long)CheckPayStatusEnum.Passed, read.CheckPays.Single(c => c.CheckPageId == pageId).CheckPayStatusTypeId);
+        foreach (var (pageId, status, docType) in new[] { (pageIds[0], CheckPayStatusEnum.Passed, SystemDocType.CheckPayPassed), (pageIds[1], CheckPayStatusEnum.Returned, SystemDocType.CheckPayReturned) })
+        {
+            var checkPay = read.CheckPays.Include(c => c.CheckPayDetails).Single(c => c.CheckPageId == pageId);
+            Assert.Equal(3000000m, checkPay.Amount);
+            Assert.Equal((long)status, checkPay.CheckPayStatusTypeId);
+            Assert.Contains(checkPay.CheckPayDetails, d => d.CheckPayStatusTypeId == (long)CheckPayStatusEnum.Issued);
+            Assert.Contains(checkPay.CheckPayDetails, d => d.CheckPayStatusTypeId == (long)status);
+            foreach (var type in new[] { SystemDocType.CheckPayIssued, docType })
+                Assert.True(read.AccDocs.Any(a => a.SourceId == checkPay.Id && a.AccDocTypeId == AccDocTypeCache.TryGetId(type)), checkPay.DocNo + " has no " + type + " document");
+        }
+    }
+
+    /// <summary>Types a description into the list's text dialog and presses OK.</summary>
+    private static DialogResult TypeDescription(Form dialog)
+    {
+        Ui.Descendants(dialog).OfType<TextBox>().Single().Text = "توضیح " + dialog.Text;
+        return DialogResult.OK;
+    }
+
+    [Fact] // job: a cheque book added in FrmCheckBookList gets its pages, listed in FrmCheckPagesList and one picked in FrmCheckPay
+    public void Cheque_book_added_in_its_list_gets_its_pages()
+    {
+        SeedCheques();
+        string account = "جاری ملت " + _tag, name = "دسته " + _tag;
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            // The modal pickers (the bank selector, FrmCheckPay's book and page lists) get the row of the account, the book, its first page.
+            using (Dialogs.Answer(messages, f => f is FrmCustomMessageBox ? null : Pick(f, account, name, "500100")))
+            {
+                using var list = new Forms.Chk.CheckDefinitions.FrmCheckBookList(Factory);
+                list.Show();
+                Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "baseToolbar").BtnAdd.PerformClick();
+                Forms.Chk.CheckDefinitions.FrmCheckBook? book = null;
+                Assert.True(Ui.PumpUntil(() => (book = Application.OpenForms.OfType<Forms.Chk.CheckDefinitions.FrmCheckBook>().FirstOrDefault()) != null), "cheque book form did not open");
+                Ui.Field<Button>(book!, "BtnBank").PerformClick();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(book!, "TxtBankAccountName").Text == account), "bank account not picked");
+                Ui.Field<Button>(book!, "BtnFormat").PerformClick();
+                Assert.True(Ui.PumpUntil(() => Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name.StartsWith("FrmSelector") && f.Visible && Pick(f, "چک کاغذی") == DialogResult.OK)), "format not picked");
+                Ui.Field<TextBox>(book!, "TxtName").Text = name;
+                Ui.Field<TextBox>(book!, "TxtFirstPageSerial").Text = "500100";
+                Ui.Field<TextBox>(book!, "TxtPagesCount").Text = "3";
+                Ui.Field<Button>(book!, "BtnSave").PerformClick();
+
+                // Listed again after the save; its pages opened from the list's pages button.
+                var grid = Ui.Field<DataGridView>(list, "dgvDataList");
+                DataGridViewRow? row = null;
+                Assert.True(Ui.PumpUntil(() => list.Enabled && (row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.Cells.Cast<DataGridViewCell>().Any(c => Equals(c.Value, name)))) != null),
+                    "cheque book not listed " + string.Join(" | ", messages));
+                grid.CurrentCell = row!.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                Ui.Field<Button>(list, "btnCheckPages").PerformClick();
+                using (var pages = Application.OpenForms.OfType<Forms.Chk.CheckDefinitions.FrmCheckPagesList>().Single())
+                {
+                    var cells = Ui.Field<DataGridView>(pages, "dataGridView1").Rows.Cast<DataGridViewRow>().SelectMany(r => r.Cells.Cast<DataGridViewCell>());
+                    Assert.True(Ui.PumpUntil(() => new[] { "500100", "500101", "500102" }.All(s => cells.Any(c => c.Value?.ToString() == s))), "pages not listed " + string.Join(" | ", messages));
+                }
+
+                // FrmCheckPay's page button: the book is picked, then its first free page.
+                using var pay = Ui.DateMask(FormFactory.CreateCheckPayForm(0, true), "TXTDocDate", "txtDueDate");
+                pay.Show();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<CheckPays>(pay, "_viewModel") != null), "cheque payment form did not load");
+                Ui.Field<Button>(pay, "btnSelectCheckPageNo").PerformClick();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(pay, "txtCheckPageNo").Text == "500100"), "no page offered " + string.Join(" | ", messages));
+                Assert.Equal(name, Ui.Field<TextBox>(pay, "txtCheckBookNo").Text);
+            }
+        });
+        Assert.Empty(messages);
     }
 
     [Fact] // job: the stock lists and reports and the cheque book lists open (as the main window's menu creates them) with their saved rows
@@ -545,10 +613,30 @@ public class StockChequeTests
         Assert.Empty(messages);
     }
 
-    /// <summary>Answers message boxes Yes/OK (their texts are kept) and cancels other modal dialogs.</summary>
+    /// <summary>
+    /// Picks, as a user's double-click does, the first row of a picker (a selector's grid or a list box) that shows one
+    /// of the texts; None while none is listed yet.
+    /// </summary>
+    private static DialogResult Pick(Form picker, params string[] texts)
+    {
+        bool Shows(object? value) => texts.Any(t => value?.ToString()?.Contains(t) == true);
+        if (Ui.Descendants(picker).OfType<ListBox>().FirstOrDefault() is { } list)
+            return (list.SelectedIndex = list.Items.Cast<object>().ToList().FindIndex(Shows)) < 0 ? DialogResult.None : DialogResult.OK;
+        var grid = Ui.Descendants(picker).OfType<DataGridView>().First();
+        var row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.Cells.Cast<DataGridViewCell>().Any(c => Shows(c.Value)));
+        if (row == null) return DialogResult.None;
+        grid.CurrentCell = row.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+        Ui.Call(picker, "SelectCurrentItem");
+        return picker.DialogResult;
+    }
+
+    /// <summary>
+    /// Answers message boxes Yes/OK (their texts are kept) and cancels other modal dialogs; <paramref name="answer"/>,
+    /// where it gives a result, answers first (None: not ready, asked again on the next tick).
+    /// </summary>
     private static class Dialogs
     {
-        public static IDisposable Answer(List<string> messages)
+        public static IDisposable Answer(List<string> messages, Func<Form, DialogResult?>? answer = null)
         {
             var handled = new HashSet<Form>();
             var timer = new System.Windows.Forms.Timer { Interval = 150 };
@@ -557,16 +645,12 @@ public class StockChequeTests
                 foreach (var form in Application.OpenForms.Cast<Form>().ToList())
                 {
                     if (handled.Contains(form) || !form.Visible || !form.Modal) continue;
+                    var result = answer?.Invoke(form) ?? (form is FrmCustomMessageBox ? DialogResult.Yes : DialogResult.Cancel);
+                    if (result == DialogResult.None) continue;
                     handled.Add(form);
                     if (form is FrmCustomMessageBox)
-                    {
                         messages.Add(form.Text + ": " + typeof(FrmCustomMessageBox).GetField("_message", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(form));
-                        form.DialogResult = DialogResult.Yes;
-                    }
-                    else
-                    {
-                        form.DialogResult = DialogResult.Cancel;
-                    }
+                    if (form.DialogResult != result) form.DialogResult = result;
                 }
             };
             timer.Start();

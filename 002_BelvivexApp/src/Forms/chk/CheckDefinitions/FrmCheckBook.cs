@@ -392,7 +392,7 @@ $@"{jfo.bXR()}{TxtName.Text}{jfo.bXr()}{_CheckBooks.BankAccountId}{jfo.gN()}{jfo
                     var items = AppEnumHelper.GetEnumItems<AppEnums.CheckFormat>()
                         .OrderByDescending(x => Convert.ToInt32(x.Value))
                         .Select(m => new emc<int, string, string>(Convert.ToInt32(m.Value), m.Code, m.Name))
-                        .AsQueryable();
+                        .ToList();
 
                     var selected = await SelectorService.ShowSelectorAsync(
                         items,

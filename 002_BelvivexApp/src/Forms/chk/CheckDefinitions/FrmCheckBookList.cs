@@ -335,10 +335,8 @@ namespace Belvivex.App.Forms.Chk.CheckDefinitions
                 try
                 {
                     await using var db = await dbContextFactory.CreateDbContextAsync();
-                    db.CheckBooks.Add(entityOrDto);
-                    await db.SaveChangesAsync();
-                    // Must come after the save above. Before that save, the new book's Id is not
-                    // yet known to the database, and the pages would get the wrong CheckBookId.
+                    // FrmCheckBook has saved the book, so its Id is known here and the pages get it
+                    // as their CheckBookId.
                     await CreateMissingPagesAsync(db, entityOrDto);
 
                     // Refresh grid if needed

@@ -121,6 +121,7 @@ public partial class FrmCheckPayList
             return;
         using var context = await _dbContextFactory.CreateDbContextAsync();
         var checkPay = await context.CheckPays.Include(c => c.CheckBook).ThenInclude(b => b.BankAccount)
+            .Include(c => c.CheckPayDetails)
             .FirstOrDefaultAsync(c => c.Id == item.Id);
         if (checkPay is null)
             return;
