@@ -138,19 +138,129 @@ public class AccTests
         Assert.False(db.AccDocs.Any(a => a.SourceId == sourceId));
     }
 
-    [Fact] // job: the accounting helper (FrmAccHelper's service) saves its voucher and issues a balanced document
-    public async Task Helper_voucher_issues_a_balanced_document()
+    [Fact] // job: the accounting helper (FrmAccHelper) shows a side's panel for each rule and issues a balanced document with the rules' sides
+    public void Helper_voucher_issues_a_balanced_document()
     {
-        var (typeId, _, _) = CreateTypeWithConfigs(isAccHelper: true);
-        var helper = _app.Services.GetRequiredService<IAccountingHelperService>();
-        Assert.Contains(await helper.GetDocumentTypesAsync(), t => t.Id == typeId);
-        var doc = new AccHelperDocs { AccDocTypeId = typeId, DocNo = "H" + _tag, DocDate = DateTime.Today, Amount = 250m, VatAmount = 0m, Description = "کارمزد" };
-        var (ok, message, refId) = await helper.SaveDocumentAsync(doc, new List<AccountingHelperViewModel>());
-        Assert.True(ok, message);
+        var (typeId, debitId, creditId) = CreateTypeWithConfigs(isAccHelper: true);
+        FloatAccounts bank, cash;
+        using (var db = _app.CreateDbContext())
+        {
+            // The debit rule posts to a bank's float account, the credit rule to a cash desk's (seeded types 41 and 51).
+            foreach (var c in db.AccDocConfigs.Where(c => c.AccDocTypeId == typeId)) { c.UseFloatAccount = true; c.FloatAccountSourceField = c.SortIndex == 1 ? ela.jfo.F() : ela.jfo.K(); }
+            FloatAccounts Float(string type) => new() { CompanyId = Session.Current.CompanyId, BranchId = Session.Current.BranchId, FloatAccountTypeId = db.FloatAccountTypes.Single(t => t.Code == type).Id, Code = "H" + type + _tag, Name = "تفصیلی " + type + _tag, IsActive = true, UniqueId = Guid.NewGuid() };
+            db.FloatAccounts.AddRange(bank = Float("41"), cash = Float("51"));
+            db.SaveChanges();
+        }
+        Ui.Run(() =>
+        {
+            // Selectors pick the type and the two float accounts; message boxes are closed.
+            var picker = new System.Windows.Forms.Timer { Interval = 150 };
+            picker.Tick += (_, _) =>
+            {
+                foreach (var box in Application.OpenForms.OfType<Belvivex.App.Forms.Common.FrmCustomMessageBox>().ToList()) box.Close();
+                foreach (var selector in Application.OpenForms.OfType<Form>().Where(f => f.Visible && f.GetType().Name.StartsWith("FrmSelector")).ToList())
+                {
+                    var grid = Ui.Field<DataGridView>(selector, "dgvItems");
+                    var row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem?.GetType().GetProperty("Item")!.GetValue(r.DataBoundItem) switch
+                    {
+                        AccDocTypes t => t.Id == typeId,
+                        FloatAccounts f => f.Id == bank.Id || f.Id == cash.Id,
+                        _ => false
+                    });
+                    if (row == null) continue;
+                    grid.CurrentCell = row.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                    Ui.Call(selector, "SelectCurrentItem");
+                }
+            };
+            picker.Start();
+            var form = Belvivex.App.Utilities.FormFactory.CreateAccountingHelperForm(AppEnums.FormMode.New, 0);
+            form.Show();
+            Ui.Field<Button>(form, "btnDocTypeSelector").PerformClick();
+            Assert.True(Ui.PumpUntil(() => Ui.Field<Panel>(form, "pnlCredit").Visible), "type not applied");
+            Assert.True(Ui.Field<Panel>(form, "pnlDebit").Visible, "no debit side for the debit rule");
+            Ui.Field<Button>(form, "btnCardDebt").PerformClick();
+            Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtCardDebtCode").Text == bank.Code), "debit account not picked");
+            Ui.Field<Button>(form, "btnCardCrd").PerformClick();
+            Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtCardCrdCode").Text == cash.Code), "credit account not picked");
+            Ui.Field<TextBox>(form, "txtAmount").Text = "250";
+            Ui.Field<Button>(form, "btnSubmit").PerformClick();
+            Assert.True(Ui.PumpUntil(() => form.IsDisposed), "voucher not saved");
+            picker.Stop();
+        });
         using var check = _app.CreateDbContext();
-        var acc = await check.AccDocs.Include(a => a.AccDocDetails).SingleAsync(a => a.Id == refId);
-        Assert.Equal(250m, acc.AccDocDetails.Sum(d => d.Debit));
-        Assert.Equal(250m, acc.AccDocDetails.Sum(d => d.Credit));
+        var lines = check.AccDocs.Where(a => a.AccDocTypeId == typeId).SelectMany(a => a.AccDocDetails).ToList();
+        Assert.Equal(250m, lines.Single(d => d.ChartOfAccountId == debitId && d.FloatAccountId == bank.Id).Debit);
+        Assert.Equal(250m, lines.Single(d => d.ChartOfAccountId == creditId && d.FloatAccountId == cash.Id).Credit);
+    }
+
+    [Fact] // job: the posting rules list (FrmAccDocConfigList, grid and tree) shows each rule with its own side
+    public void Posting_rules_are_listed_with_their_own_sides()
+    {
+        CreateTypeWithConfigs();
+        Ui.Run(() =>
+        {
+            using var form = new Belvivex.App.Forms.acc.AccDocConfig.FrmAccDocConfigList(Factory);
+            form.Show();
+            var grid = Ui.Field<DataGridView>(form, "dgvItems");
+            var tree = Ui.Field<TreeView>(form, "tvItems");
+            string? Side(int sort) => grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => Equals(r.Cells["ConfigKey"].Value, "T" + _tag + "_" + sort))?.Cells["SideType"].Value as string;
+            Assert.True(Ui.PumpUntil(() => Side(2) != null && tree.Nodes.Count > 0), "rules not listed");
+            Assert.Equal("بد", Side(1));
+            Assert.Equal("بستانکار", Side(2));
+            Assert.Contains(tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()), n => n.Text == "1] بدهکار " + _tag + " (بد)");
+        });
+    }
+
+    [Fact] // job: lines added to a new document template (accounts picked in its line form) show in its grid as added; it saves and closes
+    public void Template_lines_show_as_added_and_the_form_closes()
+    {
+        var account = new ChartOfAccounts { Code = "M3" + _tag, Key = "KM3" + _tag, Name = "معین " + _tag, Level = 3, IsActive = true, UniqueId = Guid.NewGuid(),
+            Parent = new ChartOfAccounts { Code = "M2" + _tag, Key = "KM2" + _tag, Name = "گروه " + _tag, Level = 2, IsActive = true, UniqueId = Guid.NewGuid(),
+                Parent = new ChartOfAccounts { Code = "M1" + _tag, Key = "KM1" + _tag, Name = "کل " + _tag, Level = 1, IsActive = true, UniqueId = Guid.NewGuid() } } };
+        using (var db = _app.CreateDbContext())
+        {
+            db.ChartOfAccounts.Add(account);
+            db.SaveChanges();
+        }
+        var errors = new List<string>();
+        Ui.Run(() =>
+        {
+            // The line form picks the account in the chart selector, then saves; message boxes are collected.
+            var picker = new System.Windows.Forms.Timer { Interval = 150 };
+            picker.Tick += (_, _) =>
+            {
+                foreach (var box in Application.OpenForms.OfType<Belvivex.App.Forms.Common.FrmCustomMessageBox>().ToList()) { errors.Add(Ui.Field<string>(box, "_message")); box.Close(); }
+                foreach (var selector in Application.OpenForms.OfType<Belvivex.App.Forms.acc.AccountigSelector.FrmChartOfAccountSelector>().Where(f => f.Visible).ToList())
+                {
+                    var tree = Ui.Field<TreeView>(selector, "treeView");
+                    IEnumerable<TreeNode> All(TreeNodeCollection nodes) => nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
+                    var node = All(tree.Nodes).FirstOrDefault(n => (n.Tag as ChartOfAccounts)?.Id == account.Id);
+                    if (node == null) continue;
+                    tree.SelectedNode = node;
+                    Ui.Field<Button>(selector, "btnSelect").PerformClick();
+                }
+                foreach (var line in Application.OpenForms.OfType<Belvivex.App.Forms.Acc.AccDocTemplate.FrmAccDocTemplateDetail>().Where(f => f.Visible && f.OwnedForms.Length == 0).ToList())
+                    Ui.Field<Button>(line, Ui.Field<long>(line, "_chartOfAccountId") == 0 ? "btnSelectChartOfAccount" : "btnSave").PerformClick();
+            };
+            picker.Start();
+            var form = new Belvivex.App.Forms.Acc.AccDocTemplate.FrmAccDocTemplate(Factory, AppEnums.FormMode.New);
+            form.Show();
+            var grid = Ui.Field<DataGridView>(form, "GrdDetail");
+            var add = Ui.Field<Button>(form, "BtnAdd");
+            Assert.True(Ui.PumpUntil(() => grid.Columns.Count > 0 && add.Visible), "form not loaded");
+            foreach (var count in new[] { 1, 2 })
+            {
+                add.PerformClick();
+                Assert.True(Ui.PumpUntil(() => grid.Rows.Count == count), "line " + count + " not shown " + string.Join(" | ", errors));
+            }
+            Assert.Equal(account.Code + " - " + account.Name, grid.Rows[1].Cells["ChartOfAccountName"].Value);
+            Ui.Field<TextBox>(form, "TxtTitle").Text = "قالب " + _tag;
+            Ui.Wait((Task)Ui.Call(form, "SaveAndCloseAsync")!);
+            picker.Stop();
+            Assert.True(form.IsDisposed, string.Join(" | ", errors));
+        });
+        using var check = _app.CreateDbContext();
+        Assert.Equal(2, check.AccDocTemplates.Where(t => t.Name == "قالب " + _tag).SelectMany(t => t.AccDocTemplateDetails).Count(d => d.ChartOfAccountId == account.Id));
     }
 
     [Fact] // job: define a bank account in FrmBankAccount (the dialog FrmBankAccountList opens for "new")
@@ -232,7 +342,7 @@ public class AccTests
     [Fact] // job: a document entered in FrmAccDoc is saved, listed, edited, shown in the trial balance and deleted from the list
     public void Document_entered_in_its_form_is_saved_edited_reported_and_deleted()
     {
-        var (_, debitId, creditId) = CreateTypeWithConfigs();
+        var (typeId, debitId, creditId) = CreateTypeWithConfigs();
         var description = "سند دستی " + _tag;
         var errors = new List<string>();
         Ui.Run(() =>
@@ -288,6 +398,12 @@ public class AccTests
                     "trial balance does not show the document " + string.Join(" | ", errors));
             }
 
+            // A later document of the same range, which the list still shows after the delete.
+            using var db = _app.CreateDbContext();
+            var later = DocService.CreateDocumentAsync(db, typeId, NewSourceId(), Session.Current.FiscalYearEndDate, "باقی", new Dictionary<string, object> { [ela.jfo.aY()] = 5m });
+            Ui.Wait(later);
+            db.SaveChanges();
+
             // List and delete: the list (as the menu opens it) shows the document; its delete command removes it.
             using var list = Belvivex.App.Utilities.FormFactory.CreateAccDocListForm();
             list.Show();
@@ -300,6 +416,7 @@ public class AccTests
             grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => Equals(r.Cells["DocumentId"].Value, id)).Cells["DocumentId"];
             var delete = (Task)Ui.Call(list, "DeleteSelectedAsync")!;
             Ui.Wait(delete);
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => Equals(r.Cells["DocumentId"].Value, later.Result.AccDocs!.Id))), "remaining document not listed " + string.Join(" | ", errors));
             answer.Stop();
         });
 

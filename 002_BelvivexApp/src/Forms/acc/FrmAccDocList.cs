@@ -453,7 +453,9 @@ namespace Belvivex.App.Forms.acc
                 if (!IsDisposed)
                 {
                     // bind is replaced, not refilled, so live search always filters the most
-                    // recent load.
+                    // recent load. The position goes back to the first row first: Mono's grid reads
+                    // the old position while it makes the new list's rows ("Parameter name: y" past its end).
+                    binding.Position = 0;
                     bind = new Utilities.Helpers.SortableBindingList<AccountingDocumentViewModel>(filtered);
                     binding.DataSource = bind;
 

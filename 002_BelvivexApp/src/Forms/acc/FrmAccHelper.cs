@@ -325,9 +325,9 @@ namespace Belvivex.App.Forms.acc
 
                 foreach (var config in configsToSave)
                 {
-                    // Only the exact value "debit" counts as the debit side. Any other SideType,
+                    // Only the exact value Debit counts as the debit side. Any other SideType,
                     // including a different casing, is treated as credit.
-                    bool isDebit = config.SideType == "debit";
+                    bool isDebit = config.SideType == Belvivex.Core.Constants.AppEnums.ChartOfAccountSide.Debit;
                     string fieldType = config.FloatAccountSourceField;
 
                     // تعیین آیا این حساب اجباری است یا نه

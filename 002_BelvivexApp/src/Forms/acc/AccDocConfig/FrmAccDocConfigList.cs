@@ -480,7 +480,7 @@ namespace Belvivex.App.Forms.acc.AccDocConfig
 
             token.ThrowIfCancellationRequested();
 
-            // A SideType of "D" shows as debit, and every other value, null included, shows as the
+            // A SideType of Debit shows as debit, and every other value, null included, shows as the
             // credit label. A rule with no AccDocType gets the DynamicJournal enum name as its
             // type name.
             var result = await docConfigs
@@ -492,7 +492,7 @@ namespace Belvivex.App.Forms.acc.AccDocConfig
                     DocTypeName = x.AccDocType != null ? x.AccDocType.Name : AppEnums.DocType.DynamicJournal.ToString(),
                     x.ConfigKey,
                     x.ConfigName,
-                    SideType = x.SideType == "D" ? "بد" : "بستانکار",
+                    SideType = x.SideType == AppEnums.ChartOfAccountSide.Debit ? "بد" : "بستانکار",
                     x.SortIndex,
                     x.IsOptional,
                     x.IsSystem,
@@ -571,7 +571,7 @@ namespace Belvivex.App.Forms.acc.AccDocConfig
                       DocTypeName = x.AccDocType != null ? x.AccDocType.Name : AppEnums.DocType.DynamicJournal.ToString(),
                       x.ConfigKey,
                       x.ConfigName,
-                      SideType = x.SideType == "D" ? "بد" : "بستانکار",
+                      SideType = x.SideType == AppEnums.ChartOfAccountSide.Debit ? "بد" : "بستانکار",
                       x.SortIndex,
                       x.IsOptional,
                       x.IsSystem,

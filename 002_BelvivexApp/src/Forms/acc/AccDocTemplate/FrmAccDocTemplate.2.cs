@@ -17,9 +17,9 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
 
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            // Cancel comes before Dispose. A failure in either is logged and not rethrown, so
-            // base.OnFormClosing still runs and the close goes ahead.
-            try { _cts.Cancel(); _cts.Dispose(); }
+            // Only cancelled here: Dispose (FrmAccDocTemplate.Designer.cs) cancels and disposes it. A
+            // failure is logged and not rethrown, so base.OnFormClosing still runs and the close goes ahead.
+            try { _cts.Cancel(); }
             catch (Exception ex) { AppLogger.LogError(ex, ela.jfo.BQL()); }
             base.OnFormClosing(e);
         }

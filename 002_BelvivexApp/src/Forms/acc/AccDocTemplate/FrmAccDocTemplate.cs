@@ -234,6 +234,8 @@ public partial class FrmAccDocTemplate : BaseForm
                 HeaderText = Title.Description(), Width = 230, ReadOnly = true
             },
         });
+        // Bound after its columns, so the lines AddDetailToGrid puts in _details show as they come.
+        GrdDetail.DataSource = _details;
     }
 
     private void LoadDocTypes()
