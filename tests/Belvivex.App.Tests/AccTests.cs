@@ -248,6 +248,9 @@ public class AccTests
             var grid = Ui.Field<DataGridView>(form, "GrdDetail");
             var add = Ui.Field<Button>(form, "BtnAdd");
             Assert.True(Ui.PumpUntil(() => grid.Columns.Count > 0 && add.Visible), "form not loaded");
+            // A search typed and cleared again (each rebinds the grid) leaves each added line shown and saved once.
+            var search = Ui.Field<Belvivex.App.Controls.BaseToolbar>(form, "BtnMain").TxtLiveSearch;
+            foreach (var text in new[] { "x", "" }) { var shown = grid.DataSource; search.Text = text; Assert.True(Ui.PumpUntil(() => grid.DataSource != shown), "search not applied"); }
             foreach (var count in new[] { 1, 2 })
             {
                 add.PerformClick();
@@ -413,6 +416,13 @@ public class AccTests
             toolbar.TxtFromDate.Text = DateTimeHelper.ToPersianDate(Session.Current.FiscalYearStartDate);
             Ui.Wait((Task)Ui.Call(list, "ReloadAsync")!);
             Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => Equals(r.Cells["DocumentId"].Value, id))), "document not listed " + string.Join(" | ", errors));
+            // Live search with the last row current: only the document's row shows; cleared, all rows show again.
+            int listed = grid.Rows.Count;
+            grid.CurrentCell = grid.Rows[listed - 1].Cells["DocumentId"];
+            toolbar.TxtLiveSearch.Text = description;
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 1 && Equals(grid.Rows[0].Cells["DocumentId"].Value, id)), "search does not show the document alone");
+            toolbar.TxtLiveSearch.Text = "";
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Count == listed), "search not cleared");
             grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => Equals(r.Cells["DocumentId"].Value, id)).Cells["DocumentId"];
             var delete = (Task)Ui.Call(list, "DeleteSelectedAsync")!;
             Ui.Wait(delete);

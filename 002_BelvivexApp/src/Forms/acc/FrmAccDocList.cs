@@ -749,7 +749,8 @@ namespace Belvivex.App.Forms.acc
                 .ToList();
 
             // Each keystroke builds a new list from bind, so filtering never removes rows from
-            // bind itself.
+            // bind itself. The position goes back to the first row first, as in ReloadAsync.
+            binding.Position = 0;
             binding.DataSource = new Utilities.Helpers.SortableBindingList<AccountingDocumentViewModel>(filteredList);
         }
 

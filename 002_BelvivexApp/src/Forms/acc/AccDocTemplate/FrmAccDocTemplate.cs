@@ -282,7 +282,7 @@ public partial class FrmAccDocTemplate : BaseForm
         await Task.Delay(100);
         if (string.IsNullOrEmpty(_currentSearch))
         {
-            _details = new BindingList<AccDocTemplateDetailEditViewModel>(_detailSource);
+            _details = new BindingList<AccDocTemplateDetailEditViewModel>(_detailSource.ToList());
             return;
         }
 
@@ -295,8 +295,8 @@ public partial class FrmAccDocTemplate : BaseForm
             d.SortIndex.ToString().Contains(_currentSearch))
             .ToList();
 
-        // The filtered rows are a new list, so later changes to _details do not reach
-        // _detailSource.
+        // Both branches bind a new list, so later changes to _details do not reach
+        // _detailSource (AddDetailToGrid adds to each).
         _details = new BindingList<AccDocTemplateDetailEditViewModel>(filtered);
     }
 
