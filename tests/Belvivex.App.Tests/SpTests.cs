@@ -518,18 +518,21 @@ public class SpTests
         NoError(messages);
     }
 
-    [Fact] // job: a settlement deleted in the settlement panel goes with its accounting document; the invoice keeps what its remaining settlements give
+    [Fact] // job: a settlement printed in the settlement panel prints its accounting document; deleted, it goes with that document and the invoice keeps what its remaining settlements give
     public async Task Settlement_deleted_in_the_panel_updates_the_invoice()
     {
         var invoice = await SavedInvoiceAsync(AppEnums.InvoiceType.Sale, 2);
         InvoiceSettlements receipt;
+        AccDocs receiptDoc;
         using (var db = _app.CreateDbContext())
         {
             // A receipt of 1,500 with its accounting document (as FrmInvoiceSettlement saves it) and a cheque of 500: settled.
             InvoiceSettlements Settlement(AppEnums.InvoiceSettlementType type, decimal amount) => new() { CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, InvoiceId = invoice.Id, SourceTypeId = (long)type, SettlementAmount = amount, DocNo = "D" + _tag, DocDate = DateTime.Today, EffectiveDate = DateTime.Today };
             db.InvoiceSettlements.AddRange(receipt = Settlement(AppEnums.InvoiceSettlementType.Receipt, 1500), Settlement(AppEnums.InvoiceSettlementType.CheckReceipt, 500));
             Save(db);
-            db.AccDocs.Add(new AccDocs { CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, AccDocTypeId = AccDocTypeCache.TryGetId(AppEnums.SystemDocType.InvoiceReceipt), SourceId = receipt.Id, DocNo = "D" + _tag, DocDate = DateTime.Today });
+            db.AccDocs.Add(receiptDoc = new AccDocs { CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, AccDocTypeId = AccDocTypeCache.TryGetId(AppEnums.SystemDocType.InvoiceReceipt), SourceId = receipt.Id, DocNo = "A" + _tag, DocDate = DateTime.Today });
+            // The accounting-document report's default template (an empty one shows the report's data).
+            using (var template = new MemoryStream()) { new FastReport.Report().Save(template); db.PrintTemplates.Add(new PrintTemplates { RelatedFormName = "FrmAccDocList", Name = "T" + _tag, Data = template.ToArray(), IsDefault = true }); }
             var saved = db.Invoices.Single(i => i.Id == invoice.Id);
             (saved.SettlementAmount, saved.SettlementStatusId) = (2000m, (long)AppEnums.InvoiceSettlementStatus.FullySettled);
             Save(db);
@@ -545,6 +548,9 @@ public class SpTests
                 DataGridViewRow? row = null;
                 Assert.True(Ui.PumpUntil(() => (row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => Equals(r.DataBoundItem?.GetType().GetProperty("Id")!.GetValue(r.DataBoundItem), receipt.Id))) != null), "settlements not listed");
                 grid.CurrentCell = row!.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                Ui.Field<ToolStripMenuItem>(panel, "چاپسندتسویهToolStripMenuItem").PerformClick();
+                Assert.True(Ui.PumpUntil(() => messages.Any(m => m.StartsWith("printed: "))), "nothing printed: " + string.Join(" | ", messages));
+                Assert.Contains("printed: " + receiptDoc.DocNo, messages);
                 Ui.Field<ToolStripMenuItem>(panel, "حذفسندتسویهToolStripMenuItem").PerformClick();
                 Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(panel, "txtPaidAmount").Text == "500"), "not deleted: " + string.Join(" | ", messages));
                 panel.Close();
@@ -772,6 +778,13 @@ public class SpTests
                     {
                         messages.Add(form.Text + ": " + typeof(FrmCustomMessageBox).GetField("_message", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(form));
                         form.DialogResult = DialogResult.Yes;
+                    }
+                    else if (form is FastReport.Preview.PreviewForm)
+                    {
+                        // A print preview: the number of its report's main row is what was printed.
+                        var main = Ui.Field<FastReport.Report>(form, "_report").GetDataSource("MainData")?.Table;
+                        messages.Add("printed: " + (main?.Columns.Contains("DocNo") == true && main.Rows.Count > 0 ? main.Rows[0]["DocNo"] : null));
+                        form.DialogResult = DialogResult.Cancel;
                     }
                     else
                     {

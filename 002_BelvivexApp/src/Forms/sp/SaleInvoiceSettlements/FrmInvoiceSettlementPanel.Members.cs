@@ -229,8 +229,21 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
         {
             var id = SelectedSettlementId();
             if (id == null) return Task.CompletedTask;
-            return ReportPrinter.ShowAsync(() => _reportService.GetReportAsync(nameof(InvoiceSettlements), id.Value), Text);
+            return PrintSettlementDocAsync(id.Value);
         }
+
+        /// <summary>
+        /// A settlement prints as its accounting document (found as DeleteSettlementAsync finds it) through the
+        /// accounting-document report of FrmAccDocList; without one it prints as a missing document (id 0).
+        /// </summary>
+        private Task PrintSettlementDocAsync(long settlementId) => ReportPrinter.ShowAsync(async () =>
+        {
+            await using var context = await _dbContextFactory.CreateDbContextAsync();
+            var typeId = await context.InvoiceSettlements.Where(s => s.Id == settlementId).Select(s => s.SourceTypeId).FirstOrDefaultAsync();
+            var accDocTypeId = GetAccDocTypeId((AppEnums.InvoiceSettlementType)typeId);
+            var accDocId = await context.AccDocs.Where(d => d.SourceId == settlementId && d.AccDocTypeId == accDocTypeId).Select(d => d.Id).FirstOrDefaultAsync();
+            return await _reportService.GetReportAsync(nameof(Belvivex.App.Forms.acc.FrmAccDocList), accDocId);
+        }, Text);
 
         /// <summary>
         /// Deletes the selected settlement row after confirmation with its accounting document, and sets the invoice's
@@ -301,7 +314,7 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
             _ => 0
         };
 
-        /// <summary>Print button prints the row's settlement; Edit opens it in FrmInvoiceSettlement.</summary>
+        /// <summary>Print button prints the row's settlement document; Edit opens it in FrmInvoiceSettlement.</summary>
         private async Task OnSettlementDataGridViewCellContentClick(DataGridViewCellEventArgs e)
         {
             if (e.RowIndex < 0 || e.ColumnIndex < 0) return;
@@ -309,7 +322,7 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
             var column = datagridviewInvec.Columns[e.ColumnIndex].Name;
             if (column == nameof(CustomerSettlement.PrintButtonColumn))
             {
-                await ReportPrinter.ShowAsync(() => _reportService.GetReportAsync(nameof(InvoiceSettlements), row.Id), Text);
+                await PrintSettlementDocAsync(row.Id);
             }
             else if (column == nameof(CustomerSettlement.Edit) && _currentInvoiceId is > 0)
             {
