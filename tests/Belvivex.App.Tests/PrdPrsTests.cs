@@ -103,6 +103,78 @@ public class PrdPrsTests
         Assert.Equal("تجریش " + _tag, saved.Name);
     }
 
+    [Fact] // job: a county is added from the county list under the selected county's province
+    public void County_is_added_from_the_county_list()
+    {
+        long provinceId;
+        using (var db = _app.CreateDbContext())
+        {
+            var county = new Counties { Code = "N" + _tag, Name = "دماوند " + _tag, IsActive = true, Description = "", Province = new Provinces { Code = "N" + _tag, Name = "تهران N" + _tag, IsActive = true, Description = "" } };
+            db.Counties.Add(county);
+            Save(db);
+            provinceId = county.ProvinceId;
+        }
+
+        var boxes = new List<string>();
+        Ui.Run(() =>
+        {
+            using var list = new FrmCountyList(Factory);
+            list.Show();
+            var grid = Ui.Field<DataGridView>(list, "dataGridView");
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => (string)r.Cells["Name"].Value == "دماوند " + _tag)), "county not listed");
+            grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Name"].Value == "دماوند " + _tag).Cells["Name"];
+            using (Dialogs.Answer(f =>
+            {
+                if (f is not FrmCounty county || Ui.Field<TextBox>(county, "txtProvince").Text.Length == 0) return false;
+                Ui.Field<TextBox>(county, "txtName").Text = "ری " + _tag;
+                Ui.Call(county, "btnSave_Click", null, EventArgs.Empty);
+                return true;
+            }, boxes))
+                Ui.Wait((Task)Ui.Call(list, "AddCountyAsync")!);
+        });
+
+        Assert.Empty(boxes);
+        using var read = _app.CreateDbContext();
+        var saved = read.Counties.Single(c => c.Name == "ری " + _tag);
+        Assert.Equal(provinceId, saved.ProvinceId);
+        Assert.NotEmpty(saved.Code);
+    }
+
+    [Fact] // job: a person category is added from the category list without an error box
+    public void Person_category_is_added_from_the_category_list()
+    {
+        var boxes = new List<string>();
+        Ui.Run(() =>
+        {
+            using var list = new FrmPersonCategoryList(Factory);
+            list.Show();
+            Assert.True(Ui.PumpUntil(() => Ui.Field<DataGridView>(list, "DgvCategoryList").Enabled), "category list did not load");
+            using (Dialogs.Answer(f =>
+            {
+                // The dialog has loaded when its sort box shows the next sort index; the sort is left empty.
+                if (f is not FrmPersonCategory category || Ui.Field<TextBox>(category, "txtSort").Text.Length == 0) return false;
+                Ui.Field<TextBox>(category, "txtCode").Text = "G" + _tag;
+                Ui.Field<TextBox>(category, "txtTitle").Text = "همکاران " + _tag;
+                Ui.Field<TextBox>(category, "txtSort").Text = "";
+                // Clicked from the message loop, so that a box it shows is answered by this timer.
+                category.BeginInvoke(new Action(() => Ui.Call(category, "btnSave_Click", null, EventArgs.Empty)));
+                return true;
+            }, boxes))
+            {
+                Ui.Call(Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "TblToolbar"), "BtnAdd_Click", null, EventArgs.Empty);
+                var grid = Ui.Field<DataGridView>(list, "DgvCategoryList");
+                Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => (string)r.Cells["عنوان"].Value == "همکاران " + _tag)), "category not listed");
+                Ui.PumpUntil(() => false, 1500); // an error after the save would show here
+            }
+        });
+
+        Assert.Empty(boxes);
+        using var read = _app.CreateDbContext();
+        var saved = read.PersonCategories.Single(c => c.Code == "G" + _tag);
+        Assert.Equal("همکاران " + _tag, saved.Name);
+        Assert.NotNull(saved.SortIndex);
+    }
+
     /// <summary>A province with one county, and a float account type (what a new person needs).</summary>
     private (long ProvinceId, long CountyId, long TypeId) SeedPlaceAndType(string prefix)
     {
@@ -198,11 +270,14 @@ public class PrdPrsTests
         return (person.Id, person.Name);
     }
 
-    /// <summary>The person list as the main window opens it, searched for the text.</summary>
-    private FrmPersonList SearchedPersonList(string text, long personId)
+    /// <summary>The person list as the main menu opens it (in a tab of the main window's tab host), searched for the text.</summary>
+    private FrmPersonList SearchedPersonList(string text, long personId, Form host)
     {
         var list = new FrmPersonList(Factory, _app.Services.GetRequiredService<Belvivex.App.Modules.PrintModule.Services.IReportService>(), _app.Services.GetRequiredService<ICustomFieldsService>());
-        list.Show();
+        var tabs = new Belvivex.App.Controls.TabHost { Dock = DockStyle.Fill };
+        host.Controls.Add(tabs);
+        host.Show();
+        tabs.OpenTab(list.Text, () => list);
         var grid = Ui.Field<DataGridView>(list, "personGrid");
         Assert.True(Ui.PumpUntil(() => grid.Rows.Count > 0), "person list empty");
         Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "toolbar").TxtLiveSearch.Text = text;
@@ -219,7 +294,8 @@ public class PrdPrsTests
         Ui.Run(() =>
         {
             using var answer = Dialogs.Answer();
-            using var list = SearchedPersonList("L" + _tag, personId);
+            using var host = new Form { ClientSize = new Size(1200, 800) };
+            using var list = SearchedPersonList("L" + _tag, personId, host);
             var toolbar = Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "toolbar");
             FrmPerson Opened(Func<FrmPerson, bool> which) => Application.OpenForms.OfType<FrmPerson>().FirstOrDefault(which);
 
@@ -247,18 +323,24 @@ public class PrdPrsTests
         Assert.Single(person.PersonReferences);
     }
 
-    [Fact] // job: a person without documents is deleted from the person list with its references and account
+    [Fact] // job: a person without documents is deleted from the person list with its references and account, asked once
     public void Unused_person_is_deleted_from_the_list_with_its_references()
     {
         var (personId, _) = SeedPerson("D");
+        var boxes = new List<string>();
         Ui.Run(() =>
         {
-            using var answer = Dialogs.Answer();
-            using var list = SearchedPersonList("D" + _tag, personId);
+            using var answer = Dialogs.Answer(boxes: boxes);
+            using var host = new Form { ClientSize = new Size(1200, 800) };
+            using var list = SearchedPersonList("D" + _tag, personId, host);
             Ui.Call(Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "toolbar"), "BtnDelete_Click", null, EventArgs.Empty);
             var grid = Ui.Field<DataGridView>(list, "personGrid");
             Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 0), "person still listed");
+            Ui.PumpUntil(() => false, 1500); // a second delete would ask and fail here
         });
+
+        // One confirmation, one success note, no error box.
+        Assert.Equal(new[] { MessageBoxIcon.Warning.ToString(), MessageBoxIcon.Information.ToString() }, boxes.Select(b => b.Substring(0, b.IndexOf(':'))));
 
         using var read = _app.CreateDbContext();
         Assert.False(read.Persons.Any(p => p.Id == personId));
@@ -331,25 +413,16 @@ public class PrdPrsTests
         Assert.Equal(380_000m, row.CreditAmount);
     }
 
-    [Fact] // job: a product is defined (type, account, units) from the list, given a conversion and a price, listed, reopened, edited and deleted
+    [Fact] // job: a product is defined (type, seeded account type, units) from the list, given a conversion and a seeded-type price, listed, reopened, edited and deleted
     public void Product_is_defined_with_account_units_conversion_and_price_then_edited_and_deleted()
     {
         long priceTypeId;
         using (var db = _app.CreateDbContext())
         {
-            // The product form offers the account types under the goods root 0304.
-            var root = db.FloatAccountTypes.FirstOrDefault(t => t.Code == "0304");
-            if (root == null)
-            {
-                db.FloatAccountTypes.Add(root = new FloatAccountTypes { CompanyId = 1, Code = "0304", Name = "کالاها", IsActive = true });
-                Save(db);
-            }
-            db.AddRange(new FloatAccountTypes { CompanyId = 1, ParentId = root.Id, Code = "G" + _tag, Name = "کالا " + _tag, IsActive = true },
-                new Units { Code = "E" + _tag, Name = "عدد " + _tag, IsActive = true }, new Units { Code = "K" + _tag, Name = "کارتن " + _tag, IsActive = true });
-            var priceType = new PriceTypes { Code = _tag, Name = "فروش " + _tag, IsActive = true };
-            db.Add(priceType);
+            db.AddRange(new Units { Code = "E" + _tag, Name = "عدد " + _tag, IsActive = true }, new Units { Code = "K" + _tag, Name = "کارتن " + _tag, IsActive = true });
             Save(db);
-            priceTypeId = priceType.Id;
+            // The seeded sale price type.
+            priceTypeId = db.PriceTypes.Single(t => t.Name == "قیمت فروش").Id;
         }
 
         var name = "شیر " + _tag;
@@ -366,7 +439,8 @@ public class PrdPrsTests
             Assert.True(Ui.PumpUntil(() => grid.DataSource != null), "product list did not load");
 
             // Add: the product form, its type, account type and unit pickers, then save.
-            var picks = new Queue<string>(new[] { "کالا", "کالا " + _tag, "عدد " + _tag, "کارتن " + _tag });
+            // The account type is one the seed gives under the product form's root 0304.
+            var picks = new Queue<string>(new[] { "کالا", "کالای تجاری", "عدد " + _tag, "کارتن " + _tag });
             Task define = null;
             using (Dialogs.Answer(f =>
             {
@@ -443,7 +517,8 @@ public class PrdPrsTests
             Assert.Equal((long)AppEnums.ProductType.Goods, product.ProductTypeId);
             Assert.Equal("عدد " + _tag, read.Units.Find(product.UnitId).Name);
             Assert.Equal("کارتن " + _tag, read.Units.Find(product.DefaultUnitId).Name);
-            Assert.Equal("G" + _tag + "-0001", product.FloatAccount.Code);
+            Assert.Equal("03041", read.FloatAccountTypes.Find(product.FloatAccountTypeId).Code);
+            Assert.StartsWith("03041-", product.FloatAccount.Code);
             var conversion = read.ProductUnitConversions.Single(c => c.ProductId == product.Id);
             Assert.Equal(12m, conversion.ConversionRate);
             Assert.Equal(1_200_000m, read.ProductPrices.Single(p => p.ProductId == product.Id && p.UnitId == conversion.UnitId).Price);
@@ -561,11 +636,14 @@ public class PrdPrsTests
             var profileGrid = Ui.Field<DataGridView>(form, "dgvProfile");
             Assert.True(Ui.PumpUntil(() => profileGrid.DataSource is DataTable), "profile not loaded");
             profile = (DataTable)profileGrid.DataSource;
-            // The sale invoices of the product's warehouse in the fiscal year.
-            var warehouses = Ui.Field<Belvivex.App.Controls.BaseToolbar>(form, "baseToolbar").CmbSelectType3;
-            warehouses.SelectedItem = warehouses.Items.Cast<WarehouseDto>().Single(w => w.Id == warehouseId);
-            Ui.Wait((Task)Ui.Call(form, "LoadGrid3Async")!);
-            sales = ((System.Collections.IEnumerable)Ui.Field<DataGridView>(form, "dgvReport3").DataSource).Cast<object>().ToList();
+            // The sale lines report, the product's warehouse picked and Refresh pressed.
+            Ui.Call(form, "BtnReport3_Click", null, EventArgs.Empty);
+            var toolbar = Ui.Field<Belvivex.App.Controls.BaseToolbar>(form, "baseToolbar");
+            toolbar.CmbSelectType3.SelectedItem = toolbar.CmbSelectType3.Items.Cast<WarehouseDto>().Single(w => w.Id == warehouseId);
+            Ui.Call(toolbar, "BtnRefresh_Click", null, EventArgs.Empty);
+            var salesGrid = Ui.Field<DataGridView>(form, "dgvReport3");
+            Assert.True(Ui.PumpUntil(() => salesGrid.Visible && salesGrid.Rows.Count > 0), "sale lines not listed");
+            sales = ((System.Collections.IEnumerable)salesGrid.DataSource).Cast<object>().ToList();
         });
 
         var facts = profile.Rows.Cast<DataRow>().ToDictionary(r => (string)r[0], r => (string)r[1]);
@@ -628,12 +706,12 @@ public class PrdPrsTests
     }
 
     /// <summary>
-    /// Answers open message boxes with Yes/OK and lets a handler fill in other modal dialogs while
-    /// the UI thread pumps (timer ticks run inside modal loops and Ui.PumpUntil).
+    /// Answers open message boxes with Yes/OK (noting each as "icon: text" in boxes) and lets a handler
+    /// fill in other modal dialogs while the UI thread pumps (timer ticks run inside modal loops and Ui.PumpUntil).
     /// </summary>
     private static class Dialogs
     {
-        public static IDisposable Answer(Func<Form, bool> handler = null)
+        public static IDisposable Answer(Func<Form, bool> handler = null, List<string> boxes = null)
         {
             var handled = new HashSet<Form>();
             var timer = new System.Windows.Forms.Timer { Interval = 150 };
@@ -645,6 +723,7 @@ public class PrdPrsTests
                     if (form is FrmCustomMessageBox)
                     {
                         handled.Add(form);
+                        boxes?.Add(Ui.Field<MessageBoxIcon>(form, "_icon") + ": " + Ui.Field<string>(form, "_message"));
                         form.DialogResult = (form.AcceptButton as IButtonControl)?.DialogResult ?? DialogResult.Yes;
                     }
                     else if (handler != null && handler(form))

@@ -375,6 +375,8 @@ namespace Belvivex.App.Forms.Prs
             {
                 try
                 {
+                    // Counties.Code is required and unique, and the county form has no code box: the new county takes the next number.
+                    newCounty.Code = ((await db.Counties.Select(c => c.Code).ToListAsync()).Select(c => long.TryParse(c, out var n) ? n : 0).DefaultIfEmpty(0).Max() + 1).ToString();
                     db.Counties.Add(newCounty);
                     await db.SaveChangesAsync();
                     if (!this.IsDisposed) await LoadDataAsync();

@@ -225,7 +225,8 @@ namespace Belvivex.App.Forms.Prs
             cat.ParentId = cmbParent.SelectedValue as long?;
             cat.Code = txtCode.Text?.Trim();
             cat.Name = txtTitle.Text?.Trim();
-            cat.SortIndex = Convert.ToInt64(txtSort.Text?.Trim());
+            // An empty sort box (cleared, or not yet filled by the load) keeps the sort index the category came with.
+            cat.SortIndex = string.IsNullOrWhiteSpace(txtSort.Text) ? cat.SortIndex : Convert.ToInt64(txtSort.Text.Trim());
             cat.Description = txtEnDescription.Text?.Trim();
             cat.IsActive = ckActive.Checked;
 

@@ -84,7 +84,7 @@ namespace Belvivex.App.Forms.Prs
         {
             try
             {
-                EventHandlerExtensions.RunSafe(() => AttachEventsAsync());
+                AttachEvents();
                 EventHandlerExtensions.RunSafe(() => LoadPersonsAllocationAsync(string.Empty, _LocID, _isOfficeFilter));
             }
             catch (Exception ex)
@@ -102,11 +102,6 @@ namespace Belvivex.App.Forms.Prs
         {
             LoadFormLayout();
             await CheckFormAccessAsync();
-        }
-
-        private Task AttachEventsAsync()
-        {
-            return Task.Run(() => AttachEvents());
         }
 
         private void LoadFormLayout()
