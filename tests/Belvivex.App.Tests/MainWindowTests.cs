@@ -1,9 +1,12 @@
 using System.Reflection;
 using Belvivex.App;
+using Belvivex.App.Controls;
+using Belvivex.App.Forms.Prs;
 using Belvivex.App.Forms.sec;
 using Belvivex.App.Modules.PrintModule.Services;
 using Belvivex.App.Services.ops.Calendar;
 using Belvivex.Core.Data;
+using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
@@ -93,5 +96,53 @@ public class MainWindowTests
                 main.Dispose();
             }
         });
+    }
+
+    [Fact] // job: a list form opened in a tab of the main window is loaded once: after its tab is left and chosen again, a delete asks once
+    public void A_tabbed_list_form_chosen_again_asks_once_on_delete()
+    {
+        var tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+        long personId;
+        using (var db = _app.CreateDbContext())
+        {
+            var person = AppFixture.Filled(new Persons { CompanyId = 1, BranchId = 1, FloatAccountTypeId = db.FloatAccountTypes.Single(t => t.Code == "11").Id, DocDate = DateTime.Today, Code = "T" + tag, Name = "زهرا T" + tag, IsActive = true });
+            db.Persons.Add(person);
+            db.SaveChanges();
+            personId = person.Id;
+        }
+
+        var boxes = new List<string>();
+        Ui.Run(() =>
+        {
+            using var answer = PrdPrsTests.Dialogs.Answer(boxes: boxes);
+            using var main = new FrmMain(
+                _app.Services.GetRequiredService<IDbContextFactory<DBContext>>(),
+                _app.Services.GetRequiredService<IReportService>(),
+                _app.Services.GetRequiredService<IReminderService>());
+            main.Show();
+            Assert.True(Ui.PumpUntil(() => main.Visible && main.IsHandleCreated), "main window not shown");
+
+            // Persons › person list, then settings › users, then the person list's tab again.
+            Ui.Call(main, "toolStripMenuItem20_Click", null, EventArgs.Empty);
+            FrmPersonList list = null;
+            Assert.True(Ui.PumpUntil(() => (list = Ui.Descendants(main).OfType<FrmPersonList>().FirstOrDefault()) != null), "person list did not open");
+            Ui.Call(main, "toolStripMenuItem3_Click", null, EventArgs.Empty);
+            Assert.True(Ui.PumpUntil(() => Ui.Descendants(main).OfType<FrmUsersList>().Any()), "users list did not open");
+            Ui.Descendants(main).OfType<Button>().Single(b => b.Text == list.Text).PerformClick();
+            Assert.True(Ui.PumpUntil(() => list.Visible), "person list tab not chosen again");
+
+            var grid = Ui.Field<DataGridView>(list, "personGrid");
+            var toolbar = Ui.Field<BaseToolbar>(list, "toolbar");
+            toolbar.TxtLiveSearch.Text = "T" + tag;
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 1 && (long)grid.Rows[0].Cells[0].Value == personId), "search did not find the person");
+            grid.CurrentCell = grid.Rows[0].Cells[1];
+            Ui.Call(toolbar, "BtnDelete_Click", null, EventArgs.Empty);
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 0), "person still listed");
+            Ui.PumpUntil(() => false, 1500); // a second delete would ask and fail here
+            main.Hide();
+        });
+
+        // One confirmation, one success note.
+        Assert.Equal(new[] { MessageBoxIcon.Warning.ToString(), MessageBoxIcon.Information.ToString() }, boxes.Select(b => b.Substring(0, b.IndexOf(':'))));
     }
 }

@@ -103,21 +103,32 @@ public class PrdPrsTests
         Assert.Equal("تجریش " + _tag, saved.Name);
     }
 
-    [Fact] // job: a county is added from the county list under the selected county's province
-    public void County_is_added_from_the_county_list()
+    [Fact] // job: a province is added from the province list, then a county from the county list under the selected county's province
+    public void Province_and_county_are_added_from_their_lists()
     {
-        long provinceId;
-        using (var db = _app.CreateDbContext())
-        {
-            var county = new Counties { Code = "N" + _tag, Name = "دماوند " + _tag, IsActive = true, Description = "", Province = new Provinces { Code = "N" + _tag, Name = "تهران N" + _tag, IsActive = true, Description = "" } };
-            db.Counties.Add(county);
-            Save(db);
-            provinceId = county.ProvinceId;
-        }
-
+        long provinceId = 0;
         var boxes = new List<string>();
         Ui.Run(() =>
         {
+            using (var provinces = new FrmProvinceList(Factory))
+            using (Dialogs.Answer(f =>
+            {
+                // The dialog shows the placeholder name when it has loaded; its save button runs btnOk_Click.
+                if (f is not FrmProvince province || !f.Visible || Ui.Field<TextBox>(province, "txtName").Text.Length == 0) return false;
+                Ui.Field<TextBox>(province, "txtName").Text = "تهران N" + _tag;
+                Ui.Call(province, "btnOk_Click", null, EventArgs.Empty);
+                return true;
+            }, boxes))
+                Ui.Wait((Task)Ui.Call(provinces, "AddProvinceAsync")!);
+            Assert.Empty(boxes);
+
+            using (var db = _app.CreateDbContext())
+            {
+                provinceId = db.Provinces.Single(p => p.Name == "تهران N" + _tag).Id;
+                db.Counties.Add(new Counties { Code = "N" + _tag, Name = "دماوند " + _tag, IsActive = true, Description = "", ProvinceId = provinceId });
+                Save(db);
+            }
+
             using var list = new FrmCountyList(Factory);
             list.Show();
             var grid = Ui.Field<DataGridView>(list, "dataGridView");
@@ -709,7 +720,7 @@ public class PrdPrsTests
     /// Answers open message boxes with Yes/OK (noting each as "icon: text" in boxes) and lets a handler
     /// fill in other modal dialogs while the UI thread pumps (timer ticks run inside modal loops and Ui.PumpUntil).
     /// </summary>
-    private static class Dialogs
+    internal static class Dialogs
     {
         public static IDisposable Answer(Func<Form, bool> handler = null, List<string> boxes = null)
         {

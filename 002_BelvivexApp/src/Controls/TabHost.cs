@@ -214,9 +214,9 @@ namespace Belvivex.App.Controls
             if (activeTab == tab) return;
             if (!tabMap.ContainsKey(tab)) return;
             contentPanel.SuspendLayout();
-            // Controls.Clear only detaches the previous form and does not dispose it, so its
-            // cached instance can be shown again later.
-            contentPanel.Controls.Clear();
+            // The previous form stays in the panel behind the next one, not detached, so its cached
+            // instance can be shown again later (Mono re-creates a re-added form's handle and raises
+            // its Load again).
 
             var (factory, instance) = tabMap[tab];
             // The factory is called only on a tab's first selection. Later selections reuse the
@@ -238,13 +238,13 @@ namespace Belvivex.App.Controls
                 tabMap[tab] = (factory, viewToShow);
             }
 
-            contentPanel.Controls.Add(viewToShow);
+            if (instance == null) contentPanel.Controls.Add(viewToShow);
+            viewToShow.BringToFront();
             viewToShow.Visible = true;
             // ensure immediate layout, and fill exactly
             if (!viewToShow.IsHandleCreated) viewToShow.CreateControl();
-            contentPanel.Controls.Remove(viewToShow);
-            contentPanel.Controls.Add(viewToShow);
-            viewToShow.Visible = true;
+            // Keys go to the shown form, not to a box of a form behind it.
+            viewToShow.Focus();
 
             viewToShow.Bounds = contentPanel.ClientRectangle;
 

@@ -13,14 +13,9 @@ namespace Belvivex.App.Forms.Prs
     /// </summary>
     public partial class FrmPersonList
     {
-        /// <summary>
-        /// The columns are made before Load starts the first load (its rows are added by position). Mono raises Load
-        /// again when the tab host re-adds the form (with a new handle); the list is set up, wired and loaded once.
-        /// </summary>
+        /// <summary>The columns are made before Load starts the first load (its rows are added by position).</summary>
         protected override void OnLoad(EventArgs e)
         {
-            if (_isInit) return;
-            _isInit = true;
             SetupPersonGrid();
             base.OnLoad(e);
         }

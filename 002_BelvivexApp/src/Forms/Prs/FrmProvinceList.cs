@@ -195,6 +195,8 @@ namespace Belvivex.App.Forms.Prs
                 {
                     await using var db = await _contextFactory.CreateDbContextAsync();
 
+                    // Provinces.Code is required and unique, and the province form has no code box: the new province takes the next number.
+                    province.Code = ((await db.Provinces.Select(p => p.Code).ToListAsync()).Select(c => long.TryParse(c, out var n) ? n : 0).DefaultIfEmpty(0).Max() + 1).ToString();
                     db.Provinces.Add(province);
                     await db.SaveChangesAsync();
 
