@@ -3,8 +3,11 @@ using Belvivex.App.Dtos;
 using Belvivex.App.Modules.TaxModule.Configs;
 using Belvivex.App.Modules.TaxModule.Enums;
 using Belvivex.App.Modules.TaxModule.Factories.DtoBuilders;
+using Belvivex.App.Modules.TaxModule.Forms;
 using Belvivex.App.Modules.TaxModule.Services;
+using Belvivex.App.Modules.TaxModule.ViewModels;
 using Belvivex.App.Common.Enums;
+using Belvivex.App.Forms.Common;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
@@ -18,7 +21,8 @@ namespace Belvivex.App.Tests;
 /// <summary>
 /// Tax module (part tax): settings, taking sale invoices over into tax invoices, sending (packet built,
 /// signed with a real RSA key, encrypted), inquiry, correction/return/cancellation records and the
-/// person/memory-id inquiries, through the module's services as Program registers them, on the App
+/// person/memory-id inquiries, through the module's services as Program registers them, and the tax invoice list's
+/// jobs (search, print, export, edit draft, correction, return) through the list as the menu opens it, on the App
 /// fixture's database. The national tax server is the local stand-in of stubs/TaxCollectData.
 /// </summary>
 [Collection("App")]
@@ -110,6 +114,97 @@ public class TaxTests : IDisposable
     {
         await FetchService().FetchAsync(new FetchInvoiceRequestDto { SourceInvoiceId = _saleInvoiceId, SourceUniqueId = _saleUniqueId });
         return (await InvoiceService().GetInvoiceBySourceIdAsync(_saleInvoiceId))!;
+    }
+
+    /// <summary>
+    /// A copy of the sale invoice (a later id) is taken over first, then the sale invoice: of the two tax invoices the
+    /// one whose id differs from its sale invoice's is given, so a job that takes one id for the other shows.
+    /// </summary>
+    private async Task<TaxInvoices> TakenOverUnderOtherIdAsync()
+    {
+        long copyId;
+        using (var db = _app.CreateDbContext())
+        {
+            var copy = db.Invoices.AsNoTracking().Include(i => i.InvoiceDetails).Single(i => i.Id == _saleInvoiceId);
+            copy.Id = 0;
+            copy.DocNo = "W" + _tag;
+            copy.UniqueId = Guid.NewGuid();
+            foreach (var line in copy.InvoiceDetails) { line.Id = 0; line.InvoiceId = 0; }
+            db.Invoices.Add(copy);
+            db.SaveChanges();
+            await FetchService().FetchAsync(new FetchInvoiceRequestDto { SourceInvoiceId = copy.Id, SourceUniqueId = copy.UniqueId });
+            copyId = copy.Id;
+        }
+        return new[] { (await InvoiceService().GetInvoiceBySourceIdAsync(copyId))!, await FetchedInvoiceAsync() }.First(t => t.Id != t.SourceInvoiceId);
+    }
+
+    /// <summary>That invoice sent, with the approval status the tax system answers (a buyer without economic code needs no reaction).</summary>
+    private async Task<TaxInvoices> SentAndApprovedAsync()
+    {
+        var (key, cert) = MakeKeys("r");
+        await SaveSettingsAsync(key, cert);
+        using (var db = _app.CreateDbContext())
+        {
+            db.Persons.Single(p => p.Code == "P" + _tag).EconomicCode = "";
+            db.SaveChanges();
+        }
+        var invoice = await TakenOverUnderOtherIdAsync();
+        Assert.True((await TaxService().SendInvoiceAsync(invoice)).Success);
+        var sent = (await InvoiceService().GetInvoiceByIdAsync(invoice.Id))!;
+        await InvoiceService().UpdateApprovalStatusAsync(sent.Id, (await TaxService().GetTaxApi().InquiryInvoiceStatusAsync(new List<string> { sent.Taxid })).Single().InvoiceStatus);
+        return sent;
+    }
+
+    /// <summary>
+    /// The tax invoice list as the menu opens it; `job` clicks its toolbar buttons with the invoice chosen (each click
+    /// pumps until its condition holds). Message boxes are answered yes/OK (texts kept in `messages`); a dialog a
+    /// button opens is handed to `dialog` at each tick until it says it is done.
+    /// </summary>
+    private static void OnList(long invoiceId, List<string> messages, Func<Form, bool> dialog, Action<Action<string, Func<bool>>> job) => Ui.Run(() =>
+    {
+        using var list = Belvivex.App.Utilities.FormFactory.CreateTaxInvoiceListForm();
+        list.Show();
+        var grid = Ui.Field<DataGridView>(list, "dgvInvoices");
+        DataGridViewRow? Row() => grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.DataBoundItem as TaxInvoiceListViewModel)?.Id == invoiceId);
+        Assert.True(Ui.PumpUntil(() => Row() != null), "tax invoice not listed");
+        var done = new Dictionary<Form, DateTime>();
+        using var dialogs = new System.Windows.Forms.Timer { Interval = 150 };
+        dialogs.Tick += (_, _) =>
+        {
+            foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && f is not FrmCustomMessageBox).ToList())
+            {
+                try
+                {
+                    if (!done.ContainsKey(form) && dialog(form)) done[form] = DateTime.Now;
+                }
+                catch (Exception ex)
+                {
+                    messages.Add(form.GetType().Name + ": " + ex.Message);
+                    done[form] = DateTime.MinValue;
+                }
+                // A dialog the job could not go through (it threw, or a refused save left it open) is closed, so the
+                // job's condition fails instead of waiting behind it.
+                if (done.TryGetValue(form, out var since) && DateTime.Now - since > TimeSpan.FromSeconds(15))
+                    form.Close();
+            }
+        };
+        dialogs.Start();
+        using (MessageBoxes.Answer(messages))
+            job((button, until) =>
+            {
+                grid.CurrentCell = Row()!.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                Ui.Field<ToolStripButton>(list, button).PerformClick();
+                Assert.True(Ui.PumpUntil(until, 30000), button + ": " + string.Join(" / ", messages));
+            });
+    });
+
+    /// <summary>Types into a grid cell as a user does: the cell's editor, then the edit ends.</summary>
+    private static void Type(DataGridView grid, string column, string text)
+    {
+        grid.CurrentCell = grid.Rows[0].Cells[column];
+        grid.BeginEdit(true);
+        grid.EditingControl.Text = text;
+        grid.EndEdit();
     }
 
     // Job: tax settings — enter and save, read back.
@@ -247,36 +342,34 @@ public class TaxTests : IDisposable
         Assert.Equal("A1B2C3", api.GetFiscalInformation("a1b2c3").MemoryId);
     }
 
-    // Job: the tax invoice list (as the menu opens it) prints the chosen invoice (its source sale invoice) and
-    // exports its rows with the toolbar's Excel and PDF buttons.
+    // Job: the tax invoice list (as the menu opens it) finds an invoice with the toolbar's search, prints the chosen
+    // invoice (its source sale invoice) and exports its rows with the toolbar's Excel and PDF buttons.
     [Fact]
     public async Task Tax_invoice_list_prints_and_exports_the_chosen_invoice()
     {
-        // A second sale invoice (a later id) is taken over first, so one of the two tax invoices has an id other
-        // than its sale invoice's: that one is printed, and a print by the tax invoice's own id would show.
-        long copyId;
-        using (var db = _app.CreateDbContext())
-        {
-            var copy = db.Invoices.AsNoTracking().Include(i => i.InvoiceDetails).Single(i => i.Id == _saleInvoiceId);
-            copy.Id = 0;
-            copy.DocNo = "W" + _tag;
-            copy.UniqueId = Guid.NewGuid();
-            foreach (var line in copy.InvoiceDetails) { line.Id = 0; line.InvoiceId = 0; }
-            db.Invoices.Add(copy);
-            db.SaveChanges();
-            await FetchService().FetchAsync(new FetchInvoiceRequestDto { SourceInvoiceId = copy.Id, SourceUniqueId = copy.UniqueId });
-            copyId = copy.Id;
-        }
-        var invoice = new[] { (await InvoiceService().GetInvoiceBySourceIdAsync(copyId))!, await FetchedInvoiceAsync() }.First(t => t.Id != t.SourceInvoiceId);
+        // One of the two tax invoices has an id other than its sale invoice's: that one is printed, and a print by
+        // the tax invoice's own id would show.
+        var invoice = await TakenOverUnderOtherIdAsync();
         var xlsx = Path.Combine(_dir, "list.xlsx");
         var pdf = Path.Combine(_dir, "list.pdf");
         object? printed = null;
+        var searchErrors = new List<string>();
         Ui.Run(() =>
         {
             using var list = Belvivex.App.Utilities.FormFactory.CreateTaxInvoiceListForm();
             list.Show();
             var grid = Ui.Field<DataGridView>(list, "dgvInvoices");
             Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => (r.DataBoundItem as Belvivex.App.Modules.TaxModule.ViewModels.TaxInvoiceListViewModel)?.Id == invoice.Id)), "tax invoice not listed");
+            // The toolbar's search lists the invoice found by its number.
+            var toolbar = Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "toolbar");
+            toolbar.TxtLiveSearch.Text = invoice.InvoiceNumber.ToString();
+            using (MessageBoxes.Answer(searchErrors))
+            {
+                toolbar.BtnSearch.PerformClick();
+                Ui.PumpUntil(() => grid.Rows.Count == 1 || searchErrors.Count > 0);
+            }
+            Assert.Empty(searchErrors);
+            Assert.Equal(invoice.Id, ((Belvivex.App.Modules.TaxModule.ViewModels.TaxInvoiceListViewModel)grid.Rows.Cast<DataGridViewRow>().Single().DataBoundItem).Id);
             grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => (r.DataBoundItem as Belvivex.App.Modules.TaxModule.ViewModels.TaxInvoiceListViewModel)?.Id == invoice.Id)
                 .Cells.Cast<DataGridViewCell>().First(c => c.Visible);
 
@@ -305,7 +398,6 @@ public class TaxTests : IDisposable
             };
             dialogs.Start();
             Ui.Wait((Task)Ui.Call(list, "BtnPreview_ClickAsync")!);
-            var toolbar = Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "toolbar");
             target = xlsx;
             toolbar.BtnToExcel.PerformClick();
             target = pdf;
@@ -317,6 +409,79 @@ public class TaxTests : IDisposable
         using (var workbook = new ClosedXML.Excel.XLWorkbook(xlsx))
             Assert.True(workbook.Worksheet(1).LastRowUsed()!.RowNumber() >= 2);
         Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(pdf), 0, 4));
+    }
+
+    // Job: preparing a taken-over invoice from the list (edit draft): the form's grid shows its lines and it is saved.
+    [Fact]
+    public async Task Draft_is_prepared_from_the_list_with_its_lines_shown()
+    {
+        var invoice = await FetchedInvoiceAsync();
+        var messages = new List<string>();
+        var shown = new List<object>();
+        OnList(invoice.Id, messages, form =>
+        {
+            var grid = Ui.Field<DataGridView>(form, "dataGridView1");
+            if (grid.Rows.Count == 0) return false;
+            shown.AddRange(grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Sstid"].FormattedValue));
+            Ui.Field<Button>(form, "btn_save").PerformClick();
+            return true;
+        }, click => click("btnEditDraft", () => shown.Count > 0 && !Application.OpenForms.OfType<FrmTaxInvoicePrepration>().Any()));
+        Assert.Equal(new object[] { "2720000114542", "2720000114542" }, shown);
+        Assert.Contains("تم حفظ الفاتورة", messages);
+    }
+
+    // Job: correction of a sent, approved invoice from the list: a quantity typed into the form's grid is saved in the
+    // correction (ins 2, naming the original's tax id), and a second correction is refused while that one stands.
+    [Fact]
+    public async Task Correction_from_the_list_keeps_the_quantity_typed_in_its_grid()
+    {
+        var sent = await SentAndApprovedAsync();
+        var messages = new List<string>();
+        var opened = 0;
+        OnList(sent.Id, messages, form =>
+        {
+            var grid = Ui.Field<DataGridView>(form, "dgvCorrectionDetails");
+            if (grid.Rows.Count == 0) return false;
+            opened++;
+            Type(grid, "Am", "5");
+            Ui.Field<Button>(form, "btnSave").PerformClick();
+            return true;
+        }, click =>
+        {
+            click("btnRevokeWithNew", () => opened == 1 && !Application.OpenForms.OfType<FrmTaxInvoiceCorrection>().Any());
+            var answered = messages.Count;
+            click("btnRevokeWithNew", () => messages.Count > answered && !Application.OpenForms.OfType<FrmTaxInvoiceCorrection>().Any());
+        });
+        Assert.Equal(1, opened);
+        using var db = _factory.CreateDbContext();
+        Assert.Contains(db.TaxInvoices.Include(t => t.TaxInvoiceDetails).Single(t => t.Ins == 2 && t.Irtaxid == sent.Taxid).TaxInvoiceDetails, d => d.Am == 5);
+    }
+
+    // Job: return of a sent, approved invoice from the list: the quantity typed into the form's grid is returned (ins 4),
+    // and a second return of the invoice is refused while that one stands.
+    [Fact]
+    public async Task Return_from_the_list_is_made_once_with_the_quantity_typed_in_its_grid()
+    {
+        var sent = await SentAndApprovedAsync();
+        var messages = new List<string>();
+        var opened = 0;
+        OnList(sent.Id, messages, form =>
+        {
+            var grid = Ui.Field<DataGridView>(form, "dgvDetails");
+            if (grid.Rows.Count == 0) return false;
+            opened++;
+            Type(grid, "ReturnAm", "1");
+            Ui.Field<Button>(form, "btnSave").PerformClick();
+            return true;
+        }, click =>
+        {
+            click("btnApproveDirectCopy", () => opened == 1 && !Application.OpenForms.OfType<FrmTaxInvoiceReturn>().Any());
+            var answered = messages.Count;
+            click("btnApproveDirectCopy", () => messages.Count > answered && !Application.OpenForms.OfType<FrmTaxInvoiceReturn>().Any());
+        });
+        Assert.Equal(1, opened);
+        using var db = _factory.CreateDbContext();
+        Assert.Equal(1, db.TaxInvoices.Include(t => t.TaxInvoiceDetails).Single(t => t.Ins == 4 && t.Irtaxid == sent.Taxid).TaxInvoiceDetails.Single().Am);
     }
 }
 

@@ -228,9 +228,8 @@ namespace Belvivex.App.Modules.TaxModule.Forms
                 nameof(CorrectionDetailViewModel.Vop), nameof(CorrectionDetailViewModel.Cop)
             });
 
-            // A Type as data source gives an empty list of that item type, so columns bind by
-            // DataPropertyName before any rows are loaded.
-            _details.DataSource = typeof(List<CorrectionDetailViewModel>);
+            // Bound with the (still empty) list in the source, not its type: Mono's grid leaves the columns blank otherwise.
+            _details.DataSource = _rows;
             dgvCorrectionDetails.DataSource = _details;
 
             dgvCorrectionDetails.CellEndEdit += dgvCorrectionDetails_CellEndEdit;

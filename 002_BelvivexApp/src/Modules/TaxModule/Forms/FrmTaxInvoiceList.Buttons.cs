@@ -300,7 +300,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             bool loadingHidden = false;
             try
             {
-                var hasReference = await TaxService.HasActiveReferenceInvoiceAsync(selected.Id);
+                var hasReference = await TaxService.HasActiveReferenceInvoiceAsync(selected.SourceInvoiceId);
                 cts.ThrowIfCancellationRequested();
                 if (hasReference)
                 {

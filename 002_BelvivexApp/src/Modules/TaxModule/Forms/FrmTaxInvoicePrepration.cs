@@ -178,7 +178,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             });
 
             //  ربط البيانات
-            _bindingSource.DataSource = typeof(List<PreparationDetailViewModel>);
+            _bindingSource.DataSource = _invoiceDetails;
             dataGridView1.DataSource = _bindingSource;
         }
 

@@ -220,8 +220,8 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             // Totals are found by column name, so these names must match the columns added above.
             dgvDetails.ColumnsToSum.AddRange(new[] { CN.Vam, CN.Vra, CN.Tsstam, CN.Adis, CN.Am });
 
-            // Binding to the list type gives the grid its schema before any rows are loaded.
-            _bindingSource.DataSource = typeof(List<ReturnDetailViewModel>);
+            // Bound with the (still empty) list in the source, not its type: Mono's grid leaves the columns blank otherwise.
+            _bindingSource.DataSource = _returnDetails;
             dgvDetails.DataSource = _bindingSource;
             // Edits are checked when the cell is left, not while typing.
             dgvDetails.CellEndEdit += DgvDetails_CellEndEdit;

@@ -146,7 +146,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
                 if (!string.IsNullOrWhiteSpace(filter.SearchText))
                 {
                     string searchText = filter.SearchText.Trim();
-                    queryable = queryable.Where((TaxInvoiceListViewModel x) => (x.InvoiceNumber != null && x.InvoiceNumber.ToString()!.Contains(searchText)) || (x.ReferenceNumber != null && x.ReferenceNumber.ToString()!.Contains(searchText)) || (x.bid != null && x.bid.Contains(searchText)) || (x.tinb != null && x.tinb.Contains(searchText)) || (x.bpn != null && x.bpn.Contains(searchText)));
+                    queryable = queryable.Where((TaxInvoiceListViewModel x) => (x.InvoiceNumber != null && x.InvoiceNumber.ToString()!.Contains(searchText)) || (x.ReferenceNumber != null && x.ReferenceNumber.Contains(searchText)) || (x.bid != null && x.bid.Contains(searchText)) || (x.tinb != null && x.tinb.Contains(searchText)) || (x.bpn != null && x.bpn.Contains(searchText)));
                 }
                 // Keeps only rows whose isRevoked is exactly 0.
                 if (filter.ExcludeRevoked)
