@@ -346,7 +346,8 @@ public class SpTests
             {
                 var form = FormFactory.CreateSaleReturnInvoiceForm(0, true);
                 form.Show();
-                Assert.True(Ui.PumpUntil(() => Ui.Field<Invoices>(form, "_invoice").CompanyId > 0), "new return did not load" + string.Join(" | ", messages));
+                // The user waits for the load's spinner to go: its end sets today's date and disables the product button.
+                Assert.True(Ui.PumpUntil(() => Ui.Field<Invoices>(form, "_invoice").CompanyId > 0 && !Ui.Descendants(form).OfType<LoadingSpinner>().Any()), "new return did not load" + string.Join(" | ", messages));
                 Ui.Wait((Task)Ui.Call(form, "FindCustomerAsync", _customerCode)!);
                 Ui.Wait((Task)Ui.Call(form, "FindWarehouseAsync", "S" + _tag)!);
                 Ui.Field<MaskedTextBox>(form, "TxtDocDateJalali").Text = _date;
