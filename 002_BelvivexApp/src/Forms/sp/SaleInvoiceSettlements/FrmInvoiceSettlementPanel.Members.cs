@@ -233,15 +233,14 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
         }
 
         /// <summary>
-        /// A settlement prints as its accounting document (found as DeleteSettlementAsync finds it) through the
-        /// accounting-document report of FrmAccDocList; without one it prints as a missing document (id 0).
+        /// A settlement prints as its accounting document (SettlementAccDocs) through the accounting-document report
+        /// of FrmAccDocList; without one it prints as a missing document (id 0).
         /// </summary>
         private Task PrintSettlementDocAsync(long settlementId) => ReportPrinter.ShowAsync(async () =>
         {
             await using var context = await _dbContextFactory.CreateDbContextAsync();
             var typeId = await context.InvoiceSettlements.Where(s => s.Id == settlementId).Select(s => s.SourceTypeId).FirstOrDefaultAsync();
-            var accDocTypeId = GetAccDocTypeId((AppEnums.InvoiceSettlementType)typeId);
-            var accDocId = await context.AccDocs.Where(d => d.SourceId == settlementId && d.AccDocTypeId == accDocTypeId).Select(d => d.Id).FirstOrDefaultAsync();
+            var accDocId = await SettlementAccDocs(context, settlementId, typeId).Select(d => d.Id).FirstOrDefaultAsync();
             return await _reportService.GetReportAsync(nameof(Belvivex.App.Forms.acc.FrmAccDocList), accDocId);
         }, Text);
 
@@ -264,8 +263,7 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
                     InvoiceSettlements? settlement = await context.InvoiceSettlements.FirstOrDefaultAsync(d => d.Id == id.Value && d.InvoiceId == _currentInvoiceId);
                     if (settlement == null) return;
 
-                    var accDocTypeId = GetAccDocTypeId((AppEnums.InvoiceSettlementType)settlement.SourceTypeId);
-                    var accDoc = await context.AccDocs.FirstOrDefaultAsync(d => d.SourceId == settlement.Id && d.AccDocTypeId == accDocTypeId);
+                    var accDoc = await SettlementAccDocs(context, settlement.Id, settlement.SourceTypeId).FirstOrDefaultAsync();
                     if (accDoc != null)
                     {
                         // Details are removed with their header so the delete does not hit
@@ -303,6 +301,13 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
                 }
             }
             await ReloadAllDataAsync();
+        }
+
+        /// <summary>The accounting document FrmInvoiceSettlement posted for a settlement: its source is the settlement, its type the settlement type's.</summary>
+        private static IQueryable<AccDocs> SettlementAccDocs(DBContext context, long settlementId, long sourceTypeId)
+        {
+            var accDocTypeId = GetAccDocTypeId((AppEnums.InvoiceSettlementType)sourceTypeId);
+            return context.AccDocs.Where(d => d.SourceId == settlementId && d.AccDocTypeId == accDocTypeId);
         }
 
         /// <summary>The document type FrmInvoiceSettlement posts a settlement of this type under (its GetDocTypeId); 0 for the types it posts none for.</summary>
