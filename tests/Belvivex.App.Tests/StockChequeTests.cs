@@ -233,11 +233,24 @@ public class StockChequeTests
                 Ui.Wait(saved);
                 Assert.True(saved.Result, string.Join(Environment.NewLine, messages));
                 form.Dispose();
-                // Reopened for editing, the shift shows its line (the loaded lines were lost once).
-                var edit = Ui.DateMask(FormFactory.CreateInventoryShiftForm(model.Id, false), "mtb_shiftDate");
-                edit.Show();
-                Assert.True(Ui.PumpUntil(() => Ui.Field<System.ComponentModel.BindingList<InventoryShiftDetailViewModel>>(edit, "_bindingDetails").Count == 1), "inventory shift did not reopen");
-                edit.Dispose();
+                // Reopened for editing from the list, the shift shows its line (the loaded lines were lost once)
+                // and both warehouses by name (their ids once).
+                using var list = FormFactory.CreateInventoryShiftListForm();
+                list.Show();
+                var toolbar = Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "toolbar");
+                var grid = Ui.Field<DataGridView>(list, "dataGridView");
+                toolbar.TxtFromDate.Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(Belvivex.App.Dtos.Session.Current.FiscalYearStartDate);
+                Ui.Wait((Task)Ui.Call(list, "LoadDataAsync")!);
+                DataGridViewRow? listed = null;
+                Assert.True(Ui.PumpUntil(() => (listed = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => Equals(r.Cells["Id"].Value, model.Id))) != null), "inventory shift not listed");
+                grid.CurrentCell = listed!.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                toolbar.BtnEdit.PerformClick();
+                FrmInventoryShift? edit = null;
+                Assert.True(Ui.PumpUntil(() => (edit = Application.OpenForms.OfType<FrmInventoryShift>().FirstOrDefault()) != null
+                    && Ui.Field<System.ComponentModel.BindingList<InventoryShiftDetailViewModel>>(edit, "_bindingDetails").Count == 1), "inventory shift did not reopen");
+                Assert.Equal("انبار " + _tag, Ui.Field<TextBox>(edit!, "txt_sourcewarehouse").Text);
+                Assert.Equal("انبار دوم " + _tag, Ui.Field<TextBox>(edit!, "txt_destinationwarehouse").Text);
+                edit!.Dispose();
             }
         });
 

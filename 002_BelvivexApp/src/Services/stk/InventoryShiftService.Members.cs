@@ -52,6 +52,8 @@ namespace Belvivex.App.Services.stk
         {
             return await context.InventoryShifts
                 .Where(t => t.Id == inventoryShiftId)
+                .Include(t => t.SourceWarehouse)
+                .Include(t => t.DestinationWarehouse)
                 .Include(t => t.InventoryShiftDetails).ThenInclude(t => t.Product)
                 .Include(t => t.InventoryShiftDetails).ThenInclude(t => t.Unit)
                 .Include(t => t.InventoryShiftDetails).ThenInclude(t => t.MainUnit)
