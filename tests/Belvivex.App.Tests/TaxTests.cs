@@ -342,7 +342,7 @@ public class TaxTests : IDisposable
         Assert.Equal("A1B2C3", api.GetFiscalInformation("a1b2c3").MemoryId);
     }
 
-    // Job: the tax invoice list (as the menu opens it) finds an invoice with the toolbar's search, prints the chosen
+    // Job: the tax invoice list (as the menu opens it) finds an invoice with the toolbar's search (its X lists all again), prints the chosen
     // invoice (its source sale invoice) and exports its rows with the toolbar's Excel and PDF buttons.
     [Fact]
     public async Task Tax_invoice_list_prints_and_exports_the_chosen_invoice()
@@ -370,6 +370,10 @@ public class TaxTests : IDisposable
             }
             Assert.Empty(searchErrors);
             Assert.Equal(invoice.Id, ((Belvivex.App.Modules.TaxModule.ViewModels.TaxInvoiceListViewModel)grid.Rows.Cast<DataGridViewRow>().Single().DataBoundItem).Id);
+            // The cancel-search (X) button empties the search and lists all invoices again (both taken over).
+            toolbar.BtnCancelSearch.PerformClick();
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Count >= 2), "cancel search did not list all invoices");
+            Assert.Equal("", toolbar.TxtLiveSearch.Text);
             grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => (r.DataBoundItem as Belvivex.App.Modules.TaxModule.ViewModels.TaxInvoiceListViewModel)?.Id == invoice.Id)
                 .Cells.Cast<DataGridViewCell>().First(c => c.Visible);
 
@@ -411,39 +415,54 @@ public class TaxTests : IDisposable
         Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(pdf), 0, 4));
     }
 
-    // Job: preparing a taken-over invoice from the list (edit draft): the form's grid shows its lines and it is saved.
+    // Job: preparing a taken-over invoice from the list (edit draft): the form's grid shows its lines, the notes typed
+    // (nti1, nti2) are saved and shown again when the draft is reopened.
     [Fact]
     public async Task Draft_is_prepared_from_the_list_with_its_lines_shown()
     {
         var invoice = await FetchedInvoiceAsync();
         var messages = new List<string>();
         var shown = new List<object>();
+        var reopened = "";
         OnList(invoice.Id, messages, form =>
         {
             var grid = Ui.Field<DataGridView>(form, "dataGridView1");
             if (grid.Rows.Count == 0) return false;
+            if (shown.Count > 0) { reopened = Ui.Field<TextBox>(form, "nti1").Text + "|" + Ui.Field<TextBox>(form, "nti2").Text; form.Close(); return true; }
             shown.AddRange(grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Sstid"].FormattedValue));
+            Ui.Field<TextBox>(form, "nti1").Text = "N1";
+            Ui.Field<TextBox>(form, "nti2").Text = "N2";
             Ui.Field<Button>(form, "btn_save").PerformClick();
             return true;
-        }, click => click("btnEditDraft", () => shown.Count > 0 && !Application.OpenForms.OfType<FrmTaxInvoicePrepration>().Any()));
+        }, click =>
+        {
+            click("btnEditDraft", () => shown.Count > 0 && !Application.OpenForms.OfType<FrmTaxInvoicePrepration>().Any());
+            click("btnEditDraft", () => reopened != "" && !Application.OpenForms.OfType<FrmTaxInvoicePrepration>().Any());
+        });
         Assert.Equal(new object[] { "2720000114542", "2720000114542" }, shown);
         Assert.Contains("تم حفظ الفاتورة", messages);
+        Assert.Equal("N1|N2", reopened);
+        using var db = _factory.CreateDbContext();
+        var stored = db.TaxInvoices.Single(t => t.Id == invoice.Id);
+        Assert.Equal("N1|N2", stored.Nti1 + "|" + stored.Nti2);
     }
 
     // Job: correction of a sent, approved invoice from the list: a quantity typed into the form's grid is saved in the
-    // correction (ins 2, naming the original's tax id), and a second correction is refused while that one stands.
+    // correction (ins 2, naming the original's tax id), and a second correction is refused while that one stands; the
+    // corrected invoice is then returned once (a second return refused).
     [Fact]
     public async Task Correction_from_the_list_keeps_the_quantity_typed_in_its_grid()
     {
         var sent = await SentAndApprovedAsync();
         var messages = new List<string>();
-        var opened = 0;
+        int opened = 0, returned = 0;
         OnList(sent.Id, messages, form =>
         {
-            var grid = Ui.Field<DataGridView>(form, "dgvCorrectionDetails");
+            var isReturn = form is FrmTaxInvoiceReturn;
+            var grid = Ui.Field<DataGridView>(form, isReturn ? "dgvDetails" : "dgvCorrectionDetails");
             if (grid.Rows.Count == 0) return false;
-            opened++;
-            Type(grid, "Am", "5");
+            if (isReturn) returned++; else opened++;
+            Type(grid, isReturn ? "ReturnAm" : "Am", isReturn ? "1" : "5");
             Ui.Field<Button>(form, "btnSave").PerformClick();
             return true;
         }, click =>
@@ -451,10 +470,15 @@ public class TaxTests : IDisposable
             click("btnRevokeWithNew", () => opened == 1 && !Application.OpenForms.OfType<FrmTaxInvoiceCorrection>().Any());
             var answered = messages.Count;
             click("btnRevokeWithNew", () => messages.Count > answered && !Application.OpenForms.OfType<FrmTaxInvoiceCorrection>().Any());
+            click("btnApproveDirectCopy", () => returned == 1 && !Application.OpenForms.OfType<FrmTaxInvoiceReturn>().Any());
+            answered = messages.Count;
+            click("btnApproveDirectCopy", () => messages.Count > answered && !Application.OpenForms.OfType<FrmTaxInvoiceReturn>().Any());
         });
         Assert.Equal(1, opened);
+        Assert.Equal(1, returned);
         using var db = _factory.CreateDbContext();
         Assert.Contains(db.TaxInvoices.Include(t => t.TaxInvoiceDetails).Single(t => t.Ins == 2 && t.Irtaxid == sent.Taxid).TaxInvoiceDetails, d => d.Am == 5);
+        Assert.Equal(1, db.TaxInvoices.Count(t => t.Ins == 4 && t.Irtaxid == sent.Taxid));
     }
 
     // Job: return of a sent, approved invoice from the list: the quantity typed into the form's grid is returned (ins 4),

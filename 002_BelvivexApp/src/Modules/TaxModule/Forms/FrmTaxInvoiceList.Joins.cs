@@ -52,6 +52,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             ApplyPermissions();
             btnToggleMaster.Text = UiStrings.ShowMasterText();
             toolbar.SearchClicked += (s, e) => OnSearchEnter();
+            toolbar.CancelSearchClicked += (s, e) => ClearSearch();
             toolbar.FromDateClicked += (s, e) => PickFromDate();
             toolbar.ToDateClicked += (s, e) => PickToDate();
             toolbar.CmbSelectTypeIndexChanged += (s, e) => OnSendStatusFilterChanged();

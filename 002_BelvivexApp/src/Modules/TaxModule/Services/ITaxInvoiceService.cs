@@ -21,7 +21,7 @@ public interface ITaxInvoiceService
     Task<bool> UpdateSendStatusAsync(List<long> taxInvoiceIds, int newSendStatusId);
     Task<bool> UpdateApprovalStatusAsync(long taxInvoiceId, string approvalStatus);
     Task<bool> UpdateApprovalStatusAsync(List<long> taxInvoiceIds, string approvalStatus);
-    Task<bool> HasActiveReferenceInvoiceAsync(long referenceInvoiceId);
+    Task<bool> HasActiveReferenceInvoiceAsync(long referenceInvoiceId, bool returnsOnly = false);
     Task<bool> HasCancellationRecordAsync(long originalInvoiceId);
     Task<long?> RevokeCopyAsync(long originalInvoiceId);
     Task<TaxInvoices> FindByIdAsync(long id);

@@ -345,6 +345,8 @@ namespace Belvivex.App.Modules.TaxModule.Services
                     existing.Inp = invoice.Inp;
                     existing.Inty = invoice.Inty;
                     existing.Setm = invoice.Setm;
+                    existing.Nti1 = invoice.Nti1;
+                    existing.Nti2 = invoice.Nti2;
                     // Totals and lines may change only while the invoice is New or NotSent. After
                     // that, only the header fields above are written, and the incoming totals and
                     // lines are ignored.
@@ -355,6 +357,9 @@ namespace Belvivex.App.Modules.TaxModule.Services
                         existing.Tadis = invoice.Tadis;
                         existing.Tvam = invoice.Tvam;
                         existing.Tbill = invoice.Tbill;
+                        existing.Cap = invoice.Cap;
+                        existing.Insp = invoice.Insp;
+                        existing.Tvop = invoice.Tvop;
                         // Lines are replaced as a whole only when the incoming list has at least
                         // one line. A null or empty list keeps the stored lines, so this path
                         // never clears an invoice down to no lines.
@@ -899,9 +904,10 @@ namespace Belvivex.App.Modules.TaxModule.Services
         }
         /// <summary>
         /// Matches on SourceInvoiceId, so pass the source id the follow-ups were created with.
-        /// Records with SendStatusId 0 are not counted, and neither are revoked ones.
+        /// Records with SendStatusId 0 are not counted, and neither are revoked ones. With
+        /// returnsOnly (the return guard) only returns are counted.
         /// </summary>
-        public async Task<bool> HasActiveReferenceInvoiceAsync(long referenceInvoiceId)
+        public async Task<bool> HasActiveReferenceInvoiceAsync(long referenceInvoiceId, bool returnsOnly = false)
         {
             DBContext context = await _dbContextFactory.CreateDbContextAsync();
             bool result;
@@ -912,8 +918,8 @@ namespace Belvivex.App.Modules.TaxModule.Services
                         r.SourceInvoiceId == referenceInvoiceId
                         && r.SendStatusId != 0
                         && r.IsRevoked == false
-                        && (r.Ins == (byte)TaxEnums.InvoicePattern.Cancel ||
-                            r.Ins == (byte)TaxEnums.InvoicePattern.Corrected ||
+                        && (!returnsOnly && r.Ins == (byte)TaxEnums.InvoicePattern.Cancel ||
+                            !returnsOnly && r.Ins == (byte)TaxEnums.InvoicePattern.Corrected ||
                             r.Ins == (byte)TaxEnums.InvoicePattern.Return));
             }
             return result;
