@@ -281,7 +281,7 @@ public class SpTests
         Assert.False(check.StockDocs.Any(s => s.InvoiceId == invoiceId));
     }
 
-    [Fact] // job: a sale order is saved in FrmSaleOrder and turned into a sale invoice that points back at it
+    [Fact] // job: a sale order is saved in FrmSaleOrder, turned into a sale invoice that points back at it, and viewed from its list with its lines' codes and names
     public void Sale_order_is_saved_and_turned_into_an_invoice()
     {
         var messages = new List<string>();
@@ -327,6 +327,30 @@ public class SpTests
         });
         NoError(messages);
 
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                // Viewed from the order list: each line shows its product's code and name.
+                var list = FormFactory.CreateSaleOrderListForm();
+                list.Show();
+                var listGrid = Ui.Field<DataGridView>(list, "DGV");
+                DataGridViewRow? row = null;
+                Assert.True(Ui.PumpUntil(() => (row = listGrid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.DataBoundItem as SaleOrderListRow)?.Id == orderId)) != null), "order not listed");
+                listGrid.CurrentCell = row!.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                var open = Application.OpenForms.OfType<FrmSaleOrder>().ToList();
+                Ui.Field<BaseToolbar>(list, "baseToolbar").BtnView.PerformClick();
+                FrmSaleOrder? view = null;
+                Assert.True(Ui.PumpUntil(() => (view = Application.OpenForms.OfType<FrmSaleOrder>().FirstOrDefault(f => !open.Contains(f)
+                    && Ui.Field<System.ComponentModel.BindingList<OrderDetailViewModel>>(f, "OrderDetailViewModels").Count == 2)) != null), "order did not reopen" + string.Join(" | ", messages));
+                Assert.Equal(new object[] { "S" + _tag, _productName, "S" + _tag, _productName }, Ui.Field<DataGridView>(view!, "DgvProductsServices").Rows
+                    .Cast<DataGridViewRow>().SelectMany(r => new[] { r.Cells["colCode"].Value, r.Cells["colProductName"].Value }));
+                view!.Close();
+                list.Close();
+            }
+        });
+        NoError(messages);
+
         using var db = _app.CreateDbContext();
         var order = db.Orders.Include(o => o.OrderDetails).Single(o => o.Id == orderId);
         Assert.Equal(_customerId, order.PersonFloatAccountId);
@@ -336,7 +360,7 @@ public class SpTests
         Assert.Equal(17000m, invoice.Amount);
     }
 
-    [Fact] // job: a sale return with two picked lines (amounts shown) is saved, listed, reopened, edited and deleted
+    [Fact] // job: a sale return with two picked lines (code, name, main quantity, unit and amounts shown, new and reopened) is saved, listed, reopened, edited and deleted
     public void Sale_return_is_saved_listed_reopened_edited_and_deleted()
     {
         var messages = new List<string>();
@@ -357,6 +381,7 @@ public class SpTests
                 // The picked lines reach the grid with their amounts.
                 Assert.Equal(new[] { 1000m, 1000m }, lines.Select(l => l.NetAmount));
                 Assert.Equal("2,000", Ui.Field<Label>(form, "LblTotalNet").Text);
+                ReturnGridShowsLine(form);
                 Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
             }
         });
@@ -384,6 +409,7 @@ public class SpTests
                 FrmSaleReturnInvoice? form = null;
                 Assert.True(Ui.PumpUntil(() => (form = Application.OpenForms.OfType<FrmSaleReturnInvoice>().FirstOrDefault(f => !Ui.Field<bool>(f, "_isReadOnly"))) != null
                     && Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(form, "_invoiceDetails").Count == 2), "return did not reopen" + string.Join(" | ", messages));
+                ReturnGridShowsLine(form!);
                 Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(form!, "_invoiceDetails").First(l => l.ProductId == _productId).Quantity = 3;
                 Ui.Wait((Task)Ui.Call(form!, "SaveAsync")!);
                 NoError(messages);
@@ -397,6 +423,15 @@ public class SpTests
             }
         });
         NoError(messages);
+    }
+
+    /// <summary>The return's grid shows the first product's line: code, name, main quantity, unit and gross amount.</summary>
+    private void ReturnGridShowsLine(Form form)
+    {
+        var line = Ui.Field<DataGridView>(form, "DgvInvoice").Rows.Cast<DataGridViewRow>()
+            .Single(r => Equals(r.Cells[ModelMetadata.ProductsServices.CodingCode.Name].Value, "S" + _tag));
+        Assert.Equal(new object[] { _productName, 1m, "عدد " + _tag, 1000m }, new[] { ModelMetadata.ProductsServices.Name, ModelMetadata.InvoiceDetails.CountMain,
+            ModelMetadata.ProductsServices.Unit, ModelMetadata.InvoiceDetails.GrossAmount }.Select(c => line.Cells[c.Name].Value));
     }
 
     [Fact] // job: a purchase return with two picked lines is saved, listed, reopened, edited and deleted

@@ -1,8 +1,11 @@
+using Belvivex.App.ViewModels.Sp;
+
 namespace Belvivex.App.Forms.sp;
 
 /// <summary>
 /// Names of the grid columns of FrmSaleReturnInvoice.cs, grouped by entity; each column's Name is
-/// its own member name.
+/// its own member name, except the bound columns whose member names differ from the
+/// InvoiceDetailViewModel properties they bind: those Names are the properties' names.
 /// </summary>
 internal static class ModelMetadata
 {
@@ -14,12 +17,12 @@ internal static class ModelMetadata
 
     internal static class InvoiceDetails
     {
-        public static readonly Column CountMain = new(nameof(CountMain));
+        public static readonly Column CountMain = new(nameof(InvoiceDetailViewModel.CalculatedQuantity));
         public static readonly Column UnitPrice = new(nameof(UnitPrice));
         public static readonly Column Quantity = new(nameof(Quantity));
         public static readonly Column DiscountPercent = new(nameof(DiscountPercent));
         public static readonly Column Description = new(nameof(Description));
-        public static readonly Column GrossAmount = new(nameof(GrossAmount));
+        public static readonly Column GrossAmount = new(nameof(InvoiceDetailViewModel.Amount));
         public static readonly Column DiscountAmount = new(nameof(DiscountAmount));
         public static readonly Column NetAmount = new(nameof(NetAmount));
         public static readonly Column RowNumber = new(nameof(RowNumber));
@@ -27,9 +30,9 @@ internal static class ModelMetadata
 
     internal static class ProductsServices
     {
-        public static readonly Column Unit = new(nameof(Unit));
-        public static readonly Column CodingCode = new(nameof(CodingCode));
-        public static readonly Column Name = new(nameof(Name));
+        public static readonly Column Unit = new(nameof(InvoiceDetailViewModel.UnitName));
+        public static readonly Column CodingCode = new(nameof(InvoiceDetailViewModel.ProductCode));
+        public static readonly Column Name = new(nameof(InvoiceDetailViewModel.ProductName));
     }
 
     internal static class BaseEntity

@@ -461,6 +461,7 @@ public class InvoiceService : IInvoiceService
             SortIndex = sortIndex,
             Id = item.Id,
             ProductId = item.ProductId,
+            ProductCode = product?.Code,
             ProductName = product?.Name ?? string.Empty,
             UnitId = item.UnitId,
             UnitName = unit?.Name ?? string.Empty,

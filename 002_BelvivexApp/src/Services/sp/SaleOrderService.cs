@@ -209,6 +209,9 @@ public class SaleOrderService : ISaleOrderService
 
         var entity = await context.Orders
             .Include(x => x.OrderDetails)
+                .ThenInclude(x => x.Product)
+            .Include(x => x.OrderDetails)
+                .ThenInclude(x => x.Unit)
             .Include(x => x.InsertedByNavigation)
             .Include(x => x.UpdatedByNavigation)
             .FirstOrDefaultAsync(x => x.Id == orderId);
