@@ -485,7 +485,10 @@ public class StockChequeTests
                 var grid = Ui.Field<DataGridView>(list, "_dataGridView");
                 Assert.True(Ui.PumpUntil(() => grid.Rows.Count > 0), "paid cheques not listed");
                 Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "_toolbar").CmbSelectType.SelectedValue = 0L; // all statuses, not only the issued ones
-                foreach (var (docNo, answer, status) in new[] { ("P" + _tag + 0, DialogResult.Yes, CheckPayStatusEnum.Passed), ("P" + _tag + 1, DialogResult.No, CheckPayStatusEnum.Returned) })
+                // Then each has its last operation cancelled (the question answered Yes): back to issued, and passed again.
+                foreach (var (docNo, answer, status) in new[] { ("P" + _tag + 0, DialogResult.Yes, CheckPayStatusEnum.Passed), ("P" + _tag + 1, DialogResult.No, CheckPayStatusEnum.Returned),
+                    ("P" + _tag + 0, DialogResult.Yes, CheckPayStatusEnum.Issued), ("P" + _tag + 1, DialogResult.Yes, CheckPayStatusEnum.Issued),
+                    ("P" + _tag + 0, DialogResult.Yes, CheckPayStatusEnum.Passed), ("P" + _tag + 1, DialogResult.Yes, CheckPayStatusEnum.Passed) })
                 {
                     DataGridViewRow? Row() => grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.DataBoundItem as Belvivex.App.ViewModels.Chk.CheckPayListItemViewModel)?.DocNo == docNo);
                     Assert.True(Ui.PumpUntil(() => Row() != null), docNo + " not listed");
@@ -494,21 +497,58 @@ public class StockChequeTests
                     Ui.Field<Button>(list, "_btnChangeStatus").PerformClick();
                     Assert.True(Ui.PumpUntil(() => (Row()?.DataBoundItem as Belvivex.App.ViewModels.Chk.CheckPayListItemViewModel)?.CheckPayStatusTypeId == (long)status),
                         docNo + " not " + status + ": " + string.Join(" | ", messages));
+                    // The current operation's document only: a cancelled operation's is gone.
+                    Assert.Equal(status == CheckPayStatusEnum.Passed ? 1 : 0, Documents(docNo, SystemDocType.CheckPayPassed));
+                    Assert.Equal(status == CheckPayStatusEnum.Returned ? 1 : 0, Documents(docNo, SystemDocType.CheckPayReturned));
                 }
             }
         });
 
         using var read = _app.CreateDbContext();
-        foreach (var (pageId, status, docType) in new[] { (pageIds[0], CheckPayStatusEnum.Passed, SystemDocType.CheckPayPassed), (pageIds[1], CheckPayStatusEnum.Returned, SystemDocType.CheckPayReturned) })
+        foreach (var pageId in pageIds)
         {
             var checkPay = read.CheckPays.Include(c => c.CheckPayDetails).Single(c => c.CheckPageId == pageId);
             Assert.Equal(3000000m, checkPay.Amount);
-            Assert.Equal((long)status, checkPay.CheckPayStatusTypeId);
-            Assert.Contains(checkPay.CheckPayDetails, d => d.CheckPayStatusTypeId == (long)CheckPayStatusEnum.Issued);
-            Assert.Contains(checkPay.CheckPayDetails, d => d.CheckPayStatusTypeId == (long)status);
-            foreach (var type in new[] { SystemDocType.CheckPayIssued, docType })
-                Assert.True(read.AccDocs.Any(a => a.SourceId == checkPay.Id && a.AccDocTypeId == AccDocTypeCache.TryGetId(type)), checkPay.DocNo + " has no " + type + " document");
+            Assert.Equal((long)CheckPayStatusEnum.Passed, checkPay.CheckPayStatusTypeId);
+            Assert.Equal(new[] { (long)CheckPayStatusEnum.Issued, (long)CheckPayStatusEnum.Passed }, checkPay.CheckPayDetails.OrderBy(d => d.Id).Select(d => d.CheckPayStatusTypeId));
+            Assert.Equal(1, Documents(checkPay.DocNo, SystemDocType.CheckPayIssued));
         }
+    }
+
+    /// <summary>The number of the paid cheque's accounting documents of the type.</summary>
+    private int Documents(string docNo, SystemDocType type)
+    {
+        using var db = _app.CreateDbContext();
+        var id = db.CheckPays.Single(c => c.DocNo == docNo).Id;
+        var typeId = AccDocTypeCache.TryGetId(type);
+        return db.AccDocs.Count(a => a.SourceId == id && a.AccDocTypeId == typeId);
+    }
+
+    [Fact] // job: the paid cheque list opens (as the main window's menu creates it) with no box while the status box's change cancels its load
+    public void Paid_cheque_list_opens_without_a_box_when_the_status_changes_during_its_load()
+    {
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                using var list = FormFactory.CreateCheckPayListForm();
+                var grid = Ui.Field<DataGridView>(list, "_dataGridView");
+                // The paid cheques held locked, so the load is still running when the user picks another status.
+                using (var locker = _app.CreateDbContext())
+                using (locker.Database.BeginTransaction())
+                {
+                    locker.Database.ExecuteSqlRaw("LOCK TABLE chk.CheckPays IN ACCESS EXCLUSIVE MODE");
+                    list.Show();
+                    Ui.PumpUntil(() => false, 1000);
+                    Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "_toolbar").CmbSelectType.SelectedValue = 0L;
+                    Ui.PumpUntil(() => false, 1000);
+                }
+                Assert.True(Ui.PumpUntil(() => grid.DataSource != null), "paid cheques not loaded");
+                Ui.PumpUntil(() => false, 1000);
+            }
+        });
+        Assert.Empty(messages);
     }
 
     /// <summary>Types a description into the list's text dialog and presses OK.</summary>

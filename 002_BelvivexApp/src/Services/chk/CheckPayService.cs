@@ -433,12 +433,16 @@ public class CheckPayService : ICheckPayService
                 .OrderByDescending(c => c.Id)
                 .FirstOrDefault();
 
-            // The check's BankPaymentCheck voucher is deleted by check id before the detail row is
-            // dropped. If the delete fails, both stay as they were.
+            // The check's BankPaymentCheck voucher and the cancelled operation's own (passed or
+            // returned) voucher are deleted by check id before the detail row is dropped. If a
+            // delete fails, all stay as they were.
             var (success, message) = await _accountingDocumentService.DeleteDocumentAsync(
                 context,
                 AccDocTypeCache.TryGetId(AppEnums.SystemDocType.CheckPayIssued),
                 checkPay.Id);
+            if (success)
+                (success, message) = await _accountingDocumentService.DeleteDocumentAsync(context,
+                    AccDocTypeCache.TryGetId(lastStatus == AppEnums.CheckPayStatusEnum.Passed ? AppEnums.SystemDocType.CheckPayPassed : AppEnums.SystemDocType.CheckPayReturned), checkPay.Id);
 
             if (success)
                 context.CheckPayDetails.Remove(lastDetails!);
@@ -448,6 +452,11 @@ public class CheckPayService : ICheckPayService
                 CustomMessageBox.Show(ResourceText.DeleteAccDocFailed + message, ResourceText.Warning, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return false;
             }
+            // The header mirrors the newest remaining detail, as EncashCheckAsync keeps it.
+            checkPay.CheckPayStatusTypeId = checkPay.CheckPayDetails.Where(c => c != lastDetails).OrderByDescending(c => c.Id).First().CheckPayStatusTypeId;
+            checkPay.UpdatedBy = Session.Current.UserId;
+            checkPay.UpdateServerDateTime = DateTimeHelper.GetServerDateTime(context);
+            checkPay.UpdateVersion++;
             await context.SaveChangesAsync();
 
             (success, AccDocs? accDoc, var errorMessage) = await _accountingDocumentService.CreateCheckPayDocumentAsync(context, checkPay, checkPay.DocDate);

@@ -64,7 +64,7 @@ public partial class FrmCheckPayList
             query = query.Where(c => c.DocDate >= from.Value);
         if (to.HasValue)
             query = query.Where(c => c.DocDate <= to.Value);
-        var rows = await query
+        var load = query
             .OrderByDescending(c => c.DocDate).ThenByDescending(c => c.Id)
             .Select(c => new
             {
@@ -73,6 +73,9 @@ public partial class FrmCheckPayList
                 FloatAccountName = c.FloatAccount.Name, PersonId = c.FloatAccount.PersonId, CheckBookName = c.CheckBook.Name
             })
             .ToListAsync(token);
+        // A load cancelled by the next one (the status box's change) ends quietly: its query throws a SqlException.
+        try { await load; } catch (Exception) when (token.IsCancellationRequested) { return; }
+        var rows = load.Result;
         if (token.IsCancellationRequested || IsDisposed)
             return;
         _dataGridView.DataSource = rows.Select(c => new CheckPayListItemViewModel
