@@ -69,6 +69,33 @@ public class OpsCrmTests
         public void Dispose() { timer.Stop(); timer.Dispose(); }
     }
 
+    /// <summary>
+    /// The vendor services stand-in (stubs/RemoteServices) on the address the fixture gives the app, as the README
+    /// starts it beside the app: started from its build output beside the tests' (own or BUILD_SLOT folders) unless
+    /// one already answers there (then null); disposing stops the one started here.
+    /// </summary>
+    private static Ended? RemoteServices()
+    {
+        const string address = "http://127.0.0.1:5080";
+        bool Answers()
+        {
+            using var http = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(2) };
+            try { return http.GetAsync(address + "/").Result.IsSuccessStatusCode; } catch { return false; }
+        }
+        if (Answers()) return null;
+        var dll = new[] { "../../../RemoteServices/Release/net10.0", "../../../../../stubs/RemoteServices/bin/Release/net10.0" }
+            .Select(d => Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, d, "Belvivex.Stubs.RemoteServices.dll"))).First(File.Exists);
+        var process = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("dotnet", $"\"{dll}\" --urls {address}") { UseShellExecute = false, RedirectStandardOutput = true })!;
+        var end = DateTime.UtcNow.AddSeconds(30);
+        while (!Answers() && DateTime.UtcNow < end) System.Threading.Thread.Sleep(200);
+        return new Ended(process);
+    }
+
+    private sealed class Ended(System.Diagnostics.Process process) : IDisposable
+    {
+        public void Dispose() { if (!process.HasExited) process.Kill(); process.Dispose(); }
+    }
+
     /// <summary>A customer with a float account and one sale invoice dated daysAgo.</summary>
     private (long PersonId, long AccountId, string Name) SeedCustomerWithSale(int daysAgo)
     {
@@ -131,6 +158,60 @@ public class OpsCrmTests
         var saved = db.HourlyNotes.Single(n => n.Title == "جلسه " + _tag);
         Assert.Equal(_app.AdminId, saved.UserId);
         Assert.Equal(TimeSpan.FromHours(9), saved.StartTime);
+    }
+
+    [Fact] // job: the calendar's download gets the year's occasions; the window closes after the sync and by its close button, the calendar shows them
+    public void Calendar_download_window_closes_after_the_sync_and_the_calendar_shows_the_occasions()
+    {
+        var pc = new PersianCalendar();
+        var year = pc.GetYear(DateTime.Today);
+        var messages = new List<string>();
+        using var remote = RemoteServices();
+        Ui.Run(() =>
+        {
+            using var answer = Messages(messages);
+            using var calendar = new FrmCalendar(Factory, _app.Services.GetRequiredService<ICalendarService>(), _app.Services.GetRequiredService<IUserSettingsService>());
+            calendar.Show();
+            var grid = Ui.Field<DataGridView>(calendar, "dgvCalendar");
+            var label = Ui.Field<Label>(calendar, "lblMonthYear");
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 6), "month not shown: " + string.Join(" | ", messages));
+            // Back to Farvardin of this year, whose first days are Nowruz.
+            for (var month = pc.GetMonth(DateTime.Today) - 1; month >= 1; month--)
+            {
+                Ui.Field<Button>(calendar, "btnPrevious").PerformClick();
+                Assert.True(Ui.PumpUntil(() => label.Text.StartsWith(Belvivex.App.Utilities.Helpers.DateTimeHelper.GetPersianMonthName(month))), "month " + month + " not shown");
+            }
+            var newYear = new DateTime(year, 1, 1, pc);
+            bool Nowruz() => grid.Rows.Cast<DataGridViewRow>().SelectMany(r => r.Cells.Cast<DataGridViewCell>())
+                .Any(c => c.Value != null && (DateTime)Prop(c.Value, "FullDate")! == newYear && (Prop(c.Value, "Event") as CalendarEvents)?.IsHoliday == true);
+            Assert.False(Nowruz());
+
+            FrmSyncOccasions Open()
+            {
+                Ui.Field<Belvivex.App.Controls.BaseToolbar>(calendar, "ftButtonBar").BtnDownload.PerformClick();
+                FrmSyncOccasions? found = null;
+                Assert.True(Ui.PumpUntil(() => (found = Application.OpenForms.OfType<FrmSyncOccasions>().FirstOrDefault(f => f.Visible)) != null), "download window not opened");
+                Assert.False(calendar.Enabled);
+                return found!;
+            }
+
+            // The sync closes the window by itself; the calendar, enabled again, shows Nowruz.
+            using var sync = Open();
+            Assert.Equal(year, (int)Ui.Field<NumericUpDown>(sync, "numYear").Value);
+            Ui.Field<Button>(sync, "btnSync").PerformClick();
+            Assert.True(Ui.PumpUntil(() => !sync.Visible), "still open after the sync: " + Ui.Field<Label>(sync, "lblStatus").Text + " " + string.Join(" | ", messages));
+            Assert.True(Ui.PumpUntil(() => calendar.Enabled && Nowruz()), "occasions not shown: " + string.Join(" | ", messages));
+
+            // Its close button closes it.
+            using var closing = Open();
+            Ui.Descendants(closing).OfType<Button>().Single(b => b.Text == "بستن").PerformClick();
+            Assert.True(Ui.PumpUntil(() => !closing.Visible && calendar.Enabled), "close button did not close it");
+            calendar.Close();
+        });
+        Assert.Empty(messages);
+
+        using var db = _app.CreateDbContext();
+        Assert.Equal(4, db.CalendarEvents.Count(e => e.IsHoliday && e.Fdate.StartsWith(year + "/01/0")));
     }
 
     [Fact] // rule: the note editor refuses an end time that is not after the start

@@ -34,6 +34,7 @@ namespace Belvivex.App.Forms.Ops.Calendar
             lblStatus = new Label { Location = new Point(12, 60), Size = new Size(336, 40) };
             var btnClose = new Button { Text = "بستن", DialogResult = DialogResult.Cancel, Location = new Point(250, 108), Size = new Size(90, 28) };
             btnSync.Click += (_, _) => _ = EventHandlerExtensions.RunSafe(SyncAsync, "SyncOccasions");
+            btnClose.Click += (_, _) => Close();
             Controls.AddRange(new Control[] { lblYear, numYear, btnSync, lblStatus, btnClose });
             CancelButton = btnClose;
         }
@@ -52,6 +53,7 @@ namespace Belvivex.App.Forms.Ops.Calendar
                 }
                 lblStatus.Text = $"افزوده: {result.Added}، به روز شده: {result.Updated}";
                 DialogResult = DialogResult.OK;
+                Close();
             }
             finally
             {
