@@ -674,6 +674,86 @@ public class SpTests
         var calculation = check.OrderMaturityCalculations.Include(c => c.OrderMaturityDetails).Single(c => c.OrderId == order.Id && c.IsActive);
         Assert.Equal(900_000m, calculation.OrderMaturityDetails.Sum(d => d.Amount));
         Assert.Equal(calculation.MaturityDays, check.Orders.Single(o => o.Id == order.Id).MaturityDays);
+        // Each row's weight (amount x days) is stored, computed by the database.
+        Assert.All(calculation.OrderMaturityDetails, d => Assert.Equal(d.Amount * d.DaysDifference, d.WeightedDays));
+
+        // Opened again as the user does: the order's maturity list (as the sale order opens it), review.
+        var shown = new List<(decimal Amount, int Days, decimal Weight)>();
+        var average = "";
+        Ui.Run(() =>
+        {
+            using var selector = new Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturitySelector(_app.Services.GetRequiredService<IDbContextFactory<DBContext>>(), _app.Services.GetRequiredService<Belvivex.App.Modules.PrintModule.Services.IReportService>(), order.Id);
+            selector.Show();
+            Assert.True(Ui.PumpUntil(() => Ui.Field<DataGridView>(selector, "dgvMaturity").Rows.Count == 1), "calculation not listed");
+            Ui.Field<ToolStripButton>(selector, "tsbReview").PerformClick();
+            Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator? review = null;
+            Assert.True(Ui.PumpUntil(() => (review = Application.OpenForms.OfType<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator>().FirstOrDefault()) != null
+                && Ui.Field<DataGridView>(review, "dgvItems").Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow) == calculation.OrderMaturityDetails.Count), "review did not open");
+            shown = Ui.Field<DataGridView>(review!, "dgvItems").Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => ((decimal)r.Cells["Amount"].Value, (int)r.Cells["DaysDiff"].Value, (decimal)r.Cells["WeightedDays"].Value)).ToList();
+            average = Ui.Field<TextBox>(review!, "txtSummary3").Text;
+            review!.Close();
+        });
+        Assert.All(shown, r => Assert.Equal(r.Amount * r.Days, r.Weight));
+        Assert.Contains(shown, r => r.Weight > 0);
+        Assert.Equal(((int)Math.Floor(shown.Sum(r => r.Weight) / shown.Sum(r => r.Amount))).ToString(), average);
+    }
+
+    [Fact] // job: an invoice's maturity calculation, saved from the sale list's maturity command, opens again with each row's weight and the saved average
+    public async Task Invoice_maturity_calculation_opens_again_with_its_weights()
+    {
+        var invoice = await SavedInvoiceAsync(AppEnums.InvoiceType.Sale, 3);
+        using (var db = _app.CreateDbContext())
+        {
+            // 1,000 paid 10 days and 2,000 paid 25 days after the invoice: weights 10,000 and 50,000, average 20 days.
+            InvoiceSettlements Settlement(int days, decimal amount) => new() { CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, InvoiceId = invoice.Id, SourceTypeId = (long)AppEnums.InvoiceSettlementType.Receipt, SettlementAmount = amount, DocNo = "M" + _tag, DocDate = invoice.DocDate, EffectiveDate = invoice.DocDate.AddDays(days) };
+            db.InvoiceSettlements.AddRange(Settlement(10, 1000), Settlement(25, 2000));
+            Save(db);
+        }
+        var messages = new List<string>();
+        var shown = new List<(decimal Amount, int Days, decimal Weight)>();
+        var average = "";
+        Ui.Run(() =>
+        {
+            // The calculator is a dialog: new, it is saved as it shows its rows; opened again, its rows are read and it is closed.
+            var saved = new HashSet<Form>();
+            var answer = new System.Windows.Forms.Timer { Interval = 100 };
+            answer.Tick += (_, _) =>
+            {
+                foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+                {
+                    if (f is FrmCustomMessageBox) { messages.Add(f.Text + ": " + Ui.Field<string>(f, "_message")); f.DialogResult = DialogResult.Yes; }
+                    if (f is not Belvivex.App.Forms.sp.InvoicePaymentMaturity.FrmInvoiceMaturityCalculator calculator || !Ui.Field<Button>(calculator, "btnCalculate").Enabled) continue;
+                    var grid = Ui.Field<DataGridView>(calculator, "gridView");
+                    if (grid.Rows.Count != 2) continue;
+                    if (!Ui.Field<bool>(calculator, "_isNewMode"))
+                    {
+                        shown = grid.Rows.Cast<DataGridViewRow>().Select(r => ((decimal)r.Cells["Amount"].Value, (int)r.Cells["DaysDiff"].Value, (decimal)r.Cells["Weight"].Value)).ToList();
+                        average = Ui.Field<TextBox>(calculator, "txtTotalWeight").Text;
+                        calculator.Close();
+                    }
+                    else if (saved.Add(calculator)) Ui.Field<Button>(calculator, "btnCalculate").PerformClick();
+                }
+            };
+            answer.Start();
+            var list = FormFactory.CreateSaleInvoiceListForm();
+            list.Show();
+            SelectInList(list, "baseToolbar", "DGV", "LoadData", 0, invoice.Id);
+            Ui.Field<BaseToolbar>(list, "baseToolbar").BtnPaymentMaturityCalculate.PerformClick();
+            Belvivex.App.Forms.sp.InvoicePaymentMaturity.FrmInvoiceMaturitySelector? selector = null;
+            Assert.True(Ui.PumpUntil(() => (selector = Application.OpenForms.OfType<Belvivex.App.Forms.sp.InvoicePaymentMaturity.FrmInvoiceMaturitySelector>().FirstOrDefault()) != null), "maturity list did not open");
+            Ui.Field<BaseToolbar>(selector!, "toolbar").BtnAdd.PerformClick();
+            Assert.True(Ui.PumpUntil(() => Ui.Field<DataGridView>(selector!, "dgvCalculations").Rows.Count == 1, 60000), "calculation not saved: " + string.Join(" | ", messages));
+            Ui.Field<BaseToolbar>(selector!, "toolbar").BtnEdit.PerformClick();
+            Assert.True(Ui.PumpUntil(() => average.Length > 0, 60000), "calculation did not open again: " + string.Join(" | ", messages));
+            answer.Stop();
+            selector!.Close();
+            list.Close();
+        });
+        Assert.Equal(new[] { "انجام شد: محاسبه سررسید جدید ثبت شد" }, messages);
+        Assert.Equal(new[] { (1000m, 10, 10_000m), (2000m, 25, 50_000m) }, shown);
+        Assert.Equal(20m.ToString("N1"), average);
+        using var check = _app.CreateDbContext();
+        Assert.Equal(new decimal?[] { 10_000m, 50_000m }, check.InvoiceMaturityDetails.Where(d => d.InvoiceMaturityCalculation!.InvoiceId == invoice.Id).OrderBy(d => d.Id).Select(d => d.WeightedDays).ToArray());
     }
 
     [Fact] // job: an open sale invoice is allocated to a received cheque in FrmSettlementAllocationManager (a returned cheque is not offered) and the allocation is saved

@@ -4,9 +4,9 @@ using System.ComponentModel.DataAnnotations.Schema;
 namespace Belvivex.Core.Data.Models;
 
 /// <summary>
-/// One line of an invoice maturity calculation: an amount (WeightedBalance) outstanding for
-/// AmountInDays days, optionally tied to the settlement that paid it. WeightedDays is computed by
-/// the database.
+/// One line of an invoice maturity calculation: an Amount (column WeightedBalance) outstanding for
+/// DaysDifference (column AmountInDays) days, optionally tied to the settlement that paid it.
+/// WeightedDays is computed by the database.
 /// </summary>
 [Table("InvoiceMaturityDetails", Schema = "sp")]
 public partial class InvoiceMaturityDetails
@@ -18,11 +18,6 @@ public partial class InvoiceMaturityDetails
 
     public long? InvoiceSettlementId { get; set; }
 
-    public int AmountInDays { get; set; }
-
-    [Column(TypeName = "decimal(18, 2)")]
-    public decimal WeightedBalance { get; set; }
-
     [Column(TypeName = "decimal(18, 2)")]
     public decimal? WeightedDays { get; set; }
 
@@ -31,6 +26,8 @@ public partial class InvoiceMaturityDetails
     public virtual InvoiceSettlements? InvoiceSettlement { get; set; }
     public DateTime EffectiveDate { get; set; }
     public long SourceTypeId { get; set; }
+    [Column("AmountInDays")]
     public int DaysDifference { get; set; }
+    [Column("WeightedBalance", TypeName = "decimal(18, 2)")]
     public decimal Amount { get; set; }
 }

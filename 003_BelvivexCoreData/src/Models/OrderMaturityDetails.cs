@@ -5,8 +5,8 @@ using System.ComponentModel.DataAnnotations.Schema;
 namespace Belvivex.Core.Data.Models;
 
 /// <summary>
-/// One installment of an order's maturity calculation: InstallmentValue due after InstallmentAge
-/// days. WeightedDays (value x age) is computed by the database.
+/// One installment of an order's maturity calculation: Amount (column InstallmentValue) due after
+/// DaysDifference (column InstallmentAge) days. WeightedDays (value x age) is computed by the database.
 /// </summary>
 [Table("OrderMaturityDetails", Schema = "sp")]
 public partial class OrderMaturityDetails
@@ -19,11 +19,6 @@ public partial class OrderMaturityDetails
     public DateTime? DueDate { get; set; }
 
     [Column(TypeName = "decimal(18, 2)")]
-    public decimal InstallmentValue { get; set; }
-
-    public int InstallmentAge { get; set; }
-
-    [Column(TypeName = "decimal(18, 2)")]
     public decimal? WeightedDays { get; set; }
 
     public int StatusId { get; set; }
@@ -32,6 +27,8 @@ public partial class OrderMaturityDetails
     public long SourceTypeId { get; set; }
     public DateTime EffectiveDate { get; set; }
     public string? Description { get; set; }
+    [Column("InstallmentAge")]
     public int DaysDifference { get; set; }
+    [Column("InstallmentValue", TypeName = "decimal(18, 2)")]
     public decimal Amount { get; set; }
 }

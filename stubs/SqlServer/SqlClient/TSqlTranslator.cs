@@ -440,7 +440,23 @@ internal sealed class TSqlTranslator
         var sb = new StringBuilder();
         sb.Append(Quote(t[s].Text)).Append(' ');
         int k = s + 1;
-        if (k < e && t[k].Is("AS")) throw new TSqlNotSupportedException("computed columns are not supported");
+        if (k < e && t[k].Is("AS"))
+        {
+            // A computed column: PostgreSQL (before 18) computes a column only when it is stored, and it needs the
+            // column's type, which an outer CAST(... AS type) of the expression gives.
+            int end = t[e - 1].Is("PERSISTED") ? e - 1 : e;
+            if (!(k + 2 < end && t[k + 1].Is("CAST") && t[k + 2].IsSym("(") && MatchParen(t, k + 2, end) == end - 1))
+                throw new TSqlNotSupportedException("a computed column without an outer CAST to its type is not supported");
+            int depth = 0, asAt = -1;
+            for (int c = k + 3; c < end - 1; c++)
+            {
+                if (t[c].IsSym("(")) depth++;
+                else if (t[c].IsSym(")")) depth--;
+                else if (depth == 0 && t[c].Is("AS")) asAt = c;
+            }
+            if (asAt < 0) throw new TSqlNotSupportedException("CAST without AS");
+            return sb.Append(MapType(t, asAt + 1, end - 1)).Append(" GENERATED ALWAYS AS (").Append(Emit(t, k + 1, end, ctx)).Append(") STORED").ToString();
+        }
         int typeEnd = TypeEnd(t, k, e);
         var pgType = MapType(t, k, typeEnd);
         sb.Append(pgType);

@@ -851,7 +851,9 @@ END";
                 IsPrimaryKey = isPrimaryKey,
                 IsCompositeKey = isCompositeKey,
                 IsIdentity = isPrimaryKey && propClrType is { } pkType && (pkType == typeof(int) || pkType == typeof(long)) && (primaryKeyProps?.Count ?? 0) == 1,
-                TypeAnnotation = typeAnnotation
+                TypeAnnotation = typeAnnotation,
+                ComputedSql = prop.GetComputedColumnSql(),
+                IsStored = prop.FindAnnotation("Relational:ComputedColumnIsStored")?.Value as bool? == true
             });
         }
 
@@ -877,6 +879,11 @@ END";
 
         foreach (var col in columns)
         {
+            if (col.ComputedSql != null)
+            {
+                columnDefinitions.Add(ComputedColumnSql(col));
+                continue;
+            }
             var colSb = new StringBuilder();
             colSb.Append("[").Append(col.Name).Append("] ");
             colSb.Append(ColumnSqlType(col));
@@ -917,6 +924,11 @@ END";
     /// <param name="col">The <see cref="ColumnDefinition"/> describing the column to add.</param>
     private static void AddColumn(DbContext context, string schema, string table, ColumnDefinition col)
     {
+        if (col.ComputedSql != null)
+        {
+            ExecuteSql(context, $"ALTER TABLE [{schema}].[{table}] ADD {ComputedColumnSql(col)};");
+            return;
+        }
         var sb = new StringBuilder();
         sb.Append("[").Append(col.Name).Append("] ");
         sb.Append(ColumnSqlType(col));
@@ -940,6 +952,14 @@ END";
         var sql = $"ALTER TABLE [{schema}].[{table}] ADD {sb};";
         ExecuteSql(context, sql);
     }
+
+    /// <summary>
+    /// A computed column (HasComputedColumnSql): the server fills it, EF Core never writes it. Its expression is
+    /// cast to the column's type and persisted when the model stores it.
+    /// Example: [WeightedDays] AS CAST(([InstallmentValue]*[InstallmentAge]) AS DECIMAL(18,2)) PERSISTED.
+    /// </summary>
+    private static string ComputedColumnSql(ColumnDefinition col) =>
+        "[" + col.Name + "] AS CAST(" + col.ComputedSql + " AS " + ColumnSqlType(col) + ")" + (col.IsStored ? " PERSISTED" : "");
 
     private static void AddForeignKey(DbContext context, string schema, string table, IForeignKey fk, string fkName)
     {
@@ -1181,5 +1201,7 @@ END";
         public bool IsCompositeKey { get; set; }
         public bool IsIdentity { get; set; }
         public object? TypeAnnotation { get; set; }
+        public string? ComputedSql { get; set; }
+        public bool IsStored { get; set; }
     }
 }

@@ -93,7 +93,9 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
             aIf = reviewMode;
             aIF = orderMaturityCalculation != null && !reviewMode;
 
-            aIJ = new BindingSource(components);
+            // Bound to the (empty) row list from the start: a grid bound to a source without a list got no
+            // columns under Mono, so no row showed.
+            aIJ = new BindingSource(components) { DataSource = aIE };
             dgvItems.AutoGenerateColumns = true;
             dgvItems.PermanentlyHiddenColumns.AddRange(new[] { nameof(MaturityDetailDisplayModel.SourceTypeId), nameof(MaturityDetailDisplayModel.MaturityDetailId), nameof(MaturityDetailDisplayModel.EffectiveDateValue), nameof(MaturityDetailDisplayModel.IsFromExistingCalculation), nameof(MaturityDetailDisplayModel.Status), nameof(MaturityDetailDisplayModel.IsSuggested), nameof(MaturityDetailDisplayModel.IsNegotiated), nameof(MaturityDetailDisplayModel.IsEditable), nameof(MaturityDetailDisplayModel.DetailAmount), nameof(MaturityDetailDisplayModel.WeightedSum) });
             dgvItems.ReadOnly = true;
