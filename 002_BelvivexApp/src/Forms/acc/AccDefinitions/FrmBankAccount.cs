@@ -82,6 +82,8 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
             Controls.Add(layout);
 
             BtnSave.Click += async (s, e) => await SaveAsync();
+            // Shown modeless (FormDialogHelper), where the button's DialogResult alone closes nothing.
+            BtnCancel.Click += (s, e) => Close();
             Load += async (s, e) => await LoadFormAsync();
         }
 
