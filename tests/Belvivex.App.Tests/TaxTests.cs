@@ -148,7 +148,11 @@ public class TaxTests : IDisposable
             db.Persons.Single(p => p.Code == "P" + _tag).EconomicCode = "";
             db.SaveChanges();
         }
-        var invoice = await TakenOverUnderOtherIdAsync();
+        return await SendAndApproveAsync(await TakenOverUnderOtherIdAsync());
+    }
+
+    private async Task<TaxInvoices> SendAndApproveAsync(TaxInvoices invoice)
+    {
         Assert.True((await TaxService().SendInvoiceAsync(invoice)).Success);
         var sent = (await InvoiceService().GetInvoiceByIdAsync(invoice.Id))!;
         await InvoiceService().UpdateApprovalStatusAsync(sent.Id, (await TaxService().GetTaxApi().InquiryInvoiceStatusAsync(new List<string> { sent.Taxid })).Single().InvoiceStatus);
@@ -482,14 +486,15 @@ public class TaxTests : IDisposable
     }
 
     // Job: return of a sent, approved invoice from the list: the quantity typed into the form's grid is returned (ins 4),
-    // and a second return of the invoice is refused while that one stands.
+    // and a second return of the invoice is refused while that one stands. The invoice taken over beside it, sent and
+    // then cancelled from the list, is refused a return by the same guard.
     [Fact]
     public async Task Return_from_the_list_is_made_once_with_the_quantity_typed_in_its_grid()
     {
         var sent = await SentAndApprovedAsync();
         var messages = new List<string>();
         var opened = 0;
-        OnList(sent.Id, messages, form =>
+        Func<Form, bool> returnOne = form =>
         {
             var grid = Ui.Field<DataGridView>(form, "dgvDetails");
             if (grid.Rows.Count == 0) return false;
@@ -497,7 +502,8 @@ public class TaxTests : IDisposable
             Type(grid, "ReturnAm", "1");
             Ui.Field<Button>(form, "btnSave").PerformClick();
             return true;
-        }, click =>
+        };
+        OnList(sent.Id, messages, returnOne, click =>
         {
             click("btnApproveDirectCopy", () => opened == 1 && !Application.OpenForms.OfType<FrmTaxInvoiceReturn>().Any());
             var answered = messages.Count;
@@ -506,6 +512,19 @@ public class TaxTests : IDisposable
         Assert.Equal(1, opened);
         using var db = _factory.CreateDbContext();
         Assert.Equal(1, db.TaxInvoices.Include(t => t.TaxInvoiceDetails).Single(t => t.Ins == 4 && t.Irtaxid == sent.Taxid).TaxInvoiceDetails.Single().Am);
+
+        var otherId = db.TaxInvoices.Single(t => t.Id != sent.Id && t.Ins == 1 && db.Invoices.Any(i => i.Id == t.SourceInvoiceId && (i.DocNo == "T" + _tag || i.DocNo == "W" + _tag))).Id;
+        var other = await SendAndApproveAsync((await InvoiceService().GetInvoiceByIdAsync(otherId))!);
+        OnList(other.Id, messages, returnOne, click =>
+        {
+            var answered = messages.Count;
+            click("btnRevokeByTaxId", () => messages.Count > answered + 1);
+            answered = messages.Count;
+            click("btnApproveDirectCopy", () => messages.Skip(answered).Any(m => m.StartsWith("فاکتور برگشتی فعال")));
+        });
+        Assert.Equal(1, opened);
+        Assert.Equal(1, db.TaxInvoices.Count(t => t.Ins == 3 && t.Irtaxid == other.Taxid));
+        Assert.Equal(0, db.TaxInvoices.Count(t => t.Ins == 4 && t.Irtaxid == other.Taxid));
     }
 }
 

@@ -132,16 +132,17 @@ public partial class FrmCheckPayList
         bool done;
         if (checkPay.CheckPayStatusTypeId == (long)AppEnums.CheckPayStatusEnum.Issued)
         {
-            var description = ShowTextInputDialog(nameof(ChangeStatusAsync), Text, this);
+            var description = ShowTextInputDialog("شرح تغییر وضعیت چک را وارد کنید:", Text, this);
             if (description is null)
                 return;
-            done = DialogHelper.ShowQuestion(nameof(AppEnums.CheckPayStatusEnum.Passed))
+            done = DialogHelper.ShowQuestion($"آیا چک پرداخت به شماره سریال '{item.SerialNumber}' پاس شود؟" +
+                    "\n\nبرای پاس کردن چک روی دکمه بله و برای برگشت زدن آن روی دکمه خیر کلیک کنید.", "تغییر وضعیت چک پرداخت")
                 ? await _checkPayService.EncashCheckAsync(context, checkPay, checkPay.CheckBook?.BankAccount?.FloatAccountId ?? 0, description, today)
                 : await _checkPayService.ReturnCheckAsync(context, checkPay, description, today);
         }
         else
         {
-            if (!DialogHelper.ShowQuestion(nameof(_checkPayService.CancelCheckPayLastOperationAsync)))
+            if (!DialogHelper.ShowQuestion($"آیا از لغو آخرین عملیات چک پرداخت به شماره سریال '{item.SerialNumber}' اطمینان دارید؟", "لغو آخرین عملیات"))
                 return;
             done = await _checkPayService.CancelCheckPayLastOperationAsync(context, checkPay);
         }
@@ -155,7 +156,7 @@ public partial class FrmCheckPayList
             .Select(r => r.DataBoundItem).OfType<CheckPayListItemViewModel>().Select(i => i.Id).ToList();
         if (ids.Count == 0 && SelectedItem is { } current)
             ids.Add(current.Id);
-        if (ids.Count == 0 || !DialogHelper.ShowQuestion($"{nameof(MultiDeleteAsync)} ({ids.Count})"))
+        if (ids.Count == 0 || !DialogHelper.ShowQuestion($"آیا از حذف {ids.Count} چک پرداخت انتخاب شده اطمینان دارید؟", "حذف رکورد"))
             return;
         foreach (var id in ids)
         {
@@ -179,7 +180,7 @@ public partial class FrmCheckPayList
     {
         if (SelectedItem is not { } item)
             return;
-        var text = ShowTextInputDialog(nameof(AddDescriptionAsync), Text, this);
+        var text = ShowTextInputDialog("توضیح افزودنی به شرح چک را وارد کنید:", Text, this);
         if (string.IsNullOrWhiteSpace(text))
             return;
         using var context = await _dbContextFactory.CreateDbContextAsync();

@@ -190,7 +190,7 @@ public partial class FrmTaxInvoiceList : BaseForm
 
         try
         {
-            // Guard: no active return invoice may already reference this one
+            // Guard: no active return or cancellation may already reference this one
             var hasActiveReturn = await _tiService.HasActiveReferenceInvoiceAsync(selected.SourceInvoiceId, returnsOnly: true);
             // A cancel during the check lands in the OperationCanceledException handler and shows
             // the cancelled message instead of continuing.

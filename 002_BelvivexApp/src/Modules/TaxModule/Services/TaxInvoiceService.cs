@@ -905,7 +905,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
         /// <summary>
         /// Matches on SourceInvoiceId, so pass the source id the follow-ups were created with.
         /// Records with SendStatusId 0 are not counted, and neither are revoked ones. With
-        /// returnsOnly (the return guard) only returns are counted.
+        /// returnsOnly (the return guard) corrections are not counted, only returns and cancellations.
         /// </summary>
         public async Task<bool> HasActiveReferenceInvoiceAsync(long referenceInvoiceId, bool returnsOnly = false)
         {
@@ -918,7 +918,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
                         r.SourceInvoiceId == referenceInvoiceId
                         && r.SendStatusId != 0
                         && r.IsRevoked == false
-                        && (!returnsOnly && r.Ins == (byte)TaxEnums.InvoicePattern.Cancel ||
+                        && (r.Ins == (byte)TaxEnums.InvoicePattern.Cancel ||
                             !returnsOnly && r.Ins == (byte)TaxEnums.InvoicePattern.Corrected ||
                             r.Ins == (byte)TaxEnums.InvoicePattern.Return));
             }
