@@ -468,7 +468,7 @@ public class StockChequeTests
         Ui.Run(() =>
         {
             using (Dialogs.Answer(messages, f => f.GetType() == typeof(BaseForm) ? TypeDescription(f)
-                : f is FrmCustomMessageBox && Ui.Field<string>(f, "_message") == nameof(CheckPayStatusEnum.Passed) ? question : null))
+                : f is FrmCustomMessageBox && f.Text == "تغییر وضعیت چک پرداخت" ? question : null))
             {
                 for (var i = 0; i < 2; i++)
                 {
