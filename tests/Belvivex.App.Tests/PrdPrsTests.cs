@@ -64,46 +64,70 @@ public class PrdPrsTests
         Assert.Equal(_app.AdminId, saved.InsertedBy);
     }
 
-    [Fact] // job: a city is added under its county from the city list
+    [Fact] // job: a city is added from the city list with no row selected (its county picked in the city form), and a person is saved with them
     public void City_is_added_under_its_county_from_the_city_list()
     {
-        long countyId;
-        using (var db = _app.CreateDbContext())
-        {
-            var county = new Counties { Code = _tag, Name = "شمیرانات " + _tag, IsActive = true, Description = "", Province = new Provinces { Code = _tag, Name = "تهران " + _tag, IsActive = true, Description = "" } };
-            db.Counties.Add(county);
-            Save(db);
-            countyId = county.Id;
-        }
-
-        (long Id, string Name) added = default;
+        var seed = SeedPlaceAndType("T");
+        var name = "تجریش " + _tag;
+        long cityId = 0;
         Ui.Run(() =>
         {
             using var list = new FrmCityList(Factory);
+            list.Show();
+            var grid = Ui.Field<DataGridView>(list, "dataGridView");
+            Assert.True(Ui.PumpUntil(() => grid.DataSource != null), "city list did not load");
+            // Searched for the new city: no row is left to select.
+            Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "dtpData").TxtLiveSearch.Text = name;
+            Assert.True(Ui.PumpUntil(() => grid.DataSource != null && grid.Rows.Count == 0), "search left rows");
+            Task define = null;
             using (Dialogs.Answer(f =>
             {
+                // The county picker, once loaded: a county not listed closes it (the save then fails rather than waits).
+                if (f.GetType().Name.StartsWith("FrmSelector") && Ui.Field<DataGridView>(f, "dgvItems").Enabled)
+                {
+                    if (!Pick(f, "کرج T" + _tag)) f.Close();
+                    return true;
+                }
                 // The dialog fills its boxes when it has loaded; the county name is the last one.
                 if (f is not FrmCity city || !f.Visible || Ui.Field<TextBox>(city, "txtCountyName").Text.Length == 0) return false;
-                Ui.Field<TextBox>(city, "txtName").Text = "تجریش " + _tag;
-                Ui.Field<TextBox>(city, "txtCode").Text = _tag;
-                Ui.Call(city, "BtnOk_Click", null, EventArgs.Empty);
+                define = DefineAsync(city);
                 return true;
             }))
+                Ui.Wait((Task)Ui.Call(list, "AddCityAsync")!);
+            Assert.True(define != null, "city form not opened");
+            Ui.Wait(define);
+
+            async Task DefineAsync(FrmCity city)
             {
-                var task = list.AddNewAsync(countyId);
-                Ui.Wait(task);
-                added = task.Result;
+                // The county button lists the active counties; the seeded one is picked.
+                await (Task)Ui.Call(city, "RunBtnCountyIdClickAsync")!;
+                Ui.Field<TextBox>(city, "txtName").Text = name;
+                Ui.Field<TextBox>(city, "txtCode").Text = _tag;
+                Ui.Call(city, "BtnOk_Click", null, EventArgs.Empty);
             }
+
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 1), "city not listed");
+            cityId = (long)grid.Rows[0].Cells["Id"].Value;
+
+            // A person saved with the province, county and the new city.
+            using var answer = Dialogs.Answer();
+            using var form = NewPersonForm("بهرام " + _tag, "09121234568", seed);
+            Ui.Field<TextBox>(form, "txtNationalCode").Text = (DateTime.Now.Ticks % 10_000_000_000).ToString("D10");
+            var cities = Ui.Field<ComboBox>(form, "cmbCity");
+            Assert.True(Ui.PumpUntil(() => cities.Items.Count > 0), "cities not listed");
+            Pick(cities, cityId);
+            Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
+            Assert.True(form.IsDisposed, "form not closed after save");
         });
 
-        Assert.True(added.Id > 0);
         using var read = _app.CreateDbContext();
-        var saved = read.Cities.Single(c => c.Id == added.Id);
-        Assert.Equal(countyId, saved.CountyId);
-        Assert.Equal("تجریش " + _tag, saved.Name);
+        Assert.Equal(seed.CountyId, read.Cities.Single(c => c.Id == cityId).CountyId);
+        var person = read.Persons.Single(p => p.Name == "بهرام " + _tag);
+        Assert.Equal(seed.CountyId, person.CountyId);
+        Assert.Equal(cityId, person.CityId);
     }
 
-    [Fact] // job: a province is added from the province list, then a county from the county list under the selected county's province
+    [Fact] // job: a province is added from the province list, then a county from the county list with no row selected (its province picked in the county form), then one under the selected county's province
     public void Province_and_county_are_added_from_their_lists()
     {
         long provinceId = 0;
@@ -123,15 +147,35 @@ public class PrdPrsTests
             Assert.Empty(boxes);
 
             using (var db = _app.CreateDbContext())
-            {
                 provinceId = db.Provinces.Single(p => p.Name == "تهران N" + _tag).Id;
-                db.Counties.Add(new Counties { Code = "N" + _tag, Name = "دماوند " + _tag, IsActive = true, Description = "", ProvinceId = provinceId });
-                Save(db);
-            }
 
             using var list = new FrmCountyList(Factory);
             list.Show();
             var grid = Ui.Field<DataGridView>(list, "dataGridView");
+            Assert.True(Ui.PumpUntil(() => grid.DataSource != null), "county list did not load");
+            // Searched for the new county: no row is left to select.
+            Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "dtpData").TxtLiveSearch.Text = "دماوند " + _tag;
+            Assert.True(Ui.PumpUntil(() => grid.DataSource != null && grid.Rows.Count == 0), "search left rows");
+            Task define = null;
+            using (Dialogs.Answer(f =>
+            {
+                if (Pick(f, "تهران N" + _tag)) return true;
+                if (f is not FrmCounty county || Ui.Field<TextBox>(county, "txtProvince").Text.Length == 0) return false;
+                define = DefineAsync(county);
+                return true;
+            }, boxes))
+                Ui.Wait((Task)Ui.Call(list, "AddCountyAsync")!);
+            Assert.True(define != null, "county form not opened");
+            Ui.Wait(define);
+
+            async Task DefineAsync(FrmCounty county)
+            {
+                // The province button lists the active provinces; the new one is picked.
+                await (Task)Ui.Call(county, "btnChange_ClickAsync")!;
+                Ui.Field<TextBox>(county, "txtName").Text = "دماوند " + _tag;
+                Ui.Call(county, "btnSave_Click", null, EventArgs.Empty);
+            }
+
             Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => (string)r.Cells["Name"].Value == "دماوند " + _tag)), "county not listed");
             grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Name"].Value == "دماوند " + _tag).Cells["Name"];
             using (Dialogs.Answer(f =>
@@ -146,6 +190,7 @@ public class PrdPrsTests
 
         Assert.Empty(boxes);
         using var read = _app.CreateDbContext();
+        Assert.Equal(provinceId, read.Counties.Single(c => c.Name == "دماوند " + _tag).ProvinceId);
         var saved = read.Counties.Single(c => c.Name == "ری " + _tag);
         Assert.Equal(provinceId, saved.ProvinceId);
         Assert.NotEmpty(saved.Code);
@@ -616,7 +661,7 @@ public class PrdPrsTests
         Assert.Equal("۲.۵٪", read.ProductAttributes.Single(a => a.ProductId == productId && a.Name == "چربی").Value);
     }
 
-    [Fact] // job: the product profile shows the product with its stock, and its sale invoice lines
+    [Fact] // job: the product profile shows the product with its stock, and its sale invoice lines; the product list refuses to delete it
     public void Product_profile_shows_stock_and_sale_invoice_lines()
     {
         long productId, warehouseId;
@@ -639,6 +684,7 @@ public class PrdPrsTests
 
         DataTable profile = null;
         List<object> sales = null;
+        var boxes = new List<string>();
         Ui.Run(() =>
         {
             // As the product list's profile button opens it.
@@ -655,6 +701,15 @@ public class PrdPrsTests
             var salesGrid = Ui.Field<DataGridView>(form, "dgvReport3");
             Assert.True(Ui.PumpUntil(() => salesGrid.Visible && salesGrid.Rows.Count > 0), "sale lines not listed");
             sales = ((System.Collections.IEnumerable)salesGrid.DataSource).Cast<object>().ToList();
+
+            // Delete in the product list: confirmed, then refused by the list's check.
+            using var list = new FrmProdutcList(Factory, _app.Services.GetRequiredService<ICustomFieldsService>());
+            list.Show();
+            var grid = Ui.Field<DataGridView>(list, "dataGridView");
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => (long)r.Cells["Id"].Value == productId)), "product not listed");
+            grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(r => (long)r.Cells["Id"].Value == productId).Cells["Code"];
+            using (Dialogs.Answer(boxes: boxes))
+                Ui.Wait((Task)Ui.Call(list, "DeleteRecordAsync")!);
         });
 
         var facts = profile.Rows.Cast<DataRow>().ToDictionary(r => (string)r[0], r => (string)r[1]);
@@ -663,6 +718,9 @@ public class PrdPrsTests
         var line = Assert.Single(sales);
         Assert.Equal(3m, line.GetType().GetProperty("مقدار")!.GetValue(line));
         Assert.Equal("مشتری " + _tag, line.GetType().GetProperty("طرف_حساب")!.GetValue(line));
+        Assert.Equal(2, boxes.Count);
+        using var read = _app.CreateDbContext();
+        Assert.True(read.Products.Any(p => p.Id == productId));
     }
 
     /// <summary>Picks the row shown as <paramref name="display"/> in a selector dialog once it has loaded.</summary>

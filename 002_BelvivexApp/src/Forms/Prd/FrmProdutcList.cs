@@ -372,6 +372,14 @@ namespace Belvivex.App.Forms.Prd
             // that moment.
             int id = Convert.ToInt32(dataGridView.CurrentRow.Cells[nameof(Products.Id)].Value);
             using var db = await _dbContextFactory.CreateDbContextAsync();
+            // A product with orders, invoices, stock documents, counts, shifts or accounting rows
+            // of its account is refused before the delete.
+            var floatAccountId = await db.Products.Where(x => x.Id == id).Select(x => x.FloatAccountId).FirstOrDefaultAsync();
+            if ((await ProductUsedInAnyAction(db, id, floatAccountId)).isUsed)
+            {
+                CustomMessageBox.Show("این کالا در اسناد و فاکتورها استفاده شده است و قابل حذف نمی‌باشد.", "خطا", 0, MessageBoxIcon.Error);
+                return;
+            }
             // ExecuteDeleteAsync deletes in the database without loading the entity and returns
             // the affected row count. 0 means no product had this id.
             var deletedItems = await db.Products.Where(x => x.Id == id).ExecuteDeleteAsync();

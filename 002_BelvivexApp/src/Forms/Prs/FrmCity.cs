@@ -185,7 +185,7 @@ namespace Belvivex.App.Forms.Prs
             using var db = _dbFactory.CreateDbContext();
 
            var  _list = await db.Set<Counties>()
-                .Where(x => x.IsActive && x.Province.Id == _countyId)
+                .Where(x => x.IsActive)
                 .Select(m => new { m.Id, m.Name })
                 .ToListAsync();
                

@@ -69,15 +69,14 @@ namespace Belvivex.App.Forms.Prs
         }
 
         /// <summary>
-        /// Opens a new city under the given county and saves it when the dialog returns OK.
+        /// Opens a new city under the given county (with none, the city form's county button sets
+        /// it) and saves it when the dialog returns OK.
         /// Returns the new city's id and name, or (0, "") when nothing was saved.
         /// </summary>
         public async Task<(long Id, string Name)> AddNewAsync(long? countyId)
         {
-            if (countyId is not > 0) return (0L, string.Empty);
-
             var newCity = new Cities { Name = "", Code = "", Description = "", IsActive = true };
-            using var frm = new FrmCity(newCity, _dbContextFactory, true, false, countyId.Value);
+            using var frm = new FrmCity(newCity, _dbContextFactory, true, false, countyId ?? 0L);
             if (await frm.ShowDialogAsync(this) != DialogResult.OK) return (0L, string.Empty);
 
             try
@@ -117,10 +116,14 @@ namespace Belvivex.App.Forms.Prs
 
         private async Task AddCityAsync()
         {
-            // As in the county list, the new city goes under the county of the selected row.
-            if (SelectedId() is not long currentId) return;
-            await using var db = await _dbContextFactory.CreateDbContextAsync();
-            var countyId = await db.Cities.Where(c => c.Id == currentId).Select(c => c.CountyId).FirstOrDefaultAsync();
+            // As in the county list, the new city goes under the county of the selected row; with
+            // no row selected, the city form opens with no county.
+            long? countyId = null;
+            if (SelectedId() is long currentId)
+            {
+                await using var db = await _dbContextFactory.CreateDbContextAsync();
+                countyId = await db.Cities.Where(c => c.Id == currentId).Select(c => c.CountyId).FirstOrDefaultAsync();
+            }
             var (id, _) = await AddNewAsync(countyId);
             if (id > 0 && !this.IsDisposed) await LoadDataAsync();
         }

@@ -347,20 +347,21 @@ namespace Belvivex.App.Forms.Prs
 
         private async Task AddCountyAsync()
         {
-            // Adding needs a selected row. Its county's province becomes the province passed to
-            // the new-county form. With an empty grid or no selection, nothing happens.
-            if (dataGridView.CurrentRow?.DataBoundItem is not { } row) return;
-            var idValue = row.GetType().GetProperty("Id")?.GetValue(row);
-            if (!(idValue is long currentId && currentId > 0)) return;
-
+            // A selected row's county's province becomes the province passed to the new-county
+            // form. With an empty grid or no selection, the form opens with no province and its
+            // province button sets it.
+            long provinceId = 0;
             await using var db = await _dbContextFactory.CreateDbContextAsync();
-            var selectedCounty = await db.Counties
-                .Include(c => c.Province)
-                .FirstOrDefaultAsync(c => c.Id == currentId);
+            if (dataGridView.CurrentRow?.DataBoundItem is { } row && row.GetType().GetProperty("Id")?.GetValue(row) is long currentId && currentId > 0)
+            {
+                var selectedCounty = await db.Counties
+                    .Include(c => c.Province)
+                    .FirstOrDefaultAsync(c => c.Id == currentId);
 
-            if (selectedCounty == null) return;
+                if (selectedCounty == null) return;
 
-            long provinceId = selectedCounty.Province.Id;
+                provinceId = selectedCounty.Province.Id;
+            }
 
             var newCounty = new Counties
             {
