@@ -281,11 +281,24 @@ public class SpTests
         Assert.False(check.StockDocs.Any(s => s.InvoiceId == invoiceId));
     }
 
-    [Fact] // job: a sale order is saved in FrmSaleOrder, turned into a sale invoice that points back at it, and viewed from its list with its lines' codes and names
+    [Fact] // job: a sale order is saved in FrmSaleOrder, turned into a sale invoice that points back at it, viewed from its list with its lines' codes and names and turned into an invoice again, and edited from its list and saved
     public void Sale_order_is_saved_and_turned_into_an_invoice()
     {
         var messages = new List<string>();
         long orderId = 0;
+        // An order's "to invoice" command: the invoice form opens with the order's lines and is saved.
+        void ToInvoice(Action command)
+        {
+            var before = Application.OpenForms.OfType<FrmSaleInvoice>().ToList();
+            command();
+            FrmSaleInvoice? invoiceForm = null;
+            Assert.True(Ui.PumpUntil(() => (invoiceForm = Application.OpenForms.OfType<FrmSaleInvoice>().FirstOrDefault(f => !before.Contains(f))) != null
+                && Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(invoiceForm, "_invoiceDetails").Count == 2), "invoice from the order did not open" + string.Join(" | ", messages));
+            Assert.Equal(_productName, Ui.Field<DataGridView>(invoiceForm!, "dgDetail").Rows[0].Cells[ConstantStrings.UserProductName].Value);
+            Ui.Field<MaskedTextBox>(invoiceForm!, "mskTxtPersianDate").Text = _date;
+            Ui.Wait((Task)Ui.Call(invoiceForm!, "SaveInvoiceAsync")!);
+            invoiceForm!.Close();
+        }
         Ui.Run(() =>
         {
             using (Dialogs.Answer(messages))
@@ -315,14 +328,7 @@ public class SpTests
                 Assert.True(saved.Result.Success, string.Join(" | ", messages));
                 orderId = saved.Result.orderId;
 
-                // The order's "to invoice" command: the invoice form opens with the order's lines.
-                Ui.Call(form, "StartSaleInvoice", null, null);
-                FrmSaleInvoice? invoiceForm = null;
-                Assert.True(Ui.PumpUntil(() => (invoiceForm = Application.OpenForms.OfType<FrmSaleInvoice>().FirstOrDefault()) != null
-                    && Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(invoiceForm, "_invoiceDetails").Count == 2), "invoice from the order did not open" + string.Join(" | ", messages));
-                Assert.Equal(_productName, Ui.Field<DataGridView>(invoiceForm!, "dgDetail").Rows[0].Cells[ConstantStrings.UserProductName].Value);
-                Ui.Field<MaskedTextBox>(invoiceForm!, "mskTxtPersianDate").Text = _date;
-                Ui.Wait((Task)Ui.Call(invoiceForm!, "SaveInvoiceAsync")!);
+                ToInvoice(() => Ui.Call(form, "StartSaleInvoice", null, null));
             }
         });
         NoError(messages);
@@ -335,17 +341,33 @@ public class SpTests
                 var list = FormFactory.CreateSaleOrderListForm();
                 list.Show();
                 var listGrid = Ui.Field<DataGridView>(list, "DGV");
-                DataGridViewRow? row = null;
-                Assert.True(Ui.PumpUntil(() => (row = listGrid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.DataBoundItem as SaleOrderListRow)?.Id == orderId)) != null), "order not listed");
-                listGrid.CurrentCell = row!.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
-                var open = Application.OpenForms.OfType<FrmSaleOrder>().ToList();
-                Ui.Field<BaseToolbar>(list, "baseToolbar").BtnView.PerformClick();
-                FrmSaleOrder? view = null;
-                Assert.True(Ui.PumpUntil(() => (view = Application.OpenForms.OfType<FrmSaleOrder>().FirstOrDefault(f => !open.Contains(f)
-                    && Ui.Field<System.ComponentModel.BindingList<OrderDetailViewModel>>(f, "OrderDetailViewModels").Count == 2)) != null), "order did not reopen" + string.Join(" | ", messages));
-                Assert.Equal(new object[] { "S" + _tag, _productName, "S" + _tag, _productName }, Ui.Field<DataGridView>(view!, "DgvProductsServices").Rows
+                FrmSaleOrder Reopen(Func<BaseToolbar, Button> command)
+                {
+                    DataGridViewRow? row = null;
+                    Ui.PumpUntil(() => false, 1000); // the list reloads when an order form closes
+                    Assert.True(Ui.PumpUntil(() => (row = listGrid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.DataBoundItem as SaleOrderListRow)?.Id == orderId)) != null), "order not listed");
+                    listGrid.CurrentCell = row!.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                    var open = Application.OpenForms.OfType<FrmSaleOrder>().ToList();
+                    command(Ui.Field<BaseToolbar>(list, "baseToolbar")).PerformClick();
+                    FrmSaleOrder? reopened = null;
+                    Assert.True(Ui.PumpUntil(() => (reopened = Application.OpenForms.OfType<FrmSaleOrder>().FirstOrDefault(f => !open.Contains(f)
+                        && Ui.Field<System.ComponentModel.BindingList<OrderDetailViewModel>>(f, "OrderDetailViewModels").Count == 2)) != null), "order did not reopen" + string.Join(" | ", messages));
+                    return reopened!;
+                }
+                var view = Reopen(t => t.BtnView);
+                Assert.Equal(new object[] { "S" + _tag, _productName, "S" + _tag, _productName }, Ui.Field<DataGridView>(view, "DgvProductsServices").Rows
                     .Cast<DataGridViewRow>().SelectMany(r => new[] { r.Cells["colCode"].Value, r.Cells["colProductName"].Value }));
-                view!.Close();
+                // The viewed order's "to invoice" command saves it again and opens the invoice form.
+                ToInvoice(() => Ui.Field<BaseToolbar>(view, "ToolBarOrder").BtnToInvoice.PerformClick());
+                NoError(messages);
+
+                // Edited from the list: the first line's quantity typed in the grid, and the order saved.
+                var edit = Reopen(t => t.BtnEdit);
+                Ui.Field<DataGridView>(edit, "DgvProductsServices").Rows[0].Cells["colQuantity"].Value = 3m;
+                var saved = (Task<(bool Success, long orderId)>)Ui.Call(edit, "SaveOrderData", false)!;
+                Ui.Wait(saved);
+                Assert.True(saved.Result.Success, string.Join(" | ", messages));
+                edit.Close();
                 list.Close();
             }
         });
@@ -354,10 +376,12 @@ public class SpTests
         using var db = _app.CreateDbContext();
         var order = db.Orders.Include(o => o.OrderDetails).Single(o => o.Id == orderId);
         Assert.Equal(_customerId, order.PersonFloatAccountId);
-        Assert.Equal(17000m, order.Amount);
-        var invoice = db.Invoices.Include(i => i.InvoiceDetails).Single(i => i.OrderId == orderId);
-        Assert.Equal(_customerId, invoice.PersonFloatAccountId);
-        Assert.Equal(17000m, invoice.Amount);
+        Assert.Equal(24000m, order.Amount);
+        Assert.Equal(new[] { 3m, 1m }, order.OrderDetails.OrderBy(d => d.SortIndex).Select(d => d.Quantity));
+        // One invoice from the new order, one from the order viewed again.
+        var invoices = db.Invoices.Where(i => i.OrderId == orderId).ToList();
+        Assert.Equal(2, invoices.Count);
+        Assert.All(invoices, i => Assert.Equal((_customerId, 17000m), (i.PersonFloatAccountId, i.Amount)));
     }
 
     [Fact] // job: a sale return with two picked lines (code, name, main quantity, unit and amounts shown, new and reopened) is saved, listed, reopened, edited and deleted
@@ -668,7 +692,7 @@ public class SpTests
         Assert.Equal("فاکتور مورد نظر یافت نشد", await Refused(missing, edit: true));
     }
 
-    [Fact] // job: an order's maturity is calculated in FrmOrderMaturityCalculator (its suggestion) and saved with its rows
+    [Fact] // job: an order's maturity is calculated in FrmOrderMaturityCalculator (manual rows and its suggestion) and saved with its rows; opened for edit, its suggestions are rejected
     public void Order_maturity_is_calculated_and_saved()
     {
         Orders order;
@@ -681,13 +705,15 @@ public class SpTests
         var messages = new List<string>();
         Ui.Run(() =>
         {
-            // Message boxes are recorded and answered; the suggestion dialog is accepted with its defaults.
+            // Message boxes are recorded and answered; the suggestion dialog is accepted with its defaults, the
+            // add-row dialog (its first box the amount) with 300,000.
             var answer = new System.Windows.Forms.Timer { Interval = 100 };
             answer.Tick += (_, _) =>
             {
                 foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
                 {
                     if (f is FrmCustomMessageBox) messages.Add(f.Text + ": " + Ui.Field<string>(f, "_message"));
+                    else if (f.Controls.OfType<TextBox>().FirstOrDefault() is { } amount) amount.Text = "300000";
                     f.DialogResult = f is FrmCustomMessageBox ? DialogResult.Yes : DialogResult.OK;
                 }
             };
@@ -696,7 +722,13 @@ public class SpTests
             var form = new Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator(_app.Services.GetRequiredService<IDbContextFactory<DBContext>>(), order);
             form.Show();
             Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtTotal4").Text.Length > 0 && !Ui.Field<bool>(form, "aIe")), "calculator did not load");
-            Ui.Call(form, "BtnAutoSuggest_Click", null, EventArgs.Empty);
+            // A manual row, the suggestion for the rest (it takes the place of the manual rows), and a manual row again.
+            Ui.Field<Button>(form, "btnAddFirst").PerformClick();
+            Assert.Equal(new[] { 300_000m }, MaturityAmounts(form));
+            Ui.Field<Button>(form, "btnAddSecond").PerformClick();
+            Assert.Equal(new[] { 600_000m }, MaturityAmounts(form));
+            Ui.Field<Button>(form, "btnAddFirst").PerformClick();
+            Assert.Equal(new[] { 600_000m, 300_000m }, MaturityAmounts(form));
             var confirm = Ui.Field<Button>(form, "btnConfirm");
             Assert.True(confirm.Enabled, string.Join(" | ", messages));
             confirm.PerformClick();
@@ -727,11 +759,27 @@ public class SpTests
             shown = Ui.Field<DataGridView>(review!, "dgvItems").Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => ((decimal)r.Cells["Amount"].Value, (int)r.Cells["DaysDiff"].Value, (decimal)r.Cells["WeightedDays"].Value)).ToList();
             average = Ui.Field<TextBox>(review!, "txtSummary3").Text;
             review!.Close();
+
+            // Opened for edit: rejecting the suggestions drops the manual row (marked suggested) and keeps the suggestion's row.
+            using (Dialogs.Answer(messages))
+            {
+                Ui.Field<ToolStripButton>(selector, "tsbEdit").PerformClick();
+                Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator? edit = null;
+                Assert.True(Ui.PumpUntil(() => (edit = Application.OpenForms.OfType<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator>().FirstOrDefault(f => f != review)) != null
+                    && MaturityAmounts(edit).Count == 2 && !Ui.Field<bool>(edit, "aIe")), "calculation did not open for edit" + string.Join(" | ", messages));
+                Ui.Field<Button>(edit!, "btnRefreshGrid").PerformClick();
+                Assert.Equal(new[] { 600_000m }, MaturityAmounts(edit!));
+                edit!.Close();
+            }
         });
+        NoError(messages);
         Assert.All(shown, r => Assert.Equal(r.Amount * r.Days, r.Weight));
         Assert.Contains(shown, r => r.Weight > 0);
         Assert.Equal(((int)Math.Floor(shown.Sum(r => r.Weight) / shown.Sum(r => r.Amount))).ToString(), average);
     }
+
+    private static List<decimal> MaturityAmounts(Form calculator) =>
+        Ui.Field<DataGridView>(calculator, "dgvItems").Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => (decimal)r.Cells["Amount"].Value).ToList();
 
     [Fact] // job: an invoice's maturity calculation, saved from the sale list's maturity command, opens again with each row's weight and the saved average
     public async Task Invoice_maturity_calculation_opens_again_with_its_weights()

@@ -542,6 +542,11 @@ public class SaleOrderService : ISaleOrderService
         {
             // Lines are replaced as a whole on edit (SaveOrderAsync), so every line is written anew.
             detail.Id = 0;
+            // Only ids here too: a reopened line's loaded product and unit (also its main unit; its grid row
+            // keeps their code and name) would bring their own copy of this order into the save.
+            detail.Product = null!;
+            detail.Unit = null!;
+            detail.MainUnit = null!;
             detail.OrderId = order.Id;
             detail.SortIndex = ++sortIndex;
             if (detail.CompanyId <= 0) detail.CompanyId = order.CompanyId;

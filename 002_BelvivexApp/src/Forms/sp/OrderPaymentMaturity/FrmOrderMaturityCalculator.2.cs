@@ -100,9 +100,8 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                 Description = diagResult.Description
             });
 
-            // Same rebind as in ApplySuggestionToGrid. Without it, the new row would not appear.
-            _bs.DataSource = null;
-            _bs.DataSource = _displayList;
+            // Same refresh as in ApplySuggestionToGrid. Without it, the new row would not appear.
+            _bs.ResetBindings(false);
             UpdateFooterError();
         }
 
@@ -434,10 +433,9 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                 });
             }
 
-            // The list instance is unchanged and List<T> raises no change notifications. Clearing
-            // and resetting DataSource makes the grid re-read the rows.
-            _bs.DataSource = null;
-            _bs.DataSource = _displayList;
+            // The list instance is unchanged and List<T> raises no change notifications. Resetting
+            // the bindings makes the grid re-read the rows.
+            _bs.ResetBindings(false);
             UpdateFooterError();
         }
 
@@ -454,8 +452,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
         private void ClearSuggestions()
         {
             _displayList.RemoveAll(x => x.Status == OrderMaturityDetailStatus.Suggested);
-            _bs.DataSource = null;
-            _bs.DataSource = _displayList;
+            _bs.ResetBindings(false);
             UpdateStatusDisplay();
             UpdateFooterError();
             txtNotes.Text = string.Empty;

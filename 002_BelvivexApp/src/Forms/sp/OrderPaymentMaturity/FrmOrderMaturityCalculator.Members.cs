@@ -99,6 +99,9 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
             dgvItems.AutoGenerateColumns = true;
             dgvItems.PermanentlyHiddenColumns.AddRange(new[] { nameof(MaturityDetailDisplayModel.SourceTypeId), nameof(MaturityDetailDisplayModel.MaturityDetailId), nameof(MaturityDetailDisplayModel.EffectiveDateValue), nameof(MaturityDetailDisplayModel.IsFromExistingCalculation), nameof(MaturityDetailDisplayModel.Status), nameof(MaturityDetailDisplayModel.IsSuggested), nameof(MaturityDetailDisplayModel.IsNegotiated), nameof(MaturityDetailDisplayModel.IsEditable), nameof(MaturityDetailDisplayModel.DetailAmount), nameof(MaturityDetailDisplayModel.WeightedSum) });
             dgvItems.ReadOnly = true;
+            // No new-row line in this read-only grid: under Mono a refreshed list moved the current row onto
+            // it, which added an empty item to the list.
+            dgvItems.AllowUserToAddRows = false;
             dgvItems.DataSource = aIJ;
 
             aIy.Leave += a;
@@ -143,8 +146,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                     aIl.Enabled = false;
                     await ApplyCustomerCreditBalanceAsync();
                 }
-                aIJ.DataSource = null;
-                aIJ.DataSource = aIE;
+                aIJ.ResetBindings(false);
             }
             finally
             {
