@@ -7,6 +7,10 @@ cd "$(dirname "$0")/.."
 root=$(pwd)
 "$root/scripts/db.sh" || exit 1
 export MONO_IOMAP=all
+# No sound card here: Mono's sound player (each message box plays a system sound) spins without an
+# output device and its threads pile up over a test class; a null ALSA device takes the sound.
+export ALSA_CONFIG_PATH=$(mktemp)
+printf 'pcm.!default { type null }\nctl.!default { type hw card 0 }\n' > "$ALSA_CONFIG_PATH"
 dotnet build Belvivex.sln -c Release -nologo -v q || { echo "0 passed, 1 failed"; exit 1; }
 passed=0; failed=0; rc=0
 log=$(mktemp)
