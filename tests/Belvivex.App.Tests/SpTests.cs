@@ -692,8 +692,8 @@ public class SpTests
         Assert.Equal("فاکتور مورد نظر یافت نشد", await Refused(missing, edit: true));
     }
 
-    [Fact] // job: an order's maturity is calculated in FrmOrderMaturityCalculator (manual rows and its suggestion) and saved with its rows; opened for edit, its suggestions are rejected
-    public void Order_maturity_is_calculated_and_saved()
+    [Fact] // job: an order's maturity is calculated in FrmOrderMaturityCalculator (a manual row and its suggestion, no row over the total) and saved with its rows; opened for edit, its suggestions are rejected; a customer who owes is a debtor
+    public async Task Order_maturity_is_calculated_and_saved()
     {
         Orders order;
         using (var db = _app.CreateDbContext())
@@ -703,39 +703,54 @@ public class SpTests
             Save(db);
         }
         var messages = new List<string>();
-        Ui.Run(() =>
+        var offered = new List<string>();
+        // Message boxes are recorded and answered; the suggestion dialog is given 2 documents (30 days apart) and a
+        // 45-day target, the add-row dialog (its first box the amount, what it offers recorded) 300,000.
+        System.Windows.Forms.Timer Answer()
         {
-            // Message boxes are recorded and answered; the suggestion dialog is accepted with its defaults, the
-            // add-row dialog (its first box the amount) with 300,000.
             var answer = new System.Windows.Forms.Timer { Interval = 100 };
             answer.Tick += (_, _) =>
             {
                 foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
                 {
                     if (f is FrmCustomMessageBox) messages.Add(f.Text + ": " + Ui.Field<string>(f, "_message"));
-                    else if (f.Controls.OfType<TextBox>().FirstOrDefault() is { } amount) amount.Text = "300000";
+                    else if (f.Controls.OfType<TextBox>().FirstOrDefault() is { } amount) { offered.Add(amount.Text); amount.Text = "300000"; }
+                    else if (f.Controls.OfType<NumericUpDown>().ToList() is { Count: 3 } numbers) (numbers[0].Value, numbers[2].Value) = (2, 45);
                     f.DialogResult = f is FrmCustomMessageBox ? DialogResult.Yes : DialogResult.OK;
                 }
             };
             answer.Start();
-            // As FrmOrderMaturitySelector's new command opens it.
+            return answer;
+        }
+        // As FrmOrderMaturitySelector's new command opens it.
+        Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator NewCalculator()
+        {
             var form = new Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator(_app.Services.GetRequiredService<IDbContextFactory<DBContext>>(), order);
             form.Show();
             Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtTotal4").Text.Length > 0 && !Ui.Field<bool>(form, "aIe")), "calculator did not load");
-            // A manual row, the suggestion for the rest (it takes the place of the manual rows), and a manual row again.
+            return form;
+        }
+        Ui.Run(() =>
+        {
+            var answer = Answer();
+            var form = NewCalculator();
+            // A manual row, then the suggestion for the rest (the manual row stays; together they cover the order at
+            // 45 days, ±3), then a manual row again: nothing is left, so none is added.
             Ui.Field<Button>(form, "btnAddFirst").PerformClick();
             Assert.Equal(new[] { 300_000m }, MaturityAmounts(form));
             Ui.Field<Button>(form, "btnAddSecond").PerformClick();
-            Assert.Equal(new[] { 600_000m }, MaturityAmounts(form));
+            var rows = Ui.Field<DataGridView>(form, "dgvItems").Rows.Cast<DataGridViewRow>().ToList();
+            Assert.Equal(new[] { 300_000m, 300_000m, 300_000m }, MaturityAmounts(form));
+            Assert.InRange(rows.Sum(r => (decimal)r.Cells["WeightedDays"].Value) / rows.Sum(r => (decimal)r.Cells["Amount"].Value), 42m, 48m);
             Ui.Field<Button>(form, "btnAddFirst").PerformClick();
-            Assert.Equal(new[] { 600_000m, 300_000m }, MaturityAmounts(form));
             var confirm = Ui.Field<Button>(form, "btnConfirm");
             Assert.True(confirm.Enabled, string.Join(" | ", messages));
             confirm.PerformClick();
             Assert.True(Ui.PumpUntil(() => form.IsDisposed), "calculator not closed after save: " + string.Join(" | ", messages));
             answer.Stop();
         });
-        Assert.Empty(messages);
+        Assert.Equal(new[] { "MessageTitleInformation: NoRemainingToCalculate" }, messages);
+        messages.Clear();
 
         using var check = _app.CreateDbContext();
         var calculation = check.OrderMaturityCalculations.Include(c => c.OrderMaturityDetails).Single(c => c.OrderId == order.Id && c.IsActive);
@@ -760,15 +775,15 @@ public class SpTests
             average = Ui.Field<TextBox>(review!, "txtSummary3").Text;
             review!.Close();
 
-            // Opened for edit: rejecting the suggestions drops the manual row (marked suggested) and keeps the suggestion's row.
+            // Opened for edit: rejecting the suggestions drops the suggestion's rows and keeps the manual row.
             using (Dialogs.Answer(messages))
             {
                 Ui.Field<ToolStripButton>(selector, "tsbEdit").PerformClick();
                 Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator? edit = null;
                 Assert.True(Ui.PumpUntil(() => (edit = Application.OpenForms.OfType<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator>().FirstOrDefault(f => f != review)) != null
-                    && MaturityAmounts(edit).Count == 2 && !Ui.Field<bool>(edit, "aIe")), "calculation did not open for edit" + string.Join(" | ", messages));
+                    && MaturityAmounts(edit).Count == 3 && !Ui.Field<bool>(edit, "aIe")), "calculation did not open for edit" + string.Join(" | ", messages));
                 Ui.Field<Button>(edit!, "btnRefreshGrid").PerformClick();
-                Assert.Equal(new[] { 600_000m }, MaturityAmounts(edit!));
+                Assert.Equal(new[] { 300_000m }, MaturityAmounts(edit!));
                 edit!.Close();
             }
         });
@@ -776,6 +791,21 @@ public class SpTests
         Assert.All(shown, r => Assert.Equal(r.Amount * r.Days, r.Weight));
         Assert.Contains(shown, r => r.Weight > 0);
         Assert.Equal(((int)Math.Floor(shown.Sum(r => r.Weight) / shown.Sum(r => r.Amount))).ToString(), average);
+
+        // A customer who owes (a posted sale invoice before the order): the debtor box is checked and add-row offers
+        // the order with the debt.
+        var invoice = await SavedInvoiceAsync(AppEnums.InvoiceType.Sale, 3);
+        var debtor = false;
+        Ui.Run(() =>
+        {
+            var answer = Answer();
+            using var form = NewCalculator();
+            debtor = Ui.Field<CheckBox>(form, "chkCurrentFlag").Checked;
+            Ui.Field<Button>(form, "btnAddFirst").PerformClick();
+            answer.Stop();
+        });
+        Assert.True(debtor);
+        Assert.Equal((900_000m + invoice.PayableAmount).ToString("#,0"), offered.Last());
     }
 
     private static List<decimal> MaturityAmounts(Form calculator) =>

@@ -95,7 +95,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                 Amount = diagResult.SelectedAmount,
                 DaysDiff = days,
                 WeightedDays = diagResult.SelectedAmount * days,
-                Status = OrderMaturityDetailStatus.Suggested,
+                Status = OrderMaturityDetailStatus.Negotiated,
                 IsFromExistingCalculation = false,
                 Description = diagResult.Description
             });
@@ -406,8 +406,8 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
         /// </summary>
         private void ApplySuggestionToGrid(MaturitySuggestionResult result)
         {
-            // Rows added here are marked Revised, not Suggested. Neither this filter nor
-            // ClearSuggestions removes them; only rows added through BtnAdd_Click are Suggested.
+            // Rows added here are marked Suggested, so a later suggestion and ClearSuggestions
+            // remove them; rows added through BtnAdd_Click are Negotiated and stay.
             _displayList.RemoveAll(x => x.Status == OrderMaturityDetailStatus.Suggested);
             // Numbering continues after the highest remaining row number, so numbers stay unique
             // but can have gaps after removals.
@@ -427,7 +427,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                     Amount = sugg.Amount,
                     DaysDiff = sugg.DaysDiff,
                     WeightedDays = sugg.Weight,
-                    Status = OrderMaturityDetailStatus.Revised,
+                    Status = OrderMaturityDetailStatus.Suggested,
                     IsFromExistingCalculation = !_hasExistingCalculation,
                     Description = $"{Belvivex.App.Properties.Resources.AutoSuggestedMaturityPrefix}{DateTimeHelper.ToPersianDate(DateTime.Now)}"
                 });

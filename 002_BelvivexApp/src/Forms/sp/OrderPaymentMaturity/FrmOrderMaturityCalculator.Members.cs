@@ -120,8 +120,9 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
             aIe = true;
             try
             {
-                aIG = await CustomerHelper.CalculateCustomerRemainingAsync(aIC, aIc.PersonFloatAccountId, aIc.DocDate);
-                aIg = await CustomerHelper.CalculateCustomerRemainingAsync(aIC, aIc.PersonFloatAccountId, DateTime.Now.Date);
+                // CustomerHelper gives Debit − Credit (positive: owes); the form reads positive as credit.
+                aIG = -await CustomerHelper.CalculateCustomerRemainingAsync(aIC, aIc.PersonFloatAccountId, aIc.DocDate);
+                aIg = -await CustomerHelper.CalculateCustomerRemainingAsync(aIC, aIc.PersonFloatAccountId, DateTime.Now.Date);
                 txtCurrentValue.Text = Math.Abs(aIG).ToString(Labels.DecimalFormat);
                 aIz.Checked = aIG < decimal.Zero;
                 aIO.Text = AppSettingsHolder.CurrentSettings.DefaultSettellmentDays.ToString();
