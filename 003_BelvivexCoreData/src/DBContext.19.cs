@@ -29,10 +29,10 @@ public partial class DBContext : DbContext
                 .HasName("PK_dbo.Person");
 
             // Uniqueness holds only among active rows that have a code, so a deactivated person
-            // can share a code with an active one. The filter skips NULL but not empty strings.
+            // can share a code with an active one. No code is NULL, '' or the person form's '-'.
             entity.HasIndex(p => p.NationalCode, "IX_Persons_NationalCode")
                 .IsUnique()
-                .HasFilter("(NationalCode IS NOT NULL AND IsActive = 1)");
+                .HasFilter("(NationalCode IS NOT NULL AND NationalCode NOT IN ('', '-') AND IsActive = 1)");
 
             entity.Property(p => p.InsertServerDateTime)
                 .HasDefaultValueSql("GETUTCDATE()");

@@ -266,15 +266,17 @@ public class PrdPrsTests
         return form;
     }
 
-    [Fact] // job: a customer is defined with place, normalized numbers, a reference and its float account
+    [Fact] // job: a customer is defined with place, normalized numbers, a reference and its float account; two more without a national code are saved, and each reopens from the list
     public void Person_is_created_with_place_normalized_numbers_reference_and_account()
     {
         var seed = SeedPlaceAndType("P");
         var name = "سارا کریمی " + _tag;
+        var noCode = new[] { "شرکت پخش آلفا " + _tag, "رضا موقت " + _tag };
         Ui.Run(() =>
         {
             using var answer = Dialogs.Answer();
             using var form = NewPersonForm(name, "09121234567", seed);
+            Ui.Field<TextBox>(form, "txtNationalCode").Text = "0012345679";
             // The reference row as typed into the grid. Mono's DataGridView throws when a bound list
             // grows while the grid shows its new row, so that row is off while the reference goes in.
             var references = Ui.Field<DataGridView>(form, "dGVReference");
@@ -283,6 +285,24 @@ public class PrdPrsTests
             references.AllowUserToAddRows = true;
             Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
             Assert.True(form.IsDisposed, "form not closed after save");
+
+            // Two persons with the national code left blank are saved too; each of the three reopens from the list.
+            for (var i = 0; i < noCode.Length; i++)
+            {
+                using var other = NewPersonForm(noCode[i], "0912123456" + i, seed);
+                Ui.Wait((Task)Ui.Call(other, "SaveAsync")!);
+                Assert.True(other.IsDisposed, noCode[i] + " not saved");
+            }
+            foreach (var saved in noCode.Prepend(name))
+            {
+                using var host = new Form { ClientSize = new Size(1200, 800) };
+                using var db = _app.CreateDbContext();
+                using var list = SearchedPersonList(saved, db.Persons.Single(p => p.Name == saved).Id, host);
+                Ui.Call(Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "toolbar"), "BtnView_Click", null, EventArgs.Empty);
+                FrmPerson view = null;
+                Assert.True(Ui.PumpUntil(() => (view = Application.OpenForms.OfType<FrmPerson>().FirstOrDefault(f => Ui.Field<TextBox>(f, "txtName").Text == saved)) != null), saved + " not reopened");
+                view.Close();
+            }
         });
 
         using var read = _app.CreateDbContext();

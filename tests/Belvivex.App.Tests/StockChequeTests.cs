@@ -446,7 +446,7 @@ public class StockChequeTests
         Assert.Equal(2L, read.Invoices.Single(i => i.Id == invoiceId).SettlementStatusId);
     }
 
-    [Fact] // job: paid cheques are saved in FrmCheckPay on pages of a cheque book, listed, and from FrmCheckPayList's status button one passed, the other returned
+    [Fact] // job: paid cheques are saved in FrmCheckPay on pages of a cheque book, listed, and from FrmCheckPayList's status button one passed, the other returned; the question closed by its X or Esc changes nothing
     public void Paid_cheques_are_saved_listed_passed_and_returned()
     {
         var (personId, _, bankAccountId) = SeedCheques();
@@ -464,11 +464,14 @@ public class StockChequeTests
         }
 
         var messages = new List<string>();
-        var question = DialogResult.Yes; // the list's question: Yes passes the cheque, No returns it
+        // The list's question: Yes passes the cheque, No returns it; its title bar's X and the Esc key close it.
+        Func<Form, DialogResult> yes = _ => DialogResult.Yes, no = _ => DialogResult.No, question = yes;
+        Func<Form, DialogResult> x = f => { Ui.Field<Button>(f, "btnClose").PerformClick(); return f.DialogResult; };
+        Func<Form, DialogResult> esc = f => { var key = Message.Create(f.Handle, 0x100 /* WM_KEYDOWN */, (IntPtr)Keys.Escape, IntPtr.Zero); f.PreProcessMessage(ref key); return f.DialogResult; };
         Ui.Run(() =>
         {
             using (Dialogs.Answer(messages, f => f.GetType() == typeof(BaseForm) ? TypeDescription(f)
-                : f is FrmCustomMessageBox && f.Text == "تغییر وضعیت چک پرداخت" ? question : null))
+                : f is FrmCustomMessageBox && f.Text == "تغییر وضعیت چک پرداخت" ? question(f) : null))
             {
                 for (var i = 0; i < 2; i++)
                 {
@@ -498,16 +501,20 @@ public class StockChequeTests
                 var grid = Ui.Field<DataGridView>(list, "_dataGridView");
                 Assert.True(Ui.PumpUntil(() => grid.Rows.Count > 0), "paid cheques not listed");
                 Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "_toolbar").CmbSelectType.SelectedValue = 0L; // all statuses, not only the issued ones
-                // Then each has its last operation cancelled (the question answered Yes): back to issued, and passed again.
-                foreach (var (docNo, answer, status) in new[] { ("P" + _tag + 0, DialogResult.Yes, CheckPayStatusEnum.Passed), ("P" + _tag + 1, DialogResult.No, CheckPayStatusEnum.Returned),
-                    ("P" + _tag + 0, DialogResult.Yes, CheckPayStatusEnum.Issued), ("P" + _tag + 1, DialogResult.Yes, CheckPayStatusEnum.Issued),
-                    ("P" + _tag + 0, DialogResult.Yes, CheckPayStatusEnum.Passed), ("P" + _tag + 1, DialogResult.Yes, CheckPayStatusEnum.Passed) })
+                // The question closed by its X, then by Esc: still issued. Then each has its last operation cancelled (the question answered Yes): back to issued, and passed again.
+                foreach (var (docNo, answer, status) in new[] { ("P" + _tag + 0, x, CheckPayStatusEnum.Issued), ("P" + _tag + 0, esc, CheckPayStatusEnum.Issued),
+                    ("P" + _tag + 0, yes, CheckPayStatusEnum.Passed), ("P" + _tag + 1, no, CheckPayStatusEnum.Returned),
+                    ("P" + _tag + 0, yes, CheckPayStatusEnum.Issued), ("P" + _tag + 1, yes, CheckPayStatusEnum.Issued),
+                    ("P" + _tag + 0, yes, CheckPayStatusEnum.Passed), ("P" + _tag + 1, yes, CheckPayStatusEnum.Passed) })
                 {
                     DataGridViewRow? Row() => grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.DataBoundItem as Belvivex.App.ViewModels.Chk.CheckPayListItemViewModel)?.DocNo == docNo);
                     Assert.True(Ui.PumpUntil(() => Row() != null), docNo + " not listed");
                     grid.CurrentCell = Row()!.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
                     question = answer;
+                    var asked = messages.Count;
                     Ui.Field<Button>(list, "_btnChangeStatus").PerformClick();
+                    Assert.True(Ui.PumpUntil(() => messages.Count > asked), docNo + " not asked");
+                    if (status == CheckPayStatusEnum.Issued) Ui.PumpUntil(() => false, 1500); // a pass or return would show here
                     Assert.True(Ui.PumpUntil(() => (Row()?.DataBoundItem as Belvivex.App.ViewModels.Chk.CheckPayListItemViewModel)?.CheckPayStatusTypeId == (long)status),
                         docNo + " not " + status + ": " + string.Join(" | ", messages));
                     // The current operation's document only: a cancelled operation's is gone.

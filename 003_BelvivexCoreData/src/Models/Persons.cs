@@ -7,8 +7,8 @@ using Microsoft.EntityFrameworkCore;
 namespace Belvivex.Core.Data.Models;
 
 /// <summary>
-/// Code is unique across the whole table, not per company. NationalCode is indexed but not unique,
-/// so two persons may share one.
+/// Code is unique across the whole table, not per company. NationalCode is unique only among active
+/// persons that have one (DBContext), so any number of persons may be without one.
 /// </summary>
 [Table("Persons", Schema = "prs")]
 [Index("NationalCode", Name = "IX_Persons_NationalCode")]

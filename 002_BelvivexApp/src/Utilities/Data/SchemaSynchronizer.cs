@@ -999,8 +999,8 @@ END";
         var columnList = string.Join(", ", index.Properties.Select(p => "[" + (p.GetColumnName() ?? p.Name) + "]"));
         var unique = index.IsUnique ? "UNIQUE " : "";
 
-        // Only the column list and the uniqueness flag are taken from the model.
-        var sql = $@"CREATE {unique}INDEX [{indexName}] ON [{schema}].[{table}] ({columnList})";
+        // The column list, the uniqueness flag and the filter are taken from the model.
+        var sql = $@"CREATE {unique}INDEX [{indexName}] ON [{schema}].[{table}] ({columnList})" + (index.GetFilter() is { } filter ? " WHERE " + filter : "");
 
         ExecuteSql(context, sql);
     }

@@ -135,8 +135,11 @@ public partial class FrmCheckPayList
             var description = ShowTextInputDialog("شرح تغییر وضعیت چک را وارد کنید:", Text, this);
             if (description is null)
                 return;
-            done = DialogHelper.ShowQuestion($"آیا چک پرداخت به شماره سریال '{item.SerialNumber}' پاس شود؟" +
-                    "\n\nبرای پاس کردن چک روی دکمه بله و برای برگشت زدن آن روی دکمه خیر کلیک کنید.", "تغییر وضعیت چک پرداخت")
+            var answer = DialogHelper.ShowYesNoCancel($"آیا چک پرداخت به شماره سریال '{item.SerialNumber}' پاس شود؟" +
+                    "\n\nبرای پاس کردن چک روی دکمه بله و برای برگشت زدن آن روی دکمه خیر کلیک کنید. با انصراف یا بستن این پیام وضعیت چک تغییر نمی‌کند.", "تغییر وضعیت چک پرداخت");
+            if (answer == DialogResult.Cancel)
+                return;
+            done = answer == DialogResult.Yes
                 ? await _checkPayService.EncashCheckAsync(context, checkPay, checkPay.CheckBook?.BankAccount?.FloatAccountId ?? 0, description, today)
                 : await _checkPayService.ReturnCheckAsync(context, checkPay, description, today);
         }
