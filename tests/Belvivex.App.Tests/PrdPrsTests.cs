@@ -346,7 +346,15 @@ public class PrdPrsTests
     public void Person_is_listed_found_reopened_and_edited_from_the_list()
     {
         var (personId, name) = SeedPerson("L");
-        SeedPerson("K");
+        var (otherId, other) = SeedPerson("K");
+        using (var db = _app.CreateDbContext())
+        {
+            var listed = db.Persons.Find(personId);
+            listed.MobileNumber = "+989121110000";
+            listed.PersonCategory = new PersonCategories { CompanyId = 1, BranchId = 1, Code = "L" + _tag, Name = "گروه " + _tag, IsActive = true };
+            db.Persons.Find(otherId).PhoneNumber = "+982122220000";
+            Save(db);
+        }
         Ui.Run(() =>
         {
             using var answer = Dialogs.Answer();
@@ -354,6 +362,24 @@ public class PrdPrsTests
             using var list = SearchedPersonList("L" + _tag, personId, host);
             var toolbar = Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "toolbar");
             FrmPerson Opened(Func<FrmPerson, bool> which) => Application.OpenForms.OfType<FrmPerson>().FirstOrDefault(which);
+
+            // PDF: the report preview lists the listed persons' code, name, phone, category and account type.
+            string[] Row(string prefix, string personName, string phone, string category) => new[] { prefix + _tag, personName, phone, category, "مشتریان " + prefix + _tag };
+            string[][] Pdf()
+            {
+                DataTable shown = null;
+                using var preview = Dialogs.Answer(f =>
+                {
+                    if (f is not FastReport.Preview.PreviewForm) return false;
+                    shown = Ui.Field<FastReport.Report>(f, "_report").GetDataSource("MainData").Table;
+                    f.DialogResult = DialogResult.Cancel;
+                    return true;
+                });
+                Ui.Call(toolbar, "BtnToPDF_Click", null, EventArgs.Empty);
+                Assert.True(Ui.PumpUntil(() => shown != null), "no report preview");
+                return shown.Rows.Cast<DataRow>().Select(r => new[] { 1, 2, 3, 4, 5 }.Select(c => (string)r[c]).ToArray()).OrderBy(r => r[0]).ToArray();
+            }
+            Assert.Equal(new[] { Row("L", name, "+989121110000", "گروه " + _tag) }, Pdf());
 
             // View: the person reopens read-only with its data and references.
             Ui.Call(toolbar, "BtnView_Click", null, EventArgs.Empty);
@@ -371,6 +397,11 @@ public class PrdPrsTests
             Ui.Wait((Task)Ui.Call(edit, "SaveAsync")!);
             var grid = Ui.Field<DataGridView>(list, "personGrid");
             Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 1 && (string)grid.Rows[0].Cells[2].Value == name + " ویرایش"), "edited name not listed");
+
+            // Searched for both persons: the preview lists the two.
+            toolbar.TxtLiveSearch.Text = _tag;
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 2), "search did not list both persons");
+            Assert.Equal(new[] { Row("K", other, "+982122220000", ""), Row("L", name + " ویرایش", "+989121110000", "گروه " + _tag) }, Pdf());
         });
 
         using var read = _app.CreateDbContext();

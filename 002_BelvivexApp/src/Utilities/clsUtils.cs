@@ -18,6 +18,9 @@ namespace Belvivex.App.Utilities
             using (var connection = new SqlConnection(ConnectionManager.ConnectionString))
             using (var command = new SqlCommand(procedureName, connection) { CommandType = CommandType.StoredProcedure })
             {
+                // A list of ids goes as comma-separated text, which the procedure splits (SqlClient maps no list).
+                foreach (var parameter in parameters.Where(p => p.Value is IEnumerable<long>))
+                    parameter.Value = string.Join(",", (IEnumerable<long>)parameter.Value);
                 command.Parameters.AddRange(parameters);
                 connection.Open();
                 using var reader = command.ExecuteReader();

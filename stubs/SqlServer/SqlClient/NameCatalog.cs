@@ -19,6 +19,7 @@ internal sealed class NameCatalog
     private readonly Dictionary<string, List<TableEntry>> _tables = new(StringComparer.Ordinal);
     private readonly Dictionary<string, List<string>> _columns = new(StringComparer.Ordinal);
     private readonly Dictionary<string, List<(string Schema, string Name)>> _routines = new(StringComparer.Ordinal);
+    private readonly Dictionary<(string Schema, string Name), string> _procedureTexts = new();
 
     public DateTime LoadedAt { get; private set; }
 
@@ -68,7 +69,7 @@ LEFT JOIN pg_attribute a ON a.attrelid = c.oid AND a.attnum > 0 AND NOT a.attisd
 WHERE c.relkind IN ('r','v','m','p','f')
   AND n.nspname NOT IN ('pg_catalog','information_schema','pg_toast') AND n.nspname NOT LIKE 'pg_temp%' AND n.nspname NOT LIKE 'pg_toast%';
 SELECT nspname FROM pg_namespace WHERE nspname NOT IN ('pg_catalog','information_schema','pg_toast') AND nspname NOT LIKE 'pg_temp%' AND nspname NOT LIKE 'pg_toast%';
-SELECT n.nspname, p.proname FROM pg_proc p JOIN pg_namespace n ON n.oid = p.pronamespace
+SELECT n.nspname, p.proname, CASE WHEN p.prokind = 'p' THEN obj_description(p.oid, 'pg_proc') END FROM pg_proc p JOIN pg_namespace n ON n.oid = p.pronamespace
 WHERE n.nspname NOT IN ('pg_catalog','information_schema');";
         using var cmd = new NpgsqlCommand(sql, conn);
         using var r = cmd.ExecuteReader();
@@ -99,6 +100,7 @@ WHERE n.nspname NOT IN ('pg_catalog','information_schema');";
             var list = GetOrAdd(cat._routines, r.GetString(1).ToLowerInvariant());
             var item = (r.GetString(0), r.GetString(1));
             if (!list.Contains(item)) list.Add(item);
+            if (!r.IsDBNull(2)) cat._procedureTexts[item] = r.GetString(2);
         }
         return cat;
     }
@@ -154,6 +156,9 @@ WHERE n.nspname NOT IN ('pg_catalog','information_schema');";
             if (t.Columns.TryGetValue(lower, out var list)) return Pick(list, written);
         return _columns.TryGetValue(lower, out var all) ? Pick(all, written) : null;
     }
+
+    /// <summary>The T-SQL text of a procedure created through CREATE PROCEDURE (kept as its comment), else null.</summary>
+    public string ProcedureText((string Schema, string Name) routine) => _procedureTexts.TryGetValue(routine, out var text) ? text : null;
 
     public (string Schema, string Name)? ResolveRoutine(string schema, string written)
     {

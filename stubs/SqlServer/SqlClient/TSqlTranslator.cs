@@ -166,9 +166,12 @@ internal sealed class TSqlTranslator
     {
         var first = t[s].Upper;
         int depth = 0, caseDepth = 0;
+        int what = s + 1 < e && t[s + 1].Is("OR") ? s + 3 : s + 1;
+        bool procedure = first == "CREATE" && what < e && (t[what].Is("PROC") || t[what].Is("PROCEDURE"));
         for (int k = s + 1; k < e; k++)
         {
             var tok = t[k];
+            if (procedure) { if (tok.Is("GO")) return k; continue; } // a procedure's body runs to the end of its batch
             if (tok.IsSym("(")) { depth++; continue; }
             if (tok.IsSym(")")) { depth--; continue; }
             if (tok.Is("CASE")) { caseDepth++; continue; }
@@ -365,6 +368,13 @@ internal sealed class TSqlTranslator
                 var view = TableName(name, out _);
                 if (next >= e || !t[next].Is("AS")) throw new TSqlNotSupportedException("CREATE VIEW options are not supported");
                 steps.Add(new SqlPlanStep { Sql = (orAlter ? "CREATE OR REPLACE VIEW " : "CREATE VIEW ") + view + " AS " + EmitStatement(t, next + 1, e), IsDdl = true });
+                return;
+            }
+            case "PROC": case "PROCEDURE":
+            {
+                // The database keeps the procedure's T-SQL text (its comment); an EXEC of it runs its body (ProcedureBody).
+                var proc = RoutineName(ReadName(t, k + 1, e).Parts);
+                steps.Add(new SqlPlanStep { Sql = (orAlter ? "CREATE OR REPLACE PROCEDURE " : "CREATE PROCEDURE ") + proc + "() LANGUAGE sql AS ''; COMMENT ON PROCEDURE " + proc + " IS " + Literal(TSql(t, s, e)), IsDdl = true });
                 return;
             }
         }
@@ -755,9 +765,16 @@ internal sealed class TSqlTranslator
                 steps.Add(new SqlPlanStep { Sql = "SELECT * FROM sys.xp_fileexist(" + string.Join(", ", args.Select(a => Emit(t, a.S, a.E, ctx))) + ")", ReturnsRows = true });
                 return;
         }
-        if (procName.StartsWith("sp_", StringComparison.OrdinalIgnoreCase) && (name.Count == 1 || name.Any(p => p.Text.Equals("sys", StringComparison.OrdinalIgnoreCase) || p.Text.Equals("master", StringComparison.OrdinalIgnoreCase)))
-            || procName.StartsWith("xp_", StringComparison.OrdinalIgnoreCase))
+        var parts = name.Where(x => x.Text != "").ToList();
+        var routine = _cat?.ResolveRoutine(parts.Count > 1 ? parts[parts.Count - 2].Text : null, procName);
+        if (routine == null && (procName.StartsWith("sp_", StringComparison.OrdinalIgnoreCase) && (name.Count == 1 || name.Any(p => p.Text.Equals("sys", StringComparison.OrdinalIgnoreCase) || p.Text.Equals("master", StringComparison.OrdinalIgnoreCase)))
+            || procName.StartsWith("xp_", StringComparison.OrdinalIgnoreCase)))
             throw new TSqlNotSupportedException("system procedure " + procName + " is not supported");
+        if (routine != null && _cat.ProcedureText(routine.Value) is { } text)
+        {
+            steps.AddRange(ProcedureBody(text, t, args));
+            return;
+        }
         var callArgs = new List<string>();
         foreach (var (a, ae) in args)
         {
@@ -770,6 +787,40 @@ internal sealed class TSqlTranslator
         }
         steps.Add(new SqlPlanStep { Sql = "CALL " + RoutineName(name) + "(" + string.Join(", ", callArgs) + ")" });
     }
+
+    /// <summary>
+    /// The body of a procedure kept as T-SQL text, each of its parameters standing for the EXEC's value (named, else
+    /// by position; else its default, else NULL) cast to the parameter's type, as SQL Server converts it.
+    /// </summary>
+    private List<PlanStep> ProcedureBody(string text, List<Tok> t, List<(int S, int E)> args)
+    {
+        var src = TSqlTokenizer.Tokenize(text);
+        int from = ReadName(src, src.FindIndex(x => x.Is("PROC") || x.Is("PROCEDURE")) + 1, src.Count).Next;
+        int asAt = src.FindIndex(from, x => x.Is("AS"));
+        bool parens = src[from].IsSym("(");
+        var given = args.Select(a => t[a.S].Kind == TokKind.Variable && a.S + 1 < a.E && t[a.S + 1].IsSym("=") ? (Name: t[a.S].Text, Value: TSql(t, a.S + 2, a.E)) : (null, TSql(t, a.S, a.E))).ToList();
+        var values = new Dictionary<string, List<Tok>>(StringComparer.OrdinalIgnoreCase);
+        var decls = SplitTopLevel(src, parens ? from + 1 : from, parens ? asAt - 1 : asAt);
+        for (int i = 0; i < decls.Count; i++)
+        {
+            var (ds, de) = decls[i];
+            int eq = src.FindIndex(ds, de - ds, x => x.IsSym("="));
+            var value = given.FirstOrDefault(g => string.Equals(g.Name, src[ds].Text, StringComparison.OrdinalIgnoreCase)).Value
+                        ?? (i < given.Count && given[i].Name == null ? given[i].Value : eq >= 0 ? TSql(src, eq + 1, de) : "NULL");
+            values[src[ds].Text] = TSqlTokenizer.Tokenize("CAST(" + value + " AS " + TSql(src, ds + 1, eq >= 0 ? eq : de) + ")");
+        }
+        var body = src.Skip(asAt + 1).SelectMany(x => x.Kind == TokKind.Variable && values.TryGetValue(x.Text, out var v) ? v : new List<Tok> { x }).ToList();
+        return ParseStatements(body, 0, body.Count);
+    }
+
+    /// <summary>Tokens as T-SQL text again (comments and layout dropped).</summary>
+    private static string TSql(List<Tok> t, int s, int e) => string.Join(" ", t.Skip(s).Take(e - s).Select(x => x.Kind switch
+    {
+        TokKind.Ident => "[" + x.Text.Replace("]", "]]") + "]",
+        TokKind.String => "N'" + x.Text.Replace("'", "''") + "'",
+        TokKind.Binary => "0x" + x.Text,
+        _ => x.Text,
+    }));
 
     private void TranslateBackup(List<Tok> t, int s, int e, List<PlanStep> steps)
     {
@@ -992,7 +1043,8 @@ internal sealed class TSqlTranslator
                     string alias = "string_split";
                     if (n < e && IsAliasName(t[n])) { alias = Plain(t[n]); n++; }
                     else n = close + 1;
-                    parts.Add("unnest(string_to_array(" + a[0] + ", " + a[1] + ")) AS " + alias + "(value)");
+                    // Its column is spelled as a reference to value is (a column Value elsewhere in the database gives "Value").
+                    parts.Add("unnest(string_to_array(" + a[0] + ", " + a[1] + ")) AS " + alias + "(" + Quote(_cat?.ResolveColumn("value", ctx.Tables) ?? "value") + ")");
                     k = n;
                     continue;
                 }
