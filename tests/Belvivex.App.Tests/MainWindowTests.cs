@@ -133,6 +133,7 @@ public class MainWindowTests
 
             var grid = Ui.Field<DataGridView>(list, "personGrid");
             var toolbar = Ui.Field<BaseToolbar>(list, "toolbar");
+            toolbar.CmbSelectType2.SelectedIndex = 0; // every person, in a category or not
             toolbar.TxtLiveSearch.Text = "T" + tag;
             Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 1 && (long)grid.Rows[0].Cells[0].Value == personId), "search did not find the person");
             grid.CurrentCell = grid.Rows[0].Cells[1];

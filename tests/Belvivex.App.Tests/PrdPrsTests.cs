@@ -346,8 +346,11 @@ public class PrdPrsTests
         return (person.Id, person.Name);
     }
 
-    /// <summary>The person list as the main menu opens it (in a tab of the main window's tab host), searched for the text.</summary>
-    private FrmPersonList SearchedPersonList(string text, long personId, Form host)
+    /// <summary>
+    /// The person list as the main menu opens it (in a tab of the main window's tab host), its dropdown set to the choice
+    /// (0 every person; null keeps the default), searched for the text.
+    /// </summary>
+    private FrmPersonList SearchedPersonList(string text, long personId, Form host, int? choice = 0)
     {
         var list = new FrmPersonList(Factory, _app.Services.GetRequiredService<Belvivex.App.Modules.PrintModule.Services.IReportService>(), _app.Services.GetRequiredService<ICustomFieldsService>());
         var tabs = new Belvivex.App.Controls.TabHost { Dock = DockStyle.Fill };
@@ -355,14 +358,16 @@ public class PrdPrsTests
         host.Show();
         tabs.OpenTab(list.Text, () => list);
         var grid = Ui.Field<DataGridView>(list, "personGrid");
+        var toolbar = Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "toolbar");
+        if (choice != null) toolbar.CmbSelectType2.SelectedIndex = choice.Value;
         Assert.True(Ui.PumpUntil(() => grid.Rows.Count > 0), "person list empty");
-        Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "toolbar").TxtLiveSearch.Text = text;
+        toolbar.TxtLiveSearch.Text = text;
         Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 1 && (long)grid.Rows[0].Cells[0].Value == personId), "search did not find the person");
         grid.CurrentCell = grid.Rows[0].Cells[1];
         return list;
     }
 
-    [Fact] // job: a person is listed, found by the search, reopened and edited from the person list
+    [Fact] // job: a person is listed, found by the search, narrowed by its category, reopened and edited from the person list
     public void Person_is_listed_found_reopened_and_edited_from_the_list()
     {
         var (personId, name) = SeedPerson("L");
@@ -379,8 +384,11 @@ public class PrdPrsTests
         {
             using var answer = Dialogs.Answer();
             using var host = new Form { ClientSize = new Size(1200, 800) };
-            using var list = SearchedPersonList("L" + _tag, personId, host);
+            using var list = SearchedPersonList("L" + _tag, personId, host, choice: null);
             var toolbar = Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "toolbar");
+            // The category dropdown: its three choices, the persons in a category chosen as the list opens.
+            Assert.Equal(new object[] { 0, 1, 2 }, toolbar.CmbSelectType2.Items.Cast<KeyValuePair<int, string>>().Select(i => (object)i.Key));
+            Assert.Equal(1, toolbar.CmbSelectType2.SelectedValue);
             FrmPerson Opened(Func<FrmPerson, bool> which) => Application.OpenForms.OfType<FrmPerson>().FirstOrDefault(which);
 
             // PDF: the report preview lists the listed persons' code, name, phone, category and account type.
@@ -418,10 +426,18 @@ public class PrdPrsTests
             var grid = Ui.Field<DataGridView>(list, "personGrid");
             Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 1 && (string)grid.Rows[0].Cells[2].Value == name + " ویرایش"), "edited name not listed");
 
-            // Searched for both persons: the preview lists the two.
+            // Searched for both persons: in a category only the one; every person, the two; in none, the other.
+            bool Listed(params long[] ids) => grid.Rows.Cast<DataGridViewRow>().Select(r => (long)r.Cells[0].Value).OrderBy(i => i).SequenceEqual(ids.OrderBy(i => i));
             toolbar.TxtLiveSearch.Text = _tag;
-            Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 2), "search did not list both persons");
+            Assert.True(Ui.PumpUntil(() => Listed(personId)), "search did not keep to the category");
+            toolbar.CmbSelectType2.SelectedIndex = 0;
+            Assert.True(Ui.PumpUntil(() => Listed(personId, otherId)), "every person not listed");
             Assert.Equal(new[] { Row("K", other, "+982122220000", ""), Row("L", name + " ویرایش", "+989121110000", "گروه " + _tag) }, Pdf());
+            toolbar.CmbSelectType2.SelectedIndex = 2;
+            Assert.True(Ui.PumpUntil(() => Listed(otherId)), "person without a category not listed alone");
+            Assert.Equal(new[] { Row("K", other, "+982122220000", "") }, Pdf());
+            toolbar.CmbSelectType2.SelectedIndex = 1;
+            Assert.True(Ui.PumpUntil(() => Listed(personId)), "person in the category not listed alone");
         });
 
         using var read = _app.CreateDbContext();

@@ -64,6 +64,9 @@ namespace Belvivex.App.Forms.Prs
             personGrid.DataError += PersonGrid_DataError;
             personGrid.CellFormatting += PersonGrid_CellFormatting;
             personGrid.CellDoubleClick += PersonGrid_CellDoubleClick;
+            // Attached before BindCombo, so its default choice filters the first load.
+            toolbar.CmbSelectType2IndexChanged += ToolbarCmbSelectType2_SelectedIndexChanged;
+            BindCombo();
         }
 
         /// <summary>The list follows the search box once typing pauses.</summary>

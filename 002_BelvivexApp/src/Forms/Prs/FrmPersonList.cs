@@ -171,8 +171,10 @@ namespace Belvivex.App.Forms.Prs
                 var (persons, totalCount) =await PersonViewService.GetPersonsAsync(
         searchText: _filterText,
         pageNumber: _currentPage,
-        pageSize: _pageSize
+        pageSize: _pageSize,
+        isOfficeFilter: offices
     );
+                cancellationToken.ThrowIfCancellationRequested();
                
 
 

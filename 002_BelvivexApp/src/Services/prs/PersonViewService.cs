@@ -13,13 +13,14 @@ namespace Belvivex.App.Services.prs
         /// <summary>
         /// One page of the company's persons whose code, name, national code, mobile or phone holds
         /// the search text, newest code first, and the number of all matching persons. A page size
-        /// of 0 or less gives every matching person.
+        /// of 0 or less gives every matching person. isOfficeFilter true keeps those in a person
+        /// category, false those in none, null every person.
         /// </summary>
-        public static async Task<(List<PersonListItemViewModel> Persons, int TotalCount)> GetPersonsAsync(string searchText, int pageNumber, int pageSize)
+        public static async Task<(List<PersonListItemViewModel> Persons, int TotalCount)> GetPersonsAsync(string searchText, int pageNumber, int pageSize, bool? isOfficeFilter = null)
         {
             var factory = Program.ServiceProvider.GetRequiredService<IDbContextFactory<DBContext>>();
             await using var context = await factory.CreateDbContextAsync();
-            var query = PersonListService.Search(context, searchText);
+            var query = PersonListService.Search(context, searchText, isOfficeFilter);
             var totalCount = await query.CountAsync();
             var ordered = query.OrderByDescending(p => p.Id).AsQueryable();
             if (pageSize > 0)
@@ -69,19 +70,21 @@ namespace Belvivex.App.Services.prs
         /// </summary>
         public static Task<int> CountQueryAsync(DBContext context, int locId, bool activeOnly, bool? all, bool? isOfficeFilter, string filterText)
         {
-            var query = Search(context, filterText);
+            var query = Search(context, filterText, all == true ? null : isOfficeFilter);
             if (locId > 0) query = query.Where(p => p.ProvinceId == locId);
             if (activeOnly) query = query.Where(p => p.IsActive);
-            if (all != true && isOfficeFilter.HasValue)
-                query = isOfficeFilter.Value ? query.Where(p => p.PersonCategoryId != null) : query.Where(p => p.PersonCategoryId == null);
             return query.CountAsync();
         }
 
-        /// <summary>The company's persons whose code, name, national code, mobile or phone holds the text.</summary>
-        internal static IQueryable<Persons> Search(DBContext context, string text)
+        /// <summary>
+        /// The company's persons whose code, name, national code, mobile or phone holds the text; in a person
+        /// category when inCategory is true, in none when false.
+        /// </summary>
+        internal static IQueryable<Persons> Search(DBContext context, string text, bool? inCategory = null)
         {
             var companyId = Session.Current.CompanyId;
             var query = context.Persons.AsNoTracking().Where(p => p.CompanyId == companyId);
+            if (inCategory.HasValue) query = query.Where(p => (p.PersonCategoryId != null) == inCategory.Value);
             text = text?.Trim();
             if (!string.IsNullOrEmpty(text))
                 query = query.Where(p => p.Code.Contains(text) || p.Name.Contains(text) || p.NationalCode.Contains(text) ||

@@ -1,13 +1,14 @@
 -- SP_RPT_PersonList, which the person list's PDF button runs (FrmPersonList): the active persons as the list shows them
 -- (PersonViewService), under the list's filters as PersonListService reads them: the search text in code, name, national code,
--- mobile or phone; @LocID a province (0 for any); unless @All, those in a person category (@IsOfficeFilter 1) or in none (0);
+-- mobile or phone; @LocID a province (0 for any); unless @All, those in a person category (@IsOfficeFilter 1) or in none (0)
+-- (left out, as SqlClient leaves out a null, for any);
 -- @PersonID the ids given (comma-separated; empty for all); at most @TotalRowCount rows (0 for all). The other parameters change nothing.
 CREATE PROCEDURE dbo.SP_RPT_PersonList
     @TotalRowCount INT,
     @PersonSearchText NVARCHAR(MAX),
     @LocID BIGINT,
     @All BIT,
-    @IsOfficeFilter BIT,
+    @IsOfficeFilter BIT = NULL,
     @PersonTitle NVARCHAR(MAX) = NULL,
     @StartDate INT = NULL,
     @EndDate INT = NULL,
