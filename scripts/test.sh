@@ -30,8 +30,14 @@ for proj in $(dotnet sln Belvivex.sln list | grep -E '^tests/.*\.csproj$'); do
     # One process per test class: each class gets its own fixture (its own scratch database), as when run alone.
     for class in $(grep -hoE "public (sealed )?class [A-Za-z]+Tests\b" "$(dirname "$proj")"/*.cs | awk '{print $NF}' | sort -u); do
       ns=$(grep -h -m1 -oE "^namespace [A-Za-z.]+" "$(dirname "$proj")"/*.cs | head -1 | cut -d' ' -f2)
-      (cd "$(dirname "$dll")" && xvfb-run -a -s "-screen 0 1280x1024x24" timeout 1200 mono "$runner" "$(basename "$dll")" -noshadow -parallel none -class "$ns.$class") 2>&1 | tee "$log"
-      line=$(grep -E "Total: *[0-9]+, Errors: *[0-9]+, Failed: *[0-9]+" "$log" | tail -1)
+      # A runner that died unloading the test domain after Finished: (Mono aborts its threads) runs once more.
+      for try in 1 2; do
+        (cd "$(dirname "$dll")" && xvfb-run -a -s "-screen 0 1280x1024x24" timeout 1200 mono "$runner" "$(basename "$dll")" -noshadow -parallel none -class "$ns.$class") 2>&1 | tee "$log"
+        code=${PIPESTATUS[0]}
+        line=$(grep -E "Total: *[0-9]+, Errors: *[0-9]+, Failed: *[0-9]+" "$log" | tail -1)
+        [ -z "$line" ] && [ "$try" = 1 ] && [ "$code" != 124 ] && grep -q "Finished:" "$log" && ! grep -qF "[FAIL]" "$log" || break
+        echo "$class: the runner finished its tests but died before its summary; running $class once more"
+      done
       t=$(echo "$line" | grep -oE "Total: *[0-9]+" | grep -oE "[0-9]+"); e=$(echo "$line" | grep -oE "Errors: *[0-9]+" | grep -oE "[0-9]+")
       f=$(echo "$line" | grep -oE "Failed: *[0-9]+" | grep -oE "[0-9]+"); s=$(echo "$line" | grep -oE "Skipped: *[0-9]+" | grep -oE "[0-9]+")
       [ -z "$line" ] && { t=0; e=1; f=0; s=0; }
