@@ -30,10 +30,12 @@ for proj in $(dotnet sln Belvivex.sln list | grep -E '^tests/.*\.csproj$'); do
     # One process per test class: each class gets its own fixture (its own scratch database), as when run alone.
     for class in $(grep -hoE "public (sealed )?class [A-Za-z]+Tests\b" "$(dirname "$proj")"/*.cs | awk '{print $NF}' | sort -u); do
       ns=$(grep -h -m1 -oE "^namespace [A-Za-z.]+" "$(dirname "$proj")"/*.cs | head -1 | cut -d' ' -f2)
-      # A runner that died unloading the test domain after Finished: (Mono aborts its threads) runs once more.
+      # A runner that died unloading the test domain after Finished: (Mono aborts its threads) runs once more;
+      # one still hanging there 60 s after Finished: is killed, and runs once more the same way.
       for try in 1 2; do
+        (while sleep 5; do grep -q "Finished:" "$log" && sleep 60 && pkill -KILL -f "^mono .*-class $ns\.$class\$" && break; done) >/dev/null 2>&1 & watch=$!
         (cd "$(dirname "$dll")" && xvfb-run -a -s "-screen 0 1280x1024x24" timeout 1200 mono "$runner" "$(basename "$dll")" -noshadow -parallel none -class "$ns.$class") 2>&1 | tee "$log"
-        code=${PIPESTATUS[0]}
+        code=${PIPESTATUS[0]}; kill $watch 2>/dev/null
         line=$(grep -E "Total: *[0-9]+, Errors: *[0-9]+, Failed: *[0-9]+" "$log" | tail -1)
         [ -z "$line" ] && [ "$try" = 1 ] && [ "$code" != 124 ] && grep -q "Finished:" "$log" && ! grep -qF "[FAIL]" "$log" || break
         echo "$class: the runner finished its tests but died before its summary; running $class once more"
