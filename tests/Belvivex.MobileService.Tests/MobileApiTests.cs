@@ -93,6 +93,27 @@ public class MobileApiTests(MobileApiFixture fx)
     }
 
     [Fact]
+    public async Task SubmitOrder_RefusesItemWithoutActivePrice()
+    {
+        await using var db = fx.NewDb();
+        var price = await db.ProductPrices.SingleAsync(p => p.ProductId == fx.ProductId);
+        price.IsActive = false;
+        await db.SaveChangesAsync();
+        try
+        {
+            var count = await db.Orders.CountAsync();
+            var resp = await fx.SendSignedAsync(HttpMethod.Post, "api/mobile/orders/submit", OrderOf(1));
+            Assert.Equal(HttpStatusCode.BadRequest, resp.StatusCode);
+            Assert.Equal(count, await db.Orders.CountAsync());
+        }
+        finally
+        {
+            price.IsActive = true;
+            await db.SaveChangesAsync();
+        }
+    }
+
+    [Fact]
     public async Task OrdersByDate_ListTodaysOrdersOfTheUser()
     {
         var id = await SubmitAsync(1);

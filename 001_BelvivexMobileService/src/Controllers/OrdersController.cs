@@ -122,6 +122,8 @@ public class OrdersController(Core.Data.DBContext db, Services.SettingsService s
             else if (unitId != product.MainUnitId &&
                      productPrices.TryGetValue((item.ProductId, product.MainUnitId), out var mainPrice) && mainPrice > 0)
                 unitPrice = mainPrice * conversionFactor;
+            else
+                return BadRequest(string.Format(Core.Common.Constants.Messages.MOBILE_ORDER_PRODUCT_PRICE_NOT_DEFINED_FOR_UNIT, item.ProductId, unitId));
 
             // مبلغ خام = قیمت × مقدار
             var amt = Math.Round(item.Quantity * unitPrice, 2);
