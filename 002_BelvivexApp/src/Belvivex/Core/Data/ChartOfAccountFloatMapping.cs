@@ -14,7 +14,7 @@ namespace Belvivex.Core.Data
         /// </summary>
         private static readonly Dictionary<string, string> KeyToFloatAccountTypeMapping = new()
         {
-            {Keys.COA_IdBankAccount, Keys.FloatAccountType_Revenue},
+            {Keys.COA_IdBankAccount, Keys.FloatAccountType_Bank},
             {Keys.COA_IdGatewayAccount, Keys.FloatAccountType_Assumption},
             {Keys.COA_IdCashBox, Keys.FloatAccountType_Bank},
             {Keys.COA_IdCash, Keys.FloatAccountType_Bank},
