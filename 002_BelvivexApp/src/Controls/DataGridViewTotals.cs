@@ -607,7 +607,7 @@ namespace Belvivex.App.Controls
                 parentContainer.Controls.SetChildIndex(totalTablePanel, originalIndex);
 
                 // اگر TabPage وجود داشت
-                if (parentTabPage != null)
+                if (parentTabPage != null && parentTabPage == parentContainer)
                 {
                     parentTabPage.Controls.SetChildIndex(totalTablePanel, originalIndex);
                 }
@@ -1566,29 +1566,35 @@ namespace Belvivex.App.Controls
             _defaultMenu.Items.Add(resetDefaultItem);
         }
 
+        // گریدی که منو روی آن باز شده است
+        private DataGridViewTotals ResolveMenuTarget(object? sender)
+        {
+            return ((sender as ToolStripItem)?.Owner as ContextMenuStrip)?.SourceControl as DataGridViewTotals ?? this;
+        }
+
         private void ShowColumnSettings_Click(object? sender, EventArgs e)
         {
-            ShowColumnChooser();
+            ResolveMenuTarget(sender).ShowColumnChooser();
         }
 
         private void CopyCell_Click(object? sender, EventArgs e)
         {
-            CopyCurrentCellValue();
+            ResolveMenuTarget(sender).CopyCurrentCellValue();
         }
 
         private void CopyRow_Click(object? sender, EventArgs e)
         {
-            CopyCurrentRowValues();
+            ResolveMenuTarget(sender).CopyCurrentRowValues();
         }
 
         private void SaveCurrentLayout_Click(object? sender, EventArgs e)
         {
-            SaveCurrentLayoutAsDefault();
+            ResolveMenuTarget(sender).SaveCurrentLayoutAsDefault();
         }
 
         private void ResetToDefaultLayout_Click(object? sender, EventArgs e)
         {
-            ResetToDefaultLayout();
+            ResolveMenuTarget(sender).ResetToDefaultLayout();
         }
 
         #endregion
