@@ -243,7 +243,14 @@ public class LoadingSpinner : Control
 
     protected override void Dispose(bool disposing)
     {
-        if (disposing) components?.Dispose();
+        if (disposing)
+        {
+            _delayTimer.Stop();
+            _timer.Stop();
+            _delayTimer.Dispose();
+            _timer.Dispose();
+            components?.Dispose();
+        }
         base.Dispose(disposing);
     }
 
