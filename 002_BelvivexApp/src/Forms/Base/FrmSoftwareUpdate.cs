@@ -315,6 +315,8 @@ internal class FrmSoftwareUpdate : Belvivex.App.Forms.Common.BaseForm
                 _lblStatus.Text = ela.jfo.td() + info.ErrorMessage;
                 return;
             }
+            // Version info carries no download data, so Update installs only the release passed in.
+            _btnUpdate.Enabled = _updateInfo?.LatestVersion == info.LatestVersion;
             _lblLatestVersion.Text = ela.jfo.bsZ() + info.LatestVersion;
             _lblReleaseDate.Text = ela.jfo.Bee() + DateTimeHelper.ToPersianDate(info.ReleaseDate);
             _lblFileSize.Text = ela.jfo.BeF() + ((double)info.FileSizeBytes /
