@@ -690,6 +690,7 @@ namespace Belvivex.App.Forms.Common
                         int location = tb.SelectionStart;
 
                         tb.Text = tb.Text.Insert(location, Environment.NewLine);
+                        tb.Modified = true;
                         tb.SelectionStart = location + Environment.NewLine.Length;
                         tb.ScrollToCaret();
                     }
