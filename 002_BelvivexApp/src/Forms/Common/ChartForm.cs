@@ -581,7 +581,7 @@ namespace Belvivex.App.Forms.Common
                 "Line Chart" => SeriesChartType.Line,
                 "Area Chart" => SeriesChartType.Area,
                 "Pie Chart" => SeriesChartType.Pie,
-                "Doughnut Chart" => SeriesChartType.Bar,
+                "Doughnut Chart" => SeriesChartType.Doughnut,
                 _ => SeriesChartType.Column
             };
         }
