@@ -219,8 +219,8 @@ partial class FrmConnectionStringsMgmt
         }
         ShowStatus(Resources.FrmConnectionStringsMgmt.UsingPrefix + Path.GetFileName(backupFile), Color.Green);
 
-        // The connection comes from the stored string, while the database and server names come
-        // from the fields. In edit mode the two can differ.
+        // The connection and the database and server names all come from the stored string, so
+        // unsaved field edits do not change the target.
         string connStr = GetConnectionStringSafe(_selectedConnection.Name);
         if (string.IsNullOrEmpty(connStr))
         {
@@ -228,8 +228,9 @@ partial class FrmConnectionStringsMgmt
             return false;
         }
 
-        string databaseName = _txtConnDatabase.Text;
-        string serverName = _txtConnServer.Text;
+        var stored = new Microsoft.Data.SqlClient.SqlConnectionStringBuilder(connStr);
+        string databaseName = stored.InitialCatalog;
+        string serverName = stored.DataSource;
         // Existence picks the confirmation wording: a new database, or an overwrite warning naming
         // the server.
         bool databaseExists = await _dbOps.DatabaseExistsAsync(connStr, databaseName);
