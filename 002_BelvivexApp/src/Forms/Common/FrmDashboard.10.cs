@@ -44,12 +44,15 @@ namespace Belvivex.App.Forms.Common
                     .CountAsync();
 
                 // --- آماده‌سازی آمار ماهانه ---
-                int monthlyBirthdays = await context.Persons
-                    .Where(p => p.Birthday != null && p.Birthday.Value.Month == today.Month)
-                    .CountAsync();
+                var birthdays = await context.Persons
+                    .Where(p => p.Birthday != null)
+                    .Select(p => p.Birthday.Value)
+                    .ToListAsync();
 
                 var persianCalendar = new PersianCalendar();
                 int persianMonth = persianCalendar.GetMonth(today);
+                int monthlyBirthdays = birthdays
+                    .Count(b => persianCalendar.GetMonth(new DateTime(b.Year, b.Month, b.Day)) == persianMonth);
                 // The cast relies on PersianMonth values matching the PersianCalendar month
                 // numbers 1 to 12.
                 string persianMonthName = AppEnumHelper.GetName((AppEnums.PersianMonth)persianMonth);
