@@ -374,13 +374,13 @@ public class OpsCrmTests
             {
                 CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, Warehouse = AppFixture.Filled(warehouse), PersonFloatAccount = AppFixture.Filled(account),
                 InvoiceTypeId = (long)AppEnums.InvoiceType.Sale, DocNo = "I" + _tag, DocDate = DateTime.Today.AddDays(-10), SettlementDueDate = DateTime.Today.AddYears(-5),
-                TotalAmount = 500_000, PayableAmount = 500_000, InsertedBy = _app.AdminId
+                TotalAmount = 500_000, PayableAmount = 500_000, SettlementAmount = 200_000, InsertedBy = _app.AdminId
             }));
             AppFixture.Filled(person);
             AppFixture.Filled(type);
             db.SaveChanges();
         }
-        string overdue = DashboardCardKeys.All[0].Key, birthdays = DashboardCardKeys.All[6].Key;
+        string overdue = DashboardCardKeys.All[0].Key, unpaid = DashboardCardKeys.All[1].Key, birthdays = DashboardCardKeys.All[6].Key;
         var messages = new List<string>();
         Ui.Run(() =>
         {
@@ -396,6 +396,8 @@ public class OpsCrmTests
             Assert.True(Ui.PumpUntil(() => cards.Count == DashboardCardKeys.All.Count() && cards.Values.All(c => !c.IsLoading)), "cards not filled: " + string.Join(" | ", messages));
             Assert.All(cards.Values, c => Assert.False(string.IsNullOrEmpty(c.Description)));
             Assert.Contains("I" + _tag, cards[overdue].Description);
+            // The partly settled invoice shows what remains of it.
+            Assert.Contains("300,000", cards[unpaid].Description);
             Assert.Contains(name, cards[birthdays].Description);
 
             // The invoice is settled; the timer's refresh, while another tab is shown, reads it again.

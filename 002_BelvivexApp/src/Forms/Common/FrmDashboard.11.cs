@@ -19,7 +19,7 @@ namespace Belvivex.App.Forms.Common
                 // one DbContext must not serve parallel queries.
                 using var context = _dbContextFactory.CreateDbContext();
 
-                // Takes at most four rows, newest DocDate first, with DocNo breaking ties. A null
+                // Takes at most four rows, oldest DocDate first, with DocNo breaking ties. A null
                 // SettlementAmount counts as 0, so an invoice with no settlement is included.
                 var oldInvoices = await context.Invoices
                     .Where(i => i.CompanyId == Session.Current.CompanyId
@@ -27,12 +27,12 @@ namespace Belvivex.App.Forms.Common
                              && i.InvoiceTypeId == 1L
                              && i.SettlementStatusId != 3L
                              && (i.SettlementAmount ?? 0m) < i.PayableAmount)
-                    .OrderByDescending(i => i.DocDate)
+                    .OrderBy(i => i.DocDate)
                     .ThenBy(i => i.DocNo)
                     .Select(i => new
                     {
                         i.DocNo,
-                        i.PayableAmount,
+                        RemainingAmount = i.PayableAmount - (i.SettlementAmount ?? 0m),
                         i.DocDate
                     })
                     .Take(4)
@@ -67,7 +67,7 @@ namespace Belvivex.App.Forms.Common
                     {
                         var farsDate = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(i.DocDate);
                         tooltip += $@"
-- شماره اینوایس: {i.DocNo} | تاریخ: {farsDate} | مبلغ مانده: {i.PayableAmount:N0} {AppSettingsHolder.GetCurrencyName()}";
+- شماره اینوایس: {i.DocNo} | تاریخ: {farsDate} | مبلغ مانده: {i.RemainingAmount:N0} {AppSettingsHolder.GetCurrencyName()}";
                     }
 
                     // The 4 must match Take(4) above.
