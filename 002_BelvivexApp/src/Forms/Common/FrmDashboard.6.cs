@@ -81,7 +81,7 @@ public partial class FrmDashboard : BaseForm
                 {
                     // Names longer than 17 characters keep their first 17 and gain "...". For
                     // example, a 20-character name becomes 17 characters plus the ellipsis.
-                    string personName = item.PersonName.Length > 17 ? item.PersonName.Substring(0, 17) + "..." : item.PersonName;
+                    string personName = item.PersonName?.Length > 17 ? item.PersonName.Substring(0, 17) + "..." : item.PersonName ?? "";
 
                     recentHtml += $@"
                                 <div class='row'>

@@ -62,7 +62,7 @@ public partial class FrmDashboard : BaseForm
                 foreach (var item in lst)
                 {
                     // A 20-character name becomes its first 17 characters plus ".".
-                    var name = item.PersonName.Length > 17 ? item.PersonName.Substring(0, 17) + "." : item.PersonName;
+                    var name = item.PersonName?.Length > 17 ? item.PersonName.Substring(0, 17) + "." : item.PersonName ?? "";
                     showMessage += $"[{item.DatePersian}]-{name}-{item.PayableAmount:n0} {AppSettingsHolder.GetCurrencyName()}\r\n";
                 }
 
