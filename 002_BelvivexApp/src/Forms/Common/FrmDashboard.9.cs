@@ -52,7 +52,7 @@ namespace Belvivex.App.Forms.Common
 
                 // ۴ چک نزدیک به سررسید
                 var upcomingChecks = await query
-                    .OrderByDescending(c => c.DueDate)
+                    .OrderBy(c => c.DueDate)
                     .Take(4)
                     .Select(c => new
                     {
