@@ -81,9 +81,9 @@ public static class SelectorService
     private static Expression<Func<T, string>> BuildStrExpr<T>(params string[] propertyNames)
     {
         var param = Expression.Parameter(typeof(T), "e");
-        // Matching follows the reflection order of T's properties, not the order of the names
-        // passed, so if T declares Title before Name, Title is used.
-        var prop = typeof(T).GetProperties().FirstOrDefault(p => propertyNames.Any(pn => string.Equals(p.Name, pn, StringComparison.OrdinalIgnoreCase)));
+        // Matching follows the order of the names passed, not the reflection order of T's
+        // properties, so if T has both Name and Title, Name is used.
+        var prop = propertyNames.Select(pn => typeof(T).GetProperties().FirstOrDefault(p => string.Equals(p.Name, pn, StringComparison.OrdinalIgnoreCase))).FirstOrDefault(p => p != null);
         
         if (prop != null)
         {
@@ -132,7 +132,7 @@ public static class SelectorService
     private static Expression<Func<T, object>> BuildObjExpr<T>(params string[] propertyNames)
     {
         var param = Expression.Parameter(typeof(T), "e");
-        // As with BuildStrExpr, the first property of T that matches any name wins, whatever order
+        // Here the first property of T that matches any name wins, whatever order
         // the names are given in.
         var prop = typeof(T).GetProperties().FirstOrDefault(p => propertyNames.Any(pn => string.Equals(p.Name, pn, StringComparison.OrdinalIgnoreCase)));
         
