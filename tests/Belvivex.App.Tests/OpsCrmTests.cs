@@ -308,6 +308,52 @@ public class OpsCrmTests
         Assert.Equal((int)AppEnums.WorksheetSource.Manual, saved.Source);
     }
 
+    [Fact] // rule: a user without the worksheet permission gets no person worksheet from a double-clicked row of the worksheet list
+    public async Task Worksheet_list_opens_no_worksheet_without_its_permission()
+    {
+        var (personId, _, _) = SeedCustomerWithSale(daysAgo: 40);
+        long userId;
+        using (var db = _app.CreateDbContext())
+        {
+            var user = AppFixture.Filled(new AccessUser { Username = "ws" + _tag, Name = "کارشناس " + _tag, PasswordHash = "x", IsActive = true, CreatedDate = DateTime.Now });
+            db.AccessUser.Add(user);
+            db.SaveChanges();
+            userId = user.Id;
+        }
+        var admin = Session.PermissionService;
+        var service = new Belvivex.App.Services.sec.PermissionService(Factory.CreateDbContext(), (int)userId, false);
+        await service.InitializeAsync((int)userId, false);
+        var messages = new List<string>();
+        try
+        {
+            Session.SetPermissionService(service);
+            Ui.Run(() =>
+            {
+                using var answer = Messages(messages);
+                using var host = new Form { ClientSize = new Size(1200, 800) };
+                var tabs = new Belvivex.App.Controls.TabHost { Dock = DockStyle.Fill };
+                host.Controls.Add(tabs);
+                host.Show();
+                Belvivex.App.Controls.TabManager.MainTabHost = tabs;
+                using var list = new FrmWorksheetList(Factory, _app.Services.GetRequiredService<IPersonService>());
+                list.Show();
+                var grid = Ui.Field<DataGridView>(list, "DgvToTotals");
+                DataGridViewRow? Row() => grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.DataBoundItem as FrmWorksheetList.WorksheetListRow)?.PersonId == personId);
+                Assert.True(Ui.PumpUntil(() => Row() != null), "customer not listed: " + string.Join(" | ", messages));
+                grid.CurrentCell = Row()!.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                Ui.Call(list, "DgvToTotals_CellDoubleClick", grid, new DataGridViewCellEventArgs(grid.CurrentCell.ColumnIndex, grid.CurrentCell.RowIndex));
+                Ui.PumpUntil(() => messages.Count > 0, 3000);
+                Assert.Empty(Application.OpenForms.OfType<FrmPersonWorksheet>());
+                list.Close();
+            });
+        }
+        finally
+        {
+            Session.SetPermissionService(admin);
+        }
+        Assert.Single(messages);
+    }
+
     [Fact] // job: a person's worksheet lists its activities with the account chips and balance, and adds one from its toolbar
     public void Person_worksheet_lists_and_adds_activities_with_account_chips_and_balance()
     {

@@ -433,6 +433,12 @@ namespace Belvivex.App.Forms.Crm
         }
         private void TlBMain_PersonWorkSheetClicked(object? sender, EventArgs e)
         {
+            if (!Session.PermissionService.Check(WorksheetListPermissions.ShowPersonWorksheet))
+            {
+                DialogHelper.ShowErrorAuto(AccessMessages.Error, Messages.Error, 5);
+                return;
+            }
+
             if (IsDisposed)
             {
                 return;
