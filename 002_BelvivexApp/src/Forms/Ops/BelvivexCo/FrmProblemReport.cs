@@ -87,8 +87,8 @@ namespace Belvivex.App.Forms.Ops.BelvivexCo
             txtUsername.Text = Environment.UserName;
             txtPC.Text = Environment.MachineName;
 
-            cmbPriority.Items.AddRange(new[] { "Low", "High", "Medium", "Critical" });
-            // With this item order, index 1 is "High"; reordering the list changes the default
+            cmbPriority.Items.AddRange(new[] { "Low", "Medium", "High", "Critical" });
+            // With this item order, index 1 is "Medium"; reordering the list changes the default
             // priority.
             cmbPriority.SelectedIndex = 1;
 
