@@ -230,6 +230,32 @@ public class OpsCrmTests
         Assert.Single(messages);
     }
 
+    [Fact] // job: the day dialog's refresh shows a note saved meanwhile and keeps the dialog open; its close button closes it
+    public void Day_dialog_refresh_shows_new_notes_and_close_closes_it()
+    {
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using var answer = Messages(messages);
+            using var day = new FrmDayEvents(DateTime.Today, Factory, _app.Services.GetRequiredService<ICalendarService>());
+            day.Show();
+            var date = Ui.Field<Label>(day, "lblDate");
+            Assert.True(Ui.PumpUntil(() => date.Text.EndsWith(Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(DateTime.Today))), "day not loaded: " + string.Join(" | ", messages));
+            using (var db = _app.CreateDbContext())
+            {
+                db.HourlyNotes.Add(new HourlyNotes { UserId = _app.AdminId, EventDate = DateTime.Today, Fdate = "", Title = "روز " + _tag, Location = "", Description = "", StartTime = TimeSpan.FromHours(8), EndTime = TimeSpan.FromHours(9) });
+                db.SaveChanges();
+            }
+            var grid = Ui.Field<DataGridView>(day, "hourlyGrid");
+            Ui.Field<Button>(day, "btnRefresh").PerformClick();
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => (r.Cells["Column3"].Value as string) == "روز " + _tag)), "note not shown after refresh");
+            Assert.True(day.Visible, "refresh closed the dialog");
+            Ui.Field<Button>(day, "btnClose").PerformClick();
+            Assert.True(Ui.PumpUntil(() => !day.Visible), "close button did not close the dialog");
+        });
+        Assert.Empty(messages);
+    }
+
     [Fact] // job: a note running now is offered as a reminder; dismissed it is not offered again, completed it is stored done
     public async Task Running_note_is_reminded_until_dismissed_and_is_completed()
     {

@@ -351,10 +351,10 @@ namespace Belvivex.App.Forms.Ops.Calendar
 
         private void SetupEventHandlers()
         {
-            btnRefresh.Click += (s, e) => Close();
+            btnRefresh.Click += (s, e) => _ = LoadDataAsync();
             btnAddHour.Click += BtnAddHour_Click;
             btnAddNote.Click += BtnAddNote_Click;
-            btnClose.Click += (s, e) => _ = LoadDataAsync();
+            btnClose.Click += (s, e) => Close();
             KeyDown += (s, e) =>
             {
                 if (e.KeyCode == Keys.Escape) Close();
