@@ -298,7 +298,7 @@ WITH
     UpdatedBy
 )
 SELECT
-    Id,
+    {lnewProduct.Id},
     {lnewProduct.Code},
     {lnewProduct.Name},
     {lproduct.UnitweightReport},
@@ -318,7 +318,7 @@ SELECT
     {AppDb.GenerateSchemaName()},
     {lproduct.UpdatedBy}
 FROM dbo.PrdProducts
-WHERE Id = {lnewProduct.Id};
+WHERE Id = {productId};
 """);
             });
 
