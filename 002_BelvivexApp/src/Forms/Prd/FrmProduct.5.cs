@@ -95,7 +95,7 @@ public partial class FrmProduct : BaseForm
 
         try
         {
-            if (await _productService.DeleteImageAsync((long)_product.Id, _product.Id))
+            if (await _productService.DeleteImageAsync((long)_currentImageId, _product.Id))
             {
                 await LoadProductAsync();
                 CustomMessageBox.Show(FrmLoginHelpers.OptionProductImageDeleteSuccssesPhoto(),
