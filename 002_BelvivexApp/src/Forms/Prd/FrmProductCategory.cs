@@ -188,12 +188,12 @@ namespace Belvivex.App.Forms.Prd
                 else
                 {
                     categories = await context.ProductCategories
-                        .Where(c => c.ParentId == null && c.Name != null)
+                        .Where(c => (c.ParentId == null || c.Id == _productCategories.ParentId) && c.Name != null)
                         .Select(c => new { Id = (long?)c.Id, c.Name })
                         .ToListAsync<object>();
 
-                    // The null-Id row comes first so the user can choose a root category. Only
-                    // top-level categories are offered besides it.
+                    // The null-Id row comes first so the user can choose a root category. Top-level
+                    // categories and the current parent are offered besides it.
                     categories.Insert(0, new { Id = (long?)null, Name = "بدون والد" });
                 }
 
@@ -227,11 +227,11 @@ namespace Belvivex.App.Forms.Prd
             }
         }
 
-        private void BtnSave_Click(object sender, EventArgs e)
+        private async void BtnSave_Click(object sender, EventArgs e)
         {
             // Invalid input returns here and keeps the dialog open with nothing changed.
             if (!ValidateForm()) return;
-            EventHandlerExtensions.RunSafe(SaveChanges, "ذخیره سازی تغییرات");
+            if (!(await EventHandlerExtensions.RunSafeAsync(async () => { await SaveChanges(); return true; }, "ذخیره سازی تغییرات")).ok) return;
             DialogResult = DialogResult.OK;
             Close();
         }
@@ -243,7 +243,7 @@ namespace Belvivex.App.Forms.Prd
             _productCategories.Code = txtCode.Text?.Trim();
             _productCategories.Name = txtName.Text?.Trim();
             // Text that is not a whole number, including an empty box, makes this conversion
-            // throw. ValidateForm does not check this field.
+            // throw. ValidateForm rejects such text before this runs.
             _productCategories.SortIndex = Convert.ToInt64(txtSortIndex.Text?.Trim());
             _productCategories.Description = txtDescription.Text?.Trim();
             _productCategories.IsActive = cbIsActive.Checked;
@@ -336,6 +336,12 @@ namespace Belvivex.App.Forms.Prd
             if (txtName.Text.Length > 50)
             {
                 CustomMessageBox.Show("نام نباید بیشتر از 50 کاراکتر باشد.", "خطا", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return false;
+            }
+
+            if (!long.TryParse(txtSortIndex.Text?.Trim(), out _))
+            {
+                CustomMessageBox.Show("ترتیب نمایش را به صورت عدد وارد کنید.", "خطا", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return false;
             }
 
