@@ -231,6 +231,56 @@ public class PrdPrsTests
         Assert.NotNull(saved.SortIndex);
     }
 
+    [Fact] // job: a product category under a sub-category, and that sub-category, are edited from the category list of their parent
+    public void Product_category_is_edited_from_the_list_of_its_parent()
+    {
+        ProductCategories root, child, grandchild;
+        using (var db = _app.CreateDbContext())
+        {
+            root = new ProductCategories { CompanyId = 1, BranchId = 1, Code = "R" + _tag, Name = "خوراکی " + _tag, FullCode = "R" + _tag, FullName = "خوراکی " + _tag, Level = 1, SortIndex = 1, IsActive = true };
+            child = new ProductCategories { CompanyId = 1, BranchId = 1, Parent = root, Code = "C" + _tag, Name = "لبنیات " + _tag, FullCode = "R" + _tag + "-C" + _tag, FullName = "خوراکی " + _tag + "-لبنیات " + _tag, Level = 2, SortIndex = 2, IsActive = true };
+            grandchild = new ProductCategories { CompanyId = 1, BranchId = 1, Parent = child, Code = "G" + _tag, Name = "ماست " + _tag, FullCode = "R" + _tag + "-C" + _tag + "-G" + _tag, FullName = "خوراکی " + _tag + "-لبنیات " + _tag + "-ماست " + _tag, Level = 3, SortIndex = 3, IsActive = true };
+            db.AddRange(root, child, grandchild);
+            Save(db);
+        }
+
+        var boxes = new List<string>();
+        Ui.Run(() =>
+        {
+            // Each list shows the children of its parent; the only row is opened, renamed and saved.
+            void Edit(long parentId, string code, string name)
+            {
+                using var list = new FrmProductCategoryList(Factory, parentId);
+                list.Show();
+                var grid = Ui.Field<DataGridView>(list, "DgvList");
+                Assert.True(Ui.PumpUntil(() => grid.Enabled && grid.Rows.Count == 1), "category list did not load");
+                grid.CurrentCell = grid.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                using (Dialogs.Answer(f =>
+                {
+                    // The dialog has loaded when its code box and its parent list are filled.
+                    if (f is not FrmProductCategory category || Ui.Field<TextBox>(category, "txtCode").Text.Length == 0
+                        || Ui.Field<ComboBox>(category, "cbParentProductCategories").DataSource == null) return false;
+                    Ui.Field<TextBox>(category, "txtCode").Text = code;
+                    Ui.Field<TextBox>(category, "txtName").Text = name;
+                    category.BeginInvoke(new Action(() => Ui.Call(category, "BtnSave_Click", null, EventArgs.Empty)));
+                    return true;
+                }, boxes))
+                    Ui.Wait((Task)Ui.Call(list, "EditSelectedAsync")!);
+            }
+
+            Edit(child.Id, "G2" + _tag, "دوغ " + _tag);
+            Edit(root.Id, "C2" + _tag, "لبنی " + _tag);
+        });
+
+        Assert.Empty(boxes);
+        using var read = _app.CreateDbContext();
+        var edited = read.ProductCategories.Single(c => c.Id == grandchild.Id);
+        Assert.Equal(child.Id, edited.ParentId);
+        // The sub-category's new code and name reach the full code and name of the category under it.
+        Assert.Equal("R" + _tag + "-C2" + _tag + "-G2" + _tag, edited.FullCode);
+        Assert.Equal("خوراکی " + _tag + "-لبنی " + _tag + "-دوغ " + _tag, edited.FullName);
+    }
+
     /// <summary>A province with one county, and a float account type (what a new person needs).</summary>
     private (long ProvinceId, long CountyId, long TypeId) SeedPlaceAndType(string prefix)
     {

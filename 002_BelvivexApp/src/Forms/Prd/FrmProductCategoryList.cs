@@ -540,6 +540,8 @@ namespace Belvivex.App.Forms.Prd
 					selectedRow.Level = 1;
 				}
 
+				await UpdateDescendantPathsAsync(context, selectedRow);
+
 				// selectedRow was loaded by this context and is tracked, so changes made to it
 				// during the dialog are written together with the recomputed paths.
 				await context.SaveChangesAsync();
@@ -556,6 +558,17 @@ namespace Belvivex.App.Forms.Prd
 					CustomMessageBox.Show(XF.FormSaveErrorPrefix + ex.Message, XF.DefaultCaptionTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 				AppLogger.LogError(ex);
+			}
+		}
+
+		private static async Task UpdateDescendantPathsAsync(DBContext context, ProductCategories parent)
+		{
+			List<ProductCategories> children = await context.ProductCategories.Where(x => x.ParentId == parent.Id).ToListAsync();
+			foreach (ProductCategories child in children)
+			{
+				child.FullCode = $"{parent.FullCode}{XF.TradeCodeNumberSeparator}{child.Code}";
+				child.FullName = $"{parent.FullName}{XF.TradeCodeNumberSeparator}{child.Name}";
+				await UpdateDescendantPathsAsync(context, child);
 			}
 		}
 
