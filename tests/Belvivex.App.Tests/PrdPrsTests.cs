@@ -664,6 +664,13 @@ public class PrdPrsTests
                 System.Data.DataRow row = null;
                 Assert.True(Ui.PumpUntil(() => (row = (priceGrid.DataSource as System.Data.DataTable)?.Rows.Cast<System.Data.DataRow>()
                     .FirstOrDefault(r => (string)r["ProductName"] == name && (long)r["PriceTypeId"] == priceTypeId && r["conversionId"] != DBNull.Value)) != null), "price rows not loaded");
+                // The base unit's price typed in its cell gives the carton its price at the conversion rate.
+                priceGrid.CurrentCell = priceGrid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["ProductName"].Value == name
+                    && (long)r.Cells["PriceTypeId"].Value == priceTypeId && r.Cells["conversionId"].Value == DBNull.Value).Cells["PriceTypeConversion"];
+                Assert.True(priceGrid.BeginEdit(true), "price cell not editable");
+                priceGrid.EditingControl.Text = "500";
+                Assert.True(priceGrid.EndEdit(), "price not taken");
+                Assert.Equal(6_000m, Convert.ToDecimal(row["PriceTypeConversion"]));
                 row["PriceTypeConversion"] = 1_200_000m;
                 row["IsActive"] = true;
                 using (Dialogs.Answer())

@@ -136,7 +136,7 @@ public class FrmProductPriceList : BaseForm
         DataGridView.Columns.Clear();
         DataGridView.AutoGenerateColumns = false;
         DataGridView.AllowUserToAddRows = false;
-        DataGridView.ReadOnly = true;
+        DataGridView.ReadOnly = false;
         DataGridView.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
 
         var columns = new (string Name, string Header, int Width, string Format, string Alignment, bool ReadOnly)[]
