@@ -125,6 +125,9 @@ public class FrmProductUnitConversion : BaseForm
             txtInventoryName.Text = _selectedInventory.Name;
             // Unit is filled by the Include above.
             txtInventoryUnitName.Text = _selectedInventory.Unit.Name;
+            // The code is numbered per product, so it is suggested again for the picked product.
+            bool anyValue = await _context.ProductUnitConversions.AnyAsync(x => x.ProductId == _selectedInventory.Id);
+            txtCode.Text = anyValue ? (await _context.ProductUnitConversions.Where(x => x.ProductId == _selectedInventory.Id).MaxAsync(x => x.Code) + 1).ToString() : "1";
         }
     }
 
@@ -262,9 +265,9 @@ public class FrmProductUnitConversion : BaseForm
         }
         catch (DbUpdateException ex)
         {
-            // The DbUpdateException message itself is not shown. Each inner exception gets its own
-            // box, outermost first, and there are none if there is no inner exception.
-            Exception? e = ex.InnerException;
+            // The DbUpdateException message is shown only when there is no inner exception.
+            // Otherwise each inner exception gets its own box, outermost first.
+            Exception? e = ex.InnerException ?? ex;
             while (e != null)
             {
                 CustomMessageBox.Show($"{LanguageManager.Texts.ProductUnitConversionSaveErrorMessageBoxText}{e.Message}", LanguageManager.Texts.ErrorMessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -324,7 +327,6 @@ public class FrmProductUnitConversion : BaseForm
             // EmptyValidation.
             _productUnitConversion.ConversionRate = Convert.ToDecimal(txtConversionRate.Text);
             _productUnitConversion.Description = txtDescription.Text;
-            _productUnitConversion.UpdateVersion += 1;
             _productUnitConversion.IsActive = chkIsActive.Checked;
             // A new record gets version 1 and the insert stamp. An edit gets the update stamp and
             // keeps the insert stamp it had.
