@@ -127,7 +127,14 @@ public partial class FrmProduct
 
         long substituteId = Convert.ToInt64(dataGridView2.Rows[e.RowIndex].Cells["Id"].Value);
 
-        _ = await _productService.ToggleSubstituteProductAsync(_product.Id, substituteId);
-        await LoadSubstituteProductsAsync();
+        try
+        {
+            _ = await _productService.ToggleSubstituteProductAsync(_product.Id, substituteId);
+            await LoadSubstituteProductsAsync();
+        }
+        catch (Exception ex)
+        {
+            AppLogger.LogError(ex);
+        }
     }
 }
