@@ -102,7 +102,7 @@ public partial class FrmProduct
             }
 
             // !isActive
-            var firstNotDiscountedProducts = discountedProducts.FirstOrDefault(d => d.ProductId == _product.Id);
+            var firstNotDiscountedProducts = discountedProducts.FirstOrDefault(d => d.ProductId != _product.Id);
 
             if (firstNotDiscountedProducts != null)
             {
