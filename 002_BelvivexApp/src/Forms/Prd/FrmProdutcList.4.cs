@@ -86,6 +86,7 @@ namespace Belvivex.App.Forms.Prd
                             floatAccount.UpdateVersion = 1;
                             floatAccount.UniqueId = Guid.NewGuid();
 
+                            await using var transaction = await context.Database.BeginTransactionAsync();
                             context.FloatAccounts.Add(floatAccount);
                             // This first save is needed because the product is linked using
                             // floatAccount.Id, which is read back after the save.
@@ -96,6 +97,7 @@ namespace Belvivex.App.Forms.Prd
                             productObj.FloatAccountId = floatAccount.Id;
                             context.Products.Update(productObj);
                             await context.SaveChangesAsync();
+                            await transaction.CommitAsync();
 
                             successCount++;
                             count++;
@@ -106,6 +108,7 @@ namespace Belvivex.App.Forms.Prd
                             // Count still advances here so the progress bar reaches total even
                             // when rows fail.
                             count++;
+                            context.ChangeTracker.Clear();
                             var rowDict = product as Dictionary<string, object>;
                             var productName = rowDict?.ContainsKey(nameof(Products.Name)) == true ? rowDict[nameof(Products.Name)]?.ToString() : "";
                             failedProducts.Add($"{productName}: {ex.Message}");
