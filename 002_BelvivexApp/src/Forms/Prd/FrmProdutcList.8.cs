@@ -31,16 +31,18 @@ namespace Belvivex.App.Forms.Prd
             }
         }
 
+        private CancellationTokenSource? _attributesCts;
+
         /// <summary>
         /// Cancels any earlier load so only the latest selected row's attributes get bound. With no
         /// current row, or only the new-row placeholder, the attribute grid is cleared instead.
         /// </summary>
         private async Task LoadData()
         {
-            _cts?.Cancel();
-            _cts?.Dispose();
-            _cts = new CancellationTokenSource();
-            var token = _cts.Token;
+            _attributesCts?.Cancel();
+            _attributesCts?.Dispose();
+            _attributesCts = new CancellationTokenSource();
+            var token = _attributesCts.Token;
 
             try
             {
@@ -200,8 +202,8 @@ namespace Belvivex.App.Forms.Prd
             var stockCell = row.Cells[nameof(ViewOfProducts.CurrentStock)];
             var levelsCell = row.Cells[nameof(ViewOfProducts.OptimumStockLevel)];
 
-            double p1 = stockCell.Selected ? stockCell.TryToDecimal() : 0; // READ FROM THE CURRENTSTOCK CELL
-            double p2 = levelsCell.Selected ? levelsCell.TryToDecimal() : 0; // READ FROM THE OPTIMUMSTOCKLEVEL CELL
+            double p1 = stockCell.TryToDecimal(); // READ FROM THE CURRENTSTOCK CELL
+            double p2 = levelsCell.TryToDecimal(); // READ FROM THE OPTIMUMSTOCKLEVEL CELL
             useStock = p1 != 0 && p2 != 0;
             if (useStock == false) return Color.Empty; // unable to determine stock
             if (p1 <= 0) return Color.Orange; // if NO STOCK
