@@ -214,7 +214,10 @@ namespace Belvivex.App.Forms.Prd
                 return;
             }
 
+            var detailsToken = _detailsCts?.Token ?? CancellationToken.None;
             var customFieldRows = await _customFieldsService.GetProductCustomFieldRowsByIdsAsync(ids);
+            if (detailsToken.IsCancellationRequested)
+                return;
             // Each returned row must have a distinct Id, because ToDictionary throws on a
             // duplicate key.
             var byId = customFieldRows.ToDictionary(x => x.Id);
