@@ -90,6 +90,7 @@ public partial class FrmPerson : BaseForm
                 Width = 60
             });
 
+            dgv.CellClick -= CellClick_Event;
             dgv.CellClick += CellClick_Event;
         }
 
