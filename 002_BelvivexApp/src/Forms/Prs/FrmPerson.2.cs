@@ -101,8 +101,9 @@ namespace Belvivex.App.Forms.Prs
         private void BtnClearTaxPayerType_Click(object? sender, EventArgs e)
         {
             aST.Text = Texts.تعیین_نشده;
-            // The tax payer type id is cleared on the loaded person only when one is loaded. With
-            // no person, only the label changes.
+            // The selected type is dropped, and the tax payer type id is cleared on the loaded
+            // person only when one is loaded.
+            _selectedPersonTaxPayerType = null;
             if (aRO != null)
             {
                 aRO.TaxPayerTypeId = null;
@@ -339,6 +340,7 @@ namespace Belvivex.App.Forms.Prs
             // are saved later through a new context.
             var person = await dbContext.Persons
                 .AsNoTracking()
+                .Include(p => p.TaxPayerType)
                 .FirstOrDefaultAsync(p => p.Id == personId && p.IsActive);
 
             if (person == null)
@@ -471,10 +473,14 @@ namespace Belvivex.App.Forms.Prs
                     .ConvertPersianToGregorian(txtBirthDate.Text)!.ToDBDateTime();
             }
 
-            // If no type is selected, the stored TaxPayerTypeId is kept.
+            // If no type is selected, the stored TaxPayerTypeId is kept unless it was cleared.
             if (_selectedPersonTaxPayerType != null)
             {
                 person.TaxPayerTypeId = _selectedPersonTaxPayerType.Id;
+            }
+            else if (aRO.TaxPayerTypeId == null)
+            {
+                person.TaxPayerTypeId = null;
             }
 
             dbContext.Persons.Update(person);
