@@ -42,16 +42,24 @@ namespace Belvivex.App.Forms.Prs
 
         private async void FrmPerson_Load(object sender, EventArgs e)
         {
-            // Data must load before the form status and the images are set. Both depend on
-            // _noImages and CurrentPerson.
-            await LoadDataAsync();
+            try
+            {
+                // Data must load before the form status and the images are set. Both depend on
+                // _noImages and CurrentPerson.
+                await LoadDataAsync();
 
-            // The label's style is preserved first, then the warning colour is applied over it.
-            PreserveControlStyle.PreserveStyle(lblId, true);
-            lblId.BackColor = Session.CurrentTheme.WarningBackColor;
+                // The label's style is preserved first, then the warning colour is applied over it.
+                PreserveControlStyle.PreserveStyle(lblId, true);
+                lblId.BackColor = Session.CurrentTheme.WarningBackColor;
 
-            SetFormStatus();
-            await RefreshImagesAsync();
+                SetFormStatus();
+                await RefreshImagesAsync();
+            }
+            catch (Exception ex)
+            {
+                _logger.LogError(ex);
+                CustomMessageBox.Show(ex.Message, Traslator.Error);
+            }
         }
 
         private async Task RefreshImagesAsync()
