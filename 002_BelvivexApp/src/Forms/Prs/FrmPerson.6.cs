@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Belvivex.App.Dtos;
@@ -29,10 +30,10 @@ namespace Belvivex.App.Forms.Prs
         {
             Text = AppTextConstant.Loading;
 
-            var maxCode = await _context.Persons.MaxAsync(x => x.Code);
-            // A maximum code that does not parse as a whole number, including when no rows exist,
-            // counts as 0, so the next code is 1. For example, "42" gives 43.
-            long nextCode = (long.TryParse(maxCode, out long val) ? val : 0) + 1;
+            var codes = await _context.Persons.Select(x => x.Code).ToListAsync();
+            // Codes that do not parse as whole numbers count as 0, and so does an empty table,
+            // so the next code is 1. For example, a numeric maximum of 42 gives 43.
+            long nextCode = codes.Select(c => long.TryParse(c, out long val) ? val : 0).DefaultIfEmpty(0).Max() + 1;
             string code = nextCode.ToString(CustomFormat.GeneralIntegerFormat);
 
             // The "P" classification only sets the default type and btnFloatAccountTypes. The
