@@ -188,7 +188,7 @@ namespace Belvivex.App.Forms.Prd
                 else
                 {
                     categories = await context.ProductCategories
-                        .Where(c => (c.ParentId == null || c.Id == _productCategories.ParentId) && c.Name != null)
+                        .Where(c => (c.ParentId == null || c.Id == _productCategories.ParentId) && c.Name != null && c.Id != _productCategories.Id)
                         .Select(c => new { Id = (long?)c.Id, c.Name })
                         .ToListAsync<object>();
 

@@ -164,7 +164,7 @@ namespace Belvivex.App.Forms.Prs
                     // Only roots that have a name are offered as parents here. A deeper category
                     // can be picked only when the caller passes it as _parentId.
                     var roots = await _db.PersonCategories
-                        .Where(c => c.ParentId == null && c.Name != null)
+                        .Where(c => c.ParentId == null && c.Name != null && c.Id != cat.Id)
                         .Select(c => new { Id = (long?)c.Id, c.Name })
                         .ToListAsync<object>();
                     items = roots;
@@ -204,14 +204,15 @@ namespace Belvivex.App.Forms.Prs
         }
 
 
-        private void btnSave_Click(object sender, EventArgs e)
+        private async void btnSave_Click(object sender, EventArgs e)
         {
             // Validation runs before any field is copied, so rejected input leaves the entity
             // unchanged.
             if (!ValidateInputAsync())
                 return;
 
-            EventHandlerExtensions.RunSafe(() => SaveAsync(), nameof(FrmPersonCategory));
+            if (!(await EventHandlerExtensions.RunSafeAsync(async () => { await SaveAsync(); return true; }, nameof(FrmPersonCategory))).ok)
+                return;
 
             DialogResult = DialogResult.OK;
             Close();
@@ -316,6 +317,12 @@ namespace Belvivex.App.Forms.Prs
             if (txtEnDescription.Text?.Length > 200)
             {
                 CustomMessageBox.Show("متن لاتین توضیحات حداکثر باید 200 باشد.", "Belvivex", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return false;
+            }
+
+            if (!string.IsNullOrWhiteSpace(txtSort.Text) && !long.TryParse(txtSort.Text.Trim(), out _))
+            {
+                CustomMessageBox.Show("ترتیب را به صورت عدد وارد کنید.", "Belvivex", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return false;
             }
 
