@@ -534,6 +534,8 @@ namespace Belvivex.App.Forms.Prs
                         category.FullName = category.Name;
                         category.Level = 1;
                     }
+                    // Child categories chain their full values from this one, so they are rebuilt too.
+                    await UpdateChildHierarchyAsync(context, category);
                     await context.SaveChangesAsync();
                     if (!this.IsDisposed)
                         await LoadData();
@@ -545,6 +547,26 @@ namespace Belvivex.App.Forms.Prs
 
                     AppLogger.LogError(ex);
                 }
+            }
+        }
+
+        private static async Task UpdateChildHierarchyAsync(DBContext context, PersonCategories parent)
+        {
+            var children = await context.PersonCategories.Where(x => x.ParentId == parent.Id).ToListAsync();
+            foreach (var child in children)
+            {
+                child.FullCode = parent.FullCode + "-" + child.Code;
+                child.FullName = parent.FullName + "-" + child.Name;
+                if (parent.Level != null)
+                {
+                    var level = parent.Level + 1;
+                    child.Level = level > byte.MaxValue ? 1 : (byte)level;
+                }
+                else
+                {
+                    child.Level = 1;
+                }
+                await UpdateChildHierarchyAsync(context, child);
             }
         }
 
