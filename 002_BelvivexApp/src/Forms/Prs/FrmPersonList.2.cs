@@ -99,6 +99,7 @@ namespace Belvivex.App.Forms.Prs
                         // Progress still advances on failure, so the bar reaches totalRows even
                         // when rows throw.
                         currentRow++;
+                        db.ChangeTracker.Clear();
                         // The error label uses the person name, then the first name, then an empty
                         // string.
                         var itemName = item is Dictionary<string, object> dict && dict.ContainsKey(DicKeyName.PersonName) 
