@@ -132,22 +132,25 @@ namespace Belvivex.App.Forms.Prs
                     }).ToListAsync();
 
 
-                    // Cleared so a repeated load does not duplicate entries, and so "All" with
-                    // value 0 is always the first item.
-                    cmbProvince.Items.Clear();
+                    Invoke((Action)(() =>
+                    {
+                        // Cleared so a repeated load does not duplicate entries, and so "All" with
+                        // value 0 is always the first item.
+                        cmbProvince.Items.Clear();
 
-                    cmbProvince.Items
-                       .Add(new Item<long>(0, Belvivex.App.Utilities.Languages.VariableConvertor.InputString("All")));
+                        cmbProvince.Items
+                           .Add(new Item<long>(0, Belvivex.App.Utilities.Languages.VariableConvertor.InputString("All")));
 
-                    //Show All if Name Not Null Or IsNullOrEmpty
-                    cmbProvince.Items
-                        .AddRange(provinces.Select(x =>
-                        new Item<long>(
-                            x.Id ?? 0,
-                            string.IsNullOrWhiteSpace(x.Name)
-                                ? Belvivex.App.Utilities.Languages.VariableConvertor
-                                    .InputString("Null")
-                                : x.Name)).ToArray<object>());
+                        //Show All if Name Not Null Or IsNullOrEmpty
+                        cmbProvince.Items
+                            .AddRange(provinces.Select(x =>
+                            new Item<long>(
+                                x.Id ?? 0,
+                                string.IsNullOrWhiteSpace(x.Name)
+                                    ? Belvivex.App.Utilities.Languages.VariableConvertor
+                                        .InputString("Null")
+                                    : x.Name)).ToArray<object>());
+                    }));
 
                 }
                 catch (Exception ex)
@@ -160,7 +163,7 @@ namespace Belvivex.App.Forms.Prs
 
             #region Load Account Types
             // بارگذاری حساب‌های کاربر نقش دار در پس‌زمینه
-            _ = Task.Run(async () =>
+            Task taskLoadAccounts = Task.Run(async () =>
             {
                 try
                 {
@@ -196,9 +199,8 @@ namespace Belvivex.App.Forms.Prs
             });
             #endregion
 
-            // Only the province load is awaited before the first page. The role-account task was
-            // discarded and finishes on its own.
-            await taskLoadProvinces;
+            // Both the province load and the role-account load are awaited before the first page.
+            await Task.WhenAll(taskLoadProvinces, taskLoadAccounts);
 
             await LoadPageDataAsync();
         }
@@ -575,6 +577,8 @@ namespace Belvivex.App.Forms.Prs
             if (searchText == previousSearchText)
                 return;
 
+            currentPageNumber = 1;
+
             await LoadPageDataAsync();
         }
 
@@ -594,6 +598,8 @@ namespace Belvivex.App.Forms.Prs
 
             if (provinceId == previousProvinceId)
                 return;
+
+            currentPageNumber = 1;
 
             await LoadPageDataAsync();
         }
@@ -622,12 +628,16 @@ namespace Belvivex.App.Forms.Prs
             if (isActive == previousIsActive)
                 return;
 
+            currentPageNumber = 1;
+
             await LoadPageDataAsync();
         }
 
         private async void cmbPageSize_ValueChanged(object sender, EventArgs e)
         {
             if (_isLoadingPage) return;
+
+            currentPageNumber = 1;
 
             await LoadPageDataAsync();
         }
@@ -636,10 +646,15 @@ namespace Belvivex.App.Forms.Prs
         {
             if (_isLoadingPage) return;
 
-            // Province resets to "All" and the active filter to inactive only. The search text is
-            // kept, and the combo boxes are not changed here.
+            // Province resets to "All" and the active filter follows the active combo. The search
+            // text is kept, and the combo boxes are not changed here.
             provinceId = 0;
-            isActive = false;
+            isActive = (cmbActivate.SelectedItem as Item<int>)?.Value switch
+            {
+                null or 0 => null,
+                1 => true,
+                _ => false
+            };
             await LoadPageDataAsync();
         }
 
