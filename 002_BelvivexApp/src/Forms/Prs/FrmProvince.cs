@@ -39,8 +39,10 @@ public partial class FrmProvince : BaseForm
         txtDescription.Text = _province.Description;
         chkIsActive.Checked = _province.IsActive;
         // A new record has no creator until it is saved, so the session user is shown instead.
-        txtInsertedServerDateTime.Text = _isNew ? Session.Current.UserName : _province.InsertedByNavigation?.Name ?? "-";
-        txtUpdatedServerDateTime.Text = _province.UpdatedByNavigation?.Name ?? "-";
+        txtInsertedBy.Text = _isNew ? Session.Current.UserName : _province.InsertedByNavigation?.Name ?? "-";
+        txtUpdatedBy.Text = _province.UpdatedByNavigation?.Name ?? "-";
+        txtInsertedServerDateTime.Text = _isNew ? "-" : _province.InsertServerDateTime.ToString();
+        txtUpdatedServerDateTime.Text = _isNew ? "-" : _province.UpdateServerDateTime.ToString();
 
         SetControlsState();
     }
