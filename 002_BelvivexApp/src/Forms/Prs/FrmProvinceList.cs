@@ -165,7 +165,7 @@ namespace Belvivex.App.Forms.Prs
             toolbar.ExitClicked += btnExit_Clicked;
 
             // Permissions are applied after this call. They therefore decide the final visibility
-            // of the five buttons they cover.
+            // of the six buttons they cover.
             await toolbar.AutoHideUnusedButtonsAsync();
         }
 
@@ -176,6 +176,7 @@ namespace Belvivex.App.Forms.Prs
             toolbar.BtnView.Visible = PermissionService.Check("Province.View");
             toolbar.BtnEdit.Visible = PermissionService.Check("Province.Edit");
             toolbar.BtnToExcel.Visible = PermissionService.Check("Province.Export");
+            toolbar.BtnToPDF.Visible = PermissionService.Check("Province.Export");
         }
 
         #endregion
