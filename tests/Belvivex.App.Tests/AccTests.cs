@@ -435,6 +435,57 @@ public class AccTests
         Assert.False(check.AccDocs.Any(a => a.Description == description));
     }
 
+    [Fact] // job: the account turnover report (FrmAccountTurnover) of a group account shows its sub-accounts' postings and no others
+    public void Account_turnover_of_a_group_shows_its_sub_accounts_postings()
+    {
+        var (typeId, debitId, _) = CreateTypeWithConfigs();
+        long groupId;
+        using (var db = _app.CreateDbContext())
+        {
+            var group = new ChartOfAccounts { Code = "G" + _tag, Key = "KG" + _tag, Name = "گروه " + _tag, Level = 1, FullPath = "G" + _tag, IsActive = true, UniqueId = Guid.NewGuid() };
+            db.Add(group);
+            db.SaveChanges();
+            var debit = db.ChartOfAccounts.Single(a => a.Id == debitId);
+            debit.ParentId = group.Id;
+            debit.Level = 2;
+            db.SaveChanges();
+            groupId = group.Id;
+        }
+        var errors = new List<string>();
+        Ui.Run(() =>
+        {
+            // Message boxes are closed and their texts collected.
+            var answer = new System.Windows.Forms.Timer { Interval = 200 };
+            answer.Tick += (_, _) =>
+            {
+                foreach (var box in Application.OpenForms.OfType<Belvivex.App.Forms.Common.FrmCustomMessageBox>().ToList())
+                {
+                    errors.Add(Ui.Field<string>(box, "_message"));
+                    box.Close();
+                }
+            };
+            answer.Start();
+            using (var db = _app.CreateDbContext())
+            {
+                var doc = DocService.CreateDocumentAsync(db, typeId, NewSourceId(), Session.Current.FiscalYearEndDate, "گردش " + _tag, new Dictionary<string, object> { [ela.jfo.aY()] = 700m });
+                Ui.Wait(doc);
+                db.SaveChanges();
+            }
+
+            // Opened for the group account, as the trial balance and account explorer open it for a row: the
+            // debit line of the sub-account shows, the credit line of the other account does not.
+            using var report = Belvivex.App.Utilities.FormFactory.CreateAccountTurnoverForm(groupId);
+            report.Show();
+            var grid = Ui.Field<DataGridView>(report, "dataGridTotals1");
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Count > 0), "turnover of the group account is empty " + string.Join(" | ", errors));
+            var row = Assert.Single(grid.Rows.Cast<DataGridViewRow>());
+            Assert.Equal(700m, row.Cells["TotalDebit"].Value);
+            Assert.Equal(0m, row.Cells["TotalCredit"].Value);
+            answer.Stop();
+        });
+        Assert.Empty(errors);
+    }
+
     [Fact] // job: report grids export to Excel (ExcelExportHelper, ClosedXML): visible columns in order, typed cells
     public void Report_grid_exports_to_excel()
     {

@@ -949,8 +949,12 @@ namespace Belvivex.App.Forms.Reports.Acc
 
         static async Task<List<long>> GetFloatAccountIdsAsync(DBContext dbContext, long selectedAccountId, CancellationToken cancellationToken = default)
         {
-            string sql = @"SELECT ""Id"" FROM ""ChartOfAccounts""";
-            return await dbContext.Database.SqlQueryRaw<long>(sql, selectedAccountId).ToListAsync(cancellationToken);
+            // The selected account and all accounts below it, followed through ParentId.
+            var accounts = await dbContext.ChartOfAccounts.AsNoTracking().Select(x => new { x.Id, x.ParentId }).ToListAsync(cancellationToken);
+            var ids = new List<long> { selectedAccountId };
+            for (int i = 0; i < ids.Count; i++)
+                ids.AddRange(accounts.Where(x => x.ParentId == ids[i]).Select(x => x.Id));
+            return ids;
         }
 
         private async Task LoadPageAsync(DBContext dbContext, HashSet<long> floatAccountIds, DateTime? fromDate, DateTime? toDate, decimal openingBalance, CancellationToken cancellationToken)
@@ -972,6 +976,8 @@ namespace Belvivex.App.Forms.Reports.Acc
                 var pagedData = await query
                     .OrderBy(x => x.AccDoc.DocDate)
                     .ThenBy(x => x.AccDoc.DocNo)
+                    .ThenBy(x => x.AccDocId)
+                    .ThenBy(x => x.Id)
                     .Skip(skip).Take(_pageSize)
                     .Select(d => new { DocumentId = d.AccDocId, AccDocDate = d.AccDoc.DocDate, DocumentNumber = d.AccDoc.DocNo, DocumentType = d.AccDoc.AccDocType.Name,
                         AccDocDescription = string.IsNullOrWhiteSpace(d.AccDoc.Description) ? "سند" + d.AccDoc.AccDocType.Name : d.AccDoc.Description, d.Debit, d.Credit })
