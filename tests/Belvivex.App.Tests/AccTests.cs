@@ -486,6 +486,42 @@ public class AccTests
         Assert.Empty(errors);
     }
 
+    [Fact] // job: the accounts balance (FrmAccountsBalance) lists the posted accounts, and its live search narrows the list
+    public void Accounts_balance_is_narrowed_by_its_live_search()
+    {
+        var (typeId, _, _) = CreateTypeWithConfigs();
+        var errors = new List<string>();
+        Ui.Run(() =>
+        {
+            var answer = new System.Windows.Forms.Timer { Interval = 200 };
+            answer.Tick += (_, _) =>
+            {
+                foreach (var box in Application.OpenForms.OfType<Belvivex.App.Forms.Common.FrmCustomMessageBox>().ToList())
+                {
+                    errors.Add(Ui.Field<string>(box, "_message"));
+                    box.Close();
+                }
+            };
+            answer.Start();
+            using (var db = _app.CreateDbContext())
+            {
+                var doc = DocService.CreateDocumentAsync(db, typeId, NewSourceId(), Session.Current.FiscalYearEndDate, "مانده " + _tag, new Dictionary<string, object> { [ela.jfo.aY()] = 400m });
+                Ui.Wait(doc);
+                db.SaveChanges();
+            }
+
+            using var report = Belvivex.App.Utilities.FormFactory.CreateAccountsBalanceForm();
+            report.Show();
+            var grid = Ui.Field<DataGridView>(report, "_dgv");
+            bool Shows(string code) => grid.Rows.Cast<DataGridViewRow>().Any(r => Equals(r.Cells["Code"].Value, code));
+            Assert.True(Ui.PumpUntil(() => Shows("D" + _tag) && Shows("C" + _tag)), "accounts not listed " + string.Join(" | ", errors));
+            Ui.Field<Belvivex.App.Controls.BaseToolbar>(report, "_toolbar").TxtLiveSearch.Text = "D" + _tag;
+            Assert.True(Ui.PumpUntil(() => Shows("D" + _tag) && !Shows("C" + _tag)), "live search does not narrow the list");
+            answer.Stop();
+        });
+        Assert.Empty(errors);
+    }
+
     [Fact] // job: report grids export to Excel (ExcelExportHelper, ClosedXML): visible columns in order, typed cells
     public void Report_grid_exports_to_excel()
     {

@@ -639,7 +639,7 @@ public class FrmAccountsBalance : BaseForm
     // ── جستجوی زنده ──
     private async Task OnLiveSearchChangedAsync()
     {
-        if (_searchCts != null && !_searchCts.IsCancellationRequested) return;
+        if (!_dgv.Enabled) return;
 
         // The text is read after the delay so the filter uses what was typed last.
         await Task.Delay(300);
