@@ -887,9 +887,9 @@ namespace Belvivex.App.Forms.Reports.Acc
 
         private void UpdateStatusLabel(List<BalanceSheetViewModel> data, DateTime? dateFromGreg, DateTime? dateToGreg,int? selectedLevel)
         {
-            decimal totalAssets = data.Where(x=>x.SheetType== AppEnums.BalanceSheetType.Asset).Sum(x  => x.Balance);
-            decimal totalLiabilities = data.Where(x=>x.SheetType== AppEnums.BalanceSheetType.Liability).Sum(x  => x.Balance);
-            decimal totalEquity = data.Where(x=>x.SheetType== AppEnums.BalanceSheetType.Equity).Sum(x  => x.Balance);
+            decimal totalAssets = data.Where(x=>x.RowType == RowType.Normal && x.IndentLevel == 0 && x.SheetType== AppEnums.BalanceSheetType.Asset).Sum(x  => x.Balance);
+            decimal totalLiabilities = data.Where(x=>x.RowType == RowType.Normal && x.IndentLevel == 0 && x.SheetType== AppEnums.BalanceSheetType.Liability).Sum(x  => x.Balance);
+            decimal totalEquity = data.Where(x=>x.RowType == RowType.Normal && x.IndentLevel == 0 && x.SheetType== AppEnums.BalanceSheetType.Equity).Sum(x  => x.Balance);
             decimal totalLiabilitiesAndEquity = totalLiabilities + totalEquity;
 
             string dateRangeText = ela.jfo.Y();
