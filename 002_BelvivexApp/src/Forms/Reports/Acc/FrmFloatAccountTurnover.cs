@@ -510,14 +510,9 @@ namespace Belvivex.App.Forms.Reports.Acc
                 if (toDate != null)
                     query = query.Where(m => m.AccDocDate <= toDate.Value);
 
-                // Any text already in the live-search box is also applied in the database query.
+                // Any text already in the live-search box is applied to the loaded rows after the
+                // running balance is computed, so every row still counts toward Remain.
                 string liveFilterText = BaseTopToolbarControl.TxtLiveSearch.Text.Trim();
-                if (!string.IsNullOrEmpty(liveFilterText))
-                {
-                    query = query.Where(m => m.AccDocNumber.Contains(liveFilterText) ||
-                        (m.AccDocDescription != null && m.AccDocDescription.Contains(liveFilterText)) ||
-                        m.AccDocDate.ToString().Contains(liveFilterText));
-                }
 
                 // The running balance is accumulated in this order: date, then document number.
                 // Sorting a grid column afterwards only reorders the rows. Each Remain keeps the
@@ -585,7 +580,15 @@ namespace Belvivex.App.Forms.Reports.Acc
                     _bindingList = new SortableBindingList<FloatAccountReportViewModel>(fullList);
                     if (!this.IsDisposed)
                     {
-                        _bindingSource.DataSource = _bindingList;
+                        _bindingSource.DataSource = string.IsNullOrEmpty(liveFilterText)
+                            ? _bindingList
+                            : new SortableBindingList<FloatAccountReportViewModel>(_bindingList
+                                .Where(m =>
+                                    (m.DocumentId.ToString().Contains(liveFilterText)) ||
+                                    (m.DocumentType?.Contains(liveFilterText, StringComparison.OrdinalIgnoreCase) == true) ||
+                                    (m.Description?.Contains(liveFilterText, StringComparison.OrdinalIgnoreCase) == true) ||
+                                    (m.DocumentDate?.Contains(liveFilterText) == true))
+                                .ToList());
                         _bindingSource.ResetBindings(false);
                         dgrdTotals.ClearSelection();
                     }
