@@ -762,17 +762,23 @@ namespace Belvivex.App.Forms.Reports.Acc
                 return;
             }
 
-            decimal totalOpeningDebit = data.Sum(x => x.OpeningDebit);
-            decimal totalOpeningCredit = data.Sum(x => x.OpeningCredit);
-            decimal totalCurrentDebit = data.Sum(x => x.CurrentDebit);
-            decimal totalCurrentCredit = data.Sum(x => x.CurrentCredit);
-            decimal totalClosingDebit = data.Sum(x => x.ClosingDebit);
-            decimal totalClosingCredit = data.Sum(x => x.ClosingCredit);
-            decimal totalFinalDebit = data.Sum(x => x.FinalDebit);
-            decimal totalFinalCredit = data.Sum(x => x.FinalCredit);
-            decimal totalBalance = data.Sum(x => x.Balance);
-            decimal totalBalanceDebit = data.Where(x => x.Balance > 0).Sum(x => x.Balance);
-            decimal totalBalanceCredit = data.Where(x => x.Balance < 0).Sum(x => Math.Abs(x.Balance));
+            // Rows already hold rolled-up amounts, so only rows with no shown ancestor are summed.
+            var topRows = data.Where(x => !data.Any(p => p.AccountId != x.AccountId
+                    && p.FullPath != null && x.FullPath != null
+                    && p.Level < x.Level
+                    && x.FullPath.StartsWith(p.FullPath))).ToList();
+
+            decimal totalOpeningDebit = topRows.Sum(x => x.OpeningDebit);
+            decimal totalOpeningCredit = topRows.Sum(x => x.OpeningCredit);
+            decimal totalCurrentDebit = topRows.Sum(x => x.CurrentDebit);
+            decimal totalCurrentCredit = topRows.Sum(x => x.CurrentCredit);
+            decimal totalClosingDebit = topRows.Sum(x => x.ClosingDebit);
+            decimal totalClosingCredit = topRows.Sum(x => x.ClosingCredit);
+            decimal totalFinalDebit = topRows.Sum(x => x.FinalDebit);
+            decimal totalFinalCredit = topRows.Sum(x => x.FinalCredit);
+            decimal totalBalance = topRows.Sum(x => x.Balance);
+            decimal totalBalanceDebit = topRows.Sum(x => IsAsset(x) ? Math.Max(x.Balance, 0) : Math.Max(-x.Balance, 0));
+            decimal totalBalanceCredit = topRows.Sum(x => IsAsset(x) ? Math.Max(-x.Balance, 0) : Math.Max(x.Balance, 0));
 
             int totalAccounts = data.Count;
             int parentAccounts = data.Count(x => x.HasChildren);
