@@ -139,7 +139,7 @@ namespace Belvivex.App.Forms.Reports.DepartmentDefinitions
             dgvReport.Columns.Add(new DataGridViewTextBoxColumn
             {
                 Name = "DepartmentCode",
-                DataPropertyName = "DepartmentCode",
+                DataPropertyName = nameof(DepartmentBalanceViewModel.DepartmentId),
                 HeaderText = "شماره مدیریت",
                 Width = 100,
                 SortMode = DataGridViewColumnSortMode.Automatic
