@@ -72,8 +72,7 @@ namespace Belvivex.App.Forms.Reports.Prd
                 }
                 finally
                 {
-                    if (!token.IsCancellationRequested)
-                        grid.ResumeLayout();
+                    grid.ResumeLayout();
                     pnlGrids.ResumeLayout();
                     ResumeLayout();
                     if (!token.IsCancellationRequested)
