@@ -122,11 +122,13 @@ namespace Belvivex.App.Forms.Reports.Prd
                 if (!string.IsNullOrEmpty(txtLiveSearch))
                 {
                     InputStockOpTypes = AppEnumHelper.GetEnumItems<AppEnums.StockOpType>().Where(
-                        (EnumItem<AppEnums.StockOpType> x) => x.Inventory == AppEnums.InventoryEnum.INPUT).Select(
+                        (EnumItem<AppEnums.StockOpType> x) => x.Inventory == AppEnums.InventoryEnum.INPUT &&
+                        (AppEnumHelper.GetName<AppEnums.StockOpType>((long)x.EnumVal) ?? string.Empty).Contains(txtLiveSearch)).Select(
                         (EnumItem<AppEnums.StockOpType> x) => (long)x.EnumVal).ToList();
 
                     OutputStockFlowTypes = AppEnumHelper.GetEnumItems<AppEnums.StockFlowType>().Where(
-                        (EnumItem<AppEnums.StockFlowType> x) => x.Inventory == AppEnums.InventoryEnum.OUTPUT).Select(
+                        (EnumItem<AppEnums.StockFlowType> x) => x.Inventory == AppEnums.InventoryEnum.OUTPUT &&
+                        (AppEnumHelper.GetName<AppEnums.StockFlowType>((long)x.EnumVal) ?? string.Empty).Contains(txtLiveSearch)).Select(
                         (EnumItem<AppEnums.StockFlowType> x) => (long)x.EnumVal).ToList();
 
                     // The lists are turned into SQL IN clauses, and the document number is matched
