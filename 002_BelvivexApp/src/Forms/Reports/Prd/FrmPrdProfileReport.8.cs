@@ -214,7 +214,7 @@ public partial class FrmPrdProfileReport : BaseForm
                 if (dt.Rows.Count > 0)
                 {
                     // Total available qty
-                    var totalQty = dt.AsEnumerable().Sum(r => r.Field<decimal>(t.Translate("Inv_AvailableQuantity")));
+                    var totalQty = dt.AsEnumerable().Sum(r => r.Field<decimal>("Quantity"));
                     lblVersion.Text = $"Product: {_productName} | Rows: {rawData.Count} | Available quantity: {totalQty:N3}";
 
                     lblVersion.Visible = true;
