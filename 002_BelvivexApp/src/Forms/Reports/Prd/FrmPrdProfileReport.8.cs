@@ -139,7 +139,7 @@ public partial class FrmPrdProfileReport : BaseForm
                     query = query.Where(i => i.WarehouseId == _warehouseId);
 
                 if (Session.Current.CompanyId > 0)
-                    query = query.Where(i => i.BranchId == Session.Current.CompanyId);
+                    query = query.Where(i => i.CompanyId == Session.Current.CompanyId);
 
                 if (Session.Current.BranchId > 0)
                     query = query.Where(i => i.BranchId == Session.Current.BranchId);

@@ -71,7 +71,7 @@ namespace Belvivex.App.Forms.Reports.Prd
 
 
         if (Session.Current.CompanyId > 0)
-          InvQuery = InvQuery.Where(i => i.BranchId == Session.Current.CompanyId);
+          InvQuery = InvQuery.Where(i => i.CompanyId == Session.Current.CompanyId);
         if (Session.Current.BranchId > 0)
           InvQuery = InvQuery.Where(i => i.BranchId == Session.Current.BranchId);
 

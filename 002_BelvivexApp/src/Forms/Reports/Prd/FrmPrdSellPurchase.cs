@@ -322,7 +322,7 @@ namespace Belvivex.App.Forms.Reports.Prd
 
                 if (Session.Current.CompanyId > 0)
                 {
-                    query = query.Where(m => m.BranchId == Session.Current.CompanyId);
+                    query = query.Where(m => m.CompanyId == Session.Current.CompanyId);
                 }
 
                 if (Session.Current.BranchId > 0)
