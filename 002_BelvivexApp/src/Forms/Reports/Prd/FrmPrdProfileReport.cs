@@ -177,7 +177,7 @@ namespace Belvivex.App.Forms.Reports.Prd
 
             lblRecordCount.Text = $"{ela.jfo.akA()}{count}{ela.jfo.aUs()}";
             lblRecordCount.Visible = true;
-            lblRecordCount.BringToFront();
+            lblRecordCount.SendToBack();
         }
 
         private void LoadWarehouses()
