@@ -266,7 +266,6 @@ namespace Belvivex.App.Forms.Reports.Prd
         private async Task RefreshAsync()
         {
             _loadCts?.Cancel();
-            _operationTypeId = 0;
 
             if (!this.IsDisposed)
                 baseToolbar.TxtLiveSearch.Text = string.Empty;
@@ -377,7 +376,7 @@ namespace Belvivex.App.Forms.Reports.Prd
                         TaxPrice = d.TaxAmount,
                         TotalPrice = d.TotalAmount,
                         d.CalculatedQuantity,
-                        MainMeasureUnit = d.Unit!.Name,
+                        MainMeasureUnit = d.Product!.Unit!.Name,
                         m.Id,
                         ProductName = d.Product!.Name,
                         d.ProductId
