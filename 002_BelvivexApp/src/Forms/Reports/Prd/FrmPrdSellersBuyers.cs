@@ -387,7 +387,7 @@ namespace Belvivex.App.Forms.Reports.Prd
                         MeasureUnit = detail.Unit.Name,
 
                         detail.CalculatedQuantity,
-                        MainMeasureUnit = detail.Unit.Name,
+                        MainMeasureUnit = detail.Product.Unit.Name,
 
                         invoice.Id,
                         ProductName = detail.Product.Name,
@@ -494,8 +494,6 @@ namespace Belvivex.App.Forms.Reports.Prd
         {
             _searchCts?.Cancel();
 
-            _selectedInvoiceTypeId = 0;
-
             if (!IsDisposed)
             {
                 MainToolbar.TxtLiveSearch.Text = string.Empty;
@@ -506,11 +504,6 @@ namespace Belvivex.App.Forms.Reports.Prd
 
         private async Task SearchAsync()
         {
-            if (_searchCts is not null && !_searchCts.IsCancellationRequested)
-            {
-                return;
-            }
-
             await Task.Delay(300);
             await LoadDataAsync(_selectedInvoiceTypeId, _productId, MainToolbar.TxtLiveSearch.Text);
         }
