@@ -259,9 +259,9 @@ namespace Belvivex.App.Forms.Reports.ProjectDefinitions
                 get
                 {
                     if (Remain > 0)
-                        return "بستانکار";
-                    if (Remain < 0)
                         return "بدهکار";
+                    if (Remain < 0)
+                        return "بستانکار";
                     return "صفر";
                 }
             }
@@ -408,17 +408,9 @@ namespace Belvivex.App.Forms.Reports.ProjectDefinitions
                     if (effectiveTo.HasValue)
                         query = query.Where(x => x.AccDocDate <= effectiveTo.Value);
 
-                    // Text in the search box narrows the query itself. The running balance is then
-                    // accumulated over the matching rows only.
+                    // Text in the search box narrows only the rows shown. The running balance is
+                    // accumulated over every row in the range.
                     var liveSearchText = BaseToolbar1.TxtLiveSearch.Text.Trim();
-                    if (!string.IsNullOrEmpty(liveSearchText))
-                    {
-                        query = query.Where(x =>
-                            x.DocumentNumber.Contains(liveSearchText) ||
-                            (x.AccDocDescription != null && x.AccDocDescription.Contains(liveSearchText)) ||
-                            x.AccDocDate.ToString().Contains(liveSearchText)
-                        );
-                    }
 
                     // The running balance depends on this order. Changing it changes every Remain
                     // value. Sorting a grid column later reorders rows, but each row keeps the
@@ -484,7 +476,9 @@ namespace Belvivex.App.Forms.Reports.ProjectDefinitions
 
                     if (!IsDisposed)
                     {
-                        _bindingSource.DataSource = _items;
+                        _bindingSource.DataSource = string.IsNullOrEmpty(liveSearchText)
+                            ? _items
+                            : new Utilities.Helpers.SortableBindingList<ProjectTurnoverViewModel>(_items.Where(vm => MatchesLiveSearch(vm, liveSearchText)).ToList());
                         _bindingSource.ResetBindings(false);
                         DataGridViewExtra1.ClearSelection();
                     }
@@ -506,7 +500,7 @@ namespace Belvivex.App.Forms.Reports.ProjectDefinitions
                             {
                                 // Uses the same sign-to-label mapping as RemainType. Keep the two
                                 // in step.
-                                account += " | مانده: " + Math.Abs(lastRemain).ToString("#,##0.##;(#,##0.##)") + " " + (lastRemain > 0 ? "بستانکار" : "بدهکار");
+                                account += " | مانده: " + Math.Abs(lastRemain).ToString("#,##0.##;(#,##0.##)") + " " + (lastRemain > 0 ? "بدهکار" : "بستانکار");
                             }
                             else
                             {
@@ -709,6 +703,15 @@ namespace Belvivex.App.Forms.Reports.ProjectDefinitions
                 _bindingSource.DataSource = new Utilities.Helpers.SortableBindingList<ProjectTurnoverViewModel>(filteredList);
                 _bindingSource.ResetBindings(false);
             }
+        }
+
+        private static bool MatchesLiveSearch(ProjectTurnoverViewModel vm, string liveSearchText)
+        {
+            return vm.DocumentId.ToString().Contains(liveSearchText) ||
+                vm.DocumentType?.Contains(liveSearchText, StringComparison.OrdinalIgnoreCase) == true ||
+                vm.DocumentNumber?.Contains(liveSearchText, StringComparison.OrdinalIgnoreCase) == true ||
+                vm.Description?.Contains(liveSearchText, StringComparison.OrdinalIgnoreCase) == true ||
+                vm.DocumentDate?.Contains(liveSearchText) == true;
         }
 
         private void ExportToPdf()
