@@ -60,7 +60,7 @@ namespace Belvivex.App.Forms.Reports.Prs
 
                 if (DateTimeHelper.TryParsePersianDateToGregorian(ucDateFilter.TxtToDate.Text, out var t2))
                 {
-                    toDate = t2;
+                    toDate = t2.Date.AddDays(1);
                 }
 
                 var query = db.PersonReferences
@@ -73,7 +73,7 @@ namespace Belvivex.App.Forms.Reports.Prs
 
                 if (toDate.HasValue)
                 {
-                    query = query.Where(x => x.InsertServerDateTime <= toDate.Value);
+                    query = query.Where(x => x.InsertServerDateTime < toDate.Value);
                 }
 
                 // Newest first is taken as highest Id, not by insert date.
