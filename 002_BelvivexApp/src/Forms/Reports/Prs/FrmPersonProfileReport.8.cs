@@ -37,7 +37,7 @@ namespace Belvivex.App.Forms.Reports.Prs
                         TxtSelectedFloatAccountName.Text = Constants.StrUserNamePs + floatAccount.Name;
 
                         // Load header section
-                        LoadPersonProfileReport();
+                        await LoadPersonProfileReport();
 
                         await GenerateReportAsync(); // show report
                     }
