@@ -203,9 +203,9 @@ namespace Belvivex.App.Forms.Reports.Prs
 
             lblCount.Text = $"تعداد رکورد‌ها: {count}";
             lblCount.Visible = true;
-            // The label is brought forward when it is shown and sent back when HideAllGrids hides
-            // it, so its z-order follows its visibility.
-            lblCount.BringToFront();
+            // The label is sent back when it is shown, as when HideAllGrids hides it, so it docks
+            // before the fill-docked grid and keeps its own bottom strip.
+            lblCount.SendToBack();
         }
 
         private void BtnPdfReport_Click()
