@@ -832,7 +832,7 @@ namespace Belvivex.App.Forms.Reports.Acc
         {
             // Closing cancels any load in flight, so it stops at its next token check instead of
             // writing to a closing form.
-            try { _loadCts?.Cancel(); _loadCts?.Dispose(); _loadCts = null; } catch { }
+            try { _loadCts?.Cancel(); } catch { }
             base.OnFormClosing(e);
         }
 

@@ -982,8 +982,6 @@ namespace Belvivex.App.Forms.Reports.Acc
                 // Cancelling makes a running load stop at its next cancellation check instead of
                 // going on with the form closed.
                 _cts?.Cancel();
-                _cts?.Dispose();
-                _cts = null;
             }
             catch
             {

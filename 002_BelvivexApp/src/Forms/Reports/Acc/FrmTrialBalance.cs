@@ -995,8 +995,6 @@ namespace Belvivex.App.Forms.Reports.Acc
             try
             {
                 _liveSearchCts?.Cancel();
-                _liveSearchCts?.Dispose();
-                _liveSearchCts = null;
             }
             catch { }
 

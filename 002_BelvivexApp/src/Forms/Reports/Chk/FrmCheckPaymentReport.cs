@@ -1400,12 +1400,10 @@ namespace Belvivex.App.Forms.Reports.Chk
         {
             try
             {
-                // This stops any in-flight load and any pending search wait. Setting _cts to null
-                // means a running load's finally no longer finds itself as the newest load.
-                // Disposing a CancellationTokenSource more than once is allowed.
+                // This stops any in-flight load and any pending search wait. _cts stays set, so a
+                // running load's finally still finds itself as the newest load and ends the
+                // progress bar.
                 _cts?.Cancel();
-                _cts?.Dispose();
-                _cts = null;
 
                 _delayCts?.Cancel();
                 _delayCts?.Dispose();

@@ -1099,8 +1099,6 @@ public class FrmCheckReceiptReport : BaseForm
         try
         {
             _viewLoadCts?.Cancel();
-            _viewLoadCts?.Dispose();
-            _viewLoadCts = null;
             _liveSearchCts?.Cancel();
             _liveSearchCts?.Dispose();
             _liveSearchCts = null;

@@ -623,10 +623,6 @@ namespace Belvivex.App.Forms.Reports.DepartmentDefinitions
             {
                 // Cancelling makes the running load stop at its next token check or awaited query.
                 cts?.Cancel();
-                cts?.Dispose();
-                // With the field null, the running load's finally block skips the grid and
-                // progress reset on the closing form.
-                cts = null;
             }
             catch
             {

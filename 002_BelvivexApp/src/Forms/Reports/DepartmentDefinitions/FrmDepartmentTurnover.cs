@@ -761,10 +761,7 @@ namespace Belvivex.App.Forms.Reports.DepartmentDefinitions
             try
             {
                 // Cancelling on close makes an in-flight refresh leave at its next token check.
-                // Disposing a CancellationTokenSource more than once is allowed.
                 _ct?.Cancel();
-                _ct?.Dispose();
-                _ct = null;
             }
             catch { }
 

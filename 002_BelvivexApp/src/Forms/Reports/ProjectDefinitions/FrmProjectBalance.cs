@@ -669,17 +669,14 @@ namespace Belvivex.App.Forms.Reports.ProjectDefinitions
         }
 
         /// <summary>
-        /// Cancelling makes a running load stop at its next checkpoint. Because _cts becomes null
-        /// here, that load's finally block sees it is no longer current and skips the grid and
-        /// progress-bar reset.
+        /// Cancelling makes a running load stop at its next checkpoint. _cts stays set, so that
+        /// load's finally block still sees it is current and ends the progress bar.
         /// </summary>
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
             try
             {
                 _cts?.Cancel();
-                _cts?.Dispose();
-                _cts = null;
             }
             catch { }
             base.OnFormClosing(e);

@@ -771,8 +771,6 @@ namespace Belvivex.App.Forms.Reports.ProjectDefinitions
             try
             {
                 _currentSearchCts?.Cancel();
-                _currentSearchCts?.Dispose();
-                _currentSearchCts = null;
             }
             catch { }
 

@@ -333,12 +333,9 @@ namespace Belvivex.App.Forms.Reports.Prs
         {
             try
             {
-                // Cancels a running load. That load's finally then sees _loadCts no longer
-                // matching its source and skips the UI reset. CancellationTokenSource allows
-                // Dispose to be called again there.
+                // Cancels a running load. That load's finally still sees _loadCts matching its
+                // source and ends the progress bar.
                 _loadCts?.Cancel();
-                _loadCts?.Dispose();
-                _loadCts = null;
             }
             catch { /* Ignore errors during closing */ }
 

@@ -133,7 +133,7 @@ namespace Belvivex.App.Forms.Reports.SP
                 // Closing cancels the debounce wait and any running load, so neither touches the
                 // disposed form. Errors from cancelling are ignored so the close always goes
                 // ahead.
-                _liveSearchCts?.Cancel(); _liveSearchCts?.Dispose(); _liveSearchCts = null;
+                _liveSearchCts?.Cancel();
                 _loadCts?.Cancel(); _loadCts?.Dispose(); _loadCts = null;
             }
             catch { }

@@ -735,8 +735,6 @@ namespace Belvivex.App.Forms.Reports.SP
                 // Cancelling here makes a running load stop at its next checkpoint. Its finally
                 // block still runs and checks IsDisposed before touching controls.
                 _loadInvoicesCts?.Cancel();
-                _loadInvoicesCts?.Dispose();
-                _loadInvoicesCts = null;
                 _triggerUpdateCts?.Cancel();
                 _triggerUpdateCts?.Dispose();
                 _triggerUpdateCts = null;

@@ -985,8 +985,6 @@ namespace Belvivex.App.Forms.Reports.SP
             try
             {
                 _reportCancellationTokenSource?.Cancel();
-                _reportCancellationTokenSource?.Dispose();
-                _reportCancellationTokenSource = null;
 
                 _settingsCancellationTokenSource?.Cancel();
                 _settingsCancellationTokenSource?.Dispose();

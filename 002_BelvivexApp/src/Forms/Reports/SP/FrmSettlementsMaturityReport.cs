@@ -961,8 +961,6 @@ namespace Belvivex.App.Forms.Reports.SP
                 // Pending loads and search waits are cancelled so they stop before touching
                 // disposed controls. Errors here are ignored so closing always proceeds.
                 _loadCts?.Cancel();
-                _loadCts?.Dispose();
-                _loadCts = null;
                 _searchFilterCts?.Cancel();
                 _searchFilterCts?.Dispose();
                 _searchFilterCts = null;

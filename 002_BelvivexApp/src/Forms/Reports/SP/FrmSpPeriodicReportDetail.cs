@@ -910,11 +910,9 @@ namespace Belvivex.App.Forms.Reports.SP
         {
             try
             {
-                // Cancels any running load and any pending search delay. With cts cleared here,
-                // the cancelled load's finally block skips its UI reset.
+                // Cancels any running load and any pending search delay. cts stays set, so the
+                // cancelled load's finally block still ends the progress bar.
                 cts?.Cancel();
-                cts?.Dispose();
-                cts = null;
 
                 loadCts?.Cancel();
                 loadCts?.Dispose();

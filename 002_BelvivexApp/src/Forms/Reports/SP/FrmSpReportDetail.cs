@@ -1062,16 +1062,14 @@ public partial class FrmSpReportDetail : BaseForm
     #region Cleanup
 
     /// <summary>
-    /// Cancels a running load and any pending search delay. Clearing _refreshCts also makes the
-    /// running load's finally block skip restoring the grid and the progress bar.
+    /// Cancels a running load and any pending search delay. _refreshCts stays set, so the
+    /// running load's finally block still ends the progress bar.
     /// </summary>
     protected override void OnFormClosing(FormClosingEventArgs e)
     {
         try
         {
             _refreshCts?.Cancel();
-            _refreshCts?.Dispose();
-            _refreshCts = null;
             _loadCts?.Cancel();
             _loadCts?.Dispose();
             _loadCts = null;

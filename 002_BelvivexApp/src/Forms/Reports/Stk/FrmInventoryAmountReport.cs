@@ -635,8 +635,6 @@ namespace Belvivex.App.Forms.Reports.Stk
             try
             {
                 _loadTokenSource?.Cancel();
-                _loadTokenSource?.Dispose();
-                _loadTokenSource = null;
                 _getDataCts?.Cancel();
                 _getDataCts?.Dispose();
                 _getDataCts = null;

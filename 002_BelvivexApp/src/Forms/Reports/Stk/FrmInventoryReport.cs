@@ -522,8 +522,6 @@ namespace Belvivex.App.Forms.Reports.Stk
                 // This stops any pending load or debounced search so neither touches the form
                 // after it closes.
                 _loadCts?.Cancel();
-                _loadCts?.Dispose();
-                _loadCts = null;
 
                 _textSearchCts?.Cancel();
                 _textSearchCts?.Dispose();
