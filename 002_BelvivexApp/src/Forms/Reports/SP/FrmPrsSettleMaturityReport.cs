@@ -768,6 +768,10 @@ namespace Belvivex.App.Forms.Reports.SP
             // The popup always returns at least one year, because an empty pick falls back to the
             // current year.
             _selectedFiscalYears = LoadSelectedFiscalYears();
+            if (_strPeriodType.Equals(DateTimeHelper.PeriodYears, StringComparison.OrdinalIgnoreCase))
+            {
+                RefreshPeriodTypes(_strPeriodType, _currentFiscalYear);
+            }
             EventHandlerExtensions.RunSafe(() => LoadInvoicesAsync(), "cc33b1c8-d6a0-4aa8-97a6-5db9a8d655c9");
         }
         /// <summary>
