@@ -536,6 +536,8 @@ namespace Belvivex.App.Forms.Reports.SP
         private void BtnSelectYears_Click(object sender, EventArgs e)
         {
             _selectedYears = ShowYearSelector();
+            if (_periodType.Equals("year", StringComparison.OrdinalIgnoreCase))
+                PrepareIntervalList(_periodType, _currentYear);
             EventHandlerExtensions.RunSafe(LoadReportDataAsync, LocalizationHelper.LoadingData);
         }
 
