@@ -495,6 +495,10 @@ namespace Belvivex.App.Forms.Reports.SP
         private void BtnSelectYears_Click(object? sender, EventArgs e)
         {
             _selectedYears = OpenSelectYearDialog();
+            if (_periodType.Equals(SettlementType.Year, StringComparison.OrdinalIgnoreCase))
+            {
+                PopulateSelectList(_periodType, _currentPersianYear);
+            }
             EventHandlerExtensions.RunSafe(() => LoadDataAsync(), Resources.Resource.Load);
         }
 
