@@ -377,13 +377,7 @@ namespace Belvivex.App.Forms.Reports.SP
             try
             {
                 await Task.Delay(300, token);
-                // While a load is running and not cancelled, the search does not start another
-                // one. The running load reads the search box only after the database fetch, so
-                // text typed before that point is still applied.
-                if (_loadInvoicesCts != null && !_loadInvoicesCts.IsCancellationRequested)
-                {
-                    return;
-                }
+                // A load still running is cancelled by the new one, which reads the current text.
                 await LoadInvoicesAsync();
             }
             catch (OperationCanceledException)

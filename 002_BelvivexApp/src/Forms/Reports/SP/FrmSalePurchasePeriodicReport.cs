@@ -903,13 +903,9 @@ namespace Belvivex.App.Forms.Reports.SP
             {
                 await Task.Delay(300, cancellationToken);
 
-                // No new load starts while a report load is still running and has not been
-                // cancelled. The 300 ms delay above is restarted by every keystroke, so only the
-                // last keystroke of a quick burst gets here.
-                if (_reportCancellationTokenSource == null || _reportCancellationTokenSource.IsCancellationRequested)
-                {
-                    await LoadReportDataAsync();
-                }
+                // A report load still running is cancelled by the new one. The 300 ms delay above is
+                // restarted by every keystroke, so only the last keystroke of a quick burst gets here.
+                await LoadReportDataAsync();
             }
             catch (OperationCanceledException)
             {

@@ -990,9 +990,7 @@ namespace Belvivex.App.Forms.Reports.SP
             {
                 await Task.Delay(300, token);
 
-                // A load already in flight is left running. That load reads the search box itself
-                // when it reaches the filter step.
-                if (_loadCts != null && !_loadCts.IsCancellationRequested) return;
+                // A load already in flight is cancelled by the new one, which reads the search box.
                 await LoadDataAsync();
             }
             catch (OperationCanceledException)

@@ -111,9 +111,9 @@ namespace Belvivex.App.Forms.Reports.SP
             // Ids outside 1 to 4 are never permitted.
             return operationTypeId switch
             {
-                1 => !PermissionService.Deny("Rdb_MonthlyReport"),
-                2 => !PermissionService.Deny("Rdb_SeasonByReport"),
-                3 => !PermissionService.Deny("Rdb_YearlyReport"),
+                1 => !PermissionService.Deny("Rdb_YearlyReport"),
+                2 => !PermissionService.Deny("Rdb_MonthlyReport"),
+                3 => !PermissionService.Deny("Rdb_SeasonByReport"),
                 4 => !PermissionService.Deny("Rdb_PriodectReport"),
                 _ => false,
             };
@@ -168,8 +168,7 @@ namespace Belvivex.App.Forms.Reports.SP
         private async Task LiveSearchAsync()
         {
             // Each keystroke cancels the previous 300 ms wait, so only a pause in typing reaches
-            // the load. If a load is already running, that pass is dropped rather than cancelling
-            // the load.
+            // the load. If a load is already running, the new load cancels it and takes its place.
             loadCts?.Cancel();
             loadCts?.Dispose();
             loadCts = new CancellationTokenSource();
@@ -179,8 +178,8 @@ namespace Belvivex.App.Forms.Reports.SP
             {
                 await Task.Delay(300, token);
 
-                // اگر بارگذاری دیگری در حال اجراست، جستجو انجام نمی‌شود
-                if (cts != null && !cts.IsCancellationRequested)
+                // بارگذاری جدید، بارگذاری در حال اجرا را لغو می‌کند
+                if (token.IsCancellationRequested)
                     return;
 
                 await LoadReportDataAsync();
