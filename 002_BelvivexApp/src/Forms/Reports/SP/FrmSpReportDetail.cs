@@ -193,6 +193,8 @@ public partial class FrmSpReportDetail : BaseForm
 
             if (selectedTypeId > 0)
                 query = query.Where(x => x.InvoiceTypeId == selectedTypeId);
+            else if (!new long[] { 1, 2, 3, 4 }.Any(IsOperationTypeAllowed))
+                query = query.Where(x => false);
 
             // fromDate and toDate are Persian date strings from the date picker. Both bounds are
             // inclusive.
@@ -794,6 +796,8 @@ public partial class FrmSpReportDetail : BaseForm
     private void btnUpdateComboBoxesForPeriod_Click(object? sender, EventArgs e)
     {
         selectedYears = ShowMultiYearSelectionForm();
+        if (selectedFormat.Equals(PeriodYearly, StringComparison.OrdinalIgnoreCase))
+            UpdateComboBoxesForPeriod(selectedFormat, _currentPersianYear);
         EventHandlerExtensions.RunSafe(LoadReportAsync);
     }
 
