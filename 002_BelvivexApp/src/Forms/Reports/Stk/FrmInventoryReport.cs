@@ -308,6 +308,7 @@ namespace Belvivex.App.Forms.Reports.Stk
         {
             _loadCts?.Cancel();
             // Refresh goes back to all warehouses with an empty search text.
+            ToolbarControl.CmbSelectType.SelectedIndex = 0;
             _currentWarehouseId = 0;
             ToolbarControl.TxtLiveSearch.Text = string.Empty;
             await LoadDataAsync(_currentWarehouseId, _currentProductId, ToolbarControl.TxtLiveSearch.Text);
@@ -440,9 +441,9 @@ namespace Belvivex.App.Forms.Reports.Stk
                 await Task.Delay(300, cancellationToken);
 
                 // While another load is running and has not been cancelled, the debounced search
-                // does not reload. The running load keeps the search text it started with.
+                // cancels it and reloads with the current search text.
                 if (_loadCts != null && !_loadCts.IsCancellationRequested)
-                    return;
+                    _loadCts.Cancel();
 
                 await LoadDataAsync(_currentWarehouseId, _currentProductId, ToolbarControl.TxtLiveSearch.Text);
             }
