@@ -673,6 +673,37 @@ public class StockChequeTests
         Assert.Empty(messages);
     }
 
+    [Fact] // job: the warehouse cardex searched for a document shows that document with the running stock of every movement before it
+    public async Task Warehouse_cardex_search_keeps_the_running_stock()
+    {
+        var (productId, unitId, warehouseId, _) = SeedProduct();
+        var firstId = await StockDocAsync(warehouseId, productId, unitId, 7, 1000, InYear);
+        var laterId = await StockDocAsync(warehouseId, productId, unitId, 3, 1000, InYear.AddDays(1));
+        string firstNo, docNo;
+        using (var db = _app.CreateDbContext())
+        {
+            firstNo = db.StockDocs.Single(d => d.Id == firstId).DocNo;
+            docNo = db.StockDocs.Single(d => d.Id == laterId).DocNo;
+        }
+
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            using (var cardex = new Forms.Reports.Stk.FrmWarehouseCardex(Factory, productId, warehouseId))
+            {
+                cardex.Show();
+                var grid = Ui.Field<DataGridView>(cardex, "dgvMain");
+                Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => Equals(r.Cells["DocNo"].Value, docNo))), "cardex not loaded " + string.Join(" | ", messages));
+                Ui.Field<Belvivex.App.Controls.BaseToolbar>(cardex, "baseToolbar").TxtLiveSearch.Text = docNo;
+                Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => Equals(r.Cells["DocNo"].Value, docNo))
+                    && !grid.Rows.Cast<DataGridViewRow>().Any(r => Equals(r.Cells["DocNo"].Value, firstNo))), "search does not narrow the cardex " + string.Join(" | ", messages));
+                Assert.Equal(10m, Convert.ToDecimal(grid.Rows.Cast<DataGridViewRow>().Single(r => Equals(r.Cells["DocNo"].Value, docNo)).Cells["StockQuantity"].Value));
+            }
+        });
+        Assert.Empty(messages);
+    }
+
     /// <summary>
     /// Picks, as a user's double-click does, the first row of a picker (a selector's grid or a list box) that shows one
     /// of the texts; None while none is listed yet.

@@ -316,6 +316,10 @@ namespace Belvivex.App.Forms.Reports.Stk
                 if (toDateParsed)
                     baseQuery = baseQuery.Where(d => d.DocDate <= tDate);
 
+                // Movements for the running balance come from the query before the search filter,
+                // so every document in the range contributes to the balance.
+                var movementsQuery = baseQuery;
+
                 // Enum names and codes are not stored in the database, so the matching is done in
                 // memory. Only the matching ids are passed into the query.
                 var exactStockOpTypeIds = new List<long>();
@@ -342,7 +346,7 @@ namespace Belvivex.App.Forms.Reports.Stk
                 .ToList();
 
                     baseQuery = baseQuery.Where(d =>
-                        d.DocNo.ToString().Contains(searchText) ||
+                        d.DocNo.Contains(searchText) ||
                         exactStockOpTypeIds.Contains(d.StockOpTypeId) ||
                         exactStockFlowTypeIds.Contains(d.StockFlowTypeId) ||
                         d.StockDocDetails.Any(sd =>
@@ -355,10 +359,15 @@ namespace Belvivex.App.Forms.Reports.Stk
 
                 FrmMain.SetProgressStatus("در حال دریافت جزئیات...");
 
+                // Ids of documents matching the search; only these are shown as rows.
+                HashSet<long>? matchingIds = null;
+                if (!string.IsNullOrWhiteSpace(searchText))
+                    matchingIds = (await baseQuery.Select(d => d.Id).ToListAsync(ct)).ToHashSet();
+
                 // Ordering by date and then by document Id gives a stable order for documents on
                 // the same date. The running balance below depends on this order. A document with
                 // several lines for the product yields one row per line.
-                var details = await baseQuery
+                var details = await movementsQuery
                     .SelectMany(d => d.StockDocDetails, (d, sd) => new { d, sd })
                     .Where(x => x.sd.ProductId == productId)
                     .OrderBy(x => x.d.DocDate)
@@ -425,6 +434,9 @@ namespace Belvivex.App.Forms.Reports.Stk
                     // unit, not the document-unit quantities. Lines recorded in different units
                     // can therefore be added together.
                     runningStockQuantity += item.CalculatedInputQuantity - item.CalculatedOutputQuantity;
+
+                    if (matchingIds != null && !matchingIds.Contains(item.Id))
+                        continue;
 
                     allRows.Add(new CardexRow
                     {
@@ -724,11 +736,11 @@ namespace Belvivex.App.Forms.Reports.Stk
                     await Task.Delay(300, ct);
 
                     // While another load still owns searchCancellationToken and has not been
-                    // cancelled, this search is dropped. LoadDataAsync clears the token in its
-                    // finally block.
+                    // cancelled, it is cancelled so this search replaces it. LoadDataAsync clears
+                    // the token in its finally block.
                     if (searchCancellationToken != null && !searchCancellationToken.IsCancellationRequested)
                     {
-                        return;
+                        searchCancellationToken.Cancel();
                     }
 
                     await LoadDataAsync(warehouseId, productId, baseToolbar.TxtFromDate.Text, baseToolbar.TxtToDate.Text, searchText);
