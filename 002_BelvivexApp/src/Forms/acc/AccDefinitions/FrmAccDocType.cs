@@ -180,6 +180,7 @@ public class FrmAccDocType : BaseForm
 
         using var db = _dbContextFactory.CreateDbContext();
 
+        CreatedDocType = null;
         if (_mode == AppEnums.FormMode.Edit)
         {
             await UpdateDocTypeAsync(db);
@@ -188,6 +189,8 @@ public class FrmAccDocType : BaseForm
         {
             await SaveNewDocTypeAsync(db);
         }
+        if (CreatedDocType == null)
+            return;
 
         await CacheInitializer.RefreshAllAsync(Program.ServiceProvider);
         DialogResult = DialogResult.OK;
