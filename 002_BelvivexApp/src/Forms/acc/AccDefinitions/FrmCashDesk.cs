@@ -104,7 +104,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
             try
             {
                 // محدودسازی نمایش دکمه ذخیره با توجه به سطح دسترسی
-                BtnSave.Visible = Session.PermissionService.Check(CommonStrings.UFDelete);
+                BtnSave.Visible = Session.PermissionService.Check(_isNew ? Menus.CashDesk_Add : Menus.CashDesk_Edit);
 
                 //Form Initialize
                 txtInsertDate.ReadOnly = true;

@@ -95,7 +95,7 @@ public class FrmChartOfAccount : BaseForm
 
     private void ApplyPermissions()
     {
-        btnSave.Visible = PermissionService.Check("Group.ChartOfAccount.Delete");
+        btnSave.Visible = PermissionService.Check(_isNew ? PermissionCodes.AccDef_ChartOfAccounts_Insert : PermissionCodes.AccDef_ChartOfAccounts_Edit);
     }
 
     /// <summary>
