@@ -361,11 +361,30 @@ public class FrmChartOfAccount : BaseForm
         {
             using var dbContext = _dbContextFactory.CreateDbContext();
 
-            // Only active accounts are offered. When editing, the account itself is left out so it
-            // cannot become its own parent.
+            // Only active accounts are offered. When editing, the account itself and all of its
+            // descendants are left out so none of them can become its parent.
+            var excludedIds = new[] { _chartOfAccounts.Id }.ToList();
+            if (!_isNew)
+            {
+                var links = await dbContext.ChartOfAccounts
+                    .Select(pc => new { pc.Id, pc.ParentId })
+                    .ToListAsync();
+                for (int i = 0; i < excludedIds.Count; i++)
+                {
+                    var currentId = excludedIds[i];
+                    foreach (var link in links.Where(l => l.ParentId == currentId))
+                    {
+                        if (!excludedIds.Contains(link.Id))
+                        {
+                            excludedIds.Add(link.Id);
+                        }
+                    }
+                }
+            }
+
             var query = dbContext.ChartOfAccounts
                 .Include(pc => pc.Parent)
-                .Where(pc => pc.IsActive && (_isNew || pc.Id != _chartOfAccounts.Id))
+                .Where(pc => pc.IsActive && (_isNew || !excludedIds.Contains(pc.Id)))
                 .OrderBy(pc => pc.Code)
                 .AsQueryable();
 
