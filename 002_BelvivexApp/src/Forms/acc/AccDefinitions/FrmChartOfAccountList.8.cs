@@ -113,7 +113,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
             if (DTY_Branch.SelectedItem is not null)
             {
                 // SelectedValue must be a boxed long, or this cast throws.
-                CfiyLastChartOfAccounts = (long)DTY_Branch.SelectedValue;
+                DtyLastBranchId = (long)DTY_Branch.SelectedValue;
                 await LoadChartOfAccountsAsync();
             }
         }
