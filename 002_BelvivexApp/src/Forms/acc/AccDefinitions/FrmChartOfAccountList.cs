@@ -154,7 +154,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
                 (nameof(ChartOfAccountsViewModel.Key), "Key", 150, false, false),
                 (nameof(ChartOfAccountsViewModel.FullPath), "مسیر کامل حساب", 300, false, false),
                 (nameof(ChartOfAccountsViewModel.SortIndex), "مرتب سازی", 50, false, false),
-                (nameof(ChartOfAccountsViewModel.IsActive), "فعال", 90, false, false),
+                (nameof(ChartOfAccountsViewModel.IsActive), "فعال", 90, true, false),
                 (nameof(ChartOfAccountsViewModel.IncomeStatementTypeTitle), "نوع صورت سود و زیانی", 50, false, false),
                 (nameof(ChartOfAccountsViewModel.ParentId), "ParentId", 0, false, true),
                 (nameof(ChartOfAccountsViewModel.IsParent), "IsParent", 0, false, true),
