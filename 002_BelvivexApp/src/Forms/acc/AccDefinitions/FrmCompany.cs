@@ -877,6 +877,7 @@ public partial class FrmCompany : BaseForm
                 if (CustomMessageBox.Show("CompanyInUseDeactivatePrompt", "CompanyInUse", MessageBoxButtons.YesNo,
                         MessageBoxIcon.Warning) == DialogResult.Yes)
                 {
+                    context.ChangeTracker.Clear();
                     var companyToDeactivate = await context.Companies.FirstOrDefaultAsync(x => x.Id == selected.Id);
                     if (companyToDeactivate != null)
                     {
