@@ -217,7 +217,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
                 if (_isNew)
                     dbContext.FloatAccounts.Add(_floatAccounts);
                 else
-                    dbContext.FloatAccounts.Update(_floatAccounts);
+                    dbContext.Entry(_floatAccounts).State = EntityState.Modified;
 
                 await dbContext.SaveChangesAsync();
                 await transaction.CommitAsync();
