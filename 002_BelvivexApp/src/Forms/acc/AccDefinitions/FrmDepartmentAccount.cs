@@ -193,10 +193,10 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
             if (_isNew || _departmentAccounts.Code != code)
             {
                 using DBContext checkContext = _dbContextFactory.CreateDbContext();
-                // The current record is excluded by Id. The query has no CompanyId filter, so a
-                // code used by any company counts as taken.
+                // The current record is excluded by Id. Only codes of the current company count
+                // as taken, as in the unique index.
                 bool exists = checkContext.DepartmentAccounts
-                    .Any(d => d.Code == code && d.Id != _departmentAccounts.Id);
+                    .Any(d => d.CompanyId == Session.Current.CompanyId && d.Code == code && d.Id != _departmentAccounts.Id);
                 if (exists)
                 {
                     CustomMessageBox.Show("کد تکراری است. لطفاً کد دیگری وارد کنید", "اخطار", MessageBoxButtons.OK, MessageBoxIcon.Warning);

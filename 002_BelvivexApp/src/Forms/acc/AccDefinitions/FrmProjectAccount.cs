@@ -222,7 +222,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
               
                 // The record's own Id is excluded so that editing a row does not count as a
                 // duplicate of itself.
-                if (db.ProjectAccounts.Any(p => p.Code == programCode && p.Id != _projectAccounts.Id ))
+                if (db.ProjectAccounts.Any(p => p.CompanyId == Session.Current.CompanyId && p.Code == programCode && p.Id != _projectAccounts.Id ))
                 {
                     CustomMessageBox.Show("کد حساب قبلا ثبت شده است.", "خطا", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     TxtCode.Focus();
