@@ -58,7 +58,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
 
         private async Task LoadAsync()
         {
-            // Permissions are applied after AutoHideUnusedButtonsAsync, so for these five buttons
+            // Permissions are applied after AutoHideUnusedButtonsAsync, so for these six buttons
             // the permission check sets the final visibility.
             await InitializeToolbarAsync();
             ApplyPermissions();
@@ -88,6 +88,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
             ToolBar.BtnView.Visible = Session.PermissionService.Check(TalnoTec.Dtos.AccessServices.Enums.PermissionActionsForAcc.View);
             ToolBar.BtnEdit.Visible = Session.PermissionService.Check(TalnoTec.Dtos.AccessServices.Enums.PermissionActionsForAcc.Edit);
             ToolBar.BtnToExcel.Visible = Session.PermissionService.Check(TalnoTec.Dtos.AccessServices.Enums.PermissionActionsForAcc.Export);
+            ToolBar.BtnToPDF.Visible = Session.PermissionService.Check(TalnoTec.Dtos.AccessServices.Enums.PermissionActionsForAcc.Export);
         }
 
         private void ConfigureGridColumns()
