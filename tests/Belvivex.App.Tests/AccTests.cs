@@ -193,7 +193,7 @@ public class AccTests
         Assert.Equal(250m, lines.Single(d => d.ChartOfAccountId == creditId && d.FloatAccountId == cash.Id).Credit);
     }
 
-    [Fact] // job: the posting rules list (FrmAccDocConfigList, grid and tree) shows each rule with its own side
+    [Fact] // job: the posting rules list (FrmAccDocConfigList, grid and tree) shows each rule with its own side; a rule switched off stays listed and is switched on again
     public void Posting_rules_are_listed_with_their_own_sides()
     {
         CreateTypeWithConfigs();
@@ -203,11 +203,29 @@ public class AccTests
             form.Show();
             var grid = Ui.Field<DataGridView>(form, "dgvItems");
             var tree = Ui.Field<TreeView>(form, "tvItems");
-            string? Side(int sort) => grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => Equals(r.Cells["ConfigKey"].Value, "T" + _tag + "_" + sort))?.Cells["SideType"].Value as string;
+            DataGridViewRow? Row(int sort) => grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => Equals(r.Cells["ConfigKey"].Value, "T" + _tag + "_" + sort));
+            string? Side(int sort) => Row(sort)?.Cells["SideType"].Value as string;
             Assert.True(Ui.PumpUntil(() => Side(2) != null && tree.Nodes.Count > 0), "rules not listed");
             Assert.Equal("بد", Side(1));
             Assert.Equal("بستانکار", Side(2));
             Assert.Contains(tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()), n => n.Text == "1] بدهکار " + _tag + " (بد)");
+
+            // The toggle's question is answered yes and its message closed.
+            var answer = new System.Windows.Forms.Timer { Interval = 150 };
+            answer.Tick += (_, _) =>
+            {
+                foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && (f is Belvivex.App.Forms.Common.FrmCustomMessageBox || f.GetType().Name == "MessageBoxForm")).ToList())
+                    box.DialogResult = box is Belvivex.App.Forms.Common.FrmCustomMessageBox ? DialogResult.OK : DialogResult.Yes;
+            };
+            answer.Start();
+            foreach (var active in new[] { false, true })
+            {
+                grid.ClearSelection();
+                Row(2)!.Selected = true;
+                Ui.Wait((Task)Ui.Call(form, "ToggleActiveAsync")!);
+                Assert.True(Ui.PumpUntil(() => Equals(Row(2)?.Cells["IsActive"].Value, active)), "rule not listed as " + (active ? "active" : "inactive"));
+            }
+            answer.Stop();
         });
     }
 

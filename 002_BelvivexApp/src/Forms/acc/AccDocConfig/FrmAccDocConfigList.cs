@@ -464,14 +464,13 @@ namespace Belvivex.App.Forms.acc.AccDocConfig
         {
             await using var db = await _dbContextFactory.CreateDbContextAsync(token);
 
-            // Only active rules are read, so a rule switched off by the toggle drops out of both
-            // views after the reload. The filters below must stay the same as in LoadTreeViewAsync
+            // Active and inactive rules are both read, so a rule switched off by the toggle stays
+            // listed and can be switched back on. The filters below must stay the same as in LoadTreeViewAsync
             // so both views list the same rules.
             var docConfigs = db.AccDocConfigs
                                 .Include(x => x.AccDocType)
                                 .Include(x => x.ChartOfAccount)
-                                .AsQueryable()
-                                .Where(x => x.IsActive);
+                                .AsQueryable();
 
             if (_selectedAccDocTypeId > 0)
                 docConfigs = docConfigs.Where(x => x.AccDocTypeId == _selectedAccDocTypeId);
@@ -548,8 +547,7 @@ namespace Belvivex.App.Forms.acc.AccDocConfig
             var docConfigs = db.AccDocConfigs
                                 .Include(x => x.AccDocType)
                                 .Include(x => x.ChartOfAccount)
-                                .AsQueryable()
-                                .Where(x => x.IsActive);
+                                .AsQueryable();
 
             if (_selectedAccDocTypeId > 0)
                 docConfigs = docConfigs.Where(x => x.AccDocTypeId == _selectedAccDocTypeId);
@@ -889,8 +887,8 @@ namespace Belvivex.App.Forms.acc.AccDocConfig
                 return;
             }
 
-            // Grid rows come only from active rules, so this cell reads true and the new state is
-            // inactive. The prompt text follows from that.
+            // The new state is the opposite of the row's IsActive cell. The prompt text follows
+            // from that.
             bool newState = !Convert.ToBoolean(row.Cells[nameof(AccDocConfigs.IsActive)].Value);
             string stateText = newState ? "فعال" : "غیرفعال";
 
