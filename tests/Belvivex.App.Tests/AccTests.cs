@@ -229,6 +229,51 @@ public class AccTests
         });
     }
 
+    [Fact] // job: a field's default float account is set in FrmDefaultFloatAccountMapping and deleted again from the same row
+    public void Default_float_account_is_set_and_deleted_again()
+    {
+        var (typeId, _, _) = CreateTypeWithConfigs();
+        var field = "FS" + _tag;
+        FloatAccounts account;
+        using (var db = _app.CreateDbContext())
+        {
+            foreach (var c in db.AccDocConfigs.Where(c => c.AccDocTypeId == typeId)) { c.UseFloatAccount = true; c.FloatAccountSourceField = field; }
+            db.FloatAccounts.Add(account = new() { CompanyId = Session.Current.CompanyId, BranchId = Session.Current.BranchId, FloatAccountTypeId = db.FloatAccountTypes.Single(t => t.Code == "41").Id, Code = "N" + _tag, Name = "پیش‌فرض " + _tag, IsActive = true, UniqueId = Guid.NewGuid() });
+            db.SaveChanges();
+        }
+        Ui.Run(() =>
+        {
+            // The selector picks the account; message boxes are answered yes.
+            var picker = new System.Windows.Forms.Timer { Interval = 150 };
+            picker.Tick += (_, _) =>
+            {
+                foreach (var box in Application.OpenForms.OfType<Belvivex.App.Forms.Common.FrmCustomMessageBox>().Where(f => f.Visible).ToList()) box.DialogResult = DialogResult.Yes;
+                foreach (var selector in Application.OpenForms.OfType<Form>().Where(f => f.Visible && f.GetType().Name.StartsWith("FrmSelector")).ToList())
+                {
+                    var row = Ui.Field<DataGridView>(selector, "dgvItems").Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.DataBoundItem?.GetType().GetProperty("Item")!.GetValue(r.DataBoundItem) as FloatAccounts)?.Id == account.Id);
+                    if (row == null) continue;
+                    row.DataGridView.CurrentCell = row.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                    Ui.Call(selector, "SelectCurrentItem");
+                }
+            };
+            picker.Start();
+            using var form = Belvivex.App.Utilities.FormFactory.CreateFloatAccountMappingForm();
+            form.Show();
+            var grid = Ui.Field<DataGridView>(form, "HmGrid");
+            DataGridViewRow? Row() => grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.DataBoundItem as Belvivex.App.Forms.acc.AccDocConfig.DefaultFloatAccountMappingViewModel)?.FieldName == field);
+            Assert.True(Ui.PumpUntil(() => Row() != null), "field not listed");
+            grid.CurrentCell = Row()!.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+            var vm = (Belvivex.App.Forms.acc.AccDocConfig.DefaultFloatAccountMappingViewModel)Row()!.DataBoundItem;
+            Ui.Field<Button>(form, "btnSelect").PerformClick();
+            Assert.True(Ui.PumpUntil(() => vm.HasSetting), "default not set");
+            Ui.Field<Button>(form, "btnDeleteSetting").PerformClick();
+            Assert.True(Ui.PumpUntil(() => !vm.HasSetting), "default not deleted");
+            picker.Stop();
+        });
+        using var check = _app.CreateDbContext();
+        Assert.False(check.DefaultFloatAccounts.Any(s => s.AccConfigFloatAccountName == field && s.IsActive));
+    }
+
     [Fact] // job: lines added to a new document template (accounts picked in its line form) show in its grid as added; it saves and closes
     public void Template_lines_show_as_added_and_the_form_closes()
     {

@@ -280,7 +280,17 @@ namespace Belvivex.App.Forms.acc.AccDocConfig
                 vm.SelectedFloatAccountId = selected.Id;
                 vm.SelectedFloatAccountName = selected.Name;
                 vm.HasSetting = true;
-                vm.SettingId = 0;
+                await using (var ctx = await _dbContextFactory.CreateDbContextAsync())
+                {
+                    vm.SettingId = await ctx.DefaultFloatAccounts
+                        .Where(s =>
+                            s.CompanyId == Session.Current.CompanyId &&
+                            s.AccConfigFloatAccountName == vm.FieldName &&
+                            s.BranchId == Session.Current.BranchId &&
+                            s.FiscalYearId == Session.Current.FiscalYearId)
+                        .Select(s => s.Id)
+                        .FirstOrDefaultAsync();
+                }
                 HmGrid.Refresh();
 
                 CustomMessageBox.Show(
@@ -462,7 +472,7 @@ namespace Belvivex.App.Forms.acc.AccDocConfig
         {
             try
             {
-                // SettingId comes from the loaded setting. The view model is reset only after the
+                // SettingId comes from the loaded or saved setting. The view model is reset only after the
                 // service call returns, so a failure leaves the row showing its old value.
                 await _defaultService.DeleteSettingAsync(vm.SettingId);
 
