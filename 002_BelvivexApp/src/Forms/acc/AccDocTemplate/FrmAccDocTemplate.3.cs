@@ -27,6 +27,7 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
 
             await using DBContext dbContext = await _dbContextFactory.CreateDbContextAsync();
             await using IDbContextTransaction transaction = await dbContext.Database.BeginTransactionAsync(_cts.Token);
+            bool isNewTemplate = _template == null;
             try
             {
                 // Stays 0 if neither the selected value nor the selected item gives a positive Id.
@@ -151,6 +152,10 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
                 };
                 string details = $"خطا در ذخیره سازی در جدول {txtName.Text}\r\nنوع سند حسابداری : {_template?.AccDocTypeId ?? 0L}\r\nتعدادش در گرید پائین : {_details.Count}\r\nحالت فرم در هنگام دخیره سازی : {_formMode}\r\nشماره رديف : {_template?.Id}";
                 DbExceptionHelper.Handle(ex, array, null, details);
+                if (isNewTemplate)
+                {
+                    _template = null;
+                }
                 return false;
             }
             catch (Exception ex)
@@ -158,6 +163,10 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
                 await transaction.RollbackAsync(_cts.Token);
 
                 AppLogger.LogError(ex, "خطا در ذخیره سازی در جدول " + txtName.Text);
+                if (isNewTemplate)
+                {
+                    _template = null;
+                }
                 if (!IsDisposed)
                 {
                     CustomMessageBox.Show("Error while saving: " + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
