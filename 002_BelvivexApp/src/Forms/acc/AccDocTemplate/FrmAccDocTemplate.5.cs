@@ -93,10 +93,10 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
             _bindingDetails.RaiseListChangedEvents = false;
             _bindingDetails.Clear();
 
-            // Only the stripped names are passed through GetSearchStrippedText; the search text is
-            // only trimmed. Contains is case-sensitive, and the three names are joined, so a match
+            // Both the names and the search text are passed through GetSearchStrippedText.
+            // Contains is case-sensitive, and the three names are joined, so a match
             // can span two names.
-            List<AccDocTemplateDetailEditViewModel> source = string.IsNullOrEmpty(_currentSearchText) ? _activeDetails : _activeDetails.Where(vm => GetSearchStrippedText((vm.ChartOfAccountName + vm.FloatAccountName + vm.AccountName)).Contains(_currentSearchText)).ToList();
+            List<AccDocTemplateDetailEditViewModel> source = string.IsNullOrEmpty(_currentSearchText) ? _activeDetails : _activeDetails.Where(vm => GetSearchStrippedText((vm.ChartOfAccountName + vm.FloatAccountName + vm.AccountName)).Contains(GetSearchStrippedText(_currentSearchText))).ToList();
             foreach (AccDocTemplateDetailEditViewModel vm in source) _bindingDetails.Add(vm);
 
             _bindingDetails.RaiseListChangedEvents = true;
@@ -134,7 +134,7 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
                 // Apply read-only after the loaded values are set.
                 SetFormReadOnly(CurrentFormMode == AppEnums.FormMode.View);
                 
-                _bindingDetails = new System.ComponentModel.BindingList<AccDocTemplateDetailEditViewModel>(); 
+                _bindingDetails = new System.ComponentModel.BindingList<AccDocTemplateDetailEditViewModel>(_activeDetails.ToList()); 
                 gridDetails.DataSource = _bindingDetails; 
                 
                 Belvivex.App.Utilities.Theming.ThemeManager.SetupAlternatingRows(gridDetails, CurrentTheme);
