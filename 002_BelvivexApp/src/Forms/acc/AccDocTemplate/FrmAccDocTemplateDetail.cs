@@ -108,8 +108,8 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
             {
                 await using var context = await _dbContextFactory.CreateDbContextAsync();
 
-                // The parent is shown as the group and the grandparent as the total, one and two
-                // steps up. Fields with no parent loaded keep their designer text.
+                // The level 2 ancestor is shown as the group and the level 1 ancestor as the total.
+                // Fields with no such ancestor keep their designer text.
                 if (_chartOfAccountId > 0)
                 {
                     var account = await context.ChartOfAccounts
@@ -119,13 +119,15 @@ namespace Belvivex.App.Forms.Acc.AccDocTemplate
                     if (account != null)
                     {
                         txtChartOfAccount.Text = $"{account.Code} - {account.Name}";
-                        if (account.Parent != null)
+                        var groupAccount = await GetParentAtLevelAsync(account, 2);
+                        if (groupAccount != null)
                         {
-                            txtGroupAccount.Text = $"{account.Parent.Code} - {account.Parent.Name}";
-                            if (account.Parent.Parent != null)
-                            {
-                                txtTotalAccount.Text = $"{account.Parent.Parent.Code} - {account.Parent.Parent.Name}";
-                            }
+                            txtGroupAccount.Text = $"{groupAccount.Code} - {groupAccount.Name}";
+                        }
+                        var totalAccount = await GetParentAtLevelAsync(account, 1);
+                        if (totalAccount != null)
+                        {
+                            txtTotalAccount.Text = $"{totalAccount.Code} - {totalAccount.Name}";
                         }
                     }
                 }
