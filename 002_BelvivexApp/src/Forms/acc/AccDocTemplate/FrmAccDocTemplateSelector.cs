@@ -519,7 +519,7 @@ public class FrmAccDocTemplateSelector : BaseForm
     _SelectedName = item.Name;
 
     // دابل‌کلیک: انتخاب الگو و بستن
-    if (_SelectedTemplate != null)
+    if (_SelectedTemplate != null && _SelectedTemplate.Id == item.Id)
     {
       DialogResult = DialogResult.OK;
       Close();
@@ -571,7 +571,7 @@ public class FrmAccDocTemplateSelector : BaseForm
 
     // The details load may not have finished yet, so the entity is fetched by id here. A database
     // error is logged and then reported below as not found.
-    if (_SelectedTemplate == null)
+    if (_SelectedTemplate == null || _SelectedTemplate.Id != _SelectedId)
     {
       try
       {
@@ -591,7 +591,7 @@ public class FrmAccDocTemplateSelector : BaseForm
       }
     }
 
-    if (_SelectedTemplate == null)
+    if (_SelectedTemplate == null || _SelectedTemplate.Id != _SelectedId)
     {
       CustomMessageBox.Show(
         "اطلاعات الگو یافت نشد.",
