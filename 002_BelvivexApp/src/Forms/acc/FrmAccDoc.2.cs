@@ -23,6 +23,8 @@ namespace Belvivex.App.Forms.acc
 {
     public partial class FrmAccDoc : BaseForm
     {
+        private readonly List<AccDocDetailViewModel> _removedRows = new();
+
         private void LoadTran()
         {
             try
@@ -210,6 +212,7 @@ namespace Belvivex.App.Forms.acc
                 // In View mode every line is selected. Otherwise only lines with IsOpen are
                 // selected.
                 _list = await TransactionViewBuilder.BuildAsync(_dbFactory, doc);
+                _removedRows.Clear();
 
                 _bList = new(_list);
                 dgdTr.DataSource = _bList;
@@ -281,10 +284,9 @@ namespace Belvivex.App.Forms.acc
                 }
 
                 var isLocal = true;
-                // This checks the type already stored on doc, before the combo value is copied in
-                // below. In Add mode that is the default of a new AccDocs. Cancelling either
-                // dialog ends the save before anything is written.
-                if (doc.TransactionTypeId == AccDocTypeCache.TryGetId(AppEnums.SystemDocType.CHD))
+                // This checks the type selected in the combo, before it is copied into doc
+                // below. Cancelling either dialog ends the save before anything is written.
+                if (Convert.ToInt64(cmbTran.SelectedValue ?? 0) == AccDocTypeCache.TryGetId(AppEnums.SystemDocType.CHD))
                 {
                     var acc = CAppForms.ShowDialog<DlgAccSlct>("تحديد الحساب النقدي", small: true);
                     if (acc == null) return;
@@ -383,7 +385,18 @@ namespace Belvivex.App.Forms.acc
                 }
                 dbContext.LedgerEntries.UpdateRange(doc.LedgerEntries);
 
+                if (!IsNew)
+                {
+                    foreach (var removed in _removedRows)
+                    {
+                        if (removed.EntryId == 0) continue;
+                        var old = await dbContext.LedgerEntries.Where(r => r.Id == removed.EntryId).FirstOrDefaultAsync();
+                        if (old != null) dbContext.LedgerEntries.Remove(old);
+                    }
+                }
+
                 await dbContext.SaveChangesAsync();
+                _removedRows.Clear();
                 await dbContext.Database.ExecuteSqlRawAsync("EXEC legacy.sp_InProc @enable = {0} , @msg = {1}", 1, "Transaction_Manual_Save");
 
                 // When statements are shown the form closes. Otherwise it switches to View and
@@ -426,6 +439,7 @@ namespace Belvivex.App.Forms.acc
                     // code, ignoring case.
                     _dbContext.LedgerEntries.Where(x => x.DocTranId.ToLower() == row.Code.ToLower()).ExecuteDelete();
                     _dbContext.AccDocs.Remove(row);
+                    _dbContext.SaveChanges();
                     ((Form)Tag)?.Close();
                     return;
                 }
@@ -437,6 +451,7 @@ namespace Belvivex.App.Forms.acc
                 foreach (DataGridViewRow drv in dgdTr.SelectedRows)
                 {
                     if (drv.DataBoundItem is not AccDocDetailViewModel item || item.SortIndex == 0) continue;
+                    _removedRows.Add(item);
                     _list.Remove(item);
                 }
 
