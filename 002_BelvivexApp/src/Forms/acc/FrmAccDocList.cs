@@ -26,10 +26,14 @@ namespace Belvivex.App.Forms.acc
         private Utilities.Helpers.SortableBindingList<AccountingDocumentViewModel> bind;
         private BindingSource binding;
         /// <summary>
-        /// One token source is shared by ReloadAsync and the type-combo load. Whoever starts last
-        /// replaces it and cancels the one before.
+        /// Token source for ReloadAsync. Whichever reload starts last replaces it and cancels the
+        /// one before.
         /// </summary>
         private CancellationTokenSource _currentSearchCts;
+        /// <summary>
+        /// Token source for the type-combo load, kept apart from reloads.
+        /// </summary>
+        private CancellationTokenSource _typeLoadCts;
 
         public FrmAccDocList(IDbContextFactory<DBContext> dbContextFactory, IReportService reportService,
                          ICustomFieldsService customFieldsService)
@@ -264,11 +268,11 @@ namespace Belvivex.App.Forms.acc
         {
             try
             {
-                // This shares _currentSearchCts with ReloadAsync, so loading the type list cancels
-                // any reload in flight, and a later reload cancels this load.
-                _currentSearchCts?.Cancel();
-                _currentSearchCts = new CancellationTokenSource();
-                var cancellationToken = _currentSearchCts.Token;
+                // This uses its own token source, so loading the type list and a reload do not
+                // cancel each other; a later type load cancels this one.
+                _typeLoadCts?.Cancel();
+                _typeLoadCts = new CancellationTokenSource();
+                var cancellationToken = _typeLoadCts.Token;
 
                 // Ensure cache is loaded
                 await AccDocTypeCache.InitializeAsync(_dbContextFactory);
@@ -589,6 +593,11 @@ namespace Belvivex.App.Forms.acc
             // Cancel any ongoing search
             _currentSearchCts?.Cancel();
             _currentSearchCts?.Dispose();
+            if (_currentSearchCts != null && !IsDisposed)
+            {
+                dataGridViewRecData.Enabled = true;
+                FrmMain.ShowMarqueeProgress(false);
+            }
             _currentSearchCts = null;
 
             var docId = dataGridViewRecData.CurrentRow.Cells[@"DocumentId"].Value?.ToString();
