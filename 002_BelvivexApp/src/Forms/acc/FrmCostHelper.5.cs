@@ -261,7 +261,7 @@ namespace Belvivex.App.Forms.acc
                     rbDebit2.Checked = _ExpenseIsDebit;
                     rbCredit2.Checked = !_ExpenseIsDebit;
                 }
-                _FormLoadCompleted = false;
+                _FormLoadCompleted = true;
             }
             catch (Exception ex)
             {
