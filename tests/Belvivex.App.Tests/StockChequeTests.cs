@@ -628,6 +628,50 @@ public class StockChequeTests
         Assert.Empty(messages);
     }
 
+    [Fact] // job: a cheque book edited in FrmCheckBookList and given another bank account in its bank selector is saved with that account
+    public void Cheque_book_edited_in_its_list_takes_the_picked_bank_account()
+    {
+        var (_, bankFloatAccountId, bankAccountId) = SeedCheques();
+        string other = "جاری تجارت " + _tag, name = "دسته " + _tag;
+        long bookId, otherId;
+        using (var db = _app.CreateDbContext())
+        {
+            var account = new BankAccounts { CompanyId = 1, BranchId = 1, FloatAccountId = bankFloatAccountId, Code = "T" + _tag, Name = other, IsActive = true, UniqueId = Guid.NewGuid() };
+            var book = new CheckBooks { CompanyId = 1, BranchId = 1, BankAccountId = bankAccountId, Name = name, CheckFormatId = 1, FrirsPageSerial = 3001, PagesCount = 1, IsActive = true, UniqueId = Guid.NewGuid() };
+            book.CheckPages.Add(new CheckPages { CompanyId = 1, BranchId = 1, PageSerialNo = 3001, UniqueId = Guid.NewGuid() });
+            db.AddRange(account, book);
+            Save(db);
+            (bookId, otherId) = (book.Id, account.Id);
+        }
+
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            // The bank selector gets the row of the other account.
+            using (Dialogs.Answer(messages, f => f is FrmCustomMessageBox ? null : Pick(f, other)))
+            {
+                using var list = new Forms.Chk.CheckDefinitions.FrmCheckBookList(Factory);
+                list.Show();
+                var grid = Ui.Field<DataGridView>(list, "dgvDataList");
+                DataGridViewRow? row = null;
+                Assert.True(Ui.PumpUntil(() => (row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.Cells.Cast<DataGridViewCell>().Any(c => Equals(c.Value, name)))) != null), "cheque book not listed");
+                grid.CurrentCell = row!.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "baseToolbar").BtnEdit.PerformClick();
+                Forms.Chk.CheckDefinitions.FrmCheckBook? book = null;
+                Assert.True(Ui.PumpUntil(() => (book = Application.OpenForms.OfType<Forms.Chk.CheckDefinitions.FrmCheckBook>().FirstOrDefault()) != null), "cheque book form did not open");
+                Ui.Field<Button>(book!, "BtnBank").PerformClick();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(book!, "TxtBankAccountName").Text == other), "bank account not picked");
+                Ui.Field<Button>(book!, "BtnSave").PerformClick();
+                // Listed again after the save, with the picked account.
+                Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => r.Cells.Cast<DataGridViewCell>().Any(c => Equals(c.Value, other)))),
+                    "cheque book not listed with the picked account " + string.Join(" | ", messages));
+            }
+        });
+        using var read = _app.CreateDbContext();
+        Assert.Equal(otherId, read.CheckBooks.Single(b => b.Id == bookId).BankAccountId);
+        Assert.Empty(messages);
+    }
+
     [Fact] // job: the stock lists and reports and the cheque book lists open (as the main window's menu creates them) with their saved rows
     public async Task Stock_reports_and_cheque_book_lists_open_with_their_rows()
     {

@@ -281,12 +281,12 @@ namespace Belvivex.App.Forms.Chk.CheckDefinitions
                         // beforehand and must be Added or Updated explicitly.
                         using var dbContext = _dbContextFactory.CreateDbContext();
 
-                        // Update marks the entity, and any loaded related entities reachable from
-                        // it, as modified, so all their columns are written.
+                        // An existing entity alone is marked as modified, so all its columns are
+                        // written; loaded related entities are not attached.
                         if (_isNew)
                             dbContext.CheckBooks.Add(_CheckBooks);
                         else
-                            dbContext.CheckBooks.Update(_CheckBooks);
+                            dbContext.Entry(_CheckBooks).State = EntityState.Modified;
 
                         // SaveData has already written the form values into _CheckBooks. If this
                         // save fails, those changes stay on the object the caller passed in,
