@@ -712,6 +712,17 @@ public class StockChequeTests
                             form.GetType().Name + " shows no rows " + string.Join(" | ", messages));
                     }
                 }
+                // The cheque book list's live search keeps the book whose name is typed.
+                using (var books = new Forms.Chk.CheckDefinitions.FrmCheckBookList(Factory))
+                {
+                    books.Show();
+                    var grid = Ui.Field<DataGridView>(books, "dgvDataList");
+                    Assert.True(Ui.PumpUntil(() => grid.Rows.Count > 0), "cheque books not listed");
+                    Ui.Field<Belvivex.App.Controls.BaseToolbar>(books, "baseToolbar").TxtLiveSearch.Text = "دسته " + _tag;
+                    Ui.PumpUntil(() => false, 1500);
+                    Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => r.Cells.Cast<DataGridViewCell>().Any(c => Equals(c.Value, "دسته " + _tag)))),
+                        "live search lost the cheque book " + string.Join(" | ", messages));
+                }
             }
         });
         Assert.Empty(messages);

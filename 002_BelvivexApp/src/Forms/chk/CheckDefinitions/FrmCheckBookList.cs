@@ -684,15 +684,6 @@ namespace Belvivex.App.Forms.Chk.CheckDefinitions
                 // never pass one.
                 if (branchId.HasValue && branchId.Value > 0)
                     query = query.Where(c => c.Branch != null && c.Branch.Id == branchId.Value);
-                if (!string.IsNullOrWhiteSpace(searchText))
-                {
-                    query = query.Where(c => DateTimeHelper.ToPersianDate(c.InsertServerDateTime).Contains(searchText) ||
-                                             c.Name.Contains(searchText) ||
-                                             c.Description.Contains(searchText) ||
-                                             (c.BankAccount != null && c.BankAccount.Name.Contains(searchText)) ||
-                                             (c.BankAccount != null && c.BankAccount.Code.Contains(searchText)));
-                }
-
                 token.ThrowIfCancellationRequested(); // Stop execution early
                 #endregion
 
@@ -707,9 +698,22 @@ namespace Belvivex.App.Forms.Chk.CheckDefinitions
                                     x.PagesCount,
                                     x.Description,
                                     x.IsActive,
-                                    x.Id
+                                    x.Id,
+                                    HasBankAccount = x.BankAccount != null
                                 })
                                 .ToListAsync(token);
+
+                // The Persian date is computed in the application, so the search runs on the
+                // loaded rows.
+                if (!string.IsNullOrWhiteSpace(searchText))
+                {
+                    dataList = dataList.Where(c => (c.Fdate != null && c.Fdate.Contains(searchText, StringComparison.OrdinalIgnoreCase)) ||
+                                             (c.Name != null && c.Name.Contains(searchText, StringComparison.OrdinalIgnoreCase)) ||
+                                             (c.Description != null && c.Description.Contains(searchText, StringComparison.OrdinalIgnoreCase)) ||
+                                             (c.HasBankAccount && c.BankAccountName != null && c.BankAccountName.Contains(searchText, StringComparison.OrdinalIgnoreCase)) ||
+                                             (c.HasBankAccount && c.BankAccountNumber != null && c.BankAccountNumber.Contains(searchText, StringComparison.OrdinalIgnoreCase)))
+                                       .ToList();
+                }
 
                 token.ThrowIfCancellationRequested();
 
