@@ -62,7 +62,7 @@ namespace Belvivex.App.Forms.Chk.CheckDefinitions
 
     private void SetSecurity()
     {
-      btnSave.Visible = Session.PermissionService.Check(Security.CheckPageAdd);
+      btnSave.Visible = !_isReadOnly && Session.PermissionService.Check(Security.CheckPageAdd);
     }
 
     private void Mapper()
@@ -94,10 +94,10 @@ namespace Belvivex.App.Forms.Chk.CheckDefinitions
       // Loaded only to show the cheque book and bank account; the editable fields come from the
       // caller's object.
       var record = await ctx.CheckPages.Include(x=>x.CheckBook).ThenInclude(x=>x.BankAccount).FirstOrDefaultAsync(x => x.Id == _checkPage.Id);
-      txtCheckBookCode.Text = record.CheckBook.BankAccount.Code ?? string.Empty;
+      txtCheckBookCode.Text = record?.CheckBook?.BankAccount?.Code ?? string.Empty;
       // The bank account name goes into txtCheckBookId, the box beside the account code.
-      txtCheckBookId.Text =  record.CheckBook.BankAccount.Name ?? string.Empty;
-      txtCheckBookName.Text = record.CheckBook.Name;
+      txtCheckBookId.Text =  record?.CheckBook?.BankAccount?.Name ?? string.Empty;
+      txtCheckBookName.Text = record?.CheckBook?.Name ?? string.Empty;
       txtPageSerialNo.Text = _checkPage.PageSerialNo.ToString();
       txtDescription.Text = _checkPage.Description;
       chkIsVoid.Checked = _checkPage.IsVoid;
