@@ -152,12 +152,16 @@ namespace Belvivex.App.Forms.chk.CheckPay
             }
             try
             {
-                this.LoadNextCheckPageAsync();
                 DBContext cont = _dbFactory.CreateDbContext();
                 // The payment is marked when editing an existing record or when saving through the
                 // print prompt.
                 bool flag = _isEdit || _printOnSave;
-                return await _checkPayService.SaveCheckPayAsync(cont, _currentCheckPay, flag);
+                bool saved = await _checkPayService.SaveCheckPayAsync(cont, _currentCheckPay, flag);
+                if (saved)
+                {
+                    await this.LoadNextCheckPageAsync();
+                }
+                return saved;
             }
             catch (Exception ex)
             {
