@@ -182,7 +182,7 @@ namespace Belvivex.App.Forms.chk.CheckPay
                 try
                 {
                     var bankData = await db.BankAccounts
-                        .Where(x => x.Id == CheckBooks.BankAccountId)
+                        .Where(x => x.Id == selected.CheckBook.BankAccountId)
                         .Select(x => new
                         {
                             x.Id,
