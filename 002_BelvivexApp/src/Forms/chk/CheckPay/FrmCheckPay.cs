@@ -166,9 +166,9 @@ namespace Belvivex.App.Forms.chk.CheckPay
 
             toolbarTop.BtnAdd.Visible = isInsert;
             toolbarTop.BtnEdit.Visible = isUpdate;
-            // Save is shown or hidden by the update permission, not the insert permission, so it
-            // always matches the visibility of Edit.
-            toolbarTop.BtnSave.Visible = isUpdate;
+            // Save follows the insert permission for a new record and the update permission for
+            // an existing one.
+            toolbarTop.BtnSave.Visible = _isNewMode ? isInsert : isUpdate;
         }
 
         /// <summary>
