@@ -11,7 +11,7 @@ namespace Belvivex.App.Forms.chk.CheckPay
             txtDueDate.Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(Session.Current.FiscalYearEndDate);
 
             await LoadLookupDataAsync();
-            // The flag is true only while LoadDataAsync runs; finally clears it even when loading
+            // The flag is set once lookups are loaded; finally keeps it set even when loading
             // throws.
             _lookupsLoaded = true;
 
@@ -21,7 +21,7 @@ namespace Belvivex.App.Forms.chk.CheckPay
             }
             finally
             {
-                _lookupsLoaded = false;
+                _lookupsLoaded = true;
             }
             SetupGridColumns();
         }
