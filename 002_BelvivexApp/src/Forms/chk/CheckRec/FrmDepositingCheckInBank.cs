@@ -95,7 +95,7 @@ public partial class FrmDepositingCheckInBank : BaseForm
       dgvChecks.Columns.Add(new DataGridViewTextBoxColumn { Name = "FloatAccountName", HeaderText = "نام حساب", Width = 170, DataPropertyName = "FloatAccountName", ReadOnly = true });
       dgvChecks.Columns.Add(new DataGridViewTextBoxColumn { Name = "Amount", HeaderText = "مبلغ", Width = 110, DataPropertyName = "Amount", DefaultCellStyle = new DataGridViewCellStyle { Format = "N0", Alignment = DataGridViewContentAlignment.MiddleLeft }, ReadOnly = true });
       dgvChecks.Columns.Add(new DataGridViewTextBoxColumn { Name = "StatusName", HeaderText = "وضعیت", Width = 90, DataPropertyName = "StatusName", ReadOnly = true });
-      dgvChecks.Columns.Add(new DataGridViewTextBoxColumn { Name = "TargetBankName", HeaderText = "بانک مقصد", Width = 100, DataPropertyName = "BankName", ReadOnly = true });
+      dgvChecks.Columns.Add(new DataGridViewTextBoxColumn { Name = "TargetBankName", HeaderText = "بانک مقصد", Width = 100, DataPropertyName = "TargetBankName", ReadOnly = true });
     }
 
     private void OnFormLoad(object? sender, EventArgs e)
@@ -109,6 +109,7 @@ public partial class FrmDepositingCheckInBank : BaseForm
       var checkRecs = await context.CheckRecs
         .AsNoTracking()
         .Include(x => x.FloatAccount)
+        .Include(x => x.TargetBankAccount)
         .Where(x => _checkRecIds.Contains(x.Id))
         .ToListAsync();
       _checkRecs.Clear();
