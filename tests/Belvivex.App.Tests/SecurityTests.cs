@@ -116,6 +116,42 @@ public class SecurityTests
         Assert.False(service.Check("کامند:فهرست کاربران"));
     }
 
+    [Fact] // job: in the role form a permission unticked after all of its module's permissions were ticked is left off the saved role
+    public void A_permission_unticked_after_its_whole_module_was_ticked_is_left_off_the_role()
+    {
+        var roleName = "ماژول " + Guid.NewGuid().ToString("N").Substring(0, 6);
+        var messages = new List<string>();
+        var ticked = new List<int>();
+        var unticked = 0;
+        Ui.Run(() =>
+        {
+            using (MessageBoxes.Answer(messages))
+            using (var form = new FrmRolePermissions(Factory))
+            {
+                form.Show();
+                var list = Ui.Field<CheckedListBox>(form, "_clbPermissions");
+                Assert.True(Ui.PumpUntil(() => list.Items.Count > 0), "the role form lists no permission");
+                Ui.PumpUntil(() => false, 1000);
+                Ui.Call(form, "BtnNew_Click", null, EventArgs.Empty);
+                Ui.Field<TextBox>(form, "_txtRoleName").Text = roleName;
+                // The module filter set to a module of two or more permissions; all of them ticked, then the last unticked.
+                var filter = Ui.Field<ComboBox>(form, "_cmbModuleFilter");
+                Assert.Contains(Enumerable.Range(1, filter.Items.Count - 1), i => { filter.SelectedIndex = i; return list.Items.Count > 1; });
+                for (var i = 0; i < list.Items.Count; i++) list.SetItemChecked(i, true);
+                list.SetItemChecked(list.Items.Count - 1, false);
+                var shown = list.Items.Cast<AccessPermission>().ToList();
+                ticked = shown.Take(shown.Count - 1).Select(p => p.Id).ToList();
+                unticked = shown.Last().Id;
+                Ui.Wait((Task)Ui.Call(form, "SaveRoleAsync")!);
+            }
+        });
+
+        using var db = _app.CreateDbContext();
+        var saved = db.AccessRole.Include(r => r.AccessRolePermission).Single(r => r.Name == roleName).AccessRolePermission.Select(p => p.PermissionId).ToList();
+        Assert.DoesNotContain(unticked, saved);
+        Assert.Equal(ticked.OrderBy(x => x), saved.OrderBy(x => x));
+    }
+
     [Fact]
     public async Task Float_account_permissions_are_granted_listed_and_revoked()
     {

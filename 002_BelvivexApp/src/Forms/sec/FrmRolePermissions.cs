@@ -468,8 +468,8 @@ public class FrmRolePermissions : BaseForm
         // GetItemChecked would still return the old one.
         _checkedPermissions[perm.Id] = e.NewValue == CheckState.Checked;
 
-        // When every other visible item is already checked, unchecking the last visible item is
-        // turned back into a check, both here and in the dictionary.
+        // When every other visible item is already checked and the last visible item is checked,
+        // it stays checked, both here and in the dictionary.
         if (e.Index == _clbPermissions.Items.Count - 1)
         {
             var allChecked = true;
@@ -483,7 +483,7 @@ public class FrmRolePermissions : BaseForm
             }
             // اگر همه بودند و داره "حذف همه" میشه، اینجا نباید انجام بشه
             // پس فقط وقتی همه چک شدن میذاریم true بمونه
-            if (allChecked && e.NewValue == CheckState.Unchecked)
+            if (allChecked && e.NewValue == CheckState.Checked)
             {
                 e.NewValue = CheckState.Checked;
                 _checkedPermissions[perm.Id] = true;
