@@ -2,6 +2,7 @@ using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Forms.sec;
 using Belvivex.App.Services.sec;
+using Belvivex.App.Utilities;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
@@ -187,6 +188,54 @@ public class SecurityTests
             var service = new UserFloatAccountPermissionService(context);
             Assert.DoesNotContain(typeId, await service.GetAccessibleTypeIdsAsync(userId, rootId));
         }
+    }
+
+    [Fact] // job: in FrmUserFloatAccountPermission a main type with no sub-types is picked after one with sub-types; its grant-selected grants nothing
+    public void Grant_selected_on_a_main_type_without_sub_types_grants_nothing()
+    {
+        long emptyRootId, userId;
+        using (var db = _app.CreateDbContext())
+        {
+            var tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            var root = AppFixture.Filled(new FloatAccountTypes { CompanyId = 1, Code = "E" + tag, Name = "بی زیرگروه " + tag, Level = 1, SortIndex = 999, IsActive = true });
+            var user = AppFixture.Filled(new AccessUser { Username = "fe" + tag, Name = "حسابدار", PasswordHash = "x", IsActive = true, CreatedDate = DateTime.Now });
+            db.AddRange(root, user);
+            db.SaveChanges();
+            (emptyRootId, userId) = (root.Id, user.Id);
+        }
+
+        var boxes = 0;
+        Ui.Run(() =>
+        {
+            // The form's message boxes (MessageBox.Show) answered OK.
+            using var timer = new System.Windows.Forms.Timer { Interval = 150 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && f.DialogResult == DialogResult.None).ToList())
+                {
+                    boxes++;
+                    box.DialogResult = DialogResult.OK;
+                }
+            };
+            timer.Start();
+            using var form = FormFactory.CreateUserFloatAccountPermissionForm();
+            form.Show();
+            var roots = Ui.Field<DataGridView>(form, "dgv_AccountTypes");
+            var types = Ui.Field<DataGridView>(form, "dgv_PermissionsType");
+            // The first main type (persons) loads with its sub-types.
+            Assert.True(Ui.PumpUntil(() => types.Rows.Count > 0 && roots.Rows.Count > 0 && !Ui.Field<bool>(form, "_isBusy")), "main types and sub-types not loaded");
+            Ui.Field<ComboBox>(form, "cbo_UserFilter").SelectedValue = userId;
+            Ui.PumpUntil(() => false, 1000);
+            roots.ClearSelection();
+            roots.Rows.Cast<DataGridViewRow>().Single(r => Equals(r.Cells["Id"].Value, emptyRootId)).Selected = true;
+            Assert.True(Ui.PumpUntil(() => types.DataSource == null), "sub-types of the empty main type not cleared");
+            var shown = boxes;
+            Ui.Field<Button>(form, "btn_GrantSelected").PerformClick();
+            Assert.True(Ui.PumpUntil(() => boxes > shown), "grant-selected showed no message");
+        });
+
+        using var read = _app.CreateDbContext();
+        Assert.False(read.UserFloatAccountPermission.Any(p => p.UserId == userId && p.FloatAccountRootTypeId == emptyRootId));
     }
 }
 

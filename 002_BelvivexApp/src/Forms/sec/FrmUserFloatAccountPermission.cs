@@ -234,6 +234,7 @@ namespace Belvivex.App.Forms.sec
                 var types = await _permissionService.GetTypesAsync(accountTypeId);
                 if (types == null || !types.Any())
                 {
+                    _selectedPermissionTypeId = 0;
                     dgv_PermissionsType.DataSource = null;
                     lbl_SelectedUser_Tree.Text = CurrentAccessPlaceholder;
                     return;
