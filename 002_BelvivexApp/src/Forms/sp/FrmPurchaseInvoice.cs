@@ -345,8 +345,8 @@ public partial class FrmPurchaseInvoice : BaseForm
     {
         switch (e.ColumnIndex)
         {
-            // Columns above 10 are ignored, except 17, which is handled like column 10.
-            case > 10 when e.ColumnIndex != 17:
+            // Columns above 10 are ignored, except 14, and 17, which is handled like column 10.
+            case > 10 when e.ColumnIndex != 17 && e.ColumnIndex != 14:
                 return;
             default:
                 var sortIndex = e.ColumnIndex == 14 ? this.aem.aQo(-8) : this.aem.aQo(1);
@@ -507,7 +507,7 @@ public partial class FrmPurchaseInvoice : BaseForm
             return;
         }
 
-        var step = fromIndex > toIndex ? -5 : 5;
+        var step = fromIndex > toIndex ? -1 : 1;
 
         var movedDetail = this.aEl.InvoiceDetails.Single(x => x.SortIndex == fromIndex);
 
