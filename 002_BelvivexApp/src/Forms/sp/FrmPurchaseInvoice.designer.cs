@@ -975,7 +975,6 @@ namespace Belvivex.App.Forms.sp
             // 
             // PurchaseInvoiceForm
             // 
-            AcceptButton = _btnCancel;
             AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             ClientSize = new System.Drawing.Size(1080, 620);
