@@ -92,9 +92,9 @@ namespace Belvivex.App.Forms.sp
                     }
                     else
                     {
-                        // When SaveChangesAsync reports false, the transaction is still committed
+                        // When SaveChangesAsync reports false, the transaction is rolled back
                         // and the form stays open.
-                        await _unitOfWork.CommitTransactionAsync();
+                        await _unitOfWork.RollbackTransactionAsync();
                     }
                 }
                 catch
