@@ -81,9 +81,9 @@ namespace Belvivex.App.Forms.sp
                     // the second, and zero is settled. The amount is shown without its sign.
                     AwBody.LblStatus.Text = $"{Math.Abs(balance):N0}" +
                                             $" {AppSettingsHolder.GetCurrencyName()} " +
-                                            $"{(balance > 0 ? "بستانکار" : balance < 0 ? "بدهکار" : "تسویه")}";
+                                            $"{(balance > 0 ? "بدهکار" : balance < 0 ? "بستانکار" : "تسویه")}";
 
-                    // Only a positive balance gets the danger colour; debtor and settled both get
+                    // Only a positive balance gets the danger colour; creditor and settled both get
                     // the success colour.
                     AwBody.LblStatus.BackColor = balance > 0
                         ? Session.CurrentTheme.DangerBackColor
@@ -94,7 +94,7 @@ namespace Belvivex.App.Forms.sp
             {
                 AwBody.LblStatus.Text = $"{Math.Abs(balance):N0}" +
                                         $" {AppSettingsHolder.GetCurrencyName()} " +
-                                        $"{(balance > 0 ? "بستانکار" : balance < 0 ? "بدهکار" : "تسویه")}";
+                                        $"{(balance > 0 ? "بدهکار" : balance < 0 ? "بستانکار" : "تسویه")}";
 
                 AwBody.LblStatus.BackColor = balance > 0
                     ? Session.CurrentTheme.DangerBackColor

@@ -34,10 +34,10 @@ namespace Belvivex.App.Forms.sp
 
             void UpdateStatus()
             {
-                _footer.LblStatus.Text = $@"{Math.Abs(totalBalance):N2}｜{AppSettingsHolder.GetCurrencyName()}｜{(totalBalance > 0 ? "creditor" :
-                                         totalBalance < 0 ? "debitor" : "نصفر")}";
-                // A positive balance (debits over credits) is shown as creditor on the danger
-                // colour. Zero shares the success colour with debtor.
+                _footer.LblStatus.Text = $@"{Math.Abs(totalBalance):N2}｜{AppSettingsHolder.GetCurrencyName()}｜{(totalBalance > 0 ? "debitor" :
+                                         totalBalance < 0 ? "creditor" : "نصفر")}";
+                // A positive balance (debits over credits) is shown as debtor on the danger
+                // colour. Zero shares the success colour with creditor.
                 _footer.LblStatus.BackColor = totalBalance > 0 ? Session.CurrentTheme.DangerBackColor : Session.CurrentTheme.SuccessBackColor;
             }
 
