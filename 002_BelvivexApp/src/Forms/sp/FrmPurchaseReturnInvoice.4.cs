@@ -176,7 +176,7 @@ namespace Belvivex.App.Forms.sp
                 }
 
                 _ = EventHandlerExtensions.RunSafe(async () => await CalculateInvoiceTotalsAsync());
-                e.Cancel = false;
+                e.Cancel = true;
             }
             else
             {

@@ -110,10 +110,10 @@ namespace Belvivex.App.Forms.sp
                     _isUpdatingInvoiceDetail = false;
                 }
 
-                // The refresh runs on a worker thread and is not awaited; the grid finishes its
-                // own delete without waiting for it.
+                // The refresh runs on a worker thread and is not awaited; the grid's own delete
+                // is cancelled because the row has already been removed above.
                 _ = Task.Run(RefreshAfterRowDeletedAsync);
-                al.Cancel = false;
+                al.Cancel = true;
                 return;
             }
 

@@ -168,7 +168,7 @@ public partial class FrmSaleReturnInvoice : BaseForm
                 ahA = false;
             }
             Belvivex.App.Utilities.Helpers.EventHandlerExtensions.RunSafe(new System.Func<System.Threading.Tasks.Task>(RecalculateAfterRowDeleteAsync), ela.jfo.aiL());
-            e.Cancel = false;
+            e.Cancel = true;
             return;
         }
         // A row not bound to an InvoiceDetailViewModel is never deleted from the grid.
