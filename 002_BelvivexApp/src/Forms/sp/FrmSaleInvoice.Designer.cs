@@ -108,7 +108,6 @@ public partial class FrmSaleInvoice : BaseForm
         buttonOk.Click += buttonOk_Click;
         buttonNavNext.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
         buttonNavNext.BackColor = System.Drawing.Color.FromArgb(168, 203, 216);
-        buttonNavNext.DialogResult = DialogResult.Cancel;
         buttonNavNext.FlatAppearance.BorderSize = 0;
         buttonNavNext.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
         buttonNavNext.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
