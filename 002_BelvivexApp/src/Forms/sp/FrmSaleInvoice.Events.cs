@@ -93,8 +93,8 @@ namespace Belvivex.App.Forms.sp
         {
             try
             {
-                // Failures in this method are shown here and not rethrown, so the rest of the load
-                // sequence still runs after them.
+                // Failures in this method are rethrown, so the load sequence stops and the caller
+                // shows them and closes the form.
                 if (!_invoiceId.HasValue || _invoiceId.Value <= 0)
                     throw new InvalidOperationException(LocalizedText.Current.InvoiceNotSpecified());
                 var data = await _invoiceService.LoadInvoiceAsync(_invoiceId.Value);
@@ -124,9 +124,9 @@ namespace Belvivex.App.Forms.sp
                 }
                 await DisplaySelectedRowAsync();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                this.InvokeSafe(() => DialogHelper.ShowError(LocalizedText.Current.ErrorOccurred() + ex.Message, LocalizedText.Current.ErrorTitle()));
+                throw;
             }
         }
 
