@@ -249,7 +249,7 @@ namespace Belvivex.App.Forms.sp
 
         /// <summary>
         /// Saves the invoice, its lines and its bottom payment rows. An Unpaid invoice may also get
-        /// a journal first. Each early return leaves IsFormModified as it was, and the loading
+        /// a journal after it. Each early return leaves IsFormModified as it was, and the loading
         /// state is cleared in finally.
         /// </summary>
         private async Task SaveAsync()
@@ -332,30 +332,6 @@ namespace Belvivex.App.Forms.sp
                     });
                 }
 
-                // A journal is posted only when the invoice is Unpaid and
-                // AutoGenerateJournalOnSaleInvoice is on. It is created on db before, and apart
-                // from, the execution-strategy block below.
-                if (invoice.PaymentStatus == (int)PaymentStatuses.Unpaid && settings.AutoGenerateJournalOnSaleInvoice)
-                {
-                    var apRequest2 = new JournalRequest
-                    {
-                        SourceType = AccountingSource.SaleInvoice,
-                        DocDate = invoice.DocDate,
-                        DocNo = invoice.DocNo,
-                        AccountingPeriodId = invoice.AccountingPeriodId,
-                        FiscalYearId = activeAccountingPeriod.FiscalYearId,
-                        CreateUserAccessId = userId,
-
-                        FinTableId = invoice.Id,
-                        Journal = await _journalSettingService.GetAccountCodeAsync(AccountingSource.SaleInvoice),
-
-                        // items (AR + Sales)
-                        Items = items
-                    };
-
-                    await _accountingService.CreateAsync(apRequest2, db);
-                }
-
                 // The stock-updating save runs through the provider's execution strategy, so a
                 // transient failure can retry the whole delegate.
                 await strategy.ExecuteAsync(async () =>
@@ -384,6 +360,30 @@ namespace Belvivex.App.Forms.sp
                 }
 
                 _invoice.Id = saveResult.InvoiceId;
+
+                // A journal is posted only when the invoice is Unpaid and
+                // AutoGenerateJournalOnSaleInvoice is on. It is created on db after the invoice
+                // has been saved successfully.
+                if (invoice.PaymentStatus == (int)PaymentStatuses.Unpaid && settings.AutoGenerateJournalOnSaleInvoice)
+                {
+                    var apRequest2 = new JournalRequest
+                    {
+                        SourceType = AccountingSource.SaleInvoice,
+                        DocDate = invoice.DocDate,
+                        DocNo = invoice.DocNo,
+                        AccountingPeriodId = invoice.AccountingPeriodId,
+                        FiscalYearId = activeAccountingPeriod.FiscalYearId,
+                        CreateUserAccessId = userId,
+
+                        FinTableId = saveResult.InvoiceId,
+                        Journal = await _journalSettingService.GetAccountCodeAsync(AccountingSource.SaleInvoice),
+
+                        // items (AR + Sales)
+                        Items = items
+                    };
+
+                    await _accountingService.CreateAsync(apRequest2, db);
+                }
 
                 // The title and prefix choose saved or edited by _editingInvoiceId, not by the Id
                 // that was just assigned.
@@ -654,8 +654,8 @@ namespace Belvivex.App.Forms.sp
             if (bottomTransaction == null)
                 return;
 
-            // The type is read before the bank-payment override below. The merge lookup therefore
-            // matches on the type chosen in the dialog.
+            // The type is read before the bank-payment override below. The merge lookup reads the
+            // type again after that override.
             int txnTypeId = (int)bottomTransaction.TxnTypeId;            
 
             List<BottomTransactionVm> currentTransactions;
@@ -710,7 +710,7 @@ namespace Belvivex.App.Forms.sp
                 // Any other row is merged into the first existing row of the same type by adding
                 // its amounts. For example, cash 500 plus 300 gives 800. Reference and cheque
                 // numbers of the new row are not carried over.
-                var existing = currentTransactions.FirstOrDefault(t => t.TxnTypeId == txnTypeId);
+                var existing = currentTransactions.FirstOrDefault(t => t.TxnTypeId == (int)bottomTransaction.TxnTypeId);
 
                 if (existing != null)
                 {
@@ -764,6 +764,7 @@ namespace Belvivex.App.Forms.sp
                         CheckNumber = item.ChequeNumber,
                         CardReferenceNumber = item.CardReferenceNumber,
                         ReferenceNumber = item.ReferenceNumber,
+                        ClearingDate = item.ClearingDate,
                         BankAccountId = item.BankAccountId,
                         CheckId = item.CheckId,
                         BankName = item.BankName
