@@ -187,6 +187,62 @@ public class SpTests
         Assert.False(check.AccDocs.Any(a => a.SourceId == invoiceId && a.AccDocTypeId == AccDocTypeCache.TryGetId(AppEnums.SystemDocType.SalesInvoice)));
     }
 
+    [Fact] // job: a clerk whose role grants price changes but not discounts types a new unit price into a sale invoice line; the discount stays locked
+    public void Clerk_with_price_permission_types_a_line_price()
+    {
+        long userId;
+        using (var db = _app.CreateDbContext())
+        {
+            var user = AppFixture.Filled(new AccessUser { Username = "p" + _tag, Name = "فروشنده " + _tag, PasswordHash = "x", IsActive = true, CreatedDate = DateTime.Now });
+            var role = AppFixture.Filled(new AccessRole { Name = "قیمت " + _tag, IsActive = true, CreatedDate = DateTime.Now });
+            db.AddRange(user, role);
+            db.SaveChanges();
+            // The seeded permission, granted through the role as the role form grants it.
+            var permission = db.AccessPermission.Single(x => x.Code == PermissionKeys.InvoiceDetailPriceUpdateAccess);
+            db.AccessRolePermission.Add(new AccessRolePermission { RoleId = role.Id, PermissionId = permission.Id, CreatedDate = DateTime.Now });
+            db.AccessUserRole.Add(new AccessUserRole { UserId = user.Id, RoleId = role.Id, CreatedDate = DateTime.Now });
+            db.SaveChanges();
+            userId = user.Id;
+        }
+        // The permission service as the login sets it up for that user.
+        var admin = Session.PermissionService;
+        var service = new Belvivex.App.Services.sec.PermissionService(_app.CreateDbContext(), (int)userId, false);
+        service.InitializeAsync((int)userId, false).GetAwaiter().GetResult();
+        Session.SetPermissionService(service);
+        var messages = new List<string>();
+        try
+        {
+            Ui.Run(() =>
+            {
+                using (Dialogs.Answer(messages, (_productId, 3)))
+                {
+                    var form = FormFactory.CreateSaleInvoiceForm(0, true);
+                    form.Show();
+                    Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtCode").Text.Length > 0, 60000), "new invoice did not load" + string.Join(" | ", messages));
+                    SetField(form, "_customerId", _customerId);
+                    SetField(form, "_warehouseId", _warehouseId);
+                    Ui.Field<Button>(form, "buttonWizard").PerformClick();
+                    var grid = Ui.Field<DataGridView>(form, "dgDetail");
+                    Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => Equals(r.Cells[ConstantStrings.UserProductName].Value, _productName))), "line not picked" + string.Join(" | ", messages));
+                    var line = grid.Rows.Cast<DataGridViewRow>().Single(r => Equals(r.Cells[ConstantStrings.UserProductName].Value, _productName));
+                    grid.CurrentCell = line.Cells[ConstantStrings.UserUnitPrice];
+                    Assert.True(grid.BeginEdit(true), "the unit price is locked");
+                    grid.EditingControl!.Text = "900";
+                    Assert.True(grid.EndEdit());
+                    Assert.Equal(900m, line.Cells[ConstantStrings.UserUnitPrice].Value);
+                    grid.CurrentCell = line.Cells[ConstantStrings.UserPriceDiscount];
+                    Assert.False(grid.BeginEdit(true), "the discount is open");
+                    form.Close();
+                }
+            });
+        }
+        finally
+        {
+            Session.SetPermissionService(admin);
+        }
+        NoError(messages);
+    }
+
     /// <summary>The invoice's accounting document, written from the document configuration: the amount on the person's debit and on the account's credit.</summary>
     private static void AssertPosted(DBContext db, long invoiceId, AppEnums.SystemDocType type, decimal amount)
     {

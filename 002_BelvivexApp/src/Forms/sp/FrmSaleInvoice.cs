@@ -412,7 +412,7 @@ namespace Belvivex.App.Forms.sp
 
             if (dgDetail.Columns.Contains(ConstantStrings.UserUnitPrice))
             {
-                dgDetail.Columns[ConstantStrings.UserUnitPrice]!.ReadOnly = !canEditDiscount;
+                dgDetail.Columns[ConstantStrings.UserUnitPrice]!.ReadOnly = !canEditPrices;
             }
             if (dgDetail.Columns.Contains(ConstantStrings.UserPriceDiscount))
             {
@@ -745,7 +745,10 @@ namespace Belvivex.App.Forms.sp
                 _invoice.WarehouseId = _warehouseId;
             }
 
-            _invoice.InvoiceTypeId = 1;
+            if (_invoice.InvoiceTypeId is not > 0)
+            {
+                _invoice.InvoiceTypeId = 1;
+            }
         }
 
         private void btnSelectProduct_Click(object? sender, EventArgs e)
