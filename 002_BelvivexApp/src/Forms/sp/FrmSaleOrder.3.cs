@@ -107,7 +107,9 @@ public partial class FrmSaleOrder : BaseForm
             _suppressRowEvents = true;
             try { _gridBindingSource.Remove(item); } finally { _suppressRowEvents = false; }
             EventHandlerExtensions.RunSafe(() => TotalizeAsync());
-            e.Cancel = false;
+            // The row is already gone from the binding source, so the grid must not delete another.
+            e.Cancel = true;
+            OnGridRowChanged();
         }
         else
         {
