@@ -58,6 +58,7 @@ public partial class FrmSaleOrder : BaseForm
             finally
             {
                 _isLoadingExistingOrder = false;
+                InvokeSafe(() => listView1.EndUpdate());
             }
 
             // The footer is recalculated once, after every line has been added.
