@@ -85,9 +85,9 @@ namespace Belvivex.App.Forms.sp
 
             if (DialogHelper.ShowYesNoQuestion("آیا از حذف این سند مطمئن هستید؟", "سوال حذف") == DialogResult.Yes)
             {
-                // Deletion goes ahead only when DownloadDate has a value. Otherwise confirming the
+                // Deletion goes ahead only when DownloadDate has no value. Otherwise confirming the
                 // dialog leaves the invoice and the form as they are.
-                if (aHU.DownloadDate != null)
+                if (aHU.DownloadDate == null)
                 {
                     var deleteResult = await Globals.InvoiceService.DeleteAsync(aHU);
                     if (deleteResult.IsSucceed == false)
