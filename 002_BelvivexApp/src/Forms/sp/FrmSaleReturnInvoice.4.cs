@@ -108,7 +108,8 @@ public partial class FrmSaleReturnInvoice : BaseForm
         if (!IsDisposed)
             Close();
 
-        FormFactory.CreateSaleReturnInvoiceForm(docId).Show();
+        var reopenedForm = FormFactory.CreateSaleReturnInvoiceForm(docId);
+        reopenedForm.Show();
 
         // Report data is looked up by this form's Name together with the document id.
         var reportResult =
@@ -135,7 +136,7 @@ public partial class FrmSaleReturnInvoice : BaseForm
                         reportResult,
                         docId
                 ),
-                this
+                reopenedForm
         );
 
         return true;
