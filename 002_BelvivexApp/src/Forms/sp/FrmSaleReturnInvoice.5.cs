@@ -202,9 +202,9 @@ public partial class FrmSaleReturnInvoice : BaseForm
 
             EnableNewInvoiceControls();
             UpdateSaveButtonText();
-            LoadInvoiceSequence(0);
-            LoadPartner(_header.PartnerId ?? 0);
-            AddNewRow();
+            await LoadInvoiceSequence(0);
+            await LoadPartner(_header.PartnerId ?? 0);
+            await AddNewRow();
             btnSend.Enabled = false;
             // The closing flag is cleared here so that the save, delete and apply buttons respond
             // again.
@@ -274,6 +274,7 @@ public partial class FrmSaleReturnInvoice : BaseForm
                 _isLoaded = false;
 
                 await LoadCoreAsync();
+                await LoadInvoiceSequence(invoiceId);
                 UpdateSaveButtonText();
                 return true;
             }
