@@ -577,7 +577,7 @@ namespace Belvivex.App.Forms.sp
             dtpFaktorDate.Font = new System.Drawing.Font("IRANSansX-Light", 9.2F);
             dtpFaktorDate.ForeColor = Color.FromArgb(26, 46, 53);
             dtpFaktorDate.Location = new System.Drawing.Point(871, 40);
-            dtpFaktorDate.Mask = " ----/--/--";
+            dtpFaktorDate.Mask = "0000/00/00";
             dtpFaktorDate.Name = "dtpFaktorDate";
             dtpFaktorDate.RightToLeft = RightToLeft.No;
             dtpFaktorDate.Size = new System.Drawing.Size(78, 22);
