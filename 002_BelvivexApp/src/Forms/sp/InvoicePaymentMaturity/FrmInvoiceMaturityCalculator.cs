@@ -430,7 +430,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
 
                 if (columnName == Col.Amount)
                 {
-                    var valueStr = gridView[e.ColumnIndex, e.RowIndex].Value?.ToString()?.Replace(",", "") ?? "0";
+                    var valueStr = e.FormattedValue?.ToString()?.Replace(",", "") ?? "0";
 
                     if (!string.IsNullOrWhiteSpace(valueStr))
                     {
@@ -804,7 +804,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
         private MaturitySuggestionResult CalculateMaturitySuggestion(SuggestionParameters parameters)
         {
             var result = new MaturitySuggestionResult();
-            var existingItems = _settlementItems.ToList();
+            var existingItems = _settlementItems.Where(x => !x.IsNewSuggestion).ToList();
 
             var currentSumAmount = existingItems.Sum(x => x.Amount);
             var currentSumWeight = existingItems.Sum(x => x.Weight);
