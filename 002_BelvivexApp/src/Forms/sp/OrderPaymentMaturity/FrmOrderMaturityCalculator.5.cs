@@ -18,8 +18,8 @@ public partial class FrmOrderMaturityCalculator : BaseForm
         StartPosition = FormStartPosition.CenterScreen;
         ConfigureControls();
         ResetTotals();
-        ShowOrderHeaderAsync();
-        LoadLookupsAsync();
+        await ShowOrderHeaderAsync();
+        await LoadLookupsAsync();
         await InitDataAsync();
         FillPagerItems();
     }
