@@ -20,15 +20,15 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
             {
                 ((System.Windows.Forms.Control)this.aIy).Text = System.Math.Abs(calculation.UsedCustomerBalance).ToString(ela.jfo.hK());
                 ((System.Windows.Forms.Control)this.aIy).Tag = (object)calculation.UsedCustomerBalance;
-                // The amount is locked only when credit is still available and the stored usage is
-                // positive. The other branches hide the checkbox and only report.
+                // With credit available and positive stored usage, the amount is locked only when that
+                // usage covers the whole balance or the order total. The other branches hide the checkbox and only report.
                 if (this.aIG > decimal.Zero && calculation.UsedCustomerBalance > decimal.Zero)
                 {
                     ((System.Windows.Forms.Control)this.aiD).Visible = true;
                     ((System.Windows.Forms.Control)this.aiD).Enabled = true;
-                    this.aiD.Checked = true;
-                    ((System.Windows.Forms.TextBoxBase)this.aIy).ReadOnly = true;
-                    ((System.Windows.Forms.Control)this.aIy).BackColor = System.Drawing.Color.LightYellow;
+                    this.aiD.Checked = calculation.UsedCustomerBalance >= this.aIG || calculation.UsedCustomerBalance >= this.aIc.TotalAmount;
+                    ((System.Windows.Forms.TextBoxBase)this.aIy).ReadOnly = this.aiD.Checked;
+                    ((System.Windows.Forms.Control)this.aIy).BackColor = this.aiD.Checked ? System.Drawing.Color.LightYellow : System.Drawing.Color.White;
                     // The two constructor numbers are capacity hints for literal length and hole
                     // count. A mismatch only affects buffer sizing.
                     System.Runtime.CompilerServices.DefaultInterpolatedStringHandler usedMessage = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(39, 1);
