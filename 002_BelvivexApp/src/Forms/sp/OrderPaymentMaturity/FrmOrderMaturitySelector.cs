@@ -461,6 +461,7 @@ public class FrmOrderMaturitySelector : BaseForm
     {
         // Double-clicking a header row (index -1) does not open a review.
         if (m.RowIndex < 0) return;
+        if (!PermissionService.Check(ResourceCode.OrderPaymentMaturityReview)) return;
         tsbReview_Click(sender, m);
     }
 
