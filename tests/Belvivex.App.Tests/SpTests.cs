@@ -679,6 +679,39 @@ public class SpTests
         Assert.False(check.AccDocs.Any(a => a.SourceId == receipt.Id && a.AccDocTypeId == AccDocTypeCache.TryGetId(AppEnums.SystemDocType.InvoiceReceipt)));
     }
 
+    [Fact] // job: a transfer settlement opens for edit from the settlement panel's edit button, with its number, and stays open
+    public async Task Transfer_settlement_opens_for_edit_from_the_panel()
+    {
+        var invoice = await SavedInvoiceAsync(AppEnums.InvoiceType.Sale, 2);
+        InvoiceSettlements transfer;
+        using (var db = _app.CreateDbContext())
+        {
+            db.InvoiceSettlements.Add(transfer = new InvoiceSettlements { CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, InvoiceId = invoice.Id, SourceTypeId = (long)AppEnums.InvoiceSettlementType.Transfer, SettlementAmount = 700, DocNo = "T" + _tag, DocDate = DateTime.Today, EffectiveDate = DateTime.Today });
+            Save(db);
+        }
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                var panel = FormFactory.CreateInvoiceSettlementPanel(invoice.Id);
+                panel.Show();
+                var grid = Ui.Field<DataGridView>(panel, "datagridviewInvec");
+                DataGridViewRow? row = null;
+                Assert.True(Ui.PumpUntil(() => (row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => Equals(r.DataBoundItem?.GetType().GetProperty("Id")!.GetValue(r.DataBoundItem), transfer.Id))) != null), "settlement not listed");
+                // The row's edit button clicked.
+                typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(grid, new object[] { new DataGridViewCellEventArgs(grid.Columns["Edit"].Index, row!.Index) });
+                FrmInvoiceSettlement? edit = null;
+                Assert.True(Ui.PumpUntil(() => (edit = Application.OpenForms.OfType<FrmInvoiceSettlement>().FirstOrDefault()) != null && Ui.Field<TextBox>(edit, "txtDoc").Text == transfer.DocNo), "settlement did not open: " + string.Join(" | ", messages));
+                Ui.PumpUntil(() => false, 1500);
+                Assert.False(edit!.IsDisposed, "the edit form closed: " + string.Join(" | ", messages));
+                edit.Close();
+                panel.Close();
+            }
+        });
+        Assert.Empty(messages);
+    }
+
     [Fact] // job: the sales and purchases detail report (its menu item) lists the lines of the saved sale and purchase invoices
     public async Task Sales_and_purchases_report_shows_the_saved_invoices()
     {

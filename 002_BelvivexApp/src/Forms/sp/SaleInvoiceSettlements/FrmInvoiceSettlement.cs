@@ -243,10 +243,13 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
                          await LoadAccountTitle(_accountId);
                     }
 
-                    var accDoc = await dbContext.AccDocs
-                         .FirstOrDefaultAsync(x => x.SourceId == _settlementId && x.AccDocTypeId == GetDocTypeId());
+                    if (_settlementType != AppEnums.InvoiceSettlementType.Transfer)
+                    {
+                         var accDoc = await dbContext.AccDocs
+                              .FirstOrDefaultAsync(x => x.SourceId == _settlementId && x.AccDocTypeId == GetDocTypeId());
 
-                    _accDoc = accDoc;
+                         _accDoc = accDoc;
+                    }
                }
                finally
                {
@@ -408,6 +411,7 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
                // Edit uses the same all-or-nothing transaction as a new save. The settlement
                // change, the replaced document and the invoice totals commit or roll back as one.
                await using var transaction = await db.Database.BeginTransactionAsync();
+               var originalAccDoc = _accDoc;
                try
                {
                     await ApplySettlementChangesAsync(db);
@@ -432,6 +436,7 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
                }
                catch
                {
+                    _accDoc = originalAccDoc;
                     await transaction.RollbackAsync();
                     throw;
                }
