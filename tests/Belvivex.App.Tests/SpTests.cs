@@ -712,6 +712,34 @@ public class SpTests
         Assert.Empty(messages);
     }
 
+    [Fact] // job: a double-click on an invoice in the unsettled invoices list opens that invoice once
+    public async Task Unsettled_invoice_opens_once_on_double_click()
+    {
+        var invoice = await SavedInvoiceAsync(AppEnums.InvoiceType.Sale, 2);
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                // As the sales reports panel opens it.
+                var list = new FrmOverdueInvoices(_app.Services.GetRequiredService<IDbContextFactory<DBContext>>(), _app.Services.GetRequiredService<Belvivex.App.Modules.PrintModule.Services.IReportService>());
+                list.Show();
+                var grid = Ui.Field<DataGridView>(list, "DgvData");
+                DataGridViewRow? row = null;
+                Assert.True(Ui.PumpUntil(() => (row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is FrmOverdueInvoices.UnsettledInvoiceViewModel i && i.InvoiceId == invoice.Id)) != null), "invoice not listed: " + string.Join(" | ", messages));
+                var before = Application.OpenForms.OfType<FrmSaleInvoice>().ToList();
+                typeof(DataGridView).GetMethod("OnCellDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(grid, new object[] { new DataGridViewCellEventArgs(row!.Cells.Cast<DataGridViewCell>().First(c => c.Visible).ColumnIndex, row.Index) });
+                Assert.True(Ui.PumpUntil(() => Application.OpenForms.OfType<FrmSaleInvoice>().Except(before).Any()), "invoice did not open: " + string.Join(" | ", messages));
+                Ui.PumpUntil(() => false, 1500);
+                var opened = Application.OpenForms.OfType<FrmSaleInvoice>().Except(before).ToList();
+                opened.ForEach(f => f.Close());
+                list.Close();
+                Assert.Single(opened);
+            }
+        });
+        NoError(messages);
+    }
+
     [Fact] // job: the sales and purchases detail report (its menu item) lists the lines of the saved sale and purchase invoices
     public async Task Sales_and_purchases_report_shows_the_saved_invoices()
     {

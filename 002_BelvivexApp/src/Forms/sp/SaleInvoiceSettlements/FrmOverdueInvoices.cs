@@ -292,6 +292,8 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
             });
 
             // ثبت رویدادهای DataGridView
+            DgvData.CellDoubleClick -= DgvData_CellDoubleClick;
+            DgvData.CellMouseDown -= DataGridView_CellMouseDown;
             DgvData.CellDoubleClick += DgvData_CellDoubleClick;
             DgvData.CellMouseDown += DataGridView_CellMouseDown;
         }
