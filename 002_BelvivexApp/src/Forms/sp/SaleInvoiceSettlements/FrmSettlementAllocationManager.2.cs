@@ -560,7 +560,7 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
         /// </summary>
         private void CheckDeleteSettlementPermission()
         {
-            if (!Session.PermissionService.Check("Settlement.AutoCreate"))
+            if (!Session.PermissionService.Check("Settlement.Delete"))
             {
                 CustomMessageBox.Show("شما مجوز حذف تسویه را ندارید.", "دسترسی",
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
