@@ -76,10 +76,15 @@ public partial class FrmSaleInvoice : Common.BaseForm
         else
         {
             // اگر مشتری یافت نشد
+            _personFloatAccountId = default;
+            Invoice.PersonFloatAccountId = _personFloatAccountId;
             this.InvokeSafe(() =>
             {
                 cmbProvider.Text = string.Empty;
             });
+
+            await UpdateDebtInfoAsync();
+            await RefreshInvoiceSummaryAsync();
         }
     }
 
