@@ -50,14 +50,15 @@ public class StockChequeTests
         target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(target, value);
 
     /// <summary>A product with one unit and two warehouses of the session's company.</summary>
-    private (long ProductId, long UnitId, long WarehouseId, long OtherWarehouseId) SeedProduct()
+    private (long ProductId, long UnitId, long WarehouseId, long OtherWarehouseId) SeedProduct(string tag = "")
     {
         using var db = _app.CreateDbContext();
-        var type = new FloatAccountTypes { CompanyId = 1, Code = "K" + _tag, Name = "کالاها " + _tag, IsActive = true };
-        var unit = new Units { Code = "K" + _tag, Name = "عدد " + _tag, IsActive = true };
-        var product = new Products { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "K" + _tag, Name = "کالا " + _tag, Unit = unit, DefaultUnit = unit, IsActive = true };
-        var warehouse = new Warehouses { CompanyId = 1, BranchId = 1, Code = "W" + _tag, Name = "انبار " + _tag, IsActive = true, InsertedBy = _app.AdminId };
-        var other = new Warehouses { CompanyId = 1, BranchId = 1, Code = "X" + _tag, Name = "انبار دوم " + _tag, IsActive = true, InsertedBy = _app.AdminId };
+        tag = _tag + tag;
+        var type = new FloatAccountTypes { CompanyId = 1, Code = "K" + tag, Name = "کالاها " + tag, IsActive = true };
+        var unit = new Units { Code = "K" + tag, Name = "عدد " + tag, IsActive = true };
+        var product = new Products { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "K" + tag, Name = "کالا " + tag, Unit = unit, DefaultUnit = unit, IsActive = true };
+        var warehouse = new Warehouses { CompanyId = 1, BranchId = 1, Code = "W" + tag, Name = "انبار " + tag, IsActive = true, InsertedBy = _app.AdminId };
+        var other = new Warehouses { CompanyId = 1, BranchId = 1, Code = "X" + tag, Name = "انبار دوم " + tag, IsActive = true, InsertedBy = _app.AdminId };
         db.AddRange(product, warehouse, other);
         Save(db);
         return (product.Id, unit.Id, warehouse.Id, other.Id);
@@ -264,6 +265,8 @@ public class StockChequeTests
         var (productId, unitId, warehouseId, _) = SeedProduct();
         await StockDocAsync(warehouseId, productId, unitId, 10, 100, InYear);
         await StockDocAsync(warehouseId, productId, unitId, 10, 200, InYear.AddDays(1));
+        var (otherId, otherUnitId, otherWarehouseId, _) = SeedProduct("b");
+        await StockDocAsync(otherWarehouseId, otherId, otherUnitId, 10, 300, InYear);
         var messages = new List<string>();
         Ui.Run(() =>
         {
@@ -275,6 +278,11 @@ public class StockChequeTests
                 Assert.True(Ui.PumpUntil(() => items.Any(p => p.ProductId == productId)), "cost price list did not load");
                 Ui.Call(form, "SelectRowByProductId", productId);
                 Ui.Field<Belvivex.App.Controls.BaseToolbar>(form, "Toolbar").CmbSelectType2.SelectedValue = (long)CostPriceCalculationMethod.WeightedAverage;
+                // Calculate All with one row selected covers the product not selected too.
+                var shown = messages.Count;
+                Ui.Field<Button>(form, "BtnCalcAll").PerformClick();
+                Assert.True(Ui.PumpUntil(() => messages.Count > shown), "calculate all did not finish");
+                Assert.Equal(300m, items.Single(p => p.ProductId == otherId).CalculatedCostPrice);
                 Ui.Wait((Task)Ui.Call(form, "CalculateSelectedCostsAsync")!);
                 Assert.Equal(150m, items.Single(p => p.ProductId == productId).CalculatedCostPrice);
                 Ui.Wait((Task)Ui.Call(form, "SaveCalculatedCostsAsync")!);

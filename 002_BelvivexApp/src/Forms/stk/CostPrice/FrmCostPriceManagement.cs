@@ -52,6 +52,10 @@ public partial class FrmCostPriceManagement : BaseForm
     /// filter of its own before the reload.
     /// </summary>
     private bool _isSelectingFromExternal;
+    /// <summary>
+    /// Set by the Calculate All button so the next calculation covers every loaded item.
+    /// </summary>
+    private bool _calculateAllRequested;
     #endregion
 
     #region Constructor
@@ -258,6 +262,7 @@ public partial class FrmCostPriceManagement : BaseForm
     {
         // These lines only set visibility, and the click handlers stay subscribed.
         Toolbar.BtnAdd.Visible = PermissionService.Check(PermissionCodes.CostPriceCalc);
+        BtnCalcAll.Visible = PermissionService.Check(PermissionCodes.CostPriceCalc);
         Toolbar.BtnEdit.Visible = PermissionService.Check(PermissionCodes.CostPriceEdit);
         Toolbar.BtnProfileView.Visible = PermissionService.Check(PermissionCodes.InventoryLevel);
         Toolbar.BtnToChart.Visible = PermissionService.Check(PermissionCodes.CostPriceChart);
@@ -446,6 +451,8 @@ public partial class FrmCostPriceManagement : BaseForm
     }
     private async Task CalculateSelectedCostsAsync()
     {
+        var calculateAll = _calculateAllRequested;
+        _calculateAllRequested = false;
         // A BindingSource over a Dictionary yields KeyValuePair items. No selection, or any other
         // item type, stops here.
         if (Toolbar.CmbSelectType2.SelectedItem is not KeyValuePair<long, string> selectedPair)
@@ -484,7 +491,7 @@ public partial class FrmCostPriceManagement : BaseForm
 
         // Selection is read after the input box closes, so it reflects the rows selected at
         // confirmation.
-        var selected = GetSelectedProductCosts();
+        var selected = calculateAll ? _productCosts.ToList() : GetSelectedProductCosts();
         if (!selected.Any())
         {
             DialogHelper.ShowWarning(AppResources.PleaseSelectAtLeastOneProduct, AppResources.Informing);
@@ -956,6 +963,7 @@ public partial class FrmCostPriceManagement : BaseForm
 
     private void OnCalculateAllClicked(object? sender, EventArgs e)
     {
+        _calculateAllRequested = true;
         EventHandlerExtensions.RunSafe(CalculateSelectedCostsAsync, nameof(BtnCalcAll));
     }
 
