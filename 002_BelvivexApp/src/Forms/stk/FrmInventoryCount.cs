@@ -41,6 +41,7 @@ namespace Belvivex.App.Forms.stk
         /// </summary>
         private bool _isLoading;
         private bool _isUpdatingGrid;
+        private string _descriptionBeforeEdit;
         private IContainer components;
         private Controls.BaseToolbar baseToolbar;
         private System.Windows.Forms.Button btnFinalize;
@@ -271,6 +272,7 @@ namespace Belvivex.App.Forms.stk
             this.dgInventoryCountDetails.DataSource = this._detailsBindingSource;
             Belvivex.App.Utilities.Theming.ThemeManager.SetupAlternatingRows(this.dgInventoryCountDetails, CurrentTheme);
             this.dgInventoryCountDetails.CellValueChanged += this.DgInventoryCountDetails_CellValueChanged;
+            this.dgInventoryCountDetails.CellBeginEdit += this.DgInventoryCountDetails_CellBeginEdit;
             this.dgInventoryCountDetails.CellEndEdit += this.DgInventoryCountDetails_CellEndEdit;
             // Cell conversion errors are swallowed rather than raised. Together with the TryParse
             // in CellValueChanged, unparsable input leaves the row's counted quantity as it was.
@@ -431,9 +433,14 @@ namespace Belvivex.App.Forms.stk
             // A cleared cell falls back to a fixed default text, so Description never becomes null
             // here.
             string newDescription = (row.Cells[ela.jfo.aW()]?.Value?.ToString() ?? ela.jfo.Y());
-            if (detail.Description == newDescription) return;
+            if (this._descriptionBeforeEdit == newDescription) return;
             detail.Description = newDescription;
             EventHandlerExtensions.RunSafe(this.UpdateDetailDescriptionAsync, ela.jfo.aIG());
+        }
+
+        private void DgInventoryCountDetails_CellBeginEdit(object sender, System.Windows.Forms.DataGridViewCellCancelEventArgs e)
+        {
+            if (e.RowIndex >= 0 && e.RowIndex < this._details.Count) this._descriptionBeforeEdit = this._details[e.RowIndex].Description;
         }
 
         private void DgInventoryCountDetails_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
