@@ -556,6 +556,9 @@ namespace Belvivex.App.Forms.stk
                 this.dataGridView.Columns.Add(column);
             }
 
+            this.dataGridView.ColumnHeaderMouseClick -= dataGridView_ColumnHeaderMouseClick;
+            this.dataGridView.CellMouseDown -= dataGridView_CellMouseDown;
+            this.dataGridView.CellContentDoubleClick -= dataGridView_CellContentDoubleClick;
             this.dataGridView.ColumnHeaderMouseClick += dataGridView_ColumnHeaderMouseClick;
             this.dataGridView.CellMouseDown += dataGridView_CellMouseDown;
             this.dataGridView.CellContentDoubleClick += dataGridView_CellContentDoubleClick;
