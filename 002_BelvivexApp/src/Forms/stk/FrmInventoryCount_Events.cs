@@ -74,7 +74,7 @@ public partial class FrmInventoryCount
         }
 
         EventHandlerExtensions.RunSafe(() => g(), nameof(GridView_UserDeletingRow));
-        ac.Cancel = false;
+        ac.Cancel = true;
     }
 
     private void HandleGridRowsChanged(object? s, EventArgs ac)
