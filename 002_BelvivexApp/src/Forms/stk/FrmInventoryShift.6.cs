@@ -147,6 +147,8 @@ public partial class FrmInventoryShift : BaseForm
 		_inventoryShift.UpdateVersion = 1;
 		_inventoryShift.RecordStatusTypeId = 1L;
 		_inventoryShift.UniqueIdentifierValue = Guid.NewGuid();
+		context.Add(_inventoryShift);
+		await context.SaveChangesAsync();
 	}
 
 	private async Task LoadDataAsync()
