@@ -16,6 +16,8 @@ namespace Belvivex.App.Forms.stk
 {
     public partial class FrmStockDoc : BaseForm
     {
+        private bool floatAccountMatched;
+
         private async Task<(bool success, long currentId)> SaveStockDocAsync()
         {
             try
@@ -26,6 +28,8 @@ namespace Belvivex.App.Forms.stk
 
                 g();
                 await H();
+                if (!floatAccountMatched)
+                    return (false, 0L);
 
                 // The total is summed after H() has run, so it covers the details as they stand at
                 // save time. An empty detail list gives zero.
@@ -108,8 +112,9 @@ namespace Belvivex.App.Forms.stk
                .FirstOrDefaultAsync()
                .ConfigureAwait(false);
 
-            // When no account matches, the user only gets a warning. SaveStockDocAsync still goes
-            // on and saves with the previous account link.
+            // When no account matches, the user gets a warning and SaveStockDocAsync stops
+            // without saving.
+            floatAccountMatched = account != null;
             if (account != null)
             {
                 acH = account.Id;

@@ -294,8 +294,8 @@ namespace Belvivex.App.Forms.stk
             if (_stockDoc.PersonFloatAccountId != null && _stockDoc.PersonFloatAccountId > 0)
                 TxtPersonId.Text = _stockDoc.PersonFloatAccountId.ToString();
             TxtPersonName.Text = _stockDoc.PersonFloatAccount?.Name;
-            // Holds the loaded person id, or 0 when there is none. It is written back only when
-            // positive, so a document without a person keeps a null person.
+            // Holds the loaded person id, or 0 when there is none or a typed id matches no float
+            // account. 0 is written back as null, so no stale person is kept.
             oldPersonId = _stockDoc.PersonFloatAccountId ?? 0;
             TxtDescription.Text = _stockDoc.Description;
             TxtCustomField1.Text = _stockDoc.CustomField1;
@@ -338,8 +338,7 @@ namespace Belvivex.App.Forms.stk
             _stockDoc.CustomField2 = TxtCustomField2.Text;
             _stockDoc.CustomField3 = TxtCustomField3.Text;
 
-            if (oldPersonId > 0)
-                _stockDoc.PersonFloatAccountId = oldPersonId;
+            _stockDoc.PersonFloatAccountId = oldPersonId > 0 ? oldPersonId : null;
 
             if (_warehouseId > 0)
                 _stockDoc.WarehouseId = _warehouseId;
