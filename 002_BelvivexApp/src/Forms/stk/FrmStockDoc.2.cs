@@ -20,10 +20,9 @@ public partial class FrmStockDoc : BaseForm
         SequentialSortIndex();
 
         using var checkContext = _dbContextFactory.CreateDbContext();
-        // The new SortIndex comes from the highest SortIndex already stored for this document, not
-        // from the in-memory list. For example, stored indices 1, 2, 3 give 4. The int? cast makes
-        // MaxAsync return null instead of throwing when no rows are stored, so the first row gets
-        // 1.
+        // The highest SortIndex already stored for this document is read here. The int? cast makes
+        // MaxAsync return null instead of throwing when no rows are stored. The new SortIndex
+        // follows the renumbered in-memory list, so it stays equal to list position plus one.
         var maxSortIndex = await checkContext.StockDetails
             .Where(d => d.StockDocId == _stockDoc.Id)
             .MaxAsync(d => (int?)d.SortIndex) ?? 0;
@@ -33,7 +32,7 @@ public partial class FrmStockDoc : BaseForm
             StockDetail = new StockDetails
             {
                 StockDocId = _stockDoc.Id,
-                SortIndex = maxSortIndex + 1,
+                SortIndex = _stockDetailEntities.Count + 1,
                 OperatorTypeId = _selectedOperatorTypeId,
                 ProductId = _selectedProductId == 0 ? null : _selectedProductId,
                 ProductCode = TxtProductCode.Text.Trim(),
