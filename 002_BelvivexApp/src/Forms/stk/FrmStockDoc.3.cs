@@ -141,7 +141,7 @@ namespace Belvivex.App.Forms.stk
             }
 
             _ = EventHandlerExtensions.RunSafe(OnRowDeletedAsync);
-            ai.Cancel = false;
+            ai.Cancel = true;
         }
         private Task OnRowDeletedAsync()
         {
