@@ -63,7 +63,7 @@ public partial class FrmStockDoc : Belvivex.App.Forms.Common.BaseForm {
 							// output quantity is added back.
 							if (!ace && acf.HasValue) {
 								var existing = acB.StockDocDetails
-									.FirstOrDefault(d => d.ProductId == selected.ProductId);
+									.FirstOrDefault(d => d.ProductId == selected.ProductId && !ReferenceEquals(d, sde));
 
 								if (existing != null) {
 									if (acG == 1)
