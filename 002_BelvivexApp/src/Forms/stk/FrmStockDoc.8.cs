@@ -115,7 +115,7 @@ public partial class FrmStockDoc : BaseForm
                 {
                     TxtAccountCode.Text = account.Code ?? "";
                     TxtAccountName.Text = account.Name ?? "";
-                    TxtMobileNumber.Text = "0" + MobileNumberFormatter.Format(account.Person.MobileNumber ?? "") + "0";
+                    TxtMobileNumber.Text = "0" + MobileNumberFormatter.Format(account.Person.MobileNumber ?? "");
                     TxtCounty.Text = account.Person.County?.Name ?? "";
                 }
             }
