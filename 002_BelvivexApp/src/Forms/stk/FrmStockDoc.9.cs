@@ -30,7 +30,7 @@ namespace Belvivex.App.Forms.stk
 
             // ConfigureAwait(false) lets the rest of this method run off the UI thread, so the
             // combo box is only touched through InvokeSafe.
-            var warehouse = await context.Warehouses.FirstOrDefaultAsync(x => x.Id == _warehouseId).ConfigureAwait(false);
+            var warehouse = await context.Warehouses.FirstOrDefaultAsync(x => x.Id == _header.WarehouseId).ConfigureAwait(false);
 
             if (warehouse != null)
                 this.InvokeSafe(() =>
