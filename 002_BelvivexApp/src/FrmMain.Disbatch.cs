@@ -279,7 +279,7 @@ namespace Belvivex.App
         /// </summary>
         private Task RestoreDatabaseFromBackupForm()
         {
-            return Task.Run( async () =>
+            return ((Func<Task>)(async () =>
             {
                 // The file is picked with a local file dialog, so on any machine other than the
                 // database server the restore is refused before the dialog opens.
@@ -380,7 +380,7 @@ namespace Belvivex.App
 
                     throw;
                 }
-            });
+            }))();
         }
     }
 }
