@@ -502,6 +502,8 @@ public class OpsCrmTests
             box.Text = path;
             // The region the region picker (BtnSelectRegion) returns.
             typeof(FrmDefaultSettings).GetField("_phoneRegion", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!.SetValue(form, "IR");
+            // Settlement days typed above the box's range (0..100) and saved straight away.
+            Ui.Field<NumericUpDown>(form, "NmsDefaultSettlementDay").Controls.OfType<TextBox>().Single().Text = "150";
             Ui.Call(form, "BtnKaydet_Click", null, EventArgs.Empty);
             Assert.True(Ui.PumpUntil(() => form.IsDisposed), "form not closed after save: " + string.Join(" | ", messages));
         });
@@ -511,6 +513,7 @@ public class OpsCrmTests
         Assert.Equal(path, settings.DefaultBackupPath);
         Assert.Equal(path, AppSettingsHolder.CurrentSettings.DefaultBackupPath);
         Assert.Equal("IR", settings.DefaultPhoneRegion);
+        Assert.Equal(100, settings.DefaultSettellmentDays);
         using var db = _app.CreateDbContext();
         Assert.True(db.MobileSettings.Any(s => s.SettingKey == Belvivex.App.Modules.AppSettings.AppSettingKeys.PosDefaultSettellmentDays));
     }

@@ -337,9 +337,9 @@ namespace Belvivex.App.Modules.AppSettings.Forms
             AppSettingsHolder.CurrentSettings.DefaultPersonFloatAccountId = _defaultCustomerFloatAccountId;
             _settingsDto.DefaultPersonFloatAccountId = _defaultCustomerFloatAccountId;
 
-            // This reads the displayed text, not Value, so a typed number not yet committed to
-            // Value is what gets saved. Non-numeric text throws FormatException here.
-            AppSettingsHolder.CurrentSettings.DefaultSettellmentDays = Convert.ToInt32(NmsDefaultSettlementDay.Text);
+            // Reading Value first commits any typed text, kept within the control's range, so the
+            // saved number is always one the control accepts.
+            AppSettingsHolder.CurrentSettings.DefaultSettellmentDays = Convert.ToInt32(NmsDefaultSettlementDay.Value);
             // Copied back from CurrentSettings so the DTO holds the same converted number.
             _settingsDto.DefaultSettellmentDays = AppSettingsHolder.CurrentSettings.DefaultSettellmentDays;
 
