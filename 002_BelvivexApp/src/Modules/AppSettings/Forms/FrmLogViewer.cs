@@ -229,8 +229,8 @@ namespace Belvivex.App.Modules.AppSettings.Forms
 
             using var sfd = new SaveFileDialog
             {
-                Filter = "Excel Files (*.xlsx)|*.xlsx|Text Files (*.txt)|*.txt",
-                FileName = $"LogExport_{toolLogLevel.Text.Replace(" ", "_")}_{DateTime.Now:yyyyMMdd_HHmmss}.xlsx",
+                Filter = "Excel Files (*.xls)|*.xls|Text Files (*.txt)|*.txt",
+                FileName = $"LogExport_{toolLogLevel.Text.Replace(" ", "_")}_{DateTime.Now:yyyyMMdd_HHmmss}.xls",
                 Title = "ذخیره فایل اکسل"
             };
 
@@ -238,10 +238,10 @@ namespace Belvivex.App.Modules.AppSettings.Forms
 
             try
             {
-                // Only the chosen extension decides the format. ".xlsx" gets the same HTML table
+                // Only the chosen extension decides the format. ".xls" gets the same HTML table
                 // markup as the viewer, written as UTF-8 text. Any other extension gets the raw
                 // entries separated by one blank line.
-                if (Path.GetExtension(sfd.FileName).Equals(".xlsx", StringComparison.OrdinalIgnoreCase))
+                if (Path.GetExtension(sfd.FileName).Equals(".xls", StringComparison.OrdinalIgnoreCase))
                 {
                     var html = GenerateExcelHtml(logs);
                     File.WriteAllText(sfd.FileName, html, System.Text.Encoding.UTF8);
@@ -329,7 +329,7 @@ namespace Belvivex.App.Modules.AppSettings.Forms
                     html.AppendLine($"  <tr>");
                     html.AppendLine($"    <td align='center' title='{numStr}' style='background-color: #6c7a89; color: white; width: 50px; font-weight: bold;'>{numStr}</td>");
                     html.AppendLine($"    <td width='120' align='center' style='background-color: #f9f5f0; font-weight: bold; color: #3a2f26; font-size: 9pt;'>{typeDisplay}</td>");
-                    html.AppendLine($"    <td align='left' style='direction: ltr; font-family: Consolas, Courier New, monospace; font-size: 8.5pt;'>{escapedContent}</td>");
+                    html.AppendLine($"    <td align='left' style='direction: ltr; white-space: pre-wrap; font-family: Consolas, Courier New, monospace; font-size: 8.5pt;'>{escapedContent}</td>");
                     html.AppendLine($"  </tr>");
                 }
             }
@@ -602,7 +602,7 @@ namespace Belvivex.App.Modules.AppSettings.Forms
             this.toolClear.Text = "پاکسازی لاگ‌ها";
             this.toolClear.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
             this.toolClear.ToolTipText = "حذف لاگ تب فعال";
-            this.toolClear.Click += new System.EventHandler(this.toolClearCurrent_Click);
+            this.toolClear.Click += new System.EventHandler(this.toolClear_Click);
             // 
             // toolStripButton3
             // 
@@ -616,7 +616,7 @@ namespace Belvivex.App.Modules.AppSettings.Forms
             this.toolStripButton3.Text = "حذف لاگ فعلی";
             this.toolStripButton3.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
             this.toolStripButton3.ToolTipText = "حذف لاگ تب فعال";
-            this.toolStripButton3.Click += new System.EventHandler(this.toolClear_Click);
+            this.toolStripButton3.Click += new System.EventHandler(this.toolClearCurrent_Click);
             // 
             // toolStripButton4
             // 
