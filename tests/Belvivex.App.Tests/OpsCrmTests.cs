@@ -535,7 +535,7 @@ public class OpsCrmTests
                 Assert.True(Ui.PumpUntil(() => !ReferenceEquals(initial, Ui.Field<DashboardSettings>(form, "_dashSettings")) && !Ui.Field<bool>(form, "_isLoading")), "settings not loaded: " + string.Join(" | ", messages));
                 Ui.Field<CheckBox>(form, "cbShowCheckRecsDeposited").Checked = !before.ShowCheckRecsDeposited;
                 Ui.Call(form, "btnOK_Click", null, EventArgs.Empty);
-                // The save goes on after the dialog closes, the background path is its last step.
+                // The dialog closes after the save, whose last step is the background path.
                 Assert.True(Ui.PumpUntil(() =>
                 {
                     using var db = _app.CreateDbContext();

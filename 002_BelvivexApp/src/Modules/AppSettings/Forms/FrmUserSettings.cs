@@ -260,6 +260,9 @@ namespace Belvivex.App.Modules.AppSettings.Forms
 
                 ApplyTheme(themeName);
                 ApplyFont(fontKey);
+
+                DialogResult = DialogResult.OK;
+                Close();
             }
             catch (Exception ex)
             {
@@ -295,8 +298,6 @@ namespace Belvivex.App.Modules.AppSettings.Forms
         private void btnOK_Click(object? sender, EventArgs e)
         {
             EventHandlerExtensions.RunSafe(SaveSettingsAsync);
-            DialogResult = DialogResult.OK;
-            Close();
         }
 
         private void btnCancel_Click(object? sender, EventArgs e)
