@@ -41,7 +41,7 @@ namespace Belvivex.App.Modules.ImportModule.Services
                 {
                     // Get the actual ID value (may differ from enum int value)
                     long id = fk.EnumIdMember != null
-                        ? Convert.ToInt64(GetAttrDisplay(val, fk.EnumIdMember) ?? val)
+                        ? ToId(GetAttrDisplay(val, fk.EnumIdMember), val)
                         : Convert.ToInt64(val);
                     // Returns the display text, not the matched code.
                     return (id, attrDisplay);
@@ -86,13 +86,16 @@ namespace Belvivex.App.Modules.ImportModule.Services
             foreach (var val in Enum.GetValues(enumType))
             {
                 string id = fk.EnumIdMember != null
-                    ? Convert.ToInt64(GetAttrDisplay(val, fk.EnumIdMember) ?? val).ToString()
+                    ? ToId(GetAttrDisplay(val, fk.EnumIdMember), val).ToString()
                     : Convert.ToInt64(val).ToString();
                 string display = GetAttrDisplay(val, displayAttr) ?? val.ToString() ?? "";
                 if (!result.ContainsKey(id)) result[id] = display;
             }
             return result;
         }
+
+        private static long ToId(string? text, object enumVal) =>
+            long.TryParse(text, out var n) ? n : Convert.ToInt64(enumVal);
 
         private static Type? ResolveEnumType(string? typeName)
         {
