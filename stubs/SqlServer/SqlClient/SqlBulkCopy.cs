@@ -2,6 +2,7 @@
 // (PostgreSQL underneath) in batches of multi-row INSERTs; the values are sent untyped so that the
 // server converts each to its column's type, as SQL Server's bulk copy does.
 using System.Data;
+using System.Data.Common;
 using System.Text;
 using Npgsql;
 using NpgsqlTypes;
@@ -11,8 +12,16 @@ namespace Microsoft.Data.SqlClient;
 public sealed class SqlBulkCopy : IDisposable
 {
     private readonly SqlConnection _connection;
+    private readonly NpgsqlTransaction? _externalTransaction;
 
     public SqlBulkCopy(SqlConnection connection) { _connection = connection; }
+
+    /// <summary>As SqlClient: the rows are written in the caller's transaction, which the caller commits.</summary>
+    public SqlBulkCopy(SqlConnection connection, SqlBulkCopyOptions copyOptions, DbTransaction? externalTransaction)
+    {
+        _connection = connection;
+        _externalTransaction = (NpgsqlTransaction?)externalTransaction;
+    }
 
     public string DestinationTableName { get; set; }
     public int BatchSize { get; set; }
@@ -44,7 +53,8 @@ public sealed class SqlBulkCopy : IDisposable
         int perBatch = BatchSize > 0 ? BatchSize : 1000;
         perBatch = Math.Max(1, Math.Min(perBatch, 30000 / Math.Max(1, maps.Count)));
         var rows = table.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted).ToList();
-        using var tx = conn.BeginTransaction();
+        using var ownTx = _externalTransaction == null ? conn.BeginTransaction() : null;
+        var tx = _externalTransaction ?? ownTx!;
         for (int start = 0; start < rows.Count; start += perBatch)
         {
             var batch = rows.Skip(start).Take(perBatch).ToList();
@@ -65,12 +75,17 @@ public sealed class SqlBulkCopy : IDisposable
             cmd.CommandText = sql.ToString();
             cmd.ExecuteNonQuery();
         }
-        tx.Commit();
+        ownTx?.Commit();
     }
 
     public void Close() { }
 
     void IDisposable.Dispose() { }
+}
+
+public enum SqlBulkCopyOptions
+{
+    Default = 0,
 }
 
 public sealed class SqlBulkCopyColumnMapping

@@ -370,8 +370,9 @@ namespace Belvivex.App.Modules.ImportModule.Services
             using (var connection = new SqlConnection(_connectionString))
             {
                 await connection.OpenAsync();
+                using var transaction = connection.BeginTransaction();
 
-                using (var bulkCopy = new SqlBulkCopy(connection))
+                using (var bulkCopy = new SqlBulkCopy(connection, SqlBulkCopyOptions.Default, transaction))
                 {
                     bulkCopy.DestinationTableName = fullTableName;
                     bulkCopy.BatchSize = 1000;
@@ -415,6 +416,7 @@ namespace Belvivex.App.Modules.ImportModule.Services
 
                     // انجام درج دسته‌ای
                     await bulkCopy.WriteToServerAsync(dataTable);
+                    transaction.Commit();
                 }
             }
 
