@@ -26,7 +26,7 @@ namespace Belvivex.App.Modules.PrintModule.Forms
         private readonly string _formName;
         private readonly string _reportTitle;
         private readonly DataSet _reportData;
-        private readonly long _templateId;
+        private long _templateId;
         private readonly long _recordId;
         private readonly IDbContextFactory<DBContext> _dbContextFactory;
 
@@ -60,8 +60,8 @@ namespace Belvivex.App.Modules.PrintModule.Forms
             _btnDesign.Visible = PermissionService.Check(jfo.aAf());
         }
         /// <summary>
-        /// Returns null when no row matches or the row has no data. Also returns null when the
-        /// query throws; the error is logged, not raised.
+        /// Returns null when no row matches or the row has no data. When the
+        /// query throws, the error is logged and raised again.
         /// </summary>
         private async Task<byte[]> GetTemplateData(long templateId)
         {
@@ -77,7 +77,7 @@ namespace Belvivex.App.Modules.PrintModule.Forms
             catch (Exception ex)
             {
                 AppLogger.LogError(ex);
-                return null;
+                throw;
             }
         }
 
@@ -115,8 +115,8 @@ namespace Belvivex.App.Modules.PrintModule.Forms
                 }
             }
 
-            // No pages means there is no stored template, its bytes were empty, or the query
-            // failed. A starter page is built so the designer has something to edit.
+            // No pages means there is no stored template or its bytes were empty.
+            // A starter page is built so the designer has something to edit.
             if (report.Pages.Count == 0)
             {
                 ReportPage page = new ReportPage();
@@ -241,6 +241,7 @@ namespace Belvivex.App.Modules.PrintModule.Forms
 
                 context.PrintTemplates.Add(templateNew);
                 await context.SaveChangesAsync();
+                _templateId = templateNew.Id;
                 if (!IsDisposed)
                 {
                     CustomMessageBox.Show(jfo.bFx());
