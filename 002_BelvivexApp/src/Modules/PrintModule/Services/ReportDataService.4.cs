@@ -57,6 +57,10 @@ public partial class ReportDataService : IReportDataService
                 RZ.UserSecondName,
                 RZ.UserMobileNumber,
                 RZ.UserAddress,
+                TraderFirstName = TIU.UserFirstName,
+                TraderSecondName = TIU.UserSecondName,
+                TraderMobileNumber = TIU.UserMobileNumber,
+                TraderAddress = TIU.UserAddress,
                 TraderNames = (TIU == null)
                     ? null
                     : (TIU.UserFirstName + " " + TIU.UserSecondName),
@@ -193,10 +197,10 @@ public partial class ReportDataService : IReportDataService
                 ["TraderId"] = data.Receipt.ReceiptTraderId,
                 ["TraderNames"] = data.TraderNames,
 
-                ["TraderFirstName"] = data.UserFirstName,
-                ["TraderSecondName"] = data.UserSecondName,
-                ["TraderPhone"] = data.UserMobileNumber,
-                ["TraderAddress"] = data.UserAddress,
+                ["TraderFirstName"] = data.TraderFirstName,
+                ["TraderSecondName"] = data.TraderSecondName,
+                ["TraderPhone"] = data.TraderMobileNumber,
+                ["TraderAddress"] = data.TraderAddress,
 
                 ["DriverLicense"] = data.Receipt.ReceiptDriverLicense,
                 ["ExpiryDate"] = data.Receipt.ReceiptLicenseExpiryDate,
