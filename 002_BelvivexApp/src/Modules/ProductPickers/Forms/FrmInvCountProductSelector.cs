@@ -1111,6 +1111,7 @@ public class FrmInvCountProductSelector : BaseForm
         catch (Exception ex)
         {
             CustomMessageBox.Show(AppLanguage.I18n("errorAcceptingSelection.message", "Error accepting selection: ") + ex.Message, AppLanguage.I18n("error", "Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+            DialogResult = DialogResult.None;
         }
     }
 
