@@ -848,6 +848,7 @@ public class FrmInvShiftProductSelector : BaseForm
         catch (Exception ex)
         {
             CustomMessageBox.Show($"خطأ في حفظ البيانات: {ex.Message}", LangCulture.Warning, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            DialogResult = DialogResult.None;
         }
     }
 
