@@ -295,6 +295,44 @@ public class StockChequeTests
         Assert.Equal((long)CostPriceCalculationMethod.WeightedAverage, stored.CalculationMethod);
     }
 
+    [Fact] // job: a product picked in the stock document's product picker in its box of 12 costs 12 times its average cost
+    public async Task Stock_product_picker_costs_a_larger_unit_at_its_rate()
+    {
+        var (productId, unitId, warehouseId, _) = SeedProduct();
+        await StockDocAsync(warehouseId, productId, unitId, 10, 100, InYear);
+        long boxId;
+        using (var db = _app.CreateDbContext())
+        {
+            var box = new Units { Code = "B" + _tag, Name = "کارتن " + _tag, IsActive = true };
+            db.Add(new ProductUnitConversions { CompanyId = 1, BranchId = 1, ProductId = productId, Unit = box, ConversionRate = 12, IsActive = true });
+            Save(db);
+            boxId = box.Id;
+        }
+        var messages = new List<string>();
+        var picked = new List<StockProductSelectionResult>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                using var db = _app.CreateDbContext();
+                using var picker = new FrmStockProductSelector(Factory, warehouseId, db, (long)StockFlowType.IN);
+                picker.Show();
+                var products = Ui.Field<DataGridView>(picker, "dataGridViewProducts");
+                DataGridViewRow? row = null;
+                Assert.True(Ui.PumpUntil(() => (row = products.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => Equals(r.Cells["colProductId"].Value, productId))) != null), "picker listed no product");
+                Ui.Call(picker, "DataGridViewProducts_CellClick", products, new DataGridViewCellEventArgs(0, row!.Index));
+                Ui.Field<DataGridView>(picker, "selectedProductsGrid").Rows[0].Cells["colUnitDropdown"].Value = boxId;
+                Ui.Field<Button>(picker, "btnok").PerformClick();
+                picked = picker.SelectionResults;
+            }
+        });
+
+        var line = Assert.Single(picked);
+        Assert.Equal(boxId, line.UnitId);
+        Assert.Equal(1200m, line.UnitCost);
+        Assert.Empty(messages);
+    }
+
     [Fact] // rule: weighted average, FIFO and LIFO cost prices of layers 10@100, 5@100, 10@200 with 5 issued
     public async Task Cost_price_methods_follow_their_rules()
     {

@@ -1087,10 +1087,10 @@ public class FrmStockProductSelector : BaseForm
 
                 // find product and find selected unit
                 var product = _allProducts.FirstOrDefault(p => p.ProductId == productId);
-                // The cost is reset to the product's average cost only when the picked unit
-                // belongs to the product.
-                if (product?.Units.FirstOrDefault(u => u.UnitId == unitId) != null)
-                    row.Cells["colUnitCost"].Value = product.AverageCost;
+                // The cost is reset to the product's average cost times the unit's rate only when
+                // the picked unit belongs to the product.
+                if (product?.Units.FirstOrDefault(u => u.UnitId == unitId) is { } selectedUnit)
+                    row.Cells["colUnitCost"].Value = product.AverageCost * selectedUnit.ConversionRate;
             }
 
             RecalculateRow(row);
@@ -1423,6 +1423,7 @@ public class FrmStockProductSelector : BaseForm
         catch (Exception ex)
         {
             CustomMessageBox.Show($"حدث خطأ: {ex.Message}", "تنبيه", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            DialogResult = DialogResult.None;
         }
     }
 
