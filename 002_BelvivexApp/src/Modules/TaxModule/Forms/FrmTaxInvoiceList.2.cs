@@ -351,6 +351,12 @@ namespace Belvivex.App.Modules.TaxModule.Forms
                 return;
             }
 
+            if (items.Any(x => x.CompanyId != items[0].CompanyId))
+            {
+                this.ShowAppWarning("فاکتورهای انتخاب‌شده متعلق به شرکت‌های مختلف هستند.");
+                return;
+            }
+
             var company = CompanyModuleService.GetAll().FirstOrDefault(x => x.Id == items[0].CompanyId);
             if (company == null)
             {
