@@ -414,7 +414,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
         {
             Belvivex.App.Utilities.Helpers.EventHandlerExtensions.RunSafe(TodayAction, "Fast Bill Person Account");
         }
-        private System.Threading.Tasks.Task TodayAction() => A(true);
+        private System.Threading.Tasks.Task TodayAction() => A();
 
         private void btnArchives_Click(object? sender, EventArgs e)
         {
