@@ -22,6 +22,7 @@ public partial class TaxInvoiceService : ITaxInvoiceService {
 
         // دریافت فاکتور اصلی
         var original = await db.TaxInvoices.AsNoTracking()
+            .Include(t => t.TaxInvoiceDetails)
             .FirstOrDefaultAsync(t => t.Id == originalInvoiceId
              && t.CompanyId == Session.Current.CompanyId
              && t.BranchId == Session.Current.BranchId);
