@@ -125,7 +125,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
                           .AsNoTracking()
                           .Where(x => x.CompanyId == AppDtos.Session.Current.CompanyId &&
                                       x.BranchId == AppDtos.Session.Current.BranchId &&
-                                      (x.FiscalYearId == AppDtos.Session.Current.FiscalYearId || filters?.ForAllFiscalYears == true));
+                                      (x.FiscalYearId == AppDtos.Session.Current.FiscalYearId || (filters != null && filters.ForAllFiscalYears == true)));
 
             // 1. فیلترهای تاریخ سمت بک‌اند
             if (filters != null)
