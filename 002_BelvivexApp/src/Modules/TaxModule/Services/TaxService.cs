@@ -258,12 +258,16 @@ namespace Belvivex.App.Modules.TaxModule.Services
                 // server that has not finished.
                 await Task.Delay(500); // برای اطمینان از پردازش سمت سرور
 
-                var inquiryData = new InquiryByReferenceNumberDto(referenceNumbers);
-                var inquiryResults = await _api.InquiryByReferenceIdAsync(inquiryData);
-                
                 // ٲپدیت کردن فیلدهای مهم برای استعلام بعدی
                 invoice.ReferenceNumber = response[0].ReferenceNumber;
                 invoice.Uid = response[0].Uid;
+                invoice.SendStatusId = (int)TaxSendStatus.Sent;
+                invoice.Taxid = invoiceDto.Header.taxid ?? invoice.Taxid;
+                invoice.Inno = invoiceDto.Header.inno ?? invoice.Inno;
+                await _taxInvoiceService.UpdateTaxSatuse(invoice);
+
+                var inquiryData = new InquiryByReferenceNumberDto(referenceNumbers);
+                var inquiryResults = await _api.InquiryByReferenceIdAsync(inquiryData);
 
                 // An empty inquiry is reported as success with status Sent, and the header taxid
                 // and inno overwrite the stored values even if null.
@@ -331,9 +335,9 @@ namespace Belvivex.App.Modules.TaxModule.Services
             catch (Exception ex)
             {
                 stopwatch.Stop();
-                // An exception from the inquiry or from UpdateInvoiceAsync also ends here and is
+                // An exception from the inquiry or from UpdateTaxSatuse also ends here and is
                 // logged as Failed, with identifiers null, even if the send call had already
-                // returned.
+                // returned; the accepted invoice's reference number and uid are already stored.
                 _ = SaveTaxInvoiceSendLogAsync(invoice, invoiceSubject, false, (int)TaxSendStatus.Failed, 
                     "خطای سیستم: " + ex.Message, null, null,
                     requestJson, null, (int)stopwatch.ElapsedMilliseconds,
