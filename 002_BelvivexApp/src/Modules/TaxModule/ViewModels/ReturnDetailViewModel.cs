@@ -212,9 +212,9 @@ public class ReturnDetailViewModel : INotifyPropertyChanged
 
         // The returned quantity is held within 0 to OriginalAm before any amount is derived from
         // it.
-        if (_returnAm < 0) _returnAm = 0;
+        if (_returnAm < 0) { _returnAm = 0; OnPropertyChanged(nameof(ReturnAm)); }
 
-        if (_returnAm > OriginalAm) _returnAm = OriginalAm;
+        if (_returnAm > OriginalAm) { _returnAm = OriginalAm; OnPropertyChanged(nameof(ReturnAm)); }
 
 
 
