@@ -199,7 +199,7 @@ public class AccDocDetailGenerator : IAccDocDetailGenerator
             config.AmountSourceField == nameof(AppEnums.PropOrDtoCs.ChargeAmount) &&
             bankAccountChartOfAccountId.HasValue)
         {
-            description = "failed to Get bank-account vCode from DB (failed to fetch-data from data server)->> " + (bankChartOfAccountName ?? bankAccountChartOfAccountId.ToString());
+            description = config.ConfigName + " - " + (bankChartOfAccountName ?? bankAccountChartOfAccountId.ToString());
         }
 
         var docDetail = new AccDocDetails
