@@ -138,19 +138,26 @@ public class AccTests
         Assert.False(db.AccDocs.Any(a => a.SourceId == sourceId));
     }
 
-    [Fact] // job: the accounting helper (FrmAccHelper) shows a side's panel for each rule and issues a balanced document with the rules' sides
+    [Fact] // job: the accounting helper (FrmAccHelper) shows a side's panel for each rule and issues a balanced document with the rules' sides; edited to another type, it replaces that document
     public void Helper_voucher_issues_a_balanced_document()
     {
         var (typeId, debitId, creditId) = CreateTypeWithConfigs(isAccHelper: true);
+        var other = new AccDocTypes { Code = "U" + _tag, Name = "نوع دوم " + _tag, IsActive = true, IsAccHelper = true, UniqueId = Guid.NewGuid(), InsertDateTime = DateTime.Now };
         FloatAccounts bank, cash;
         using (var db = _app.CreateDbContext())
         {
+            // A second helper type with the same rules, which the voucher is switched to when edited.
+            db.AccDocTypes.Add(other);
+            db.SaveChanges();
+            db.AccDocConfigs.AddRange(Config(other, db.ChartOfAccounts.Find(debitId), 1, AppEnums.ChartOfAccountSide.Debit), Config(other, db.ChartOfAccounts.Find(creditId), 2, AppEnums.ChartOfAccountSide.Credit));
+            db.SaveChanges();
             // The debit rule posts to a bank's float account, the credit rule to a cash desk's (seeded types 41 and 51).
-            foreach (var c in db.AccDocConfigs.Where(c => c.AccDocTypeId == typeId)) { c.UseFloatAccount = true; c.FloatAccountSourceField = c.SortIndex == 1 ? ela.jfo.F() : ela.jfo.K(); }
+            foreach (var c in db.AccDocConfigs.Where(c => c.AccDocTypeId == typeId || c.AccDocTypeId == other.Id)) { c.UseFloatAccount = true; c.FloatAccountSourceField = c.SortIndex == 1 ? ela.jfo.F() : ela.jfo.K(); }
             FloatAccounts Float(string type) => new() { CompanyId = Session.Current.CompanyId, BranchId = Session.Current.BranchId, FloatAccountTypeId = db.FloatAccountTypes.Single(t => t.Code == type).Id, Code = "H" + type + _tag, Name = "تفصیلی " + type + _tag, IsActive = true, UniqueId = Guid.NewGuid() };
             db.FloatAccounts.AddRange(bank = Float("41"), cash = Float("51"));
             db.SaveChanges();
         }
+        var pick = typeId;
         Ui.Run(() =>
         {
             // Selectors pick the type and the two float accounts; message boxes are closed.
@@ -163,7 +170,7 @@ public class AccTests
                     var grid = Ui.Field<DataGridView>(selector, "dgvItems");
                     var row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem?.GetType().GetProperty("Item")!.GetValue(r.DataBoundItem) switch
                     {
-                        AccDocTypes t => t.Id == typeId,
+                        AccDocTypes t => t.Id == pick,
                         FloatAccounts f => f.Id == bank.Id || f.Id == cash.Id,
                         _ => false
                     });
@@ -185,12 +192,34 @@ public class AccTests
             Ui.Field<TextBox>(form, "txtAmount").Text = "250";
             Ui.Field<Button>(form, "btnSubmit").PerformClick();
             Assert.True(Ui.PumpUntil(() => form.IsDisposed), "voucher not saved");
+            using (var check = _app.CreateDbContext())
+            {
+                var lines = check.AccDocs.Where(a => a.AccDocTypeId == typeId).SelectMany(a => a.AccDocDetails).ToList();
+                Assert.Equal(250m, lines.Single(d => d.ChartOfAccountId == debitId && d.FloatAccountId == bank.Id).Debit);
+                Assert.Equal(250m, lines.Single(d => d.ChartOfAccountId == creditId && d.FloatAccountId == cash.Id).Credit);
+            }
+
+            // Edited, the voucher is switched to the second type and its accounts picked again.
+            pick = other.Id;
+            long helperId;
+            using (var db = _app.CreateDbContext()) helperId = db.AccHelperDocs.Single(h => h.AccDocTypeId == typeId).Id;
+            var edit = Belvivex.App.Utilities.FormFactory.CreateAccountingHelperForm(AppEnums.FormMode.Edit, helperId);
+            edit.Show();
+            Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(edit, "txtCardDebtCode").Text == bank.Code), "voucher not loaded");
+            Ui.Field<Button>(edit, "btnDocTypeSelector").PerformClick();
+            Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(edit, "txtAccDocType").Text == other.Name && Ui.Field<TextBox>(edit, "txtCardDebtCode").Text == ""), "type not changed");
+            Ui.Field<Button>(edit, "btnCardDebt").PerformClick();
+            Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(edit, "txtCardDebtCode").Text == bank.Code), "debit account not picked again");
+            Ui.Field<Button>(edit, "btnCardCrd").PerformClick();
+            Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(edit, "txtCardCrdCode").Text == cash.Code), "credit account not picked again");
+            Ui.Field<Button>(edit, "btnSubmit").PerformClick();
+            Assert.True(Ui.PumpUntil(() => edit.IsDisposed), "edited voucher not saved");
             picker.Stop();
         });
-        using var check = _app.CreateDbContext();
-        var lines = check.AccDocs.Where(a => a.AccDocTypeId == typeId).SelectMany(a => a.AccDocDetails).ToList();
-        Assert.Equal(250m, lines.Single(d => d.ChartOfAccountId == debitId && d.FloatAccountId == bank.Id).Debit);
-        Assert.Equal(250m, lines.Single(d => d.ChartOfAccountId == creditId && d.FloatAccountId == cash.Id).Credit);
+        // The first type's document is voided and one of the second type issued in its place.
+        using var after = _app.CreateDbContext();
+        Assert.False(after.AccDocs.Any(a => a.AccDocTypeId == typeId));
+        Assert.Equal(250m, after.AccDocs.Where(a => a.AccDocTypeId == other.Id).SelectMany(a => a.AccDocDetails).Single(d => d.ChartOfAccountId == debitId && d.FloatAccountId == bank.Id).Debit);
     }
 
     [Fact] // job: the posting rules list (FrmAccDocConfigList, grid and tree) shows each rule with its own side; a rule switched off stays listed and is switched on again

@@ -351,7 +351,7 @@ namespace Belvivex.App.Services.acc
                     // The linked journal voucher is voided before the helper voucher is changed,
                     // and through the same ctx. If voiding fails, nothing has been modified yet
                     // and the rollback discards the work.
-                    var voidResult = await _docService.DeleteDocumentAsync(ctx, helperDoc.AccDocTypeId, helperDoc.Id);
+                    var voidResult = await _docService.DeleteDocumentAsync(ctx, existingDoc.AccDocTypeId, helperDoc.Id);
                     if (!voidResult.Success)
                     {
                         await transaction.RollbackAsync();
