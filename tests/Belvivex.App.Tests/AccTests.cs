@@ -138,19 +138,26 @@ public class AccTests
         Assert.False(db.AccDocs.Any(a => a.SourceId == sourceId));
     }
 
-    [Fact] // job: the accounting helper (FrmAccHelper) shows a side's panel for each rule and issues a balanced document with the rules' sides
+    [Fact] // job: the accounting helper (FrmAccHelper) shows a side's panel for each rule and issues a balanced document with the rules' sides; edited to another type, it replaces that document
     public void Helper_voucher_issues_a_balanced_document()
     {
         var (typeId, debitId, creditId) = CreateTypeWithConfigs(isAccHelper: true);
+        var other = new AccDocTypes { Code = "U" + _tag, Name = "نوع دوم " + _tag, IsActive = true, IsAccHelper = true, UniqueId = Guid.NewGuid(), InsertDateTime = DateTime.Now };
         FloatAccounts bank, cash;
         using (var db = _app.CreateDbContext())
         {
+            // A second helper type with the same rules, which the voucher is switched to when edited.
+            db.AccDocTypes.Add(other);
+            db.SaveChanges();
+            db.AccDocConfigs.AddRange(Config(other, db.ChartOfAccounts.Find(debitId), 1, AppEnums.ChartOfAccountSide.Debit), Config(other, db.ChartOfAccounts.Find(creditId), 2, AppEnums.ChartOfAccountSide.Credit));
+            db.SaveChanges();
             // The debit rule posts to a bank's float account, the credit rule to a cash desk's (seeded types 41 and 51).
-            foreach (var c in db.AccDocConfigs.Where(c => c.AccDocTypeId == typeId)) { c.UseFloatAccount = true; c.FloatAccountSourceField = c.SortIndex == 1 ? ela.jfo.F() : ela.jfo.K(); }
+            foreach (var c in db.AccDocConfigs.Where(c => c.AccDocTypeId == typeId || c.AccDocTypeId == other.Id)) { c.UseFloatAccount = true; c.FloatAccountSourceField = c.SortIndex == 1 ? ela.jfo.F() : ela.jfo.K(); }
             FloatAccounts Float(string type) => new() { CompanyId = Session.Current.CompanyId, BranchId = Session.Current.BranchId, FloatAccountTypeId = db.FloatAccountTypes.Single(t => t.Code == type).Id, Code = "H" + type + _tag, Name = "تفصیلی " + type + _tag, IsActive = true, UniqueId = Guid.NewGuid() };
             db.FloatAccounts.AddRange(bank = Float("41"), cash = Float("51"));
             db.SaveChanges();
         }
+        var pick = typeId;
         Ui.Run(() =>
         {
             // Selectors pick the type and the two float accounts; message boxes are closed.
@@ -163,7 +170,7 @@ public class AccTests
                     var grid = Ui.Field<DataGridView>(selector, "dgvItems");
                     var row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem?.GetType().GetProperty("Item")!.GetValue(r.DataBoundItem) switch
                     {
-                        AccDocTypes t => t.Id == typeId,
+                        AccDocTypes t => t.Id == pick,
                         FloatAccounts f => f.Id == bank.Id || f.Id == cash.Id,
                         _ => false
                     });
@@ -185,15 +192,37 @@ public class AccTests
             Ui.Field<TextBox>(form, "txtAmount").Text = "250";
             Ui.Field<Button>(form, "btnSubmit").PerformClick();
             Assert.True(Ui.PumpUntil(() => form.IsDisposed), "voucher not saved");
+            using (var check = _app.CreateDbContext())
+            {
+                var lines = check.AccDocs.Where(a => a.AccDocTypeId == typeId).SelectMany(a => a.AccDocDetails).ToList();
+                Assert.Equal(250m, lines.Single(d => d.ChartOfAccountId == debitId && d.FloatAccountId == bank.Id).Debit);
+                Assert.Equal(250m, lines.Single(d => d.ChartOfAccountId == creditId && d.FloatAccountId == cash.Id).Credit);
+            }
+
+            // Edited, the voucher is switched to the second type and its accounts picked again.
+            pick = other.Id;
+            long helperId;
+            using (var db = _app.CreateDbContext()) helperId = db.AccHelperDocs.Single(h => h.AccDocTypeId == typeId).Id;
+            var edit = Belvivex.App.Utilities.FormFactory.CreateAccountingHelperForm(AppEnums.FormMode.Edit, helperId);
+            edit.Show();
+            Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(edit, "txtCardDebtCode").Text == bank.Code), "voucher not loaded");
+            Ui.Field<Button>(edit, "btnDocTypeSelector").PerformClick();
+            Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(edit, "txtAccDocType").Text == other.Name && Ui.Field<TextBox>(edit, "txtCardDebtCode").Text == ""), "type not changed");
+            Ui.Field<Button>(edit, "btnCardDebt").PerformClick();
+            Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(edit, "txtCardDebtCode").Text == bank.Code), "debit account not picked again");
+            Ui.Field<Button>(edit, "btnCardCrd").PerformClick();
+            Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(edit, "txtCardCrdCode").Text == cash.Code), "credit account not picked again");
+            Ui.Field<Button>(edit, "btnSubmit").PerformClick();
+            Assert.True(Ui.PumpUntil(() => edit.IsDisposed), "edited voucher not saved");
             picker.Stop();
         });
-        using var check = _app.CreateDbContext();
-        var lines = check.AccDocs.Where(a => a.AccDocTypeId == typeId).SelectMany(a => a.AccDocDetails).ToList();
-        Assert.Equal(250m, lines.Single(d => d.ChartOfAccountId == debitId && d.FloatAccountId == bank.Id).Debit);
-        Assert.Equal(250m, lines.Single(d => d.ChartOfAccountId == creditId && d.FloatAccountId == cash.Id).Credit);
+        // The first type's document is voided and one of the second type issued in its place.
+        using var after = _app.CreateDbContext();
+        Assert.False(after.AccDocs.Any(a => a.AccDocTypeId == typeId));
+        Assert.Equal(250m, after.AccDocs.Where(a => a.AccDocTypeId == other.Id).SelectMany(a => a.AccDocDetails).Single(d => d.ChartOfAccountId == debitId && d.FloatAccountId == bank.Id).Debit);
     }
 
-    [Fact] // job: the posting rules list (FrmAccDocConfigList, grid and tree) shows each rule with its own side
+    [Fact] // job: the posting rules list (FrmAccDocConfigList, grid and tree) shows each rule with its own side; a rule switched off stays listed and is switched on again
     public void Posting_rules_are_listed_with_their_own_sides()
     {
         CreateTypeWithConfigs();
@@ -203,12 +232,75 @@ public class AccTests
             form.Show();
             var grid = Ui.Field<DataGridView>(form, "dgvItems");
             var tree = Ui.Field<TreeView>(form, "tvItems");
-            string? Side(int sort) => grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => Equals(r.Cells["ConfigKey"].Value, "T" + _tag + "_" + sort))?.Cells["SideType"].Value as string;
+            DataGridViewRow? Row(int sort) => grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => Equals(r.Cells["ConfigKey"].Value, "T" + _tag + "_" + sort));
+            string? Side(int sort) => Row(sort)?.Cells["SideType"].Value as string;
             Assert.True(Ui.PumpUntil(() => Side(2) != null && tree.Nodes.Count > 0), "rules not listed");
             Assert.Equal("بد", Side(1));
             Assert.Equal("بستانکار", Side(2));
             Assert.Contains(tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()), n => n.Text == "1] بدهکار " + _tag + " (بد)");
+
+            // The toggle's question is answered yes and its message closed.
+            var answer = new System.Windows.Forms.Timer { Interval = 150 };
+            answer.Tick += (_, _) =>
+            {
+                foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && (f is Belvivex.App.Forms.Common.FrmCustomMessageBox || f.GetType().Name == "MessageBoxForm")).ToList())
+                    box.DialogResult = box is Belvivex.App.Forms.Common.FrmCustomMessageBox ? DialogResult.OK : DialogResult.Yes;
+            };
+            answer.Start();
+            foreach (var active in new[] { false, true })
+            {
+                grid.ClearSelection();
+                Row(2)!.Selected = true;
+                Ui.Wait((Task)Ui.Call(form, "ToggleActiveAsync")!);
+                Assert.True(Ui.PumpUntil(() => Equals(Row(2)?.Cells["IsActive"].Value, active)), "rule not listed as " + (active ? "active" : "inactive"));
+            }
+            answer.Stop();
         });
+    }
+
+    [Fact] // job: a field's default float account is set in FrmDefaultFloatAccountMapping and deleted again from the same row
+    public void Default_float_account_is_set_and_deleted_again()
+    {
+        var (typeId, _, _) = CreateTypeWithConfigs();
+        var field = "FS" + _tag;
+        FloatAccounts account;
+        using (var db = _app.CreateDbContext())
+        {
+            foreach (var c in db.AccDocConfigs.Where(c => c.AccDocTypeId == typeId)) { c.UseFloatAccount = true; c.FloatAccountSourceField = field; }
+            db.FloatAccounts.Add(account = new() { CompanyId = Session.Current.CompanyId, BranchId = Session.Current.BranchId, FloatAccountTypeId = db.FloatAccountTypes.Single(t => t.Code == "41").Id, Code = "N" + _tag, Name = "پیش‌فرض " + _tag, IsActive = true, UniqueId = Guid.NewGuid() });
+            db.SaveChanges();
+        }
+        Ui.Run(() =>
+        {
+            // The selector picks the account; message boxes are answered yes.
+            var picker = new System.Windows.Forms.Timer { Interval = 150 };
+            picker.Tick += (_, _) =>
+            {
+                foreach (var box in Application.OpenForms.OfType<Belvivex.App.Forms.Common.FrmCustomMessageBox>().Where(f => f.Visible).ToList()) box.DialogResult = DialogResult.Yes;
+                foreach (var selector in Application.OpenForms.OfType<Form>().Where(f => f.Visible && f.GetType().Name.StartsWith("FrmSelector")).ToList())
+                {
+                    var row = Ui.Field<DataGridView>(selector, "dgvItems").Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.DataBoundItem?.GetType().GetProperty("Item")!.GetValue(r.DataBoundItem) as FloatAccounts)?.Id == account.Id);
+                    if (row == null) continue;
+                    row.DataGridView.CurrentCell = row.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                    Ui.Call(selector, "SelectCurrentItem");
+                }
+            };
+            picker.Start();
+            using var form = Belvivex.App.Utilities.FormFactory.CreateFloatAccountMappingForm();
+            form.Show();
+            var grid = Ui.Field<DataGridView>(form, "HmGrid");
+            DataGridViewRow? Row() => grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.DataBoundItem as Belvivex.App.Forms.acc.AccDocConfig.DefaultFloatAccountMappingViewModel)?.FieldName == field);
+            Assert.True(Ui.PumpUntil(() => Row() != null), "field not listed");
+            grid.CurrentCell = Row()!.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+            var vm = (Belvivex.App.Forms.acc.AccDocConfig.DefaultFloatAccountMappingViewModel)Row()!.DataBoundItem;
+            Ui.Field<Button>(form, "btnSelect").PerformClick();
+            Assert.True(Ui.PumpUntil(() => vm.HasSetting), "default not set");
+            Ui.Field<Button>(form, "btnDeleteSetting").PerformClick();
+            Assert.True(Ui.PumpUntil(() => !vm.HasSetting), "default not deleted");
+            picker.Stop();
+        });
+        using var check = _app.CreateDbContext();
+        Assert.False(check.DefaultFloatAccounts.Any(s => s.AccConfigFloatAccountName == field && s.IsActive));
     }
 
     [Fact] // job: lines added to a new document template (accounts picked in its line form) show in its grid as added; it saves and closes
@@ -433,6 +525,93 @@ public class AccTests
         Assert.Empty(errors);
         using var check = _app.CreateDbContext();
         Assert.False(check.AccDocs.Any(a => a.Description == description));
+    }
+
+    [Fact] // job: the account turnover report (FrmAccountTurnover) of a group account shows its sub-accounts' postings and no others
+    public void Account_turnover_of_a_group_shows_its_sub_accounts_postings()
+    {
+        var (typeId, debitId, _) = CreateTypeWithConfigs();
+        long groupId;
+        using (var db = _app.CreateDbContext())
+        {
+            var group = new ChartOfAccounts { Code = "G" + _tag, Key = "KG" + _tag, Name = "گروه " + _tag, Level = 1, FullPath = "G" + _tag, IsActive = true, UniqueId = Guid.NewGuid() };
+            db.Add(group);
+            db.SaveChanges();
+            var debit = db.ChartOfAccounts.Single(a => a.Id == debitId);
+            debit.ParentId = group.Id;
+            debit.Level = 2;
+            db.SaveChanges();
+            groupId = group.Id;
+        }
+        var errors = new List<string>();
+        Ui.Run(() =>
+        {
+            // Message boxes are closed and their texts collected.
+            var answer = new System.Windows.Forms.Timer { Interval = 200 };
+            answer.Tick += (_, _) =>
+            {
+                foreach (var box in Application.OpenForms.OfType<Belvivex.App.Forms.Common.FrmCustomMessageBox>().ToList())
+                {
+                    errors.Add(Ui.Field<string>(box, "_message"));
+                    box.Close();
+                }
+            };
+            answer.Start();
+            using (var db = _app.CreateDbContext())
+            {
+                var doc = DocService.CreateDocumentAsync(db, typeId, NewSourceId(), Session.Current.FiscalYearEndDate, "گردش " + _tag, new Dictionary<string, object> { [ela.jfo.aY()] = 700m });
+                Ui.Wait(doc);
+                db.SaveChanges();
+            }
+
+            // Opened for the group account, as the trial balance and account explorer open it for a row: the
+            // debit line of the sub-account shows, the credit line of the other account does not.
+            using var report = Belvivex.App.Utilities.FormFactory.CreateAccountTurnoverForm(groupId);
+            report.Show();
+            var grid = Ui.Field<DataGridView>(report, "dataGridTotals1");
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Count > 0), "turnover of the group account is empty " + string.Join(" | ", errors));
+            var row = Assert.Single(grid.Rows.Cast<DataGridViewRow>());
+            Assert.Equal(700m, row.Cells["TotalDebit"].Value);
+            Assert.Equal(0m, row.Cells["TotalCredit"].Value);
+            answer.Stop();
+        });
+        Assert.Empty(errors);
+    }
+
+    [Fact] // job: the accounts balance (FrmAccountsBalance) lists the posted accounts, and its live search narrows the list
+    public void Accounts_balance_is_narrowed_by_its_live_search()
+    {
+        var (typeId, _, _) = CreateTypeWithConfigs();
+        var errors = new List<string>();
+        Ui.Run(() =>
+        {
+            var answer = new System.Windows.Forms.Timer { Interval = 200 };
+            answer.Tick += (_, _) =>
+            {
+                foreach (var box in Application.OpenForms.OfType<Belvivex.App.Forms.Common.FrmCustomMessageBox>().ToList())
+                {
+                    errors.Add(Ui.Field<string>(box, "_message"));
+                    box.Close();
+                }
+            };
+            answer.Start();
+            using (var db = _app.CreateDbContext())
+            {
+                var doc = DocService.CreateDocumentAsync(db, typeId, NewSourceId(), Session.Current.FiscalYearEndDate, "مانده " + _tag, new Dictionary<string, object> { [ela.jfo.aY()] = 400m });
+                Ui.Wait(doc);
+                db.SaveChanges();
+            }
+
+            using var report = Belvivex.App.Utilities.FormFactory.CreateAccountsBalanceForm();
+            report.Show();
+            var grid = Ui.Field<DataGridView>(report, "_dgv");
+            bool Shows(string code) => grid.Rows.Cast<DataGridViewRow>().Any(r => Equals(r.Cells["Code"].Value, code));
+            Assert.True(Ui.PumpUntil(() => Shows("D" + _tag) && Shows("C" + _tag)), "accounts not listed " + string.Join(" | ", errors));
+            Ui.Field<Belvivex.App.Controls.BaseToolbar>(report, "_toolbar").TxtLiveSearch.Text = "D" + _tag;
+            Assert.True(Ui.PumpUntil(() => Shows("D" + _tag) && !Shows("C" + _tag)), "live search does not narrow the list");
+            answer.Stop();
+        });
+        Assert.Empty(errors);
     }
 
     [Fact] // job: report grids export to Excel (ExcelExportHelper, ClosedXML): visible columns in order, typed cells

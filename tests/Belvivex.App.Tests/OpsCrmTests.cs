@@ -230,6 +230,32 @@ public class OpsCrmTests
         Assert.Single(messages);
     }
 
+    [Fact] // job: the day dialog's refresh shows a note saved meanwhile and keeps the dialog open; its close button closes it
+    public void Day_dialog_refresh_shows_new_notes_and_close_closes_it()
+    {
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using var answer = Messages(messages);
+            using var day = new FrmDayEvents(DateTime.Today, Factory, _app.Services.GetRequiredService<ICalendarService>());
+            day.Show();
+            var date = Ui.Field<Label>(day, "lblDate");
+            Assert.True(Ui.PumpUntil(() => date.Text.EndsWith(Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(DateTime.Today))), "day not loaded: " + string.Join(" | ", messages));
+            using (var db = _app.CreateDbContext())
+            {
+                db.HourlyNotes.Add(new HourlyNotes { UserId = _app.AdminId, EventDate = DateTime.Today, Fdate = "", Title = "روز " + _tag, Location = "", Description = "", StartTime = TimeSpan.FromHours(8), EndTime = TimeSpan.FromHours(9) });
+                db.SaveChanges();
+            }
+            var grid = Ui.Field<DataGridView>(day, "hourlyGrid");
+            Ui.Field<Button>(day, "btnRefresh").PerformClick();
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => (r.Cells["Column3"].Value as string) == "روز " + _tag)), "note not shown after refresh");
+            Assert.True(day.Visible, "refresh closed the dialog");
+            Ui.Field<Button>(day, "btnClose").PerformClick();
+            Assert.True(Ui.PumpUntil(() => !day.Visible), "close button did not close the dialog");
+        });
+        Assert.Empty(messages);
+    }
+
     [Fact] // job: a note running now is offered as a reminder; dismissed it is not offered again, completed it is stored done
     public async Task Running_note_is_reminded_until_dismissed_and_is_completed()
     {
@@ -308,6 +334,52 @@ public class OpsCrmTests
         Assert.Equal((int)AppEnums.WorksheetSource.Manual, saved.Source);
     }
 
+    [Fact] // rule: a user without the worksheet permission gets no person worksheet from a double-clicked row of the worksheet list
+    public async Task Worksheet_list_opens_no_worksheet_without_its_permission()
+    {
+        var (personId, _, _) = SeedCustomerWithSale(daysAgo: 40);
+        long userId;
+        using (var db = _app.CreateDbContext())
+        {
+            var user = AppFixture.Filled(new AccessUser { Username = "ws" + _tag, Name = "کارشناس " + _tag, PasswordHash = "x", IsActive = true, CreatedDate = DateTime.Now });
+            db.AccessUser.Add(user);
+            db.SaveChanges();
+            userId = user.Id;
+        }
+        var admin = Session.PermissionService;
+        var service = new Belvivex.App.Services.sec.PermissionService(Factory.CreateDbContext(), (int)userId, false);
+        await service.InitializeAsync((int)userId, false);
+        var messages = new List<string>();
+        try
+        {
+            Session.SetPermissionService(service);
+            Ui.Run(() =>
+            {
+                using var answer = Messages(messages);
+                using var host = new Form { ClientSize = new Size(1200, 800) };
+                var tabs = new Belvivex.App.Controls.TabHost { Dock = DockStyle.Fill };
+                host.Controls.Add(tabs);
+                host.Show();
+                Belvivex.App.Controls.TabManager.MainTabHost = tabs;
+                using var list = new FrmWorksheetList(Factory, _app.Services.GetRequiredService<IPersonService>());
+                list.Show();
+                var grid = Ui.Field<DataGridView>(list, "DgvToTotals");
+                DataGridViewRow? Row() => grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.DataBoundItem as FrmWorksheetList.WorksheetListRow)?.PersonId == personId);
+                Assert.True(Ui.PumpUntil(() => Row() != null), "customer not listed: " + string.Join(" | ", messages));
+                grid.CurrentCell = Row()!.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                Ui.Call(list, "DgvToTotals_CellDoubleClick", grid, new DataGridViewCellEventArgs(grid.CurrentCell.ColumnIndex, grid.CurrentCell.RowIndex));
+                Ui.PumpUntil(() => messages.Count > 0, 3000);
+                Assert.Empty(Application.OpenForms.OfType<FrmPersonWorksheet>());
+                list.Close();
+            });
+        }
+        finally
+        {
+            Session.SetPermissionService(admin);
+        }
+        Assert.Single(messages);
+    }
+
     [Fact] // job: a person's worksheet lists its activities with the account chips and balance, and adds one from its toolbar
     public void Person_worksheet_lists_and_adds_activities_with_account_chips_and_balance()
     {
@@ -374,13 +446,13 @@ public class OpsCrmTests
             {
                 CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, Warehouse = AppFixture.Filled(warehouse), PersonFloatAccount = AppFixture.Filled(account),
                 InvoiceTypeId = (long)AppEnums.InvoiceType.Sale, DocNo = "I" + _tag, DocDate = DateTime.Today.AddDays(-10), SettlementDueDate = DateTime.Today.AddYears(-5),
-                TotalAmount = 500_000, PayableAmount = 500_000, InsertedBy = _app.AdminId
+                TotalAmount = 500_000, PayableAmount = 500_000, SettlementAmount = 200_000, InsertedBy = _app.AdminId
             }));
             AppFixture.Filled(person);
             AppFixture.Filled(type);
             db.SaveChanges();
         }
-        string overdue = DashboardCardKeys.All[0].Key, birthdays = DashboardCardKeys.All[6].Key;
+        string overdue = DashboardCardKeys.All[0].Key, unpaid = DashboardCardKeys.All[1].Key, birthdays = DashboardCardKeys.All[6].Key;
         var messages = new List<string>();
         Ui.Run(() =>
         {
@@ -396,6 +468,8 @@ public class OpsCrmTests
             Assert.True(Ui.PumpUntil(() => cards.Count == DashboardCardKeys.All.Count() && cards.Values.All(c => !c.IsLoading)), "cards not filled: " + string.Join(" | ", messages));
             Assert.All(cards.Values, c => Assert.False(string.IsNullOrEmpty(c.Description)));
             Assert.Contains("I" + _tag, cards[overdue].Description);
+            // The partly settled invoice shows what remains of it.
+            Assert.Contains("300,000", cards[unpaid].Description);
             Assert.Contains(name, cards[birthdays].Description);
 
             // The invoice is settled; the timer's refresh, while another tab is shown, reads it again.
@@ -428,6 +502,8 @@ public class OpsCrmTests
             box.Text = path;
             // The region the region picker (BtnSelectRegion) returns.
             typeof(FrmDefaultSettings).GetField("_phoneRegion", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!.SetValue(form, "IR");
+            // Settlement days typed above the box's range (0..100) and saved straight away.
+            Ui.Field<NumericUpDown>(form, "NmsDefaultSettlementDay").Controls.OfType<TextBox>().Single().Text = "150";
             Ui.Call(form, "BtnKaydet_Click", null, EventArgs.Empty);
             Assert.True(Ui.PumpUntil(() => form.IsDisposed), "form not closed after save: " + string.Join(" | ", messages));
         });
@@ -437,6 +513,7 @@ public class OpsCrmTests
         Assert.Equal(path, settings.DefaultBackupPath);
         Assert.Equal(path, AppSettingsHolder.CurrentSettings.DefaultBackupPath);
         Assert.Equal("IR", settings.DefaultPhoneRegion);
+        Assert.Equal(100, settings.DefaultSettellmentDays);
         using var db = _app.CreateDbContext();
         Assert.True(db.MobileSettings.Any(s => s.SettingKey == Belvivex.App.Modules.AppSettings.AppSettingKeys.PosDefaultSettellmentDays));
     }
@@ -458,7 +535,7 @@ public class OpsCrmTests
                 Assert.True(Ui.PumpUntil(() => !ReferenceEquals(initial, Ui.Field<DashboardSettings>(form, "_dashSettings")) && !Ui.Field<bool>(form, "_isLoading")), "settings not loaded: " + string.Join(" | ", messages));
                 Ui.Field<CheckBox>(form, "cbShowCheckRecsDeposited").Checked = !before.ShowCheckRecsDeposited;
                 Ui.Call(form, "btnOK_Click", null, EventArgs.Empty);
-                // The save goes on after the dialog closes, the background path is its last step.
+                // The dialog closes after the save, whose last step is the background path.
                 Assert.True(Ui.PumpUntil(() =>
                 {
                     using var db = _app.CreateDbContext();

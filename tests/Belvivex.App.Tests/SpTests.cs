@@ -187,6 +187,62 @@ public class SpTests
         Assert.False(check.AccDocs.Any(a => a.SourceId == invoiceId && a.AccDocTypeId == AccDocTypeCache.TryGetId(AppEnums.SystemDocType.SalesInvoice)));
     }
 
+    [Fact] // job: a clerk whose role grants price changes but not discounts types a new unit price into a sale invoice line; the discount stays locked
+    public void Clerk_with_price_permission_types_a_line_price()
+    {
+        long userId;
+        using (var db = _app.CreateDbContext())
+        {
+            var user = AppFixture.Filled(new AccessUser { Username = "p" + _tag, Name = "فروشنده " + _tag, PasswordHash = "x", IsActive = true, CreatedDate = DateTime.Now });
+            var role = AppFixture.Filled(new AccessRole { Name = "قیمت " + _tag, IsActive = true, CreatedDate = DateTime.Now });
+            db.AddRange(user, role);
+            db.SaveChanges();
+            // The seeded permission, granted through the role as the role form grants it.
+            var permission = db.AccessPermission.Single(x => x.Code == PermissionKeys.InvoiceDetailPriceUpdateAccess);
+            db.AccessRolePermission.Add(new AccessRolePermission { RoleId = role.Id, PermissionId = permission.Id, CreatedDate = DateTime.Now });
+            db.AccessUserRole.Add(new AccessUserRole { UserId = user.Id, RoleId = role.Id, CreatedDate = DateTime.Now });
+            db.SaveChanges();
+            userId = user.Id;
+        }
+        // The permission service as the login sets it up for that user.
+        var admin = Session.PermissionService;
+        var service = new Belvivex.App.Services.sec.PermissionService(_app.CreateDbContext(), (int)userId, false);
+        service.InitializeAsync((int)userId, false).GetAwaiter().GetResult();
+        Session.SetPermissionService(service);
+        var messages = new List<string>();
+        try
+        {
+            Ui.Run(() =>
+            {
+                using (Dialogs.Answer(messages, (_productId, 3)))
+                {
+                    var form = FormFactory.CreateSaleInvoiceForm(0, true);
+                    form.Show();
+                    Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtCode").Text.Length > 0, 60000), "new invoice did not load" + string.Join(" | ", messages));
+                    SetField(form, "_customerId", _customerId);
+                    SetField(form, "_warehouseId", _warehouseId);
+                    Ui.Field<Button>(form, "buttonWizard").PerformClick();
+                    var grid = Ui.Field<DataGridView>(form, "dgDetail");
+                    Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => Equals(r.Cells[ConstantStrings.UserProductName].Value, _productName))), "line not picked" + string.Join(" | ", messages));
+                    var line = grid.Rows.Cast<DataGridViewRow>().Single(r => Equals(r.Cells[ConstantStrings.UserProductName].Value, _productName));
+                    grid.CurrentCell = line.Cells[ConstantStrings.UserUnitPrice];
+                    Assert.True(grid.BeginEdit(true), "the unit price is locked");
+                    grid.EditingControl!.Text = "900";
+                    Assert.True(grid.EndEdit());
+                    Assert.Equal(900m, line.Cells[ConstantStrings.UserUnitPrice].Value);
+                    grid.CurrentCell = line.Cells[ConstantStrings.UserPriceDiscount];
+                    Assert.False(grid.BeginEdit(true), "the discount is open");
+                    form.Close();
+                }
+            });
+        }
+        finally
+        {
+            Session.SetPermissionService(admin);
+        }
+        NoError(messages);
+    }
+
     /// <summary>The invoice's accounting document, written from the document configuration: the amount on the person's debit and on the account's credit.</summary>
     private static void AssertPosted(DBContext db, long invoiceId, AppEnums.SystemDocType type, decimal amount)
     {
@@ -621,6 +677,67 @@ public class SpTests
         var updated = check.Invoices.Single(i => i.Id == invoice.Id);
         Assert.Equal((500m, (long)AppEnums.InvoiceSettlementStatus.PartiallySettled), (updated.SettlementAmount ?? 0, updated.SettlementStatusId));
         Assert.False(check.AccDocs.Any(a => a.SourceId == receipt.Id && a.AccDocTypeId == AccDocTypeCache.TryGetId(AppEnums.SystemDocType.InvoiceReceipt)));
+    }
+
+    [Fact] // job: a transfer settlement opens for edit from the settlement panel's edit button, with its number, and stays open
+    public async Task Transfer_settlement_opens_for_edit_from_the_panel()
+    {
+        var invoice = await SavedInvoiceAsync(AppEnums.InvoiceType.Sale, 2);
+        InvoiceSettlements transfer;
+        using (var db = _app.CreateDbContext())
+        {
+            db.InvoiceSettlements.Add(transfer = new InvoiceSettlements { CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, InvoiceId = invoice.Id, SourceTypeId = (long)AppEnums.InvoiceSettlementType.Transfer, SettlementAmount = 700, DocNo = "T" + _tag, DocDate = DateTime.Today, EffectiveDate = DateTime.Today });
+            Save(db);
+        }
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                var panel = FormFactory.CreateInvoiceSettlementPanel(invoice.Id);
+                panel.Show();
+                var grid = Ui.Field<DataGridView>(panel, "datagridviewInvec");
+                DataGridViewRow? row = null;
+                Assert.True(Ui.PumpUntil(() => (row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => Equals(r.DataBoundItem?.GetType().GetProperty("Id")!.GetValue(r.DataBoundItem), transfer.Id))) != null), "settlement not listed");
+                // The row's edit button clicked.
+                typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(grid, new object[] { new DataGridViewCellEventArgs(grid.Columns["Edit"].Index, row!.Index) });
+                FrmInvoiceSettlement? edit = null;
+                Assert.True(Ui.PumpUntil(() => (edit = Application.OpenForms.OfType<FrmInvoiceSettlement>().FirstOrDefault()) != null && Ui.Field<TextBox>(edit, "txtDoc").Text == transfer.DocNo), "settlement did not open: " + string.Join(" | ", messages));
+                Ui.PumpUntil(() => false, 1500);
+                Assert.False(edit!.IsDisposed, "the edit form closed: " + string.Join(" | ", messages));
+                edit.Close();
+                panel.Close();
+            }
+        });
+        Assert.Empty(messages);
+    }
+
+    [Fact] // job: a double-click on an invoice in the unsettled invoices list opens that invoice once
+    public async Task Unsettled_invoice_opens_once_on_double_click()
+    {
+        var invoice = await SavedInvoiceAsync(AppEnums.InvoiceType.Sale, 2);
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                // As the sales reports panel opens it.
+                var list = new FrmOverdueInvoices(_app.Services.GetRequiredService<IDbContextFactory<DBContext>>(), _app.Services.GetRequiredService<Belvivex.App.Modules.PrintModule.Services.IReportService>());
+                list.Show();
+                var grid = Ui.Field<DataGridView>(list, "DgvData");
+                DataGridViewRow? row = null;
+                Assert.True(Ui.PumpUntil(() => (row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is FrmOverdueInvoices.UnsettledInvoiceViewModel i && i.InvoiceId == invoice.Id)) != null), "invoice not listed: " + string.Join(" | ", messages));
+                var before = Application.OpenForms.OfType<FrmSaleInvoice>().ToList();
+                typeof(DataGridView).GetMethod("OnCellDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(grid, new object[] { new DataGridViewCellEventArgs(row!.Cells.Cast<DataGridViewCell>().First(c => c.Visible).ColumnIndex, row.Index) });
+                Assert.True(Ui.PumpUntil(() => Application.OpenForms.OfType<FrmSaleInvoice>().Except(before).Any()), "invoice did not open: " + string.Join(" | ", messages));
+                Ui.PumpUntil(() => false, 1500);
+                var opened = Application.OpenForms.OfType<FrmSaleInvoice>().Except(before).ToList();
+                opened.ForEach(f => f.Close());
+                list.Close();
+                Assert.Single(opened);
+            }
+        });
+        NoError(messages);
     }
 
     [Fact] // job: the sales and purchases detail report (its menu item) lists the lines of the saved sale and purchase invoices

@@ -50,14 +50,15 @@ public class StockChequeTests
         target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(target, value);
 
     /// <summary>A product with one unit and two warehouses of the session's company.</summary>
-    private (long ProductId, long UnitId, long WarehouseId, long OtherWarehouseId) SeedProduct()
+    private (long ProductId, long UnitId, long WarehouseId, long OtherWarehouseId) SeedProduct(string tag = "")
     {
         using var db = _app.CreateDbContext();
-        var type = new FloatAccountTypes { CompanyId = 1, Code = "K" + _tag, Name = "کالاها " + _tag, IsActive = true };
-        var unit = new Units { Code = "K" + _tag, Name = "عدد " + _tag, IsActive = true };
-        var product = new Products { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "K" + _tag, Name = "کالا " + _tag, Unit = unit, DefaultUnit = unit, IsActive = true };
-        var warehouse = new Warehouses { CompanyId = 1, BranchId = 1, Code = "W" + _tag, Name = "انبار " + _tag, IsActive = true, InsertedBy = _app.AdminId };
-        var other = new Warehouses { CompanyId = 1, BranchId = 1, Code = "X" + _tag, Name = "انبار دوم " + _tag, IsActive = true, InsertedBy = _app.AdminId };
+        tag = _tag + tag;
+        var type = new FloatAccountTypes { CompanyId = 1, Code = "K" + tag, Name = "کالاها " + tag, IsActive = true };
+        var unit = new Units { Code = "K" + tag, Name = "عدد " + tag, IsActive = true };
+        var product = new Products { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "K" + tag, Name = "کالا " + tag, Unit = unit, DefaultUnit = unit, IsActive = true };
+        var warehouse = new Warehouses { CompanyId = 1, BranchId = 1, Code = "W" + tag, Name = "انبار " + tag, IsActive = true, InsertedBy = _app.AdminId };
+        var other = new Warehouses { CompanyId = 1, BranchId = 1, Code = "X" + tag, Name = "انبار دوم " + tag, IsActive = true, InsertedBy = _app.AdminId };
         db.AddRange(product, warehouse, other);
         Save(db);
         return (product.Id, unit.Id, warehouse.Id, other.Id);
@@ -264,6 +265,8 @@ public class StockChequeTests
         var (productId, unitId, warehouseId, _) = SeedProduct();
         await StockDocAsync(warehouseId, productId, unitId, 10, 100, InYear);
         await StockDocAsync(warehouseId, productId, unitId, 10, 200, InYear.AddDays(1));
+        var (otherId, otherUnitId, otherWarehouseId, _) = SeedProduct("b");
+        await StockDocAsync(otherWarehouseId, otherId, otherUnitId, 10, 300, InYear);
         var messages = new List<string>();
         Ui.Run(() =>
         {
@@ -275,6 +278,11 @@ public class StockChequeTests
                 Assert.True(Ui.PumpUntil(() => items.Any(p => p.ProductId == productId)), "cost price list did not load");
                 Ui.Call(form, "SelectRowByProductId", productId);
                 Ui.Field<Belvivex.App.Controls.BaseToolbar>(form, "Toolbar").CmbSelectType2.SelectedValue = (long)CostPriceCalculationMethod.WeightedAverage;
+                // Calculate All with one row selected covers the product not selected too.
+                var shown = messages.Count;
+                Ui.Field<Button>(form, "BtnCalcAll").PerformClick();
+                Assert.True(Ui.PumpUntil(() => messages.Count > shown), "calculate all did not finish");
+                Assert.Equal(300m, items.Single(p => p.ProductId == otherId).CalculatedCostPrice);
                 Ui.Wait((Task)Ui.Call(form, "CalculateSelectedCostsAsync")!);
                 Assert.Equal(150m, items.Single(p => p.ProductId == productId).CalculatedCostPrice);
                 Ui.Wait((Task)Ui.Call(form, "SaveCalculatedCostsAsync")!);
@@ -285,6 +293,44 @@ public class StockChequeTests
         var stored = db.ProductsLastCostPrices.Single(p => p.ProductId == productId);
         Assert.Equal(150m, stored.LastCostPrice);
         Assert.Equal((long)CostPriceCalculationMethod.WeightedAverage, stored.CalculationMethod);
+    }
+
+    [Fact] // job: a product picked in the stock document's product picker in its box of 12 costs 12 times its average cost
+    public async Task Stock_product_picker_costs_a_larger_unit_at_its_rate()
+    {
+        var (productId, unitId, warehouseId, _) = SeedProduct();
+        await StockDocAsync(warehouseId, productId, unitId, 10, 100, InYear);
+        long boxId;
+        using (var db = _app.CreateDbContext())
+        {
+            var box = new Units { Code = "B" + _tag, Name = "کارتن " + _tag, IsActive = true };
+            db.Add(new ProductUnitConversions { CompanyId = 1, BranchId = 1, ProductId = productId, Unit = box, ConversionRate = 12, IsActive = true });
+            Save(db);
+            boxId = box.Id;
+        }
+        var messages = new List<string>();
+        var picked = new List<StockProductSelectionResult>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                using var db = _app.CreateDbContext();
+                using var picker = new FrmStockProductSelector(Factory, warehouseId, db, (long)StockFlowType.IN);
+                picker.Show();
+                var products = Ui.Field<DataGridView>(picker, "dataGridViewProducts");
+                DataGridViewRow? row = null;
+                Assert.True(Ui.PumpUntil(() => (row = products.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => Equals(r.Cells["colProductId"].Value, productId))) != null), "picker listed no product");
+                Ui.Call(picker, "DataGridViewProducts_CellClick", products, new DataGridViewCellEventArgs(0, row!.Index));
+                Ui.Field<DataGridView>(picker, "selectedProductsGrid").Rows[0].Cells["colUnitDropdown"].Value = boxId;
+                Ui.Field<Button>(picker, "btnok").PerformClick();
+                picked = picker.SelectionResults;
+            }
+        });
+
+        var line = Assert.Single(picked);
+        Assert.Equal(boxId, line.UnitId);
+        Assert.Equal(1200m, line.UnitCost);
+        Assert.Empty(messages);
     }
 
     [Fact] // rule: weighted average, FIFO and LIFO cost prices of layers 10@100, 5@100, 10@200 with 5 issued
@@ -628,6 +674,50 @@ public class StockChequeTests
         Assert.Empty(messages);
     }
 
+    [Fact] // job: a cheque book edited in FrmCheckBookList and given another bank account in its bank selector is saved with that account
+    public void Cheque_book_edited_in_its_list_takes_the_picked_bank_account()
+    {
+        var (_, bankFloatAccountId, bankAccountId) = SeedCheques();
+        string other = "جاری تجارت " + _tag, name = "دسته " + _tag;
+        long bookId, otherId;
+        using (var db = _app.CreateDbContext())
+        {
+            var account = new BankAccounts { CompanyId = 1, BranchId = 1, FloatAccountId = bankFloatAccountId, Code = "T" + _tag, Name = other, IsActive = true, UniqueId = Guid.NewGuid() };
+            var book = new CheckBooks { CompanyId = 1, BranchId = 1, BankAccountId = bankAccountId, Name = name, CheckFormatId = 1, FrirsPageSerial = 3001, PagesCount = 1, IsActive = true, UniqueId = Guid.NewGuid() };
+            book.CheckPages.Add(new CheckPages { CompanyId = 1, BranchId = 1, PageSerialNo = 3001, UniqueId = Guid.NewGuid() });
+            db.AddRange(account, book);
+            Save(db);
+            (bookId, otherId) = (book.Id, account.Id);
+        }
+
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            // The bank selector gets the row of the other account.
+            using (Dialogs.Answer(messages, f => f is FrmCustomMessageBox ? null : Pick(f, other)))
+            {
+                using var list = new Forms.Chk.CheckDefinitions.FrmCheckBookList(Factory);
+                list.Show();
+                var grid = Ui.Field<DataGridView>(list, "dgvDataList");
+                DataGridViewRow? row = null;
+                Assert.True(Ui.PumpUntil(() => (row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.Cells.Cast<DataGridViewCell>().Any(c => Equals(c.Value, name)))) != null), "cheque book not listed");
+                grid.CurrentCell = row!.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "baseToolbar").BtnEdit.PerformClick();
+                Forms.Chk.CheckDefinitions.FrmCheckBook? book = null;
+                Assert.True(Ui.PumpUntil(() => (book = Application.OpenForms.OfType<Forms.Chk.CheckDefinitions.FrmCheckBook>().FirstOrDefault()) != null), "cheque book form did not open");
+                Ui.Field<Button>(book!, "BtnBank").PerformClick();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(book!, "TxtBankAccountName").Text == other), "bank account not picked");
+                Ui.Field<Button>(book!, "BtnSave").PerformClick();
+                // Listed again after the save, with the picked account.
+                Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => r.Cells.Cast<DataGridViewCell>().Any(c => Equals(c.Value, other)))),
+                    "cheque book not listed with the picked account " + string.Join(" | ", messages));
+            }
+        });
+        using var read = _app.CreateDbContext();
+        Assert.Equal(otherId, read.CheckBooks.Single(b => b.Id == bookId).BankAccountId);
+        Assert.Empty(messages);
+    }
+
     [Fact] // job: the stock lists and reports and the cheque book lists open (as the main window's menu creates them) with their saved rows
     public async Task Stock_reports_and_cheque_book_lists_open_with_their_rows()
     {
@@ -668,6 +758,48 @@ public class StockChequeTests
                             form.GetType().Name + " shows no rows " + string.Join(" | ", messages));
                     }
                 }
+                // The cheque book list's live search keeps the book whose name is typed.
+                using (var books = new Forms.Chk.CheckDefinitions.FrmCheckBookList(Factory))
+                {
+                    books.Show();
+                    var grid = Ui.Field<DataGridView>(books, "dgvDataList");
+                    Assert.True(Ui.PumpUntil(() => grid.Rows.Count > 0), "cheque books not listed");
+                    Ui.Field<Belvivex.App.Controls.BaseToolbar>(books, "baseToolbar").TxtLiveSearch.Text = "دسته " + _tag;
+                    Ui.PumpUntil(() => false, 1500);
+                    Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => r.Cells.Cast<DataGridViewCell>().Any(c => Equals(c.Value, "دسته " + _tag)))),
+                        "live search lost the cheque book " + string.Join(" | ", messages));
+                }
+            }
+        });
+        Assert.Empty(messages);
+    }
+
+    [Fact] // job: the warehouse cardex searched for a document shows that document with the running stock of every movement before it
+    public async Task Warehouse_cardex_search_keeps_the_running_stock()
+    {
+        var (productId, unitId, warehouseId, _) = SeedProduct();
+        var firstId = await StockDocAsync(warehouseId, productId, unitId, 7, 1000, InYear);
+        var laterId = await StockDocAsync(warehouseId, productId, unitId, 3, 1000, InYear.AddDays(1));
+        string firstNo, docNo;
+        using (var db = _app.CreateDbContext())
+        {
+            firstNo = db.StockDocs.Single(d => d.Id == firstId).DocNo;
+            docNo = db.StockDocs.Single(d => d.Id == laterId).DocNo;
+        }
+
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            using (var cardex = new Forms.Reports.Stk.FrmWarehouseCardex(Factory, productId, warehouseId))
+            {
+                cardex.Show();
+                var grid = Ui.Field<DataGridView>(cardex, "dgvMain");
+                Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => Equals(r.Cells["DocNo"].Value, docNo))), "cardex not loaded " + string.Join(" | ", messages));
+                Ui.Field<Belvivex.App.Controls.BaseToolbar>(cardex, "baseToolbar").TxtLiveSearch.Text = docNo;
+                Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => Equals(r.Cells["DocNo"].Value, docNo))
+                    && !grid.Rows.Cast<DataGridViewRow>().Any(r => Equals(r.Cells["DocNo"].Value, firstNo))), "search does not narrow the cardex " + string.Join(" | ", messages));
+                Assert.Equal(10m, Convert.ToDecimal(grid.Rows.Cast<DataGridViewRow>().Single(r => Equals(r.Cells["DocNo"].Value, docNo)).Cells["StockQuantity"].Value));
             }
         });
         Assert.Empty(messages);

@@ -139,7 +139,7 @@ namespace Belvivex.App.Forms.Reports.DepartmentDefinitions
             dgvReport.Columns.Add(new DataGridViewTextBoxColumn
             {
                 Name = "DepartmentCode",
-                DataPropertyName = "DepartmentCode",
+                DataPropertyName = nameof(DepartmentBalanceViewModel.DepartmentId),
                 HeaderText = "شماره مدیریت",
                 Width = 100,
                 SortMode = DataGridViewColumnSortMode.Automatic
@@ -623,10 +623,6 @@ namespace Belvivex.App.Forms.Reports.DepartmentDefinitions
             {
                 // Cancelling makes the running load stop at its next token check or awaited query.
                 cts?.Cancel();
-                cts?.Dispose();
-                // With the field null, the running load's finally block skips the grid and
-                // progress reset on the closing form.
-                cts = null;
             }
             catch
             {

@@ -139,7 +139,7 @@ public partial class FrmPrdProfileReport : BaseForm
                     query = query.Where(i => i.WarehouseId == _warehouseId);
 
                 if (Session.Current.CompanyId > 0)
-                    query = query.Where(i => i.BranchId == Session.Current.CompanyId);
+                    query = query.Where(i => i.CompanyId == Session.Current.CompanyId);
 
                 if (Session.Current.BranchId > 0)
                     query = query.Where(i => i.BranchId == Session.Current.BranchId);
@@ -214,7 +214,7 @@ public partial class FrmPrdProfileReport : BaseForm
                 if (dt.Rows.Count > 0)
                 {
                     // Total available qty
-                    var totalQty = dt.AsEnumerable().Sum(r => r.Field<decimal>(t.Translate("Inv_AvailableQuantity")));
+                    var totalQty = dt.AsEnumerable().Sum(r => r.Field<decimal>("Quantity"));
                     lblVersion.Text = $"Product: {_productName} | Rows: {rawData.Count} | Available quantity: {totalQty:N3}";
 
                     lblVersion.Visible = true;

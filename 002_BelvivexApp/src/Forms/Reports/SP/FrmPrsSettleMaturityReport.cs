@@ -377,13 +377,7 @@ namespace Belvivex.App.Forms.Reports.SP
             try
             {
                 await Task.Delay(300, token);
-                // While a load is running and not cancelled, the search does not start another
-                // one. The running load reads the search box only after the database fetch, so
-                // text typed before that point is still applied.
-                if (_loadInvoicesCts != null && !_loadInvoicesCts.IsCancellationRequested)
-                {
-                    return;
-                }
+                // A load still running is cancelled by the new one, which reads the current text.
                 await LoadInvoicesAsync();
             }
             catch (OperationCanceledException)
@@ -735,8 +729,6 @@ namespace Belvivex.App.Forms.Reports.SP
                 // Cancelling here makes a running load stop at its next checkpoint. Its finally
                 // block still runs and checks IsDisposed before touching controls.
                 _loadInvoicesCts?.Cancel();
-                _loadInvoicesCts?.Dispose();
-                _loadInvoicesCts = null;
                 _triggerUpdateCts?.Cancel();
                 _triggerUpdateCts?.Dispose();
                 _triggerUpdateCts = null;
@@ -770,6 +762,10 @@ namespace Belvivex.App.Forms.Reports.SP
             // The popup always returns at least one year, because an empty pick falls back to the
             // current year.
             _selectedFiscalYears = LoadSelectedFiscalYears();
+            if (_strPeriodType.Equals(DateTimeHelper.PeriodYears, StringComparison.OrdinalIgnoreCase))
+            {
+                RefreshPeriodTypes(_strPeriodType, _currentFiscalYear);
+            }
             EventHandlerExtensions.RunSafe(() => LoadInvoicesAsync(), "cc33b1c8-d6a0-4aa8-97a6-5db9a8d655c9");
         }
         /// <summary>

@@ -495,6 +495,10 @@ namespace Belvivex.App.Forms.Reports.SP
         private void BtnSelectYears_Click(object? sender, EventArgs e)
         {
             _selectedYears = OpenSelectYearDialog();
+            if (_periodType.Equals(SettlementType.Year, StringComparison.OrdinalIgnoreCase))
+            {
+                PopulateSelectList(_periodType, _currentPersianYear);
+            }
             EventHandlerExtensions.RunSafe(() => LoadDataAsync(), Resources.Resource.Load);
         }
 
@@ -961,8 +965,6 @@ namespace Belvivex.App.Forms.Reports.SP
                 // Pending loads and search waits are cancelled so they stop before touching
                 // disposed controls. Errors here are ignored so closing always proceeds.
                 _loadCts?.Cancel();
-                _loadCts?.Dispose();
-                _loadCts = null;
                 _searchFilterCts?.Cancel();
                 _searchFilterCts?.Dispose();
                 _searchFilterCts = null;
@@ -988,9 +990,7 @@ namespace Belvivex.App.Forms.Reports.SP
             {
                 await Task.Delay(300, token);
 
-                // A load already in flight is left running. That load reads the search box itself
-                // when it reaches the filter step.
-                if (_loadCts != null && !_loadCts.IsCancellationRequested) return;
+                // A load already in flight is cancelled by the new one, which reads the search box.
                 await LoadDataAsync();
             }
             catch (OperationCanceledException)

@@ -193,6 +193,8 @@ public partial class FrmSpReportDetail : BaseForm
 
             if (selectedTypeId > 0)
                 query = query.Where(x => x.InvoiceTypeId == selectedTypeId);
+            else if (!new long[] { 1, 2, 3, 4 }.Any(IsOperationTypeAllowed))
+                query = query.Where(x => false);
 
             // fromDate and toDate are Persian date strings from the date picker. Both bounds are
             // inclusive.
@@ -794,6 +796,8 @@ public partial class FrmSpReportDetail : BaseForm
     private void btnUpdateComboBoxesForPeriod_Click(object? sender, EventArgs e)
     {
         selectedYears = ShowMultiYearSelectionForm();
+        if (selectedFormat.Equals(PeriodYearly, StringComparison.OrdinalIgnoreCase))
+            UpdateComboBoxesForPeriod(selectedFormat, _currentPersianYear);
         EventHandlerExtensions.RunSafe(LoadReportAsync);
     }
 
@@ -1062,16 +1066,14 @@ public partial class FrmSpReportDetail : BaseForm
     #region Cleanup
 
     /// <summary>
-    /// Cancels a running load and any pending search delay. Clearing _refreshCts also makes the
-    /// running load's finally block skip restoring the grid and the progress bar.
+    /// Cancels a running load and any pending search delay. _refreshCts stays set, so the
+    /// running load's finally block still ends the progress bar.
     /// </summary>
     protected override void OnFormClosing(FormClosingEventArgs e)
     {
         try
         {
             _refreshCts?.Cancel();
-            _refreshCts?.Dispose();
-            _refreshCts = null;
             _loadCts?.Cancel();
             _loadCts?.Dispose();
             _loadCts = null;
