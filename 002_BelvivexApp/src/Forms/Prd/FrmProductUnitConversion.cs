@@ -126,8 +126,7 @@ public class FrmProductUnitConversion : BaseForm
             // Unit is filled by the Include above.
             txtInventoryUnitName.Text = _selectedInventory.Unit.Name;
             // The code is numbered per product, so it is suggested again for the picked product.
-            bool anyValue = await _context.ProductUnitConversions.AnyAsync(x => x.ProductId == _selectedInventory.Id);
-            txtCode.Text = anyValue ? (await _context.ProductUnitConversions.Where(x => x.ProductId == _selectedInventory.Id).MaxAsync(x => x.Code) + 1).ToString() : "1";
+            await SuggestCodeAsync(_context);
         }
     }
 
@@ -219,10 +218,15 @@ public class FrmProductUnitConversion : BaseForm
             txtUnitName.Text = selectedUnit.Name;
         }
 
+        // This step runs even if the unit pick returned null.
+        await SuggestCodeAsync(_context);
+    }
+
+    private async Task SuggestCodeAsync(DBContext _context)
+    {
         // MaxAsync on a non-nullable long throws InvalidOperationException when no rows match, so
         // AnyAsync checks for an empty set first. Each product numbers its conversions separately:
-        // with codes 1, 2 and 5 the suggestion is 6, and with none it is 1. This step runs even if
-        // the unit pick returned null.
+        // with codes 1, 2 and 5 the suggestion is 6, and with none it is 1.
         bool anyValue = await _context.ProductUnitConversions.AnyAsync(x => x.ProductId == _selectedInventory.Id);
 		if (anyValue)
 		{

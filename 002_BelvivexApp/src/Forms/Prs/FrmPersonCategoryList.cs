@@ -512,21 +512,7 @@ namespace Belvivex.App.Forms.Prs
                     {
                         var parentCategory = await context.PersonCategories.FirstOrDefaultAsync(x => x.Id == category.ParentId.Value);
                         if (parentCategory != null)
-                        {
-                            category.FullCode = parentCategory.FullCode + "-" + category.Code;
-                            category.FullName = parentCategory.FullName + "-" + category.Name;
-                            if (parentCategory.Level != null)
-                            {
-                                var level = parentCategory.Level + 1;
-                                // Unlike add, a level over 255 does not stop the save here; the
-                                // level falls back to 1.
-                                category.Level = level > byte.MaxValue ? 1 : (byte)level;
-                            }
-                            else
-                            {
-                                category.Level = 1;
-                            }
-                        }
+                            SetFullValuesFromParent(category, parentCategory);
                     }
                     else
                     {
@@ -555,18 +541,25 @@ namespace Belvivex.App.Forms.Prs
             var children = await context.PersonCategories.Where(x => x.ParentId == parent.Id).ToListAsync();
             foreach (var child in children)
             {
-                child.FullCode = parent.FullCode + "-" + child.Code;
-                child.FullName = parent.FullName + "-" + child.Name;
-                if (parent.Level != null)
-                {
-                    var level = parent.Level + 1;
-                    child.Level = level > byte.MaxValue ? 1 : (byte)level;
-                }
-                else
-                {
-                    child.Level = 1;
-                }
+                SetFullValuesFromParent(child, parent);
                 await UpdateChildHierarchyAsync(context, child);
+            }
+        }
+
+        private static void SetFullValuesFromParent(PersonCategories category, PersonCategories parent)
+        {
+            category.FullCode = parent.FullCode + "-" + category.Code;
+            category.FullName = parent.FullName + "-" + category.Name;
+            if (parent.Level != null)
+            {
+                var level = parent.Level + 1;
+                // Unlike add, a level over 255 does not stop the save here; the
+                // level falls back to 1.
+                category.Level = level > byte.MaxValue ? 1 : (byte)level;
+            }
+            else
+            {
+                category.Level = 1;
             }
         }
 

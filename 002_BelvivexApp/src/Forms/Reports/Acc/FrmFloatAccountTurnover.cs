@@ -150,15 +150,8 @@ namespace Belvivex.App.Forms.Reports.Acc
                 return;
             }
 
-            // Matching on the document id and the date is ordinal and case-sensitive. The type and
-            // description are matched ignoring case.
             var newFilteredList = _bindingList
-                .Where(m =>
-                    (m.DocumentId.ToString().Contains(searchText)) ||
-                    (m.DocumentType?.Contains(searchText, StringComparison.OrdinalIgnoreCase) == true) ||
-                    (m.Description?.Contains(searchText, StringComparison.OrdinalIgnoreCase) == true) ||
-                    (m.DocumentDate?.Contains(searchText) == true)
-                )
+                .Where(m => MatchesLiveSearch(m, searchText))
                 .ToList();
 
             if (!this.IsDisposed)
@@ -166,6 +159,16 @@ namespace Belvivex.App.Forms.Reports.Acc
                 _bindingSource.DataSource = new SortableBindingList<FloatAccountReportViewModel>(newFilteredList);
                 _bindingSource.ResetBindings(false);
             }
+        }
+
+        // Matching on the document id and the date is ordinal and case-sensitive. The type and
+        // description are matched ignoring case.
+        private static bool MatchesLiveSearch(FloatAccountReportViewModel m, string searchText)
+        {
+            return m.DocumentId.ToString().Contains(searchText) ||
+                m.DocumentType?.Contains(searchText, StringComparison.OrdinalIgnoreCase) == true ||
+                m.Description?.Contains(searchText, StringComparison.OrdinalIgnoreCase) == true ||
+                m.DocumentDate?.Contains(searchText) == true;
         }
         private void ConfigureDataGridView()
         {
@@ -583,11 +586,7 @@ namespace Belvivex.App.Forms.Reports.Acc
                         _bindingSource.DataSource = string.IsNullOrEmpty(liveFilterText)
                             ? _bindingList
                             : new SortableBindingList<FloatAccountReportViewModel>(_bindingList
-                                .Where(m =>
-                                    (m.DocumentId.ToString().Contains(liveFilterText)) ||
-                                    (m.DocumentType?.Contains(liveFilterText, StringComparison.OrdinalIgnoreCase) == true) ||
-                                    (m.Description?.Contains(liveFilterText, StringComparison.OrdinalIgnoreCase) == true) ||
-                                    (m.DocumentDate?.Contains(liveFilterText) == true))
+                                .Where(m => MatchesLiveSearch(m, liveFilterText))
                                 .ToList());
                         _bindingSource.ResetBindings(false);
                         dgrdTotals.ClearSelection();

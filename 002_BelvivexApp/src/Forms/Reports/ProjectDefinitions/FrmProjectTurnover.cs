@@ -688,13 +688,7 @@ namespace Belvivex.App.Forms.Reports.ProjectDefinitions
             // Document id and date are matched with the default comparison, while type, number and
             // description ignore case. Rows keep the Remain computed over the full load.
             var filteredList = _items
-                .Where(vm =>
-                    vm.DocumentId.ToString().Contains(liveSearchText) ||
-                    vm.DocumentType?.Contains(liveSearchText, StringComparison.OrdinalIgnoreCase) == true ||
-                    vm.DocumentNumber?.Contains(liveSearchText, StringComparison.OrdinalIgnoreCase) == true ||
-                    vm.Description?.Contains(liveSearchText, StringComparison.OrdinalIgnoreCase) == true ||
-                    vm.DocumentDate?.Contains(liveSearchText) == true
-                )
+                .Where(vm => MatchesLiveSearch(vm, liveSearchText))
                 .ToList();
 
             if (!IsDisposed)
