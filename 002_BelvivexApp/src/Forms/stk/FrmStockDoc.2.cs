@@ -19,14 +19,8 @@ public partial class FrmStockDoc : BaseForm
         // Renumbers the loaded rows 1..n before the new row is appended.
         SequentialSortIndex();
 
-        using var checkContext = _dbContextFactory.CreateDbContext();
-        // The highest SortIndex already stored for this document is read here. The int? cast makes
-        // MaxAsync return null instead of throwing when no rows are stored. The new SortIndex
-        // follows the renumbered in-memory list, so it stays equal to list position plus one.
-        var maxSortIndex = await checkContext.StockDetails
-            .Where(d => d.StockDocId == _stockDoc.Id)
-            .MaxAsync(d => (int?)d.SortIndex) ?? 0;
-
+        // The new SortIndex follows the renumbered in-memory list, so it stays equal to list
+        // position plus one.
         var stockDetail = new StockDetailViewModel(_dbContextFactory)
         {
             StockDetail = new StockDetails
