@@ -377,7 +377,7 @@ public class OpsCrmTests
         {
             Session.SetPermissionService(admin);
         }
-        Assert.Single(messages);
+        Assert.True(messages.Count == 1, string.Join(" ||| ", messages));
     }
 
     [Fact] // job: a person's worksheet lists its activities with the account chips and balance, and adds one from its toolbar

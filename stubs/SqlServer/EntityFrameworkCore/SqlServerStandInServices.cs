@@ -171,7 +171,11 @@ internal sealed class SqlServerStandInCommandBuilder : RelationalCommandBuilder
     }
 }
 
-/// <summary>EF Core's command whose database errors arrive as SqlException, as with SQL Server.</summary>
+/// <summary>
+/// EF Core's command whose database errors arrive as SqlException, as with SQL Server. A command stopped
+/// by its cancellation token ends in OperationCanceledException, as with the newer providers the program
+/// was written for (Npgsql 4.1 reports it as a database error, 57014).
+/// </summary>
 internal sealed class SqlServerStandInRelationalCommand : RelationalCommand
 {
 #if NETFRAMEWORK
@@ -182,8 +186,9 @@ internal sealed class SqlServerStandInRelationalCommand : RelationalCommand
         : base(dependencies, commandText, logCommandText, parameters) { }
 #endif
 
-    private static Exception Convert(Exception ex)
-        => ex is NpgsqlException ? SqlException.From(ex) : null;
+    private static Exception Convert(Exception ex, CancellationToken cancellationToken = default)
+        => ex is PostgresException { SqlState: "57014" } && cancellationToken.IsCancellationRequested ? new OperationCanceledException(ex.Message, ex, cancellationToken)
+            : ex is NpgsqlException ? SqlException.From(ex) : null;
 
     public override int ExecuteNonQuery(RelationalCommandParameterObject parameterObject)
     {
@@ -194,7 +199,7 @@ internal sealed class SqlServerStandInRelationalCommand : RelationalCommand
     public override async Task<int> ExecuteNonQueryAsync(RelationalCommandParameterObject parameterObject, CancellationToken cancellationToken = default)
     {
         try { return await base.ExecuteNonQueryAsync(parameterObject, cancellationToken).ConfigureAwait(false); }
-        catch (Exception ex) when (Convert(ex) is { } sx) { throw sx; }
+        catch (Exception ex) when (Convert(ex, cancellationToken) is { } sx) { throw sx; }
     }
 
     public override object ExecuteScalar(RelationalCommandParameterObject parameterObject)
@@ -206,7 +211,7 @@ internal sealed class SqlServerStandInRelationalCommand : RelationalCommand
     public override async Task<object> ExecuteScalarAsync(RelationalCommandParameterObject parameterObject, CancellationToken cancellationToken = default)
     {
         try { return await base.ExecuteScalarAsync(parameterObject, cancellationToken).ConfigureAwait(false); }
-        catch (Exception ex) when (Convert(ex) is { } sx) { throw sx; }
+        catch (Exception ex) when (Convert(ex, cancellationToken) is { } sx) { throw sx; }
     }
 
     public override RelationalDataReader ExecuteReader(RelationalCommandParameterObject parameterObject)
@@ -218,7 +223,7 @@ internal sealed class SqlServerStandInRelationalCommand : RelationalCommand
     public override async Task<RelationalDataReader> ExecuteReaderAsync(RelationalCommandParameterObject parameterObject, CancellationToken cancellationToken = default)
     {
         try { return await base.ExecuteReaderAsync(parameterObject, cancellationToken).ConfigureAwait(false); }
-        catch (Exception ex) when (Convert(ex) is { } sx) { throw sx; }
+        catch (Exception ex) when (Convert(ex, cancellationToken) is { } sx) { throw sx; }
     }
 }
 
