@@ -337,6 +337,8 @@ public class CheckPayService : ICheckPayService
             checkPay.UpdateVersion++;
 
             (bool success, AccDocs? accDoc, string errorMessage) = await _accountingDocumentService.CreateCheckPayPassedDocumentAsync(context, checkPay, bankFloatAccountId, encashDate);
+            if (!success)
+                throw new Exception(ResourceText.CreateAccDocFailed + errorMessage);
             // This second save writes the header changes above together with whatever the voucher
             // service added to the context.
             await context.SaveChangesAsync();
@@ -391,6 +393,8 @@ public class CheckPayService : ICheckPayService
             checkPay.UpdateVersion++;
 
             (bool success, AccDocs? accDoc, string errorMessage) = await _accountingDocumentService.CreateCheckPayReturnedDocumentAsync(context, checkPay, returnDate);
+            if (!success)
+                throw new Exception(ResourceText.CreateAccDocFailed + errorMessage);
             await context.SaveChangesAsync();
 
             await transaction.CommitAsync();

@@ -207,6 +207,12 @@ namespace Belvivex.App.Forms.chk.CheckRec
                 // SaveChangesAsync and committed together with the status change.
                 var docResult = await _accountingDocumentService
                     .CreateCheckRecBankCollectedDocumentAsync(context, checkRec, _selectedBankFloatAccountId, documentDate);
+                if (!docResult.Success)
+                {
+                    await transaction.RollbackAsync();
+                    CustomMessageBox.Show("خطا در ثبت سند حسابداری: " + docResult.ErrorMessage, "خطا", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return false;
+                }
 
                 await context.SaveChangesAsync();
 
