@@ -112,12 +112,11 @@ namespace Belvivex.App.Services.ops
         public async Task<bool> SaveAsync(FormsCustomFields model)
         {
             using var db = oc.CreateDbContext();
-            // Only active rows are matched, so saving a field whose row is inactive inserts a new
-            // row.
-            var exist = await db.Set<FormsCustomFields>().FirstOrDefaultAsync(x =>
+            // The active row is preferred; an inactive row of the same field is matched when no
+            // active one exists, so it is reactivated or edited in place instead of duplicated.
+            var exist = await db.Set<FormsCustomFields>().OrderByDescending(x => x.IsActive).FirstOrDefaultAsync(x =>
                 x.RelatedFormName == model.RelatedFormName &&
                 x.FieldName == model.FieldName &&
-                x.IsActive &&
                 (x.CompanyId == model.CompanyId || x.CompanyId == null) &&
                 (x.BranchId == model.BranchId || x.BranchId == null));
 
