@@ -85,7 +85,7 @@ namespace Belvivex.App.Services.ops
 
                 var sqlServerName = cmd.ExecuteScalar()?.ToString();
                 var machineName = Environment.MachineName;
-                var dataSource = conn.DataSource.ToLower();
+                var dataSource = conn.DataSource.ToLower().Split('\\')[0];
 
                 if (dataSource == "(localdb)" ||
                     dataSource == "." ||
@@ -321,12 +321,16 @@ namespace Belvivex.App.Services.ops
                     using var masterConn = new SqlConnection(masterConnectionString);
                     masterConn.Open();
 
+                    var (dataFileName, logFileName) = GetBackupFileList(masterConn, backupPath);
+
                     progress?.Report($"\U0001F6D1 Closing active connections on '{databaseName}'...");
 
                     using (var killCmd = new SqlCommand(
-                        $"ALTER DATABASE {QuoteIdentifier(databaseName)} SET SINGLE_USER WITH ROLLBACK IMMEDIATE;",
+                        "IF DB_ID(@databaseName) IS NOT NULL\n" +
+                        $"    ALTER DATABASE {QuoteIdentifier(databaseName)} SET SINGLE_USER WITH ROLLBACK IMMEDIATE;",
                         masterConn))
                     {
+                        killCmd.Parameters.AddWithValue("@databaseName", databaseName);
                         killCmd.CommandTimeout = 60;
                         killCmd.ExecuteNonQuery();
                     }
@@ -351,8 +355,6 @@ namespace Belvivex.App.Services.ops
                     string restoreDirectory = GetRestoreDirectory(masterConn);
 
                     progress?.Report($"\U0001F4C1 Restore target: {restoreDirectory}");
-
-                    var (dataFileName, logFileName) = GetBackupFileList(masterConn, backupPath);
 
                     progress?.Report($"\U0001F4CB Backup file: Data={dataFileName}, Log={logFileName}");
 
