@@ -212,7 +212,7 @@ namespace Belvivex.App.Services.ops
                 if (!VerifyServerSignature(rawSignedStr, httpSigned, _pinnedServerPubKeyDer!))
                     return UpdateCheckResult.Error("امضای پاسخ سرور نامعتبر است.");
 
-                var result = JsonSerializer.Deserialize<UpdateCheckResult>(httpJson, RsJsonOpts);
+                var result = JsonSerializer.Deserialize<UpdateCheckResult>(rawSignedStr, RsJsonOpts);
                 if (result == null)
                     return UpdateCheckResult.Error("پاسخ سرور نامعتبر است.");
 
@@ -446,10 +446,11 @@ namespace Belvivex.App.Services.ops
                 if (string.IsNullOrEmpty(serverSig) || string.IsNullOrEmpty(httpTsList))
                     return SoftwareUpdateListResult.Error("پاسخ سرور فاقد امضای معتبر است.");
 
-                if (!VerifyServerSignature(Encoding.UTF8.GetString(Convert.FromBase64String(httpTsList)), serverSig, _pinnedServerPubKeyDer!))
+                var signedListStr = Encoding.UTF8.GetString(Convert.FromBase64String(httpTsList));
+                if (!VerifyServerSignature(signedListStr, serverSig, _pinnedServerPubKeyDer!))
                     return SoftwareUpdateListResult.Error("امضای پاسخ سرور نامعتبر است.");
 
-                var result = JsonSerializer.Deserialize<SoftwareUpdateListResult>(httpJson, RsJsonOpts);
+                var result = JsonSerializer.Deserialize<SoftwareUpdateListResult>(signedListStr, RsJsonOpts);
                 if (result == null)
                     return SoftwareUpdateListResult.Error("پاسخ سرور نامعتبر است.");
                 if (result.Nonce != nonce || result.Timestamp != timestamp)
@@ -538,10 +539,11 @@ namespace Belvivex.App.Services.ops
                 if (string.IsNullOrEmpty(httpTsVersion))
                     return VersionInfoResult.Error("پاسخ سرور فاقد timestamp معتبر است.");
 
-                if (!VerifyServerSignature(Encoding.UTF8.GetString(Convert.FromBase64String(httpTsVersion)), serverSig, _pinnedServerPubKeyDer!))
+                var signedVersionStr = Encoding.UTF8.GetString(Convert.FromBase64String(httpTsVersion));
+                if (!VerifyServerSignature(signedVersionStr, serverSig, _pinnedServerPubKeyDer!))
                     return VersionInfoResult.Error("امضای پاسخ سرور نامعتبر است.");
 
-                var result = JsonSerializer.Deserialize<VersionInfoResult>(httpJson, RsJsonOpts);
+                var result = JsonSerializer.Deserialize<VersionInfoResult>(signedVersionStr, RsJsonOpts);
                 if (result == null)
                     return VersionInfoResult.Error("پاسخ سرور نامعتبر است.");
 
