@@ -46,12 +46,13 @@ namespace Belvivex.App.Services.prs
 
 			// The ids come from the FloatAccounts loaded by the Include above.
 			var floatAccountIds = person.FloatAccounts.Select(fa => fa.Id).ToList();
-			// The non-short-circuit | runs both usage queries even when the first finds a match. A
-			// person with no float accounts skips both queries and is always deleted physically,
+			// The non-short-circuit | runs all usage queries even when the first finds a match. A
+			// person with no float accounts skips all queries and is always deleted physically,
 			// never deactivated.
 			bool hasUsage = floatAccountIds.Any() && (
 			await _db.AccDocDetails.AnyAsync(ad => ad.FloatAccountId.HasValue && floatAccountIds.Contains(ad.FloatAccountId.Value)) |
-				await _db.Orders.AnyAsync(o => floatAccountIds.Contains(o.PersonFloatAccountId)));
+				await _db.Orders.AnyAsync(o => floatAccountIds.Contains(o.PersonFloatAccountId)) |
+				await _db.Invoices.AnyAsync(i => floatAccountIds.Contains((long)i.PersonFloatAccountId)));
 
 			if (hasUsage)
             {
@@ -338,6 +339,7 @@ namespace Belvivex.App.Services.prs
 					await Task.Delay(250, ct);
 					waitCount++;
 				}
+				currentUserId = Session.Current.UserId;
 
 				// ۴) بازگشت سریع بدون کش - اگر نمونه مجوز حتی بعد از صبر وجود نداشت
 				if (Session.FloatAccountPermission is null)
