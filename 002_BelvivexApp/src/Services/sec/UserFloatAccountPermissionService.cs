@@ -172,7 +172,8 @@ namespace Belvivex.App.Services.sec
                     .ToListAsync();
             }
 
-            var rootType = await GetRootTypeByCodeAsync(rootTypeId.ToString());
+            var rootType = await _context.FloatAccountTypes
+                .FirstOrDefaultAsync(x => x.Id == rootTypeId && x.Level == 1 && x.IsActive == true);
             if (rootType != null)
             {
                 var cached = GetFromCache(userId, rootType.Code);
