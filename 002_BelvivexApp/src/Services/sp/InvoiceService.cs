@@ -90,6 +90,13 @@ public class InvoiceService : IInvoiceService
                     return (false, 0, "فاکتور مورد نظر یافت نشد");
                 }
 
+                // An edit based on an older version is refused before anything is changed.
+                if (invoice.UpdateVersion != existingInvoice.UpdateVersion)
+                {
+                    return (false, 0, "این فاکتور در این فاصله توسط کاربر دیگری تغییر کرده است. لطفا فاکتور را دوباره بارگذاری کنید");
+                }
+                var storedUpdateVersion = existingInvoice.UpdateVersion;
+
                 // Keep the existing DocNo unless the client sent a different one
                 if (!string.IsNullOrEmpty(invoice.DocNo) && invoice.DocNo != existingInvoice.DocNo)
                 {
@@ -164,9 +171,9 @@ public class InvoiceService : IInvoiceService
                 // Update audit fields
                 existingInvoice.UpdatedBy = Session.Current.UserId;
                 existingInvoice.UpdateServerDateTime = DateTimeHelper.GetServerDateTime(context);
-                // SetValues has already copied the incoming invoice's UpdateVersion, so this
-                // increments the client's value rather than the stored one.
-                existingInvoice.UpdateVersion++;
+                // SetValues has already copied the incoming invoice's UpdateVersion, so the new
+                // version is taken from the stored value read before the copy.
+                existingInvoice.UpdateVersion = storedUpdateVersion + 1;
             }
             else
             {
@@ -222,6 +229,11 @@ public class InvoiceService : IInvoiceService
             }
 
             await transaction.CommitAsync();
+
+            // In edit mode only the stored copy was changed; the caller's invoice takes the new
+            // version too, so saving it again from the same open form is not refused.
+            if (isEditMode)
+                invoice.UpdateVersion++;
 
             return (true, resultInvoiceId, string.Empty);
         }
