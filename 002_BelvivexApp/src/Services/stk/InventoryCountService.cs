@@ -400,7 +400,7 @@ namespace Belvivex.App.Services.stk
                     StockDocId = newDoc.Id,
                     SortIndex = docLineNo++,
                     ProductId = unit.ProductId,
-                    UnitId = unit.UnitId,
+                    UnitId = unit.MainUnitId,
                     MainUnitId = unit.MainUnitId,
                     InputQuantity = 0,
                     CalculatedInputQuantity = 0,
@@ -456,7 +456,7 @@ namespace Belvivex.App.Services.stk
                     StockDocId = newDoc.Id,
                     SortIndex = docLineNo++,
                     ProductId = unit.ProductId,
-                    UnitId = unit.UnitId,
+                    UnitId = unit.MainUnitId,
                     MainUnitId = unit.MainUnitId,
                     InputQuantity = unit.CalculatedInputQuantity,
                     CalculatedInputQuantity = unit.CalculatedInputQuantity,
@@ -643,7 +643,8 @@ namespace Belvivex.App.Services.stk
         {
             // The stock row is matched on warehouse and product only, so there is one running
             // quantity per product per warehouse.
-            var entry = await context.Inventory.FirstOrDefaultAsync(i => i.WarehouseId == warehouseId && i.ProductId == productId);
+            var entry = context.Inventory.Local.FirstOrDefault(i => i.WarehouseId == warehouseId && i.ProductId == productId)
+                ?? await context.Inventory.FirstOrDefaultAsync(i => i.WarehouseId == warehouseId && i.ProductId == productId);
 
             if (entry != null)
             {
@@ -657,7 +658,9 @@ namespace Belvivex.App.Services.stk
                 if (entry.Quantity < 0)
                     throw new InvalidOperationException($"موجودی کالا ({productId}) در انبار ({warehouseId}) منفی شد. مقدار فعلی: {entry.Quantity:N0}");
 
-                context.Inventory.Update(entry);
+                // A row added earlier in this run is still to be inserted, so it is not marked updated.
+                if (context.Entry(entry).State != EntityState.Added)
+                    context.Inventory.Update(entry);
             }
             else if (quantityChange > 0)
             {
