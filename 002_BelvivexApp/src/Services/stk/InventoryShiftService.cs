@@ -41,7 +41,7 @@ namespace Belvivex.App.Services.stk
             inventoryShift.WarehouseIdFrom = warehouseIdFrom;
             inventoryShift.WarehouseIdTo = warehouseIdTo;
         }
-        catch (Exception) { }
+        catch (Exception) { throw; }
     }
     public async Task<InventoryShifts> LoadInventoryShiftAsync(DBContext context, long inventoryShiftId)
     {
@@ -184,7 +184,7 @@ namespace Belvivex.App.Services.stk
 
     /// <summary>
     /// The order matters: the linked stock records are retired first, then the header and rows are
-    /// synced, then earlier adjustments are canceled. Changes are only tracked on the context, so
+    /// synced and a new stock record is built, then earlier adjustments are canceled. Changes are only tracked on the context, so
     /// the caller must save them.
     /// </summary>
     private async Task UpdateInventoryShiftAsync(DBContext context, InventoryShifts inventoryShift)
@@ -209,14 +209,17 @@ namespace Belvivex.App.Services.stk
         // به‌روزرسانی سطرهای سند
         UpdateInventoryShiftDetails(context, existingInventoryShift, inventoryShift);
 
+        // ساخت سند موجودی جدید برای سند ویرایش شده
+        await CreateStockDocument(context, existingInventoryShift);
+
         // به روزرسانی ایجاد دارایی های جدید  و ایجاد تغییرات در دارایی های موجود
         await AddNewAssetChangeRows(context, inventoryShift);
     }
 
     /// <summary>
     /// Builds one stock record from the document's rows. Only rows with an IdentificationSetId
-    /// contribute, and each one yields two stock rows: one in the input pass and one in the output
-    /// pass. Rows without an IdentificationSetId produce nothing.
+    /// contribute. A ChangeType 1 row yields only an input row, a ChangeType 0 row only an output
+    /// row, and any other row one of each. Rows without an IdentificationSetId produce nothing.
     /// </summary>
     private async Task CreateStockDocument(DBContext context, InventoryShifts inventoryShift)
     {
@@ -248,7 +251,7 @@ namespace Belvivex.App.Services.stk
         foreach (var detail in inventoryShift.InventoryShiftDetails)
         {
             // جایجایی به سند موجودی برای سندهای تعدیلی که تغییرش به سمت افزایش است
-            if (detail.IdentificationSetId != null)
+            if (detail.IdentificationSetId != null && detail.ChangeType != 0)
             {
                     var stockRow = new StockDocDetails
                     {
@@ -280,12 +283,11 @@ namespace Belvivex.App.Services.stk
             }
         }
         // Output pass. A row with ChangeType 0 is positive output, and any other ChangeType is
-        // negated output. The same ChangeType 1 row with Quantity 5 gives OutputQuantity -5 and
-        // TotalReduceCost 0.
+        // negated output. ChangeType 1 rows are skipped here, since the input pass records them.
         foreach (var detail in inventoryShift.InventoryShiftDetails)
         {
             // اضافه کردن سطرها به سند موجودی برای سندهای تعدیلی که تغییرش به سمت کاهش یا جابجا کردن دارایی است
-            if (detail.IdentificationSetId != null)
+            if (detail.IdentificationSetId != null && detail.ChangeType != 1)
             {
                     var stockRow = new StockDocDetails
                     {
