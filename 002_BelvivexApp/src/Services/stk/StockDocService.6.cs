@@ -19,7 +19,7 @@ namespace Belvivex.App.Services.stk
             // before the new one is created. Without force, such a document makes the call throw.
             if (force)
             {
-                var stockDoc = await dbContext.StockDocs.FirstOrDefaultAsync(x => x.InvoiceId == Invoice.Id && x.StockOpTypeId == 9L);
+                var stockDoc = await dbContext.StockDocs.FirstOrDefaultAsync(x => x.InvoiceId == Invoice.Id && x.StockOpTypeId == 3L);
                 if (stockDoc != null)
                 {
                     dbContext.StockDocDetails.RemoveRange(dbContext.StockDocDetails.Where(x => x.StockDocId == stockDoc.Id));
@@ -32,7 +32,7 @@ namespace Belvivex.App.Services.stk
             }
             else
             {
-                var isAnyAutoCreatedStockDoc = await dbContext.StockDocs.AnyAsync(x => x.InvoiceId == Invoice.Id && x.StockOpTypeId == 9L);
+                var isAnyAutoCreatedStockDoc = await dbContext.StockDocs.AnyAsync(x => x.InvoiceId == Invoice.Id && x.StockOpTypeId == 3L);
                 if (isAnyAutoCreatedStockDoc)
                     throw new Exception(Exceptions.StockDocToInvoiceCantHaveMultipleStockOutDoc);
             }
