@@ -14,9 +14,9 @@ namespace Belvivex.App.Services.stk
     {
         public async Task<(bool success, StockDocs? inputDoc, StockDocs? outputDoc, string message)> PerformStocktakingAdjustmentAsync(InventoryCounts doc, bool replaceExisting, Belvivex.Core.Data.DBContext _db)
         {
-            // Each step saves on its own and no transaction is opened here, so if a later step
-            // throws, the earlier saves stay committed. Any exception becomes a false result with
-            // its message appended.
+            // Each step saves on its own. Steps 1 to 3 commit as they go; steps 4 and 5 run in a
+            // transaction (unless one is already open), so a throw there rolls them back. Any
+            // exception becomes a false result with its message appended.
             try
             {
                 /* 1. Remove or reject existing stock docs for this inventory count */
@@ -112,6 +112,8 @@ namespace Belvivex.App.Services.stk
                 if (!hasDiff)
                     return (true, null, null, AppLang.List.StocktakingNoDifferences);
 
+                await using var tx = _db.Database.CurrentTransaction == null ? await _db.Database.BeginTransactionAsync() : null;
+
                 /* 4. Create & Process Input Doc (StockOpTypeId = 8) if shortages exist */
                 StockDocs? inputDocModel = null;
                 if (shortageDetails.Any())
@@ -193,6 +195,8 @@ namespace Belvivex.App.Services.stk
 
                 // Either doc may be null when differences run in only one direction. On success
                 // the message is null.
+                if (tx != null)
+                    await tx.CommitAsync();
                 return (true, inputDocModel, outputDocModel, null);
             }
             catch (Exception ex)
