@@ -80,9 +80,9 @@ public static class CacheInitializer
                     MessageBoxButtons.YesNo,
                     MessageBoxIcon.Error);
 
-                if (result == DialogResult.No)
+                if (result == DialogResult.Yes)
                 {
-                    // Choosing No ends the process with exit code 1. Any other answer falls
+                    // Choosing Yes ends the process with exit code 1. Any other answer falls
                     // through and returns false.
                     Environment.Exit(1);
                 }
