@@ -39,7 +39,15 @@ namespace Belvivex.App.Utilities.DataGridViewExport
             {
                 _cancellationToken.ThrowIfCancellationRequested();
 
-                var worksheet = this._workbook.Worksheets.Add(SanitizeSheetName(sheetName));
+                var baseSheetName = SanitizeSheetName(sheetName);
+                var uniqueSheetName = baseSheetName;
+                for (int suffix = 2; this._workbook.Worksheets.Contains(uniqueSheetName); suffix++)
+                {
+                    var tail = "_" + suffix;
+                    uniqueSheetName = baseSheetName.Substring(0, Math.Min(baseSheetName.Length, 31 - tail.Length)) + tail;
+                }
+
+                var worksheet = this._workbook.Worksheets.Add(uniqueSheetName);
 
                 int columnCount = dataTable.Columns.Count;
                 int rowCount = dataTable.Rows.Count;
