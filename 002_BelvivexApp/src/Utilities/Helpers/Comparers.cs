@@ -43,14 +43,27 @@ namespace Belvivex.App.Utilities.Helpers
                     int startY = iy;
 
                     while (ix < lx && char.IsDigit(x[ix])) ix++;
-                    long numX = long.Parse(x.AsSpan(startX, ix - startX), NumberStyles.Integer);
-
                     while (iy < ly && char.IsDigit(y[iy])) iy++;
-                    long numY = long.Parse(y.AsSpan(startY, iy - startY), NumberStyles.Integer);
 
-                    if (numX != numY)
+                    // Digits of any script (Persian ۱۲ reads as 12) compare by value, digit by
+                    // digit after the leading zeros, so no run is too long.
+                    int sx = startX;
+                    int sy = startY;
+                    while (sx < ix && char.GetNumericValue(x[sx]) == 0) sx++;
+                    while (sy < iy && char.GetNumericValue(y[sy]) == 0) sy++;
+
+                    if (ix - sx != iy - sy)
                     {
-                        return numX.CompareTo(numY);
+                        return (ix - sx).CompareTo(iy - sy);
+                    }
+
+                    for (; sx < ix; sx++, sy++)
+                    {
+                        int digitCmp = char.GetNumericValue(x[sx]).CompareTo(char.GetNumericValue(y[sy]));
+                        if (digitCmp != 0)
+                        {
+                            return digitCmp;
+                        }
                     }
 
                     int zeroPadX = ix - startX;
@@ -66,7 +79,11 @@ namespace Belvivex.App.Utilities.Helpers
                 {
                     if (cx != cy)
                     {
-                        return char.ToUpperInvariant(cx).CompareTo(char.ToUpperInvariant(cy));
+                        int letterCmp = char.ToUpperInvariant(cx).CompareTo(char.ToUpperInvariant(cy));
+                        if (letterCmp != 0)
+                        {
+                            return letterCmp;
+                        }
                     }
 
                     ix++;
