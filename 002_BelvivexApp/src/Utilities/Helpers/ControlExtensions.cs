@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 
@@ -34,6 +35,13 @@ public static class ControlExtensions
             // اطمینان از ایجاد Handle کنترل
             if (!control.IsHandleCreated)
             {
+                // A handle belongs to the thread that creates it, so it is created only on a
+                // thread that runs WinForms controls.
+                if (SynchronizationContext.Current is not WindowsFormsSynchronizationContext)
+                {
+                    return;
+                }
+
                 try
                 {
                     // Reading Handle forces the window handle to exist. Without one,
@@ -131,6 +139,13 @@ public static class ControlExtensions
             // اطمینان از ایجاد Handle کنترل
             if (!control.IsHandleCreated)
             {
+                // As in the void overload: no handle is made on a thread that runs no WinForms
+                // controls.
+                if (SynchronizationContext.Current is not WindowsFormsSynchronizationContext)
+                {
+                    return defaultValue;
+                }
+
                 try
                 {
                     _ = control.Handle; // ایجاد Handle
