@@ -120,7 +120,7 @@ public static class DataGridViewThreeDigitFormatter
                 return;
             }
 
-            if (!decimal.TryParse(normalized, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out var decimalValue))
+            if (!decimal.TryParse(normalized, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var decimalValue))
             {
                 // Cancel keeps the cell in edit mode until the text parses.
                 e.Cancel = true;
@@ -181,7 +181,7 @@ public static class DataGridViewThreeDigitFormatter
                 return;
             }
 
-            var normalized = PhoneNumberInternationalHelper.ToEnglishDigits(textBox.Text).Replace("٫", string.Empty).Trim();
+            var normalized = PhoneNumberInternationalHelper.ToEnglishDigits(textBox.Text).Replace("٫", string.Empty).Replace(",", string.Empty).Trim();
             // Partial input such as "-" or "-." is left as typed so the user can keep typing.
             if (normalized.Length == 0 || normalized == "-" || normalized == "." || normalized == "-."
                 || !PhoneNumberInternationalHelper.IsNumericInput(normalized))
@@ -231,8 +231,11 @@ public static class DataGridViewThreeDigitFormatter
         if (e.KeyChar == '+')
         {
             var oldSelectionStart = textBox.SelectionStart;
+            var expected = textBox.Text.Remove(oldSelectionStart, textBox.SelectionLength).Insert(oldSelectionStart, "000");
             textBox.SelectedText = "000";
-            textBox.SelectionStart = Math.Min(oldSelectionStart + 3, textBox.Text.Length);
+            // When TextChanged regrouped the text, it already placed the caret.
+            if (textBox.Text == expected)
+                textBox.SelectionStart = Math.Min(oldSelectionStart + 3, textBox.Text.Length);
             e.Handled = true;
             return;
         }
