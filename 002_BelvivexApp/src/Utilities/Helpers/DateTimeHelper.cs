@@ -36,7 +36,7 @@ namespace Belvivex.App.Utilities.Helpers
             {
                // FirstOrDefault gives default(DateTime), which is DateTime.MinValue, when the
                // query returns no row.
-               return context.Database.SqlQueryRaw<DateTime>("SELECT GETDATE()").FirstOrDefault();
+               return context.Database.SqlQueryRaw<DateTime>("SELECT GETDATE() AS Value").FirstOrDefault();
                 
             }
             catch (Exception ex)
