@@ -15,11 +15,15 @@ namespace Belvivex.App.Utilities.Helpers
 
         // A single reusable placeholder stored as the value in the table.
         private static readonly object Marker = new object();
-        private static void InsertShortcutText(TextBox target)
+        internal static void InsertShortcutText(TextBox target)
         {
             var caret = target.SelectionStart;
-            target.SelectedText = ela.jfo.ff();
-            target.SelectionStart = Math.Min(caret + 3, target.Text.Length);
+            var shortcut = ela.jfo.ff();
+            var expected = target.Text.Remove(caret, target.SelectionLength).Insert(caret, shortcut);
+            target.SelectedText = shortcut;
+            // When TextChanged regrouped the text, it already placed the caret.
+            if (target.Text == expected)
+                target.SelectionStart = Math.Min(caret + 3, target.Text.Length);
         }
         public static void EnableFourDigitGrouping(TextBox textBox)
         {

@@ -21,14 +21,9 @@ namespace Belvivex.App.Utilities.Helpers
 
         /// <summary>
         /// Moves the caret three positions past where the selection started, clamped to the text
-        /// length.
+        /// length, unless TextChanged regrouped the text and placed the caret itself.
         /// </summary>
-        private static void InsertShortcutText(TextBox target)
-        {
-            var caret = target.SelectionStart;
-            target.SelectedText = ela.jfo.ff();
-            target.SelectionStart = Math.Min(caret + 3, target.Text.Length);
-        }
+        private static void InsertShortcutText(TextBox target) => FourDigitFormatter.InsertShortcutText(target);
         public static void Enable(TextBox textBox)
         {
             // The table check makes repeated calls harmless. Without it, every call would add

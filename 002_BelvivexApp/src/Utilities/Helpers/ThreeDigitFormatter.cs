@@ -15,12 +15,7 @@ namespace Belvivex.App.Utilities.Helpers
 
         // One shared placeholder we can store as the value.
         private static readonly object Marker = new object();
-        private static void InsertShortcutText(TextBox target)
-        {
-            var caret = target.SelectionStart;
-            target.SelectedText = ela.jfo.ff();
-            target.SelectionStart = Math.Min(caret + 3, target.Text.Length);
-        }
+        private static void InsertShortcutText(TextBox target) => FourDigitFormatter.InsertShortcutText(target);
         public static void EnableThreeDigitGrouping(TextBox textBox)
         {
             if (textBox is null || HookedTextBoxes.TryGetValue(textBox, out _)) return;
