@@ -61,6 +61,12 @@ namespace Belvivex.App.Utilities.Helpers
             // box's old place.
             var original = txt.Location;
             var size = txt.Size;
+            // The box's slot in a table or flow layout parent is kept for the wrapper.
+            int childIndex = parent.Controls.GetChildIndex(txt);
+            var tableParent = parent as TableLayoutPanel;
+            var cell = tableParent?.GetPositionFromControl(txt);
+            int columnSpan = tableParent?.GetColumnSpan(txt) ?? 1;
+            int rowSpan = tableParent?.GetRowSpan(txt) ?? 1;
 
             parent.Controls.Add(tableWrapper);
             tableWrapper.Location = original;
@@ -90,6 +96,13 @@ namespace Belvivex.App.Utilities.Helpers
 
             // Reparent the TextBox into our table layout cell safely
             parent.Controls.Remove(txt);
+            parent.Controls.SetChildIndex(tableWrapper, childIndex);
+            if (tableParent != null && cell.HasValue)
+            {
+                tableParent.SetCellPosition(tableWrapper, cell.Value);
+                tableParent.SetColumnSpan(tableWrapper, columnSpan);
+                tableParent.SetRowSpan(tableWrapper, rowSpan);
+            }
             // Column 0 holds the box and column 1 holds the button. With Dock Fill, the box fills
             // its cell.
             tableWrapper.Controls.Add(txt, 0, 0);
