@@ -24,6 +24,9 @@ public static class SerialNumberGenerator
     // Cache: anahtar (entityType_filterKey) -> son kullanılan numara
     private static readonly System.Collections.Concurrent.ConcurrentDictionary<string, long> _lastNumbers = new();
 
+    // Şirket, şube ve mali yıl kapsamı; cache yalnızca bu kapsama ait numaraları tutar
+    private static (long CompanyId, long BranchId, long FiscalYearId)? _cacheScope;
+
     /// <summary>
     /// Belirtilen varlık türü ve anahtar için bir sonraki sıra numarasını oluşturur.
     /// </summary>
@@ -36,6 +39,15 @@ public static class SerialNumberGenerator
             // GetActiveReservationsAsync builds from DocNumbering rows, or the two sources will
             // not merge.
             string cacheKey = $"{entityType}_{filterKey ?? ""}";
+
+            // The key carries no scope, so the cache is emptied when the company, branch or
+            // fiscal year changes. The stored counter of each scope is kept in the database.
+            (long CompanyId, long BranchId, long FiscalYearId) scope = (Session.Current.CompanyId, Session.Current.BranchId, Session.Current.FiscalYearId);
+            if (_cacheScope != scope)
+            {
+                _lastNumbers.Clear();
+                _cacheScope = scope;
+            }
 
             // 1. Belirlenen numara takip tablosundan (DocNumbering) ayarları al
             var doc = await GetOrCreateDocNumberingAsync(context, entityType, filterKey);
