@@ -54,7 +54,7 @@ public static class CustomerHelper
       DateTime asOfDate)
     {
         var balance = await CalculateCustomerRemainingAsync(dbContextFactory, customerId, asOfDate);
-        return balance < 0;
+        return balance > 0;
     }
 
     /// <summary>
