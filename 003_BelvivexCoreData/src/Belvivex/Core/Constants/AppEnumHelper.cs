@@ -50,10 +50,14 @@ public static class AppEnumHelper
     {
         string returnText;
         returnText = GetDescription<TEnum>(value);
+        TEnum? member = FromId<TEnum>(value);
+        if (member.HasValue && typeof(TEnum).GetField(member.Value.ToString())?.GetCustomAttribute<DescriptionAttribute>() == null)
+            returnText = string.Empty;
 
-        // GetDescription<TEnum> already returns the member identifier when there is no Description
-        // attribute. So GetName is reached only when the value is undefined or does not fit, or
-        // when the description is empty or equal to EnumItem.Empty.
+        // GetDescription<TEnum> returns the member identifier when there is no Description
+        // attribute, so that case is cleared above. GetName is reached when the member has no
+        // Description attribute, when the value is undefined or does not fit, or when the
+        // description is empty or equal to EnumItem.Empty.
         if (!string.IsNullOrEmpty(returnText) && returnText != EnumItem.Empty) return returnText;
 
         return GetName<TEnum>(value);
