@@ -52,6 +52,7 @@ namespace Belvivex.Core.Data
             modelBuilder.Entity<AccessPermission>(entity =>
             {
                 entity.HasIndex(e => e.Name)
+                    .IsUnique()
                     .HasDatabaseName("IX_AccessPermission_Unique");
 
                 entity.HasIndex(e => e.Scope)
@@ -61,6 +62,7 @@ namespace Belvivex.Core.Data
             modelBuilder.Entity<AccessRole>(entity =>
             {
                 entity.HasIndex(e => e.Name)
+                    .IsUnique()
                     .HasDatabaseName("IX_AccessRole_Unique");
 
                 entity.HasIndex(e => e.RoleType)
