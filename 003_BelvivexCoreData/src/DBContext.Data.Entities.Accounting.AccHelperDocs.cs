@@ -21,7 +21,7 @@ public partial class DBContext : DbContext
             // instead; the same holds for UpdateVersion.
             entity.Property(e => e.RecordStatusTypeId).HasDefaultValue(1L);
             // Not persisted: SQL Server evaluates this on every read, and EF never writes it.
-            entity.Property(e => e.SubTotalAmount).HasComputedColumnSql("([TotalAmount]/(1)+([VatRate]/(100))*([TotalAmount]/(1+([VatRate]/(100)))))", false);
+            entity.Property(e => e.SubTotalAmount).HasComputedColumnSql("([TotalAmount]/(1)-([VatRate]/(100))*([TotalAmount]/(1+([VatRate]/(100)))))", false);
             // Sequential GUIDs keep inserts from scattering across an index on this column.
             entity.Property(e => e.UniqueId).HasDefaultValueSql("(newsequentialid())");
             entity.Property(e => e.UpdateVersion).HasDefaultValue(1);
