@@ -2,6 +2,8 @@ using Belvivex.Core.Data.Models;
 using Microsoft.Extensions.Logging;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Metadata;
+using Microsoft.EntityFrameworkCore.ChangeTracking;
+using Microsoft.EntityFrameworkCore.ValueGeneration;
 
 namespace Belvivex.Core.Data
 {
@@ -49,9 +51,10 @@ namespace Belvivex.Core.Data
                 entity.Property(e => e.EventDate).HasDefaultValueSql("(getdate())");
 
                 // Helper().Fdate() runs once, when the model is built. EF Core caches the model,
-                // so every insert that uses the default gets that same value.
+                // so the database default keeps that same value; the value generator supplies the current one.
                 entity.Property(e => e.Fdate)
                     .HasDefaultValue((new Helper()).Fdate())
+                    .HasValueGenerator<FdateValueGenerator>()
                     .IsFixedLength();
 
                 entity.Property(e => e.InsertServerDateTime)
@@ -73,6 +76,7 @@ namespace Belvivex.Core.Data
 
                 entity.Property(e => e.Fdate)
                     .HasDefaultValue((new Helper()).Fdate())
+                    .HasValueGenerator<FdateValueGenerator>()
                     .IsFixedLength();
 
                 entity.Property(e => e.InsertServerDateTime)
@@ -100,6 +104,13 @@ namespace Belvivex.Core.Data
 
                 entity.Property(e => e.IsAllowed).HasDefaultValue(true, "DF__ImportSet__IsAll__6FBF8C98");
             });
+        }
+
+        private class FdateValueGenerator : ValueGenerator
+        {
+            public override bool GeneratesTemporaryValues => false;
+
+            protected override object NextValue(EntityEntry entry) => (new Helper()).Fdate();
         }
     }
 }
