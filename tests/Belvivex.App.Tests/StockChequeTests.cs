@@ -205,6 +205,49 @@ public class StockChequeTests
         Assert.True(db.StockDocs.Any(s => s.InventoryCountId == count.Id));
     }
 
+    [Fact] // job: a shortage counted in FrmInventoryCount in the product's box of 12 is issued on a line in the main unit
+    public async Task Inventory_count_shortage_in_a_larger_unit_is_issued_in_the_main_unit()
+    {
+        var (productId, unitId, warehouseId, _) = SeedProduct();
+        await StockDocAsync(warehouseId, productId, unitId, 30, 100, InYear);
+        long boxId;
+        using (var db = _app.CreateDbContext())
+        {
+            var box = new Units { Code = "B" + _tag, Name = "کارتن " + _tag, IsActive = true };
+            db.Add(new ProductUnitConversions { CompanyId = 1, BranchId = 1, ProductId = productId, Unit = box, ConversionRate = 12, IsActive = true });
+            Save(db);
+            boxId = box.Id;
+        }
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                var form = FormFactory.CreateInventoryCountForm(0, true);
+                form.Show();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtDocNo").Text.Length > 0), "inventory count did not load");
+                // What the warehouse picker and the product picker (its unit box set to the box of 12) hand to the form: 2 boxes counted of 30.
+                SetField(form, "_warehouseId", warehouseId);
+                var line = new InventoryCountDetailViewModel
+                {
+                    SortIndex = 1, ProductId = productId, ProductName = "کالا " + _tag, UnitId = boxId, UnitName = "کارتن " + _tag, MainUnitId = unitId,
+                    CurrentInventory = 30, CountedQuantity = 2, UnitCost = 100, OriginalInventoryCountDetail = new InventoryCountDetails()
+                };
+                line.SetConversionFactor(12);
+                Ui.Field<System.ComponentModel.BindingList<InventoryCountDetailViewModel>>(form, "_details").Add(line);
+                Ui.Field<MaskedTextBox>(form, "mtxtDocDate").Text = "1404/05/11";
+                Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
+                Assert.True(form.IsDisposed, string.Join(Environment.NewLine, messages));
+            }
+        });
+
+        Assert.Equal(24m, Stock(warehouseId, productId));
+        using var db2 = _app.CreateDbContext();
+        var countId = db2.InventoryCounts.Single(c => c.WarehouseId == warehouseId).Id;
+        var issued = Assert.Single(db2.StockDocDetails.Where(d => d.StockDoc.InventoryCountId == countId));
+        Assert.Equal((unitId, unitId, 6m), (issued.UnitId, issued.MainUnitId, issued.CalculatedOutputQuantity));
+    }
+
     [Fact] // job: an inventory shift saved from FrmInventoryShift moves the stock between the warehouses and reopens with its line
     public async Task Inventory_shift_moves_stock_between_warehouses()
     {
@@ -492,6 +535,59 @@ public class StockChequeTests
         Assert.Equal(2L, read.Invoices.Single(i => i.Id == invoiceId).SettlementStatusId);
     }
 
+    [Fact] // job: a deposited received cheque cleared in FrmClearCheckInBank when its cleared document cannot be built (that document type has no active rows) shows one error box and stays deposited
+    public void Deposited_cheque_stays_deposited_when_its_cleared_document_cannot_be_built()
+    {
+        var (personId, bankFloatAccountId, bankAccountId) = SeedCheques();
+        long checkId;
+        using (var db = _app.CreateDbContext())
+        {
+            // A received cheque deposited in the bank, as FrmDepositingCheckInBank leaves it.
+            var check = AppFixture.Filled(new CheckRecs
+            {
+                CompanyId = 1, BranchId = 1, FiscalYearId = Belvivex.App.Dtos.Session.Current.FiscalYearId, RecordStatusTypeId = 1, CheckFormatId = 1, CheckTypeId = 1,
+                CheckRecStatusTypeId = (long)CheckRecStatusEnum.BankDeposited, DocNo = "D" + _tag, DocDate = InYear, DueDate = InYear.AddMonths(1),
+                FloatAccountId = personId, BankName = "ملت", SerialNumber = "D" + _tag, Amount = 5000000, TargetBankAccountId = bankAccountId
+            });
+            foreach (var (status, account) in new[] { (CheckRecStatusEnum.Received, (long?)null), (CheckRecStatusEnum.BankDeposited, bankFloatAccountId) })
+                check.CheckRecDetails.Add(AppFixture.Filled(new CheckRecDetails { CompanyId = 1, BranchId = 1, FiscalYearId = check.FiscalYearId, DocDate = InYear, CheckRecStatusTypeId = (long)status, FloatAccountId = account }));
+            db.CheckRecs.Add(check);
+            Save(db);
+            checkId = check.Id;
+        }
+        var messages = new List<string>();
+        var saved = true;
+        var rows = ActiveDocumentRows(SystemDocType.CheckRecBankCollected);
+        SetActive(rows, false);
+        try
+        {
+            Ui.Run(() =>
+            {
+                using (Dialogs.Answer(messages))
+                using (var clear = FormFactory.CreateClearCheckInBankForm(checkId))
+                {
+                    clear.Show();
+                    Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(clear, "txtFloatName").Text.Length > 0), "clear form did not load the bank");
+                    Ui.Field<MaskedTextBox>(clear, "txtDocDate").Text = "1404/06/10";
+                    var done = (Task<bool>)Ui.Call(clear, "SaveDocumentAsync")!;
+                    Ui.Wait(done);
+                    saved = done.Result;
+                }
+            });
+        }
+        finally
+        {
+            SetActive(rows, true);
+        }
+
+        using var read = _app.CreateDbContext();
+        var cheque = read.CheckRecs.Include(c => c.CheckRecDetails).Single(c => c.Id == checkId);
+        Assert.Equal((long)CheckRecStatusEnum.BankDeposited, cheque.CheckRecStatusTypeId);
+        Assert.DoesNotContain(cheque.CheckRecDetails, d => d.CheckRecStatusTypeId == (long)CheckRecStatusEnum.BankCollected);
+        Assert.False(saved);
+        Assert.Single(messages, m => m.StartsWith("خطا"));
+    }
+
     [Fact] // job: paid cheques are saved in FrmCheckPay on pages of a cheque book, listed, and from FrmCheckPayList's status button one passed, the other returned; the question closed by its X or Esc changes nothing
     public void Paid_cheques_are_saved_listed_passed_and_returned()
     {
@@ -579,6 +675,82 @@ public class StockChequeTests
             Assert.Equal(new[] { (long)CheckPayStatusEnum.Issued, (long)CheckPayStatusEnum.Passed }, checkPay.CheckPayDetails.OrderBy(d => d.Id).Select(d => d.CheckPayStatusTypeId));
             Assert.Equal(1, Documents(checkPay.DocNo, SystemDocType.CheckPayIssued));
         }
+    }
+
+    [Fact] // job: an issued paid cheque passed from FrmCheckPayList's status button when its passed document cannot be built (that document type has no active rows) shows one error box and stays issued, with no document
+    public void Paid_cheque_stays_issued_when_its_passed_document_cannot_be_built()
+    {
+        var (personId, _, bankAccountId) = SeedCheques();
+        var docNo = "F" + _tag;
+        var messages = new List<string>();
+        var rows = ActiveDocumentRows(SystemDocType.CheckPayPassed);
+        SetActive(rows, false);
+        try
+        {
+            Ui.Run(() =>
+            {
+                using (Dialogs.Answer(messages, f => f.GetType() == typeof(BaseForm) ? TypeDescription(f) : null))
+                {
+                    using (var db = _app.CreateDbContext())
+                    {
+                        var book = new CheckBooks { CompanyId = 1, BranchId = 1, BankAccountId = bankAccountId, Name = "دسته " + docNo, CheckFormatId = 1, FrirsPageSerial = 2001, PagesCount = 1, IsActive = true, UniqueId = Guid.NewGuid() };
+                        db.CheckBooks.Add(book);
+                        Save(db);
+                        var page = new CheckPages { CompanyId = 1, BranchId = 1, CheckBookId = book.Id, PageSerialNo = 2001, UniqueId = Guid.NewGuid() };
+                        db.CheckPages.Add(page);
+                        Save(db);
+                        // The cheque as FrmCheckPay hands it to the service.
+                        var checkPay = AppFixture.Filled(new CheckPays
+                        {
+                            CompanyId = 1, BranchId = 1, FiscalYearId = Belvivex.App.Dtos.Session.Current.FiscalYearId, RecordStatusTypeId = 1, CheckPayStatusTypeId = 1, CheckTypeId = 1,
+                            DocNo = docNo, DocDate = InYear, DueDate = InYear.AddMonths(2), FloatAccountId = personId, BankName = "ملت " + _tag,
+                            CheckBookId = book.Id, CheckPageId = page.Id, SerialNumber = "2001", Amount = 3000000
+                        });
+                        var saved = _app.Services.GetRequiredService<Belvivex.App.Services.chk.ICheckPayService>().SaveCheckPayAsync(db, checkPay, true);
+                        Ui.Wait(saved);
+                        Assert.True(saved.Result, string.Join(Environment.NewLine, messages));
+                    }
+
+                    using var list = FormFactory.CreateCheckPayListForm();
+                    list.Show();
+                    var grid = Ui.Field<DataGridView>(list, "_dataGridView");
+                    Belvivex.App.ViewModels.Chk.CheckPayListItemViewModel? Row() => grid.Rows.Cast<DataGridViewRow>()
+                        .Select(r => r.DataBoundItem as Belvivex.App.ViewModels.Chk.CheckPayListItemViewModel).FirstOrDefault(i => i?.DocNo == docNo);
+                    Assert.True(Ui.PumpUntil(() => Row() != null), docNo + " not listed");
+                    grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => r.DataBoundItem == Row()).Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                    Ui.Field<Button>(list, "_btnChangeStatus").PerformClick(); // its question answered Yes: pass
+                    Ui.PumpUntil(() => messages.Count > 1 || Row()?.CheckPayStatusTypeId != (long)CheckPayStatusEnum.Issued);
+                    Ui.PumpUntil(() => false, 1500); // a second box would show here
+                }
+            });
+        }
+        finally
+        {
+            SetActive(rows, true);
+        }
+
+        using var read = _app.CreateDbContext();
+        var check = read.CheckPays.Include(c => c.CheckPayDetails).Single(c => c.DocNo == docNo);
+        Assert.Equal((long)CheckPayStatusEnum.Issued, check.CheckPayStatusTypeId);
+        Assert.Equal(new[] { (long)CheckPayStatusEnum.Issued }, check.CheckPayDetails.Select(d => d.CheckPayStatusTypeId));
+        Assert.Equal(0, Documents(docNo, SystemDocType.CheckPayPassed));
+        Assert.Single(messages, m => m.StartsWith("خطا"));
+    }
+
+    /// <summary>The ids of the document type's active rows (AccDocConfigs).</summary>
+    private List<long> ActiveDocumentRows(SystemDocType type)
+    {
+        using var db = _app.CreateDbContext();
+        var typeId = AccDocTypeCache.TryGetId(type);
+        return db.AccDocConfigs.Where(c => c.AccDocTypeId == typeId && c.IsActive).Select(c => c.Id).ToList();
+    }
+
+    private void SetActive(List<long> configIds, bool active)
+    {
+        using var db = _app.CreateDbContext();
+        foreach (var config in db.AccDocConfigs.Where(c => configIds.Contains(c.Id)))
+            config.IsActive = active;
+        db.SaveChanges();
     }
 
     /// <summary>The number of the paid cheque's accounting documents of the type.</summary>
