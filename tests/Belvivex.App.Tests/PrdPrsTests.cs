@@ -565,6 +565,34 @@ public class PrdPrsTests
         Assert.False(read.FloatAccounts.Any(a => a.PersonId == personId));
     }
 
+    [Fact] // job: a person whose account only an invoice uses is deactivated, not deleted, from the person list
+    public void Person_used_only_by_an_invoice_is_deactivated_from_the_list()
+    {
+        var (personId, _) = SeedPerson("V");
+        using (var db = _app.CreateDbContext())
+        {
+            var warehouse = new Warehouses { CompanyId = 1, BranchId = 1, Code = "V" + _tag, Name = "انبار " + _tag, IsActive = true, InsertedBy = _app.AdminId };
+            db.Add(new Invoices { CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, Warehouse = warehouse, PersonFloatAccountId = db.FloatAccounts.Single(a => a.PersonId == personId).Id, InvoiceTypeId = (long)AppEnums.InvoiceType.Sale, DocNo = "V" + _tag, DocDate = DateTime.Today, InsertedBy = _app.AdminId });
+            Save(db);
+        }
+        var boxes = new List<string>();
+        Ui.Run(() =>
+        {
+            using var answer = Dialogs.Answer(boxes: boxes);
+            using var host = new Form { ClientSize = new Size(1200, 800) };
+            using var list = SearchedPersonList("V" + _tag, personId, host);
+            Ui.Call(Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "toolbar"), "BtnDelete_Click", null, EventArgs.Empty);
+            Assert.True(Ui.PumpUntil(() => boxes.Any(b => !b.StartsWith(MessageBoxIcon.Warning.ToString()))), "no closing box");
+            Ui.PumpUntil(() => false, 1500);
+        });
+
+        // Asked, asked again for a used person, then the success note; no error box.
+        Assert.Equal(new[] { MessageBoxIcon.Warning.ToString(), MessageBoxIcon.Warning.ToString(), MessageBoxIcon.Information.ToString() }, boxes.Select(b => b.Substring(0, b.IndexOf(':'))));
+        using var read = _app.CreateDbContext();
+        Assert.False(read.Persons.Single(p => p.Id == personId).IsActive);
+        Assert.False(read.FloatAccounts.Single(a => a.PersonId == personId).IsActive);
+    }
+
     [Fact] // job: the debtor list shows the posted debt of a person account
     public void Debtor_list_shows_the_posted_debt_of_a_person_account()
     {
@@ -827,6 +855,36 @@ public class PrdPrsTests
         File.Delete(exported);
         using var read = _app.CreateDbContext();
         Assert.Equal("۲.۵٪", read.ProductAttributes.Single(a => a.ProductId == productId && a.Name == "چربی").Value);
+    }
+
+    [Fact] // job: the product list sorts by name on a header click, Persian-digit numbers by their value
+    public void Product_list_sorts_names_with_persian_digits_by_value()
+    {
+        using (var db = _app.CreateDbContext())
+        {
+            var unit = new Units { Code = "N" + _tag, Name = "عدد " + _tag, IsActive = true };
+            var type = new FloatAccountTypes { CompanyId = 1, Code = "N" + _tag, Name = "کالا " + _tag, IsActive = true };
+            var category = new ProductCategories { CompanyId = 1, BranchId = 1, Name = "گروه " + _tag, IsActive = true };
+            db.AddRange(new Products { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "N1" + _tag, Name = "کالا ۱۰", Unit = unit, DefaultUnit = unit, ProductCategory = category, IsActive = true },
+                        new Products { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "N2" + _tag, Name = "کالا ۲", Unit = unit, DefaultUnit = unit, ProductCategory = category, IsActive = true });
+            Save(db);
+        }
+
+        Ui.Run(() =>
+        {
+            using var list = new FrmProdutcList(Factory, _app.Services.GetRequiredService<ICustomFieldsService>());
+            list.Show();
+            var grid = Ui.Field<DataGridView>(list, "dataGridView");
+            Assert.True(Ui.PumpUntil(() => grid.DataSource != null), "product list did not load");
+            Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "bottomToolbar").TxtLiveSearch.Text = "گروه " + _tag;
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 2), "search did not filter by group");
+
+            // A click on the name column's header.
+            var name = grid.Columns["Name"];
+            var header = grid.GetCellDisplayRectangle(name.Index, -1, false);
+            Ui.Call(grid, "OnColumnHeaderMouseClick", new DataGridViewCellMouseEventArgs(name.Index, -1, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, header.X + 5, header.Y + 5, 0)));
+            Assert.Equal(new[] { "کالا ۲", "کالا ۱۰" }, grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["Name"].Value));
+        });
     }
 
     [Fact] // job: the product profile shows the product with its stock, and its sale invoice lines; the product list refuses to delete it
