@@ -107,6 +107,32 @@ public class AccTests
         Assert.NotEqual(first, second);
     }
 
+    [Fact] // rule: each fiscal year's numbering starts at its own first number, whatever this process issued in another year
+    public async Task Numbering_of_another_fiscal_year_starts_at_its_first_number()
+    {
+        using var db = _app.CreateDbContext();
+        FiscalYears NewYear(string code, int years) => AppFixture.Filled(new FiscalYears { Code = code + _tag, Name = "سال " + code + _tag,
+            StartDate = Session.Current.FiscalYearEndDate.AddYears(years - 1).AddDays(1), EndDate = Session.Current.FiscalYearEndDate.AddYears(years), IsActive = true });
+        var (one, other) = (NewYear("A", 1), NewYear("B", 2));
+        db.FiscalYears.AddRange(one, other);
+        db.SaveChanges();
+        var previous = Session.Current.FiscalYearId;
+        try
+        {
+            // Three documents numbered in one new year, then the first of another new year.
+            Session.Current.FiscalYearId = one.Id;
+            var first = await SerialNumberGenerator.GetNextNumberAsync(db, AppEnums.EntityType.AccDocs);
+            await SerialNumberGenerator.GetNextNumberAsync(db, AppEnums.EntityType.AccDocs);
+            await SerialNumberGenerator.GetNextNumberAsync(db, AppEnums.EntityType.AccDocs);
+            Session.Current.FiscalYearId = other.Id;
+            Assert.Equal(first, await SerialNumberGenerator.GetNextNumberAsync(db, AppEnums.EntityType.AccDocs));
+        }
+        finally
+        {
+            Session.Current.FiscalYearId = previous;
+        }
+    }
+
     [Fact] // rule: an optional config line whose amount field is missing is left out of the document
     public async Task Optional_line_without_amount_is_left_out()
     {

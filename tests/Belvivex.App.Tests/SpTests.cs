@@ -573,6 +573,39 @@ public class SpTests
         NoError(messages);
     }
 
+    [Fact] // job: a price typed digit by digit into the reopened purchase return's grid is grouped by thousands as it grows (1,500 then 15,000)
+    public async Task Price_typed_in_the_purchase_return_grid_is_grouped_as_it_grows()
+    {
+        var invoice = await SavedInvoiceAsync(AppEnums.InvoiceType.PurchaseReturn, 1);
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                var form = FormFactory.CreatePurchaseReturnInvoiceForm(invoice.Id, false);
+                form.Show();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(form, "_invoiceDetailsBindingList").Count == 1), "purchase return did not open" + string.Join(" | ", messages));
+                var grid = Ui.Field<DataGridView>(form, "dataGridViewInvoiceDetails");
+                grid.CurrentCell = grid.Rows[0].Cells[nameof(InvoiceDetailViewModel.UnitPrice)];
+                Assert.True(grid.BeginEdit(true), "price cell not editable");
+                var box = (TextBox)grid.EditingControl!;
+                box.Text = "";
+                var shown = new List<string>();
+                foreach (var digit in "15000")
+                {
+                    // Each key adds its digit at the caret, at the end of the text.
+                    box.SelectionStart = box.Text.Length;
+                    box.SelectedText = digit.ToString();
+                    shown.Add(box.Text);
+                }
+                Assert.Equal(new[] { "1", "15", "150", "1,500", "15,000" }, shown);
+                grid.CancelEdit();
+                form.Close();
+            }
+        });
+        NoError(messages);
+    }
+
     // rule: each invoice kind has its own invoice type id and stock direction (1 in, 2 out)
     [Theory]
     [InlineData(AppEnums.InvoiceType.Sale, 1, 2)]
@@ -807,6 +840,25 @@ public class SpTests
         var missing = Invoice("X" + _tag, _date, 1);
         missing.Id = long.MaxValue - 1;
         Assert.Equal("فاکتور مورد نظر یافت نشد", await Refused(missing, edit: true));
+    }
+
+    [Fact] // rule: of two copies of a saved invoice loaded for edit, the one saved second (on the older version) is refused and the first edit is kept
+    public async Task Older_copy_of_an_edited_invoice_is_refused()
+    {
+        var service = _app.Services.GetRequiredService<IInvoiceService>();
+        var saved = await SavedInvoiceAsync(AppEnums.InvoiceType.Sale, 1);
+        var first = await service.LoadInvoiceAsync(saved.Id);
+        var second = await service.LoadInvoiceAsync(saved.Id);
+        first.InvoiceDetails.Single().Quantity = 2;
+        var (ok, _, message) = await service.SaveInvoiceAsync(first, AppEnums.InvoiceType.Sale, isEditMode: true);
+        Assert.True(ok, message);
+        second.InvoiceDetails.Single().Quantity = 5;
+        (ok, _, _) = await service.SaveInvoiceAsync(second, AppEnums.InvoiceType.Sale, isEditMode: true);
+        Assert.False(ok, "the older copy was saved over the newer edit");
+        using var db = _app.CreateDbContext();
+        var stored = db.Invoices.Include(i => i.InvoiceDetails).Single(i => i.Id == saved.Id);
+        Assert.Equal(2m, stored.InvoiceDetails.Single().Quantity);
+        Assert.Equal(2, stored.UpdateVersion);
     }
 
     [Fact] // job: an order's maturity is calculated in FrmOrderMaturityCalculator (a manual row and its suggestion, no row over the total) and saved with its rows; opened for edit, its suggestions are rejected; a customer who owes is a debtor
