@@ -204,20 +204,6 @@ public class BackupRestoreTests : IDisposable
         Assert.True(restore.IsSuccess, restore.Message);
         using (var db = CreateDbContext())
             Assert.Equal("192.168.1.10", db.MobileSettings.Single(s => s.SettingKey == "MobileHost").SettingValue);
-    }
-
-    [Fact] // job: a file that is no backup is refused with the database left as it was; a backup restores a database that is not there
-    public async Task Restore_refuses_a_file_that_is_no_backup_and_restores_a_missing_database()
-    {
-        using (var db = CreateDbContext())
-        {
-            db.Database.EnsureCreated();
-            db.MobileSettings.Add(new MobileSettings { SettingKey = "MobileHost", SettingValue = "192.168.1.10", ModifiedDate = DateTime.Now });
-            db.SaveChanges();
-        }
-        var service = new DatabaseService(_connectionString, _backupDirectory);
-        var backup = await service.BackupDatabaseAsync();
-        Assert.True(backup.IsSuccess, backup.Message);
 
         // A text file named as a backup: refused, and the database keeps its row.
         var notBackup = Path.Combine(_backupDirectory, "x.bak");
@@ -230,7 +216,7 @@ public class BackupRestoreTests : IDisposable
         // The database gone (as on a new machine): the backup brings it back.
         using (var db = CreateDbContext())
             db.Database.EnsureDeleted();
-        var restore = await service.RestoreDatabaseAsync(backup.BackupPath);
+        restore = await service.RestoreDatabaseAsync(backup.BackupPath);
         Assert.True(restore.IsSuccess, restore.Message);
         using (var db = CreateDbContext())
             Assert.Equal("192.168.1.10", db.MobileSettings.Single(s => s.SettingKey == "MobileHost").SettingValue);

@@ -210,14 +210,7 @@ public class StockChequeTests
     {
         var (productId, unitId, warehouseId, _) = SeedProduct();
         await StockDocAsync(warehouseId, productId, unitId, 30, 100, InYear);
-        long boxId;
-        using (var db = _app.CreateDbContext())
-        {
-            var box = new Units { Code = "B" + _tag, Name = "کارتن " + _tag, IsActive = true };
-            db.Add(new ProductUnitConversions { CompanyId = 1, BranchId = 1, ProductId = productId, Unit = box, ConversionRate = 12, IsActive = true });
-            Save(db);
-            boxId = box.Id;
-        }
+        var boxId = SeedBoxOf12(productId);
         var messages = new List<string>();
         Ui.Run(() =>
         {
@@ -343,14 +336,7 @@ public class StockChequeTests
     {
         var (productId, unitId, warehouseId, _) = SeedProduct();
         await StockDocAsync(warehouseId, productId, unitId, 10, 100, InYear);
-        long boxId;
-        using (var db = _app.CreateDbContext())
-        {
-            var box = new Units { Code = "B" + _tag, Name = "کارتن " + _tag, IsActive = true };
-            db.Add(new ProductUnitConversions { CompanyId = 1, BranchId = 1, ProductId = productId, Unit = box, ConversionRate = 12, IsActive = true });
-            Save(db);
-            boxId = box.Id;
-        }
+        var boxId = SeedBoxOf12(productId);
         var messages = new List<string>();
         var picked = new List<StockProductSelectionResult>();
         Ui.Run(() =>
@@ -735,6 +721,16 @@ public class StockChequeTests
         Assert.Equal(new[] { (long)CheckPayStatusEnum.Issued }, check.CheckPayDetails.Select(d => d.CheckPayStatusTypeId));
         Assert.Equal(0, Documents(docNo, SystemDocType.CheckPayPassed));
         Assert.Single(messages, m => m.StartsWith("خطا"));
+    }
+
+    /// <summary>A box unit of 12 of the product's main unit; its id.</summary>
+    private long SeedBoxOf12(long productId)
+    {
+        using var db = _app.CreateDbContext();
+        var box = new Units { Code = "B" + _tag, Name = "کارتن " + _tag, IsActive = true };
+        db.Add(new ProductUnitConversions { CompanyId = 1, BranchId = 1, ProductId = productId, Unit = box, ConversionRate = 12, IsActive = true });
+        Save(db);
+        return box.Id;
     }
 
     /// <summary>The ids of the document type's active rows (AccDocConfigs).</summary>
