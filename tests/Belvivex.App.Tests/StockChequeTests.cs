@@ -177,25 +177,10 @@ public class StockChequeTests
     {
         var (productId, unitId, warehouseId, _) = SeedProduct();
         await StockDocAsync(warehouseId, productId, unitId, 10, 100, InYear);
-        var messages = new List<string>();
-        Ui.Run(() =>
+        SaveInventoryCount(warehouseId, new InventoryCountDetailViewModel
         {
-            using (Dialogs.Answer(messages))
-            {
-                var form = FormFactory.CreateInventoryCountForm(0, true);
-                form.Show();
-                Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtDocNo").Text.Length > 0), "inventory count did not load");
-                // What the warehouse picker and the product picker hand to the form.
-                SetField(form, "_warehouseId", warehouseId);
-                Ui.Field<System.ComponentModel.BindingList<InventoryCountDetailViewModel>>(form, "_details").Add(new InventoryCountDetailViewModel
-                {
-                    SortIndex = 1, ProductId = productId, ProductName = "کالا " + _tag, UnitId = unitId, MainUnitId = unitId,
-                    CurrentInventory = 10, CountedQuantity = 8, UnitCost = 100, OriginalInventoryCountDetail = new InventoryCountDetails()
-                });
-                Ui.Field<MaskedTextBox>(form, "mtxtDocDate").Text = "1404/05/11";
-                Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
-                Assert.True(form.IsDisposed, string.Join(Environment.NewLine, messages));
-            }
+            SortIndex = 1, ProductId = productId, ProductName = "کالا " + _tag, UnitId = unitId, MainUnitId = unitId,
+            CurrentInventory = 10, CountedQuantity = 8, UnitCost = 100, OriginalInventoryCountDetail = new InventoryCountDetails()
         });
 
         Assert.Equal(8m, Stock(warehouseId, productId));
@@ -211,28 +196,14 @@ public class StockChequeTests
         var (productId, unitId, warehouseId, _) = SeedProduct();
         await StockDocAsync(warehouseId, productId, unitId, 30, 100, InYear);
         var boxId = SeedBoxOf12(productId);
-        var messages = new List<string>();
-        Ui.Run(() =>
+        // The product picker's line with its unit box set to the box of 12: 2 boxes counted of 30.
+        var line = new InventoryCountDetailViewModel
         {
-            using (Dialogs.Answer(messages))
-            {
-                var form = FormFactory.CreateInventoryCountForm(0, true);
-                form.Show();
-                Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtDocNo").Text.Length > 0), "inventory count did not load");
-                // What the warehouse picker and the product picker (its unit box set to the box of 12) hand to the form: 2 boxes counted of 30.
-                SetField(form, "_warehouseId", warehouseId);
-                var line = new InventoryCountDetailViewModel
-                {
-                    SortIndex = 1, ProductId = productId, ProductName = "کالا " + _tag, UnitId = boxId, UnitName = "کارتن " + _tag, MainUnitId = unitId,
-                    CurrentInventory = 30, CountedQuantity = 2, UnitCost = 100, OriginalInventoryCountDetail = new InventoryCountDetails()
-                };
-                line.SetConversionFactor(12);
-                Ui.Field<System.ComponentModel.BindingList<InventoryCountDetailViewModel>>(form, "_details").Add(line);
-                Ui.Field<MaskedTextBox>(form, "mtxtDocDate").Text = "1404/05/11";
-                Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
-                Assert.True(form.IsDisposed, string.Join(Environment.NewLine, messages));
-            }
-        });
+            SortIndex = 1, ProductId = productId, ProductName = "کالا " + _tag, UnitId = boxId, UnitName = "کارتن " + _tag, MainUnitId = unitId,
+            CurrentInventory = 30, CountedQuantity = 2, UnitCost = 100, OriginalInventoryCountDetail = new InventoryCountDetails()
+        };
+        line.SetConversionFactor(12);
+        SaveInventoryCount(warehouseId, line);
 
         Assert.Equal(24m, Stock(warehouseId, productId));
         using var db2 = _app.CreateDbContext();
@@ -721,6 +692,27 @@ public class StockChequeTests
         Assert.Equal(new[] { (long)CheckPayStatusEnum.Issued }, check.CheckPayDetails.Select(d => d.CheckPayStatusTypeId));
         Assert.Equal(0, Documents(docNo, SystemDocType.CheckPayPassed));
         Assert.Single(messages, m => m.StartsWith("خطا"));
+    }
+
+    /// <summary>Saves a new inventory count of the warehouse with the line from FrmInventoryCount.</summary>
+    private void SaveInventoryCount(long warehouseId, InventoryCountDetailViewModel line)
+    {
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                var form = FormFactory.CreateInventoryCountForm(0, true);
+                form.Show();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtDocNo").Text.Length > 0), "inventory count did not load");
+                // What the warehouse picker and the product picker hand to the form.
+                SetField(form, "_warehouseId", warehouseId);
+                Ui.Field<System.ComponentModel.BindingList<InventoryCountDetailViewModel>>(form, "_details").Add(line);
+                Ui.Field<MaskedTextBox>(form, "mtxtDocDate").Text = "1404/05/11";
+                Ui.Wait((Task)Ui.Call(form, "SaveAsync")!);
+                Assert.True(form.IsDisposed, string.Join(Environment.NewLine, messages));
+            }
+        });
     }
 
     /// <summary>A box unit of 12 of the product's main unit; its id.</summary>
