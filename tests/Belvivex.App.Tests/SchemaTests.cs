@@ -204,5 +204,21 @@ public class BackupRestoreTests : IDisposable
         Assert.True(restore.IsSuccess, restore.Message);
         using (var db = CreateDbContext())
             Assert.Equal("192.168.1.10", db.MobileSettings.Single(s => s.SettingKey == "MobileHost").SettingValue);
+
+        // A text file named as a backup: refused, and the database keeps its row.
+        var notBackup = Path.Combine(_backupDirectory, "x.bak");
+        File.WriteAllText(notBackup, "not a backup");
+        var refused = await service.RestoreDatabaseAsync(notBackup);
+        Assert.False(refused.IsSuccess);
+        using (var db = CreateDbContext())
+            Assert.Equal("192.168.1.10", db.MobileSettings.Single(s => s.SettingKey == "MobileHost").SettingValue);
+
+        // The database gone (as on a new machine): the backup brings it back.
+        using (var db = CreateDbContext())
+            db.Database.EnsureDeleted();
+        restore = await service.RestoreDatabaseAsync(backup.BackupPath);
+        Assert.True(restore.IsSuccess, restore.Message);
+        using (var db = CreateDbContext())
+            Assert.Equal("192.168.1.10", db.MobileSettings.Single(s => s.SettingKey == "MobileHost").SettingValue);
     }
 }
