@@ -95,7 +95,6 @@ public class InvoiceService : IInvoiceService
                 {
                     return (false, 0, "این فاکتور در این فاصله توسط کاربر دیگری تغییر کرده است. لطفا فاکتور را دوباره بارگذاری کنید");
                 }
-                var storedUpdateVersion = existingInvoice.UpdateVersion;
 
                 // Keep the existing DocNo unless the client sent a different one
                 if (!string.IsNullOrEmpty(invoice.DocNo) && invoice.DocNo != existingInvoice.DocNo)
@@ -171,9 +170,9 @@ public class InvoiceService : IInvoiceService
                 // Update audit fields
                 existingInvoice.UpdatedBy = Session.Current.UserId;
                 existingInvoice.UpdateServerDateTime = DateTimeHelper.GetServerDateTime(context);
-                // SetValues has already copied the incoming invoice's UpdateVersion, so the new
-                // version is taken from the stored value read before the copy.
-                existingInvoice.UpdateVersion = storedUpdateVersion + 1;
+                // SetValues has copied the incoming invoice's UpdateVersion, which the check above
+                // found equal to the stored one, so this adds one to the stored version.
+                existingInvoice.UpdateVersion++;
             }
             else
             {
