@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Starts the mobile API (001_BelvivexMobileService) on this machine, in the foreground:
+# Starts the mobile API (Belvivex.MobileService) on this machine, in the foreground:
 #  1. PostgreSQL, which stands for SQL Server (scripts/db.sh: 127.0.0.1:5432, login belvivex/belvivex);
 #  2. the database schema when the database has none yet: the API never creates it itself (the desktop
 #     app does, at its first login), so the small step scripts/mobile-schema builds the tables of the
@@ -27,7 +27,7 @@ CS="Server=127.0.0.1,5432;Database=$DB;User Id=belvivex;Password=belvivex;TrustS
 bash scripts/db.sh
 
 dotnet build scripts/mobile-schema/MobileSchema.csproj -v q -nologo -clp:ErrorsOnly
-dotnet build 001_BelvivexMobileService/Belvivex.MobileService.csproj -v q -nologo -clp:ErrorsOnly
+dotnet build Belvivex.MobileService/Belvivex.MobileService.csproj -v q -nologo -clp:ErrorsOnly
 dotnet "/tmp/slot-$BUILD_SLOT/bin/MobileSchema/Debug/net10.0/MobileSchema.dll" "$CS"
 
 PORT=${MOBILE_PORT:-$(PGPASSWORD=belvivex psql -h 127.0.0.1 -U belvivex -d "$DB" -tAc \
@@ -46,5 +46,5 @@ cat > "$CONFIG_DIR/mobileConfig.json" <<JSON
 JSON
 echo "Wrote $CONFIG_DIR/mobileConfig.json; the API listens on http://$HOST:$PORT"
 
-cd 001_BelvivexMobileService
+cd Belvivex.MobileService
 exec dotnet "/tmp/slot-$BUILD_SLOT/bin/Belvivex.MobileService/Debug/net10.0/Belvivex.MobileService.dll"

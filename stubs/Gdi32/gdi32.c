@@ -1,7 +1,7 @@
 /* Stands for the two Win32 GDI functions ThemeManager calls (Gdi32.dll CreateRoundRectRgn and DeleteObject),
  * for Mono on Linux. Mono's Region.FromHrgn hands the handle to libgdiplus' GdipCreateRegionHrgn, which takes
  * it as a GpRegion* and clones it; so the "HRGN" made here is a libgdiplus region of the rounded rectangle,
- * and DeleteObject frees it. Mapped by the dllmap in 002_BelvivexApp/App.config; built by Belvivex.App.csproj. */
+ * and DeleteObject frees it. Mapped by the dllmap in Belvivex.App/App.config; built by Belvivex.App.csproj. */
 
 typedef void GpPath;
 typedef void GpRegion;
