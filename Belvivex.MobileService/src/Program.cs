@@ -1,4 +1,5 @@
 using Belvivex.Core.Config;
+using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Utilities;
 using Belvivex.MobileService.Services;
@@ -78,7 +79,7 @@ public class Program
 
         // Only values carrying the ENC_V1| marker are decrypted; any other value is used as
         // written.
-        if (!string.IsNullOrEmpty(mobileConfig.ConnectionString) && mobileConfig.ConnectionString.StartsWith("ENC_V1|"))
+        if (!string.IsNullOrEmpty(mobileConfig.ConnectionString) && mobileConfig.ConnectionString.StartsWith(AppConstants.DecryptionPrefix))
         {
             mobileConfig.ConnectionString = EncryptionHelper.Decrypt(mobileConfig.ConnectionString.Substring(10));
         }

@@ -120,7 +120,7 @@ namespace Belvivex.MobileService.Utilities
             }
 
             // Attach userId for downstream controllers
-            context.HttpContext.Items["MobileUserId"] = session.AccessUserId;
+            context.HttpContext.Items[Core.Common.Constants.Headers.MOBILE_USER_ID_KEY] = session.AccessUserId;
         }
     }
 }
