@@ -89,10 +89,10 @@ public class Program
         builder.Services.AddSingleton<MobileConfig>(mobileConfig);
         // Built from the same MobileConfig instance registered above, so it sees the decrypted
         // connection string.
-        builder.Services.AddSingleton<Belvivex.MobileService.Services.SettingsService>(sp =>
+        builder.Services.AddSingleton<SettingsService>(sp =>
         {
-            var logger = sp.GetRequiredService<Microsoft.Extensions.Logging.ILogger<Belvivex.MobileService.Services.SettingsService>>();
-            return new Belvivex.MobileService.Services.SettingsService(mobileConfig, logger);
+            var logger = sp.GetRequiredService<ILogger<SettingsService>>();
+            return new SettingsService(mobileConfig, logger);
         });
         builder.Services.AddScoped<MobileUserLimitChecker>();
         builder.Services.AddScoped<HmacAuthFilter>();

@@ -241,11 +241,11 @@ public class OrdersController(Core.Data.DBContext db, Services.SettingsService s
                 await db.SaveChangesAsync();
                 return Ok(new { orderEntity.Id, orderEntity.DocNo, orderEntity.TotalAmount, Items = details.Count, Message = Core.Common.Constants.Messages.MOBILE_ORDER_SUBMITTED_SUCCESSFULLY });
             }
-            catch (Microsoft.EntityFrameworkCore.DbUpdateException ex) when (ex.InnerException is Microsoft.Data.SqlClient.SqlException sqlEx && (sqlEx.Number == 2601 || sqlEx.Number == 2627))
+            catch (DbUpdateException ex) when (ex.InnerException is SqlException sqlEx && (sqlEx.Number == 2601 || sqlEx.Number == 2627))
             {
                 foreach (var detail in orderEntity.OrderDetails)
-                    db.Entry(detail).State = Microsoft.EntityFrameworkCore.EntityState.Detached;
-                db.Entry(orderEntity).State = Microsoft.EntityFrameworkCore.EntityState.Detached;
+                    db.Entry(detail).State = EntityState.Detached;
+                db.Entry(orderEntity).State = EntityState.Detached;
                 nextDocNo++;
                 if (attempt == maxDocNoRetries - 1) return StatusCode(500, Core.Common.Constants.Messages.ORDER_DOC_NO_COLLISION);
             }

@@ -1,4 +1,3 @@
-using Belvivex.MobileService.Services;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using Constants = Belvivex.Core.Constants;
