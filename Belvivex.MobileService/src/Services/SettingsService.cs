@@ -124,22 +124,22 @@ public class SettingsService
     /// <summary>
     /// With no logger injected, this writes to the console and appends only the exception message.
     /// </summary>
-    private void Log(string m, Exception? ex = null)
+    private void Log(string message, Exception? ex = null)
     {
-        if (_logger != null) _logger.LogInformation(ex, m);
-        else Console.WriteLine(ex == null ? m : m + AppConstants.LaunchSeparator + ex.Message);
+        if (_logger != null) _logger.LogInformation(ex, message);
+        else Console.WriteLine(ex == null ? message : message + AppConstants.LaunchSeparator + ex.Message);
     }
 
     /// <summary>
     /// A missing key or non-numeric text returns def. For example, "abc" or "" gives def, and "42"
     /// gives 42.
     /// </summary>
-    private static long GetLong(Dictionary<string, string> d, string k, long def) => d.TryGetValue(k, out var v) && long.TryParse(v, out var r) ? r : def;
+    private static long GetLong(Dictionary<string, string> settings, string key, long def) => settings.TryGetValue(key, out var v) && long.TryParse(v, out var r) ? r : def;
 
     /// <summary>
     /// The value must parse as an int and name a defined member. For example, "99" with no such
     /// member gives def.
     /// </summary>
-    private static T GetEnum<T>(Dictionary<string, string> d, string k, T def) where T : struct, Enum =>
-        d.TryGetValue(k, out var v) && int.TryParse(v, out var r) && Enum.IsDefined(typeof(T), Enum.ToObject(typeof(T), r)) ? (T)Enum.ToObject(typeof(T), r) : def;
+    private static T GetEnum<T>(Dictionary<string, string> settings, string key, T def) where T : struct, Enum =>
+        settings.TryGetValue(key, out var v) && int.TryParse(v, out var r) && Enum.IsDefined(typeof(T), Enum.ToObject(typeof(T), r)) ? (T)Enum.ToObject(typeof(T), r) : def;
 }
