@@ -241,8 +241,8 @@ public class StockChequeTests
                 Ui.Wait(saved);
                 Assert.True(saved.Result, string.Join(Environment.NewLine, messages));
                 form.Dispose();
-                // Reopened for editing from the list, the shift shows its line (the loaded lines were lost once)
-                // and both warehouses by name (their ids once).
+                // Reopened for editing from the list, the shift shows its loaded line and both warehouses by
+                // name, not by id.
                 using var list = FormFactory.CreateInventoryShiftListForm();
                 list.Show();
                 var toolbar = Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "toolbar");

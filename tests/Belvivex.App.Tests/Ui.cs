@@ -101,7 +101,7 @@ internal static class Ui
             .GetValue(target)!;
 
     /// <summary>
-    /// Some first-commit designers (stock document, inventory shift, cheques) give their date boxes a hidden-string mask, whose stand-in (each
+    /// Some designers (stock document, inventory shift, cheques) give their date boxes a hidden-string mask, which (each
     /// ela.jfo member returns its own name) takes no date; the test gives them the date mask the program's other date
     /// boxes carry, before the form loads, so that the rest of the job runs.
     /// </summary>
