@@ -1,4 +1,5 @@
 using Belvivex.Core.Config;
+using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Utilities;
 using Belvivex.MobileService.Services;
@@ -78,7 +79,7 @@ public class Program
 
         // Only values carrying the ENC_V1| marker are decrypted; any other value is used as
         // written.
-        if (!string.IsNullOrEmpty(mobileConfig.ConnectionString) && mobileConfig.ConnectionString.StartsWith("ENC_V1|"))
+        if (!string.IsNullOrEmpty(mobileConfig.ConnectionString) && mobileConfig.ConnectionString.StartsWith(AppConstants.DecryptionPrefix))
         {
             mobileConfig.ConnectionString = EncryptionHelper.Decrypt(mobileConfig.ConnectionString.Substring(10));
         }
@@ -88,10 +89,10 @@ public class Program
         builder.Services.AddSingleton<MobileConfig>(mobileConfig);
         // Built from the same MobileConfig instance registered above, so it sees the decrypted
         // connection string.
-        builder.Services.AddSingleton<Belvivex.MobileService.Services.SettingsService>(sp =>
+        builder.Services.AddSingleton<SettingsService>(sp =>
         {
-            var logger = sp.GetRequiredService<Microsoft.Extensions.Logging.ILogger<Belvivex.MobileService.Services.SettingsService>>();
-            return new Belvivex.MobileService.Services.SettingsService(mobileConfig, logger);
+            var logger = sp.GetRequiredService<ILogger<SettingsService>>();
+            return new SettingsService(mobileConfig, logger);
         });
         builder.Services.AddScoped<MobileUserLimitChecker>();
         builder.Services.AddScoped<HmacAuthFilter>();
