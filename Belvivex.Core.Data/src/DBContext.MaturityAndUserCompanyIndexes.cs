@@ -4,7 +4,7 @@ using Microsoft.EntityFrameworkCore;
 namespace Belvivex.Core.Data;
 
 /// <summary>
-/// The lines of DBContext.2.cs (left out of the build: another program's non-partial context) that
+/// The lines of DBContext.TurkishCollationAndIndexes.cs (left out of the build: another program's non-partial context) that
 /// apply to this model: its indexes on columns these entities have and that no other piece indexes.
 /// Index names are given as the overload HasIndex(expression, name) (HasDatabaseName there).
 /// </summary>
