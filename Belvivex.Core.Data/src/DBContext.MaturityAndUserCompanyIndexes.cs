@@ -10,7 +10,7 @@ namespace Belvivex.Core.Data;
 /// </summary>
 public partial class DBContext : DbContext
 {
-    private void OnModelCreatingIndexesOfContext2(ModelBuilder modelBuilder)
+    private void OnModelCreatingMaturityAndUserCompanyIndexes(ModelBuilder modelBuilder)
     {
         modelBuilder.Entity<InvoiceMaturityCalculations>(entity =>
         {

@@ -103,7 +103,7 @@ public partial class DBContext : DbContext
             entity.Property(e => e.UniqueId).HasDefaultValueSql("(newid())");
             entity.Property(e => e.UpdateVersion).HasDefaultValue(1);
         });
-        OnModelCreatingIndexesOfContext2(modelBuilder);
+        OnModelCreatingMaturityAndUserCompanyIndexes(modelBuilder);
         // Runs last, so partial configuration can override the settings above.
         OnModelCreatingPartial(modelBuilder);
     }
