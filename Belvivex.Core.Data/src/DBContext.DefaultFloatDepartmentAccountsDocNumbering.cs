@@ -5,7 +5,7 @@ namespace Belvivex.Core.Data;
 
 public partial class DBContext : DbContext
 {
-    partial void OnModelCreatingGeneratedProcedures(ModelBuilder modelBuilder)
+    partial void OnModelCreatingDefaultFloatAccounts(ModelBuilder modelBuilder)
     {
         modelBuilder.Entity<DefaultFloatAccounts>(entity =>
         {

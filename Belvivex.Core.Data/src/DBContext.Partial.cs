@@ -23,7 +23,7 @@ public partial class DBContext : DbContext
         OnModelCreatingBranches(modelBuilder);
         OnModelCreatingCheckPays(modelBuilder);
         OnModelCreatingCheckRecs(modelBuilder);
-        OnModelCreatingGeneratedProcedures(modelBuilder);
+        OnModelCreatingDefaultFloatAccounts(modelBuilder);
         OnModelCreatingFiscalYears(modelBuilder);
         OnModelCreatingFormsCustomFields(modelBuilder);
         OnModelCreatingInventory(modelBuilder);
@@ -108,6 +108,6 @@ public partial class DBContext : DbContext
         OnModelCreatingPartial(modelBuilder);
     }
     partial void OnModelCreatingPartial(ModelBuilder modelBuilder);
-    partial void OnModelCreatingGeneratedProcedures(ModelBuilder modelBuilder);
+    partial void OnModelCreatingDefaultFloatAccounts(ModelBuilder modelBuilder);
     partial void HelperDocsModelCreating(DbContext context, ModelBuilder modelBuilder);
 }
