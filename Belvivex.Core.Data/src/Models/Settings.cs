@@ -1,5 +1,0 @@
-namespace Belvivex.Core.Data.Models;
-
-public partial class Settings
-{
-}
