@@ -6,6 +6,6 @@ public static partial class AppConstants
     /// <summary>Connection list of the desktop app, beside the program or in its Config folder.</summary>
     public const string ConnectionStringsConfigFileName = "ConnectionStrings.json";
     public const string ConfigDirectoryName = "Config";
-    /// <summary>The file the desktop app writes for the mobile service (read by 001 Program from CommonApplicationData\Belvivex24).</summary>
+    /// <summary>The file the desktop app writes for the mobile service (read by the mobile service's Program from CommonApplicationData\Belvivex24).</summary>
     public const string MobileConfigFileName = "mobileConfig.json";
 }

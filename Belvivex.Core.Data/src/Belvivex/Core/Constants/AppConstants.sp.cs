@@ -2,7 +2,7 @@ namespace Belvivex.Core.Constants;
 
 public static partial class AppConstants
 {
-    // Texts of the sale invoice list (added for the sales part).
+    // Texts of the sale invoice list.
     public const string NotDetermined = "نامشخص";
     public const string DatePlaceholder = "----/--/--";
     public const string MsgInvalidInvoiceType = "نوع فاکتور نامعتبر است";

@@ -650,7 +650,7 @@ public static class AppEnums
         [Code("Automatic")] [Name("خودکار")] [Description("ثبت شده توسط سیستم")] Automatic = 2,
     }
 
-    // ---- Members the accounting part (002 Forms/acc, Services/acc) reads; added by acc ----
+    // ---- Members the accounting forms and services read ----
 
     /// <summary>
     /// The values AccDocConfigs.SideType holds: the AccountSide codes FrmAccDocConfig stores.
