@@ -23,7 +23,7 @@ public partial class DBContext : DbContext
         OnModelCreatingBranches(modelBuilder);
         OnModelCreatingCheckPays(modelBuilder);
         OnModelCreatingCheckRecs(modelBuilder);
-        OnModelCreatingGeneratedProcedures(modelBuilder);
+        OnModelCreatingDefaultFloatAccounts(modelBuilder);
         OnModelCreatingFiscalYears(modelBuilder);
         OnModelCreatingFormsCustomFields(modelBuilder);
         OnModelCreatingInventory(modelBuilder);
@@ -103,11 +103,11 @@ public partial class DBContext : DbContext
             entity.Property(e => e.UniqueId).HasDefaultValueSql("(newid())");
             entity.Property(e => e.UpdateVersion).HasDefaultValue(1);
         });
-        OnModelCreatingIndexesOfContext2(modelBuilder);
+        OnModelCreatingMaturityAndUserCompanyIndexes(modelBuilder);
         // Runs last, so partial configuration can override the settings above.
         OnModelCreatingPartial(modelBuilder);
     }
     partial void OnModelCreatingPartial(ModelBuilder modelBuilder);
-    partial void OnModelCreatingGeneratedProcedures(ModelBuilder modelBuilder);
+    partial void OnModelCreatingDefaultFloatAccounts(ModelBuilder modelBuilder);
     partial void HelperDocsModelCreating(DbContext context, ModelBuilder modelBuilder);
 }
