@@ -1,6 +1,6 @@
 namespace Belvivex.App.Forms.Prd
 {
-    /// <summary>Texts of the product form's pickers (FrmProduct.7).</summary>
+    /// <summary>Texts of the product form's pickers (FrmProduct.Pickers).</summary>
     internal static class ResPrd
     {
         public const string ProductType_Select = "انتخاب نوع کالا";
@@ -8,7 +8,7 @@ namespace Belvivex.App.Forms.Prd
         public const string TaxGroup_Select = "انتخاب گروه مالیاتی";
     }
 
-    /// <summary>Message texts of the product form (FrmProduct.7).</summary>
+    /// <summary>Message texts of the product form (FrmProduct.Pickers).</summary>
     internal static class Res
     {
         public const string Saved_Successfully = "با موفقیت ثبت شد.";
