@@ -17,7 +17,7 @@ namespace Belvivex.App.Forms.Prd
     /// </summary>
     public partial class FrmProdutcList : BaseForm
     {
-        // Names of the designer piece (.2); each is its own name, as the hidden strings (ela.jfo) are.
+        // Names of the designer piece (FrmProdutcList.Designer.cs); each is its own name, as the hidden strings (ela.jfo) are.
         private const string aW = nameof(aW);
         private const string az = nameof(az);
         private const string lD = nameof(lD);

@@ -1,7 +1,7 @@
 namespace Belvivex.App.Forms.Prd
 {
     /// <summary>
-    /// One row of the product list grid built in FrmProdutcList.8: the product with its two sale
+    /// One row of the product list grid built in FrmProdutcList.ButtonsAndGrid: the product with its two sale
     /// units and prices, tax account and stock.
     /// </summary>
     public class ViewOfProducts
