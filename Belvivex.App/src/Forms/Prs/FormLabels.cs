@@ -1,7 +1,7 @@
 namespace Belvivex.App.Forms.Prs
 {
     /// <summary>
-    /// Column names, headers and messages of the person list grid set up in FrmPersonList.8.
+    /// Column names, headers and messages of the person list grid set up in FrmPersonList.GridSetup.
     /// Column names are the property names of the bound rows.
     /// </summary>
     internal static class FormLabels
