@@ -16,8 +16,8 @@ using InventoryCountDetailsModel = Belvivex.Core.Data.Models.InventoryCountDetai
 namespace Belvivex.App.Forms.stk
 {
     /// <summary>
-    /// Members the kept piece (FrmInventoryCount.cs) calls and no kept piece defines: the form's
-    /// controls (no piece had InitializeComponent), loading, saving and the grid handlers, all through
+    /// Members FrmInventoryCount.cs calls and no other built piece defines: the form's controls
+    /// (InitializeComponent), loading, saving and the grid handlers, all through
     /// IInventoryCountService as the count's own service does the stock work.
     /// </summary>
     public partial class FrmInventoryCount

@@ -13,7 +13,7 @@ using Microsoft.EntityFrameworkCore;
 namespace Belvivex.App.Forms.stk
 {
     /// <summary>
-    /// Members the kept pieces (FrmInventoryShift.cs and its Designer) call and no kept piece defines: the
+    /// Members FrmInventoryShift.cs and its Designer call and no other built piece defines: the
     /// toolbar wiring and the designer's row, date and custom field handlers, loading, saving/applying
     /// through IInventoryShiftService, warehouse and product picking, and the grid handlers.
     /// </summary>

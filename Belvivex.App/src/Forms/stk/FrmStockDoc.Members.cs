@@ -14,7 +14,7 @@ using static Belvivex.Core.Constants.AppEnums;
 namespace Belvivex.App.Forms.stk
 {
     /// <summary>
-    /// Members FrmStockDoc.cs and its Designer call and no first-commit piece defines: the form's start
+    /// Members FrmStockDoc.cs and its Designer call and no other built piece defines: the form's start
     /// (grid, permissions, mode, custom fields, toolbar), the designer's button handlers, the grid
     /// handlers, line picking and the save and delete of the document through IStockDocService.
     /// </summary>

@@ -49,7 +49,6 @@ namespace Belvivex.App.Forms.Reports.Acc
             _reportService = reportService;
             _allData = new SortableBindingList<TrialBalanceViewModel>();
             _bindingSource = new BindingSource { DataSource = _allData };
-            // The original passed a 250 ms delay; the shared helper takes only the loading text.
             this.RunWithHiddenLoading(LoadData);
             Load += OnFormLoad;
         }
