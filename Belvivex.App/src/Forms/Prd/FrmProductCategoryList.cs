@@ -38,7 +38,7 @@ namespace Belvivex.App.Forms.Prd
 			_parentId = parentId;
 
 			// ! Loading on UI   
-			this.RunWithHiddenLoading(() => InitializeUiAsync(), XF.SharedConst.FormUiLoadingTimeoutInSeconds);
+			this.RunWithHiddenLoading(() => InitializeUiAsync(), ProductCategoryListStrings.SharedConst.FormUiLoadingTimeoutInSeconds);
 
 			Load += FrmProductCategoryList_Load;
 		}
@@ -50,14 +50,14 @@ namespace Belvivex.App.Forms.Prd
 				// Columns must exist before the first load binds the data source.
 				SetupGridColumns();
 
-				EventHandlerExtensions.RunSafe(() => LoadDataAsync(), XF.SharedConst.UiCriticalErrorLogPrefix);
+				EventHandlerExtensions.RunSafe(() => LoadDataAsync(), ProductCategoryListStrings.SharedConst.UiCriticalErrorLogPrefix);
 			}
 			catch (Exception ex)
 			{
 				AppLogger.LogError(ex);
 				if (!IsDisposed)
 				{
-					CustomMessageBox.Show(XF.LoadFormErrorPrefix + ex.Message, XF.DefaultCaptionTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
+					CustomMessageBox.Show(ProductCategoryListStrings.LoadFormErrorPrefix + ex.Message, ProductCategoryListStrings.DefaultCaptionTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 			}
 		}
@@ -89,11 +89,11 @@ namespace Belvivex.App.Forms.Prd
 
 		private void ApplyPermissions()
 		{
-			Toolbar.BtnAdd.Visible = Session.PermissionService.Check(XF.ProductCategoryAddPermission);
-			Toolbar.BtnDelete.Visible = Session.PermissionService.Check(XF.ProductCategoryDeletePermission);
-			Toolbar.BtnView.Visible = Session.PermissionService.Check(XF.ProductCategoryViewPermission);
-			Toolbar.BtnEdit.Visible = Session.PermissionService.Check(XF.ProductCategoryEditPermission);
-			Toolbar.BtnToExcel.Visible = Session.PermissionService.Check(XF.ProductCategoryExportExcelPermission);
+			Toolbar.BtnAdd.Visible = Session.PermissionService.Check(ProductCategoryListStrings.ProductCategoryAddPermission);
+			Toolbar.BtnDelete.Visible = Session.PermissionService.Check(ProductCategoryListStrings.ProductCategoryDeletePermission);
+			Toolbar.BtnView.Visible = Session.PermissionService.Check(ProductCategoryListStrings.ProductCategoryViewPermission);
+			Toolbar.BtnEdit.Visible = Session.PermissionService.Check(ProductCategoryListStrings.ProductCategoryEditPermission);
+			Toolbar.BtnToExcel.Visible = Session.PermissionService.Check(ProductCategoryListStrings.ProductCategoryExportExcelPermission);
 		}
 
 		private async Task AddCategoryAsync()
@@ -105,10 +105,10 @@ namespace Belvivex.App.Forms.Prd
 				ProductCategories productCategory = new()
 				{
 					ParentId = _parentId,
-					Code = XF.Empty,
-					Name = XF.DefaultNewProductCategoryName,
+					Code = ProductCategoryListStrings.Empty,
+					Name = ProductCategoryListStrings.DefaultNewProductCategoryName,
 					IsActive = true,
-					Description = XF.Empty,
+					Description = ProductCategoryListStrings.Empty,
 					CompanyId = Session.Current.CompanyId,
 					BranchId = Session.Current.BranchId,
 					InsertedBy = Session.Current?.UserId,
@@ -147,13 +147,13 @@ namespace Belvivex.App.Forms.Prd
 
 						if (parent is null)
 						{
-							throw new InvalidOperationException(XF.ProductCategoryParentNotFoundMessage);
+							throw new InvalidOperationException(ProductCategoryListStrings.ProductCategoryParentNotFoundMessage);
 						}
 
 						// The path is the parent's full path, then the separator, then this code.
 						// With FullCode P and Code C, FullCode becomes P, the separator, then C.
-						productCategory.FullCode = $"{parent.FullCode}{XF.TradeCodeNumberSeparator}{productCategory.Code}";
-						productCategory.FullName = $"{parent.FullName}{XF.TradeCodeNumberSeparator}{productCategory.Name}";
+						productCategory.FullCode = $"{parent.FullCode}{ProductCategoryListStrings.TradeCodeNumberSeparator}{productCategory.Code}";
+						productCategory.FullName = $"{parent.FullName}{ProductCategoryListStrings.TradeCodeNumberSeparator}{productCategory.Name}";
 
 						if (parent.Level.HasValue)
 						{
@@ -163,7 +163,7 @@ namespace Belvivex.App.Forms.Prd
 							long nextLevel = parent.Level.Value + 1;
 							if (nextLevel > byte.MaxValue)
 							{
-								throw new InvalidOperationException(XF.ProductCategoryMaxLevelExceededMessage);
+								throw new InvalidOperationException(ProductCategoryListStrings.ProductCategoryMaxLevelExceededMessage);
 							}
 							productCategory.Level = (byte)nextLevel;
 						}
@@ -196,7 +196,7 @@ namespace Belvivex.App.Forms.Prd
 
 					if (!IsDisposed)
 					{
-						CustomMessageBox.Show(XF.FormSaveErrorPrefix + msg, XF.DefaultCaptionTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
+						CustomMessageBox.Show(ProductCategoryListStrings.FormSaveErrorPrefix + msg, ProductCategoryListStrings.DefaultCaptionTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 					}
 
 					AppLogger.LogError(ex);
@@ -206,7 +206,7 @@ namespace Belvivex.App.Forms.Prd
 			{
 				if (!IsDisposed)
 				{
-					CustomMessageBox.Show(XF.AddErrorPrefix + ex.Message, XF.DefaultCaptionTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
+					CustomMessageBox.Show(ProductCategoryListStrings.AddErrorPrefix + ex.Message, ProductCategoryListStrings.DefaultCaptionTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 
 				AppLogger.LogError(ex);
@@ -222,7 +222,7 @@ namespace Belvivex.App.Forms.Prd
 			object selectedRow = DgvList.CurrentRow.DataBoundItem;
 			// Reads Id by reflection because rows are anonymous objects; a missing or non-positive
 			// Id means there is nothing to delete.
-			long? selectedId = (long?)selectedRow.GetType().GetProperty(XF.IdColumnName)?.GetValue(selectedRow, null);
+			long? selectedId = (long?)selectedRow.GetType().GetProperty(ProductCategoryListStrings.IdColumnName)?.GetValue(selectedRow, null);
 			if (!selectedId.HasValue || selectedId.Value <= 0)
 			{
 				return;
@@ -242,8 +242,8 @@ namespace Belvivex.App.Forms.Prd
 		private async Task DeleteCategoryAsync(DBContext context, ProductCategories category)
 		{
 			if (!DialogHelper.ShowQuestion(
-				$"{XF.ConfirmDeleteSelectedItemXMessage}{category.Name}{XF.ConfirmDeleteSelectedItemYMessage}",
-				XF.DeleteConfirmationCaption))
+				$"{ProductCategoryListStrings.ConfirmDeleteSelectedItemXMessage}{category.Name}{ProductCategoryListStrings.ConfirmDeleteSelectedItemYMessage}",
+				ProductCategoryListStrings.DeleteConfirmationCaption))
 			{
 				return;
 			}
@@ -259,8 +259,8 @@ namespace Belvivex.App.Forms.Prd
 				{
 					if (!IsDisposed)
 					{
-						CustomMessageBox.Show(XF.DeleteNoSelectedItemMessage,
-							XF.DefaultCaptionTitle, MessageBoxButtons.OK,
+						CustomMessageBox.Show(ProductCategoryListStrings.DeleteNoSelectedItemMessage,
+							ProductCategoryListStrings.DefaultCaptionTitle, MessageBoxButtons.OK,
 							MessageBoxIcon.Error);
 					}
 					return;
@@ -274,8 +274,8 @@ namespace Belvivex.App.Forms.Prd
 				{
 					if (!IsDisposed)
 					{
-						CustomMessageBox.Show(XF.ProductCategoryDeleteHasChildrenErrorMessage,
-							XF.DefaultCaptionTitle, MessageBoxButtons.OK,
+						CustomMessageBox.Show(ProductCategoryListStrings.ProductCategoryDeleteHasChildrenErrorMessage,
+							ProductCategoryListStrings.DefaultCaptionTitle, MessageBoxButtons.OK,
 							MessageBoxIcon.Error);
 					}
 					return;
@@ -287,8 +287,8 @@ namespace Belvivex.App.Forms.Prd
 				{
 					if (!IsDisposed)
 					{
-						CustomMessageBox.Show(XF.ProductCategoryDeleteHasProductsErrorMessage,
-							XF.DefaultCaptionTitle, MessageBoxButtons.OK,
+						CustomMessageBox.Show(ProductCategoryListStrings.ProductCategoryDeleteHasProductsErrorMessage,
+							ProductCategoryListStrings.DefaultCaptionTitle, MessageBoxButtons.OK,
 							MessageBoxIcon.Error);
 					}
 					return;
@@ -301,7 +301,7 @@ namespace Belvivex.App.Forms.Prd
 				if (!IsDisposed)
 				{
 					await LoadDataAsync();
-					CustomMessageBox.Show(XF.DeleteSuccessfulMessage, XF.DeleteSuccessfulCaption,
+					CustomMessageBox.Show(ProductCategoryListStrings.DeleteSuccessfulMessage, ProductCategoryListStrings.DeleteSuccessfulCaption,
 						MessageBoxButtons.OK, MessageBoxIcon.Information);
 				}
 			}
@@ -309,7 +309,7 @@ namespace Belvivex.App.Forms.Prd
 			{
 				if (!IsDisposed)
 				{
-					CustomMessageBox.Show(XF.ProductCategoryDeleteDbErrorMessage, XF.DefaultCaptionTitle,
+					CustomMessageBox.Show(ProductCategoryListStrings.ProductCategoryDeleteDbErrorMessage, ProductCategoryListStrings.DefaultCaptionTitle,
 						MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 				AppLogger.LogError(ex);
@@ -318,7 +318,7 @@ namespace Belvivex.App.Forms.Prd
 			{
 				if (!IsDisposed)
 				{
-					CustomMessageBox.Show(XF.DeleteErrorPrefix + ex.Message, XF.DefaultCaptionTitle,
+					CustomMessageBox.Show(ProductCategoryListStrings.DeleteErrorPrefix + ex.Message, ProductCategoryListStrings.DefaultCaptionTitle,
 						MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 				AppLogger.LogError(ex);
@@ -332,7 +332,7 @@ namespace Belvivex.App.Forms.Prd
 				return;
 			}
 			object selectedRow = DgvList.CurrentRow.DataBoundItem;
-			long selectedId = (long)selectedRow.GetType().GetProperty(XF.IdColumnName)?.GetValue(selectedRow)!;
+			long selectedId = (long)selectedRow.GetType().GetProperty(ProductCategoryListStrings.IdColumnName)?.GetValue(selectedRow)!;
 			if (selectedId <= 0)
 			{
 				return;
@@ -359,7 +359,7 @@ namespace Belvivex.App.Forms.Prd
 				return;
 			}
 			object selectedRow = DgvList.CurrentRow.DataBoundItem;
-			long selectedId = (long)selectedRow.GetType().GetProperty(XF.IdColumnName)?.GetValue(selectedRow)!;
+			long selectedId = (long)selectedRow.GetType().GetProperty(ProductCategoryListStrings.IdColumnName)?.GetValue(selectedRow)!;
 			if (selectedId <= 0)
 			{
 				return;
@@ -387,13 +387,13 @@ namespace Belvivex.App.Forms.Prd
 			{
 				// QuestPDF refuses to generate documents until a license type has been set.
 				QuestPDF.Settings.License = LicenseType.Community;
-				DgvList.ExportToPdf(XF.ProductCategoryTitle, true);
+				DgvList.ExportToPdf(ProductCategoryListStrings.ProductCategoryTitle, true);
 			}
 			catch (Exception ex)
 			{
 				if (!IsDisposed)
 				{
-					CustomMessageBox.Show(XF.PdfExportErrorPrefix + ex.Message, XF.DefaultCaptionTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
+					CustomMessageBox.Show(ProductCategoryListStrings.PdfExportErrorPrefix + ex.Message, ProductCategoryListStrings.DefaultCaptionTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 			}
 		}
@@ -409,23 +409,23 @@ namespace Belvivex.App.Forms.Prd
 			{
 				if (DgvList.Rows.Count == 0)
 				{
-					CustomMessageBox.Show(XF.NoDataToExportMessage, XF.NoDataToExportCaption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+					CustomMessageBox.Show(ProductCategoryListStrings.NoDataToExportMessage, ProductCategoryListStrings.NoDataToExportCaption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					return;
 				}
 
 				// The file name is the current Persian date with its separators replaced by
 				// hyphens, followed by the list title.
-				string defaultFileName = DateTimeHelper.GetCurrentPersianDate().Replace(XF.DateSeparator, XF.HyphenSeparator).Trim()
-					+ XF.ProductCategoryTitle;
+				string defaultFileName = DateTimeHelper.GetCurrentPersianDate().Replace(ProductCategoryListStrings.DateSeparator, ProductCategoryListStrings.HyphenSeparator).Trim()
+					+ ProductCategoryListStrings.ProductCategoryTitle;
 
-				DgvList.ExportToExcel($"{defaultFileName}{XF.SharedConst.XlsxExtension}", defaultFileName);
+				DgvList.ExportToExcel($"{defaultFileName}{ProductCategoryListStrings.SharedConst.XlsxExtension}", defaultFileName);
 			}
 			catch (Exception ex)
 			{
 				AppLogger.LogError(ex);
 				if (!IsDisposed)
 				{
-					CustomMessageBox.Show(XF.ExcelExportErrorPrefix + ex.Message, XF.DefaultCaptionTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
+					CustomMessageBox.Show(ProductCategoryListStrings.ExcelExportErrorPrefix + ex.Message, ProductCategoryListStrings.DefaultCaptionTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 			}
 		}
@@ -516,8 +516,8 @@ namespace Belvivex.App.Forms.Prd
 					// values, and the dialog's other changes are still saved.
 					if (parentCategory is not null)
 					{
-						selectedRow.FullCode = $"{parentCategory.FullCode}{XF.TradeCodeNumberSeparator}{selectedRow.Code}";
-						selectedRow.FullName = $"{parentCategory.FullName}{XF.TradeCodeNumberSeparator}{selectedRow.Name}";
+						selectedRow.FullCode = $"{parentCategory.FullCode}{ProductCategoryListStrings.TradeCodeNumberSeparator}{selectedRow.Code}";
+						selectedRow.FullName = $"{parentCategory.FullName}{ProductCategoryListStrings.TradeCodeNumberSeparator}{selectedRow.Name}";
 
 						if (parentCategory.Level.HasValue)
 						{
@@ -555,7 +555,7 @@ namespace Belvivex.App.Forms.Prd
 			{
 				if (!IsDisposed)
 				{
-					CustomMessageBox.Show(XF.FormSaveErrorPrefix + ex.Message, XF.DefaultCaptionTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
+					CustomMessageBox.Show(ProductCategoryListStrings.FormSaveErrorPrefix + ex.Message, ProductCategoryListStrings.DefaultCaptionTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 				AppLogger.LogError(ex);
 			}
@@ -566,8 +566,8 @@ namespace Belvivex.App.Forms.Prd
 			List<ProductCategories> children = await context.ProductCategories.Where(x => x.ParentId == parent.Id).ToListAsync();
 			foreach (ProductCategories child in children)
 			{
-				child.FullCode = $"{parent.FullCode}{XF.TradeCodeNumberSeparator}{child.Code}";
-				child.FullName = $"{parent.FullName}{XF.TradeCodeNumberSeparator}{child.Name}";
+				child.FullCode = $"{parent.FullCode}{ProductCategoryListStrings.TradeCodeNumberSeparator}{child.Code}";
+				child.FullName = $"{parent.FullName}{ProductCategoryListStrings.TradeCodeNumberSeparator}{child.Name}";
 				await UpdateDescendantPathsAsync(context, child);
 			}
 		}
@@ -618,7 +618,7 @@ namespace Belvivex.App.Forms.Prd
 							RowNo = rowNo++,
 							c.Name,
 							c.FullName,
-							Description = c.Description ?? XF.Empty,
+							Description = c.Description ?? ProductCategoryListStrings.Empty,
 							c.IsActive,
 							c.Id,
 							c.Level
@@ -629,11 +629,11 @@ namespace Belvivex.App.Forms.Prd
 					{
 						// Filtering runs in memory after the whole level is loaded, with ordinal,
 						// case-sensitive Contains. It finds the properties by name, so
-						// XF.NameColumnName and XF.DescriptionColumnName must equal the anonymous
+						// ProductCategoryListStrings.NameColumnName and ProductCategoryListStrings.DescriptionColumnName must equal the anonymous
 						// type's property names, or no row matches.
 						viewList = viewList
-						.Where(d => d.GetType().GetProperty(XF.NameColumnName)?.GetValue(d) is string v && v.Contains(searchText)
-						|| d.GetType().GetProperty(XF.DescriptionColumnName)?.GetValue(d) is string v2 && v2.Contains(searchText))
+						.Where(d => d.GetType().GetProperty(ProductCategoryListStrings.NameColumnName)?.GetValue(d) is string v && v.Contains(searchText)
+						|| d.GetType().GetProperty(ProductCategoryListStrings.DescriptionColumnName)?.GetValue(d) is string v2 && v2.Contains(searchText))
 						.ToList();
 					}
 
@@ -654,7 +654,7 @@ namespace Belvivex.App.Forms.Prd
 			{
 				if (!IsDisposed)
 				{
-					CustomMessageBox.Show(XF.FormLoadErrorPrefix + ex.Message, XF.DefaultCaptionTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
+					CustomMessageBox.Show(ProductCategoryListStrings.FormLoadErrorPrefix + ex.Message, ProductCategoryListStrings.DefaultCaptionTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 				AppLogger.LogError(ex);
 			}
@@ -669,7 +669,7 @@ namespace Belvivex.App.Forms.Prd
 
 		private void SetupGridColumns()
 		{
-			DgvList.PermanentlyHiddenColumns.Add(XF.IdColumnName);
+			DgvList.PermanentlyHiddenColumns.Add(ProductCategoryListStrings.IdColumnName);
 			DgvList.ShowTotals = false;
 			// With AutoGenerateColumns off, only these columns appear, each bound through
 			// DataPropertyName to an anonymous-row property of the same name.
@@ -681,18 +681,18 @@ namespace Belvivex.App.Forms.Prd
 
 			var columns = new[]
 			{
-				new { Name = XF.RowNoColumnName, Header = XF.RowNoColumnHeader, Width = 50, DataType = XF.NumberColumnType },
-				new { Name = XF.NameColumnName, Header = XF.NameColumnHeader, Width = 200, DataType = XF.TextColumnType },
-				new { Name = XF.FullNameColumnName, Header = XF.FullNameColumnHeader, Width = 350, DataType = XF.TextColumnType },
-				new { Name = XF.DescriptionColumnName, Header = XF.DescriptionColumnHeader, Width = 350, DataType = XF.TextColumnType },
-				new { Name = XF.IsActiveColumnName, Header = XF.IsActiveColumnHeader, Width = 50, DataType = XF.BoolColumnType },
-				new { Name = XF.LevelColumnName, Header = XF.LevelColumnHeader, Width = 50, DataType = XF.NumberColumnType },
-				new { Name = XF.IdColumnName, Header = XF.IdColumnName, Width = 0, DataType = XF.NumberColumnType }
+				new { Name = ProductCategoryListStrings.RowNoColumnName, Header = ProductCategoryListStrings.RowNoColumnHeader, Width = 50, DataType = ProductCategoryListStrings.NumberColumnType },
+				new { Name = ProductCategoryListStrings.NameColumnName, Header = ProductCategoryListStrings.NameColumnHeader, Width = 200, DataType = ProductCategoryListStrings.TextColumnType },
+				new { Name = ProductCategoryListStrings.FullNameColumnName, Header = ProductCategoryListStrings.FullNameColumnHeader, Width = 350, DataType = ProductCategoryListStrings.TextColumnType },
+				new { Name = ProductCategoryListStrings.DescriptionColumnName, Header = ProductCategoryListStrings.DescriptionColumnHeader, Width = 350, DataType = ProductCategoryListStrings.TextColumnType },
+				new { Name = ProductCategoryListStrings.IsActiveColumnName, Header = ProductCategoryListStrings.IsActiveColumnHeader, Width = 50, DataType = ProductCategoryListStrings.BoolColumnType },
+				new { Name = ProductCategoryListStrings.LevelColumnName, Header = ProductCategoryListStrings.LevelColumnHeader, Width = 50, DataType = ProductCategoryListStrings.NumberColumnType },
+				new { Name = ProductCategoryListStrings.IdColumnName, Header = ProductCategoryListStrings.IdColumnName, Width = 0, DataType = ProductCategoryListStrings.NumberColumnType }
 			};
 
 			foreach (var column in columns)
 			{
-				if (column.Name == XF.IsActiveColumnName)
+				if (column.Name == ProductCategoryListStrings.IsActiveColumnName)
 				{
 					DataGridViewCheckBoxColumn checkBoxColumn = new()
 					{
@@ -720,9 +720,9 @@ namespace Belvivex.App.Forms.Prd
 
 			DataGridViewButtonColumn buttonColumn = new()
 			{
-				Name = XF.ButtonColumnName,
-				HeaderText = XF.ButtonColumnHeader,
-				Text = XF.ButtonColumnText,
+				Name = ProductCategoryListStrings.ButtonColumnName,
+				HeaderText = ProductCategoryListStrings.ButtonColumnHeader,
+				Text = ProductCategoryListStrings.ButtonColumnText,
 				UseColumnTextForButtonValue = true,
 				Width = 80
 			};
@@ -738,7 +738,7 @@ namespace Belvivex.App.Forms.Prd
 
 			// Only the button column opens children; clicks elsewhere, and header clicks with
 			// RowIndex -1, are ignored.
-			if (e.ColumnIndex != DgvList.Columns[XF.ButtonColumnName].Index)
+			if (e.ColumnIndex != DgvList.Columns[ProductCategoryListStrings.ButtonColumnName].Index)
 			{
 				return;
 			}
@@ -746,7 +746,7 @@ namespace Belvivex.App.Forms.Prd
 			// Each click opens a separate, non-modal list for that row's children, owned by this
 			// form so it closes along with it.
 			object row = DgvList.Rows[e.RowIndex].DataBoundItem;
-			long? parentCategoryId = (long?)row?.GetType().GetProperty(XF.IdColumnName)?.GetValue(row, null);
+			long? parentCategoryId = (long?)row?.GetType().GetProperty(ProductCategoryListStrings.IdColumnName)?.GetValue(row, null);
 
 			if (!parentCategoryId.HasValue || parentCategoryId.Value <= 0)
 			{
@@ -807,7 +807,7 @@ namespace Belvivex.App.Forms.Prd
 			DgvList.BorderStyle = BorderStyle.None;
 			dataGridViewCellStyle1.Alignment = DataGridViewContentAlignment.MiddleCenter;
 			dataGridViewCellStyle1.BackColor = Color.FromArgb(32, 81, 90);
-			dataGridViewCellStyle1.Font = new Font(XF.FontFamilyVazirmatn, 10F, FontStyle.Bold);
+			dataGridViewCellStyle1.Font = new Font(ProductCategoryListStrings.FontFamilyVazirmatn, 10F, FontStyle.Bold);
 			dataGridViewCellStyle1.ForeColor = Color.White;
 			dataGridViewCellStyle1.SelectionBackColor = SystemColors.Highlight;
 			dataGridViewCellStyle1.SelectionForeColor = SystemColors.HighlightText;
@@ -817,20 +817,20 @@ namespace Belvivex.App.Forms.Prd
 			DgvList.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
 			dataGridViewCellStyle2.Alignment = DataGridViewContentAlignment.MiddleLeft;
 			dataGridViewCellStyle2.BackColor = Color.FromArgb(232, 240, 242);
-			dataGridViewCellStyle2.Font = new Font(XF.FontFamilyMain, 9.2F);
+			dataGridViewCellStyle2.Font = new Font(ProductCategoryListStrings.FontFamilyMain, 9.2F);
 			dataGridViewCellStyle2.ForeColor = Color.FromArgb(26, 46, 53);
 			dataGridViewCellStyle2.SelectionBackColor = Color.SteelBlue;
 			dataGridViewCellStyle2.SelectionForeColor = Color.White;
 			dataGridViewCellStyle2.WrapMode = DataGridViewTriState.False;
 			DgvList.DefaultCellStyle = dataGridViewCellStyle2;
 			DgvList.EnableHeadersVisualStyles = false;
-			DgvList.Font = new Font(XF.FontFamilyMain, 9.2F);
+			DgvList.Font = new Font(ProductCategoryListStrings.FontFamilyMain, 9.2F);
 			DgvList.Location = new Point(0, 34);
-			DgvList.Name = XF.DataGridName;
+			DgvList.Name = ProductCategoryListStrings.DataGridName;
 			DgvList.RightToLeft = RightToLeft.Yes;
 			dataGridViewCellStyle3.Alignment = DataGridViewContentAlignment.MiddleLeft;
 			dataGridViewCellStyle3.BackColor = Color.FromArgb(32, 81, 90);
-			dataGridViewCellStyle3.Font = new Font(XF.FontFamilyMain, 9.2F);
+			dataGridViewCellStyle3.Font = new Font(ProductCategoryListStrings.FontFamilyMain, 9.2F);
 			dataGridViewCellStyle3.ForeColor = Color.White;
 			dataGridViewCellStyle3.SelectionBackColor = SystemColors.Highlight;
 			dataGridViewCellStyle3.SelectionForeColor = SystemColors.HighlightText;
@@ -841,7 +841,7 @@ namespace Belvivex.App.Forms.Prd
 			DgvList.Size = new Size(884, 428);
 			DgvList.TabIndex = 13;
 			DgvList.TotalRowBackColor = Color.FromArgb(106, 168, 177);
-			DgvList.TotalRowFont = new Font(XF.FontFamilyMain, 9.2F);
+			DgvList.TotalRowFont = new Font(ProductCategoryListStrings.FontFamilyMain, 9.2F);
 			DgvList.TotalRowForeColor = Color.FromArgb(26, 46, 53);
 			DgvList.TotalRowHeight = 25;
 			DgvList.CellContentClick += DgvList_CellContentClick;
@@ -851,12 +851,12 @@ namespace Belvivex.App.Forms.Prd
 			Toolbar.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 			Toolbar.AutoSizeMode = AutoSizeMode.GrowAndShrink;
 			Toolbar.BackColor = Color.FromArgb(232, 240, 242);
-			Toolbar.Font = new Font(XF.FontFamilyMain, 9.2F);
+			Toolbar.Font = new Font(ProductCategoryListStrings.FontFamilyMain, 9.2F);
 			Toolbar.ForeColor = Color.FromArgb(26, 46, 53);
 			Toolbar.Location = new Point(0, 1);
 			Toolbar.Margin = new Padding(0);
 			Toolbar.MinimumSize = new Size(500, 30);
-			Toolbar.Name = XF.ToolbarName;
+			Toolbar.Name = ProductCategoryListStrings.ToolbarName;
 			Toolbar.RightToLeft = RightToLeft.Yes;
 			Toolbar.Size = new Size(884, 30);
 			Toolbar.TabIndex = 14;
@@ -870,35 +870,35 @@ namespace Belvivex.App.Forms.Prd
 			Controls.Add(DgvList);
 			MinimumFormSize = new Size(900, 500);
 			MinimumSize = new Size(900, 500);
-			Name = XF.ProductCategoryListFormName;
-			Text = XF.ProductCategoryListFormTitle;
+			Name = ProductCategoryListStrings.ProductCategoryListFormName;
+			Text = ProductCategoryListStrings.ProductCategoryListFormTitle;
 			((System.ComponentModel.ISupportInitialize)DgvList).EndInit();
 			ResumeLayout(false);
 		}
 
 		private void Toolbar_AddClicked(object? sender, EventArgs e)
 		{
-			EventHandlerExtensions.RunSafe(() => AddCategoryAsync(), XF.UiAddErrorLogPrefix);
+			EventHandlerExtensions.RunSafe(() => AddCategoryAsync(), ProductCategoryListStrings.UiAddErrorLogPrefix);
 		}
 
 		private void Toolbar_DeleteClicked(object? sender, EventArgs e)
 		{
-			EventHandlerExtensions.RunSafe(() => DeleteSelectedAsync(), XF.UiDeleteErrorLogPrefix);
+			EventHandlerExtensions.RunSafe(() => DeleteSelectedAsync(), ProductCategoryListStrings.UiDeleteErrorLogPrefix);
 		}
 
 		private void Toolbar_ViewClicked(object? sender, EventArgs e)
 		{
-			EventHandlerExtensions.RunSafe(() => ViewSelectedAsync(), XF.UiViewErrorLogPrefix);
+			EventHandlerExtensions.RunSafe(() => ViewSelectedAsync(), ProductCategoryListStrings.UiViewErrorLogPrefix);
 		}
 
 		private void Toolbar_EditClicked(object? sender, EventArgs e)
 		{
-			EventHandlerExtensions.RunSafe(() => EditSelectedAsync(), XF.UiEditErrorLogPrefix);
+			EventHandlerExtensions.RunSafe(() => EditSelectedAsync(), ProductCategoryListStrings.UiEditErrorLogPrefix);
 		}
 
 		private void Toolbar_RefreshClicked(object? sender, EventArgs e)
 		{
-			EventHandlerExtensions.RunSafe(() => RefreshListAsync(), XF.UiRefreshListErrorLogPrefix);
+			EventHandlerExtensions.RunSafe(() => RefreshListAsync(), ProductCategoryListStrings.UiRefreshListErrorLogPrefix);
 		}
 
 		private void Toolbar_ToPDFClicked(object? sender, EventArgs e)
@@ -913,12 +913,12 @@ namespace Belvivex.App.Forms.Prd
 
 		private void Toolbar_LiveSearchChanged(object? sender, EventArgs e)
 		{
-			EventHandlerExtensions.RunSafe(() => LiveSearchAsync(), XF.UiLiveSearchErrorLogPrefix);
+			EventHandlerExtensions.RunSafe(() => LiveSearchAsync(), ProductCategoryListStrings.UiLiveSearchErrorLogPrefix);
 		}
 
 		private void Toolbar_CancelSearchClicked(object? sender, EventArgs e)
 		{
-			EventHandlerExtensions.RunSafe(() => CancelSearchAsync(), XF.UiCancelSearchErrorLogPrefix);
+			EventHandlerExtensions.RunSafe(() => CancelSearchAsync(), ProductCategoryListStrings.UiCancelSearchErrorLogPrefix);
 		}
 
 		private void Toolbar_ExitClicked(object? sender, EventArgs e)

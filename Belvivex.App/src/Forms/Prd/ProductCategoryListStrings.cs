@@ -4,7 +4,7 @@ namespace Belvivex.App.Forms.Prd
     /// Texts, column names and permission keys of the product category list (FrmProductCategoryList).
     /// Column names equal the property names of the rows the list binds.
     /// </summary>
-    internal static class XF
+    internal static class ProductCategoryListStrings
     {
         internal static class SharedConst
         {
