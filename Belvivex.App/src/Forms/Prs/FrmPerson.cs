@@ -54,7 +54,7 @@ namespace Belvivex.App.Forms.Prs
             _id = personId;
             _isNew = isNew;
             _isReadOnly = isReadOnly;
-            this.Text = _isNew ? Pub.PersonNewForm : Pub.PersonEditForm;
+            this.Text = _isNew ? PersonFormTexts.PersonNewForm : PersonFormTexts.PersonEditForm;
             ControlExtensions.RunWithHiddenLoading(this, LoadFormAsync);
         }
         #endregion
@@ -87,7 +87,7 @@ namespace Belvivex.App.Forms.Prs
             }
             catch (Exception ex)
             {
-                CustomMessageBox.Show(ex.Message, Pub.Critical, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                CustomMessageBox.Show(ex.Message, PersonFormTexts.Critical, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
 
@@ -268,12 +268,12 @@ namespace Belvivex.App.Forms.Prs
             // and left-aligned.
             var headers = new[]
             {
-                new { Header = Pub.FrmPerson_ColReferenceName, Name = nameof(PersonReferences.Name), Width = 120, ReadOnly = false },
-                new { Header = Pub.FrmPerson_ColReferenceFamily, Name = nameof(PersonReferences.Family), Width = 120, ReadOnly = false },
-                new { Header = Pub.FrmPerson_ColReferencePhone, Name = nameof(PersonReferences.PhoneNumber), Width = 150, ReadOnly = false },
-                new { Header = Pub.ColNo, Name = nameof(PersonReferences.SortIndex), Width = 50, ReadOnly = true },
-                new { Header = Pub.FrmPerson_ColReferenceStudyResult, Name = nameof(PersonReferences.StudyResult), Width = 490, ReadOnly = false },
-                new { Header = Pub.ColDescription, Name = nameof(PersonReferences.WorkInfo), Width = 50, ReadOnly = true }
+                new { Header = PersonFormTexts.FrmPerson_ColReferenceName, Name = nameof(PersonReferences.Name), Width = 120, ReadOnly = false },
+                new { Header = PersonFormTexts.FrmPerson_ColReferenceFamily, Name = nameof(PersonReferences.Family), Width = 120, ReadOnly = false },
+                new { Header = PersonFormTexts.FrmPerson_ColReferencePhone, Name = nameof(PersonReferences.PhoneNumber), Width = 150, ReadOnly = false },
+                new { Header = PersonFormTexts.ColNo, Name = nameof(PersonReferences.SortIndex), Width = 50, ReadOnly = true },
+                new { Header = PersonFormTexts.FrmPerson_ColReferenceStudyResult, Name = nameof(PersonReferences.StudyResult), Width = 490, ReadOnly = false },
+                new { Header = PersonFormTexts.ColDescription, Name = nameof(PersonReferences.WorkInfo), Width = 50, ReadOnly = true }
             };
             foreach (var h in headers)
             {
@@ -338,7 +338,7 @@ namespace Belvivex.App.Forms.Prs
             {
                 if (!PhoneNumberHelper.TryNormalizeToE164(_PersonData.MobileNumber, out var normalized))
                 {
-                    CustomMessageBox.Show(Pub.FrmPerson_InvalidMobileNumber, Pub.Critical, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    CustomMessageBox.Show(PersonFormTexts.FrmPerson_InvalidMobileNumber, PersonFormTexts.Critical, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     txtMobileNumber.Focus();
                     return false;
                 }
@@ -349,7 +349,7 @@ namespace Belvivex.App.Forms.Prs
             {
                 if (!PhoneNumberHelper.TryNormalizeToE164(_PersonData.PhoneNumber, out var normalized))
                 {
-                    CustomMessageBox.Show(Pub.FrmPerson_InvalidPhoneNumber, Pub.Critical, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    CustomMessageBox.Show(PersonFormTexts.FrmPerson_InvalidPhoneNumber, PersonFormTexts.Critical, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     txtPhoneNumber.Focus();
                     return false;
                 }
@@ -360,7 +360,7 @@ namespace Belvivex.App.Forms.Prs
             {
                 if (!PhoneNumberHelper.TryNormalizeToE164(_PersonData.FaxNumber, out var normalized))
                 {
-                    CustomMessageBox.Show(Pub.FrmPerson_InvalidFaxNumber, Pub.Critical, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    CustomMessageBox.Show(PersonFormTexts.FrmPerson_InvalidFaxNumber, PersonFormTexts.Critical, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     txtFaxNumber.Focus();
                     return false;
                 }
@@ -375,7 +375,7 @@ namespace Belvivex.App.Forms.Prs
                 {
                     if (!PhoneNumberHelper.TryNormalizeToE164(reference.PhoneNumber, out var normalized))
                     {
-                        CustomMessageBox.Show($"{Pub.FrmPerson_InvalidPhoneNumber} `{reference.Name}`", Pub.Critical, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        CustomMessageBox.Show($"{PersonFormTexts.FrmPerson_InvalidPhoneNumber} `{reference.Name}`", PersonFormTexts.Critical, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         dGVReference.Focus();
                         return false;
                     }
@@ -436,13 +436,13 @@ namespace Belvivex.App.Forms.Prs
         {
             if (String.IsNullOrWhiteSpace(txtName.Text))
             {
-                CustomMessageBox.Show(Pub.FrmPerson_EnterFullName, Pub.Critical, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                CustomMessageBox.Show(PersonFormTexts.FrmPerson_EnterFullName, PersonFormTexts.Critical, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return false;
             }
             // Zero means nothing was selected. Province and county are required, but city is not.
             if (_provinceId == 0 || _countyId == 0)
             {
-                CustomMessageBox.Show(Pub.FrmPerson_ProvincesAndCities, Pub.Critical, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                CustomMessageBox.Show(PersonFormTexts.FrmPerson_ProvincesAndCities, PersonFormTexts.Critical, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return false;
             }
             if (_isNew == true)
@@ -451,14 +451,14 @@ namespace Belvivex.App.Forms.Prs
                 // skip this check.
                 if (_PersonData?.FloatAccountTypeId == 0)
                 {
-                    CustomMessageBox.Show(Pub.FrmPerson_SelectAccountTypeText, Pub.Critical, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    CustomMessageBox.Show(PersonFormTexts.FrmPerson_SelectAccountTypeText, PersonFormTexts.Critical, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return false;
                 }
             }
             // The limit is 30 characters of text as typed.
             if (txtTaxPayerId.Text?.Length > 30)
             {
-                CustomMessageBox.Show(Pub.FrmPerson_MaxLength30TaxPayerIdText, Pub.Critical, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                CustomMessageBox.Show(PersonFormTexts.FrmPerson_MaxLength30TaxPayerIdText, PersonFormTexts.Critical, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return false;
             }
             if (dGVReference.DataSource is BindingList<PersonReferences> references)
@@ -470,7 +470,7 @@ namespace Belvivex.App.Forms.Prs
                     if (!String.IsNullOrWhiteSpace(reference.Name))
                         if (String.IsNullOrWhiteSpace(reference.PhoneNumber) || String.IsNullOrWhiteSpace(reference.StudyResult))
                         {
-                            CustomMessageBox.Show(Pub.FrmPerson_AllReferenceMustIncludeNameStudyResultPhone, Pub.Critical, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                            CustomMessageBox.Show(PersonFormTexts.FrmPerson_AllReferenceMustIncludeNameStudyResultPhone, PersonFormTexts.Critical, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                             return false;
                         }
                 }
@@ -491,7 +491,7 @@ namespace Belvivex.App.Forms.Prs
 
         private void NewPerson()
         {
-            if (!DialogHelper.ShowQuestion(Pub.FrmPerson_NewPersonQuestion, Pub.Question))
+            if (!DialogHelper.ShowQuestion(PersonFormTexts.FrmPerson_NewPersonQuestion, PersonFormTexts.Question))
             {
                 return;
             }
@@ -505,7 +505,7 @@ namespace Belvivex.App.Forms.Prs
         private void EditPerson()
         {
             // This returns without reopening when the user declines.
-            if (!DialogHelper.ShowQuestion(Pub.FrmPerson_EditPersonQuestion, Pub.Question) || !_id.HasValue)
+            if (!DialogHelper.ShowQuestion(PersonFormTexts.FrmPerson_EditPersonQuestion, PersonFormTexts.Question) || !_id.HasValue)
             {
                 return;
             }

@@ -3,7 +3,7 @@ namespace Belvivex.App.Forms.Prs
     /// <summary>
     /// Texts of the person form (FrmPerson).
     /// </summary>
-    internal static class Pub
+    internal static class PersonFormTexts
     {
         public const string PersonNewForm = "تعریف شخص جدید";
         public const string PersonEditForm = "ویرایش شخص";
