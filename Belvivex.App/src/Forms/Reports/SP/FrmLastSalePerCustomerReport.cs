@@ -955,16 +955,16 @@ namespace Belvivex.App.Forms.Reports.SP
 
             (string Name, string Header, int Width, string Alignment)[] columns =
             [
-                (SharedTerms.RowNumber,       SharedTerms.RowNumber,                   45,  L.ColAlignCenter()),
-                (SharedTerms.DocDate,         SharedTerms.InvoiceDue,                  85,  L.ColAlignLeft()),
-                (SharedTerms.MonthTitle,      AlteroStrings.report_p_l_b0206421,      110, L.ColAlignLeft()),
-                (ReportTerms.PersianYear,     AlteroStrings.report_p_l_ddb753c2,      50,  L.ColAlignLeft()),
-                (SharedTerms.DormantDays,     SharedTerms.DormantDays,                 80,  L.ColAlignCenter()),
-                (SharedTerms.StatusTitle,     SharedTerms.Status,                      120, L.ColAlignLeft()),
-                (SharedTerms.ProvinceName,    SharedTerms.ProvinceName,                100, L.ColAlignLeft()),
-                (SharedTerms.DocNo,           SharedTerms.InvoiceNo,                   80,  L.ColAlignLeft()),
-                (SharedTerms.PersonCode,      SharedTerms.PersonCode,                  75,  L.ColAlignLeft()),
-                (SharedTerms.PersonName,      SharedTerms.PersonName,                  180, L.ColAlignLeft()),
+                (SharedTerms.RowNumber,       SharedTerms.RowNumber,                   45,  ColumnAlignment.ColAlignCenter()),
+                (SharedTerms.DocDate,         SharedTerms.InvoiceDue,                  85,  ColumnAlignment.ColAlignLeft()),
+                (SharedTerms.MonthTitle,      AlteroStrings.report_p_l_b0206421,      110, ColumnAlignment.ColAlignLeft()),
+                (ReportTerms.PersianYear,     AlteroStrings.report_p_l_ddb753c2,      50,  ColumnAlignment.ColAlignLeft()),
+                (SharedTerms.DormantDays,     SharedTerms.DormantDays,                 80,  ColumnAlignment.ColAlignCenter()),
+                (SharedTerms.StatusTitle,     SharedTerms.Status,                      120, ColumnAlignment.ColAlignLeft()),
+                (SharedTerms.ProvinceName,    SharedTerms.ProvinceName,                100, ColumnAlignment.ColAlignLeft()),
+                (SharedTerms.DocNo,           SharedTerms.InvoiceNo,                   80,  ColumnAlignment.ColAlignLeft()),
+                (SharedTerms.PersonCode,      SharedTerms.PersonCode,                  75,  ColumnAlignment.ColAlignLeft()),
+                (SharedTerms.PersonName,      SharedTerms.PersonName,                  180, ColumnAlignment.ColAlignLeft()),
                 (SharedTerms.TotalsAmount,    SharedTerms.TotalsAmount,                110, ReportTerms.NumberFormat),
                 (SharedTerms.Discount,        SharedTerms.Discount,                    100, ReportTerms.NumberFormat),
                 (SharedTerms.AfterDiscount,   SharedTerms.AfterDiscount,               110, ReportTerms.NumberFormat),
@@ -997,7 +997,7 @@ namespace Belvivex.App.Forms.Reports.SP
                     textColumn.DefaultCellStyle.Format = AlteroStrings.number_format_0;
                     textColumn.DefaultCellStyle.FormatProvider = System.Globalization.CultureInfo.InvariantCulture;
                 }
-                else if (alignment == L.ColAlignCenter())
+                else if (alignment == ColumnAlignment.ColAlignCenter())
                 {
                     textColumn.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
                 }

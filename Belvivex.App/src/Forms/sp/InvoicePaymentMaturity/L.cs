@@ -2,7 +2,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity;
 
 /// <summary>
 /// Texts of the invoice maturity calculator. The two ColAlign entries are alignment tokens (see
-/// the report's L), not texts.
+/// the report's ColumnAlignment), not texts.
 /// </summary>
 internal static class L
 {
