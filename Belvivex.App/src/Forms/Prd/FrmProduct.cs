@@ -198,7 +198,7 @@ namespace Belvivex.App.Forms.Prd
 
         private void EnforcePermission()
         {
-            btnUploadPhoto.Visible = PermissionService.Check(ReportsCatalogModel.FixForOthers);
+            btnUploadPhoto.Visible = PermissionService.Check(ReportsCatalogModel.UploadPhoto);
         }
 
         /// <summary>

@@ -20,6 +20,6 @@ namespace Belvivex.App.Forms.Prd
     internal static class ReportsCatalogModel
     {
         /// <summary>Changing the pictures of products (the product form's upload button).</summary>
-        public const string FixForOthers = "FrmProduct.BtnUploadPhoto";
+        public const string UploadPhoto = "FrmProduct.BtnUploadPhoto";
     }
 }
