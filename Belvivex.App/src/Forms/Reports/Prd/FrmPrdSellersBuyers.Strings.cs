@@ -7,13 +7,13 @@ namespace Belvivex.App.Forms.Reports.Prd
         /// <summary>Permission keys of the sellers/buyers report; each key is its own name.</summary>
         private static class PermBackoffice
         {
-            public const string PrintOfBankLedger = "PrdSellersBuyers.Excel";
-            public const string ExportToPdf = "PrdSellersBuyers.Pdf";
-            public const string CustomerLedger = "PrdSellersBuyers.Profile";
-            public const string SaleBuy = "PrdSellersBuyers.Sale";
-            public const string TurnBuy = "PrdSellersBuyers.Purchase";
-            public const string BackToCustomerBuy = "PrdSellersBuyers.SaleReturn";
-            public const string BackToCompanyBuy = "PrdSellersBuyers.PurchaseReturn";
+            public const string Excel = "PrdSellersBuyers.Excel";
+            public const string Pdf = "PrdSellersBuyers.Pdf";
+            public const string Profile = "PrdSellersBuyers.Profile";
+            public const string Sale = "PrdSellersBuyers.Sale";
+            public const string Purchase = "PrdSellersBuyers.Purchase";
+            public const string SaleReturn = "PrdSellersBuyers.SaleReturn";
+            public const string PurchaseReturn = "PrdSellersBuyers.PurchaseReturn";
         }
 
         private static class ComboLoadingProduct
@@ -44,7 +44,7 @@ namespace Belvivex.App.Forms.Reports.Prd
             public const string ExportedOfPecFormat = "فروشندگان_و_خریداران_";
         }
 
-        private static class EE
+        private static class ExcelExportErrors
         {
             public const string ExportErrorPrefix = "خطا در ایجاد فایل اکسل: ";
         }

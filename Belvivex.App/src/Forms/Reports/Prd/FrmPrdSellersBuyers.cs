@@ -101,9 +101,9 @@ namespace Belvivex.App.Forms.Reports.Prd
 
         private void AutoHideUnusedButtons()
         {
-            MainToolbar.BtnToExcel.Visible = Session.PermissionService.Check(PermBackoffice.PrintOfBankLedger);
-            MainToolbar.BtnToPDF.Visible = Session.PermissionService.Check(PermBackoffice.ExportToPdf);
-            MainToolbar.BtnProfileView.Visible = Session.PermissionService.Check(PermBackoffice.CustomerLedger);
+            MainToolbar.BtnToExcel.Visible = Session.PermissionService.Check(PermBackoffice.Excel);
+            MainToolbar.BtnToPDF.Visible = Session.PermissionService.Check(PermBackoffice.Pdf);
+            MainToolbar.BtnProfileView.Visible = Session.PermissionService.Check(PermBackoffice.Profile);
         }
         /// <summary>
         /// A type is offered unless its permission is explicitly denied; any type not listed,
@@ -114,10 +114,10 @@ namespace Belvivex.App.Forms.Reports.Prd
         {
             return invoiceType switch
             {
-                (int)AppEnums.InvoiceType.Sale => !Session.PermissionService.Deny(PermBackoffice.SaleBuy),
-                (int)AppEnums.InvoiceType.Purchase => !Session.PermissionService.Deny(PermBackoffice.TurnBuy),
-                (int)AppEnums.InvoiceType.SaleReturn => !Session.PermissionService.Deny(PermBackoffice.BackToCustomerBuy),
-                (int)AppEnums.InvoiceType.PurchaseReturn => !Session.PermissionService.Deny(PermBackoffice.BackToCompanyBuy),
+                (int)AppEnums.InvoiceType.Sale => !Session.PermissionService.Deny(PermBackoffice.Sale),
+                (int)AppEnums.InvoiceType.Purchase => !Session.PermissionService.Deny(PermBackoffice.Purchase),
+                (int)AppEnums.InvoiceType.SaleReturn => !Session.PermissionService.Deny(PermBackoffice.SaleReturn),
+                (int)AppEnums.InvoiceType.PurchaseReturn => !Session.PermissionService.Deny(PermBackoffice.PurchaseReturn),
                 _ => false,
             };
         }        
@@ -538,7 +538,7 @@ namespace Belvivex.App.Forms.Reports.Prd
                 if (!IsDisposed)
                 {
                     CustomMessageBox.Show(
-                        EE.ExportErrorPrefix + ex.Message,
+                        ExcelExportErrors.ExportErrorPrefix + ex.Message,
                         TitleMessageBox,
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Error);
