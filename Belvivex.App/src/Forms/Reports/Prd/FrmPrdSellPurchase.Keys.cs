@@ -15,7 +15,7 @@ namespace Belvivex.App.Forms.Reports.Prd
         }
 
         /// <summary>Turns a report permission into the key checked by the permission service.</summary>
-        private static class MGroup
+        private static class PermissionKey
         {
             public static string GetPermissionNumber(Permission permission) => "PrdSellPurchase." + permission;
         }

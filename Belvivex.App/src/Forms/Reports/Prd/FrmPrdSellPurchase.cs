@@ -87,11 +87,11 @@ namespace Belvivex.App.Forms.Reports.Prd
         private void DisableUnPermissionButtons()
         {
             baseToolbar.BtnToExcel.Visible =
-             PermissionService.Check(MGroup.GetPermissionNumber(Permission.PrintReportToExcel));
+             PermissionService.Check(PermissionKey.GetPermissionNumber(Permission.PrintReportToExcel));
             baseToolbar.BtnToPDF.Visible =
-             PermissionService.Check(MGroup.GetPermissionNumber(Permission.PrintReportToPDF));
+             PermissionService.Check(PermissionKey.GetPermissionNumber(Permission.PrintReportToPDF));
             baseToolbar.BtnProfileView.Visible =
-               PermissionService.Check(MGroup.GetPermissionNumber(Permission.ProfilePoint));
+               PermissionService.Check(PermissionKey.GetPermissionNumber(Permission.ProfilePoint));
         }
 
         /// <summary>
@@ -102,10 +102,10 @@ namespace Belvivex.App.Forms.Reports.Prd
         {
             return operationTypeId switch
             {
-                (int)InvoiceType.Sale => !PermissionService.Deny(MGroup.GetPermissionNumber(Permission.SellReportMgr)),
-                (int)InvoiceType.Purchase => !PermissionService.Deny(MGroup.GetPermissionNumber(Permission.BuyReportMgr)),
-                (int)InvoiceType.SaleReturn => !PermissionService.Deny(MGroup.GetPermissionNumber(Permission.SellBackReportMgr)),
-                (int)InvoiceType.PurchaseReturn => !PermissionService.Deny(MGroup.GetPermissionNumber(Permission.BuyBackReportMgr)),
+                (int)InvoiceType.Sale => !PermissionService.Deny(PermissionKey.GetPermissionNumber(Permission.SellReportMgr)),
+                (int)InvoiceType.Purchase => !PermissionService.Deny(PermissionKey.GetPermissionNumber(Permission.BuyReportMgr)),
+                (int)InvoiceType.SaleReturn => !PermissionService.Deny(PermissionKey.GetPermissionNumber(Permission.SellBackReportMgr)),
+                (int)InvoiceType.PurchaseReturn => !PermissionService.Deny(PermissionKey.GetPermissionNumber(Permission.BuyBackReportMgr)),
                 _ => false,
             };
         }
