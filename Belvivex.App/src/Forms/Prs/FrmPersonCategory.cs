@@ -250,7 +250,7 @@ namespace Belvivex.App.Forms.Prs
                         long nextLevel = (long)parentEntity.Level + 1;
                         if (nextLevel > byte.MaxValue)
                             throw new InvalidOperationException("سطح دسته بالاتر از حد مجاز است.");
-                        cat.Level = (long?)nextLevel;
+                        cat.Level = nextLevel;
                     }
                     else
                         cat.Level = 1;

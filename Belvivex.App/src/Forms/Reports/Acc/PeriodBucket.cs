@@ -90,7 +90,7 @@ public static class PeriodBucketFactory
                     Label = $"{year}",
                     StartDate = yearStart,
                     EndDate = yearEnd,
-                    SortOrder = (long)year
+                    SortOrder = year
                 };
             }
 
