@@ -152,7 +152,7 @@ namespace Belvivex.App.Forms.stk
         /// <summary>Adds a line for each picked product (CreateStockDocDetail) and shows it in the grid.</summary>
         private async Task AddSelectedProductsAsync(IEnumerable<StockProductSelectionResult> selections)
         {
-            var isInput = _stockFlowTypeIdTemp == 1;
+            var isInput = _stockFlowTypeIdTemp == (long)StockFlowType.IN;
             await using var context = await _dbContextFactory.CreateDbContextAsync();
             foreach (var selection in selections)
             {
@@ -199,7 +199,7 @@ namespace Belvivex.App.Forms.stk
         /// </summary>
         private void FillCalculatedValues()
         {
-            var isInput = _stockFlowTypeIdTemp == 1;
+            var isInput = _stockFlowTypeIdTemp == (long)StockFlowType.IN;
             var lines = new List<StockDocDetails>();
             var sortIndex = 0;
             foreach (var row in _stockDocDetailBindingList)

@@ -44,7 +44,7 @@ namespace Belvivex.App.Forms.stk
         private readonly long? _stockDocId;
         private long oldPersonId;
         private long _stockOpTypeId;
-        private readonly long _stockFlowTypeIdTemp = 1;
+        private readonly long _stockFlowTypeIdTemp = (long)Belvivex.Core.Constants.AppEnums.StockFlowType.IN;
         private long _warehouseId = 1;
         private bool _isInitializing;
         private bool _isNewVouchNoRefreshed;
@@ -160,14 +160,14 @@ namespace Belvivex.App.Forms.stk
 
         private void ConfigureForm()
         {
-            // Flow type 1 is titled and colored as a receipt; every other value is treated as an
+            // The IN flow type is titled and colored as a receipt; every other value is treated as an
             // issue.
-            var t = _stockFlowTypeIdTemp is 1 ? Resources.txtDocIn : Resources.txtDocOut;
+            var t = _stockFlowTypeIdTemp is (long)Belvivex.Core.Constants.AppEnums.StockFlowType.IN ? Resources.txtDocIn : Resources.txtDocOut;
             var y = _isNew ? Resources.L_AddMode : _isReadOnly ? Resources.L_FrmStockDoc_WatchMode : Resources.L_EditMode;
 
             Text = y + Resources.L_Document + t;
 
-            if (_stockFlowTypeIdTemp == 1)
+            if (_stockFlowTypeIdTemp == (long)Belvivex.Core.Constants.AppEnums.StockFlowType.IN)
                 BackColor = Session.CurrentTheme.SuccessBackColor;
             else
                 BackColor = Session.CurrentTheme.DangerBackColor;
@@ -526,7 +526,7 @@ namespace Belvivex.App.Forms.stk
         {
             // Flow type 1 is treated as a receipt, so only the input side of the line is filled
             // and the output quantities stay 0; any other flow type fills only the output side.
-            var isInput = _stockFlowTypeIdTemp == 1;
+            var isInput = _stockFlowTypeIdTemp == (long)Belvivex.Core.Constants.AppEnums.StockFlowType.IN;
             var quantity = selection.Quantity;
             // A zero or negative conversion rate falls back to 1, which also keeps the
             // MainUnitCostPrice division from dividing by zero. Example: quantity 3, rate 12, unit
@@ -631,7 +631,7 @@ namespace Belvivex.App.Forms.stk
             }
             // The price header depends on flow type: cost per unit for receipts, selling price per
             // unit otherwise.
-            var priceTitle = _stockFlowTypeIdTemp == 1 ? Resources.L_Grid_CostPerUnit : Resources.L_Grid_SellPerUnit;
+            var priceTitle = _stockFlowTypeIdTemp == (long)Belvivex.Core.Constants.AppEnums.StockFlowType.IN ? Resources.L_Grid_CostPerUnit : Resources.L_Grid_SellPerUnit;
             var columns = new List<DataGridViewColumn>
             {
                 new DataGridViewTextBoxColumn
