@@ -119,7 +119,7 @@ public partial class FrmProduct : BaseForm
 
             // A ProductTypeId of 1 picks the goods title; any other value picks the services
             // title.
-            string typeTitle = _Product.ProductTypeId == 1
+            string typeTitle = _Product.ProductTypeId == (long)Belvivex.Core.Constants.AppEnums.ProductType.Goods
                 ? "کالاهای مصرفی خریداری شده"
                 : "مجموع خریدهای مرتبط با خدمات داخلی";
 

@@ -1197,7 +1197,7 @@ namespace Belvivex.App.Forms.Reports.SP
 
                 // Filter in SQL, then project only the needed columns
                 var periodInvoicesQuery = db.Invoices.AsNoTracking()
-                  .Where(i => i.DocDate != DateTime.MinValue && i.InvoiceTypeId == 1); // فاکتور فروش
+                  .Where(i => i.DocDate != DateTime.MinValue && i.InvoiceTypeId == (long)Belvivex.Core.Constants.AppEnums.InvoiceType.Sale); // فاکتور فروش
                 if (warehouseId > 0)
                     periodInvoicesQuery = periodInvoicesQuery.Where(i => i.WarehouseId == warehouseId);
                 if (selectedProvince > 0)

@@ -425,7 +425,7 @@ namespace Belvivex.App.Forms.Reports.SP
                 // ساخت کوئری با شرایط اولیه
                 IQueryable<Invoices> query = dBContext.Invoices
                         .AsNoTracking()
-                        .Where(a => a.InvoiceTypeId == 1);
+                        .Where(a => a.InvoiceTypeId == (long)Belvivex.Core.Constants.AppEnums.InvoiceType.Sale);
                 if (!string.IsNullOrEmpty(_fromPersianDate))
                 {
                     DateTime parsedFromDate = DateTimeHelper.ToGregorianDate(_fromPersianDate);

@@ -729,7 +729,7 @@ namespace Belvivex.App.Forms.Reports.SP
                 await using var context = await _dbContextFactory.CreateDbContextAsync(token);
 
                 var query = context.Invoices.AsNoTracking()
-                         .Where(x => x.InvoiceTypeId == 1L);
+                         .Where(x => x.InvoiceTypeId == (long)Belvivex.Core.Constants.AppEnums.InvoiceType.Sale);
 
                 if (!string.IsNullOrEmpty(_fromDate))
                 {
