@@ -3,7 +3,7 @@ using Microsoft.EntityFrameworkCore;
 
 namespace Belvivex.App.Modules.PrintModule.Services
 {
-    // GetCompanyInfoAsync as written in ReportDataService.6.cs (that piece is left out of the build: its bill
+    // GetCompanyInfoAsync as written in ReportDataService.BillDetails.cs (that piece is left out of the build: its bill
     // report reads tables of another data store); every report's company block is read here.
     public partial class ReportDataService : IReportDataService
     {
