@@ -1,7 +1,7 @@
 namespace Belvivex.App;
 
 /// <summary>
-/// Piece of AppResources with the texts of FrmTaxInvoiceList.6.cs (tax invoice inquiry); each entry returns its own name, except format strings, font and
+/// Piece of AppResources with the texts of FrmTaxInvoiceList.Inquiry.cs (tax invoice inquiry); each entry returns its own name, except format strings, font and
 /// binding member names and the inquiry status codes, which hold the value their use needs.
 /// </summary>
 internal static partial class AppResources

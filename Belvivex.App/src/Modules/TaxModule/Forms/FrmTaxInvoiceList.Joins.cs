@@ -182,7 +182,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
 
         private TaxInvoiceListViewModel? GetSelectedInvoice() => GetSelectedInvoiceRow();
 
-        // The list's exports (FrmTaxInvoiceList.2's, on this list's grid and permission names).
+        // The list's exports (FrmTaxInvoiceList.MenuActions's, on this list's grid and permission names).
         private void ExportToExcel()
         {
             if (!HasPermission(UiStrings.PermissionExportExcel(), "خروجی Excel"))

@@ -1,7 +1,7 @@
 namespace Belvivex.App.Modules.TaxModule.Forms;
 
 /// <summary>
-/// Text table of FrmTaxInvoiceList.5.cs; each entry returns its own name, except format strings, font and
+/// Text table of FrmTaxInvoiceList.DeleteAndStatusRefresh.cs; each entry returns its own name, except format strings, font and
 /// binding member names and the inquiry status codes, which hold the value their use needs.
 /// </summary>
 internal static class Lx
