@@ -9,7 +9,7 @@ namespace Belvivex.App.Modules.AppSettings.Forms;
 /// <summary>
 /// Mobile sessions page: lists the sessions the mobile API's registration creates (mob.MobileSessions)
 /// and the users that can pair (AccessUser.MobileClientId). Revoking, deleting and unlinking are in
-/// FrmMobileSettings.6.cs. The other first-commit pieces of this form come from other programs and
+/// FrmMobileSettings.SessionActions.cs. The other pieces of this form come from other programs and
 /// stay out of the build.
 /// </summary>
 public partial class FrmMobileSettings : BaseForm
