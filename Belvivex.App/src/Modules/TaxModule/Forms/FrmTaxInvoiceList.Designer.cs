@@ -86,7 +86,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             this.btnToggleMaster.Size = new System.Drawing.Size(116, 26);
             this.btnToggleMaster.Text = "الرجوع";
             this.btnToggleMaster.ToolTipText = "تحديث";
-            this.btnToggleMaster.Click += new System.EventHandler(this.B);
+            this.btnToggleMaster.Click += new System.EventHandler(this.btnToggleMaster_Click);
 
             this.btnNewInvoice.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
             this.btnNewInvoice.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
@@ -97,7 +97,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             this.btnNewInvoice.Size = new System.Drawing.Size(69, 26);
             this.btnNewInvoice.Text = "اغلاق";
             this.btnNewInvoice.ToolTipText = "تحديث";
-            this.btnNewInvoice.Click += new System.EventHandler(this.b);
+            this.btnNewInvoice.Click += new System.EventHandler(this.btnNewInvoice_Click);
 
 
             this.btnEditDraft.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
@@ -109,7 +109,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             this.btnEditDraft.Size = new System.Drawing.Size(85, 26);
             this.btnEditDraft.Text = "تحديث";
             this.btnEditDraft.ToolTipText = "تحديث";
-            this.btnEditDraft.Click += new System.EventHandler(this.C);
+            this.btnEditDraft.Click += new System.EventHandler(this.btnEditDraft_Click);
 
             this.btnSendToTax.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
             this.btnSendToTax.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
@@ -120,7 +120,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             this.btnSendToTax.Size = new System.Drawing.Size(61, 26);
             this.btnSendToTax.Text = "طباعة";
             this.btnSendToTax.ToolTipText = "تحديث";
-            this.btnSendToTax.Click += new System.EventHandler(this.c);
+            this.btnSendToTax.Click += new System.EventHandler(this.btnSendToTax_Click);
 
             this.btnRefreshTaxStatus.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
             this.btnRefreshTaxStatus.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
@@ -131,7 +131,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             this.btnRefreshTaxStatus.Size = new System.Drawing.Size(105, 26);
             this.btnRefreshTaxStatus.Text = "مساعده";
             this.btnRefreshTaxStatus.ToolTipText = "تحديث";
-            this.btnRefreshTaxStatus.Click += new System.EventHandler(this.D);
+            this.btnRefreshTaxStatus.Click += new System.EventHandler(this.btnRefreshTaxStatus_Click);
 
             this.btnServiceInfo.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
             this.btnServiceInfo.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
@@ -141,7 +141,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             this.btnServiceInfo.Name = "btnHelp";
             this.btnServiceInfo.Size = new System.Drawing.Size(101, 26);
             this.btnServiceInfo.Text = "تصدير";
-            this.btnServiceInfo.Click += new System.EventHandler(this.d);
+            this.btnServiceInfo.Click += new System.EventHandler(this.btnServiceInfo_Click);
 
             this.btnApproveDirectCopy.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
             this.btnApproveDirectCopy.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
@@ -151,7 +151,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             this.btnApproveDirectCopy.Name = "btnAdd";
             this.btnApproveDirectCopy.Size = new System.Drawing.Size(65, 26);
             this.btnApproveDirectCopy.Text = "اضافه";
-            this.btnApproveDirectCopy.Click += new System.EventHandler(this.E);
+            this.btnApproveDirectCopy.Click += new System.EventHandler(this.btnApproveDirectCopy_Click);
 
             this.btnRowOperations.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
             this.btnRowOperations.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
@@ -162,7 +162,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             this.btnRowOperations.Size = new System.Drawing.Size(61, 26);
             this.btnRowOperations.Text = "اعاده";
             this.btnRowOperations.ToolTipText = "تحديث";
-            this.btnRowOperations.Click += new System.EventHandler(this.F);
+            this.btnRowOperations.Click += new System.EventHandler(this.btnRowOperations_Click);
 
             this.btnApproveUseNew.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
             this.btnApproveUseNew.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
@@ -173,7 +173,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             this.btnApproveUseNew.Size = new System.Drawing.Size(75, 26);
             this.btnApproveUseNew.Text = "الغاء";
             this.btnApproveUseNew.ToolTipText = "تحديث";
-            this.btnApproveUseNew.Click += new System.EventHandler(this.e);
+            this.btnApproveUseNew.Click += new System.EventHandler(this.btnApproveUseNew_Click);
 
             this.btnRevokeWithNew.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
             this.btnRevokeWithNew.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
@@ -184,7 +184,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             this.btnRevokeWithNew.Size = new System.Drawing.Size(139, 26);
             this.btnRevokeWithNew.Text = "عرض المهام";
             this.btnRevokeWithNew.ToolTipText = "تحديث";
-            this.btnRevokeWithNew.Click += new System.EventHandler(this.f);
+            this.btnRevokeWithNew.Click += new System.EventHandler(this.btnRevokeWithNew_Click);
 
             this.btnRevokeByTaxId.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
             this.btnRevokeByTaxId.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
@@ -195,7 +195,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             this.btnRevokeByTaxId.Size = new System.Drawing.Size(61, 26);
             this.btnRevokeByTaxId.Text = "الارشيف";
             this.btnRevokeByTaxId.ToolTipText = "تحديث";
-            this.btnRevokeByTaxId.Click += new System.EventHandler(this.G);
+            this.btnRevokeByTaxId.Click += new System.EventHandler(this.btnRevokeByTaxId_Click);
 
             this.lblStatus.BackColor = System.Drawing.ColorTranslator.FromHtml("#a8cbd8");
             this.lblStatus.ForeColor = System.Drawing.ColorTranslator.FromHtml("#1a2e35");
@@ -353,8 +353,8 @@ namespace Belvivex.App.Modules.TaxModule.Forms
         }
 
 
-        private System.Threading.Tasks.Task GetToday() => A();
-        private System.Threading.Tasks.Task GetArchives() => A(true);
+        private System.Threading.Tasks.Task GetToday() => ReloadListAsync();
+        private System.Threading.Tasks.Task GetArchives() => ReloadListAsync(true);
         private void btnClose_Click(object? sender, EventArgs e)
         {
 
@@ -363,63 +363,63 @@ namespace Belvivex.App.Modules.TaxModule.Forms
         }
         private void btnAdd_Click(object? sender, EventArgs e)
         {
-            I();
+            NewInvoice();
         }
 
         private void btnEdit_Click(object? sender, EventArgs e)
         {
-            i();
+            EditDraft();
         }
 
         private void btnDelete_Click(object? sender, EventArgs e)
         {
-            F();
+            DeleteSelectedInvoices();
         }
 
         private void btnRefresh_Click(object? sender, EventArgs e)
         {
-            f();
+            RefreshList();
         }
 
         private void btnPrint_Click(object? sender, EventArgs e)
         {
-            G();
+            ReloadForPrint();
         }
         private void btnCancel_Click(object? sender, EventArgs e)
         {
-            g();
+            CloseForm();
         }
         private void btnReset_Click(object? sender, EventArgs e)
         {
-            H();
+            ResetSearch();
         }
         private void btnSearch_Click(object? sender, EventArgs e)
         {
-            h();
+            RunSearch();
         }
 
         private void Btn1_Click(object? sender, EventArgs e)
         {
             Belvivex.App.Utilities.Helpers.EventHandlerExtensions.RunSafe(Btn1Action, "Fast Bill Person Account");
         }
-        private System.Threading.Tasks.Task Btn1Action() => o();
+        private System.Threading.Tasks.Task Btn1Action() => SendCurrentInvoiceAsync();
 
         private void Btn2_Click(object? sender, EventArgs e)
         {
             Belvivex.App.Utilities.Helpers.EventHandlerExtensions.RunSafe(Btn2Action, "Fast Bill Person Account");
         }
-        private System.Threading.Tasks.Task Btn2Action() => p();
+        private System.Threading.Tasks.Task Btn2Action() => SendSelectedAsync();
 
         private void btnToday_Click(object? sender, EventArgs e)
         {
             Belvivex.App.Utilities.Helpers.EventHandlerExtensions.RunSafe(TodayAction, "Fast Bill Person Account");
         }
-        private System.Threading.Tasks.Task TodayAction() => A();
+        private System.Threading.Tasks.Task TodayAction() => ReloadListAsync();
 
         private void btnArchives_Click(object? sender, EventArgs e)
         {
             Belvivex.App.Utilities.Helpers.EventHandlerExtensions.RunSafe(GetDetails, "Fast Bill Person Account");
         }
-        private System.Threading.Tasks.Task GetDetails() => D();
+        private System.Threading.Tasks.Task GetDetails() => InquirySelectedAsync();
     }
 }

@@ -14,9 +14,9 @@ using TaxCollectData.Library.Dto;
 namespace Belvivex.App.Modules.TaxModule.Forms
 {
     /// <summary>
-    /// Joins the pieces of the tax invoice list: the designer's short names (T, t, U, the click
-    /// handlers B, b, C, c, D, d, E, F, e, f, G) and the helpers the other pieces call under their own
-    /// names, all on the list's services (ITaxInvoiceService, ITaxService).
+    /// Joins the pieces of the tax invoice list: the designer's load steps and click handlers and the
+    /// helpers the other pieces call under their own names, all on the list's services
+    /// (ITaxInvoiceService, ITaxService).
     /// </summary>
     public partial class FrmTaxInvoiceList
     {
@@ -38,13 +38,13 @@ namespace Belvivex.App.Modules.TaxModule.Forms
         private ToolStripLabel lblRecordCount => lblStatus;
         private ITaxInvoiceService TaxService => _taxInvoiceService;
 
-        #region Designer short names
+        #region Designer load steps and handlers
 
         /// <summary>Builds the controls (designer) before the constructor uses them.</summary>
-        private void T() => InitializeComponent();
+        private void InitializeControls() => InitializeComponent();
 
         /// <summary>First load: permission check, toolbar filters, button visibility.</summary>
-        private Task t()
+        private Task PrepareFormAsync()
         {
             if (!CheckViewPermission())
                 return Task.CompletedTask;
@@ -59,7 +59,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             toolbar.CmbSelectType2IndexChanged += (s, e) => OnApprovalStatusFilterChanged();
             toolbar.ShowItemChanged += (s, e) => OnRevokedFilterChanged();
             toolbar.ShowItem2Changed += (s, e) => OnLatestVersionFilterChanged();
-            toolbar.RefreshClicked += (s, e) => EventHandlerExtensions.RunSafe(U, UiStrings.RefreshContext());
+            toolbar.RefreshClicked += (s, e) => EventHandlerExtensions.RunSafe(LoadFilteredInvoicesAsync, UiStrings.RefreshContext());
             toolbar.QuickPrintClicked += (s, e) => EventHandlerExtensions.RunSafe(BtnPrintDirect_ClickAsync, UiStrings.RefreshContext());
             toolbar.PrintInTemplateClicked += (s, e) => EventHandlerExtensions.RunSafe(BtnPreview_ClickAsync, UiStrings.RefreshContext());
             toolbar.ToExcelClicked += (s, e) => ExportToExcel();
@@ -71,7 +71,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
         }
 
         /// <summary>Loads the invoices matching the toolbar's filter into the master grid.</summary>
-        private async Task U()
+        private async Task LoadFilteredInvoicesAsync()
         {
             _loadCts?.Cancel();
             _loadCts = new CancellationTokenSource();
@@ -87,24 +87,24 @@ namespace Belvivex.App.Modules.TaxModule.Forms
         }
 
         // Filter changes, search and clear all reload the list.
-        private Task X() => U();
-        private Task x() => U();
-        private Task Y() => U();
-        private Task y() => U();
-        private Task Z() => U();
-        private Task z() => U();
-        private void a(string date) => EventHandlerExtensions.RunSafe(U, UiStrings.RefreshContext());
-        private void B(string date) => EventHandlerExtensions.RunSafe(U, UiStrings.RefreshContext());
+        private Task ReloadOnSearchAsync() => LoadFilteredInvoicesAsync();
+        private Task ReloadOnSearchClearedAsync() => LoadFilteredInvoicesAsync();
+        private Task ReloadOnSendStatusFilterAsync() => LoadFilteredInvoicesAsync();
+        private Task ReloadOnApprovalStatusFilterAsync() => LoadFilteredInvoicesAsync();
+        private Task ReloadOnRevokedFilterAsync() => LoadFilteredInvoicesAsync();
+        private Task ReloadOnLatestVersionFilterAsync() => LoadFilteredInvoicesAsync();
+        private void OnFromDatePicked(string date) => EventHandlerExtensions.RunSafe(LoadFilteredInvoicesAsync, UiStrings.RefreshContext());
+        private void OnToDatePicked(string date) => EventHandlerExtensions.RunSafe(LoadFilteredInvoicesAsync, UiStrings.RefreshContext());
 
         /// <summary>Shown after a refused permission check: the form closes.</summary>
-        private void g(object? sender, EventArgs args)
+        private void OnPermissionDeniedShown(object? sender, EventArgs args)
         {
             CustomMessageBox.Show(UiStrings.PermissionDeniedPrefix() + Text + UiStrings.PermissionDeniedSuffix(), UiStrings.WarningTitle(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
             Close();
         }
 
         /// <summary>Selection changed: the lines of the selected invoice go to the detail grid.</summary>
-        private void e()
+        private void ShowSelectedInvoiceLines()
         {
             _selectionCts?.Cancel();
             _selectionCts = new CancellationTokenSource();
@@ -123,7 +123,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
         }
 
         /// <summary>Service information: the memory id's record at the tax system.</summary>
-        private async Task aB()
+        private async Task ShowServicesInfoAsync()
         {
             var settings = await Program.ServiceProvider.GetRequiredService<ITaxSettingsProvider>().GetSettingsAsync();
             using var form = global::Belvivex.App.Utilities.FormFactory.CreateFrmInquiryMemoryIdInfoForm(settings.MemoryId ?? string.Empty);
@@ -131,34 +131,34 @@ namespace Belvivex.App.Modules.TaxModule.Forms
         }
 
         /// <summary>New tax invoices: taken over from saved sale invoices.</summary>
-        private Task ab() => ShowInboxInvoicesAsync();
+        private Task OpenNewInvoicesAsync() => ShowInboxInvoicesAsync();
 
         // Toolbar buttons (designer wiring).
-        private void B(object? sender, EventArgs args) => OnToggleMasterClick(sender, args);
-        private void b(object? sender, EventArgs args) => OnNewInvoiceClick(sender, args);
-        private void C(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(EditDraftAsync, UiStrings.RefreshContext());
-        private void c(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(SendToTaxSystemAsync, UiStrings.RefreshContext());
-        private void D(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(RefreshTaxStatusAsync, UiStrings.RefreshContext());
-        private void d(object? sender, EventArgs args) => OnServicesInfoClick(sender, args);
-        private void E(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(BtnReturn_ClickAsync, UiStrings.RefreshContext());
-        private void F(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(RowOperationsAsync, UiStrings.RefreshContext());
-        private void e(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(EconomicCodeInquiryAsync, UiStrings.RefreshContext());
-        private void f(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(CorrectInvoiceAsync, UiStrings.RefreshContext());
-        private void G(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(CancelByTaxIdAsync, UiStrings.RefreshContext());
+        private void btnToggleMaster_Click(object? sender, EventArgs args) => OnToggleMasterClick(sender, args);
+        private void btnNewInvoice_Click(object? sender, EventArgs args) => OnNewInvoiceClick(sender, args);
+        private void btnEditDraft_Click(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(EditDraftAsync, UiStrings.RefreshContext());
+        private void btnSendToTax_Click(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(SendToTaxSystemAsync, UiStrings.RefreshContext());
+        private void btnRefreshTaxStatus_Click(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(RefreshTaxStatusAsync, UiStrings.RefreshContext());
+        private void btnServiceInfo_Click(object? sender, EventArgs args) => OnServicesInfoClick(sender, args);
+        private void btnApproveDirectCopy_Click(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(BtnReturn_ClickAsync, UiStrings.RefreshContext());
+        private void btnRowOperations_Click(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(RowOperationsAsync, UiStrings.RefreshContext());
+        private void btnApproveUseNew_Click(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(EconomicCodeInquiryAsync, UiStrings.RefreshContext());
+        private void btnRevokeWithNew_Click(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(CorrectInvoiceAsync, UiStrings.RefreshContext());
+        private void btnRevokeByTaxId_Click(object? sender, EventArgs args) => EventHandlerExtensions.RunSafe(CancelByTaxIdAsync, UiStrings.RefreshContext());
 
         // The designer's own helper handlers (btnAdd_Click ...) call these.
-        private Task A(bool archives = false) => U();
-        private void I() => OnNewInvoiceClick(this, EventArgs.Empty);
-        private void i() => C(this, EventArgs.Empty);
-        private void F() => EventHandlerExtensions.RunSafe(DeleteSelectedInvoicesAsync, UiStrings.RefreshContext());
-        private void f() => EventHandlerExtensions.RunSafe(U, UiStrings.RefreshContext());
-        private void G() => EventHandlerExtensions.RunSafe(U, UiStrings.RefreshContext());
-        private void g() => Close();
-        private void H() => ClearSearch();
-        private void h() => OnSearchEnter();
-        private Task o() => BtnSend_ClickAsync();
-        private Task p() => SendSelectedInvoiceAsync();
-        private Task D() => InquirySelectedInvoicesAsync();
+        private Task ReloadListAsync(bool archives = false) => LoadFilteredInvoicesAsync();
+        private void NewInvoice() => OnNewInvoiceClick(this, EventArgs.Empty);
+        private void EditDraft() => btnEditDraft_Click(this, EventArgs.Empty);
+        private void DeleteSelectedInvoices() => EventHandlerExtensions.RunSafe(DeleteSelectedInvoicesAsync, UiStrings.RefreshContext());
+        private void RefreshList() => EventHandlerExtensions.RunSafe(LoadFilteredInvoicesAsync, UiStrings.RefreshContext());
+        private void ReloadForPrint() => EventHandlerExtensions.RunSafe(LoadFilteredInvoicesAsync, UiStrings.RefreshContext());
+        private void CloseForm() => Close();
+        private void ResetSearch() => ClearSearch();
+        private void RunSearch() => OnSearchEnter();
+        private Task SendCurrentInvoiceAsync() => BtnSend_ClickAsync();
+        private Task SendSelectedAsync() => SendSelectedInvoiceAsync();
+        private Task InquirySelectedAsync() => InquirySelectedInvoicesAsync();
 
         #endregion
 
@@ -178,7 +178,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
         private static string GetApprovalStatusLabel(string status) => ApprovalStatusHelper.ToPersian(status);
         private CancellationToken CreateAndLinkCancellationToken(string text, bool resetInProgress) => ShowBusy(text, true);
         private void ResetBtnState() => HideBusy();
-        private Task RefreshListAsync(bool keepSelection) => U();
+        private Task RefreshListAsync(bool keepSelection) => LoadFilteredInvoicesAsync();
 
         private TaxInvoiceListViewModel? GetSelectedInvoice() => GetSelectedInvoiceRow();
 
@@ -230,7 +230,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
                 return;
             var result = await _taxService.SendInvoiceAsync(invoice);
             CustomMessageBox.Show(result.Message, btnSendToTax.Text, MessageBoxButtons.OK, result.Success ? MessageBoxIcon.Information : MessageBoxIcon.Warning);
-            await U();
+            await LoadFilteredInvoicesAsync();
         }
 
         /// <summary>Sends the selected invoices one after the other; the answers are shown together.</summary>
@@ -256,7 +256,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
                 }
             }
             CustomMessageBox.Show(string.Join(Environment.NewLine, messages), btnSendToTax.Text);
-            await U();
+            await LoadFilteredInvoicesAsync();
         }
 
         private List<long> GetSelectedInvoiceIds() => GetSelectedInvoiceRows().Select(r => r.Id).ToList();
@@ -275,7 +275,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             var form = Program.ServiceProvider.GetRequiredService<FrmTaxInvoicePrepration>();
             form.SetInvoice(invoice);
             await form.ShowDialogAsync(this);
-            await U();
+            await LoadFilteredInvoicesAsync();
         }
 
         /// <summary>Asks the tax system for the status of sent invoices (by reference number).</summary>
@@ -306,7 +306,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
                 CustomMessageBox.Show("-", btnRevokeByTaxId.Text);
             else
                 CustomMessageBox.Show((await _taxService.SendInvoiceAsync(cancellation)).Message, btnRevokeByTaxId.Text);
-            await U();
+            await LoadFilteredInvoicesAsync();
         }
 
         /// <summary>Person inquiry by the buyer's economic code of the selected invoice.</summary>
@@ -371,8 +371,8 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             }
         }
 
-        private Task LoadInvoicesPageAsync(int page) => U();
-        private Task LoadTaxDataAsync() => U();
+        private Task LoadInvoicesPageAsync(int page) => LoadFilteredInvoicesAsync();
+        private Task LoadTaxDataAsync() => LoadFilteredInvoicesAsync();
         private void OnTaxDataLoaded() => lblStatus.Text = _invoices.Count.ToString();
         private void FormatGrid() => ConfigureGrids();
 

@@ -72,9 +72,9 @@ namespace Belvivex.App.Modules.TaxModule.Forms
         #region Constructor
         public FrmTaxInvoiceList(ITaxInvoiceService taxInvoiceService, ITaxService taxService)
         {
-            // T() must run first: splitContainer and the other designer fields used below are not
+            // InitializeControls() must run first: splitContainer and the other designer fields used below are not
             // set until it does.
-            T();
+            InitializeControls();
 
             _taxInvoiceService = taxInvoiceService;
             _taxService = taxService;
@@ -86,7 +86,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             // state of the toggle.
             this.RunWithHiddenLoading(async () =>
             {
-                await t();
+                await PrepareFormAsync();
             }, UiStrings.InitialLoadContext());
             // Load is subscribed only after the hidden-loading run has been started, so the grid
             // columns from OnFormLoad are configured after that start, not before it.
@@ -103,7 +103,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
                 // started, so bound rows find their columns. With AutoGenerateColumns off, a row
                 // would otherwise show nothing.
                 ConfigureGrids();
-                EventHandlerExtensions.RunSafe(async () => { await U(); }, UiStrings.LoadDataContext());
+                EventHandlerExtensions.RunSafe(async () => { await LoadFilteredInvoicesAsync(); }, UiStrings.LoadDataContext());
             }
             catch (Exception ex)
             {
@@ -124,12 +124,12 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             IPermissionService permissions = Session.PermissionService;
             // The screen opens for a user holding any one of these action permissions, not only
             // View. Export permissions alone do not count. On refusal the form is not closed here:
-            // g is attached to Shown and false is returned.
+            // OnPermissionDeniedShown is attached to Shown and false is returned.
             if (permissions.Check(UiStrings.PermissionView()) || permissions.Check(UiStrings.PermissionEdit())
                 || permissions.Check(UiStrings.PermissionSendToTax()) || permissions.Check(UiStrings.PermissionApprove()) || permissions.Check(UiStrings.PermissionRowOperations()) || permissions.Check(UiStrings.PermissionRevoke()) || permissions.Check(UiStrings.PermissionNewInvoice()))
                 return true;
 
-            Shown += g;
+            Shown += OnPermissionDeniedShown;
             return false;
         }
 
@@ -597,7 +597,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
         /// </summary>
         private void OnInvoiceSelectionChanged(object? sender, EventArgs args)
         {
-            e();
+            ShowSelectedInvoiceLines();
         }
 
         private void OnInvoiceCellFormatting(object? sender, DataGridViewCellFormattingEventArgs args)
@@ -636,7 +636,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
         /// </summary>
         private void OnSearchEnter()
         {
-            EventHandlerExtensions.RunSafe(async () => { await X(); }, UiStrings.RefreshContext());
+            EventHandlerExtensions.RunSafe(async () => { await ReloadOnSearchAsync(); }, UiStrings.RefreshContext());
         }
         #endregion
 
@@ -649,7 +649,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
         {
             // The text is cleared before the refresh starts, so the reload reads an empty search.
             toolbar.TxtLiveSearch.Text = "";
-            EventHandlerExtensions.RunSafe(async () => { await x(); }, UiStrings.RefreshContext());
+            EventHandlerExtensions.RunSafe(async () => { await ReloadOnSearchClearedAsync(); }, UiStrings.RefreshContext());
         }
 
         /// <summary>
@@ -663,7 +663,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             // SendStatus value in Enum.GetValues order, and while the ids are counted from 1 in
             // that order.
             _sendStatusFilter = toolbar.CmbSelectType.SelectedIndex is not 0 ? toolbar.CmbSelectType.SelectedIndex : null;
-            EventHandlerExtensions.RunSafe(async () => { await Y(); }, UiStrings.RefreshContext());
+            EventHandlerExtensions.RunSafe(async () => { await ReloadOnSendStatusFilterAsync(); }, UiStrings.RefreshContext());
         }
 
         /// <summary>
@@ -677,7 +677,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             // enum's underlying values run 0, 1, 2… in the same order Enum.GetValues lists them in
             // LoadFilterOptions. The filter carries the enum name as a string, not its number.
             _approvalStatusFilter = (toolbar.CmbSelectType2.SelectedIndex is 0) ? null : ((TaxEnums.ApprovalStatus)(toolbar.CmbSelectType2.SelectedIndex - 1)).ToString();
-            EventHandlerExtensions.RunSafe(async () => { await y(); }, UiStrings.RefreshContext());
+            EventHandlerExtensions.RunSafe(async () => { await ReloadOnApprovalStatusFilterAsync(); }, UiStrings.RefreshContext());
         }
 
         private void OnRevokedFilterChanged()
@@ -685,7 +685,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             // An unchecked box gives null, not false, so the query is then not filtered on revoked
             // state at all. There is no way from here to ask for non-revoked invoices only.
             _revokedFilter = toolbar.ChkShowItem.Checked ? true : null;
-            EventHandlerExtensions.RunSafe(async () => { await Z(); }, UiStrings.RefreshContext());
+            EventHandlerExtensions.RunSafe(async () => { await ReloadOnRevokedFilterAsync(); }, UiStrings.RefreshContext());
         }
 
         private void OnLatestVersionFilterChanged()
@@ -693,17 +693,17 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             // The latest-version field mirrors the check box directly; unchecking asks for all
             // versions.
             _showLatestVersionOnly = toolbar.ChkShowItem2.Checked;
-            EventHandlerExtensions.RunSafe(async () => { await z(); }, UiStrings.RefreshContext());
+            EventHandlerExtensions.RunSafe(async () => { await ReloadOnLatestVersionFilterAsync(); }, UiStrings.RefreshContext());
         }
 
         private void PickFromDate()
         {
-            FrmPersianDatePicker.ShowDatePicker(toolbar.TxtFromDate, a, this, false, 10, null, FrmPersianDatePicker.DatePickerMode.Default, null);
+            FrmPersianDatePicker.ShowDatePicker(toolbar.TxtFromDate, OnFromDatePicked, this, false, 10, null, FrmPersianDatePicker.DatePickerMode.Default, null);
         }
 
         private void PickToDate()
         {
-            FrmPersianDatePicker.ShowDatePicker(toolbar.TxtToDate, B, this, false, 10, null, FrmPersianDatePicker.DatePickerMode.Default, null);
+            FrmPersianDatePicker.ShowDatePicker(toolbar.TxtToDate, OnToDatePicked, this, false, 10, null, FrmPersianDatePicker.DatePickerMode.Default, null);
         }
 
         #endregion
@@ -723,7 +723,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
 
         private void OnServicesInfoClick(object? sender, EventArgs args)
         {
-            EventHandlerExtensions.RunSafe(async () => { await aB(); }, UiStrings.ServicesInfoContext());
+            EventHandlerExtensions.RunSafe(async () => { await ShowServicesInfoAsync(); }, UiStrings.ServicesInfoContext());
         }
 
         /// <summary>
@@ -731,7 +731,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
         /// </summary>
         private void OnNewInvoiceClick(object? sender, EventArgs args)
         {
-            EventHandlerExtensions.RunSafe(async () => { await ab(); }, UiStrings.NewInvoiceContext());
+            EventHandlerExtensions.RunSafe(async () => { await OpenNewInvoicesAsync(); }, UiStrings.NewInvoiceContext());
         }
 
         #endregion
