@@ -48,7 +48,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
                 }
             }
 
-            using var context = RE.CreateDbContext();
+            using var context = ContextFactory.CreateDbContext();
             
             context.TaxInvoices.Add(invoice);
             await context.SaveChangesAsync();
@@ -58,7 +58,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
 
         public async Task<long?> UpsertTaxInvoiceAsync(long originalInvoiceId, List<TaxInvoiceDetails> details)
         {
-            using var context = RE.CreateDbContext();
+            using var context = ContextFactory.CreateDbContext();
             
             var originalInvoice = await context.TaxInvoices
                 .FirstOrDefaultAsync(t => t.Id == originalInvoiceId && t.CompanyId == Session.Current.CompanyId);
@@ -169,7 +169,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
 
         public async Task<TaxInvoices?> GetByReferenceIdAsync(long referenceId, int taxTypeId = 2)
         {
-            using var context = RE.CreateDbContext();
+            using var context = ContextFactory.CreateDbContext();
             return await context.TaxInvoices
                 .FirstOrDefaultAsync(t => t.ReferenceId == referenceId && t.TaxTypeId == taxTypeId);
         }

@@ -17,7 +17,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
         /// <returns>فاکتور مورد نظر</returns>
         public async Task<TaxInvoices> FindByIdAsync(long id)
         {
-            using var db = RE.CreateDbContext();
+            using var db = ContextFactory.CreateDbContext();
             // Results are not tracked, so changes to them are not saved through this context.
             // Returns null when the id belongs to another company, branch or fiscal year of the
             // session.
@@ -43,7 +43,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
         /// <returns>فاکتور مورد نظر</returns>
         public async Task<TaxInvoices> FindBySourceInvoiceIdAsync(long SourceInvoiceId)
         {
-            using var db = RE.CreateDbContext();
+            using var db = ContextFactory.CreateDbContext();
             // Only detail lines are included here; payments, extensions and shipped goods are not
             // loaded.
             var qry = db.TaxInvoices.AsNoTracking()

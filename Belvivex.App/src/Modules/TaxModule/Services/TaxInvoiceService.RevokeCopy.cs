@@ -18,7 +18,7 @@ public partial class TaxInvoiceService : ITaxInvoiceService {
     /// </summary>
     public async Task<long?> RevokeCopyAsync(long originalInvoiceId) {
         // A fresh context is used for each call and disposed when the method returns.
-        using var db = RE.CreateDbContext();
+        using var db = ContextFactory.CreateDbContext();
 
         // دریافت فاکتور اصلی
         var original = await db.TaxInvoices.AsNoTracking()
@@ -62,7 +62,7 @@ public partial class TaxInvoiceService : ITaxInvoiceService {
         long nowMs = now.ToUnixTimeMilliseconds();
 
         // تعیین مقدار Indati2m بر اساس نتیجه CalculateInsr
-        long refNum = Re.CalculateInsr(nowMs) ?? 0;
+        long refNum = TaxHelper.CalculateInsr(nowMs) ?? 0;
         // Indati2m takes the same millisecond value as Indatim only when CalculateInsr returns 1.
         // A null result counts as 0, so Indati2m stays null.
         long? revokedRefrenceNumber = (refNum == 1) ? nowMs : null;

@@ -17,7 +17,7 @@ public partial class TaxInvoiceService : ITaxInvoiceService
 {
     public async Task<bool> UpdateTaxSatuse(Models.TaxInvoices taxInvoices)
     {
-        using var dbContext = RE.CreateDbContext();
+        using var dbContext = ContextFactory.CreateDbContext();
         // The lookup is limited to the session's company, branch and fiscal year, so an invoice
         // from another scope returns false as if it did not exist. Detail lines are loaded for
         // matching below.
@@ -91,7 +91,7 @@ public partial class TaxInvoiceService : ITaxInvoiceService
         // A null or empty list returns false without opening a context.
         if (invoiceIds == null || invoiceIds.Count == 0) return false;
 
-        using var dbContext = RE.CreateDbContext();
+        using var dbContext = ContextFactory.CreateDbContext();
         var invoices = await dbContext.TaxInvoices.Where(s => invoiceIds.Contains(s.Id)
                                                            && s.CompanyId == Session.Current.CompanyId
                                                            && s.BranchId == Session.Current.BranchId
