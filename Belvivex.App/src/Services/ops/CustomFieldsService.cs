@@ -9,10 +9,10 @@ namespace Belvivex.App.Services.ops
     /// </summary>
     public class CustomFieldsService : ICustomFieldsService
     {
-        private readonly IDbContextFactory<DBContext> oc;
+        private readonly IDbContextFactory<DBContext> _dbContextFactory;
         public CustomFieldsService(IDbContextFactory<DBContext> dbContextFactory)
         {
-            oc = dbContextFactory;
+            _dbContextFactory = dbContextFactory;
         }
 
         /// <summary>
@@ -20,7 +20,7 @@ namespace Belvivex.App.Services.ops
         /// </summary>
         public async Task<List<FormInfo>> GetAvailableFormsAsync(long? companyId = null, long? branchId = null)
         {
-            using var db = oc.CreateDbContext();
+            using var db = _dbContextFactory.CreateDbContext();
 
             var query = db.Set<FormsCustomFields>().AsQueryable();
 
@@ -52,7 +52,7 @@ namespace Belvivex.App.Services.ops
         /// </summary>
         public async Task<List<FormsCustomFields>> GetActiveCustomFieldsAsync(string formName, long? companyId = null, long? branchId = null)
         {
-            using var db = oc.CreateDbContext();
+            using var db = _dbContextFactory.CreateDbContext();
 
             var query = db.Set<FormsCustomFields>()
                           .Where(x => x.RelatedFormName == formName && x.IsActive);
@@ -68,7 +68,7 @@ namespace Belvivex.App.Services.ops
 
         public async Task<List<FormsCustomFields>> GetByFormAsync(string formName, long? companyId = null, long? branchId = null)
         {
-            using var db = oc.CreateDbContext();
+            using var db = _dbContextFactory.CreateDbContext();
             // The projection leaves out the audit columns, so they come back with default values.
             var query = db.Set<FormsCustomFields>().AsNoTracking().Where(x => x.RelatedFormName == formName);
 
@@ -96,7 +96,7 @@ namespace Belvivex.App.Services.ops
 
         public async Task<FormsCustomFields?> GetAsync(string formName, string fieldName, long? companyId = null, long? branchId = null)
         {
-            using var db = oc.CreateDbContext();
+            using var db = _dbContextFactory.CreateDbContext();
             // Unlike the list methods, a null companyId or branchId here matches only rows whose
             // column is null. When a scoped row and a shared row both match, the one returned is
             // not defined.
@@ -111,7 +111,7 @@ namespace Belvivex.App.Services.ops
 
         public async Task<bool> SaveAsync(FormsCustomFields model)
         {
-            using var db = oc.CreateDbContext();
+            using var db = _dbContextFactory.CreateDbContext();
             // The active row is preferred; an inactive row of the same field is matched when no
             // active one exists, so it is reactivated or edited in place instead of duplicated.
             var exist = await db.Set<FormsCustomFields>().OrderByDescending(x => x.IsActive).FirstOrDefaultAsync(x =>
@@ -152,7 +152,7 @@ namespace Belvivex.App.Services.ops
         /// </summary>
         public async Task<bool> DeleteAsync(long id)
         {
-            using var db = oc.CreateDbContext();
+            using var db = _dbContextFactory.CreateDbContext();
             var entity = await db.Set<FormsCustomFields>().FindAsync(id);
             if (entity != null)
             {
@@ -180,7 +180,7 @@ namespace Belvivex.App.Services.ops
 
         public async Task<List<Belvivex.App.Services.prd.ProductCustomFieldRow>> GetProductCustomFieldRowsByIdsAsync(List<int> productIds)
         {
-            using var db = oc.CreateDbContext();
+            using var db = _dbContextFactory.CreateDbContext();
             var ids = productIds.Select(id => (long)id).ToList();
             return await db.Products.AsNoTracking()
                 .Where(p => ids.Contains(p.Id))
