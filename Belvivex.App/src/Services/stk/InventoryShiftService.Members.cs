@@ -377,7 +377,7 @@ namespace Belvivex.App.Services.stk
     /// </summary>
     internal static class ShiftNumberFormatExtensions
     {
-        public static string F(this decimal value) => value.ToString("#,0.####");
+        public static string ToThousandsString(this decimal value) => value.ToString("#,0.####");
     }
 
     /// <summary>

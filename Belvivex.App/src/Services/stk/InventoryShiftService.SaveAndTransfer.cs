@@ -106,8 +106,8 @@ namespace Belvivex.App.Services.stk
 
                     throw new InvalidOperationException(
                         Messages.NotEnoughStock + productName + Strings.Colon +
-                        " " + Strings.Warning_LogWithColon + " " + availableQuantity.F() +
-                        " " + Strings.RequestedQ + " " + requestedQuantity.F()
+                        " " + Strings.Warning_LogWithColon + " " + availableQuantity.ToThousandsString() +
+                        " " + Strings.RequestedQ + " " + requestedQuantity.ToThousandsString()
                         );
                 }
                 
