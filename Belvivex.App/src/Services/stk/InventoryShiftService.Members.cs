@@ -383,7 +383,7 @@ namespace Belvivex.App.Services.stk
     /// <summary>
     /// پیام‌های اعتبارسنجی انتقال کالا بین انبارها
     /// </summary>
-    internal static class Files
+    internal static class ShiftTexts
     {
         public const string None = "اطلاعاتی برای انتقال ارسال نشده است.";
         public const string none = "-";

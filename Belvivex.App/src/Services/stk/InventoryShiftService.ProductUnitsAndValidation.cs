@@ -77,29 +77,29 @@ namespace Belvivex.App.Services.stk
         async Task ValidationShift(InventoryShifts model)
         {
             if (model is null)
-                throw new InvalidOperationException(Files.None);
+                throw new InvalidOperationException(ShiftTexts.None);
             if (model.SourceWarehouseId <= 0)
-                throw new InvalidOperationException(Files.InvalidSourceWarehouseId);
+                throw new InvalidOperationException(ShiftTexts.InvalidSourceWarehouseId);
             if (model.DestinationWarehouseId <= 0)
-                throw new InvalidOperationException(Files.InvalidDestinationWarehouseId);
+                throw new InvalidOperationException(ShiftTexts.InvalidDestinationWarehouseId);
             if (model.SourceWarehouseId == model.DestinationWarehouseId)
-                throw new InvalidOperationException(Files.SourceWarehouseCannotBeSameAsDestinationWarehouse);
+                throw new InvalidOperationException(ShiftTexts.SourceWarehouseCannotBeSameAsDestinationWarehouse);
             if (model.DocDate == default(DateTime) || model.DocDate == DateTime.MinValue)
-                throw new InvalidOperationException(Files.InvalidDocDate);
+                throw new InvalidOperationException(ShiftTexts.InvalidDocDate);
 
             // Detail lines are checked before the fiscal-year check, so an empty shift reports
             // missing lines even when its date is out of range.
             if (model.InventoryShiftDetails is null || !model.InventoryShiftDetails.Any())
-                throw new InvalidOperationException(Files.MissingShiftItems);
+                throw new InvalidOperationException(ShiftTexts.MissingShiftItems);
 
 
             // Both fiscal-year bounds are inclusive. The message shows the range in Persian dates.
             if (model.DocDate < Session.Current.FiscalYearStartDate || model.DocDate > Session.Current.FiscalYearEndDate)
-                throw new InvalidOperationException($"{Files.DocDateMustWithinCurrentFiscalYear} {DateTimeHelper.ToPersianDate(Session.Current.FiscalYearStartDate)} {Files.And} {DateTimeHelper.ToPersianDate(Session.Current.FiscalYearEndDate)}");
+                throw new InvalidOperationException($"{ShiftTexts.DocDateMustWithinCurrentFiscalYear} {DateTimeHelper.ToPersianDate(Session.Current.FiscalYearStartDate)} {ShiftTexts.And} {DateTimeHelper.ToPersianDate(Session.Current.FiscalYearEndDate)}");
 
             // A product may appear on only one line, even with a different unit.
             if (model.InventoryShiftDetails.GroupBy(p => p.ProductId).Where(x => x.Count() > 1).Select(m => m.Key).ToList().Any())
-                throw new InvalidOperationException(Files.DuplicateProductInShiftItems);
+                throw new InvalidOperationException(ShiftTexts.DuplicateProductInShiftItems);
 
 
 
@@ -107,15 +107,15 @@ namespace Belvivex.App.Services.stk
             foreach (var item in model.InventoryShiftDetails)
             {
                 if (item.ProductId <= 0)
-                    throw new InvalidOperationException(Files.InvalidProductId);
+                    throw new InvalidOperationException(ShiftTexts.InvalidProductId);
                 if (item.UnitId <= 0)
-                    throw new InvalidOperationException($"{Files.InvalidUnitIdForProduct}{item.ProductId}{Files.Colon}");
+                    throw new InvalidOperationException($"{ShiftTexts.InvalidUnitIdForProduct}{item.ProductId}{ShiftTexts.Colon}");
                 if (item.MainUnitId <= 0)
-                    throw new InvalidOperationException($"{Files.InvalidMainUnitIdForProduct}{item.ProductId}{Files.Colon}");
+                    throw new InvalidOperationException($"{ShiftTexts.InvalidMainUnitIdForProduct}{item.ProductId}{ShiftTexts.Colon}");
                 if (item.Quantity <= 0)
-                    throw new InvalidOperationException($"{Files.ProductQuantityCannotBeLessThanOrEqualZero}{item.ProductId}{Files.Colon}");
+                    throw new InvalidOperationException($"{ShiftTexts.ProductQuantityCannotBeLessThanOrEqualZero}{item.ProductId}{ShiftTexts.Colon}");
                 if (item.CalculatedQuantity <= 0)
-                    throw new InvalidOperationException($"{Files.ProductCalculatedQuantityCannotBeLessThanOrEqualZero}{item.ProductId}{Files.Colon}");
+                    throw new InvalidOperationException($"{ShiftTexts.ProductCalculatedQuantityCannotBeLessThanOrEqualZero}{item.ProductId}{ShiftTexts.Colon}");
             }
 
             // Nothing else here awaits; this keeps the method asynchronous.
