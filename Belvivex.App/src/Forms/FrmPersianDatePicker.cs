@@ -201,7 +201,7 @@ public class FrmPersianDatePicker : BaseForm
 
         // Seven headers, one per 33-px column. Their order must match the Saturday-first offset
         // computed in InitializeCalendar.
-        string[] headers = { z, s, j, ch, p, o, y };
+        string[] headers = { SaturdayHeader, SundayHeader, MondayHeader, TuesdayHeader, WednesdayHeader, ThursdayHeader, FridayHeader };
 
         foreach (var header in headers)
         {

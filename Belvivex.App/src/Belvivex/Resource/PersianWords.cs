@@ -7,13 +7,13 @@ namespace Belvivex.Resource
     public static class PersianWords
     {
         // Week-day headers, Saturday first (the column order of the picker).
-        public const string z = "ش";
-        public const string s = "ی";
-        public const string j = "د";
-        public const string ch = "س";
-        public const string p = "چ";
-        public const string o = "پ";
-        public const string y = "ج";
+        public const string SaturdayHeader = "ش";
+        public const string SundayHeader = "ی";
+        public const string MondayHeader = "د";
+        public const string TuesdayHeader = "س";
+        public const string WednesdayHeader = "چ";
+        public const string ThursdayHeader = "پ";
+        public const string FridayHeader = "ج";
 
         public const string PersianWeekDaySaturday = "شنبه";
         public const string PersianWeekDaySunday = "یکشنبه";
