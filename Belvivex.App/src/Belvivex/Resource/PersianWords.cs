@@ -2,7 +2,7 @@ namespace Belvivex.Resource
 {
     /// <summary>
     /// Words and formats of the Persian date picker (FrmPersianDatePicker): month names, week-day headers,
-    /// captions and the names/tags of its cells. Plain Persian texts (the original table was not part of the source).
+    /// captions and the names/tags of its cells, as plain Persian texts.
     /// </summary>
     public static class PersianWords
     {
