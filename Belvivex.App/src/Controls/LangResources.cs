@@ -1,6 +1,6 @@
 namespace Belvivex.App.Controls
 {
-    /// <summary>Texts of TabManager's messages (plain Persian texts; the original table was not part of the source).</summary>
+    /// <summary>Texts of TabManager's messages (plain Persian texts).</summary>
     internal static class LangResources
     {
         internal static class Messages

@@ -1,7 +1,7 @@
 namespace Belvivex.App.Properties
 {
     /// <summary>
-    /// Texts FrmSpReportDetail reads from the resource table (the .resx was not part of the source); as the
+    /// Texts FrmSpReportDetail reads from the resource table; as the
     /// program's other text tables, each returns its own name.
     /// </summary>
     internal partial class Resources

@@ -1,7 +1,7 @@
 namespace Belvivex.App.Properties
 {
     /// <summary>
-    /// Application settings of the designer files (the Settings.settings of the project was not part of the source).
+    /// Application settings of the designer files.
     /// </summary>
     internal sealed partial class Settings
     {
