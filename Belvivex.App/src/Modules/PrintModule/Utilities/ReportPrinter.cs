@@ -10,14 +10,14 @@ namespace Belvivex.App.Modules.PrintModule.Utilities
 {
     public static class ReportPrinter
     {
-        private const string DV = "در حال آماده\u200Cسازی گزارش...";
+        private const string PreparingReportStatus = "در حال آماده\u200Cسازی گزارش...";
         private const string ReportNotAvailableMessage = "Report could not be created.";
         private const string ReportCancelledStatus = "Report preparation cancelled.";
         private const string ReportErrorMessage = "Error while preparing report: ";
 
         public static async Task ShowAsync(
             Func<Task<Report?>> reportFactory,
-            string statusText = DV)
+            string statusText = PreparingReportStatus)
         {
             if (reportFactory == null) throw new ArgumentNullException(nameof(reportFactory));
 
