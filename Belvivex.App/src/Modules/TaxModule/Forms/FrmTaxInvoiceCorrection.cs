@@ -39,7 +39,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
         /// Original invoice. It must be set through SetInvoice before loading and is treated as
         /// non-null everywhere after the check in InitializeAsync.
         /// </summary>
-        private Core.Data.Models.TaxInvoices? _txi;
+        private Core.Data.Models.TaxInvoices? _taxInvoice;
         private List<CorrectionDetailViewModel> _rows = new();
         /// <summary>
         /// Guards against re-entrant recalculation. While it is true, the settlement type and
@@ -102,21 +102,21 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             _taxInvoiceService = taxInvoiceService;
             _taxService = taxService;
 
-            // InitializeAsync reads _txi, so SetInvoice must have been called by the time it runs;
+            // InitializeAsync reads _taxInvoice, so SetInvoice must have been called by the time it runs;
             // otherwise the form reports an error and closes.
             this.RunWithHiddenLoading(() => InitializeAsync(), "Loading correction invoice...");
         }
 
         public void SetInvoice(Core.Data.Models.TaxInvoices invoice)
         {
-            _txi = invoice;
+            _taxInvoice = invoice;
         }
 
         private async Task InitializeAsync()
         {
             if (!CheckPermissions()) return;
 
-            if (_txi == null)
+            if (_taxInvoice == null)
             {
                 DialogHelper.ShowError("No invoice to correct", "Error");
                 this.Close();
@@ -289,25 +289,25 @@ namespace Belvivex.App.Modules.TaxModule.Forms
                 ShowLoading(true);
 
                 // Invoice header fields
-                txtInvoiceNumber.Text = _txi!.InvoiceNumber.ToString();
-                txtDate.Text = _txi.InvoiceFdate;
-                txtTaxFileNumber.Text = _txi.Taxid ?? AppConstantTexts.FallbackText;
+                txtInvoiceNumber.Text = _taxInvoice!.InvoiceNumber.ToString();
+                txtDate.Text = _taxInvoice.InvoiceFdate;
+                txtTaxFileNumber.Text = _taxInvoice.Taxid ?? AppConstantTexts.FallbackText;
 
-                if (_txi.Inty != null)
+                if (_taxInvoice.Inty != null)
                 {
-                    var inty = (TaxEnums.InvoiceElectronicType)_txi.Inty;
+                    var inty = (TaxEnums.InvoiceElectronicType)_taxInvoice.Inty;
                     txtInvoiceType.Text = AppEnumHelper.GetName(inty);
                 }
 
-                if (_txi.Inp != null)
+                if (_taxInvoice.Inp != null)
                 {
-                    var inp = (TaxEnums.InvoicePattern)_txi.Inp;
+                    var inp = (TaxEnums.InvoicePattern)_taxInvoice.Inp;
                     txtInvoicePattern.Text = AppEnumHelper.GetName(inp);
                 }
 
-                if (_txi.Ins != null)
+                if (_taxInvoice.Ins != null)
                 {
-                    var ins = (TaxEnums.InvoiceSubject)_txi.Ins;
+                    var ins = (TaxEnums.InvoiceSubject)_taxInvoice.Ins;
                     txtInvoiceSubject.Text = AppEnumHelper.GetName(ins);
                 }
                 else
@@ -315,27 +315,27 @@ namespace Belvivex.App.Modules.TaxModule.Forms
                     txtInvoiceSubject.Text = AppConstantTexts.FallbackText;
                 }
 
-                var buyerName = await _taxInvoiceService.GetBuyerNameAsync(_txi.Id);
+                var buyerName = await _taxInvoiceService.GetBuyerNameAsync(_taxInvoice.Id);
                 // Either part may be missing. Trimming spaces and dashes drops the separator, e.g.
                 // a Bid of "12" with no buyer name shows "12".
-                string bid = _txi.Bid ?? string.Empty;
+                string bid = _taxInvoice.Bid ?? string.Empty;
                 string bbid = buyerName ?? string.Empty;
                 txtBuyerName.Text = (string.IsNullOrWhiteSpace(bid) && string.IsNullOrWhiteSpace(bbid))
                     ? AppConstantTexts.FallbackText
                     : $"{bid}-{bbid}".Trim([' ', '-']);
-                txtPaymentTotal.Text = _txi.Tbill.ToString(TaxFormat.Number);
-                txtGrandTotal.Text = _txi.Tvam.ToString(TaxFormat.Number);
-                txtNti1.Text = _txi.Nti1 ?? string.Empty;
-                txtNti2.Text = _txi.Nti2 ?? string.Empty;
-                txtInvoiceNote.Text = _txi.InvoiceNote ?? string.Empty;
+                txtPaymentTotal.Text = _taxInvoice.Tbill.ToString(TaxFormat.Number);
+                txtGrandTotal.Text = _taxInvoice.Tvam.ToString(TaxFormat.Number);
+                txtNti1.Text = _taxInvoice.Nti1 ?? string.Empty;
+                txtNti2.Text = _taxInvoice.Nti2 ?? string.Empty;
+                txtInvoiceNote.Text = _taxInvoice.InvoiceNote ?? string.Empty;
 
                 // Selecting the saved type must not recalculate yet, because _rows is still empty
                 // at this point. A missing Setm falls back to Cash.
                 _suppress = true;
                 try
                 {
-                    if (_txi.Setm != null)
-                        cmbSettlementType.SelectedValue = (TaxEnums.SettlementType)_txi.Setm;
+                    if (_taxInvoice.Setm != null)
+                        cmbSettlementType.SelectedValue = (TaxEnums.SettlementType)_taxInvoice.Setm;
                     else
                         cmbSettlementType.SelectedValue = TaxEnums.SettlementType.Cash;
                 }
@@ -348,7 +348,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
                 cmbSettlementType_SelectedIndexChanged();
 
                 // Load invoice details
-                var details = await _taxInvoiceService.GetInvoiceDetailsAsync(_txi.Id);
+                var details = await _taxInvoiceService.GetInvoiceDetailsAsync(_taxInvoice.Id);
                 _rows = details.Select(d =>
                 {
                     var row = new CorrectionDetailViewModel
@@ -385,7 +385,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
                 {
                     // The settlement amount starts at the original Cap plus Tvop, e.g. 800,000 +
                     // 200,000 = 1,000,000, and is recalculated once with the handlers held off.
-                    NumberGroupings.SetValue(txtSettlementAmount, _txi.Cap + _txi.Tvop);
+                    NumberGroupings.SetValue(txtSettlementAmount, _taxInvoice.Cap + _taxInvoice.Tvop);
                     RecalculateSettlement();
                 }
                 finally
@@ -560,7 +560,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
                 // The correction is stored before the send question. A declined send, or a reload
                 // that returns null, still leaves the saved record and closes the form with OK and
                 // no message.
-                var newId = await _taxInvoiceService.CreateCorrectionRecordAsync(_txi!.Id, correctionInvoice);
+                var newId = await _taxInvoiceService.CreateCorrectionRecordAsync(_taxInvoice!.Id, correctionInvoice);
 
                 // Null means nothing was stored; the form stays open so the user can try again.
                 if (newId == null)
@@ -622,8 +622,8 @@ namespace Belvivex.App.Modules.TaxModule.Forms
             // copied from the original, and Uid and ReferenceNumber start empty.
             var correctionInvoice = new Core.Data.Models.TaxInvoices
             {
-                Inty = _txi!.Inty,
-                Inp = _txi.Inp,
+                Inty = _taxInvoice!.Inty,
+                Inp = _taxInvoice.Inp,
                 Ins = 2,
                 Setm = setm == null ? null : (int)setm,
                 Cap = NumberGroupings.GetValue(txtDiscountTotal),
@@ -634,21 +634,21 @@ namespace Belvivex.App.Modules.TaxModule.Forms
                 Tadis = _rows.Sum(d => d.Adis),
                 Tvam = _rows.Sum(d => d.Vam),
                 Tbill = _rows.Sum(d => d.Tsstam),
-                Todam = _txi.Todam,
-                Tonw = _txi.Tonw,
-                Torv = _txi.Torv,
-                Tocv = _txi.Tocv,
-                Tax17 = _txi.Tax17,
+                Todam = _taxInvoice.Todam,
+                Tonw = _taxInvoice.Tonw,
+                Torv = _taxInvoice.Torv,
+                Tocv = _taxInvoice.Tocv,
+                Tax17 = _taxInvoice.Tax17,
                 Nti1 = txtNti1.Text,
                 Nti2 = txtNti2.Text,
                 InvoiceNote = txtInvoiceNote.Text,
-                Tob = _txi.Tob,
-                Bid = _txi.Bid,
-                Tinb = _txi.Tinb,
-                Bpc = _txi.Bpc,
-                Bbc = _txi.Bbc,
-                Bpn = _txi.Bpn,
-                Tins = _txi.Tins,
+                Tob = _taxInvoice.Tob,
+                Bid = _taxInvoice.Bid,
+                Tinb = _taxInvoice.Tinb,
+                Bpc = _taxInvoice.Bpc,
+                Bbc = _taxInvoice.Bbc,
+                Bpn = _taxInvoice.Bpn,
+                Tins = _taxInvoice.Tins,
                 Uid = string.Empty,
                 ReferenceNumber = string.Empty,
                 TaxInvoiceDetails = _rows.Select(MapToDetail).ToList()
@@ -661,7 +661,7 @@ namespace Belvivex.App.Modules.TaxModule.Forms
         {
             // Rows are matched back to the original details by Id; with no match, only the fields
             // listed below are set. The new detail is given no Id here.
-            var existing = _txi!.TaxInvoiceDetails.FirstOrDefault(e => e.Id == row.Id);
+            var existing = _taxInvoice!.TaxInvoiceDetails.FirstOrDefault(e => e.Id == row.Id);
             var detail = new Core.Data.Models.TaxInvoiceDetails
             {
                 Sstid = row.Sstid,
