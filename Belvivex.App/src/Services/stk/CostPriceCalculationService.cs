@@ -49,7 +49,7 @@ namespace Belvivex.App.Services.stk
             var rows = await context.StockDocDetails
                 .AsNoTracking()
                 .Where(d => d.ProductId == productId
-                         && d.StockDoc.RecordStatusTypeId == 1
+                         && d.StockDoc.RecordStatusTypeId == (long)RecordStatus.Uncertain
                          && d.StockDoc.DocDate <= toDate)
                 .Select(d => new
                 {

@@ -23,7 +23,7 @@ namespace Belvivex.App.Services.stk
                 inventoryShift.CompanyId = Session.Current.CompanyId;
                 inventoryShift.BranchId = Session.Current.BranchId;
                 inventoryShift.FiscalYearId = Session.Current.FiscalYearId;
-                inventoryShift.RecordStatusTypeId = 1;
+                inventoryShift.RecordStatusTypeId = (long)AppEnums.RecordStatus.Uncertain;
                 inventoryShift.InsertedBy = Session.Current.UserId;
                 inventoryShift.InsertServerDateTime = DateTimeHelper.GetServerDateTime(context);
                 inventoryShift.UpdateVersion = 1;

@@ -199,7 +199,7 @@ namespace Belvivex.App.Services.stk
                 // دریافت اسناد انبار همراه با ردیف‌های مرتبط
                 var query = context.StockDocs
                     .Include(sd => sd.StockDocDetails)
-                    .Where(sd => sd.RecordStatusTypeId == 1 && sd.IsAutoIssued);
+                    .Where(sd => sd.RecordStatusTypeId == (long)RecordStatus.Uncertain && sd.IsAutoIssued);
 
                 if (asOfDates != null && asOfDates.Any())
                 {
@@ -363,7 +363,7 @@ namespace Belvivex.App.Services.stk
                 var pricingQuery = context.StockDocs
                     .Include(sd => sd.StockDocDetails)
                         .ThenInclude(sdd => sdd.Product)
-                    .Where(sd => sd.RecordStatusTypeId == 1 && sd.IsAutoIssued);
+                    .Where(sd => sd.RecordStatusTypeId == (long)RecordStatus.Uncertain && sd.IsAutoIssued);
 
                 if (asOfDates != null && asOfDates.Any())
                 {
@@ -417,7 +417,7 @@ namespace Belvivex.App.Services.stk
                 var query = context.StockDocs
                     .Include(sd => sd.StockDocDetails)
                         .ThenInclude(sdd => sdd.Product)
-                    .Where(sd => sd.RecordStatusTypeId == 1 && sd.IsAutoIssued
+                    .Where(sd => sd.RecordStatusTypeId == (long)RecordStatus.Uncertain && sd.IsAutoIssued
                         && sd.TotalCostPrice != null && sd.TotalCostPrice > 0);
 
                 if (asOfDates != null && asOfDates.Any())
@@ -595,7 +595,7 @@ namespace Belvivex.App.Services.stk
                     SourceId = stockDoc.Id,
 
                     IsAutoIssued = true,
-                    RecordStatusTypeId = 1,
+                    RecordStatusTypeId = (long)RecordStatus.Uncertain,
                     InsertServerDateTime = DateTimeHelper.GetServerDateTime(context),
                     InsertedBy = userId,
                     UpdateVersion = 1,

@@ -84,7 +84,7 @@ namespace Belvivex.App.Services.stk
 
                 // Flow type 1 adds the input quantity and reworks the average cost. Type 2
                 // subtracts the output quantity. Any other type only restamps the record.
-                if (stockDoc.StockFlowTypeId == 1)
+                if (stockDoc.StockFlowTypeId == (long)Belvivex.Core.Constants.AppEnums.StockFlowType.IN)
                 {
                     decimal currentQuantity = inventory.Quantity;
                     // Negative stock and cost are treated as zero for the average, so an oversold
@@ -112,7 +112,7 @@ namespace Belvivex.App.Services.stk
                     // alone.
                     inventory.AverageCostPrice = newCombinedQuantity > 0 ? (newCombinedTotalValue / newCombinedQuantity) : 0;
                 }
-                else if (stockDoc.StockFlowTypeId == 2)
+                else if (stockDoc.StockFlowTypeId == (long)Belvivex.Core.Constants.AppEnums.StockFlowType.OUT)
                 {
                     inventory.Quantity -= detail.CalculatedOutputQuantity;
                 }

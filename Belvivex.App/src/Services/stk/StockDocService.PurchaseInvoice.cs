@@ -18,7 +18,7 @@ namespace Belvivex.App.Services.stk
             {
                 // StockOpTypeId 2 is the type this method gives its own documents, so the lookup
                 // finds only the auto-created issue for this invoice.
-                var stockDoc = await dbContext.StockDocs.FirstOrDefaultAsync(w => w.InvoiceId == model.Id && w.StockOpTypeId == 2);
+                var stockDoc = await dbContext.StockDocs.FirstOrDefaultAsync(w => w.InvoiceId == model.Id && w.StockOpTypeId == (long)AppEnums.StockOpType.Purchase);
 
                 // If no earlier document exists, the edit just goes on to create a new one.
                 if (stockDoc != null)
@@ -32,7 +32,7 @@ namespace Belvivex.App.Services.stk
                     await dbContext.SaveChangesAsync();
                 }
             }
-            else if (await dbContext.StockDocs.AnyAsync(w => w.InvoiceId == model.Id && w.StockOpTypeId == 2) == true)
+            else if (await dbContext.StockDocs.AnyAsync(w => w.InvoiceId == model.Id && w.StockOpTypeId == (long)AppEnums.StockOpType.Purchase) == true)
             {
                 // This keeps each invoice to one auto-created issue document outside of edits.
                 throw new Exception("Stock document for this invoice already exists. Please contact to the administration if you want to edit this invoice.");
@@ -56,9 +56,9 @@ namespace Belvivex.App.Services.stk
                 CompanyId = Dtos.Session.Current.CompanyId,
                 BranchId = Dtos.Session.Current.BranchId,
                 FiscalYearId = Dtos.Session.Current.FiscalYearId,
-                RecordStatusTypeId = 1,
-                StockOpTypeId = 2,
-                StockFlowTypeId = 1,
+                RecordStatusTypeId = (long)AppEnums.RecordStatus.Uncertain,
+                StockOpTypeId = (long)AppEnums.StockOpType.Purchase,
+                StockFlowTypeId = (long)AppEnums.StockFlowType.IN,
                 WarehouseId = model.WarehouseId,
                 PersonFloatAccountId = model.PersonFloatAccountId,
                 DocNo = invoiceDocNo,

@@ -34,7 +34,7 @@ namespace Belvivex.App.Services.stk
             if (isUpdated)
             {
                 stockDoc = await db.StockDocs
-                                   .FirstOrDefaultAsync(x => x.InvoiceId == invoice.Id && x.StockOpTypeId == 9);
+                                   .FirstOrDefaultAsync(x => x.InvoiceId == invoice.Id && x.StockOpTypeId == (long)StockOpType.Sales);
                                    
                 // An update with no earlier document found goes on to create one as if new.
                 if (stockDoc != null)
@@ -52,7 +52,7 @@ namespace Belvivex.App.Services.stk
             else
             {
                 bool exists = await db.StockDocs
-                                      .AnyAsync(x => x.InvoiceId == invoice.Id && x.StockOpTypeId == 9);
+                                      .AnyAsync(x => x.InvoiceId == invoice.Id && x.StockOpTypeId == (long)StockOpType.Sales);
 
                 // A new invoice may have only one such document.
                 if (exists)

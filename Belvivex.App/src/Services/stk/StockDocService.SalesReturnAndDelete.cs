@@ -19,7 +19,7 @@ namespace Belvivex.App.Services.stk
             // before the new one is created. Without force, such a document makes the call throw.
             if (force)
             {
-                var stockDoc = await dbContext.StockDocs.FirstOrDefaultAsync(x => x.InvoiceId == Invoice.Id && x.StockOpTypeId == 3L);
+                var stockDoc = await dbContext.StockDocs.FirstOrDefaultAsync(x => x.InvoiceId == Invoice.Id && x.StockOpTypeId == (long)AppEnums.StockOpType.SalesReturn);
                 if (stockDoc != null)
                 {
                     dbContext.StockDocDetails.RemoveRange(dbContext.StockDocDetails.Where(x => x.StockDocId == stockDoc.Id));
@@ -32,7 +32,7 @@ namespace Belvivex.App.Services.stk
             }
             else
             {
-                var isAnyAutoCreatedStockDoc = await dbContext.StockDocs.AnyAsync(x => x.InvoiceId == Invoice.Id && x.StockOpTypeId == 3L);
+                var isAnyAutoCreatedStockDoc = await dbContext.StockDocs.AnyAsync(x => x.InvoiceId == Invoice.Id && x.StockOpTypeId == (long)AppEnums.StockOpType.SalesReturn);
                 if (isAnyAutoCreatedStockDoc)
                     throw new Exception(Exceptions.StockDocToInvoiceCantHaveMultipleStockOutDoc);
             }
@@ -52,9 +52,9 @@ namespace Belvivex.App.Services.stk
                 CompanyId = Session.Current.CompanyId,
                 BranchId = Session.Current.BranchId,
                 FiscalYearId = Session.Current.FiscalYearId,
-                RecordStatusTypeId = 1L,
-                StockOpTypeId = 3L,
-                StockFlowTypeId = 1L,
+                RecordStatusTypeId = (long)AppEnums.RecordStatus.Uncertain,
+                StockOpTypeId = (long)AppEnums.StockOpType.SalesReturn,
+                StockFlowTypeId = (long)AppEnums.StockFlowType.IN,
                 WarehouseId = Invoice.WarehouseId,
                 PersonFloatAccountId = Invoice.PersonFloatAccountId,
                 DocNo = docNo,

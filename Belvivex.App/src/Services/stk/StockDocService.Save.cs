@@ -39,7 +39,7 @@ namespace Belvivex.App.Services.stk
                     doc.InsertedBy = Session.Current.UserId;
                     doc.InsertServerDateTime = DateTimeHelper.GetServerDateTime(context);
                     doc.UpdateVersion = 1;
-                    doc.RecordStatusTypeId = 1;
+                    doc.RecordStatusTypeId = (long)RecordStatus.Uncertain;
                     doc.UniqueIdentifierValue = Guid.NewGuid();
 
                     // A serial number is drawn per flow type only when the caller gave none.

@@ -17,7 +17,7 @@ public partial class StockDocService : IStockDocService
         // raises an exception.
         if (canEditLockedConfirmed)
         {
-            var existingDeductingOut = await db.StockDocs.FirstOrDefaultAsync(x => x.InventoryShiftId == inventoryShift.Id && x.StockOpTypeId == 14L);
+            var existingDeductingOut = await db.StockDocs.FirstOrDefaultAsync(x => x.InventoryShiftId == inventoryShift.Id && x.StockOpTypeId == (long)AppEnums.StockOpType.ShiftSend);
 
             if (existingDeductingOut != null)
             {
@@ -36,7 +36,7 @@ public partial class StockDocService : IStockDocService
         else
         {
             var exists = await db.StockDocs
-                .AnyAsync(x => x.InventoryShiftId == inventoryShift.Id && x.StockOpTypeId == 14L);
+                .AnyAsync(x => x.InventoryShiftId == inventoryShift.Id && x.StockOpTypeId == (long)AppEnums.StockOpType.ShiftSend);
 
             if (exists)
                 throw new Exception("Transfer and Shift record already exists.");
@@ -61,10 +61,10 @@ public partial class StockDocService : IStockDocService
             CompanyId = Session.Current.CompanyId,
             BranchId = Session.Current.BranchId,
             FiscalYearId = Session.Current.FiscalYearId,
-            RecordStatusTypeId = 1,
+            RecordStatusTypeId = (long)AppEnums.RecordStatus.Uncertain,
 
-            StockOpTypeId = 14,
-            StockFlowTypeId = 2,
+            StockOpTypeId = (long)AppEnums.StockOpType.ShiftSend,
+            StockFlowTypeId = (long)AppEnums.StockFlowType.OUT,
             WarehouseId = inventoryShift.SourceWarehouseId,
 
             InventoryShiftId = inventoryShift.Id,
@@ -98,10 +98,10 @@ public partial class StockDocService : IStockDocService
             CompanyId = Session.Current.CompanyId,
             BranchId = Session.Current.BranchId,
             FiscalYearId = Session.Current.FiscalYearId,
-            RecordStatusTypeId = 1,
+            RecordStatusTypeId = (long)AppEnums.RecordStatus.Uncertain,
 
-            StockOpTypeId = 7,
-            StockFlowTypeId = 1,
+            StockOpTypeId = (long)AppEnums.StockOpType.ShiftReceipt,
+            StockFlowTypeId = (long)AppEnums.StockFlowType.IN,
             WarehouseId = inventoryShift.DestinationWarehouseId,
 
             InventoryShiftId = inventoryShift.Id,

@@ -24,7 +24,7 @@ namespace Belvivex.App.Services.stk
                 {
                     // Op types 8 and 15 are exactly the types this method creates below, so only
                     // its own earlier input and output docs are replaced or block the run.
-                    var existingDocs = await _db.StockDocs.Where(x => x.InventoryCountId == doc.Id && (x.StockOpTypeId == 8 || x.StockOpTypeId == 15)).ToListAsync();
+                    var existingDocs = await _db.StockDocs.Where(x => x.InventoryCountId == doc.Id && (x.StockOpTypeId == (long)StockOpType.InventorySurplus || x.StockOpTypeId == (long)StockOpType.InventoryShortage)).ToListAsync();
                     foreach (var existingDoc in existingDocs)
                     {
                         _db.StockDocDetails.RemoveRange(_db.StockDocDetails.Where(x => x.StockDocId == existingDoc.Id));
@@ -37,7 +37,7 @@ namespace Belvivex.App.Services.stk
                     // out to be empty, the old docs are already gone.
                     await _db.SaveChangesAsync();
                 }
-                else if (await _db.StockDocs.AnyAsync(x => x.InventoryCountId == doc.Id && (x.StockOpTypeId == 8 || x.StockOpTypeId == 15)))
+                else if (await _db.StockDocs.AnyAsync(x => x.InventoryCountId == doc.Id && (x.StockOpTypeId == (long)StockOpType.InventorySurplus || x.StockOpTypeId == (long)StockOpType.InventoryShortage)))
                 {
                     return (false, null, null, "Stock documents for this stocktaking already exist.");
                 }
@@ -124,9 +124,9 @@ namespace Belvivex.App.Services.stk
                         CompanyId = Session.Current.CompanyId,
                         BranchId = Session.Current.BranchId,
                         FiscalYearId = Session.Current.FiscalYearId,
-                        RecordStatusTypeId = 1,
-                        StockOpTypeId = 8, // Input
-                        StockFlowTypeId = 1,
+                        RecordStatusTypeId = (long)RecordStatus.Uncertain,
+                        StockOpTypeId = (long)StockOpType.InventorySurplus, // Input
+                        StockFlowTypeId = (long)StockFlowType.IN,
                         WarehouseId = doc.WarehouseId,
                         InventoryCountId = doc.Id,
                         DocNo = sdNoInput,
@@ -164,9 +164,9 @@ namespace Belvivex.App.Services.stk
                         CompanyId = Session.Current.CompanyId,
                         BranchId = Session.Current.BranchId,
                         FiscalYearId = Session.Current.FiscalYearId,
-                        RecordStatusTypeId = 1,
-                        StockOpTypeId = 15, // Output
-                        StockFlowTypeId = 2,
+                        RecordStatusTypeId = (long)RecordStatus.Uncertain,
+                        StockOpTypeId = (long)StockOpType.InventoryShortage, // Output
+                        StockFlowTypeId = (long)StockFlowType.OUT,
                         WarehouseId = doc.WarehouseId,
                         InventoryCountId = doc.Id,
                         DocNo = sdNoOutput,
