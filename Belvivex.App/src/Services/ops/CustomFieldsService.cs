@@ -169,7 +169,7 @@ namespace Belvivex.App.Services.ops
         public async Task<List<Belvivex.App.Services.prd.ProductCustomFieldColumn>> GetFieldsAsync()
         {
             var defined = await GetActiveCustomFieldsAsync("FrmProduct", Dtos.Session.Current.CompanyId, Dtos.Session.Current.BranchId);
-            var names = new[] { Utilities.Cache.CustomFieldsJungler.CustomField1, Utilities.Cache.CustomFieldsJungler.CustomField2, Utilities.Cache.CustomFieldsJungler.CustomField3 };
+            var names = new[] { Utilities.Cache.CustomFieldNames.CustomField1, Utilities.Cache.CustomFieldNames.CustomField2, Utilities.Cache.CustomFieldNames.CustomField3 };
             return names.Select((name, i) => new Belvivex.App.Services.prd.ProductCustomFieldColumn
             {
                 PropertyName = name,

@@ -78,9 +78,9 @@ namespace Belvivex.App.Utilities.Cache
             // specific entry. Inactive entries are skipped, so such a field comes back null.
             return new CustomFieldsTriple
             {
-                Field1 = cache.FirstOrDefault(cf => string.Equals(cf.FormName, formName, StringComparison.OrdinalIgnoreCase) && cf.FieldName == CustomFieldsJungler.CustomField1 && (!cf.CompanyId.HasValue || cf.CompanyId == companyId) && (!cf.BranchId.HasValue || cf.BranchId == branchId) && cf.IsActive),
-                Field2 = cache.FirstOrDefault(cf => string.Equals(cf.FormName, formName, StringComparison.OrdinalIgnoreCase) && cf.FieldName == CustomFieldsJungler.CustomField2 && (!cf.CompanyId.HasValue || cf.CompanyId == companyId) && (!cf.BranchId.HasValue || cf.BranchId == branchId) && cf.IsActive),
-                Field3 = cache.FirstOrDefault(cf => string.Equals(cf.FormName, formName, StringComparison.OrdinalIgnoreCase) && cf.FieldName == CustomFieldsJungler.CustomField3 && (!cf.CompanyId.HasValue || cf.CompanyId == companyId) && (!cf.BranchId.HasValue || cf.BranchId == branchId) && cf.IsActive),
+                Field1 = cache.FirstOrDefault(cf => string.Equals(cf.FormName, formName, StringComparison.OrdinalIgnoreCase) && cf.FieldName == CustomFieldNames.CustomField1 && (!cf.CompanyId.HasValue || cf.CompanyId == companyId) && (!cf.BranchId.HasValue || cf.BranchId == branchId) && cf.IsActive),
+                Field2 = cache.FirstOrDefault(cf => string.Equals(cf.FormName, formName, StringComparison.OrdinalIgnoreCase) && cf.FieldName == CustomFieldNames.CustomField2 && (!cf.CompanyId.HasValue || cf.CompanyId == companyId) && (!cf.BranchId.HasValue || cf.BranchId == branchId) && cf.IsActive),
+                Field3 = cache.FirstOrDefault(cf => string.Equals(cf.FormName, formName, StringComparison.OrdinalIgnoreCase) && cf.FieldName == CustomFieldNames.CustomField3 && (!cf.CompanyId.HasValue || cf.CompanyId == companyId) && (!cf.BranchId.HasValue || cf.BranchId == branchId) && cf.IsActive),
             };
         }
 
@@ -95,9 +95,9 @@ namespace Belvivex.App.Utilities.Cache
             if (cache == null) return CustomFieldsTriple.Empty;
             return new CustomFieldsTriple
             {
-                Field1 = cache.FirstOrDefault(cf => string.Equals(cf.FormName, formName, StringComparison.OrdinalIgnoreCase) && cf.FieldName == CustomFieldsJungler.CustomField1 && (!cf.CompanyId.HasValue || cf.CompanyId == companyId) && (!cf.BranchId.HasValue || cf.BranchId == branchId)),
-                Field2 = cache.FirstOrDefault(cf => string.Equals(cf.FormName, formName, StringComparison.OrdinalIgnoreCase) && cf.FieldName == CustomFieldsJungler.CustomField2 && (!cf.CompanyId.HasValue || cf.CompanyId == companyId) && (!cf.BranchId.HasValue || cf.BranchId == branchId)),
-                Field3 = cache.FirstOrDefault(cf => string.Equals(cf.FormName, formName, StringComparison.OrdinalIgnoreCase) && cf.FieldName == CustomFieldsJungler.CustomField3 && (!cf.CompanyId.HasValue || cf.CompanyId == companyId) && (!cf.BranchId.HasValue || cf.BranchId == branchId)),
+                Field1 = cache.FirstOrDefault(cf => string.Equals(cf.FormName, formName, StringComparison.OrdinalIgnoreCase) && cf.FieldName == CustomFieldNames.CustomField1 && (!cf.CompanyId.HasValue || cf.CompanyId == companyId) && (!cf.BranchId.HasValue || cf.BranchId == branchId)),
+                Field2 = cache.FirstOrDefault(cf => string.Equals(cf.FormName, formName, StringComparison.OrdinalIgnoreCase) && cf.FieldName == CustomFieldNames.CustomField2 && (!cf.CompanyId.HasValue || cf.CompanyId == companyId) && (!cf.BranchId.HasValue || cf.BranchId == branchId)),
+                Field3 = cache.FirstOrDefault(cf => string.Equals(cf.FormName, formName, StringComparison.OrdinalIgnoreCase) && cf.FieldName == CustomFieldNames.CustomField3 && (!cf.CompanyId.HasValue || cf.CompanyId == companyId) && (!cf.BranchId.HasValue || cf.BranchId == branchId)),
             };
         }
 
