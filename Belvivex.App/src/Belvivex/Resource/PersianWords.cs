@@ -2,18 +2,18 @@ namespace Belvivex.Resource
 {
     /// <summary>
     /// Words and formats of the Persian date picker (FrmPersianDatePicker): month names, week-day headers,
-    /// captions and the names/tags of its cells. Plain Persian texts (the original table was not part of the source).
+    /// captions and the names/tags of its cells, as plain Persian texts.
     /// </summary>
     public static class PersianWords
     {
         // Week-day headers, Saturday first (the column order of the picker).
-        public const string z = "ش";
-        public const string s = "ی";
-        public const string j = "د";
-        public const string ch = "س";
-        public const string p = "چ";
-        public const string o = "پ";
-        public const string y = "ج";
+        public const string SaturdayHeader = "ش";
+        public const string SundayHeader = "ی";
+        public const string MondayHeader = "د";
+        public const string TuesdayHeader = "س";
+        public const string WednesdayHeader = "چ";
+        public const string ThursdayHeader = "پ";
+        public const string FridayHeader = "ج";
 
         public const string PersianWeekDaySaturday = "شنبه";
         public const string PersianWeekDaySunday = "یکشنبه";

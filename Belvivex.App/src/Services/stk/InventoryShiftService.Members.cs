@@ -377,13 +377,13 @@ namespace Belvivex.App.Services.stk
     /// </summary>
     internal static class ShiftNumberFormatExtensions
     {
-        public static string F(this decimal value) => value.ToString("#,0.####");
+        public static string ToThousandsString(this decimal value) => value.ToString("#,0.####");
     }
 
     /// <summary>
     /// پیام‌های اعتبارسنجی انتقال کالا بین انبارها
     /// </summary>
-    internal static class Files
+    internal static class ShiftTexts
     {
         public const string None = "اطلاعاتی برای انتقال ارسال نشده است.";
         public const string none = "-";
