@@ -7,7 +7,7 @@ using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Theming;
 using Belvivex.Core.Data;
 using Microsoft.EntityFrameworkCore;
-using Console = Belvivex.App.Utilities.Logger.AppLogger;
+using Belvivex.App.Utilities.Logger;
 
 namespace Belvivex.App.Forms.Reports.Prs
 {
@@ -57,7 +57,7 @@ namespace Belvivex.App.Forms.Reports.Prs
             }
             catch (Exception ex)
             {
-                Console.LogError(ex);
+                AppLogger.LogError(ex);
                 if (!IsDisposed)
                     CustomMessageBox.Show("خطا در بارگذاری فرم: " + ex.Message, "خطا", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
@@ -293,7 +293,7 @@ namespace Belvivex.App.Forms.Reports.Prs
             }
             catch (Exception ex)
             {
-                Console.LogError(ex);
+                AppLogger.LogError(ex);
                 CustomMessageBox.Show("خطا در تولید فایل اکسل: " + ex.Message, "خطا", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
