@@ -293,13 +293,13 @@ namespace Belvivex.App.Forms.acc
         }
     }
 
-    /// <summary>Theme values the accounting document designer (FrmAccDoc.3.cs) reads.</summary>
+    /// <summary>Theme values the accounting document designer (FrmAccDoc.Designer.cs) reads.</summary>
     internal static class AppTheme
     {
         public static string FontFamily => Belvivex.App.Dtos.Session.CurrentFont.FontFamily.Name;
     }
 
-    /// <summary>Data values the accounting document designer (FrmAccDoc.3.cs) reads.</summary>
+    /// <summary>Data values the accounting document designer (FrmAccDoc.Designer.cs) reads.</summary>
     internal static class AppDataHelper
     {
         /// <summary>Today's Persian date (yyyy/MM/dd).</summary>

@@ -260,7 +260,7 @@ namespace Belvivex.App.Forms.acc
             _dataGridViewDetails.Columns.AddRange(_columns);
             return Task.CompletedTask;
         }
-#if DUPLICATE_MEMBER // taken out: LoadFormData is the same job as LoadDocumentAsync (FrmAccDoc.7.cs, kept), written against AccDocs members the model does not have (Date, Code, Details, NeedFixingDoc)
+#if DUPLICATE_MEMBER // taken out: LoadFormData is the same job as LoadDocumentAsync (FrmAccDoc.LoadDocumentAndTemplate.cs, kept), written against AccDocs members the model does not have (Date, Code, Details, NeedFixingDoc)
         /// <summary>
         /// A document with this id must exist; FirstAsync throws InvalidOperationException
         /// otherwise.
@@ -593,7 +593,7 @@ namespace Belvivex.App.Forms.acc
         // ---------------------------------------------------
         // MARK: DataGridView Events
         #region DataGridView Events                  
-#if DUPLICATE_MEMBER // taken out: the same job as CreateDetailViewModelAsync (FrmAccDoc.9.cs, kept), which looks each account up in its own table
+#if DUPLICATE_MEMBER // taken out: the same job as CreateDetailViewModelAsync (FrmAccDoc.ToolbarAndDetailView.cs, kept), which looks each account up in its own table
         private async Task<AccDocDetailViewModel?> CreateDetailViewModel(Belvivex.Core.Data.Models.AccDocDetails detail)
         {
             // Unlike LoadFormData, this copies Id from the entity and resolves names through
