@@ -1,7 +1,7 @@
 namespace Belvivex.App.Forms.Acc.AccDocTemplate;
 
 /// <summary>
-/// Text table of FrmAccDocTemplate.4.cs; each entry returns its own name.
+/// Text table of FrmAccDocTemplate.LineEditing.cs; each entry returns its own name.
 /// </summary>
 internal static class AppStrings
 {
