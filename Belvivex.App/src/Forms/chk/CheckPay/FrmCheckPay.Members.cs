@@ -11,7 +11,7 @@ using static Belvivex.App.Dtos.Session;
 namespace Belvivex.App.Forms.chk.CheckPay;
 
 /// <summary>
-/// Members FrmCheckPay.cs and FrmCheckPay.3.cs call and no piece of the form defines: loading, save/edit and
+/// Members FrmCheckPay.cs and FrmCheckPay.EventsAndSaving.cs call and no piece of the form defines: loading, save/edit and
 /// the selection of float account, bank account, cheque book and cheque page.
 /// </summary>
 public partial class FrmCheckPay
@@ -78,7 +78,7 @@ public partial class FrmCheckPay
         return Task.CompletedTask;
     }
 
-    /// <summary>Saves and closes, or saves and starts the next payment (FrmCheckPay.3).</summary>
+    /// <summary>Saves and closes, or saves and starts the next payment (FrmCheckPay.EventsAndSaving.cs).</summary>
     private Task<bool> SavePaymentAsync(bool keepOpen) => keepOpen ? SaveAndContinueAsync() : SaveAndCloseAsync();
 
     /// <summary>Validates, maps and saves the payment through the cheque-payment service.</summary>

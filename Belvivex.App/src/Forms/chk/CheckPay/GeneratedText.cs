@@ -61,13 +61,13 @@ public class CheckPageCheckDTO
     public decimal PageAmount { get; set; }
 }
 
-/// <summary>Texts FrmCheckPay.3.cs reads (the cheque page box's prefix); each entry returns its own name.</summary>
+/// <summary>Texts FrmCheckPay.EventsAndSaving.cs reads (the cheque page box's prefix); each entry returns its own name.</summary>
 internal static class ControlText
 {
     public const string Currency = nameof(Currency);
 }
 
-/// <summary>Texts FrmCheckPay.3.cs reads (the edit question); each entry returns its own name.</summary>
+/// <summary>Texts FrmCheckPay.EventsAndSaving.cs reads (the edit question); each entry returns its own name.</summary>
 internal static class StringHelper
 {
     public const string MessageEdit = nameof(MessageEdit);
