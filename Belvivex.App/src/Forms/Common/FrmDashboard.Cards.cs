@@ -12,7 +12,7 @@ namespace Belvivex.App.Forms.Common
     /// What no first-commit piece of the dashboard holds: the cards built from
     /// <see cref="DashboardCardKeys.All"/> (only the cards the user may see), the loaders of the cards
     /// that have none (debtor customers, recent sale orders, sale and purchase invoices, returned
-    /// cheques; FrmDashboard.11 names them), and the helpers the loaders call to show their text.
+    /// cheques; FrmDashboard.UnpaidInvoicesAndLoad.cs names them), and the helpers the loaders call to show their text.
     /// </summary>
     public partial class FrmDashboard
     {
