@@ -9,7 +9,7 @@ using Microsoft.EntityFrameworkCore;
 namespace Belvivex.App.Forms.Common
 {
     /// <summary>
-    /// What no first-commit piece of the dashboard holds: the cards built from
+    /// What no other piece of the dashboard holds: the cards built from
     /// <see cref="DashboardCardKeys.All"/> (only the cards the user may see), the loaders of the cards
     /// that have none (debtor customers, recent sale orders, sale and purchase invoices, returned
     /// cheques; FrmDashboard.UnpaidInvoicesAndLoad.cs names them), and the helpers the loaders call to show their text.

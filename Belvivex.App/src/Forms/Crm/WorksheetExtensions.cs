@@ -3,8 +3,8 @@ using Belvivex.Core.Constants;
 namespace Belvivex.App.Forms.Crm
 {
     /// <summary>
-    /// Icons and the manual subset of the worksheet activity types of this program's enum (the
-    /// Extensions/WorksheetExtensions of the first commit names another enum and stays out of the build).
+    /// Icons and the manual subset of the worksheet activity types of this program's enum
+    /// (Extensions/WorksheetExtensions.cs names another enum and stays out of the build).
     /// Manual activities are those below 10; from 10 on the system records them.
     /// </summary>
     public static class WorksheetExtensions

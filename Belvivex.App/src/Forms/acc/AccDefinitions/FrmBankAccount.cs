@@ -15,7 +15,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
 {
     /// <summary>
     /// Dialog over one BankAccounts instance that the caller owns (FrmBankAccountList opens it for new, edit and view).
-    /// No piece of this form exists in the code; it is written here, like FrmCashDesk, with its controls built in code.
+    /// Like FrmCashDesk, it builds its controls in code.
     /// On save it fills the entity from the fields, adds it when isNew and otherwise updates it; OK closes the dialog.
     /// </summary>
     public class FrmBankAccount : BaseForm

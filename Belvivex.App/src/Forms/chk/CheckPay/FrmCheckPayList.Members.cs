@@ -10,7 +10,7 @@ using static Belvivex.App.Dtos.Session;
 namespace Belvivex.App.Forms.chk.CheckPay;
 
 /// <summary>
-/// Members FrmCheckPayList.cs calls and no kept piece defines: the toolbar wiring, the list load and the
+/// Members FrmCheckPayList.cs calls and no built piece defines: the toolbar wiring, the list load and the
 /// row actions (edit, status change, delete, info, description) through ICheckPayService.
 /// </summary>
 public partial class FrmCheckPayList

@@ -13,7 +13,7 @@ using Microsoft.EntityFrameworkCore;
 namespace Belvivex.App.Forms.chk.CheckRec
 {
     /// <summary>
-    /// Members FrmCheckRec.cs, its Designer and FrmCheckRec.Logic.cs call and no first-commit piece
+    /// Members FrmCheckRec.cs, its Designer and FrmCheckRec.Logic.cs call and no other piece
     /// defines: the form's start (masks, custom fields, toolbar, the stored cheque), the pickers of the
     /// payer, cash desk, bank, invoice and earlier values, the save (with the invoice settlement when the
     /// cheque is for an invoice), delete and print.
