@@ -293,67 +293,67 @@ namespace Belvivex.App.Forms.chk.CheckPay
             ResumeLayout(false);
         }
 
-        private void c(object s, System.EventArgs x)
+        private void Toolbar_InfoViewerClick(object s, System.EventArgs x)
         {
             Belvivex.App.Utilities.Helpers.EventHandlerExtensions.RunSafe(() => OpenInfoViewerAsync(), ela.jfo.BmO());
         }
 
-        private void D(object s, System.EventArgs x)
+        private void Toolbar_AddClick(object s, System.EventArgs x)
         {
             Belvivex.App.Utilities.Helpers.EventHandlerExtensions.RunSafe(() => AddCheckPayAsync(), ela.jfo.BAX());
         }
 
-        private void d(object s, System.EventArgs x)
+        private void Toolbar_DeleteClick(object s, System.EventArgs x)
         {
             Belvivex.App.Utilities.Helpers.EventHandlerExtensions.RunSafe(() => MultiDeleteAsync(), ela.jfo.ZN());
         }
 
-        private void E(object s, System.EventArgs x)
+        private void Toolbar_ViewClick(object s, System.EventArgs x)
         {
             Belvivex.App.Utilities.Helpers.EventHandlerExtensions.RunSafe(() => ViewSelectedItemAsync(), ela.jfo.BAx());
         }
 
-        private void e(object s, System.EventArgs x)
+        private void Toolbar_EditClick(object s, System.EventArgs x)
         {
             Belvivex.App.Utilities.Helpers.EventHandlerExtensions.RunSafe(() => EditSelectedItemAsync(), ela.jfo.BAY());
         }
 
-        private void F(object s, System.EventArgs x)
+        private void Toolbar_LoadBranchData(object s, System.EventArgs x)
         {
             Belvivex.App.Utilities.Helpers.EventHandlerExtensions.RunSafe(() => LoadBranchDataAsync(), ela.jfo.aqn());
         }
 
-        private void f(object s, System.EventArgs x)
+        private void Toolbar_FullViewClick(object s, System.EventArgs x)
         {
             Toolbar_FullView();
         }
 
-        private void G(object s, System.EventArgs x)
+        private void Toolbar_PersonWorkSheetClick(object s, System.EventArgs x)
         {
             Toolbar_PersonWorkSheet();
         }
 
-        private void g(object s, System.EventArgs x)
+        private void Toolbar_ChangeStatusClick(object s, System.EventArgs x)
         {
             Belvivex.App.Utilities.Helpers.EventHandlerExtensions.RunSafe(() => ChangeStatusAsync(), ela.jfo.yE());
         }
 
-        private void H(object s, System.EventArgs x)
+        private void Toolbar_AddDescriptionClick(object s, System.EventArgs x)
         {
             Belvivex.App.Utilities.Helpers.EventHandlerExtensions.RunSafe(() => AddDescriptionAsync(), ela.jfo.ye());
         }
 
-        private void h(object s, System.EventArgs x)
+        private void Toolbar_ToPdfClick(object s, System.EventArgs x)
         {
             Toolbar_ToPdf();
         }
 
-        private void I(object s, System.EventArgs x)
+        private void Toolbar_ToExcelClick(object s, System.EventArgs x)
         {
             Toolbar_ToExcel();
         }
 
-        private void i(object s, System.EventArgs x)
+        private void Toolbar_ToChartClick(object s, System.EventArgs x)
         {
             Toolbar_ToChart();
         }

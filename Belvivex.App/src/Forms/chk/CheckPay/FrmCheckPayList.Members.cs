@@ -18,19 +18,19 @@ public partial class FrmCheckPayList
     /// <summary>The toolbar's buttons and the date buttons on the designer's handlers.</summary>
     private void WireToolbar()
     {
-        _toolbar!.BtnAdd.Click += D;
-        _toolbar.BtnEdit.Click += e;
-        _toolbar.BtnView.Click += E;
-        _toolbar.BtnDelete.Click += d;
-        _toolbar.BtnRefresh.Click += F;
-        _toolbar.BtnCustom1.Click += c;
-        _toolbar.BtnProfileView.Click += f;
-        _toolbar.BtnPersonWorkSheet.Click += G;
-        _toolbar.BtnToPDF.Click += h;
-        _toolbar.BtnToExcel.Click += I;
-        _toolbar.BtnToChart.Click += i;
+        _toolbar!.BtnAdd.Click += Toolbar_AddClick;
+        _toolbar.BtnEdit.Click += Toolbar_EditClick;
+        _toolbar.BtnView.Click += Toolbar_ViewClick;
+        _toolbar.BtnDelete.Click += Toolbar_DeleteClick;
+        _toolbar.BtnRefresh.Click += Toolbar_LoadBranchData;
+        _toolbar.BtnCustom1.Click += Toolbar_InfoViewerClick;
+        _toolbar.BtnProfileView.Click += Toolbar_FullViewClick;
+        _toolbar.BtnPersonWorkSheet.Click += Toolbar_PersonWorkSheetClick;
+        _toolbar.BtnToPDF.Click += Toolbar_ToPdfClick;
+        _toolbar.BtnToExcel.Click += Toolbar_ToExcelClick;
+        _toolbar.BtnToChart.Click += Toolbar_ToChartClick;
         _toolbar.BtnExit.Click += (s, x) => Toolbar_Exit();
-        _toolbar.CmbSelectTypeIndexChanged += F;
+        _toolbar.CmbSelectTypeIndexChanged += Toolbar_LoadBranchData;
         _btnSearch.Click += (s, x) => FrmPersianDatePicker.ShowDatePicker(_txtDateFrom!, date => _txtDateFrom!.Text = date, this, true, 10, _txtDateFrom!.Text);
         _btnAddPay!.Click += (s, x) => FrmPersianDatePicker.ShowDatePicker(_txtDateTo!, date => _txtDateTo!.Text = date, this, true, 10, _txtDateTo!.Text);
     }
