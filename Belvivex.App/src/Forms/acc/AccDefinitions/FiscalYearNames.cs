@@ -3,7 +3,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions;
 /// <summary>
 /// Names table (column names, masks, fonts) of FrmFiscalYear.cs; each entry returns its own name.
 /// </summary>
-internal static class D
+internal static class FiscalYearNames
 {
     public static string Code => nameof(Code);
     public static string DateMask => "0000/00/00";

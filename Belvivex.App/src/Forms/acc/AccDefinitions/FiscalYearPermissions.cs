@@ -3,7 +3,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions;
 /// <summary>
 /// Permission keys of the fiscal year form (FrmFiscalYear); each key is its own name.
 /// </summary>
-internal static class P
+internal static class FiscalYearPermissions
 {
     public const string Insert = "FiscalYears." + nameof(Insert);
     public const string Delete = "FiscalYears." + nameof(Delete);

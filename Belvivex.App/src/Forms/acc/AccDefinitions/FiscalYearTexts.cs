@@ -3,7 +3,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions;
 /// <summary>
 /// Text table of FrmFiscalYear.cs; each entry returns its own name.
 /// </summary>
-internal static class T
+internal static class FiscalYearTexts
 {
     public static string AddForm => nameof(AddForm);
     public static string Can2deactive => nameof(Can2deactive);

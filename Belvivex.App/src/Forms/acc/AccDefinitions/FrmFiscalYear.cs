@@ -134,10 +134,10 @@ public class FrmFiscalYear : BaseForm
                     m.Description,
                     m.IsActive,
                     m.IsDefault,
-                    InsertedByName = m.InsertedByNavigation?.Name ?? T.Chars6,
-                    UpdatedByName = m.UpdatedByNavigation?.Name ?? T.Chars6,
-                    InsertDate = m.InsertServerDateTime.HasValue ? DateTimeHelper.ToPersianDate(m.InsertServerDateTime) : T.Chars6,
-                    UpdateDate = m.UpdateServerDateTime.HasValue ? DateTimeHelper.ToPersianDate(m.UpdateServerDateTime) : T.Chars6,
+                    InsertedByName = m.InsertedByNavigation?.Name ?? FiscalYearTexts.Chars6,
+                    UpdatedByName = m.UpdatedByNavigation?.Name ?? FiscalYearTexts.Chars6,
+                    InsertDate = m.InsertServerDateTime.HasValue ? DateTimeHelper.ToPersianDate(m.InsertServerDateTime) : FiscalYearTexts.Chars6,
+                    UpdateDate = m.UpdateServerDateTime.HasValue ? DateTimeHelper.ToPersianDate(m.UpdateServerDateTime) : FiscalYearTexts.Chars6,
                     m.UpdateVersion,
                     m.Id,
                     UniqueId = m.UniqueId.ToString(),
@@ -157,17 +157,17 @@ public class FrmFiscalYear : BaseForm
         }
         catch (Exception ex)
         {
-            CustomMessageBox.Show(T.Chars7 + ex.Message, T.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            CustomMessageBox.Show(FiscalYearTexts.Chars7 + ex.Message, FiscalYearTexts.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
             AppLogger.LogError(ex);
         }
     }
 
     private void SetPermissions()
     {
-        _toolbar.BtnAdd.Visible = PermissionService.Check(P.Insert);
-        _toolbar.BtnDelete.Visible = PermissionService.Check(P.Delete);
-        _toolbar.BtnEdit.Visible = PermissionService.Check(P.Update);
-        _toolbar.BtnToExcel.Visible = PermissionService.Check(P.Report);
+        _toolbar.BtnAdd.Visible = PermissionService.Check(FiscalYearPermissions.Insert);
+        _toolbar.BtnDelete.Visible = PermissionService.Check(FiscalYearPermissions.Delete);
+        _toolbar.BtnEdit.Visible = PermissionService.Check(FiscalYearPermissions.Update);
+        _toolbar.BtnToExcel.Visible = PermissionService.Check(FiscalYearPermissions.Report);
     }
 
     #endregion
@@ -176,14 +176,14 @@ public class FrmFiscalYear : BaseForm
 
     private void SetupGrid()
     {
-        _dgvDataGridView.PermanentlyHiddenColumns.Add(D.Id);
-        _dgvDataGridView.PermanentlyHiddenColumns.Add(D.UniqueId);
-        _dgvDataGridView.PermanentlyHiddenColumns.Add(D.InsertedBy);
-        _dgvDataGridView.PermanentlyHiddenColumns.Add(D.UpdatedBy);
-        _dgvDataGridView.PermanentlyHiddenColumns.Add(D.InsertServerDateTime);
-        _dgvDataGridView.PermanentlyHiddenColumns.Add(D.UpdateServerDateTime);
-        _dgvDataGridView.PermanentlyHiddenColumns.Add(D.RowVersion);
-        _dgvDataGridView.PermanentlyHiddenColumns.Add(D.IsDeleted);
+        _dgvDataGridView.PermanentlyHiddenColumns.Add(FiscalYearNames.Id);
+        _dgvDataGridView.PermanentlyHiddenColumns.Add(FiscalYearNames.UniqueId);
+        _dgvDataGridView.PermanentlyHiddenColumns.Add(FiscalYearNames.InsertedBy);
+        _dgvDataGridView.PermanentlyHiddenColumns.Add(FiscalYearNames.UpdatedBy);
+        _dgvDataGridView.PermanentlyHiddenColumns.Add(FiscalYearNames.InsertServerDateTime);
+        _dgvDataGridView.PermanentlyHiddenColumns.Add(FiscalYearNames.UpdateServerDateTime);
+        _dgvDataGridView.PermanentlyHiddenColumns.Add(FiscalYearNames.RowVersion);
+        _dgvDataGridView.PermanentlyHiddenColumns.Add(FiscalYearNames.IsDeleted);
 
         _dgvDataGridView.ShowTotals = false;
         _dgvDataGridView.Columns.Clear();
@@ -195,30 +195,30 @@ public class FrmFiscalYear : BaseForm
 
         var columns = new[]
         {
-            new { Name = D.RowNumber,      Header = T.RowNumber,         Width = 50,  Alignment = DataGridViewContentAlignment.MiddleLeft   },
-            new { Name = D.Code,           Header = T.Code,              Width = 80,  Alignment = DataGridViewContentAlignment.MiddleLeft   },
-            new { Name = D.Name,           Header = T.Name,              Width = 200, Alignment = DataGridViewContentAlignment.MiddleLeft   },
-            new { Name = D.StartDate,      Header = T.StartDateTitle,    Width = 110, Alignment = DataGridViewContentAlignment.MiddleCenter },
-            new { Name = D.EndDate,        Header = T.EndDateTitle,      Width = 110, Alignment = DataGridViewContentAlignment.MiddleCenter },
-            new { Name = D.Description,    Header = T.Description,      Width = 150, Alignment = DataGridViewContentAlignment.MiddleLeft   },
-            new { Name = D.IsActive,       Header = T.IsActive,          Width = 60,  Alignment = DataGridViewContentAlignment.MiddleCenter },
-            new { Name = D.IsDefault,      Header = T.IsDefault,         Width = 70,  Alignment = DataGridViewContentAlignment.MiddleCenter },
-            new { Name = D.InsertedByName, Header = T.InsertedBy, Width = 100, Alignment = DataGridViewContentAlignment.MiddleRight  },
-            new { Name = D.UpdatedByName,  Header = T.UpdatedBy, Width = 100, Alignment = DataGridViewContentAlignment.MiddleRight  },
-            new { Name = D.InsertDate,  Header = T.InsertServerDateTime2,Width = 100, Alignment = DataGridViewContentAlignment.MiddleRight  },
-            new { Name = D.UpdateDate,  Header = T.UpdateServerDateTime2, Width = 100, Alignment = DataGridViewContentAlignment.MiddleRight  },
-            new { Name = D.UpdateVersion,       Header = T.UpdateVersion,      Width = 60,  Alignment = DataGridViewContentAlignment.MiddleCenter },
-            new { Name = D.Id,                  Header = D.Id,                 Width = 0,   Alignment = DataGridViewContentAlignment.MiddleCenter },
-            new { Name = D.UniqueId,            Header = D.UniqueId,           Width = 0,   Alignment = DataGridViewContentAlignment.MiddleCenter },
-            new { Name = D.InsertedBy,          Header = D.InsertedBy,         Width = 0,   Alignment = DataGridViewContentAlignment.MiddleRight  },
-            new { Name = D.UpdatedBy,           Header = D.UpdatedBy,          Width = 0,   Alignment = DataGridViewContentAlignment.MiddleRight  },
-            new { Name = D.InsertServerDateTime, Header = D.InsertServerDateTime, Width = 0,   Alignment = DataGridViewContentAlignment.MiddleCenter },
-            new { Name = D.UpdateServerDateTime, Header = D.UpdateServerDateTime, Width = 0,   Alignment = DataGridViewContentAlignment.MiddleCenter },
+            new { Name = FiscalYearNames.RowNumber,      Header = FiscalYearTexts.RowNumber,         Width = 50,  Alignment = DataGridViewContentAlignment.MiddleLeft   },
+            new { Name = FiscalYearNames.Code,           Header = FiscalYearTexts.Code,              Width = 80,  Alignment = DataGridViewContentAlignment.MiddleLeft   },
+            new { Name = FiscalYearNames.Name,           Header = FiscalYearTexts.Name,              Width = 200, Alignment = DataGridViewContentAlignment.MiddleLeft   },
+            new { Name = FiscalYearNames.StartDate,      Header = FiscalYearTexts.StartDateTitle,    Width = 110, Alignment = DataGridViewContentAlignment.MiddleCenter },
+            new { Name = FiscalYearNames.EndDate,        Header = FiscalYearTexts.EndDateTitle,      Width = 110, Alignment = DataGridViewContentAlignment.MiddleCenter },
+            new { Name = FiscalYearNames.Description,    Header = FiscalYearTexts.Description,      Width = 150, Alignment = DataGridViewContentAlignment.MiddleLeft   },
+            new { Name = FiscalYearNames.IsActive,       Header = FiscalYearTexts.IsActive,          Width = 60,  Alignment = DataGridViewContentAlignment.MiddleCenter },
+            new { Name = FiscalYearNames.IsDefault,      Header = FiscalYearTexts.IsDefault,         Width = 70,  Alignment = DataGridViewContentAlignment.MiddleCenter },
+            new { Name = FiscalYearNames.InsertedByName, Header = FiscalYearTexts.InsertedBy, Width = 100, Alignment = DataGridViewContentAlignment.MiddleRight  },
+            new { Name = FiscalYearNames.UpdatedByName,  Header = FiscalYearTexts.UpdatedBy, Width = 100, Alignment = DataGridViewContentAlignment.MiddleRight  },
+            new { Name = FiscalYearNames.InsertDate,  Header = FiscalYearTexts.InsertServerDateTime2,Width = 100, Alignment = DataGridViewContentAlignment.MiddleRight  },
+            new { Name = FiscalYearNames.UpdateDate,  Header = FiscalYearTexts.UpdateServerDateTime2, Width = 100, Alignment = DataGridViewContentAlignment.MiddleRight  },
+            new { Name = FiscalYearNames.UpdateVersion,       Header = FiscalYearTexts.UpdateVersion,      Width = 60,  Alignment = DataGridViewContentAlignment.MiddleCenter },
+            new { Name = FiscalYearNames.Id,                  Header = FiscalYearNames.Id,                 Width = 0,   Alignment = DataGridViewContentAlignment.MiddleCenter },
+            new { Name = FiscalYearNames.UniqueId,            Header = FiscalYearNames.UniqueId,           Width = 0,   Alignment = DataGridViewContentAlignment.MiddleCenter },
+            new { Name = FiscalYearNames.InsertedBy,          Header = FiscalYearNames.InsertedBy,         Width = 0,   Alignment = DataGridViewContentAlignment.MiddleRight  },
+            new { Name = FiscalYearNames.UpdatedBy,           Header = FiscalYearNames.UpdatedBy,          Width = 0,   Alignment = DataGridViewContentAlignment.MiddleRight  },
+            new { Name = FiscalYearNames.InsertServerDateTime, Header = FiscalYearNames.InsertServerDateTime, Width = 0,   Alignment = DataGridViewContentAlignment.MiddleCenter },
+            new { Name = FiscalYearNames.UpdateServerDateTime, Header = FiscalYearNames.UpdateServerDateTime, Width = 0,   Alignment = DataGridViewContentAlignment.MiddleCenter },
         };
 
         foreach (var col in columns)
         {
-            if (col.Name == D.IsActive || col.Name == D.IsDefault)
+            if (col.Name == FiscalYearNames.IsActive || col.Name == FiscalYearNames.IsDefault)
             {
                 var chk = new DataGridViewCheckBoxColumn
                 {
@@ -242,7 +242,7 @@ public class FrmFiscalYear : BaseForm
                 };
 
                 // ردیف و کد: وسط‌چین
-                if (col.Name == D.RowNumber || col.Name == D.Code)
+                if (col.Name == FiscalYearNames.RowNumber || col.Name == FiscalYearNames.Code)
                 {
                     txt.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
                 }
@@ -273,7 +273,7 @@ public class FrmFiscalYear : BaseForm
         _searchPanel.Visible = false;
         _dgvDataGridView.Visible = true;
         this.Height = 500;
-        this.Text = $"{T.LivelySearchTitle} {T.Label1}";
+        this.Text = $"{FiscalYearTexts.LivelySearchTitle} {FiscalYearTexts.Label1}";
         _dgvDataGridView.SelectionChanged -= DgvDataGridView_SelectionChanged;
         _dgvDataGridView.ClearSelection();
         _dgvDataGridView.SelectionChanged += DgvDataGridView_SelectionChanged;
@@ -297,7 +297,7 @@ public class FrmFiscalYear : BaseForm
 
         if (isChangeView)
         {
-            this.Text = $"{T.Change} {T.Label1}";
+            this.Text = $"{FiscalYearTexts.Change} {FiscalYearTexts.Label1}";
             _isEditing = false;
             _isViewing = false;
             _dgvDataGridView.ClearSelection();
@@ -308,7 +308,7 @@ public class FrmFiscalYear : BaseForm
         }
         else
         {
-            this.Text = $"{T.AddForm} {T.Label1}";
+            this.Text = $"{FiscalYearTexts.AddForm} {FiscalYearTexts.Label1}";
             _btnSave.Visible = false;
             _btnCancel.Visible = false;
             _btnClose.Visible = true;
@@ -332,7 +332,7 @@ public class FrmFiscalYear : BaseForm
         _searchPanel.Visible = true;
         _dgvDataGridView.Visible = true;
         this.Height = 750;
-        this.Text = T.ChangeForm1 + T.Label1;
+        this.Text = FiscalYearTexts.ChangeForm1 + FiscalYearTexts.Label1;
         SetReadOnly(false);
 
         _btnSave.Visible = true;
@@ -380,7 +380,7 @@ public class FrmFiscalYear : BaseForm
 
         _txtTitle.Text = defaults.Code;
         _txtName.Text = defaults.Name;
-        _dtpStartDate.Text = $"{defaults.Year}{T.FirstDayOfYearSuffix}";
+        _dtpStartDate.Text = $"{defaults.Year}{FiscalYearTexts.FirstDayOfYearSuffix}";
         _dtpEndDate.Text = DateTimeHelper.GetPersianDateOfLastDayOfYear(defaults.Year);
         _chbActive.Checked = true;
         _chbDefault.Checked = false;
@@ -388,10 +388,10 @@ public class FrmFiscalYear : BaseForm
         // SetToControls locks the code field for existing records, so it is unlocked here again.
         _txtTitle.ReadOnly = false;
         _txtInsertedByName.Text = Current?.UserName ?? Environment.UserName;
-        _txtUpdatedByName.Text = T.Chars6;
-        _txtUpdateVersion.Text = T.Char1;
+        _txtUpdatedByName.Text = FiscalYearTexts.Chars6;
+        _txtUpdateVersion.Text = FiscalYearTexts.Char1;
         _txtInserDate.Text = DateTimeHelper.ToPersianDate(DateTime.Now);
-        _txtUpdateDate.Text = T.Chars6;
+        _txtUpdateDate.Text = FiscalYearTexts.Chars6;
         _toolbar.BtnEdit.Enabled = false;
     }
 
@@ -404,14 +404,14 @@ public class FrmFiscalYear : BaseForm
 
             if (await context.FiscalYears.AnyAsync(b => b.Code == _txtTitle.Text.Trim() && b.Id != currentId))
             {
-                CustomMessageBox.Show(T.ErrorCode2Detail, T.ErrorCode2Note, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                CustomMessageBox.Show(FiscalYearTexts.ErrorCode2Detail, FiscalYearTexts.ErrorCode2Note, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 _txtTitle.Focus();
                 return false;
             }
 
             if (await context.FiscalYears.AnyAsync(b => b.Name == _txtName.Text.Trim() && b.Id != currentId))
             {
-                CustomMessageBox.Show(T.ErrorNameDetail, T.ErrorNameNote, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                CustomMessageBox.Show(FiscalYearTexts.ErrorNameDetail, FiscalYearTexts.ErrorNameNote, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 _txtName.Focus();
                 return false;
             }
@@ -425,7 +425,7 @@ public class FrmFiscalYear : BaseForm
                  || (endDate >= b.StartDate && endDate <= b.EndDate)
                  || (startDate <= b.StartDate && endDate >= b.EndDate))))
             {
-                CustomMessageBox.Show(T.ErrorDateOverlapDetail, T.ErrorDateOverlapNote, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                CustomMessageBox.Show(FiscalYearTexts.ErrorDateOverlapDetail, FiscalYearTexts.ErrorDateOverlapNote, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 _dtpStartDate.Focus();
                 return false;
             }
@@ -468,8 +468,8 @@ public class FrmFiscalYear : BaseForm
 
             // Computed before _currentRecord is replaced below. After that it holds the saved
             // record's Id, and a new record would be reported as edited.
-            var message = !_isEditing || !(_currentRecord?.Id > 0) ? T.RecordRegisteredSuccess : T.RecordEditedSuccess;
-            CustomMessageBox.Show(message, T.SaveSuccessTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            var message = !_isEditing || !(_currentRecord?.Id > 0) ? FiscalYearTexts.RecordRegisteredSuccess : FiscalYearTexts.RecordEditedSuccess;
+            CustomMessageBox.Show(message, FiscalYearTexts.SaveSuccessTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
 
             _currentRecord = record;
             await LoadDataAsync(_toolbar.TxtLiveSearch.Text);
@@ -484,17 +484,17 @@ public class FrmFiscalYear : BaseForm
             // between the check and the save. They get the same messages.
             var rules = new[]
             {
-                DbConstraintRuleBuilder.For(D.FiscalYears_Code_UK, T.ErrorCode2Detail, T.ErrorCode2Note, _txtTitle, MessageBoxIcon.Warning),
-                DbConstraintRuleBuilder.For(D.FiscalYears_Name_UK, T.ErrorNameDetail, T.ErrorNameNote, _txtName, MessageBoxIcon.Warning)
+                DbConstraintRuleBuilder.For(FiscalYearNames.FiscalYears_Code_UK, FiscalYearTexts.ErrorCode2Detail, FiscalYearTexts.ErrorCode2Note, _txtTitle, MessageBoxIcon.Warning),
+                DbConstraintRuleBuilder.For(FiscalYearNames.FiscalYears_Name_UK, FiscalYearTexts.ErrorNameDetail, FiscalYearTexts.ErrorNameNote, _txtName, MessageBoxIcon.Warning)
             };
 
             DbExceptionHelper.Handle(ex, rules, null,
-                $"{D.LogCode}{_txtTitle.Text}{D.LogName}{_txtName.Text}{D.LogSeparator}{D.LogIsEditing}{_isEditing}{D.LogId}{_currentRecord?.Id}");
+                $"{FiscalYearNames.LogCode}{_txtTitle.Text}{FiscalYearNames.LogName}{_txtName.Text}{FiscalYearNames.LogSeparator}{FiscalYearNames.LogIsEditing}{_isEditing}{FiscalYearNames.LogId}{_currentRecord?.Id}");
             return false;
         }
         catch (Exception ex)
         {
-            CustomMessageBox.Show(T.GeneralError + ex.Message, T.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            CustomMessageBox.Show(FiscalYearTexts.GeneralError + ex.Message, FiscalYearTexts.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
             AppLogger.LogError(ex);
             return false;
         }
@@ -506,7 +506,7 @@ public class FrmFiscalYear : BaseForm
             return;
 
         var item = _dgvDataGridView.CurrentRow.DataBoundItem;
-        long id = (long)item.GetType().GetProperty(D.Id)!.GetValue(item)!;
+        long id = (long)item.GetType().GetProperty(FiscalYearNames.Id)!.GetValue(item)!;
         // Rows without a saved Id are ignored.
         if (id <= 0) return;
 
@@ -532,14 +532,14 @@ public class FrmFiscalYear : BaseForm
 
             if (record == null)
             {
-                CustomMessageBox.Show(T.RecordNoRecordFound, T.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                CustomMessageBox.Show(FiscalYearTexts.RecordNoRecordFound, FiscalYearTexts.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
 
             // چک سند در حال بررسی
             if (await HasProcessingDocAsync(context, record.Id))
             {
-                if (CustomMessageBox.Show(T.Can2deactive, T.SendSahBOchat, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
+                if (CustomMessageBox.Show(FiscalYearTexts.Can2deactive, FiscalYearTexts.SendSahBOchat, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
                     return;
 
                 record.IsActive = false;
@@ -552,12 +552,12 @@ public class FrmFiscalYear : BaseForm
                 await LoadDataAsync(_toolbar.TxtLiveSearch.Text);
                 _dgvDataGridView.ClearSelection();
                 CancelSearchMenuItem();
-                CustomMessageBox.Show(T.IsActiveFalseSuccess, T.InforTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                CustomMessageBox.Show(FiscalYearTexts.IsActiveFalseSuccess, FiscalYearTexts.InforTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
 
             // Button2 is No, so pressing Enter does not delete.
-            if (CustomMessageBox.Show(T.deleteMessage + record.Name + T.deleteMessageSentence, T.deleteTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) != DialogResult.Yes)
+            if (CustomMessageBox.Show(FiscalYearTexts.deleteMessage + record.Name + FiscalYearTexts.deleteMessageSentence, FiscalYearTexts.deleteTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) != DialogResult.Yes)
                 return;
 
             context.FiscalYears.Remove(record);
@@ -567,7 +567,7 @@ public class FrmFiscalYear : BaseForm
             await LoadDataAsync(_toolbar.TxtLiveSearch.Text);
             _dgvDataGridView.ClearSelection();
             CancelSearchMenuItem();
-            CustomMessageBox.Show(T.RecordDeletedSuccess, T.DeleteSuccessTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            CustomMessageBox.Show(FiscalYearTexts.RecordDeletedSuccess, FiscalYearTexts.DeleteSuccessTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
         catch (DbUpdateException ex)
         {
@@ -577,9 +577,9 @@ public class FrmFiscalYear : BaseForm
             // reached when the document check found no rows but the database still rejects the
             // delete. Any other failure only shows its message.
             if (ex.InnerException?.Message
-                .Contains(D.FiscalYears_AccDocs_FK) == true)
+                .Contains(FiscalYearNames.FiscalYears_AccDocs_FK) == true)
             {
-                if (CustomMessageBox.Show(T.Can2deactive, T.SendSahBOchat, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
+                if (CustomMessageBox.Show(FiscalYearTexts.Can2deactive, FiscalYearTexts.SendSahBOchat, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
                 {
                     // The failed Remove is still tracked. Without clearing it, the next
                     // SaveChangesAsync would try the delete again along with the deactivation.
@@ -601,14 +601,14 @@ public class FrmFiscalYear : BaseForm
                         await LoadDataAsync(_toolbar.TxtLiveSearch.Text);
                         _dgvDataGridView.ClearSelection();
                         CancelSearchMenuItem();
-                        CustomMessageBox.Show(T.IsActiveFalseSuccess, T.InforTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        CustomMessageBox.Show(FiscalYearTexts.IsActiveFalseSuccess, FiscalYearTexts.InforTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                 }
             }
             else
             {
                 // سایر خطاها
-                CustomMessageBox.Show(T.ErrorDeleteDetail + (ex.InnerException?.Message ?? ex.Message), T.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                CustomMessageBox.Show(FiscalYearTexts.ErrorDeleteDetail + (ex.InnerException?.Message ?? ex.Message), FiscalYearTexts.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             AppLogger.LogError(ex);
@@ -616,7 +616,7 @@ public class FrmFiscalYear : BaseForm
         catch (Exception ex)
         {
             await transaction.RollbackAsync();
-            CustomMessageBox.Show(T.ErrorDeleteDetail + ex.Message, T.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            CustomMessageBox.Show(FiscalYearTexts.ErrorDeleteDetail + ex.Message, FiscalYearTexts.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
             AppLogger.LogError(ex);
         }
     }
@@ -635,21 +635,21 @@ public class FrmFiscalYear : BaseForm
 
         if (string.IsNullOrWhiteSpace(_txtTitle.Text))
         {
-            CustomMessageBox.Show(T.FillCode, T.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            CustomMessageBox.Show(FiscalYearTexts.FillCode, FiscalYearTexts.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             _txtTitle.Focus();
             return false;
         }
 
         if (string.IsNullOrWhiteSpace(_txtName.Text))
         {
-            CustomMessageBox.Show(T.FillName, T.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            CustomMessageBox.Show(FiscalYearTexts.FillName, FiscalYearTexts.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             _txtName.Focus();
             return false;
         }
 
         if (string.IsNullOrWhiteSpace(_dtpStartDate.Text) || string.IsNullOrWhiteSpace(_dtpEndDate.Text))
         {
-            CustomMessageBox.Show(T.FillDate, T.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            CustomMessageBox.Show(FiscalYearTexts.FillDate, FiscalYearTexts.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             _dtpStartDate.Focus();
             return false;
         }
@@ -659,7 +659,7 @@ public class FrmFiscalYear : BaseForm
 
         if (startDate >= endDate)
         {
-            CustomMessageBox.Show(T.ErrorStartDate, T.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            CustomMessageBox.Show(FiscalYearTexts.ErrorStartDate, FiscalYearTexts.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             _dtpStartDate.Focus();
             return false;
         }
@@ -703,7 +703,7 @@ public class FrmFiscalYear : BaseForm
     {
         if (_currentRecord == null || _currentRecord.Id == 0)
         {
-            CustomMessageBox.Show(T.EditNeedSelect, T.WarningTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            CustomMessageBox.Show(FiscalYearTexts.EditNeedSelect, FiscalYearTexts.WarningTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return;
         }
 
@@ -716,11 +716,11 @@ public class FrmFiscalYear : BaseForm
         {
             // QuestPDF refuses to generate documents until a license type is set.
             QuestPDF.Settings.License = LicenseType.Professional;
-            QuestPdfExportHelper.ExportToPdf(_dgvDataGridView, T.FiscalYearsReportTitle, true);
+            QuestPdfExportHelper.ExportToPdf(_dgvDataGridView, FiscalYearTexts.FiscalYearsReportTitle, true);
         }
         catch (Exception ex)
         {
-            CustomMessageBox.Show(T.ErrorPdfExport + ex.Message);
+            CustomMessageBox.Show(FiscalYearTexts.ErrorPdfExport + ex.Message);
         }
     }
 
@@ -736,18 +736,18 @@ public class FrmFiscalYear : BaseForm
             // AllowUserToAddRows is off, so an empty list really has zero rows.
             if (_dgvDataGridView.Rows.Count == 0)
             {
-                CustomMessageBox.Show(T.NoRecordsToReport, T.WarningTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                CustomMessageBox.Show(FiscalYearTexts.NoRecordsToReport, FiscalYearTexts.WarningTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
 
-            string reportTitle = DateTimeHelper.GetCurrentPersianDate().Replace(D.IODot, D.OIDot).Trim() + T.FiscalYearReportSuffix;
+            string reportTitle = DateTimeHelper.GetCurrentPersianDate().Replace(FiscalYearNames.IODot, FiscalYearNames.OIDot).Trim() + FiscalYearTexts.FiscalYearReportSuffix;
             // The same string is used for the file name and the sheet title.
-            ExcelExportHelper.ExportToExcel(_dgvDataGridView, reportTitle + T.XlsxExtension, reportTitle);
+            ExcelExportHelper.ExportToExcel(_dgvDataGridView, reportTitle + FiscalYearTexts.XlsxExtension, reportTitle);
         }
         catch (Exception ex)
         {
             AppLogger.LogError(ex);
-            CustomMessageBox.Show(T.ErrorExport + ex.Message, T.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            CustomMessageBox.Show(FiscalYearTexts.ErrorExport + ex.Message, FiscalYearTexts.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
 
@@ -795,7 +795,7 @@ public class FrmFiscalYear : BaseForm
     /// </summary>
     private void BtnCancel_Click(object? sender, EventArgs e)
     {
-        if (IsFormDirty() && CustomMessageBox.Show(T.DirtyMessage, T.DirtyTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
+        if (IsFormDirty() && CustomMessageBox.Show(FiscalYearTexts.DirtyMessage, FiscalYearTexts.DirtyTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
             return;
 
         if (_currentRecord != null && _currentRecord.Id > 0)
@@ -811,7 +811,7 @@ public class FrmFiscalYear : BaseForm
 
     private void BtnClose_Click(object? sender, EventArgs e)
     {
-        if (IsFormDirty() && CustomMessageBox.Show(T.DirtyMessage, T.DirtyTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
+        if (IsFormDirty() && CustomMessageBox.Show(FiscalYearTexts.DirtyMessage, FiscalYearTexts.DirtyTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
             return;
 
         CancelSearchMenuItem();
@@ -888,33 +888,33 @@ public class FrmFiscalYear : BaseForm
             if (lastFiscalYear == null)
             {
                 fiscalYear.Year = currentYear;
-                fiscalYear.Prefix = T.Label2;
-                fiscalYear.Code = $"{T.Label2}{currentYear}";
-                fiscalYear.Name = $"{T.FiscalYearNamePrefix}{currentYear}";
+                fiscalYear.Prefix = FiscalYearTexts.Label2;
+                fiscalYear.Code = $"{FiscalYearTexts.Label2}{currentYear}";
+                fiscalYear.Name = $"{FiscalYearTexts.FiscalYearNamePrefix}{currentYear}";
                 return fiscalYear;
             }
 
             var lastCode = lastFiscalYear.Code?.Trim() ?? string.Empty;
-            var match = System.Text.RegularExpressions.Regex.Match(lastCode, T.Regex4digit);
+            var match = System.Text.RegularExpressions.Regex.Match(lastCode, FiscalYearTexts.Regex4digit);
 
             if (match.Success && int.TryParse(match.Value, out int parsedYear))
             {
-                var prefixMatch = System.Text.RegularExpressions.Regex.Match(lastCode, T.RegexPersianLetter);
-                string prefix = prefixMatch.Success ? prefixMatch.Value : T.Label2;
-                if (string.IsNullOrEmpty(prefix)) prefix = T.Label2;
+                var prefixMatch = System.Text.RegularExpressions.Regex.Match(lastCode, FiscalYearTexts.RegexPersianLetter);
+                string prefix = prefixMatch.Success ? prefixMatch.Value : FiscalYearTexts.Label2;
+                if (string.IsNullOrEmpty(prefix)) prefix = FiscalYearTexts.Label2;
 
                 fiscalYear.Prefix = prefix;
                 // The suggestion never falls behind the current year.
                 fiscalYear.Year = parsedYear < currentYear ? currentYear : parsedYear + 1;
                 fiscalYear.Code = $"{prefix}{fiscalYear.Year}";
-                fiscalYear.Name = $"{T.FiscalYearNamePrefix}{fiscalYear.Year}";
+                fiscalYear.Name = $"{FiscalYearTexts.FiscalYearNamePrefix}{fiscalYear.Year}";
                 return fiscalYear;
             }
 
             fiscalYear.Year = currentYear;
-            fiscalYear.Prefix = T.Label2;
-            fiscalYear.Code = $"{T.Label2}{currentYear}";
-            fiscalYear.Name = $"{T.FiscalYearNamePrefix}{currentYear}";
+            fiscalYear.Prefix = FiscalYearTexts.Label2;
+            fiscalYear.Code = $"{FiscalYearTexts.Label2}{currentYear}";
+            fiscalYear.Name = $"{FiscalYearTexts.FiscalYearNamePrefix}{currentYear}";
             return fiscalYear;
         }
         catch (Exception)
@@ -922,9 +922,9 @@ public class FrmFiscalYear : BaseForm
             int currentYear = DateTimeHelper.GetCurrentPersianYear();
             var fiscalYear = new FiscalYearDefaults();
             fiscalYear.Year = currentYear;
-            fiscalYear.Prefix = T.Label2;
-            fiscalYear.Code = $"{T.Label2}{currentYear}";
-            fiscalYear.Name = $"{T.FiscalYearNamePrefix}{currentYear}";
+            fiscalYear.Prefix = FiscalYearTexts.Label2;
+            fiscalYear.Code = $"{FiscalYearTexts.Label2}{currentYear}";
+            fiscalYear.Name = $"{FiscalYearTexts.FiscalYearNamePrefix}{currentYear}";
             return fiscalYear;
         }
     }
@@ -942,7 +942,7 @@ public class FrmFiscalYear : BaseForm
             return;
 
         var item = _dgvDataGridView.CurrentRow.DataBoundItem;
-        long id = (long)item.GetType().GetProperty(D.Id)!.GetValue(item)!;
+        long id = (long)item.GetType().GetProperty(FiscalYearNames.Id)!.GetValue(item)!;
         if (id == 0) return;
 
         // Reselecting the record already open in the panel does not reload it. That would
@@ -980,7 +980,7 @@ public class FrmFiscalYear : BaseForm
             var item = row.DataBoundItem;
             if (item != null)
             {
-                var itemId = (long)item.GetType().GetProperty(D.Id)!.GetValue(item)!;
+                var itemId = (long)item.GetType().GetProperty(FiscalYearNames.Id)!.GetValue(item)!;
                 if (itemId == id)
                 {
                     _dgvDataGridView.SelectionChanged -= DgvDataGridView_SelectionChanged;
@@ -995,7 +995,7 @@ public class FrmFiscalYear : BaseForm
 
     /// <summary>
     /// _isLoading is set while filling so selection events do not load over these fields. Audit
-    /// names fall back to the user Id, then to T.Chars6.
+    /// names fall back to the user Id, then to FiscalYearTexts.Chars6.
     /// </summary>
     private void SetToControls(FiscalYears record)
     {
@@ -1010,17 +1010,17 @@ public class FrmFiscalYear : BaseForm
         _txtDescription.Text = record.Description;
         _txtInsertedByName.Text = record.InsertedByNavigation?.Name
             ?? record.InsertedBy?.ToString()
-            ?? T.Chars6;
+            ?? FiscalYearTexts.Chars6;
         _txtUpdatedByName.Text = record.UpdatedByNavigation?.Name
             ?? record.UpdatedBy?.ToString()
-            ?? T.Chars6;
+            ?? FiscalYearTexts.Chars6;
         _txtUpdateVersion.Text = record.UpdateVersion.ToString();
         _txtInserDate.Text = record.InsertServerDateTime.HasValue
             ? DateTimeHelper.ToPersianDate(record.InsertServerDateTime)
-            : T.Chars6;
+            : FiscalYearTexts.Chars6;
         _txtUpdateDate.Text = record.UpdateServerDateTime.HasValue
             ? DateTimeHelper.ToPersianDate(record.UpdateServerDateTime)
-            : T.Chars6;
+            : FiscalYearTexts.Chars6;
         _txtTitle.ReadOnly = true;
         _isLoading = false;
     }
@@ -1036,10 +1036,10 @@ public class FrmFiscalYear : BaseForm
         _chbDefault.Checked = false;
         _txtDescription.Text = string.Empty;
         _txtInsertedByName.Text = Current?.UserName ?? Environment.UserName;
-        _txtUpdatedByName.Text = T.Chars6;
-        _txtUpdateVersion.Text = T.Char1;
+        _txtUpdatedByName.Text = FiscalYearTexts.Chars6;
+        _txtUpdateVersion.Text = FiscalYearTexts.Char1;
         _txtInserDate.Text = DateTimeHelper.ToPersianDate(DateTime.Now);
-        _txtUpdateDate.Text = T.Chars6;
+        _txtUpdateDate.Text = FiscalYearTexts.Chars6;
         _txtTitle.ReadOnly = false;
         _isLoading = false;
     }
@@ -1106,7 +1106,7 @@ public class FrmFiscalYear : BaseForm
         public string Code { get; set; } = string.Empty;
         public string Name { get; set; } = string.Empty;
         public int Year { get; set; }
-        public string Prefix { get; set; } = T.Label2;
+        public string Prefix { get; set; } = FiscalYearTexts.Label2;
     }
 
     #endregion
@@ -1170,7 +1170,7 @@ public class FrmFiscalYear : BaseForm
         _toolbar.AutoSizeMode = AutoSizeMode.GrowAndShrink;
         _toolbar.BackColor = Color.FromArgb(232, 240, 242);
         _toolbar.Dock = DockStyle.Top;
-        _toolbar.Font = new Font(D.DefaultFontName, 9.2f);
+        _toolbar.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _toolbar.ForeColor = Color.FromArgb(26, 46, 53);
         _toolbar.Location = new Point(0, 0);
         _toolbar.Margin = new Padding(0);
@@ -1188,7 +1188,7 @@ public class FrmFiscalYear : BaseForm
         _dgvDataGridView.BorderStyle = BorderStyle.None;
         columnHeadersStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
         columnHeadersStyle.BackColor = Color.FromArgb(32, 81, 90);
-        columnHeadersStyle.Font = new Font(D.HeaderFontName, 10f, FontStyle.Bold);
+        columnHeadersStyle.Font = new Font(FiscalYearNames.HeaderFontName, 10f, FontStyle.Bold);
         columnHeadersStyle.ForeColor = Color.White;
         columnHeadersStyle.SelectionBackColor = SystemColors.Highlight;
         columnHeadersStyle.SelectionForeColor = SystemColors.HighlightText;
@@ -1198,7 +1198,7 @@ public class FrmFiscalYear : BaseForm
         _dgvDataGridView.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
         defaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
         defaultCellStyle.BackColor = Color.FromArgb(232, 240, 242);
-        defaultCellStyle.Font = new Font(D.DefaultFontName, 9.2f);
+        defaultCellStyle.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         defaultCellStyle.ForeColor = Color.FromArgb(26, 46, 53);
         defaultCellStyle.SelectionBackColor = Color.SteelBlue;
         defaultCellStyle.SelectionForeColor = Color.White;
@@ -1206,13 +1206,13 @@ public class FrmFiscalYear : BaseForm
         _dgvDataGridView.DefaultCellStyle = defaultCellStyle;
         _dgvDataGridView.Dock = DockStyle.Fill;
         _dgvDataGridView.EnableHeadersVisualStyles = false;
-        _dgvDataGridView.Font = new Font(D.DefaultFontName, 9.2f);
+        _dgvDataGridView.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _dgvDataGridView.Location = new Point(0, 27);
         _dgvDataGridView.Name = nameof(_dgvDataGridView);
         _dgvDataGridView.RightToLeft = RightToLeft.Yes;
         rowHeadersStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
         rowHeadersStyle.BackColor = Color.FromArgb(32, 81, 90);
-        rowHeadersStyle.Font = new Font(D.DefaultFontName, 9.2f);
+        rowHeadersStyle.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         rowHeadersStyle.ForeColor = Color.White;
         rowHeadersStyle.SelectionBackColor = SystemColors.Highlight;
         rowHeadersStyle.SelectionForeColor = SystemColors.HighlightText;
@@ -1223,7 +1223,7 @@ public class FrmFiscalYear : BaseForm
         _dgvDataGridView.Size = new Size(900, 234);
         _dgvDataGridView.TabIndex = 2;
         _dgvDataGridView.TotalRowBackColor = Color.FromArgb(106, 168, 177);
-        _dgvDataGridView.TotalRowFont = new Font(D.DefaultFontName, 9.2f);
+        _dgvDataGridView.TotalRowFont = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _dgvDataGridView.TotalRowForeColor = Color.FromArgb(26, 46, 53);
         _dgvDataGridView.TotalRowHeight = 25;
         // 
@@ -1253,7 +1253,7 @@ public class FrmFiscalYear : BaseForm
         _valuesPanel.Controls.Add(_txtTitle);
         _valuesPanel.Controls.Add(_lblCode);
         _valuesPanel.Dock = DockStyle.Bottom;
-        _valuesPanel.Font = new Font(D.DefaultFontName, 9.2f);
+        _valuesPanel.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _valuesPanel.ForeColor = Color.FromArgb(26, 46, 53);
         _valuesPanel.Location = new Point(0, 261);
         _valuesPanel.Name = nameof(_valuesPanel);
@@ -1270,7 +1270,7 @@ public class FrmFiscalYear : BaseForm
         _btnEndDate.BackgroundImageLayout = ImageLayout.None;
         _btnEndDate.FlatAppearance.BorderSize = 0;
         _btnEndDate.FlatStyle = FlatStyle.Flat;
-        _btnEndDate.Font = new Font(D.DefaultFontName, 9.2f);
+        _btnEndDate.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _btnEndDate.ForeColor = Color.FromArgb(26, 46, 53);
         _btnEndDate.ImageAlign = ContentAlignment.TopCenter;
         _btnEndDate.Location = new Point(94, 16);
@@ -1278,7 +1278,7 @@ public class FrmFiscalYear : BaseForm
         _btnEndDate.RightToLeft = RightToLeft.No;
         _btnEndDate.Size = new Size(99, 26);
         _btnEndDate.TabIndex = 260;
-        _btnEndDate.Text = T.EndDateTitle;
+        _btnEndDate.Text = FiscalYearTexts.EndDateTitle;
         _btnEndDate.TextAlign = ContentAlignment.MiddleRight;
         _btnEndDate.TextImageRelation = TextImageRelation.TextBeforeImage;
         _btnEndDate.UseVisualStyleBackColor = false;
@@ -1289,10 +1289,10 @@ public class FrmFiscalYear : BaseForm
         _dtpEndDate.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         _dtpEndDate.BackColor = SystemColors.Window;
         _dtpEndDate.BorderStyle = BorderStyle.None;
-        _dtpEndDate.Font = new Font(D.DefaultFontName, 9.2f);
+        _dtpEndDate.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _dtpEndDate.ForeColor = Color.FromArgb(26, 46, 53);
         _dtpEndDate.Location = new Point(14, 18);
-        _dtpEndDate.Mask = D.DateMask;
+        _dtpEndDate.Mask = FiscalYearNames.DateMask;
         _dtpEndDate.Name = nameof(_dtpEndDate);
         _dtpEndDate.RightToLeft = RightToLeft.No;
         _dtpEndDate.Size = new Size(80, 20);
@@ -1307,7 +1307,7 @@ public class FrmFiscalYear : BaseForm
         _btnStartDate.BackgroundImageLayout = ImageLayout.None;
         _btnStartDate.FlatAppearance.BorderSize = 0;
         _btnStartDate.FlatStyle = FlatStyle.Flat;
-        _btnStartDate.Font = new Font(D.DefaultFontName, 9.2f);
+        _btnStartDate.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _btnStartDate.ForeColor = Color.FromArgb(26, 46, 53);
         _btnStartDate.ImageAlign = ContentAlignment.TopCenter;
         _btnStartDate.Location = new Point(286, 16);
@@ -1315,7 +1315,7 @@ public class FrmFiscalYear : BaseForm
         _btnStartDate.RightToLeft = RightToLeft.No;
         _btnStartDate.Size = new Size(99, 26);
         _btnStartDate.TabIndex = 258;
-        _btnStartDate.Text = T.StartDateTitle;
+        _btnStartDate.Text = FiscalYearTexts.StartDateTitle;
         _btnStartDate.TextAlign = ContentAlignment.MiddleRight;
         _btnStartDate.TextImageRelation = TextImageRelation.TextBeforeImage;
         _btnStartDate.UseVisualStyleBackColor = false;
@@ -1326,10 +1326,10 @@ public class FrmFiscalYear : BaseForm
         _dtpStartDate.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         _dtpStartDate.BackColor = SystemColors.Window;
         _dtpStartDate.BorderStyle = BorderStyle.None;
-        _dtpStartDate.Font = new Font(D.DefaultFontName, 9.2f);
+        _dtpStartDate.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _dtpStartDate.ForeColor = Color.FromArgb(26, 46, 53);
         _dtpStartDate.Location = new Point(206, 18);
-        _dtpStartDate.Mask = D.DateMask;
+        _dtpStartDate.Mask = FiscalYearNames.DateMask;
         _dtpStartDate.Name = nameof(_dtpStartDate);
         _dtpStartDate.RightToLeft = RightToLeft.No;
         _dtpStartDate.Size = new Size(80, 20);
@@ -1341,7 +1341,7 @@ public class FrmFiscalYear : BaseForm
         _txtUpdateDate.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         _txtUpdateDate.BackColor = SystemColors.Control;
         _txtUpdateDate.BorderStyle = BorderStyle.None;
-        _txtUpdateDate.Font = new Font(D.DefaultFontName, 9.2f);
+        _txtUpdateDate.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _txtUpdateDate.ForeColor = Color.FromArgb(26, 46, 53);
         _txtUpdateDate.Location = new Point(14, 109);
         _txtUpdateDate.Name = nameof(_txtUpdateDate);
@@ -1354,13 +1354,13 @@ public class FrmFiscalYear : BaseForm
         _lblUpdateDate.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         _lblUpdateDate.AutoSize = true;
         _lblUpdateDate.BackColor = Color.Transparent;
-        _lblUpdateDate.Font = new Font(D.DefaultFontName, 9.2f);
+        _lblUpdateDate.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _lblUpdateDate.ForeColor = Color.FromArgb(26, 46, 53);
         _lblUpdateDate.Location = new Point(130, 109);
         _lblUpdateDate.Name = nameof(_lblUpdateDate);
         _lblUpdateDate.Size = new Size(96, 21);
         _lblUpdateDate.TabIndex = 26;
-        _lblUpdateDate.Text = T.UpdateDateLabel;
+        _lblUpdateDate.Text = FiscalYearTexts.UpdateDateLabel;
         _lblUpdateDate.TextAlign = ContentAlignment.MiddleRight;
         // 
         // _txtInserDate
@@ -1368,7 +1368,7 @@ public class FrmFiscalYear : BaseForm
         _txtInserDate.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         _txtInserDate.BackColor = SystemColors.Control;
         _txtInserDate.BorderStyle = BorderStyle.None;
-        _txtInserDate.Font = new Font(D.DefaultFontName, 9.2f);
+        _txtInserDate.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _txtInserDate.ForeColor = Color.FromArgb(26, 46, 53);
         _txtInserDate.Location = new Point(244, 109);
         _txtInserDate.Name = nameof(_txtInserDate);
@@ -1381,13 +1381,13 @@ public class FrmFiscalYear : BaseForm
         _lblInsertDate.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         _lblInsertDate.AutoSize = true;
         _lblInsertDate.BackColor = Color.Transparent;
-        _lblInsertDate.Font = new Font(D.DefaultFontName, 9.2f);
+        _lblInsertDate.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _lblInsertDate.ForeColor = Color.FromArgb(26, 46, 53);
         _lblInsertDate.Location = new Point(361, 109);
         _lblInsertDate.Name = nameof(_lblInsertDate);
         _lblInsertDate.Size = new Size(73, 21);
         _lblInsertDate.TabIndex = 24;
-        _lblInsertDate.Text = T.InsertDateLabel;
+        _lblInsertDate.Text = FiscalYearTexts.InsertDateLabel;
         _lblInsertDate.TextAlign = ContentAlignment.MiddleRight;
         // 
         // _txtUpdateVersion
@@ -1395,7 +1395,7 @@ public class FrmFiscalYear : BaseForm
         _txtUpdateVersion.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         _txtUpdateVersion.BackColor = SystemColors.Control;
         _txtUpdateVersion.BorderStyle = BorderStyle.None;
-        _txtUpdateVersion.Font = new Font(D.DefaultFontName, 9.2f);
+        _txtUpdateVersion.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _txtUpdateVersion.ForeColor = Color.FromArgb(26, 46, 53);
         _txtUpdateVersion.Location = new Point(453, 78);
         _txtUpdateVersion.Name = nameof(_txtUpdateVersion);
@@ -1408,13 +1408,13 @@ public class FrmFiscalYear : BaseForm
         _lblUpdateVersion.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         _lblUpdateVersion.AutoSize = true;
         _lblUpdateVersion.BackColor = Color.Transparent;
-        _lblUpdateVersion.Font = new Font(D.DefaultFontName, 9.2f);
+        _lblUpdateVersion.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _lblUpdateVersion.ForeColor = Color.FromArgb(26, 46, 53);
         _lblUpdateVersion.Location = new Point(569, 78);
         _lblUpdateVersion.Name = nameof(_lblUpdateVersion);
         _lblUpdateVersion.Size = new Size(42, 21);
         _lblUpdateVersion.TabIndex = 22;
-        _lblUpdateVersion.Text = T.UpdateVersionLabel;
+        _lblUpdateVersion.Text = FiscalYearTexts.UpdateVersionLabel;
         _lblUpdateVersion.TextAlign = ContentAlignment.MiddleRight;
         // 
         // _txtUpdatedByName
@@ -1422,7 +1422,7 @@ public class FrmFiscalYear : BaseForm
         _txtUpdatedByName.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         _txtUpdatedByName.BackColor = SystemColors.Control;
         _txtUpdatedByName.BorderStyle = BorderStyle.None;
-        _txtUpdatedByName.Font = new Font(D.DefaultFontName, 9.2f);
+        _txtUpdatedByName.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _txtUpdatedByName.ForeColor = Color.FromArgb(26, 46, 53);
         _txtUpdatedByName.Location = new Point(14, 78);
         _txtUpdatedByName.Name = nameof(_txtUpdatedByName);
@@ -1435,13 +1435,13 @@ public class FrmFiscalYear : BaseForm
         _lblUpdatedBy.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         _lblUpdatedBy.AutoSize = true;
         _lblUpdatedBy.BackColor = Color.Transparent;
-        _lblUpdatedBy.Font = new Font(D.DefaultFontName, 9.2f);
+        _lblUpdatedBy.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _lblUpdatedBy.ForeColor = Color.FromArgb(26, 46, 53);
         _lblUpdatedBy.Location = new Point(130, 78);
         _lblUpdatedBy.Name = nameof(_lblUpdatedBy);
         _lblUpdatedBy.Size = new Size(63, 21);
         _lblUpdatedBy.TabIndex = 20;
-        _lblUpdatedBy.Text = T.UpdatedByLabel;
+        _lblUpdatedBy.Text = FiscalYearTexts.UpdatedByLabel;
         _lblUpdatedBy.TextAlign = ContentAlignment.MiddleRight;
         // 
         // _txtInsertedByName
@@ -1449,7 +1449,7 @@ public class FrmFiscalYear : BaseForm
         _txtInsertedByName.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         _txtInsertedByName.BackColor = SystemColors.Control;
         _txtInsertedByName.BorderStyle = BorderStyle.None;
-        _txtInsertedByName.Font = new Font(D.DefaultFontName, 9.2f);
+        _txtInsertedByName.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _txtInsertedByName.ForeColor = Color.FromArgb(26, 46, 53);
         _txtInsertedByName.Location = new Point(244, 78);
         _txtInsertedByName.Name = nameof(_txtInsertedByName);
@@ -1462,13 +1462,13 @@ public class FrmFiscalYear : BaseForm
         _lblInsertedBy.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         _lblInsertedBy.AutoSize = true;
         _lblInsertedBy.BackColor = Color.Transparent;
-        _lblInsertedBy.Font = new Font(D.DefaultFontName, 9.2f);
+        _lblInsertedBy.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _lblInsertedBy.ForeColor = Color.FromArgb(26, 46, 53);
         _lblInsertedBy.Location = new Point(361, 78);
         _lblInsertedBy.Name = nameof(_lblInsertedBy);
         _lblInsertedBy.Size = new Size(40, 21);
         _lblInsertedBy.TabIndex = 18;
-        _lblInsertedBy.Text = T.InsertedByLabel;
+        _lblInsertedBy.Text = FiscalYearTexts.InsertedByLabel;
         _lblInsertedBy.TextAlign = ContentAlignment.MiddleRight;
         // 
         // _txtDescription
@@ -1476,7 +1476,7 @@ public class FrmFiscalYear : BaseForm
         _txtDescription.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         _txtDescription.BackColor = SystemColors.Window;
         _txtDescription.BorderStyle = BorderStyle.None;
-        _txtDescription.Font = new Font(D.DefaultFontName, 9.2f);
+        _txtDescription.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _txtDescription.ForeColor = Color.FromArgb(26, 46, 53);
         _txtDescription.Location = new Point(14, 49);
         _txtDescription.Multiline = true;
@@ -1490,13 +1490,13 @@ public class FrmFiscalYear : BaseForm
         _lblDescription.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         _lblDescription.AutoSize = true;
         _lblDescription.BackColor = Color.Transparent;
-        _lblDescription.Font = new Font(D.DefaultFontName, 9.2f);
+        _lblDescription.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _lblDescription.ForeColor = Color.FromArgb(26, 46, 53);
         _lblDescription.Location = new Point(830, 49);
         _lblDescription.Name = nameof(_lblDescription);
         _lblDescription.Size = new Size(64, 21);
         _lblDescription.TabIndex = 4;
-        _lblDescription.Text = T.DescriptionLabel;
+        _lblDescription.Text = FiscalYearTexts.DescriptionLabel;
         _lblDescription.TextAlign = ContentAlignment.MiddleRight;
         // 
         // _chbDefault
@@ -1504,14 +1504,14 @@ public class FrmFiscalYear : BaseForm
         _chbDefault.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         _chbDefault.AutoSize = true;
         _chbDefault.BackColor = Color.Transparent;
-        _chbDefault.Font = new Font(D.DefaultFontName, 9.2f);
+        _chbDefault.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _chbDefault.ForeColor = Color.FromArgb(26, 46, 53);
         _chbDefault.Location = new Point(692, 109);
         _chbDefault.Name = nameof(_chbDefault);
         _chbDefault.RightToLeft = RightToLeft.No;
         _chbDefault.Size = new Size(134, 25);
         _chbDefault.TabIndex = 9;
-        _chbDefault.Text = T.DefaultFiscalYearLabel;
+        _chbDefault.Text = FiscalYearTexts.DefaultFiscalYearLabel;
         _chbDefault.UseVisualStyleBackColor = false;
         // 
         // _chbActive
@@ -1519,14 +1519,14 @@ public class FrmFiscalYear : BaseForm
         _chbActive.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         _chbActive.AutoSize = true;
         _chbActive.BackColor = Color.Transparent;
-        _chbActive.Font = new Font(D.DefaultFontName, 9.2f);
+        _chbActive.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _chbActive.ForeColor = Color.FromArgb(26, 46, 53);
         _chbActive.Location = new Point(768, 78);
         _chbActive.Name = nameof(_chbActive);
         _chbActive.RightToLeft = RightToLeft.No;
         _chbActive.Size = new Size(58, 25);
         _chbActive.TabIndex = 8;
-        _chbActive.Text = T.IsActive;
+        _chbActive.Text = FiscalYearTexts.IsActive;
         _chbActive.UseVisualStyleBackColor = false;
         // 
         // _txtName
@@ -1534,7 +1534,7 @@ public class FrmFiscalYear : BaseForm
         _txtName.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         _txtName.BackColor = SystemColors.Window;
         _txtName.BorderStyle = BorderStyle.None;
-        _txtName.Font = new Font(D.DefaultFontName, 9.2f);
+        _txtName.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _txtName.ForeColor = Color.FromArgb(26, 46, 53);
         _txtName.Location = new Point(424, 18);
         _txtName.Name = nameof(_txtName);
@@ -1547,13 +1547,13 @@ public class FrmFiscalYear : BaseForm
         _lblName.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         _lblName.AutoSize = true;
         _lblName.BackColor = Color.Transparent;
-        _lblName.Font = new Font(D.DefaultFontName, 9.2f);
+        _lblName.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _lblName.ForeColor = Color.FromArgb(26, 46, 53);
         _lblName.Location = new Point(657, 19);
         _lblName.Name = nameof(_lblName);
         _lblName.Size = new Size(78, 21);
         _lblName.TabIndex = 6;
-        _lblName.Text = T.Name;
+        _lblName.Text = FiscalYearTexts.Name;
         _lblName.TextAlign = ContentAlignment.MiddleRight;
         // 
         // _txtTitle
@@ -1561,7 +1561,7 @@ public class FrmFiscalYear : BaseForm
         _txtTitle.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         _txtTitle.BackColor = SystemColors.Window;
         _txtTitle.BorderStyle = BorderStyle.None;
-        _txtTitle.Font = new Font(D.DefaultFontName, 9.2f);
+        _txtTitle.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _txtTitle.ForeColor = Color.FromArgb(26, 46, 53);
         _txtTitle.Location = new Point(750, 18);
         _txtTitle.Name = nameof(_txtTitle);
@@ -1574,13 +1574,13 @@ public class FrmFiscalYear : BaseForm
         _lblCode.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         _lblCode.AutoSize = true;
         _lblCode.BackColor = Color.Transparent;
-        _lblCode.Font = new Font(D.DefaultFontName, 9.2f);
+        _lblCode.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _lblCode.ForeColor = Color.FromArgb(26, 46, 53);
         _lblCode.Location = new Point(829, 19);
         _lblCode.Name = nameof(_lblCode);
         _lblCode.Size = new Size(26, 21);
         _lblCode.TabIndex = 0;
-        _lblCode.Text = T.CodeLabel;
+        _lblCode.Text = FiscalYearTexts.CodeLabel;
         _lblCode.TextAlign = ContentAlignment.MiddleRight;
         // 
         // _searchPanel
@@ -1590,7 +1590,7 @@ public class FrmFiscalYear : BaseForm
         _searchPanel.Controls.Add(_btnCancel);
         _searchPanel.Controls.Add(_btnClose);
         _searchPanel.Dock = DockStyle.Bottom;
-        _searchPanel.Font = new Font(D.DefaultFontName, 9.2f);
+        _searchPanel.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _searchPanel.ForeColor = Color.FromArgb(26, 46, 53);
         _searchPanel.Location = new Point(0, 411);
         _searchPanel.Name = nameof(_searchPanel);
@@ -1604,13 +1604,13 @@ public class FrmFiscalYear : BaseForm
         _btnSave.BackColor = Color.FromArgb(127, 179, 201);
         _btnSave.FlatAppearance.BorderSize = 0;
         _btnSave.FlatStyle = FlatStyle.Flat;
-        _btnSave.Font = new Font(D.DefaultFontName, 9.2f);
+        _btnSave.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _btnSave.ForeColor = Color.FromArgb(26, 46, 53);
         _btnSave.Location = new Point(226, 6);
         _btnSave.Name = nameof(_btnSave);
         _btnSave.Size = new Size(100, 35);
         _btnSave.TabIndex = 2;
-        _btnSave.Text = T.SaveButton;
+        _btnSave.Text = FiscalYearTexts.SaveButton;
         _btnSave.UseVisualStyleBackColor = false;
         _btnSave.Click += BtnSave_Click;
         // 
@@ -1619,13 +1619,13 @@ public class FrmFiscalYear : BaseForm
         _btnCancel.BackColor = Color.FromArgb(127, 179, 201);
         _btnCancel.FlatAppearance.BorderSize = 0;
         _btnCancel.FlatStyle = FlatStyle.Flat;
-        _btnCancel.Font = new Font(D.DefaultFontName, 9.2f);
+        _btnCancel.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _btnCancel.ForeColor = Color.FromArgb(26, 46, 53);
         _btnCancel.Location = new Point(120, 6);
         _btnCancel.Name = nameof(_btnCancel);
         _btnCancel.Size = new Size(100, 35);
         _btnCancel.TabIndex = 1;
-        _btnCancel.Text = T.CancelButton;
+        _btnCancel.Text = FiscalYearTexts.CancelButton;
         _btnCancel.UseVisualStyleBackColor = false;
         _btnCancel.Click += BtnCancel_Click;
         // 
@@ -1634,13 +1634,13 @@ public class FrmFiscalYear : BaseForm
         _btnClose.BackColor = Color.FromArgb(127, 179, 201);
         _btnClose.FlatAppearance.BorderSize = 0;
         _btnClose.FlatStyle = FlatStyle.Flat;
-        _btnClose.Font = new Font(D.DefaultFontName, 9.2f);
+        _btnClose.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         _btnClose.ForeColor = Color.FromArgb(26, 46, 53);
         _btnClose.Location = new Point(14, 6);
         _btnClose.Name = nameof(_btnClose);
         _btnClose.Size = new Size(100, 35);
         _btnClose.TabIndex = 0;
-        _btnClose.Text = T.CloseButton;
+        _btnClose.Text = FiscalYearTexts.CloseButton;
         _btnClose.UseVisualStyleBackColor = false;
         _btnClose.Click += BtnClose_Click;
         // 
@@ -1653,7 +1653,7 @@ public class FrmFiscalYear : BaseForm
         Controls.Add(_valuesPanel);
         Controls.Add(_searchPanel);
         Controls.Add(_toolbar);
-        this.Font = new Font(D.DefaultFontName, 9.2f);
+        this.Font = new Font(FiscalYearNames.DefaultFontName, 9.2f);
         FormBorderStyle = FormBorderStyle.FixedSingle;
         MaximizeBox = false;
         MinimizeBox = false;
@@ -1661,7 +1661,7 @@ public class FrmFiscalYear : BaseForm
         this.MinimumSize = new Size(916, 500);
         Name = nameof(FrmFiscalYear);
         StartPosition = FormStartPosition.CenterParent;
-        this.Text = $"{T.LivelySearchTitle} {T.Label1}";
+        this.Text = $"{FiscalYearTexts.LivelySearchTitle} {FiscalYearTexts.Label1}";
         ((System.ComponentModel.ISupportInitialize)_dgvDataGridView).EndInit();
         _valuesPanel.ResumeLayout(false);
         _valuesPanel.PerformLayout();
