@@ -234,7 +234,7 @@ public partial class FrmCheckPay : BaseForm
         btndrd.TextAlign = ContentAlignment.MiddleRight;
         btndrd.TextImageRelation = TextImageRelation.TextBeforeImage;
         btndrd.UseVisualStyleBackColor = false;
-        btndrd.Click += Bar0_ItemClick;
+        btndrd.Click += DoNothing;
         // 
         // BTNSayyad
         // 
@@ -258,7 +258,7 @@ public partial class FrmCheckPay : BaseForm
         BTNSayyad.TextAlign = ContentAlignment.MiddleRight;
         BTNSayyad.TextImageRelation = TextImageRelation.TextBeforeImage;
         BTNSayyad.UseVisualStyleBackColor = false;
-        BTNSayyad.Click += Bar0_ItemClick;
+        BTNSayyad.Click += DoNothing;
         // 
         // BTNDEL
         // 
@@ -348,7 +348,7 @@ public partial class FrmCheckPay : BaseForm
         txtFloatAccountId.TextAlign = HorizontalAlignment.Center;
         // Leave is raised when focus moves to another control. For a button clicked with the mouse
         // this happens before that button's Click, so handler e has run by then.
-        txtFloatAccountId.Leave += Bar0_ItemClick;
+        txtFloatAccountId.Leave += DoNothing;
         // 
         // txtFloatAccountName
         // 
@@ -428,7 +428,7 @@ public partial class FrmCheckPay : BaseForm
         txtbank.Size = new Size(144, 22);
         txtbank.TabIndex = 3;
         txtbank.TextAlign = HorizontalAlignment.Center;
-        txtbank.Leave += Bar0_ItemClick;
+        txtbank.Leave += DoNothing;
         // 
         // txtBankName
         // 
@@ -1035,7 +1035,7 @@ public partial class FrmCheckPay : BaseForm
         BTNEdit.TabIndex = 1;
         BTNEdit.Text = ela.jfo.aFK();
         BTNEdit.UseVisualStyleBackColor = false;
-        BTNEdit.Click += E1_Click;
+        BTNEdit.Click += BTNEdit_Click;
         // 
         // btnNext
         // 

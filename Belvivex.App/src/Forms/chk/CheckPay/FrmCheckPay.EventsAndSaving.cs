@@ -50,12 +50,12 @@ namespace Belvivex.App.Forms.chk.CheckPay
             EventHandlerExtensions.RunSafe(() => OpenCheckBookSelectionFormAsync(), "");
         }
 
-        private void E1_Click(object? sender, EventArgs e)
+        private void BTNEdit_Click(object? sender, EventArgs e)
         {
             EventHandlerExtensions.RunSafe(() => SaveAndContinueAsync(), "");
         }
 
-        private void BFF_Click(object? sender, EventArgs e)
+        private void ClearSelectedCheckBook_Click(object? sender, EventArgs e)
         {
             ClearSelectedCheckBook();
         }

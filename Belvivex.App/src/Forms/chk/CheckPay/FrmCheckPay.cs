@@ -172,9 +172,9 @@ namespace Belvivex.App.Forms.chk.CheckPay
         }
 
         /// <summary>
-        /// Toolbar item click handler; performs no action.
+        /// Click and Leave handler of the buttons and boxes that need no action; performs none.
         /// </summary>
-        private void Bar0_ItemClick(object sender, EventArgs e)
+        private void DoNothing(object sender, EventArgs e)
         {
         }
 
