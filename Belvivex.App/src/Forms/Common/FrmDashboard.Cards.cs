@@ -130,7 +130,7 @@ namespace Belvivex.App.Forms.Common
         }
 
         /// <summary>Customers whose float account owes (debit above credit), as FrmDebtorCustomersList lists them.</summary>
-        private Task LoadDashboardCard3Async() => LoadCardAsync(jfo.IP(), async db =>
+        private Task LoadDebtorCustomersAsync() => LoadCardAsync(jfo.IP(), async db =>
         {
             long companyId = Session.Current.CompanyId;
             var debts = db.FloatAccounts
@@ -142,15 +142,15 @@ namespace Belvivex.App.Forms.Common
             return $"{count:N0} مشتری بدهکار - {sum:N0} {AppSettingsHolder.GetCurrencyName()}";
         });
 
-        private Task LoadDashboardCard4Async() => LoadCardAsync(jfo.IQ(), async db =>
+        private Task LoadRecentSaleOrdersAsync() => LoadCardAsync(jfo.IQ(), async db =>
         {
             DateTime monthAgo = DateTime.Today.AddDays(-30);
             return $"{await db.Orders.CountAsync(o => o.CompanyId == Session.Current.CompanyId && o.DocDate >= monthAgo):N0} سفارش در ۳۰ روز اخیر";
         });
 
-        private Task LoadDashboardCard5Async() => LoadInvoicesOfMonthAsync(jfo.Ir(), AppEnums.InvoiceType.Sale);
+        private Task LoadRecentSaleInvoicesAsync() => LoadInvoicesOfMonthAsync(jfo.Ir(), AppEnums.InvoiceType.Sale);
 
-        private Task LoadDashboardCard6Async() => LoadInvoicesOfMonthAsync(jfo.Is(), AppEnums.InvoiceType.Purchase);
+        private Task LoadRecentPurchaseInvoicesAsync() => LoadInvoicesOfMonthAsync(jfo.Is(), AppEnums.InvoiceType.Purchase);
 
         private Task LoadInvoicesOfMonthAsync(string key, AppEnums.InvoiceType invoiceType) => LoadCardAsync(key, async db =>
         {
@@ -162,7 +162,7 @@ namespace Belvivex.App.Forms.Common
             return $"{count:N0} فاکتور در ۳۰ روز اخیر - {sum:N0} {AppSettingsHolder.GetCurrencyName()}";
         });
 
-        private Task LoadDashboardCard8Async() => LoadCardAsync(jfo.Iv(), async db =>
+        private Task LoadReturnedChequesAsync() => LoadCardAsync(jfo.Iv(), async db =>
         {
             long manual = (long)AppEnums.CheckRecStatusEnum.ManualReturned;
             long bank = (long)AppEnums.CheckRecStatusEnum.BankReturned;

@@ -101,22 +101,22 @@ namespace Belvivex.App.Forms.Common
                 tasks.Add(LoadOldestUnpaidSalesInvoicesAsync());
             
             if (_cards.ContainsKey(ela.jfo.IP()))
-                tasks.Add(LoadDashboardCard3Async());
+                tasks.Add(LoadDebtorCustomersAsync());
 
             if (_cards.ContainsKey(ela.jfo.IQ()))
-                tasks.Add(LoadDashboardCard4Async());
+                tasks.Add(LoadRecentSaleOrdersAsync());
 
             if (_cards.ContainsKey(ela.jfo.Ir()))
-                tasks.Add(LoadDashboardCard5Async());
+                tasks.Add(LoadRecentSaleInvoicesAsync());
 
             if (_cards.ContainsKey(ela.jfo.Is()))
-                tasks.Add(LoadDashboardCard6Async());
+                tasks.Add(LoadRecentPurchaseInvoicesAsync());
 
             if (_cards.ContainsKey(ela.jfo.IU()))
                 tasks.Add(LoadBirthdayAndStatisticsAsync());
 
             if (_cards.ContainsKey(ela.jfo.Iv()))
-                tasks.Add(LoadDashboardCard8Async());
+                tasks.Add(LoadReturnedChequesAsync());
 
             if (_cards.ContainsKey(ela.jfo.IX()))
                 tasks.Add(getMinRequiredProduct());
