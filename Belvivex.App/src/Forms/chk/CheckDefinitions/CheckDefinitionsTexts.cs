@@ -89,6 +89,6 @@ namespace Belvivex.App.Forms.Chk.CheckDefinitions
     /// </summary>
     internal static class Env
     {
-        public static string JfosText() => Constants.FontFamilyName;
+        public static string FontName() => Constants.FontFamilyName;
     }
 }

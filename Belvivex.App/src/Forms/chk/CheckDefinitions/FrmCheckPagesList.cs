@@ -358,7 +358,7 @@ public class FrmCheckPagesList : BaseForm
         dataGridView1.BorderStyle = BorderStyle.None;
         dataGridViewCellStyle1.Alignment = DataGridViewContentAlignment.MiddleCenter;
         dataGridViewCellStyle1.BackColor = Color.FromArgb(32, 81, 90);
-        dataGridViewCellStyle1.Font = new Font(Env.JfosText(), 10F, FontStyle.Bold);
+        dataGridViewCellStyle1.Font = new Font(Env.FontName(), 10F, FontStyle.Bold);
         dataGridViewCellStyle1.ForeColor = Color.White;
         dataGridViewCellStyle1.SelectionBackColor = SystemColors.Highlight;
         dataGridViewCellStyle1.SelectionForeColor = SystemColors.HighlightText;
@@ -368,20 +368,20 @@ public class FrmCheckPagesList : BaseForm
         dataGridView1.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
         dataGridViewCellStyle2.Alignment = DataGridViewContentAlignment.MiddleLeft;
         dataGridViewCellStyle2.BackColor = Color.FromArgb(232, 240, 242);
-        dataGridViewCellStyle2.Font = new Font(Env.JfosText(), 9.2F);
+        dataGridViewCellStyle2.Font = new Font(Env.FontName(), 9.2F);
         dataGridViewCellStyle2.ForeColor = Color.FromArgb(26, 46, 53);
         dataGridViewCellStyle2.SelectionBackColor = Color.SteelBlue;
         dataGridViewCellStyle2.SelectionForeColor = Color.White;
         dataGridViewCellStyle2.WrapMode = DataGridViewTriState.False;
         dataGridView1.DefaultCellStyle = dataGridViewCellStyle2;
         dataGridView1.EnableHeadersVisualStyles = false;
-        dataGridView1.Font = new Font(Env.JfosText(), 9.2F);
+        dataGridView1.Font = new Font(Env.FontName(), 9.2F);
         dataGridView1.Location = new Point(0, 34);
         dataGridView1.Name = "dataGridView1";
         dataGridView1.RightToLeft = RightToLeft.Yes;
         dataGridViewCellStyle3.Alignment = DataGridViewContentAlignment.MiddleLeft;
         dataGridViewCellStyle3.BackColor = Color.FromArgb(32, 81, 90);
-        dataGridViewCellStyle3.Font = new Font(Env.JfosText(), 9.2F);
+        dataGridViewCellStyle3.Font = new Font(Env.FontName(), 9.2F);
         dataGridViewCellStyle3.ForeColor = Color.White;
         dataGridViewCellStyle3.SelectionBackColor = SystemColors.Highlight;
         dataGridViewCellStyle3.SelectionForeColor = SystemColors.HighlightText;
@@ -392,7 +392,7 @@ public class FrmCheckPagesList : BaseForm
         dataGridView1.Size = new Size(884, 424);
         dataGridView1.TabIndex = 13;
         dataGridView1.TotalRowBackColor = Color.FromArgb(106, 168, 177);
-        dataGridView1.TotalRowFont = new Font(Env.JfosText(), 9.2F);
+        dataGridView1.TotalRowFont = new Font(Env.FontName(), 9.2F);
         dataGridView1.TotalRowForeColor = Color.FromArgb(26, 46, 53);
         dataGridView1.TotalRowHeight = 25;
         // 
@@ -401,7 +401,7 @@ public class FrmCheckPagesList : BaseForm
         baseToolbar1.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
         baseToolbar1.AutoSizeMode = AutoSizeMode.GrowAndShrink;
         baseToolbar1.BackColor = Color.FromArgb(232, 240, 242);
-        baseToolbar1.Font = new Font(Env.JfosText(), 9.2F);
+        baseToolbar1.Font = new Font(Env.FontName(), 9.2F);
         baseToolbar1.ForeColor = Color.FromArgb(26, 46, 53);
         baseToolbar1.Location = new Point(0, 2);
         baseToolbar1.Margin = new Padding(0);
