@@ -1,6 +1,7 @@
 using Belvivex.Core.Data;
 using Belvivex.App.Dtos;
 using Belvivex.App.Utilities.Helpers;
+using Belvivex.Core.Constants;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
 using Belvivex.App.Utilities.Logger;
@@ -23,10 +24,10 @@ public partial class FrmDashboard : BaseForm
 #nullable disable
             var query = context.Invoices.Where(x => x.CompanyId == Session.Current.CompanyId &&
                                                     x.FiscalYearId == Session.Current.FiscalYearId &&
-                                                    x.InvoiceTypeId == 1 &&
+                                                    x.InvoiceTypeId == (long)AppEnums.InvoiceType.Sale &&
                                                     x.SettlementDueDate.HasValue &&
                                                     x.SettlementDueDate < now &&
-                                                    x.SettlementStatusId != 3 &&
+                                                    x.SettlementStatusId != (long)AppEnums.InvoiceSettlementStatus.FullySettled &&
                                                     ((x.SettlementAmount ?? 0) < x.PayableAmount));
 
             // The count, the sum and the list each run this query separately against the database.

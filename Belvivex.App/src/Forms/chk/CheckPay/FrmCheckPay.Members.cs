@@ -3,6 +3,7 @@ using Belvivex.App.Forms.acc.AccountigSelector;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Data;
+using Belvivex.Core.Constants;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Helpers;
 using Microsoft.EntityFrameworkCore;
@@ -50,7 +51,7 @@ public partial class FrmCheckPay
         {
             FiscalYearId = Current.FiscalYearId,
             RecordStatusTypeId = 1,
-            CheckPayStatusTypeId = 1,
+            CheckPayStatusTypeId = (long)AppEnums.CheckPayStatusEnum.Issued,
             UniqueId = Guid.NewGuid(),
             CheckPayDetails = new List<CheckPayDetails>()
         };

@@ -7,6 +7,7 @@ using Belvivex.App.Services.chk;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Data;
+using Belvivex.Core.Constants;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Helpers;
 using Microsoft.EntityFrameworkCore;
@@ -220,7 +221,7 @@ namespace Belvivex.App.Forms.chk.CheckPay
                 _viewModel.BranchId = Current.BranchId;
                 // Every record saved through this form gets CheckTypeId 1, whatever the user
                 // entered.
-                _viewModel.CheckTypeId = 1;
+                _viewModel.CheckTypeId = (long)AppEnums.CheckType.Normal;
 
                 // When _suppressCheckLookup is set, the record is stamped as a fresh insert even
                 // though the form is not in new mode.

@@ -194,7 +194,7 @@ namespace Belvivex.App.Forms.chk.CheckRec
                 return;
             await using var context = await _dbContextFactory.CreateDbContextAsync();
             var invoices = await context.Invoices.AsNoTracking()
-                .Where(i => i.PersonFloatAccountId == _selectedFloatAccountId && i.FiscalYearId == Session.Current.FiscalYearId && i.SettlementStatusId != 3)
+                .Where(i => i.PersonFloatAccountId == _selectedFloatAccountId && i.FiscalYearId == Session.Current.FiscalYearId && i.SettlementStatusId != (long)AppEnums.InvoiceSettlementStatus.FullySettled)
                 .OrderBy(i => i.DocDate).Select(i => new { i.Id, i.DocNo }).ToListAsync();
             var picked = await PickAsync(BtnSearchRelatedInvoice, invoices.Select(i => i.DocNo).ToList());
             var invoice = invoices.FirstOrDefault(i => i.DocNo == picked);

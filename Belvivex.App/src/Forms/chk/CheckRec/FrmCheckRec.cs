@@ -418,7 +418,7 @@ namespace Belvivex.App.Forms.chk.CheckRec
         private bool CheckIsUsedInInvoiceSettlement()
         {
             using var ctx = _dbContextFactory.CreateDbContext();
-            return ctx.InvoiceSettlements.Any(x => x.SourceTypeId == 4 && x.SourceId == _checkRecs.Id);
+            return ctx.InvoiceSettlements.Any(x => x.SourceTypeId == (long)Belvivex.Core.Constants.AppEnums.InvoiceSettlementType.CheckReceipt && x.SourceId == _checkRecs.Id);
         }
 
         private void btnDelete_Click(object? sender, EventArgs e)
