@@ -53,22 +53,22 @@ namespace Belvivex.App.Forms.Common
             VisibleChanged += FrmDashboard_VisibleChanged;
             lblLastUpdate.Click += LblLastUpdate_Click;
         }
-        private Image? LoadCardImage(string n)
+        private Image? LoadCardImage(string fileName)
         {
             try
             {
-                string o = System.Windows.Forms.Application.StartupPath;
-                string[] p =
+                string startupPath = System.Windows.Forms.Application.StartupPath;
+                string[] paths =
                 [
-                    Path.Combine(o, jfo.BJV(), n), Path.Combine(o, jfo.BJv(), n), Path.Combine(o, n)
+                    Path.Combine(startupPath, jfo.BJV(), fileName), Path.Combine(startupPath, jfo.BJv(), fileName), Path.Combine(startupPath, fileName)
                 ];
                 // Search order is the two subfolders of the startup folder, then the startup
                 // folder itself. The first existing file wins.
-                foreach (string r in p)
+                foreach (string path in paths)
                 {
-                    if (File.Exists(r))
+                    if (File.Exists(path))
                     {
-                        return Image.FromFile(r);
+                        return Image.FromFile(path);
                     }
                 }
                 return null;
@@ -82,16 +82,16 @@ namespace Belvivex.App.Forms.Common
         }
         private void ApplyCardColors()
         {
-            Dictionary<string, Color> n = new Dictionary<string, Color>
+            Dictionary<string, Color> colors = new Dictionary<string, Color>
             {
                 { jfo.Im(), Color.FromArgb(235, 80, 80) }, { jfo.IO(), Color.FromArgb(255, 107, 107) }, { jfo.IP(), Color.FromArgb(220, 53, 69) }, { jfo.IQ(), Color.FromArgb(60, 190, 90) }, { jfo.Ir(), Color.FromArgb(23, 162, 184) }, { jfo.Is(), Color.FromArgb(138, 92, 215) }, { jfo.IU(), Color.FromArgb(255, 193, 7) }, { jfo.Iv(), Color.FromArgb(255, 159, 67) }, { jfo.IX(), Color.FromArgb(255, 69, 0) }
             };
-            foreach (var o in _cards)
+            foreach (var card in _cards)
             {
                 // Cards whose key has no colour entry keep the colour they already have.
-                if (n.TryGetValue(o.Key, out Color p))
+                if (colors.TryGetValue(card.Key, out Color color))
                 {
-                    o.Value.Color = p;
+                    card.Value.Color = color;
                 }
             }
         }
@@ -140,30 +140,30 @@ namespace Belvivex.App.Forms.Common
             }
             EventHandlerExtensions.RunSafe(() => CarregarDados(), jfo.BJX());
         }
-        private void SetCardDescription(string n, string o)
+        private void SetCardDescription(string key, string description)
         {
-            if (_cards.TryGetValue(n, out Controls.DashboardCard? p))
+            if (_cards.TryGetValue(key, out Controls.DashboardCard? card))
             {
                 // Invoke runs the assignment on the card's UI thread and blocks until it is done,
                 // so this may be called from a background continuation. An unknown key is silently
                 // ignored.
-                p.Invoke(new Action(delegate
+                card.Invoke(new Action(delegate
                 {
-                    p.Description = o;
+                    card.Description = description;
                 }));
             }
         }
-        private void OnCardClicked(string n)
+        private void OnCardClicked(string key)
         {
             // A second click on the same card within 500 ms is ignored, so a double click opens
             // its tab only once. A click on a different card always goes through.
-            if (_lastClickedCardKey == n && (DateTime.Now - _lastClickTime).TotalMilliseconds < 500)
+            if (_lastClickedCardKey == key && (DateTime.Now - _lastClickTime).TotalMilliseconds < 500)
             {
                 return;
             }
-            _lastClickedCardKey = n;
+            _lastClickedCardKey = key;
             _lastClickTime = DateTime.Now;
-            switch (n)
+            switch (key)
             {
                 case var k when k == jfo.Im():
                     TabManager.OpenTab(jfo.IN(), () => new sp.SaleInvoiceSettlements.FrmOverdueInvoices(_dbContextFactory, _reportService, isOverDue: true));
@@ -195,24 +195,24 @@ namespace Belvivex.App.Forms.Common
                 default:
                     // Only keys with no tab reach this branch. The key must still be in _cards, or
                     // the indexer throws KeyNotFoundException.
-                    CustomMessageBox.Show(jfo.BJy() + _cards[n].Title + jfo.BJZ());
+                    CustomMessageBox.Show(jfo.BJy() + _cards[key].Title + jfo.BJZ());
                     return;
             }
         }
-        private bool HasCardPermission(string n)
+        private bool HasCardPermission(string key)
         {
             // When the session has no permission service, every card is allowed.
             if (Session.PermissionService == null)
             {
                 return true;
             }
-            var o = Services.ops.DashboardCardKeys.All.FirstOrDefault(p => p.Key == n);
+            var entry = Services.ops.DashboardCardKeys.All.FirstOrDefault(p => p.Key == key);
             // A card entry with no permission set is open to every user.
-            if (o.Permission == null)
+            if (entry.Permission == null)
             {
                 return true;
             }
-            return Session.PermissionService.Check(o.Permission);
+            return Session.PermissionService.Check(entry.Permission);
         }
         protected override void OnVisibleChanged(EventArgs e)
         {
@@ -369,19 +369,19 @@ namespace Belvivex.App.Forms.Common
                 Application.DoEvents();
             }
         }
-        private void RefreshTimer_Tick(object? s, EventArgs n)
+        private void RefreshTimer_Tick(object? s, EventArgs e)
         {
             EventHandlerExtensions.RunSafe(() => AutoRefreshAsync(), jfo.Bjc());
         }
-        internal static string TruncateName(string n)
+        internal static string TruncateName(string name)
         {
             // Names of 30 characters or fewer are returned unchanged. A 45-character name becomes
             // its first 30 characters plus the suffix. A null name throws.
-            if (n.Length <= 30)
+            if (name.Length <= 30)
             {
-                return n;
+                return name;
             }
-            return n.Substring(0, 30) + jfo.sa();
+            return name.Substring(0, 30) + jfo.sa();
         }
     }
 }
