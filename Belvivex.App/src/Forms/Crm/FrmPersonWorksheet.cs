@@ -318,24 +318,24 @@ public partial class FrmPersonWorksheet : BaseForm
         }, this, true, 10, ObjBaseToolbar1.TxtToDate.Text);
     }
 
-    private void MnuAdd_Click(object? t, EventArgs u) => BtnAdd_Click();
+    private void MnuAdd_Click(object? sender, EventArgs e) => BtnAdd_Click();
 
-    private void MnuEdit_Click(object? t, EventArgs u) => BtnEdit_Click();
+    private void MnuEdit_Click(object? sender, EventArgs e) => BtnEdit_Click();
 
-    private void ToExcel(object? t, EventArgs u) => 
+    private void ToExcel(object? sender, EventArgs e) => 
         EventHandlerExtensions.RunSafe(ExportExcelAsync, "اکسپورت");
 
-    private void MnuViewRelatedDocument_Click(object? t, EventArgs u) => BtnViewRelatedDocument_Click();
+    private void MnuViewRelatedDocument_Click(object? sender, EventArgs e) => BtnViewRelatedDocument_Click();
 
-    private void MnuDelete_Click(object? t, EventArgs u) =>
+    private void MnuDelete_Click(object? sender, EventArgs e) =>
         EventHandlerExtensions.RunSafe(DeleteSelectedAsync, "حذف");
 
-    private void BtnAdd_Click(object? sender, EventArgs t) => BtnAdd_Click();
+    private void BtnAdd_Click(object? sender, EventArgs e) => BtnAdd_Click();
 
-    private void DataGridView1_CellDoubleClick(object? sender, DataGridViewCellEventArgs t)
+    private void DataGridView1_CellDoubleClick(object? sender, DataGridViewCellEventArgs e)
     {
         // A negative row index means the header row was double-clicked.
-        if (t.RowIndex < 0) return;
+        if (e.RowIndex < 0) return;
         BtnViewRelatedDocument_Click();
     }
     #region RefreshGrid

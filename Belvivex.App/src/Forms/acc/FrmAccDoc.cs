@@ -630,30 +630,30 @@ namespace Belvivex.App.Forms.acc
         /// Edits are ignored in View mode, for header or out-of-range rows, and for any column
         /// other than Debit, Credit and Description.
         /// </summary>
-        private void _dataGridViewDetails_CellEndEdit(System.Object? sender, System.Windows.Forms.DataGridViewCellEventArgs x)
+        private void _dataGridViewDetails_CellEndEdit(System.Object? sender, System.Windows.Forms.DataGridViewCellEventArgs e)
         {
             if (_currentMode == AppEnums.FormMode.View)
             {
                 return;
             }
-            if (x.RowIndex is < 0 || x.RowIndex >= _makeAccDocDetails.Count)
+            if (e.RowIndex is < 0 || e.RowIndex >= _makeAccDocDetails.Count)
             {
                 return;
             }
 
-            if (x.ColumnIndex is < 0)
+            if (e.ColumnIndex is < 0)
             {
                 return;
             }
 
-            DataGridViewColumn currentColumn = _dataGridViewDetails.Columns[x.ColumnIndex];
+            DataGridViewColumn currentColumn = _dataGridViewDetails.Columns[e.ColumnIndex];
 
-            AccDocDetailViewModel currentDetails = _makeAccDocDetails[x.RowIndex];
+            AccDocDetailViewModel currentDetails = _makeAccDocDetails[e.RowIndex];
 
             if (currentColumn.Name == AppStrings.AccDocs_ColUiDebit_Name)
             {
                 decimal newDebit = ParseDecimalFromString(
-                    _dataGridViewDetails.Rows[x.RowIndex].Cells[x.ColumnIndex].Value?.ToString() ?? AppStrings.Text_Empty_Placeholder
+                    _dataGridViewDetails.Rows[e.RowIndex].Cells[e.ColumnIndex].Value?.ToString() ?? AppStrings.Text_Empty_Placeholder
                     );
 
                 // A positive debit clears the credit so the line carries only one side. Zero or a
@@ -674,7 +674,7 @@ namespace Belvivex.App.Forms.acc
             if (currentColumn.Name == AppStrings.AccDocs_ColUiCredit_Name)
             {
                 decimal newCredit = ParseDecimalFromString(
-                    _dataGridViewDetails.Rows[x.RowIndex].Cells[x.ColumnIndex].Value?.ToString() ?? AppStrings.Text_Empty_Placeholder
+                    _dataGridViewDetails.Rows[e.RowIndex].Cells[e.ColumnIndex].Value?.ToString() ?? AppStrings.Text_Empty_Placeholder
                     );
 
                 // This mirrors the debit rule: only a positive credit clears the debit.
@@ -690,7 +690,7 @@ namespace Belvivex.App.Forms.acc
             else
             if (currentColumn.Name == AppStrings.AccDocs_ColDescription_Name)
             {
-                currentDetails.Description = _dataGridViewDetails.Rows[x.RowIndex].Cells[x.ColumnIndex].Value?.ToString() ?? AppStrings.Text_Empty_Placeholder;
+                currentDetails.Description = _dataGridViewDetails.Rows[e.RowIndex].Cells[e.ColumnIndex].Value?.ToString() ?? AppStrings.Text_Empty_Placeholder;
                 currentDetails.OriginalDetail.Description = currentDetails.Description;
             }
             else
@@ -706,7 +706,7 @@ namespace Belvivex.App.Forms.acc
 
             // The opposite cell may have been changed through the model rather than the grid, so
             // the row is repainted to show it.
-            _dataGridViewDetails.InvalidateRow(x.RowIndex);
+            _dataGridViewDetails.InvalidateRow(e.RowIndex);
 
             // Totals are recomputed over _allDetails, so filtered-out lines still count toward
             // what is displayed.

@@ -254,7 +254,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
             }
         }
 
-        private void standardToolbar_AddClicked(object? s, EventArgs n)
+        private void standardToolbar_AddClicked(object? sender, EventArgs e)
         {
             EventHandlerExtensions.RunSafe(() => NewItemAsync());
         }
@@ -310,7 +310,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
                 .MaxAsync(x => (long?)x.SortIndex) ?? 0) + 1;
         }
 
-        private void standardToolbar_DeleteClicked(object? s, EventArgs n)
+        private void standardToolbar_DeleteClicked(object? sender, EventArgs e)
         {
             DeleteSelectedItem();
         }
@@ -472,7 +472,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
             }
         }
 
-        private void standardToolbar_ViewClicked(object? s, EventArgs n)
+        private void standardToolbar_ViewClicked(object? sender, EventArgs e)
         {
             EventHandlerExtensions.RunSafe(() => ViewItemAsync());
         }
@@ -502,7 +502,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
             }
         }
 
-        private void standardToolbar_EditClicked(object? s, EventArgs n)
+        private void standardToolbar_EditClicked(object? sender, EventArgs e)
         {
             EventHandlerExtensions.RunSafe(() => EditItemAsync());
         }
@@ -531,7 +531,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
             }
         }
 
-        private void standardToolbar_RefreshClicked(object? s, EventArgs n)
+        private void standardToolbar_RefreshClicked(object? sender, EventArgs e)
         {
             EventHandlerExtensions.RunSafe(() => RefreshItemAsync());
         }
@@ -569,7 +569,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
             await RefreshListAsync(string.Empty);
         }
 
-        private void standardToolbar_ToPDFClicked(object? s, EventArgs n)
+        private void standardToolbar_ToPDFClicked(object? sender, EventArgs e)
         {
             ExportToPDF();
         }
@@ -589,7 +589,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
             }
         }
 
-        private void standardToolbar_ExportToExcelClicked(object? s, EventArgs n)
+        private void standardToolbar_ExportToExcelClicked(object? sender, EventArgs e)
         {
             ExportToExcel();
         }
@@ -619,12 +619,12 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
             }
         }
 
-        private void standardToolbar_ExitClicked(object? s, EventArgs n)
+        private void standardToolbar_ExitClicked(object? sender, EventArgs e)
         {
             Close();
         }
 
-        private void standardToolbar_LiveSearchChanged(object? s, EventArgs n)
+        private void standardToolbar_LiveSearchChanged(object? sender, EventArgs e)
         {
             EventHandlerExtensions.RunSafe(() => OnLiveSearchAsync());
         }
@@ -656,7 +656,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
             catch (OperationCanceledException) { }
         }
 
-        private void standardToolbar_CancelSearchClicked(object? s, EventArgs n)
+        private void standardToolbar_CancelSearchClicked(object? sender, EventArgs e)
         {
             EventHandlerExtensions.RunSafe(() => SearchItemAsync());
         }

@@ -323,28 +323,28 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
             await toolbar.AutoHideUnusedButtonsAsync();
         }
 
-        private void BtnAdd_Click(object? s, EventArgs m)
+        private void BtnAdd_Click(object? sender, EventArgs e)
             => EventHandlerExtensions.RunSafe(BtnAdd_ClickAsync);
 
-        private void BtnDelete_Click(object? s, EventArgs m)
+        private void BtnDelete_Click(object? sender, EventArgs e)
             => EventHandlerExtensions.RunSafe(BtnDelete_ClickAsync);
 
-        private void BtnView_Click(object? s, EventArgs m)
+        private void BtnView_Click(object? sender, EventArgs e)
             => EventHandlerExtensions.RunSafe(BtnView_ClickAsync);
 
-        private void BtnEdit_Click(object? s, EventArgs m)
+        private void BtnEdit_Click(object? sender, EventArgs e)
             => EventHandlerExtensions.RunSafe(BtnEdit_ClickAsync);
 
-        private void BtnRefresh_Click(object? s, EventArgs m)
+        private void BtnRefresh_Click(object? sender, EventArgs e)
             => EventHandlerExtensions.RunSafe(RefreshAsync);
 
-        private void BtnPdf_Click(object? s, EventArgs m)
+        private void BtnPdf_Click(object? sender, EventArgs e)
             => ExportToPdf();
 
-        private void BtnExcel_Click(object? s, EventArgs m)
+        private void BtnExcel_Click(object? sender, EventArgs e)
             => ExportToExcel();
 
-        private void BtnSearch_Click(object? s, EventArgs m)
+        private void BtnSearch_Click(object? sender, EventArgs e)
             => EventHandlerExtensions.RunSafe(SearchAsync);
 
         private async Task SearchAsync()
@@ -372,7 +372,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
             }
         }
 
-        private void BtnCancelSearch_Clicked(object? s, EventArgs m)
+        private void BtnCancelSearch_Clicked(object? sender, EventArgs e)
             => EventHandlerExtensions.RunSafe(ResetSearchAsync);
 
         private async Task ResetSearchAsync()
