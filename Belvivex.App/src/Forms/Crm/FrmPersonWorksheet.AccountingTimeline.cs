@@ -2,6 +2,7 @@ using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.ViewModels.CRM;
+using Belvivex.Core.Constants;
 using Belvivex.Core.Data.Models;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
@@ -76,7 +77,7 @@ public partial class FrmPersonWorksheet : BaseForm
             result.Add(new WorksheetTimelineItemViewModel
             {
                 Id = -row.DocId,
-                Source = 2,
+                Source = (int)AppEnums.WorksheetSource.Automatic,
                 ActivityType = activityType,
                 ActivityDate = row.DocDate,
                 Note = null,

@@ -4,6 +4,7 @@ using Belvivex.App.Forms.Common;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Data;
+using Belvivex.Core.Constants;
 using Belvivex.Core.Data.Models;
 using System;
 using System.Collections.Generic;
@@ -42,7 +43,7 @@ namespace Belvivex.App.Forms.Crm
                 long branchId = Belvivex.App.Dtos.Session.Current.BranchId;
 
                 // Records of this person in the current company and branch
-                var worksheetQuery = (from x in ((IQueryable<Belvivex.Core.Data.Models.PersonsWorksheet>)db.PersonsWorksheet).AsNoTracking()
+                var worksheetQuery = (from x in db.PersonsWorksheet.AsNoTracking()
                                       where x.PersonId == this._personId
                                       && x.CompanyId == companyId
                                       && x.BranchId == branchId
@@ -98,7 +99,7 @@ namespace Belvivex.App.Forms.Crm
 
                 // Last interaction date
                 var lastActivityDate = await (from x in worksheetQuery
-                                              where x.Source == 1 && (x.ActivityType == 1 || x.ActivityType == 2 || x.ActivityType == 6 || x.ActivityType == 5)
+                                              where x.Source == (int)AppEnums.WorksheetSource.Manual && (x.ActivityType == (int)AppEnums.WorksheetActivityType.PhoneCall || x.ActivityType == (int)AppEnums.WorksheetActivityType.Meeting || x.ActivityType == (int)AppEnums.WorksheetActivityType.Visit || x.ActivityType == (int)AppEnums.WorksheetActivityType.Sms)
                                               orderby x.ActivityDate descending
                                               select (DateTime?)x.ActivityDate).FirstOrDefaultAsync(token);
 
@@ -111,7 +112,7 @@ namespace Belvivex.App.Forms.Crm
                 if (accountIds.Count > 0)
                 {
                     // Query AccDocDetails for linked accounts
-                    var accDocQuery = (from x in ((IQueryable<Belvivex.Core.Data.Models.AccDocDetails>)db.AccDocDetails).AsNoTracking()
+                    var accDocQuery = (from x in db.AccDocDetails.AsNoTracking()
                                        where x.FloatAccountId != null && accountIds.Contains(x.FloatAccountId!.Value) && x.AccDoc!.CompanyId == companyId && x.AccDoc!.BranchId == branchId
                                        select x);
 
