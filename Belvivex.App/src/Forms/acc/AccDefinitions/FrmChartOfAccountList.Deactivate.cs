@@ -15,7 +15,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
         /// Marks the selected account inactive, but only while it still exists and is active and no
         /// active sub-account points to it.
         /// </summary>
-        private async Task SeciliHesabiSil()
+        private async Task DeactivateSelectedAccountAsync()
         {
             if (dataGridViewChartOfAccounts.CurrentRow == null)
             {
@@ -85,10 +85,10 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
                 return;
             }
 
-            await HesabiPasifeAl(_context, item);
+            await DeactivateAccountAsync(_context, item);
         }
 
-        private async Task HesabiPasifeAl(DBContext _context, ChartOfAccounts account)
+        private async Task DeactivateAccountAsync(DBContext _context, ChartOfAccounts account)
         {
             if (!DialogHelper.ShowQuestion(
                     $"\"{account.Name}\" hesabı sistemden silinecek (pasif duruma alınacaktır).\n\nOnaylıyor musunuz?",

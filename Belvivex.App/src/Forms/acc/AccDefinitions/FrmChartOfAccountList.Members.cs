@@ -146,7 +146,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
 
         private void Toolbar_ViewClicked(object? sender, EventArgs e) => EventHandlerExtensions.RunSafe(() => OpenSelectedAccountAsync(true));
 
-        private void Toolbar_DeleteClicked(object? sender, EventArgs e) => EventHandlerExtensions.RunSafe(SeciliHesabiSil);
+        private void Toolbar_DeleteClicked(object? sender, EventArgs e) => EventHandlerExtensions.RunSafe(DeactivateSelectedAccountAsync);
 
         private void Toolbar_RefreshClicked(object? sender, EventArgs e) => EventHandlerExtensions.RunSafe(RefreshViewAsync);
 
