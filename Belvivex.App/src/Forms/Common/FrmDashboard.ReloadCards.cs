@@ -8,7 +8,7 @@ namespace Belvivex.App.Forms.Common
         /// <summary>
         /// Every card enters its loading state before the awaited call starts.
         /// </summary>
-        private async Task CarregarDados()
+        private async Task ReloadCardsAsync()
         {
             foreach (var card in _cards.Values)
             {

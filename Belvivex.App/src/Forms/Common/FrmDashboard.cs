@@ -138,7 +138,7 @@ namespace Belvivex.App.Forms.Common
             {
                 card.IsLoading = true;
             }
-            EventHandlerExtensions.RunSafe(() => CarregarDados(), jfo.BJX());
+            EventHandlerExtensions.RunSafe(() => ReloadCardsAsync(), jfo.BJX());
         }
         private void SetCardDescription(string key, string description)
         {
