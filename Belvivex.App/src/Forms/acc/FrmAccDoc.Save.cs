@@ -59,7 +59,7 @@ namespace Belvivex.App.Forms.acc
                 // Both totals come from the grid rows. For example, debits of 100 and 50 give 150.
                 doctotalDebit = _allDetails.Sum(a => a.Debit);
                 doctotalCredit = _allDetails.Sum(a => a.Credit);
-                var r = helper.DateTimeHelper.ToGregorianDate(_maskedTextDate.Text);
+                var docDate = helper.DateTimeHelper.ToGregorianDate(_maskedTextDate.Text);
 
                 if (_currentDocument == null)
                 {
@@ -79,7 +79,7 @@ namespace Belvivex.App.Forms.acc
                         RecordStatusTypeId = 1,
                         AccDocTypeId = typeId,
                         DocNo = docNo,
-                        DocDate = r,
+                        DocDate = docDate,
                         Description = _tbDescription.Text,
                         IsAutoIssued = false,
                         InsertedBy = Session.Current.UserId,
@@ -108,7 +108,7 @@ namespace Belvivex.App.Forms.acc
 
                     doc.AccDocTypeId = typeId;
                     doc.Description = _tbDescription.Text;
-                    doc.DocDate = r;
+                    doc.DocDate = docDate;
                     doc.DocNo = _tbDocNumCode.Text;
                     doc.IsAutoIssued = _cbNeedFixing.Checked;
                     doc.TotalDebit = doctotalDebit;
