@@ -3,6 +3,7 @@ using Belvivex.App.Forms.acc.AccountigSelector;
 using Belvivex.App.Utilities;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.Core.Data;
+using Belvivex.Core.Constants;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Helpers;
 using Microsoft.EntityFrameworkCore;
@@ -11,7 +12,7 @@ using static Belvivex.App.Dtos.Session;
 namespace Belvivex.App.Forms.chk.CheckPay;
 
 /// <summary>
-/// Members FrmCheckPay.cs and FrmCheckPay.3.cs call and no piece of the form defines: loading, save/edit and
+/// Members FrmCheckPay.cs and FrmCheckPay.EventsAndSaving.cs call and no piece of the form defines: loading, save/edit and
 /// the selection of float account, bank account, cheque book and cheque page.
 /// </summary>
 public partial class FrmCheckPay
@@ -50,7 +51,7 @@ public partial class FrmCheckPay
         {
             FiscalYearId = Current.FiscalYearId,
             RecordStatusTypeId = 1,
-            CheckPayStatusTypeId = 1,
+            CheckPayStatusTypeId = (long)AppEnums.CheckPayStatusEnum.Issued,
             UniqueId = Guid.NewGuid(),
             CheckPayDetails = new List<CheckPayDetails>()
         };
@@ -78,7 +79,7 @@ public partial class FrmCheckPay
         return Task.CompletedTask;
     }
 
-    /// <summary>Saves and closes, or saves and starts the next payment (FrmCheckPay.3).</summary>
+    /// <summary>Saves and closes, or saves and starts the next payment (FrmCheckPay.EventsAndSaving.cs).</summary>
     private Task<bool> SavePaymentAsync(bool keepOpen) => keepOpen ? SaveAndContinueAsync() : SaveAndCloseAsync();
 
     /// <summary>Validates, maps and saves the payment through the cheque-payment service.</summary>

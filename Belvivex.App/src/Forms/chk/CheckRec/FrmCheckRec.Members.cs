@@ -13,7 +13,7 @@ using Microsoft.EntityFrameworkCore;
 namespace Belvivex.App.Forms.chk.CheckRec
 {
     /// <summary>
-    /// Members FrmCheckRec.cs, its Designer and FrmCheckRec.Logic.cs call and no first-commit piece
+    /// Members FrmCheckRec.cs, its Designer and FrmCheckRec.Logic.cs call and no other piece
     /// defines: the form's start (masks, custom fields, toolbar, the stored cheque), the pickers of the
     /// payer, cash desk, bank, invoice and earlier values, the save (with the invoice settlement when the
     /// cheque is for an invoice), delete and print.
@@ -194,7 +194,7 @@ namespace Belvivex.App.Forms.chk.CheckRec
                 return;
             await using var context = await _dbContextFactory.CreateDbContextAsync();
             var invoices = await context.Invoices.AsNoTracking()
-                .Where(i => i.PersonFloatAccountId == _selectedFloatAccountId && i.FiscalYearId == Session.Current.FiscalYearId && i.SettlementStatusId != 3)
+                .Where(i => i.PersonFloatAccountId == _selectedFloatAccountId && i.FiscalYearId == Session.Current.FiscalYearId && i.SettlementStatusId != (long)AppEnums.InvoiceSettlementStatus.FullySettled)
                 .OrderBy(i => i.DocDate).Select(i => new { i.Id, i.DocNo }).ToListAsync();
             var picked = await PickAsync(BtnSearchRelatedInvoice, invoices.Select(i => i.DocNo).ToList());
             var invoice = invoices.FirstOrDefault(i => i.DocNo == picked);
