@@ -1,7 +1,7 @@
 namespace Belvivex.App.Forms.sp;
 
 /// <summary>
-/// Text table of FrmPurchaseReturnInvoice.4.cs; each entry returns its own name.
+/// Text table of FrmPurchaseReturnInvoice.Commands.cs; each entry returns its own name.
 /// </summary>
 internal static class InvoiceMaster
 {
