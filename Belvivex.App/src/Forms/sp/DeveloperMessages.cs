@@ -1,7 +1,7 @@
 namespace Belvivex.App.Forms.sp;
 
 /// <summary>
-/// Text table of FrmSaleInvoice.5.cs; each entry returns its own name.
+/// Text table of FrmSaleInvoice.PrintAndSave.cs; each entry returns its own name.
 /// </summary>
 internal static class DeveloperMessages
 {

@@ -1,7 +1,7 @@
 namespace Belvivex.App.Forms.sp;
 
 /// <summary>
-/// Text table of FrmSaleInvoice.3.cs; each entry returns its own name.
+/// Text table of FrmSaleInvoice.HeaderAndItems.cs; each entry returns its own name.
 /// </summary>
 internal static class GlobalConstants
 {
