@@ -1,7 +1,7 @@
 namespace Belvivex.App.Forms.sp;
 
 /// <summary>
-/// Text table of FrmSaleReturnInvoice.7.cs; each entry returns its own name.
+/// Text table of FrmSaleReturnInvoice.PrintAndSave.cs; each entry returns its own name.
 /// </summary>
 internal static class ResourcesStrings
 {
