@@ -1,7 +1,7 @@
 namespace Belvivex.App.Properties
 {
     /// <summary>
-    /// Texts FrmOrderMaturityCalculator.2.cs reads from the resource table (the .resx was not part of the source);
+    /// Texts FrmOrderMaturityCalculator.RowsAndSuggestions.cs reads from the resource table (the .resx was not part of the source);
     /// as the program's other text tables, each returns its own name, except the number format and the
     /// thousands separator that the code formats and parses with.
     /// </summary>

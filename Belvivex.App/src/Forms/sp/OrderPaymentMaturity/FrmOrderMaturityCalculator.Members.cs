@@ -72,7 +72,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
         private Button aIl => btnConfirm;
         private TextBox aia => txtNote;
 
-        // FrmOrderMaturityCalculator.2.cs
+        // FrmOrderMaturityCalculator.RowsAndSuggestions.cs
         private List<MaturityDetailDisplayModel> _displayList => aIE;
         private BindingSource _bs => aIJ;
         private DataGridView dgvMaturity => dgvItems;
@@ -174,7 +174,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
 
         /// <summary>
         /// Save button (b): a new calculation is added as the order's only active one; a stored one is
-        /// updated in place (FrmOrderMaturityCalculator.7.cs). The order's MaturityDays follows, all in one
+        /// updated in place (FrmOrderMaturityCalculator.CreditAndSave.cs). The order's MaturityDays follows, all in one
         /// transaction.
         /// </summary>
         private async Task p()

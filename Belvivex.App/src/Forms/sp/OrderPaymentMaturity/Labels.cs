@@ -1,7 +1,7 @@
 namespace Belvivex.App.Forms.sp.OrderPaymentMaturity;
 
 /// <summary>
-/// Text table of FrmOrderMaturityCalculator.5.cs; each entry returns its own name.
+/// Text table of FrmOrderMaturityCalculator.Loading.cs; each entry returns its own name.
 /// </summary>
 internal static class Labels
 {
