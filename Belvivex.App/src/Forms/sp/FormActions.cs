@@ -1,7 +1,7 @@
 namespace Belvivex.App.Forms.sp;
 
 /// <summary>
-/// Text table of FrmPurchaseInvoiceList.cs, FrmInvoiceSettlementPanel.7.cs; each entry returns its own name.
+/// Text table of FrmPurchaseInvoiceList.cs, FrmInvoiceSettlementPanel.Undo.cs; each entry returns its own name.
 /// </summary>
 internal static class FormActions
 {

@@ -2,7 +2,7 @@ namespace Belvivex.App.Forms.sp;
 
 /// <summary>
 /// Text table of the sales forms that read Resources.X (FrmSaleReturnInvoice, FrmOrderMaturityCalculator.SavedCalculation,
-/// FrmInvoiceSettlementPanel.7); each entry returns its own name.
+/// FrmInvoiceSettlementPanel.Undo); each entry returns its own name.
 /// </summary>
 internal static class Resources
 {

@@ -1,7 +1,7 @@
 namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements;
 
 /// <summary>
-/// Text table of FrmInvoiceSettlementPanel.2.cs; each entry returns its own name.
+/// Text table of FrmInvoiceSettlementPanel.FormattingAndClosing.cs; each entry returns its own name.
 /// </summary>
 internal static class LangGeneral
 {

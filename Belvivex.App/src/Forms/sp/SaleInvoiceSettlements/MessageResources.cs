@@ -1,7 +1,7 @@
 namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements;
 
 /// <summary>
-/// Text table of FrmInvoiceSettlementPanel.7.cs; each entry returns its own name.
+/// Text table of FrmInvoiceSettlementPanel.Undo.cs; each entry returns its own name.
 /// </summary>
 internal static class MessageResources
 {
