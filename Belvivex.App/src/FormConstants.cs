@@ -1,8 +1,8 @@
 namespace Belvivex.App
 {
     /// <summary>
-    /// Texts and names of the main window's menus, tabs and toolbar buttons (plain Persian texts; the
-    /// original table was not part of the source). Other parts may add their constants in another partial piece.
+    /// Texts and names of the main window's menus, tabs and toolbar buttons (plain Persian texts).
+    /// Other parts may add their constants in another partial piece.
     /// </summary>
     public static partial class FormConstants
     {

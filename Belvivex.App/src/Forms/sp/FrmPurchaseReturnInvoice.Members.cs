@@ -17,7 +17,7 @@ using static Belvivex.Core.Constants.AppEnums;
 namespace Belvivex.App.Forms.sp;
 
 // فرم فاکتور برگشت از خرید: the members FrmPurchaseReturnInvoice.cs calls and no piece defines
-// (its designer piece is missing: InitializeComponent builds the controls the main piece declares).
+// (InitializeComponent here builds the controls the main piece declares).
 public partial class FrmPurchaseReturnInvoice
 {
     private void InitializeComponent()

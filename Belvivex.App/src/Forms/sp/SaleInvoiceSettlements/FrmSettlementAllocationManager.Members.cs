@@ -15,8 +15,9 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
     /// <summary>
     /// Settlement allocation: the unsettled sale invoices of a customer and the received cheques of
     /// that customer not yet used up by settlements; "allocate" settles the selected invoice from the
-    /// selected cheque through FrmSettlementAllocationAmount and AddSettlementAsync (FrmSettlementAllocationManager.AddSettlement.cs). The rows are the
-    /// first commit's view models (FrmSettlementAllocationManager.ViewModels.cs).
+    /// selected cheque through FrmSettlementAllocationAmount and AddSettlementAsync
+    /// (FrmSettlementAllocationManager.AddSettlement.cs). The rows are the view models of
+    /// FrmSettlementAllocationManager.ViewModels.cs.
     /// </summary>
     public partial class FrmSettlementAllocationManager : BaseForm
     {
