@@ -18,56 +18,56 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
     {
         private async Task ApplyCustomerCreditBalanceAsync()
         {
-            this.aiD.Visible = false;
-            this.aiD.Enabled = false;
-            this.aiD.Checked = false;
+            this.chkUseFullCredit.Visible = false;
+            this.chkUseFullCredit.Enabled = false;
+            this.chkUseFullCredit.Checked = false;
 
             // By default the whole balance counts as used.
-            this.aIH = this.aIG;
-            this.aIy.Text = Math.Abs(this.aIG).ToString(jfo.hK());
-            this.aIy.Tag = this.aIG;
-            this.aIy.ReadOnly = false;
-            this.aIy.BackColor = Color.White;
+            this._usedCustomerBalance = this._customerBalance;
+            this.txtUsedBalance.Text = Math.Abs(this._customerBalance).ToString(jfo.hK());
+            this.txtUsedBalance.Tag = this._customerBalance;
+            this.txtUsedBalance.ReadOnly = false;
+            this.txtUsedBalance.BackColor = Color.White;
 
-            this.aII = this.aIc.DocDate;
-            this.aIY.Text = DateTimeHelper.ToPersianDate(this.aIc.DocDate);
+            this._maturityBaseDate = this._order.DocDate;
+            this.mtbLastInvoiceDate.Text = DateTimeHelper.ToPersianDate(this._order.DocDate);
 
             try
             {
-                var createdDate = await this.B(this.aIc.PersonFloatAccountId);
+                var createdDate = await this.GetLastSaleInvoiceDateAsync(this._order.PersonFloatAccountId);
                 // MinValue means no date was found. Only a date earlier than the document date
                 // replaces it; otherwise the document date stays.
-                if (createdDate != DateTime.MinValue && createdDate < this.aIc.DocDate)
+                if (createdDate != DateTime.MinValue && createdDate < this._order.DocDate)
                 {
-                    this.aII = createdDate;
-                    this.aIi = createdDate;
-                    this.aIY.Text = DateTimeHelper.ToPersianDate(createdDate);
+                    this._maturityBaseDate = createdDate;
+                    this._lastInvoiceDate = createdDate;
+                    this.mtbLastInvoiceDate.Text = DateTimeHelper.ToPersianDate(createdDate);
 
-                    var diff = this.aIc.DocDate - createdDate;
+                    var diff = this._order.DocDate - createdDate;
                     // The cast drops part days, so 10.9 days shows as 10.
                     int days = (int)diff.TotalDays;
 
-                    this.A($"{jfo.aNb()}{Math.Abs(this.aIG).ToString(jfo.fF())}{jfo.Z()}{AppSettingsHolder.GetCurrencyName()}{jfo.bLg()}{jfo.bLH()}{DateTimeHelper.ToPersianDate(createdDate)}{jfo.gd()}{days}{jfo.bLh()}", Session.CurrentTheme.WarningBackColor, Color.Black, true);
+                    this.SetCreditAlertMessage($"{jfo.aNb()}{Math.Abs(this._customerBalance).ToString(jfo.fF())}{jfo.Z()}{AppSettingsHolder.GetCurrencyName()}{jfo.bLg()}{jfo.bLH()}{DateTimeHelper.ToPersianDate(createdDate)}{jfo.gd()}{days}{jfo.bLh()}", Session.CurrentTheme.WarningBackColor, Color.Black, true);
                 }
                 else
                 {
-                    this.A($"{jfo.aNb()}{Math.Abs(this.aIG).ToString(jfo.fF())}{jfo.Z()}{AppSettingsHolder.GetCurrencyName()}{jfo.gE()}", Session.CurrentTheme.WarningBackColor, Color.Black, true);
+                    this.SetCreditAlertMessage($"{jfo.aNb()}{Math.Abs(this._customerBalance).ToString(jfo.fF())}{jfo.Z()}{AppSettingsHolder.GetCurrencyName()}{jfo.gE()}", Session.CurrentTheme.WarningBackColor, Color.Black, true);
                 }
             }
             catch (Exception ex)
             {
                 // If the lookup fails, the plain warning is shown and the document date is kept.
                 AppLogger.LogError(ex);
-                this.A($"{jfo.aNb()}{Math.Abs(this.aIG).ToString(jfo.fF())}{jfo.Z()}{AppSettingsHolder.GetCurrencyName()}{jfo.gE()}", Session.CurrentTheme.WarningBackColor, Color.Black, true);
+                this.SetCreditAlertMessage($"{jfo.aNb()}{Math.Abs(this._customerBalance).ToString(jfo.fF())}{jfo.Z()}{AppSettingsHolder.GetCurrencyName()}{jfo.gE()}", Session.CurrentTheme.WarningBackColor, Color.Black, true);
             }
 
             // The absolute balance is added whatever its sign. A total of 1000 with a balance of
             // -200 shows 1200.
-            decimal totalAmountWithBalance = this.aIc.TotalAmount + Math.Abs(this.aIG);
-            this.aIR.Text = totalAmountWithBalance.ToString(jfo.hK());
+            decimal totalAmountWithBalance = this._order.TotalAmount + Math.Abs(this._customerBalance);
+            this.txtPayableAmount.Text = totalAmountWithBalance.ToString(jfo.hK());
 
-            await this.a(this.aIG);
-            this.K();
+            await this.UpdateBaseDateAsync(this._customerBalance);
+            this.RecalculateTotals();
         }
 
         private async Task SaveMaturityCalculationAsync(DBContext db)
@@ -75,7 +75,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
             // Other active calculations for this order are switched off, so the current one is the
             // only one left active.
             var existingRecord = await db.OrderMaturityCalculations
-                .Where(c => c.OrderId == this.aIc.Id && c.IsActive && c.Id != this.aID.Id)
+                .Where(c => c.OrderId == this._order.Id && c.IsActive && c.Id != this._existingCalculation.Id)
                 .ToListAsync();
 
             foreach (var old in existingRecord)
@@ -86,42 +86,42 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                 old.UpdateVersion++;
             }
 
-            var dbCalculations = await db.OrderMaturityCalculations.FirstOrDefaultAsync(c => c.Id == this.aID.Id);
+            var dbCalculations = await db.OrderMaturityCalculations.FirstOrDefaultAsync(c => c.Id == this._existingCalculation.Id);
             // The current calculation must already be stored, because this method only updates it.
             if (dbCalculations == null)
                 throw new Exception(jfo.bLI());
 
-            decimal totalOrderMaturityAmount = this.L();
+            decimal totalOrderMaturityAmount = this.GetPayableAmount();
             // The days are floored, so 12.7 becomes 12 and -0.5 becomes -1. decimal.Parse throws
             // on text that is not a number.
-            int maturityDays = (int)Math.Floor(decimal.Parse(this.aIL.Text));
-            DateTime effectiveDate = this.j();
+            int maturityDays = (int)Math.Floor(decimal.Parse(this.txtMaturityDays.Text));
+            DateTime effectiveDate = this.GetEffectiveFromDate();
 
             dbCalculations.EffectiveFromDate = effectiveDate;
-            dbCalculations.MaturityDate = DateTimeHelper.ToGregorianDate(this.aIk.Text);
+            dbCalculations.MaturityDate = DateTimeHelper.ToGregorianDate(this.txtMaturityDate.Text);
             dbCalculations.MaturityDays = maturityDays;
             dbCalculations.TotalAmount = totalOrderMaturityAmount;
             dbCalculations.UpdateServerDateTime = DateTime.Now;
             dbCalculations.UpdatedBy = Session.Current.UserId;
             dbCalculations.UpdateVersion++;
             dbCalculations.IsActive = true;
-            dbCalculations.ActualCustomerBalance = this.aIG;
-            dbCalculations.UsedCustomerBalance = this.aIH;
-            dbCalculations.IsCustomerDebtor = this.aIz.Checked;
-            dbCalculations.LastInvoiceDate = this.aIi;
-            dbCalculations.Description = this.aia.Text;
+            dbCalculations.ActualCustomerBalance = this._customerBalance;
+            dbCalculations.UsedCustomerBalance = this._usedCustomerBalance;
+            dbCalculations.IsCustomerDebtor = this.chkCustomerDebtor.Checked;
+            dbCalculations.LastInvoiceDate = this._lastInvoiceDate;
+            dbCalculations.Description = this.txtNotes.Text;
 
-            // All existing detail rows are removed and rebuilt from aIE. Nothing is saved here;
+            // All existing detail rows are removed and rebuilt from _displayList. Nothing is saved here;
             // the changes stay on db until it is saved.
             var deleteDetails = db.OrderMaturityDetails.Where(d => d.OrderMaturityCalculationId == dbCalculations.Id);
             db.OrderMaturityDetails.RemoveRange(deleteDetails);
 
-            foreach (var item in this.aIE)
+            foreach (var item in this._displayList)
             {
                 db.OrderMaturityDetails.Add(new OrderMaturityDetails
                 {
                     OrderMaturityCalculationId = dbCalculations.Id,
-                    SourceTypeId = A(item.PaymentType),
+                    SourceTypeId = ResolveSourceTypeId(item.PaymentType),
                     EffectiveDate = item.EffectiveDateValue,
                     Amount = item.Amount,
                     DaysDifference = item.DaysDiff,
@@ -134,11 +134,11 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
 
         private async Task UpdateOrderMaturityDaysAsync(DBContext db)
         {
-            var order = await db.Orders.FirstOrDefaultAsync(o => o.Id == this.aIc.Id);
+            var order = await db.Orders.FirstOrDefaultAsync(o => o.Id == this._order.Id);
             if (order == null)
                 throw new Exception(jfo.bLi());
 
-            if (decimal.TryParse(this.aIL.Text, out decimal months))
+            if (decimal.TryParse(this.txtMaturityDays.Text, out decimal months))
             {
                 // This floors the same way as the saved calculation, so the order and its
                 // calculation keep the same day count.

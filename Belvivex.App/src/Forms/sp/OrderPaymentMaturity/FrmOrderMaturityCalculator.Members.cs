@@ -26,59 +26,52 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
     {
         #region State
 
-        private readonly IDbContextFactory<DBContext> aIC;
+        private readonly IDbContextFactory<DBContext> _dbContextFactory;
         /// <summary>The order whose payment maturity is calculated.</summary>
-        private readonly Orders aIc;
+        private readonly Orders _order;
         /// <summary>The stored calculation shown or edited; null for a new one.</summary>
-        private readonly OrderMaturityCalculations? aID;
+        private readonly OrderMaturityCalculations? _existingCalculation;
         /// <summary>Grid rows.</summary>
-        private readonly List<MaturityDetailDisplayModel> aIE = new();
+        private readonly List<MaturityDetailDisplayModel> _displayList = new();
         /// <summary>Grid binding.</summary>
-        private readonly BindingSource aIJ;
+        private readonly BindingSource _bs;
         /// <summary>Customer balance on the order date (positive: credit, negative: debt).</summary>
-        private decimal aIG;
+        private decimal _customerBalance;
         /// <summary>Part of the balance used in this calculation (negative for debt).</summary>
-        private decimal aIH;
+        private decimal _usedCustomerBalance;
         /// <summary>Customer balance today.</summary>
-        private decimal aIg;
+        private decimal _currentCustomerBalance;
         /// <summary>Customer maturity base date (MinValue when not set).</summary>
-        private DateTime aII = DateTime.MinValue;
+        private DateTime _maturityBaseDate = DateTime.MinValue;
         /// <summary>Date of the customer's last sale invoice before the order.</summary>
-        private DateTime? aIi;
+        private DateTime? _lastInvoiceDate;
         /// <summary>Set while the form loads.</summary>
         private bool aIe;
         /// <summary>Review mode: nothing can be changed or saved.</summary>
-        private readonly bool aIf;
+        private readonly bool _isReadOnly;
         /// <summary>Editing a stored calculation.</summary>
-        private readonly bool aIF;
+        private readonly bool _isEditingExisting;
 
         #endregion
 
         #region Controls under the names the code uses
 
-        private TextBox aIy => txtNewValue;
-        private CheckBox aiD => chkOption;
-        private CheckBox aIz => chkCurrentFlag;
-        private MaskedTextBox aIX => mtbDate2;
-        private MaskedTextBox aIY => mtbDate1;
-        private TextBox aIR => txtSummary1;
-        private TextBox aIk => txtSummary2;
-        private TextBox aIL => txtSummary3;
-        private TextBox aIO => txtInfo1;
-        private TextBox aIK => txtTotal1;
-        private TextBox aIP => txtTotal2;
-        private TextBox aIo => txtTotal3;
-        private Label aIv => lblSection;
-        private Button aIl => btnConfirm;
-        private TextBox aia => txtNote;
+        private TextBox txtUsedBalance => txtNewValue;
+        private CheckBox chkUseFullCredit => chkOption;
+        private CheckBox chkCustomerDebtor => chkCurrentFlag;
+        private MaskedTextBox mtbEffectiveFromDate => mtbDate2;
+        private MaskedTextBox mtbLastInvoiceDate => mtbDate1;
+        private TextBox txtPayableAmount => txtSummary1;
+        private TextBox txtMaturityDate => txtSummary2;
+        private TextBox txtMaturityDays => txtSummary3;
+        private TextBox txtSettlementDays => txtInfo1;
+        private TextBox txtDetailsTotal => txtTotal1;
+        private TextBox txtRemainingAmount => txtTotal2;
+        private TextBox txtDaysDifference => txtTotal3;
 
         // FrmOrderMaturityCalculator.RowsAndSuggestions.cs
-        private List<MaturityDetailDisplayModel> _displayList => aIE;
-        private BindingSource _bs => aIJ;
         private DataGridView dgvMaturity => dgvItems;
-        private Orders _order => aIc;
-        private bool _isReadOnly => aIf;
-        private bool _hasExistingCalculation => aID != null;
+        private bool _hasExistingCalculation => _existingCalculation != null;
         private Label lblMaturityStatus => lblSection;
         private TextBox txtNotes => txtNote;
 
@@ -87,28 +80,28 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
         public FrmOrderMaturityCalculator(IDbContextFactory<DBContext> dbContextFactory, Orders order, OrderMaturityCalculations? orderMaturityCalculation = null, bool reviewMode = false)
         {
             InitializeComponent();
-            aIC = dbContextFactory;
-            aIc = order;
-            aID = orderMaturityCalculation;
-            aIf = reviewMode;
-            aIF = orderMaturityCalculation != null && !reviewMode;
+            _dbContextFactory = dbContextFactory;
+            _order = order;
+            _existingCalculation = orderMaturityCalculation;
+            _isReadOnly = reviewMode;
+            _isEditingExisting = orderMaturityCalculation != null && !reviewMode;
 
             // Bound to the (empty) row list from the start: a grid bound to a source without a list got no
             // columns under Mono, so no row showed.
-            aIJ = new BindingSource(components) { DataSource = aIE };
+            _bs = new BindingSource(components) { DataSource = _displayList };
             dgvItems.AutoGenerateColumns = true;
             dgvItems.PermanentlyHiddenColumns.AddRange(new[] { nameof(MaturityDetailDisplayModel.SourceTypeId), nameof(MaturityDetailDisplayModel.MaturityDetailId), nameof(MaturityDetailDisplayModel.EffectiveDateValue), nameof(MaturityDetailDisplayModel.IsFromExistingCalculation), nameof(MaturityDetailDisplayModel.Status), nameof(MaturityDetailDisplayModel.IsSuggested), nameof(MaturityDetailDisplayModel.IsNegotiated), nameof(MaturityDetailDisplayModel.IsEditable), nameof(MaturityDetailDisplayModel.DetailAmount), nameof(MaturityDetailDisplayModel.WeightedSum) });
             dgvItems.ReadOnly = true;
             // No new-row line in this read-only grid: under Mono a refreshed list moved the current row onto
             // it, which added an empty item to the list.
             dgvItems.AllowUserToAddRows = false;
-            dgvItems.DataSource = aIJ;
+            dgvItems.DataSource = _bs;
 
-            aIy.Leave += a;
-            btnRefreshValue.Click += B;
-            aiD.CheckedChanged += C;
-            btnCalendar.Click += c;
-            aIl.Click += b;
+            txtUsedBalance.Leave += TxtUsedBalance_Leave;
+            btnRefreshValue.Click += BtnRefreshValue_Click;
+            chkUseFullCredit.CheckedChanged += ChkUseFullCredit_CheckedChanged;
+            btnCalendar.Click += BtnCalendar_Click;
+            btnConfirm.Click += BtnConfirm_Click;
             btnAddFirst.Click += BtnAdd_Click;
             btnAddSecond.Click += BtnAutoSuggest_Click;
             btnRefreshGrid.Click += BtnRejectSuggestion_Click;
@@ -121,71 +114,71 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
             try
             {
                 // CustomerHelper gives Debit − Credit (positive: owes); the form reads positive as credit.
-                aIG = -await CustomerHelper.CalculateCustomerRemainingAsync(aIC, aIc.PersonFloatAccountId, aIc.DocDate);
-                aIg = -await CustomerHelper.CalculateCustomerRemainingAsync(aIC, aIc.PersonFloatAccountId, DateTime.Now.Date);
-                txtCurrentValue.Text = Math.Abs(aIG).ToString(Labels.DecimalFormat);
-                aIz.Checked = aIG < decimal.Zero;
-                aIO.Text = AppSettingsHolder.CurrentSettings.DefaultSettellmentDays.ToString();
-                txtInfo2.Text = DateTimeHelper.ToPersianDate(aIc.DocDate);
-                txtTotal4.Text = aIc.TotalAmount.ToString(Labels.DecimalFormat);
+                _customerBalance = -await CustomerHelper.CalculateCustomerRemainingAsync(_dbContextFactory, _order.PersonFloatAccountId, _order.DocDate);
+                _currentCustomerBalance = -await CustomerHelper.CalculateCustomerRemainingAsync(_dbContextFactory, _order.PersonFloatAccountId, DateTime.Now.Date);
+                txtCurrentValue.Text = Math.Abs(_customerBalance).ToString(Labels.DecimalFormat);
+                chkCustomerDebtor.Checked = _customerBalance < decimal.Zero;
+                txtSettlementDays.Text = AppSettingsHolder.CurrentSettings.DefaultSettellmentDays.ToString();
+                txtInfo2.Text = DateTimeHelper.ToPersianDate(_order.DocDate);
+                txtTotal4.Text = _order.TotalAmount.ToString(Labels.DecimalFormat);
 
-                if (aID != null)
+                if (_existingCalculation != null)
                 {
-                    aIH = aID.UsedCustomerBalance;
-                    aIi = aID.LastInvoiceDate;
-                    aII = aID.EffectiveFromDate;
-                    aIX.Text = DateTimeHelper.ToPersianDate(aID.EffectiveFromDate);
-                    aIX.Tag = aID.EffectiveFromDate;
-                    await using (var db = aIC.CreateDbContext())
+                    _usedCustomerBalance = _existingCalculation.UsedCustomerBalance;
+                    _lastInvoiceDate = _existingCalculation.LastInvoiceDate;
+                    _maturityBaseDate = _existingCalculation.EffectiveFromDate;
+                    mtbEffectiveFromDate.Text = DateTimeHelper.ToPersianDate(_existingCalculation.EffectiveFromDate);
+                    mtbEffectiveFromDate.Tag = _existingCalculation.EffectiveFromDate;
+                    await using (var db = _dbContextFactory.CreateDbContext())
                     {
-                        A(db);
+                        LoadStoredDetails(db);
                     }
-                    a(aID);
+                    ShowStoredCalculation(_existingCalculation);
                 }
                 else
                 {
-                    aIl.Enabled = false;
+                    btnConfirm.Enabled = false;
                     await ApplyCustomerCreditBalanceAsync();
                 }
-                aIJ.ResetBindings(false);
+                _bs.ResetBindings(false);
             }
             finally
             {
                 aIe = false;
             }
 
-            if (aID == null)
-                K();
-            m();
+            if (_existingCalculation == null)
+                RecalculateTotals();
+            UpdateStatusDisplay();
 
-            if (aIf)
+            if (_isReadOnly)
             {
-                aIl.Visible = false;
-                aIy.ReadOnly = true;
-                aiD.Enabled = false;
+                btnConfirm.Visible = false;
+                txtUsedBalance.ReadOnly = true;
+                chkUseFullCredit.Enabled = false;
                 btnCalendar.Enabled = false;
                 btnRefreshValue.Enabled = false;
                 btnAddFirst.Enabled = false;
                 btnAddSecond.Enabled = false;
                 btnRefreshGrid.Enabled = false;
-                aia.ReadOnly = true;
+                txtNotes.ReadOnly = true;
             }
         }
 
         /// <summary>
-        /// Save button (b): a new calculation is added as the order's only active one; a stored one is
+        /// Save button (BtnConfirm_Click): a new calculation is added as the order's only active one; a stored one is
         /// updated in place (FrmOrderMaturityCalculator.CreditAndSave.cs). The order's MaturityDays follows, all in one
         /// transaction.
         /// </summary>
-        private async Task p()
+        private async Task SaveAsync()
         {
-            if (aIf)
+            if (_isReadOnly)
                 return;
-            await using var db = aIC.CreateDbContext();
+            await using var db = _dbContextFactory.CreateDbContext();
             await using var transaction = await db.Database.BeginTransactionAsync();
             try
             {
-                if (aID == null)
+                if (_existingCalculation == null)
                 {
                     await InsertCalculationAsync(db);
                 }
@@ -206,13 +199,11 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
             Close();
         }
 
-        private Task SaveAsync() => p();
-
         private async Task InsertCalculationAsync(DBContext db)
         {
             // Other active calculations of the order are switched off, so the new one is the only active one.
             var activeCalculations = await db.OrderMaturityCalculations
-                .Where(c => c.OrderId == aIc.Id && c.IsActive)
+                .Where(c => c.OrderId == _order.Id && c.IsActive)
                 .ToListAsync();
             foreach (var old in activeCalculations)
             {
@@ -225,36 +216,36 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
             DateTime now = DateTimeHelper.GetServerDateTime(db);
             // The weighted average of the rows (sum of amount x days over the sum of amounts), floored to
             // whole days as the saved calculation stores it.
-            decimal totalAmount = aIE.Sum(d => d.DetailAmount);
-            int maturityDays = totalAmount == decimal.Zero ? 0 : (int)Math.Floor(aIE.Sum(d => d.WeightedSum) / totalAmount);
+            decimal totalAmount = _displayList.Sum(d => d.DetailAmount);
+            int maturityDays = totalAmount == decimal.Zero ? 0 : (int)Math.Floor(_displayList.Sum(d => d.WeightedSum) / totalAmount);
 
             var calculation = new OrderMaturityCalculations
             {
                 CompanyId = Session.Current.CompanyId,
                 BranchId = Session.Current.BranchId,
                 FiscalYearId = Session.Current.FiscalYearId,
-                OrderId = aIc.Id,
+                OrderId = _order.Id,
                 DocDate = now,
                 CalculationDate = now,
                 InsertServerDateTime = now,
                 InsertedBy = Session.Current.UserId,
-                EffectiveFromDate = j(),
-                MaturityDate = DateTimeHelper.ToGregorianDate(aIk.Text),
+                EffectiveFromDate = GetEffectiveFromDate(),
+                MaturityDate = DateTimeHelper.ToGregorianDate(txtMaturityDate.Text),
                 MaturityDays = maturityDays,
-                TotalAmount = L(),
+                TotalAmount = GetPayableAmount(),
                 IsActive = true,
                 UpdateVersion = 0,
-                ActualCustomerBalance = aIG,
-                UsedCustomerBalance = aIH,
-                IsCustomerDebtor = aIz.Checked,
-                LastInvoiceDate = aIi,
-                Description = aia.Text,
+                ActualCustomerBalance = _customerBalance,
+                UsedCustomerBalance = _usedCustomerBalance,
+                IsCustomerDebtor = chkCustomerDebtor.Checked,
+                LastInvoiceDate = _lastInvoiceDate,
+                Description = txtNotes.Text,
             };
-            foreach (var item in aIE)
+            foreach (var item in _displayList)
             {
                 calculation.OrderMaturityDetails.Add(new OrderMaturityDetails
                 {
-                    SourceTypeId = A(item.PaymentType),
+                    SourceTypeId = ResolveSourceTypeId(item.PaymentType),
                     EffectiveDate = item.EffectiveDateValue,
                     Amount = item.Amount,
                     DaysDifference = item.DaysDiff,
@@ -265,7 +256,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
             }
             db.OrderMaturityCalculations.Add(calculation);
 
-            var order = await db.Orders.FirstOrDefaultAsync(o => o.Id == aIc.Id);
+            var order = await db.Orders.FirstOrDefaultAsync(o => o.Id == _order.Id);
             if (order == null)
                 throw new Exception(ela.jfo.bLi());
             order.MaturityDays = maturityDays;
@@ -278,15 +269,15 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
         /// Date of the customer's last sale invoice (type 1, positive payable amount) in the current company
         /// and fiscal year dated before the order; DateTime.MinValue when there is none.
         /// </summary>
-        private async Task<DateTime> B(long personFloatAccountId)
+        private async Task<DateTime> GetLastSaleInvoiceDateAsync(long personFloatAccountId)
         {
-            await using var db = aIC.CreateDbContext();
+            await using var db = _dbContextFactory.CreateDbContext();
             return await db.Invoices
                 .Where(x => x.PersonFloatAccountId == personFloatAccountId &&
                             x.CompanyId == Session.Current.CompanyId &&
                             x.FiscalYearId == Session.Current.FiscalYearId &&
                             x.InvoiceTypeId == 1 &&
-                            x.DocDate < aIc.DocDate &&
+                            x.DocDate < _order.DocDate &&
                             x.PayableAmount > 0)
                 .OrderByDescending(x => x.DocDate)
                 .Select(x => x.DocDate)
@@ -294,20 +285,20 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
         }
 
         /// <summary>
-        /// Base date after the balance: a balance moves it toward the customer maturity (B); with none the
-        /// order date stays (J).
+        /// Base date after the balance: a balance moves it toward the customer maturity (ShiftBaseDateByBalance); with none the
+        /// order date stays (ShowOrderDateAsBase).
         /// </summary>
-        private Task a(decimal balance)
+        private Task UpdateBaseDateAsync(decimal balance)
         {
             if (balance != decimal.Zero)
-                B(balance);
+                ShiftBaseDateByBalance(balance);
             else
-                J();
+                ShowOrderDateAsBase();
             return Task.CompletedTask;
         }
 
         /// <summary>Credit alert label.</summary>
-        private void A(string message, Color backColor, Color foreColor, bool visible)
+        private void SetCreditAlertMessage(string message, Color backColor, Color foreColor, bool visible)
         {
             lblTitleRight.Text = message;
             lblTitleRight.BackColor = backColor;
@@ -316,7 +307,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
         }
 
         /// <summary>Warning label.</summary>
-        private void a(string message, Color backColor, Color foreColor, bool visible)
+        private void SetWarningMessage(string message, Color backColor, Color foreColor, bool visible)
         {
             lblTitle.Text = message;
             lblTitle.BackColor = backColor;
@@ -325,7 +316,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
         }
 
         /// <summary>Name of a stored payment type; a value outside the enum shows as IncalculableMaturity.</summary>
-        private string a(long sourceTypeId)
+        private string GetPaymentTypeName(long sourceTypeId)
         {
             return Enum.IsDefined(typeof(InvoiceSettlementType), sourceTypeId)
                 ? AppEnumHelper.GetName((InvoiceSettlementType)sourceTypeId)
@@ -333,7 +324,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
         }
 
         /// <summary>Payment type value of a row's type text (the enum name the grid shows).</summary>
-        private long A(string paymentType)
+        private long ResolveSourceTypeId(string paymentType)
         {
             if (!string.IsNullOrWhiteSpace(paymentType))
             {
@@ -346,17 +337,11 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
             return (long)InvoiceSettlementType.IncalculableMaturity;
         }
 
-        private long ResolveSourceTypeId(string paymentType) => A(paymentType);
+        private void UpdateFooterError() => RecalculateTotals();
 
-        private void m() => UpdateStatusDisplay();
-
-        private void UpdateFooterError() => K();
-
-        private decimal GetRemainingToCalculate() => k();
-
-        private DateTime GetOrderDate() => j();
+        private DateTime GetOrderDate() => GetEffectiveFromDate();
 
         /// <summary>Sum of the negative rows (returns); zero when there are none.</summary>
-        private decimal GetTotalNegativeAmount() => aIE.Where(d => d.Amount < decimal.Zero).Sum(d => d.Amount);
+        private decimal GetTotalNegativeAmount() => _displayList.Where(d => d.Amount < decimal.Zero).Sum(d => d.Amount);
     }
 }

@@ -14,134 +14,134 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
         /// Fills the form from a stored calculation, choosing the credit state from the stored
         /// usage and the current balance.
         /// </summary>
-        private void a(Belvivex.Core.Data.Models.OrderMaturityCalculations calculation)
+        private void ShowStoredCalculation(Belvivex.Core.Data.Models.OrderMaturityCalculations calculation)
         {
             if (calculation.UsedCustomerBalance != decimal.Zero)
             {
-                ((System.Windows.Forms.Control)this.aIy).Text = System.Math.Abs(calculation.UsedCustomerBalance).ToString(ela.jfo.hK());
-                ((System.Windows.Forms.Control)this.aIy).Tag = (object)calculation.UsedCustomerBalance;
+                ((System.Windows.Forms.Control)this.txtUsedBalance).Text = System.Math.Abs(calculation.UsedCustomerBalance).ToString(ela.jfo.hK());
+                ((System.Windows.Forms.Control)this.txtUsedBalance).Tag = (object)calculation.UsedCustomerBalance;
                 // With credit available and positive stored usage, the amount is locked only when that
                 // usage covers the whole balance or the order total. The other branches hide the checkbox and only report.
-                if (this.aIG > decimal.Zero && calculation.UsedCustomerBalance > decimal.Zero)
+                if (this._customerBalance > decimal.Zero && calculation.UsedCustomerBalance > decimal.Zero)
                 {
-                    ((System.Windows.Forms.Control)this.aiD).Visible = true;
-                    ((System.Windows.Forms.Control)this.aiD).Enabled = true;
-                    this.aiD.Checked = calculation.UsedCustomerBalance >= this.aIG || calculation.UsedCustomerBalance >= this.aIc.TotalAmount;
-                    ((System.Windows.Forms.TextBoxBase)this.aIy).ReadOnly = this.aiD.Checked;
-                    ((System.Windows.Forms.Control)this.aIy).BackColor = this.aiD.Checked ? System.Drawing.Color.LightYellow : System.Drawing.Color.White;
+                    ((System.Windows.Forms.Control)this.chkUseFullCredit).Visible = true;
+                    ((System.Windows.Forms.Control)this.chkUseFullCredit).Enabled = true;
+                    this.chkUseFullCredit.Checked = calculation.UsedCustomerBalance >= this._customerBalance || calculation.UsedCustomerBalance >= this._order.TotalAmount;
+                    ((System.Windows.Forms.TextBoxBase)this.txtUsedBalance).ReadOnly = this.chkUseFullCredit.Checked;
+                    ((System.Windows.Forms.Control)this.txtUsedBalance).BackColor = this.chkUseFullCredit.Checked ? System.Drawing.Color.LightYellow : System.Drawing.Color.White;
                     // The two constructor numbers are capacity hints for literal length and hole
                     // count. A mismatch only affects buffer sizing.
                     System.Runtime.CompilerServices.DefaultInterpolatedStringHandler usedMessage = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(39, 1);
                     usedMessage.AppendLiteral(ela.jfo.aNa());
                     usedMessage.AppendFormatted<decimal>(System.Math.Abs(calculation.UsedCustomerBalance), ela.jfo.fF());
                     usedMessage.AppendLiteral(ela.jfo.aNB());
-                    this.A(usedMessage.ToStringAndClear(), Belvivex.App.Dtos.Session.CurrentTheme.SuccessBackColor, System.Drawing.Color.Black, true);
+                    this.SetCreditAlertMessage(usedMessage.ToStringAndClear(), Belvivex.App.Dtos.Session.CurrentTheme.SuccessBackColor, System.Drawing.Color.Black, true);
                 }
-                else if (this.aIG < decimal.Zero)
+                else if (this._customerBalance < decimal.Zero)
                 {
-                    ((System.Windows.Forms.Control)this.aiD).Visible = false;
-                    this.aiD.Checked = false;
+                    ((System.Windows.Forms.Control)this.chkUseFullCredit).Visible = false;
+                    this.chkUseFullCredit.Checked = false;
                     System.Runtime.CompilerServices.DefaultInterpolatedStringHandler debtMessage = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(55, 2);
                     debtMessage.AppendLiteral(ela.jfo.aNb());
-                    debtMessage.AppendFormatted<decimal>(System.Math.Abs(this.aIG), ela.jfo.fF());
+                    debtMessage.AppendFormatted<decimal>(System.Math.Abs(this._customerBalance), ela.jfo.fF());
                     debtMessage.AppendLiteral(ela.jfo.aNC());
                     debtMessage.AppendLiteral(ela.jfo.aNc());
                     debtMessage.AppendFormatted<decimal>(System.Math.Abs(calculation.UsedCustomerBalance), ela.jfo.fF());
-                    this.A(debtMessage.ToStringAndClear(), Belvivex.App.Dtos.Session.CurrentTheme.WarningBackColor, System.Drawing.Color.Black, true);
+                    this.SetCreditAlertMessage(debtMessage.ToStringAndClear(), Belvivex.App.Dtos.Session.CurrentTheme.WarningBackColor, System.Drawing.Color.Black, true);
                 }
                 else
                 {
-                    ((System.Windows.Forms.Control)this.aiD).Visible = false;
-                    this.aiD.Checked = false;
+                    ((System.Windows.Forms.Control)this.chkUseFullCredit).Visible = false;
+                    this.chkUseFullCredit.Checked = false;
                     System.Runtime.CompilerServices.DefaultInterpolatedStringHandler balanceMessage = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(60, 1);
                     balanceMessage.AppendLiteral(ela.jfo.aND());
                     balanceMessage.AppendFormatted<decimal>(System.Math.Abs(calculation.UsedCustomerBalance), ela.jfo.fF());
                     balanceMessage.AppendLiteral(ela.jfo.aNd());
-                    this.A(balanceMessage.ToStringAndClear(), Belvivex.App.Dtos.Session.CurrentTheme.WarningBackColor, System.Drawing.Color.Black, true);
+                    this.SetCreditAlertMessage(balanceMessage.ToStringAndClear(), Belvivex.App.Dtos.Session.CurrentTheme.WarningBackColor, System.Drawing.Color.Black, true);
                 }
             }
             else
             {
-                ((System.Windows.Forms.Control)this.aIy).Text = ela.jfo.eb();
-                ((System.Windows.Forms.Control)this.aIy).Tag = (object)decimal.Zero;
+                ((System.Windows.Forms.Control)this.txtUsedBalance).Text = ela.jfo.eb();
+                ((System.Windows.Forms.Control)this.txtUsedBalance).Tag = (object)decimal.Zero;
                 // With no stored usage but credit available, the checkbox is offered unchecked and
                 // the box stays editable.
-                if (this.aIG > decimal.Zero)
+                if (this._customerBalance > decimal.Zero)
                 {
-                    ((System.Windows.Forms.Control)this.aiD).Visible = true;
-                    ((System.Windows.Forms.Control)this.aiD).Enabled = true;
-                    this.aiD.Checked = false;
-                    ((System.Windows.Forms.TextBoxBase)this.aIy).ReadOnly = false;
-                    ((System.Windows.Forms.Control)this.aIy).BackColor = System.Drawing.Color.White;
+                    ((System.Windows.Forms.Control)this.chkUseFullCredit).Visible = true;
+                    ((System.Windows.Forms.Control)this.chkUseFullCredit).Enabled = true;
+                    this.chkUseFullCredit.Checked = false;
+                    ((System.Windows.Forms.TextBoxBase)this.txtUsedBalance).ReadOnly = false;
+                    ((System.Windows.Forms.Control)this.txtUsedBalance).BackColor = System.Drawing.Color.White;
                     System.Runtime.CompilerServices.DefaultInterpolatedStringHandler creditMessage = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(70, 1);
                     creditMessage.AppendLiteral(ela.jfo.amx());
-                    creditMessage.AppendFormatted<decimal>(this.aIG, ela.jfo.fF());
+                    creditMessage.AppendFormatted<decimal>(this._customerBalance, ela.jfo.fF());
                     creditMessage.AppendLiteral(ela.jfo.aNE());
-                    this.A(creditMessage.ToStringAndClear(), Belvivex.App.Dtos.Session.CurrentTheme.WarningBackColor, System.Drawing.Color.Black, true);
+                    this.SetCreditAlertMessage(creditMessage.ToStringAndClear(), Belvivex.App.Dtos.Session.CurrentTheme.WarningBackColor, System.Drawing.Color.Black, true);
                 }
-                else if (this.aIG < decimal.Zero)
+                else if (this._customerBalance < decimal.Zero)
                 {
-                    ((System.Windows.Forms.Control)this.aiD).Visible = false;
-                    this.aiD.Checked = false;
-                    ((System.Windows.Forms.TextBoxBase)this.aIy).ReadOnly = false;
-                    ((System.Windows.Forms.Control)this.aIy).BackColor = System.Drawing.Color.White;
+                    ((System.Windows.Forms.Control)this.chkUseFullCredit).Visible = false;
+                    this.chkUseFullCredit.Checked = false;
+                    ((System.Windows.Forms.TextBoxBase)this.txtUsedBalance).ReadOnly = false;
+                    ((System.Windows.Forms.Control)this.txtUsedBalance).BackColor = System.Drawing.Color.White;
                     System.Runtime.CompilerServices.DefaultInterpolatedStringHandler debtMessage = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(34, 1);
                     debtMessage.AppendLiteral(ela.jfo.aNb());
-                    debtMessage.AppendFormatted<decimal>(System.Math.Abs(this.aIG), ela.jfo.fF());
+                    debtMessage.AppendFormatted<decimal>(System.Math.Abs(this._customerBalance), ela.jfo.fF());
                     debtMessage.AppendLiteral(ela.jfo.gE());
-                    this.A(debtMessage.ToStringAndClear(), Belvivex.App.Dtos.Session.CurrentTheme.WarningBackColor, System.Drawing.Color.Black, true);
+                    this.SetCreditAlertMessage(debtMessage.ToStringAndClear(), Belvivex.App.Dtos.Session.CurrentTheme.WarningBackColor, System.Drawing.Color.Black, true);
                 }
                 else
                 {
-                    ((System.Windows.Forms.Control)this.aiD).Visible = false;
-                    this.aiD.Checked = false;
-                    ((System.Windows.Forms.TextBoxBase)this.aIy).ReadOnly = false;
-                    ((System.Windows.Forms.Control)this.aIy).BackColor = System.Drawing.Color.White;
-                    this.A(ela.jfo.aNe(), Belvivex.App.Dtos.Session.CurrentTheme.SuccessBackColor, System.Drawing.Color.Black, true);
+                    ((System.Windows.Forms.Control)this.chkUseFullCredit).Visible = false;
+                    this.chkUseFullCredit.Checked = false;
+                    ((System.Windows.Forms.TextBoxBase)this.txtUsedBalance).ReadOnly = false;
+                    ((System.Windows.Forms.Control)this.txtUsedBalance).BackColor = System.Drawing.Color.White;
+                    this.SetCreditAlertMessage(ela.jfo.aNe(), Belvivex.App.Dtos.Session.CurrentTheme.SuccessBackColor, System.Drawing.Color.Black, true);
                 }
             }
-            this.a(ela.jfo.aNF() + Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(this.aII)), Belvivex.App.Dtos.Session.CurrentTheme.SuccessBackColor, System.Drawing.Color.Black, true);
-            // Runs after the branches above because L() reads aiD.Checked and the Tag they set.
-            decimal payableAmount = this.l();
-            ((System.Windows.Forms.Control)this.aIR).Text = payableAmount.ToString(ela.jfo.hK());
-            if (this.aIi.HasValue)
+            this.SetWarningMessage(ela.jfo.aNF() + Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(this._maturityBaseDate)), Belvivex.App.Dtos.Session.CurrentTheme.SuccessBackColor, System.Drawing.Color.Black, true);
+            // Runs after the branches above because GetPayableAmount() reads chkUseFullCredit.Checked and the Tag they set.
+            decimal payableAmount = this.GetPayableAmount();
+            ((System.Windows.Forms.Control)this.txtPayableAmount).Text = payableAmount.ToString(ela.jfo.hK());
+            if (this._lastInvoiceDate.HasValue)
             {
-                ((System.Windows.Forms.Control)this.aIY).Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(this.aIi.Value));
+                ((System.Windows.Forms.Control)this.mtbLastInvoiceDate).Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(this._lastInvoiceDate.Value));
             }
-            ((System.Windows.Forms.Control)this.aia).Text = calculation.Description;
-            ((System.Windows.Forms.Control)this.aIk).Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(calculation.MaturityDate));
-            ((System.Windows.Forms.Control)this.aIL).Text = calculation.MaturityDays.ToString();
-            // Sums whatever rows aIE holds at this moment. With none, the total is zero and the
+            ((System.Windows.Forms.Control)this.txtNotes).Text = calculation.Description;
+            ((System.Windows.Forms.Control)this.txtMaturityDate).Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(calculation.MaturityDate));
+            ((System.Windows.Forms.Control)this.txtMaturityDays).Text = calculation.MaturityDays.ToString();
+            // Sums whatever rows _displayList holds at this moment. With none, the total is zero and the
             // remainder equals the payable amount.
-            decimal detailsTotal = System.Linq.Enumerable.Sum<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this.aIE, (System.Func<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel, decimal>)(detail => detail.DetailAmount));
-            ((System.Windows.Forms.Control)this.aIK).Text = detailsTotal.ToString(ela.jfo.hK());
-            // This subtracts all rows, unlike k(). A zero or negative remainder shows ela.jfo.eb()
+            decimal detailsTotal = System.Linq.Enumerable.Sum<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this._displayList, (System.Func<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel, decimal>)(detail => detail.DetailAmount));
+            ((System.Windows.Forms.Control)this.txtDetailsTotal).Text = detailsTotal.ToString(ela.jfo.hK());
+            // This subtracts all rows, unlike GetRemainingToCalculate(). A zero or negative remainder shows ela.jfo.eb()
             // instead of a number.
             decimal remaining = payableAmount - detailsTotal;
-            ((System.Windows.Forms.Control)this.aIP).Text = remaining > decimal.Zero ? remaining.ToString(ela.jfo.hK()) : ela.jfo.eb();
+            ((System.Windows.Forms.Control)this.txtRemainingAmount).Text = remaining > decimal.Zero ? remaining.ToString(ela.jfo.hK()) : ela.jfo.eb();
             int customerDays;
-            if (int.TryParse(((System.Windows.Forms.Control)this.aIO).Text, out customerDays) && customerDays > 0)
+            if (int.TryParse(((System.Windows.Forms.Control)this.txtSettlementDays).Text, out customerDays) && customerDays > 0)
             {
-                // This uses the same five-day band as K(), but compares the stored MaturityDays.
+                // This uses the same five-day band as RecalculateTotals(), but compares the stored MaturityDays.
                 // An unparsable or non-positive terms value leaves the box untouched rather than
                 // clearing it.
                 int daysDifference = calculation.MaturityDays - customerDays;
-                ((System.Windows.Forms.Control)this.aIo).Text = daysDifference.ToString();
-                ((System.Windows.Forms.Control)this.aIo).ForeColor = System.Math.Abs(daysDifference) <= 5 ? System.Drawing.Color.Green : System.Drawing.Color.Red;
+                ((System.Windows.Forms.Control)this.txtDaysDifference).Text = daysDifference.ToString();
+                ((System.Windows.Forms.Control)this.txtDaysDifference).ForeColor = System.Math.Abs(daysDifference) <= 5 ? System.Drawing.Color.Green : System.Drawing.Color.Red;
             }
         }
 
-        private void A(Belvivex.Core.Data.DBContext context)
+        private void LoadStoredDetails(Belvivex.Core.Data.DBContext context)
         {
             // Rows are ordered by Id so RowNumber comes out the same on every load.
-            System.Collections.Generic.List<Belvivex.Core.Data.Models.OrderMaturityDetails> list = System.Linq.Enumerable.ToList<Belvivex.Core.Data.Models.OrderMaturityDetails>((System.Collections.Generic.IEnumerable<Belvivex.Core.Data.Models.OrderMaturityDetails>)System.Linq.Queryable.OrderBy<Belvivex.Core.Data.Models.OrderMaturityDetails, long>(System.Linq.Queryable.Where<Belvivex.Core.Data.Models.OrderMaturityDetails>(context.OrderMaturityDetails, (System.Linq.Expressions.Expression<System.Func<Belvivex.Core.Data.Models.OrderMaturityDetails, bool>>)(detail => detail.OrderMaturityCalculationId == this.aID.Id)), (System.Linq.Expressions.Expression<System.Func<Belvivex.Core.Data.Models.OrderMaturityDetails, long>>)(detail => detail.Id)));
+            System.Collections.Generic.List<Belvivex.Core.Data.Models.OrderMaturityDetails> list = System.Linq.Enumerable.ToList<Belvivex.Core.Data.Models.OrderMaturityDetails>((System.Collections.Generic.IEnumerable<Belvivex.Core.Data.Models.OrderMaturityDetails>)System.Linq.Queryable.OrderBy<Belvivex.Core.Data.Models.OrderMaturityDetails, long>(System.Linq.Queryable.Where<Belvivex.Core.Data.Models.OrderMaturityDetails>(context.OrderMaturityDetails, (System.Linq.Expressions.Expression<System.Func<Belvivex.Core.Data.Models.OrderMaturityDetails, bool>>)(detail => detail.OrderMaturityCalculationId == this._existingCalculation.Id)), (System.Linq.Expressions.Expression<System.Func<Belvivex.Core.Data.Models.OrderMaturityDetails, long>>)(detail => detail.Id)));
             int rowNumber = 1;
             foreach (Belvivex.Core.Data.Models.OrderMaturityDetails detail in list)
             {
-                string paymentType = this.a(detail.SourceTypeId);
-                // Appends to aIE without clearing it first. RowNumber starts at 1, and a missing
+                string paymentType = this.GetPaymentTypeName(detail.SourceTypeId);
+                // Appends to _displayList without clearing it first. RowNumber starts at 1, and a missing
                 // WeightedDays becomes 0.
-                this.aIE.Add(new Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel
+                this._displayList.Add(new Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel
                 {
                     RowNumber = rowNumber++,
                     MaturityDetailId = new long?(detail.Id),
@@ -159,41 +159,41 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
             }
         }
 
-        private decimal i()
+        private decimal GetUsedBalance()
         {
-            // Full-credit mode reads aIH; every other case reads the Tag. A Tag that is null or
+            // Full-credit mode reads _usedCustomerBalance; every other case reads the Tag. A Tag that is null or
             // not a boxed decimal counts as zero.
-            if (this.aIG > decimal.Zero && this.aiD.Checked)
+            if (this._customerBalance > decimal.Zero && this.chkUseFullCredit.Checked)
             {
-                return this.aIH;
+                return this._usedCustomerBalance;
             }
-            decimal? tag = this.aIy.Tag as decimal?;
+            decimal? tag = this.txtUsedBalance.Tag as decimal?;
             return tag.GetValueOrDefault();
         }
 
-        private void A(decimal amount)
+        private void ApplyUsedBalance(decimal amount)
         {
             // If either flag is set, balance edits do nothing.
-            if (this.aIe || this.aIf)
+            if (this.aIe || this._isReadOnly)
             {
                 return;
             }
             // Detaching Leave keeps the text resets and dialogs below from calling back into this
             // method. finally reattaches it on every return path, including the early ones.
-            this.aIy.Leave -= new System.EventHandler(this.a);
+            this.txtUsedBalance.Leave -= new System.EventHandler(this.TxtUsedBalance_Leave);
             try
             {
-                decimal oldBalance = System.Math.Abs(this.aIG);
-                if (this.aIG > decimal.Zero)
+                decimal oldBalance = System.Math.Abs(this._customerBalance);
+                if (this._customerBalance > decimal.Zero)
                 {
-                    if (this.aiD.Checked)
+                    if (this.chkUseFullCredit.Checked)
                     {
                         // In full-credit mode the typed value is discarded and the box reverts to
-                        // aIH.
-                        this.aIy.Text = System.Math.Abs(this.aIH).ToString(ela.jfo.hK());
+                        // _usedCustomerBalance.
+                        this.txtUsedBalance.Text = System.Math.Abs(this._usedCustomerBalance).ToString(ela.jfo.hK());
                         return;
                     }
-                    // An amount above the credit is refused, and aIH and the Tag keep their
+                    // An amount above the credit is refused, and _usedCustomerBalance and the Tag keep their
                     // previous values.
                     if (amount > oldBalance)
                     {
@@ -206,12 +206,12 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                         Belvivex.App.Forms.Common.FrmCustomMessageBox.Show(warning.ToStringAndClear(), ela.jfo.Fu(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
                         return;
                     }
-                    this.aIH = amount;
+                    this._usedCustomerBalance = amount;
                 }
-                else if (this.aIG < decimal.Zero)
+                else if (this._customerBalance < decimal.Zero)
                 {
                     // Taking more than the debt is allowed only after confirmation. Declining
-                    // restores the text from aIH and changes nothing else.
+                    // restores the text from _usedCustomerBalance and changes nothing else.
                     if (amount > oldBalance)
                     {
                         System.Runtime.CompilerServices.DefaultInterpolatedStringHandler question = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(45, 2);
@@ -222,159 +222,159 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                         question.AppendLiteral(ela.jfo.aNh());
                         if (!Belvivex.App.Utilities.Helpers.DialogHelper.ShowQuestion(question.ToStringAndClear() + ela.jfo.aNI(), ela.jfo.afh()))
                         {
-                            this.aIy.Text = System.Math.Abs(this.aIH).ToString(ela.jfo.hK());
+                            this.txtUsedBalance.Text = System.Math.Abs(this._usedCustomerBalance).ToString(ela.jfo.hK());
                             return;
                         }
                     }
-                    // Debt usage is stored negative. i() returns it with that sign, and the
+                    // Debt usage is stored negative. GetUsedBalance() returns it with that sign, and the
                     // payable methods add its absolute value.
-                    this.aIH = -amount;
+                    this._usedCustomerBalance = -amount;
                 }
                 else
                 {
-                    this.aIH = amount;
+                    this._usedCustomerBalance = amount;
                 }
-                // The Tag must be written before M, K and m run, because i() and the payable
+                // The Tag must be written before ShowPayableAmount, RecalculateTotals and UpdateStatusDisplay run, because GetUsedBalance() and the payable
                 // methods read it.
-                this.aIy.Text = amount.ToString(ela.jfo.hK());
-                this.aIy.Tag = this.aIH;
-                this.M();
-                this.K();
-                this.m();
+                this.txtUsedBalance.Text = amount.ToString(ela.jfo.hK());
+                this.txtUsedBalance.Tag = this._usedCustomerBalance;
+                this.ShowPayableAmount();
+                this.RecalculateTotals();
+                this.UpdateStatusDisplay();
             }
             finally
             {
-                this.aIy.Leave += new System.EventHandler(this.a);
+                this.txtUsedBalance.Leave += new System.EventHandler(this.TxtUsedBalance_Leave);
             }
         }
 
-        private void a(object sender, System.EventArgs e)
+        private void TxtUsedBalance_Leave(object sender, System.EventArgs e)
         {
-            if (this.aIe || this.aIf)
+            if (this.aIe || this._isReadOnly)
             {
                 return;
             }
             decimal amount;
-            // Empty, unparsable or negative input clears the box and leaves aIH and the Tag as
+            // Empty, unparsable or negative input clears the box and leaves _usedCustomerBalance and the Tag as
             // they were. Parsing follows the current culture, after the string replacement.
-            if (!decimal.TryParse(this.aIy.Text?.Replace(ela.jfo.fe(), ela.jfo.Y()) ?? ela.jfo.eb(), out amount) || amount < decimal.Zero)
+            if (!decimal.TryParse(this.txtUsedBalance.Text?.Replace(ela.jfo.fe(), ela.jfo.Y()) ?? ela.jfo.eb(), out amount) || amount < decimal.Zero)
             {
-                this.aIy.Text = ela.jfo.eb();
+                this.txtUsedBalance.Text = ela.jfo.eb();
                 return;
             }
-            this.A(amount);
+            this.ApplyUsedBalance(amount);
         }
 
-        private void B(object sender, System.EventArgs e)
+        private void BtnRefreshValue_Click(object sender, System.EventArgs e)
         {
-            if (this.aIe || this.aIf)
+            if (this.aIe || this._isReadOnly)
             {
                 return;
             }
-            if (this.aiD.Checked || this.aIG == decimal.Zero)
+            if (this.chkUseFullCredit.Checked || this._customerBalance == decimal.Zero)
             {
                 return;
             }
-            // This reads aIg, while the guard above tests aIG.
-            decimal balance = System.Math.Abs(this.aIg);
-            this.A(balance);
+            // This reads _currentCustomerBalance, while the guard above tests _customerBalance.
+            decimal balance = System.Math.Abs(this._currentCustomerBalance);
+            this.ApplyUsedBalance(balance);
         }
 
-        private void b(object sender, System.EventArgs e)
+        private void BtnConfirm_Click(object sender, System.EventArgs e)
         {
-            Belvivex.App.Utilities.Helpers.EventHandlerExtensions.RunSafe(new System.Func<System.Threading.Tasks.Task>(this.p), ela.jfo.aNi());
+            Belvivex.App.Utilities.Helpers.EventHandlerExtensions.RunSafe(new System.Func<System.Threading.Tasks.Task>(this.SaveAsync), ela.jfo.aNi());
         }
 
-        private void C(object sender, System.EventArgs e)
+        private void ChkUseFullCredit_CheckedChanged(object sender, System.EventArgs e)
         {
             if (this.aIe)
             {
                 return;
             }
             // The checkbox applies only to a positive balance; for zero or debt it is forced off.
-            if (this.aIG <= decimal.Zero)
+            if (this._customerBalance <= decimal.Zero)
             {
-                if (this.aiD.Checked)
+                if (this.chkUseFullCredit.Checked)
                 {
-                    this.aiD.Checked = false;
+                    this.chkUseFullCredit.Checked = false;
                 }
                 return;
             }
-            if (this.aiD.Checked)
+            if (this.chkUseFullCredit.Checked)
             {
-                decimal customerBalance = this.aIG;
+                decimal customerBalance = this._customerBalance;
                 // A balance larger than the order total is capped at the total only after
                 // confirmation. Declining unchecks the box and skips the recalculation at the end.
-                if (customerBalance > this.aIc.TotalAmount)
+                if (customerBalance > this._order.TotalAmount)
                 {
                     System.Runtime.CompilerServices.DefaultInterpolatedStringHandler question = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(108, 3);
                     question.AppendLiteral(ela.jfo.aNJ());
                     question.AppendFormatted<decimal>(customerBalance, ela.jfo.fF());
                     question.AppendLiteral(ela.jfo.aNj());
-                    question.AppendFormatted<decimal>(this.aIc.TotalAmount, ela.jfo.fF());
+                    question.AppendFormatted<decimal>(this._order.TotalAmount, ela.jfo.fF());
                     question.AppendLiteral(ela.jfo.aNK());
                     question.AppendLiteral(ela.jfo.aNk());
-                    question.AppendFormatted<decimal>(this.aIc.TotalAmount, ela.jfo.fF());
+                    question.AppendFormatted<decimal>(this._order.TotalAmount, ela.jfo.fF());
                     question.AppendLiteral(ela.jfo.aNL());
                     if (Belvivex.App.Utilities.Helpers.DialogHelper.ShowQuestion(question.ToStringAndClear(), ela.jfo.afh()))
                     {
-                        this.aIH = this.aIc.TotalAmount;
-                        this.aIy.Text = this.aIc.TotalAmount.ToString(ela.jfo.hK());
+                        this._usedCustomerBalance = this._order.TotalAmount;
+                        this.txtUsedBalance.Text = this._order.TotalAmount.ToString(ela.jfo.hK());
                     }
                     else
                     {
-                        this.aiD.Checked = false;
+                        this.chkUseFullCredit.Checked = false;
                         return;
                     }
                 }
                 else
                 {
-                    this.aIH = customerBalance;
-                    this.aIy.Text = customerBalance.ToString(ela.jfo.hK());
+                    this._usedCustomerBalance = customerBalance;
+                    this.txtUsedBalance.Text = customerBalance.ToString(ela.jfo.hK());
                 }
-                ((System.Windows.Forms.TextBoxBase)this.aIy).ReadOnly = true;
-                this.aIy.BackColor = System.Drawing.Color.LightYellow;
-                this.aIy.Tag = this.aIH;
+                ((System.Windows.Forms.TextBoxBase)this.txtUsedBalance).ReadOnly = true;
+                this.txtUsedBalance.BackColor = System.Drawing.Color.LightYellow;
+                this.txtUsedBalance.Tag = this._usedCustomerBalance;
                 System.Runtime.CompilerServices.DefaultInterpolatedStringHandler message = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(38, 2);
                 message.AppendLiteral(ela.jfo.aNl());
-                message.AppendFormatted<decimal>(this.aIH, ela.jfo.fF());
+                message.AppendFormatted<decimal>(this._usedCustomerBalance, ela.jfo.fF());
                 message.AppendLiteral(ela.jfo.Z());
                 message.AppendFormatted(Belvivex.Core.Dtos.AppSettingsHolder.GetCurrencyName());
                 message.AppendLiteral(ela.jfo.aNM());
-                this.A(message.ToStringAndClear(), Belvivex.App.Dtos.Session.CurrentTheme.SuccessBackColor, System.Drawing.Color.Black, true);
+                this.SetCreditAlertMessage(message.ToStringAndClear(), Belvivex.App.Dtos.Session.CurrentTheme.SuccessBackColor, System.Drawing.Color.Black, true);
             }
             else
             {
                 // Unchecking sets credit use back to zero and reopens the box for manual entry.
-                this.aIH = decimal.Zero;
-                this.aIy.Text = ela.jfo.eb();
-                this.aIy.Tag = decimal.Zero;
-                ((System.Windows.Forms.TextBoxBase)this.aIy).ReadOnly = false;
-                this.aIy.BackColor = System.Drawing.Color.White;
-                this.A(ela.jfo.aNm(), Belvivex.App.Dtos.Session.CurrentTheme.WarningBackColor, System.Drawing.Color.Black, true);
+                this._usedCustomerBalance = decimal.Zero;
+                this.txtUsedBalance.Text = ela.jfo.eb();
+                this.txtUsedBalance.Tag = decimal.Zero;
+                ((System.Windows.Forms.TextBoxBase)this.txtUsedBalance).ReadOnly = false;
+                this.txtUsedBalance.BackColor = System.Drawing.Color.White;
+                this.SetCreditAlertMessage(ela.jfo.aNm(), Belvivex.App.Dtos.Session.CurrentTheme.WarningBackColor, System.Drawing.Color.Black, true);
             }
-            this.M();
-            this.K();
-            this.m();
+            this.ShowPayableAmount();
+            this.RecalculateTotals();
+            this.UpdateStatusDisplay();
         }
 
         /// <summary>
         /// Moves the order date back toward the customer maturity in proportion to the balance, and
-        /// shows the result in aIX.
+        /// shows the result in mtbEffectiveFromDate.
         /// </summary>
-        private void B(decimal balance)
+        private void ShiftBaseDateByBalance(decimal balance)
         {
             decimal absBalance = System.Math.Abs(balance);
-            decimal orderAmount = this.aIc.TotalAmount;
+            decimal orderAmount = this._order.TotalAmount;
             decimal totalRequired = absBalance + orderAmount;
-            // This needs a nonzero amount to divide by and an aII that is set. Otherwise J() falls
+            // This needs a nonzero amount to divide by and a _maturityBaseDate that is set. Otherwise ShowOrderDateAsBase() falls
             // back to the order date.
-            if (totalRequired > decimal.Zero && this.aII != System.DateTime.MinValue)
+            if (totalRequired > decimal.Zero && this._maturityBaseDate != System.DateTime.MinValue)
             {
                 // Both sides are cut to .Date, so the gap counts whole days.
-                System.DateTime resolvedOrderDate = this.aIc.DocDate.Date;
-                // aIi takes precedence over aII when both are present.
-                System.DateTime resolvedCustomerMaturity = this.aIi ?? this.aII;
+                System.DateTime resolvedOrderDate = this._order.DocDate.Date;
+                // _lastInvoiceDate takes precedence over _maturityBaseDate when both are present.
+                System.DateTime resolvedCustomerMaturity = this._lastInvoiceDate ?? this._maturityBaseDate;
                 System.TimeSpan dateSpan = resolvedOrderDate - resolvedCustomerMaturity.Date;
                 long totalDays = (long)dateSpan.TotalDays;
                 // A customer maturity later than the order date gives a zero gap, not a negative
@@ -395,9 +395,9 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                 {
                     adjustedOrderDate = resolvedCustomerMaturity.Date;
                 }
-                ((System.Windows.Forms.Control)this.aIX).Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(adjustedOrderDate));
-                ((System.Windows.Forms.Control)this.aIX).Tag = (object)adjustedOrderDate;
-                string maturitySource = this.aIi.HasValue ? ela.jfo.aNn() + Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(this.aIi.Value)) + ela.jfo.gE() : ela.jfo.aNN() + Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(resolvedOrderDate)) + ela.jfo.gE();
+                ((System.Windows.Forms.Control)this.mtbEffectiveFromDate).Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(adjustedOrderDate));
+                ((System.Windows.Forms.Control)this.mtbEffectiveFromDate).Tag = (object)adjustedOrderDate;
+                string maturitySource = this._lastInvoiceDate.HasValue ? ela.jfo.aNn() + Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(this._lastInvoiceDate.Value)) + ela.jfo.gE() : ela.jfo.aNN() + Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(resolvedOrderDate)) + ela.jfo.gE();
                 System.Runtime.CompilerServices.DefaultInterpolatedStringHandler message = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(57, 4);
                 message.AppendLiteral(ela.jfo.aNO());
                 message.AppendFormatted(Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(adjustedOrderDate)));
@@ -409,38 +409,38 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                 message.AppendLiteral(ela.jfo.aNP());
                 message.AppendFormatted(maturitySource);
                 message.AppendLiteral(ela.jfo.gE());
-                this.a(message.ToStringAndClear(), Belvivex.App.Dtos.Session.CurrentTheme.SuccessBackColor, System.Drawing.Color.Black, true);
+                this.SetWarningMessage(message.ToStringAndClear(), Belvivex.App.Dtos.Session.CurrentTheme.SuccessBackColor, System.Drawing.Color.Black, true);
                 return;
             }
-            this.J();
+            this.ShowOrderDateAsBase();
         }
 
-        private void J()
+        private void ShowOrderDateAsBase()
         {
-            ((System.Windows.Forms.Control)this.aIX).Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(this.aIc.DocDate));
-            ((System.Windows.Forms.Control)this.aIX).Tag = (object)this.aIc.DocDate;
-            string message = this.aIG > decimal.Zero && this.aiD.Checked ? ela.jfo.aNq() : (this.aIG > decimal.Zero ? ela.jfo.aNQ() : ela.jfo.aNp());
-            this.a(message, Belvivex.App.Dtos.Session.CurrentTheme.SuccessBackColor, System.Drawing.Color.Black, true);
+            ((System.Windows.Forms.Control)this.mtbEffectiveFromDate).Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(this._order.DocDate));
+            ((System.Windows.Forms.Control)this.mtbEffectiveFromDate).Tag = (object)this._order.DocDate;
+            string message = this._customerBalance > decimal.Zero && this.chkUseFullCredit.Checked ? ela.jfo.aNq() : (this._customerBalance > decimal.Zero ? ela.jfo.aNQ() : ela.jfo.aNp());
+            this.SetWarningMessage(message, Belvivex.App.Dtos.Session.CurrentTheme.SuccessBackColor, System.Drawing.Color.Black, true);
         }
 
-        private void c(object sender, System.EventArgs e)
+        private void BtnCalendar_Click(object sender, System.EventArgs e)
         {
             try
             {
-                System.DateTime initialDateToUse = (this.aII != System.DateTime.MinValue) ? this.aII : (this.aIc?.DocDate ?? System.DateTime.Now);
+                System.DateTime initialDateToUse = (this._maturityBaseDate != System.DateTime.MinValue) ? this._maturityBaseDate : (this._order?.DocDate ?? System.DateTime.Now);
                 string persianDate = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(initialDateToUse));
                 string selectedPersianDate = FrmPersianDatePicker.ShowDatePickerDialog(this, persianDate, FrmPersianDatePicker.DatePickerMode.Default, null);
                 if (!string.IsNullOrEmpty(selectedPersianDate))
                 {
                     System.DateTime gregorianDate = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToGregorianDate(selectedPersianDate);
-                    // aII changes only after the conversion succeeds, so a failure in the picker
-                    // or the conversion keeps the previous date. K() then recomputes from the new
+                    // _maturityBaseDate changes only after the conversion succeeds, so a failure in the picker
+                    // or the conversion keeps the previous date. RecalculateTotals() then recomputes from the new
                     // base.
-                    this.aII = gregorianDate;
-                    ((System.Windows.Forms.Control)this.aIX).Text = selectedPersianDate;
-                    ((System.Windows.Forms.Control)this.aIX).Tag = (object)gregorianDate;
-                    this.a(ela.jfo.aNR() + selectedPersianDate, Belvivex.App.Dtos.Session.CurrentTheme.SuccessBackColor, System.Drawing.Color.Black, true);
-                    this.K();
+                    this._maturityBaseDate = gregorianDate;
+                    ((System.Windows.Forms.Control)this.mtbEffectiveFromDate).Text = selectedPersianDate;
+                    ((System.Windows.Forms.Control)this.mtbEffectiveFromDate).Tag = (object)gregorianDate;
+                    this.SetWarningMessage(ela.jfo.aNR() + selectedPersianDate, Belvivex.App.Dtos.Session.CurrentTheme.SuccessBackColor, System.Drawing.Color.Black, true);
+                    this.RecalculateTotals();
                 }
             }
             catch (System.Exception ex)
@@ -451,32 +451,32 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
         }
 
         /// <summary>
-        /// Base date precedence is a DateTime in aIX.Tag, then aII, then the order date, then the
+        /// Base date precedence is a DateTime in mtbEffectiveFromDate.Tag, then _maturityBaseDate, then the order date, then the
         /// current time.
         /// </summary>
-        private System.DateTime j()
+        private System.DateTime GetEffectiveFromDate()
         {
-            if (this.aIX?.Tag != null)
+            if (this.mtbEffectiveFromDate?.Tag != null)
             {
-                object tag = this.aIX.Tag;
+                object tag = this.mtbEffectiveFromDate.Tag;
                 if (tag is System.DateTime)
                 {
                     System.DateTime tagDate = (System.DateTime)tag;
                     return tagDate;
                 }
             }
-            if (this.aII != System.DateTime.MinValue)
+            if (this._maturityBaseDate != System.DateTime.MinValue)
             {
-                return this.aII;
+                return this._maturityBaseDate;
             }
-            if (this.aIc != null && this.aIc.DocDate != System.DateTime.MinValue)
+            if (this._order != null && this._order.DocDate != System.DateTime.MinValue)
             {
-                return this.aIc.DocDate;
+                return this._order.DocDate;
             }
             return System.DateTime.Now;
         }
 
-        private void K()
+        private void RecalculateTotals()
         {
             try
             {
@@ -484,74 +484,74 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                 {
                     return;
                 }
-                decimal remainingAmount = this.k();
-                ((System.Windows.Forms.Control)this.aIP).Text = remainingAmount.ToString(ela.jfo.hK());
-                this.M();
-                if (!System.Linq.Enumerable.Any<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this.aIE))
+                decimal remainingAmount = this.GetRemainingToCalculate();
+                ((System.Windows.Forms.Control)this.txtRemainingAmount).Text = remainingAmount.ToString(ela.jfo.hK());
+                this.ShowPayableAmount();
+                if (!System.Linq.Enumerable.Any<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this._displayList))
                 {
-                    ((System.Windows.Forms.Control)this.aIk).Text = ela.jfo.BK();
-                    ((System.Windows.Forms.Control)this.aIK).Text = ela.jfo.eb();
-                    ((System.Windows.Forms.Control)this.aIL).Text = ela.jfo.eb();
-                    ((System.Windows.Forms.Control)this.aIo).Text = ela.jfo.eb();
-                    // With no rows, aIl is disabled only when aIF is set; otherwise its state
+                    ((System.Windows.Forms.Control)this.txtMaturityDate).Text = ela.jfo.BK();
+                    ((System.Windows.Forms.Control)this.txtDetailsTotal).Text = ela.jfo.eb();
+                    ((System.Windows.Forms.Control)this.txtMaturityDays).Text = ela.jfo.eb();
+                    ((System.Windows.Forms.Control)this.txtDaysDifference).Text = ela.jfo.eb();
+                    // With no rows, btnConfirm is disabled only when _isEditingExisting is set; otherwise its state
                     // stays as it was.
-                    if (this.aIF)
+                    if (this._isEditingExisting)
                     {
-                        ((System.Windows.Forms.Control)this.aIl).Enabled = false;
+                        ((System.Windows.Forms.Control)this.btnConfirm).Enabled = false;
                     }
                 }
                 else
                 {
-                    decimal detailsTotal = System.Linq.Enumerable.Sum<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this.aIE, (System.Func<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel, decimal>)(detail => detail.DetailAmount));
+                    decimal detailsTotal = System.Linq.Enumerable.Sum<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this._displayList, (System.Func<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel, decimal>)(detail => detail.DetailAmount));
                     // Average days are the sum of WeightedSum over the sum of DetailAmount;
                     // weighted sums of 100000 over amounts of 4000 give 25. A non-empty list whose
                     // amounts sum to zero throws DivideByZeroException here, which the outer catch
                     // handles.
-                    decimal averageDays = System.Linq.Enumerable.Sum<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this.aIE, (System.Func<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel, decimal>)(detail => detail.WeightedSum)) / detailsTotal;
+                    decimal averageDays = System.Linq.Enumerable.Sum<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this._displayList, (System.Func<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel, decimal>)(detail => detail.WeightedSum)) / detailsTotal;
                     // AwayFromZero turns 12.5 into 13, where the default banker's rounding would
                     // give 12. The date and the difference use this rounded value, while the days
                     // box further down shows the unrounded average.
                     int roundedDays = (int)System.Math.Round(averageDays, System.MidpointRounding.AwayFromZero);
-                    ((System.Windows.Forms.Control)this.aIK).Text = detailsTotal.ToString(ela.jfo.hK());
+                    ((System.Windows.Forms.Control)this.txtDetailsTotal).Text = detailsTotal.ToString(ela.jfo.hK());
                     try
                     {
-                        System.DateTime baseDate = this.j();
+                        System.DateTime baseDate = this.GetEffectiveFromDate();
                         // AddDays throws when the result passes DateTime.MaxValue. The error is
                         // logged and a fallback text is shown in place of a date.
                         System.DateTime maturityDate = baseDate.AddDays((double)roundedDays);
-                        ((System.Windows.Forms.Control)this.aIk).Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(maturityDate));
+                        ((System.Windows.Forms.Control)this.txtMaturityDate).Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(maturityDate));
                     }
                     catch (System.Exception ex)
                     {
                         Belvivex.App.Utilities.Logger.AppLogger.LogError(ex);
-                        ((System.Windows.Forms.Control)this.aIk).Text = ela.jfo.aNS();
+                        ((System.Windows.Forms.Control)this.txtMaturityDate).Text = ela.jfo.aNS();
                     }
-                    ((System.Windows.Forms.Control)this.aIL).Text = averageDays.ToString(ela.jfo.aNs());
+                    ((System.Windows.Forms.Control)this.txtMaturityDays).Text = averageDays.ToString(ela.jfo.aNs());
                     int customerDays;
-                    if (int.TryParse(((System.Windows.Forms.Control)this.aIO).Text, out customerDays) && customerDays > 0)
+                    if (int.TryParse(((System.Windows.Forms.Control)this.txtSettlementDays).Text, out customerDays) && customerDays > 0)
                     {
                         // A difference within five days either way shows green. Rounded 33 against
                         // terms of 30 gives 3 and green; 36 gives 6 and red.
                         int daysDifference = roundedDays - customerDays;
-                        ((System.Windows.Forms.Control)this.aIo).Text = daysDifference.ToString();
-                        ((System.Windows.Forms.Control)this.aIo).ForeColor = System.Math.Abs(daysDifference) <= 5 ? System.Drawing.Color.Green : System.Drawing.Color.Red;
+                        ((System.Windows.Forms.Control)this.txtDaysDifference).Text = daysDifference.ToString();
+                        ((System.Windows.Forms.Control)this.txtDaysDifference).ForeColor = System.Math.Abs(daysDifference) <= 5 ? System.Drawing.Color.Green : System.Drawing.Color.Red;
                     }
                     else
                     {
-                        ((System.Windows.Forms.Control)this.aIo).Text = ela.jfo.eb();
+                        ((System.Windows.Forms.Control)this.txtDaysDifference).Text = ela.jfo.eb();
                     }
-                    this.m();
-                    decimal requiredAmount = this.L();
-                    // Rows covering the required amount enable aIl. When they fall short and aIF
+                    this.UpdateStatusDisplay();
+                    decimal requiredAmount = this.GetPayableAmount();
+                    // Rows covering the required amount enable btnConfirm. When they fall short and _isEditingExisting
                     // is not set, its state is left unchanged.
                     if (detailsTotal >= requiredAmount)
                     {
-                        ((System.Windows.Forms.Control)this.aIv).Text = ela.jfo.aNT();
-                        ((System.Windows.Forms.Control)this.aIl).Enabled = true;
+                        ((System.Windows.Forms.Control)this.lblMaturityStatus).Text = ela.jfo.aNT();
+                        ((System.Windows.Forms.Control)this.btnConfirm).Enabled = true;
                     }
-                    else if (this.aIF && System.Linq.Enumerable.Any<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this.aIE))
+                    else if (this._isEditingExisting && System.Linq.Enumerable.Any<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this._displayList))
                     {
-                        ((System.Windows.Forms.Control)this.aIl).Enabled = true;
+                        ((System.Windows.Forms.Control)this.btnConfirm).Enabled = true;
                     }
                 }
             }
@@ -566,20 +566,20 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
         /// Amount still to spread over rows: the adjusted payable amount less the editable rows,
         /// never below zero.
         /// </summary>
-        private decimal k()
+        private decimal GetRemainingToCalculate()
         {
-            decimal usedBalance = this.i();
-            decimal payable = this.aIc.TotalAmount;
-            if (this.aIG > decimal.Zero && this.aiD.Checked)
+            decimal usedBalance = this.GetUsedBalance();
+            decimal payable = this._order.TotalAmount;
+            if (this._customerBalance > decimal.Zero && this.chkUseFullCredit.Checked)
             {
-                // With credit applied in full, the whole balance is subtracted, not aIH. The floor
+                // With credit applied in full, the whole balance is subtracted, not _usedCustomerBalance. The floor
                 // at zero covers a balance above the order total: 1500 against 1000 gives 0.
-                payable = System.Math.Max(decimal.Zero, payable - this.aIG);
+                payable = System.Math.Max(decimal.Zero, payable - this._customerBalance);
             }
-            else if (this.aIG > decimal.Zero && !this.aiD.Checked)
+            else if (this._customerBalance > decimal.Zero && !this.chkUseFullCredit.Checked)
             {
                 // Partial credit comes from the Tag, which A(decimal) sets to the entered amount.
-                decimal presentTotal = (this.aIy.Tag as decimal?).GetValueOrDefault();
+                decimal presentTotal = (this.txtUsedBalance.Tag as decimal?).GetValueOrDefault();
                 payable = System.Math.Max(decimal.Zero, payable - presentTotal);
             }
             else if (usedBalance < decimal.Zero)
@@ -589,13 +589,13 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                 payable += System.Math.Abs(usedBalance);
             }
             // Only editable rows are subtracted here, whereas the load path subtracts every row.
-            decimal editableTotal = System.Linq.Enumerable.Sum<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>(System.Linq.Enumerable.Where<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this.aIE, (System.Func<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel, bool>)(detail => detail.IsEditable)), (System.Func<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel, decimal>)(detail => detail.DetailAmount));
+            decimal editableTotal = System.Linq.Enumerable.Sum<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>(System.Linq.Enumerable.Where<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this._displayList, (System.Func<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel, bool>)(detail => detail.IsEditable)), (System.Func<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel, decimal>)(detail => detail.DetailAmount));
             return System.Math.Max(decimal.Zero, payable - editableTotal);
         }
 
-        private decimal A(Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel detail)
+        private decimal GetRowAmountCeiling(Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel detail)
         {
-            decimal available = this.k();
+            decimal available = this.GetRemainingToCalculate();
             if (detail.IsEditable)
             {
                 // A row being edited may reuse its own amount: a remainder of 200 plus a row of
@@ -608,17 +608,17 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
         /// <summary>
         /// Payable amount after credit or debt, before any rows are subtracted.
         /// </summary>
-        private decimal L()
+        private decimal GetPayableAmount()
         {
-            decimal payable = this.aIc.TotalAmount;
-            decimal usedBalance = this.i();
-            if (this.aIG > decimal.Zero && this.aiD.Checked)
+            decimal payable = this._order.TotalAmount;
+            decimal usedBalance = this.GetUsedBalance();
+            if (this._customerBalance > decimal.Zero && this.chkUseFullCredit.Checked)
             {
-                payable = System.Math.Max(decimal.Zero, payable - this.aIG);
+                payable = System.Math.Max(decimal.Zero, payable - this._customerBalance);
             }
-            else if (this.aIG > decimal.Zero && !this.aiD.Checked)
+            else if (this._customerBalance > decimal.Zero && !this.chkUseFullCredit.Checked)
             {
-                decimal presentTotal = (this.aIy.Tag as decimal?).GetValueOrDefault();
+                decimal presentTotal = (this.txtUsedBalance.Tag as decimal?).GetValueOrDefault();
                 payable = System.Math.Max(decimal.Zero, payable - presentTotal);
             }
             else if (usedBalance < decimal.Zero)
@@ -628,34 +628,28 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
             return payable;
         }
 
-        private decimal l()
+        private void ShowPayableAmount()
         {
-            // Returns the same value as L().
-            return this.L();
-        }
-
-        private void M()
-        {
-            decimal payable = this.aIc.TotalAmount;
-            decimal usedBalance = this.i();
-            if (this.aIG > decimal.Zero && this.aiD.Checked)
+            decimal payable = this._order.TotalAmount;
+            decimal usedBalance = this.GetUsedBalance();
+            if (this._customerBalance > decimal.Zero && this.chkUseFullCredit.Checked)
             {
-                payable = System.Math.Max(decimal.Zero, payable - this.aIG);
+                payable = System.Math.Max(decimal.Zero, payable - this._customerBalance);
             }
-            else if (this.aIG > decimal.Zero && !this.aiD.Checked)
+            else if (this._customerBalance > decimal.Zero && !this.chkUseFullCredit.Checked)
             {
-                decimal presentTotal = (this.aIy.Tag as decimal?).GetValueOrDefault();
+                decimal presentTotal = (this.txtUsedBalance.Tag as decimal?).GetValueOrDefault();
                 payable = System.Math.Max(decimal.Zero, payable - presentTotal);
             }
             else if (usedBalance < decimal.Zero)
             {
                 payable += System.Math.Abs(usedBalance);
             }
-            ((System.Windows.Forms.Control)this.aIR).Text = payable.ToString(ela.jfo.hK());
-            // With rows present, the remainder is left to K(), which subtracts them.
-            if (!System.Linq.Enumerable.Any<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this.aIE))
+            ((System.Windows.Forms.Control)this.txtPayableAmount).Text = payable.ToString(ela.jfo.hK());
+            // With rows present, the remainder is left to RecalculateTotals(), which subtracts them.
+            if (!System.Linq.Enumerable.Any<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this._displayList))
             {
-                ((System.Windows.Forms.Control)this.aIP).Text = payable.ToString(ela.jfo.hK());
+                ((System.Windows.Forms.Control)this.txtRemainingAmount).Text = payable.ToString(ela.jfo.hK());
             }
         }
     }
