@@ -85,7 +85,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
             if (_isReadOnly)
             {
                 // READ-ONLY MODE
-                this.Text = L.asFormSubmitMaturityReadOnly;
+                this.Text = InvoiceMaturityTexts.asFormSubmitMaturityReadOnly;
                 btnCalculate.Visible = false;
                 btnApplySuggestion.Visible = false;
                 btnRefresh.Visible = false;
@@ -93,8 +93,8 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
             else if (_isNewMode)
             {
                 // NEW CALCULATION MODE
-                this.Text = L.asFormSubmitMaturityCalculation;
-                btnCalculate.Text = L.uiCalculate;
+                this.Text = InvoiceMaturityTexts.asFormSubmitMaturityCalculation;
+                btnCalculate.Text = InvoiceMaturityTexts.uiCalculate;
                 btnCalculate.Visible = true;
                 btnApplySuggestion.Visible = true;
                 btnRefresh.Visible = true;
@@ -105,8 +105,8 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
             else
             {
                 // EDIT EXISTING CALCULATION MODE
-                this.Text = $"{L.asUpdateSubmitMaturity} #{_existingCalculation.Id}";
-                btnCalculate.Text = L.uiEdit;
+                this.Text = $"{InvoiceMaturityTexts.asUpdateSubmitMaturity} #{_existingCalculation.Id}";
+                btnCalculate.Text = InvoiceMaturityTexts.uiEdit;
                 btnCalculate.Visible = true;
                 btnApplySuggestion.Visible = true;
                 btnRefresh.Visible = true;
@@ -139,7 +139,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
 
             if (!hasViewPermission)
             {
-                CustomMessageBox.Show(L.notification_insufficientPermission, L.caption_notice, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                CustomMessageBox.Show(InvoiceMaturityTexts.notification_insufficientPermission, InvoiceMaturityTexts.caption_notice, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 Close();
                 return;
             }
@@ -155,9 +155,9 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
                 btnRefresh.Visible = false;
 
 
-                this.Text = L.asFormSubmitMaturityReadOnly;
+                this.Text = InvoiceMaturityTexts.asFormSubmitMaturityReadOnly;
                 this.gridView.ReadOnly = true;
-                CustomMessageBox.Show(L.notification_noPermissionToInsertMaturity, L.caption_information, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                CustomMessageBox.Show(InvoiceMaturityTexts.notification_noPermissionToInsertMaturity, InvoiceMaturityTexts.caption_information, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
 
@@ -169,10 +169,10 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
                 btnRefresh.Visible = false;
 
 
-                this.Text = L.asFormSubmitMaturityReadOnly;
+                this.Text = InvoiceMaturityTexts.asFormSubmitMaturityReadOnly;
                 this.gridView.ReadOnly = true;
 
-                CustomMessageBox.Show(L.notification_noPermissionToEditMaturity, L.caption_information, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                CustomMessageBox.Show(InvoiceMaturityTexts.notification_noPermissionToEditMaturity, InvoiceMaturityTexts.caption_information, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
 
@@ -207,7 +207,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
             {
                 Name = Col.RowNumber,
                 DataPropertyName = Col.RowNumber,
-                HeaderText = L.hdrNo,
+                HeaderText = InvoiceMaturityTexts.hdrNo,
                 Width = 50,
                 ReadOnly = true
             });
@@ -221,7 +221,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
             {
                 Name = Col.PaymentType,
                 DataPropertyName = Col.PaymentType,
-                HeaderText = L.hdrPaymentType,
+                HeaderText = InvoiceMaturityTexts.hdrPaymentType,
                 Width = 120,
                 DataSource = paymentTypes,
                 ReadOnly = _isReadOnly
@@ -233,9 +233,9 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
             {
                 Name = Col.PaymentDate,
                 DataPropertyName = Col.PaymentDate,
-                HeaderText = L.hdrPaymentDate,
+                HeaderText = InvoiceMaturityTexts.hdrPaymentDate,
                 Width = 150,
-                Text = L.uiChooseDate,
+                Text = InvoiceMaturityTexts.uiChooseDate,
                 UseColumnTextForButtonValue = false,
                 FlatStyle = FlatStyle.Flat,
                 ReadOnly = _isReadOnly
@@ -246,7 +246,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
             {
                 Name = Col.Amount,
                 DataPropertyName = Col.Amount,
-                HeaderText = L.hdrAmount,
+                HeaderText = InvoiceMaturityTexts.hdrAmount,
                 Width = 120,
                 ReadOnly = _isReadOnly,
                 DefaultCellStyle = new DataGridViewCellStyle { Format = "N0" }
@@ -258,7 +258,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
             {
                 Name = Col.DaysDiff,
                 DataPropertyName = Col.DaysDiff,
-                HeaderText = L.hdrDiffDays,
+                HeaderText = InvoiceMaturityTexts.hdrDiffDays,
                 Width = 90,
                 ReadOnly = true
             });
@@ -267,7 +267,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
             {
                 Name = Col.Weight,
                 DataPropertyName = Col.Weight,
-                HeaderText = L.hdrWeight,
+                HeaderText = InvoiceMaturityTexts.hdrWeight,
                 Width = 120,
                 ReadOnly = true
             });
@@ -309,7 +309,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
             if (!_isNewMode && _existingCalculation != null)
             {
                 // Show calculation info
-                lblCalcInfo.Text = $"{L.uiCalculationDate}:{DateTimeHelper.ToPersianDate(_existingCalculation.DocDate)} - {L.uiConductor}:{GetUserName(_existingCalculation.InsertedBy)}";
+                lblCalcInfo.Text = $"{InvoiceMaturityTexts.uiCalculationDate}:{DateTimeHelper.ToPersianDate(_existingCalculation.DocDate)} - {InvoiceMaturityTexts.uiConductor}:{GetUserName(_existingCalculation.InsertedBy)}";
                 lblCalcInfo.Visible = true;
             }
             else
@@ -437,7 +437,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
                         if (!decimal.TryParse(valueStr, out decimal amount) || amount <= 0)
                         {
                             e.Cancel = true;
-                            CustomMessageBox.Show(L.amounMustBeGreaterThanZero, L.caption_error);
+                            CustomMessageBox.Show(InvoiceMaturityTexts.amounMustBeGreaterThanZero, InvoiceMaturityTexts.caption_error);
                             // Puts back the row's last accepted amount.
                             gridView[e.ColumnIndex, e.RowIndex].Value = item.Amount.ToString("N0");
                             return;
@@ -448,7 +448,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
                         if (amount > maxAllowedAmount)
                         {
                             e.Cancel = true;
-                            CustomMessageBox.Show($@"{L.amountCannotBeGreaterThan} {maxAllowedAmount:N0} {L.ui_currency}", L.caption_error);
+                            CustomMessageBox.Show($@"{InvoiceMaturityTexts.amountCannotBeGreaterThan} {maxAllowedAmount:N0} {InvoiceMaturityTexts.ui_currency}", InvoiceMaturityTexts.caption_error);
                             gridView[e.ColumnIndex, e.RowIndex].Value = item.Amount.ToString("N0");
                             return;
                         }
@@ -457,9 +457,9 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
             }
             catch (Exception ex)
             {
-                AppLogger.LogError(ex, L.errOnCellValidating);
+                AppLogger.LogError(ex, InvoiceMaturityTexts.errOnCellValidating);
                 e.Cancel = true;
-                CustomMessageBox.Show(L.annyError + ex.Message, L.caption_error);
+                CustomMessageBox.Show(InvoiceMaturityTexts.annyError + ex.Message, InvoiceMaturityTexts.caption_error);
             }
         }
 
@@ -582,7 +582,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
                         Weight = maturity.WeightedDays ?? 0,
                         IsNewSuggestion = maturity.InvoiceSettlementId == null,
                         IsFromExistingCalculation = true,
-                        Status = maturity.InvoiceSettlementId == null ? L.uiNew : L.uiExists
+                        Status = maturity.InvoiceSettlementId == null ? InvoiceMaturityTexts.uiNew : InvoiceMaturityTexts.uiExists
                     });
                 }
             }
@@ -610,7 +610,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
                     Weight = item.SettlementAmount * daysDiff,
                     IsNewSuggestion = false,
                     IsFromExistingCalculation = false,
-                    Status = L.uiExists
+                    Status = InvoiceMaturityTexts.uiExists
                 });
             }
         }
@@ -637,7 +637,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
                 // calculation.
                 if (!_settlementItems.Any())
                 {
-                    txtSuggestedDate.Text = L.xzSelectDatexz;
+                    txtSuggestedDate.Text = InvoiceMaturityTexts.selectDatePlaceholder;
                     txtTotalAmount.Text = "0";
                     txtTotalWeight.Text = "0";
                     txtTargetDiff.Text = "0";
@@ -667,8 +667,8 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
                 }
                 catch (Exception ex)
                 {
-                    AppLogger.LogError(ex, L.errDateCalculationError);
-                    txtSuggestedDate.Text = L.xxt2524xx;
+                    AppLogger.LogError(ex, InvoiceMaturityTexts.errDateCalculationError);
+                    txtSuggestedDate.Text = InvoiceMaturityTexts.invalidDate;
                 }
 
                 // This box holds the weighted average in days with one decimal, not a total
@@ -690,8 +690,8 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
             }
             catch (Exception ex)
             {
-                AppLogger.LogError(ex, L.errDateCalculationError);
-                CustomMessageBox.Show(L.annyErrorInDateCalculate + ex.Message, L.caption_error);
+                AppLogger.LogError(ex, InvoiceMaturityTexts.errDateCalculationError);
+                CustomMessageBox.Show(InvoiceMaturityTexts.annyErrorInDateCalculate + ex.Message, InvoiceMaturityTexts.caption_error);
             }
         }
 
@@ -734,7 +734,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
 
             if (remainingAmount <= 0)
             {
-                CustomMessageBox.Show(L.noari, L.caption_information);
+                CustomMessageBox.Show(InvoiceMaturityTexts.noRemainingAmount, InvoiceMaturityTexts.caption_information);
                 return;
             }
 
@@ -753,7 +753,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
         {
             using (var dialog = new BaseForm())
             {
-                dialog.Text = L.asFormSuggestMaturityParams;
+                dialog.Text = InvoiceMaturityTexts.asFormSuggestMaturityParams;
                 dialog.Size = new Size(280, 300);
                 dialog.StartPosition = FormStartPosition.CenterParent;
                 dialog.FormBorderStyle = FormBorderStyle.Sizable;
@@ -762,26 +762,26 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
 
                 var lblTitle = new Label
                 {
-                    Text = $"{L.amount} {L.uiTotalSubmit}: {remainingAmount:N0} {Core.Dtos.AppSettingsHolder.GetCurrencyName()}",
+                    Text = $"{InvoiceMaturityTexts.amount} {InvoiceMaturityTexts.uiTotalSubmit}: {remainingAmount:N0} {Core.Dtos.AppSettingsHolder.GetCurrencyName()}",
                     Location = new Point(15, 15),
                     Size = new Size(250, 25),
                     Font = Session.FontBigBold
                 };
 
-                var lblDocCount = new Label { Text = L.asNumberOfNewDoc, Location = new Point(25, 60), Size = new Size(140, 25) };
+                var lblDocCount = new Label { Text = InvoiceMaturityTexts.asNumberOfNewDoc, Location = new Point(25, 60), Size = new Size(140, 25) };
                 var numDocCount = new NumericUpDown { Location = new Point(170, 60), Size = new Size(60, 25), Minimum = 1, Maximum = 20, Value = 1 };
 
-                var lblInterval = new Label { Text = L.uiInterval, Location = new Point(25, 100), Size = new Size(140, 25) };
+                var lblInterval = new Label { Text = InvoiceMaturityTexts.uiInterval, Location = new Point(25, 100), Size = new Size(140, 25) };
                 var numInterval = new NumericUpDown { Location = new Point(170, 100), Size = new Size(60, 25), Minimum = 1, Maximum = 90, Value = 15 };
 
-                var lblTarget = new Label { Text = L.uiTargetMaturity, Location = new Point(25, 140), Size = new Size(140, 25) };
+                var lblTarget = new Label { Text = InvoiceMaturityTexts.uiTargetMaturity, Location = new Point(25, 140), Size = new Size(140, 25) };
                 // The default target from settings must lie between 1 and 1825, because
                 // NumericUpDown throws when Value is set outside Minimum and Maximum.
                 var numTarget = new NumericUpDown { Location = new Point(170, 140), Size = new Size(60, 25), Minimum = 1, Maximum = 1825, Value = Core.Dtos.AppSettingsHolder.CurrentSettings.DefaultSettellmentDays };
 
 
-                var btnOK = new Button { Text = L.uiApply, Location = new Point(40, 205), Size = new Size(90, 30), DialogResult = DialogResult.OK };
-                var btnCancel = new Button { Text = L.uiCancel, Location = new Point(150, 205), Size = new Size(90, 30), DialogResult = DialogResult.Cancel };
+                var btnOK = new Button { Text = InvoiceMaturityTexts.uiApply, Location = new Point(40, 205), Size = new Size(90, 30), DialogResult = DialogResult.OK };
+                var btnCancel = new Button { Text = InvoiceMaturityTexts.uiCancel, Location = new Point(150, 205), Size = new Size(90, 30), DialogResult = DialogResult.Cancel };
 
                 dialog.Controls.AddRange(new Control[] { lblTitle, lblDocCount, numDocCount, lblInterval, numInterval, lblTarget, numTarget, btnOK, btnCancel });
 
@@ -928,7 +928,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
                     Weight = suggestion.Weight,
                     IsNewSuggestion = true,
                     IsFromExistingCalculation = !_isNewMode,
-                    Status = L.uiNew
+                    Status = InvoiceMaturityTexts.uiNew
                 });
             }
 
@@ -979,7 +979,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
                 return;
             if (!_settlementItems.Any())
             {
-                CustomMessageBox.Show(L.noDateTob, L.caption_information, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                CustomMessageBox.Show(InvoiceMaturityTexts.noDateTob, InvoiceMaturityTexts.caption_information, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
             // Brings txtSuggestedDate and txtTotalWeight up to date with the grid, because the
@@ -987,9 +987,9 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
             UpdateSummaryRow();
             
             // Validation
-            if (string.IsNullOrEmpty(txtSuggestedDate.Text) || txtSuggestedDate.Text == L.xzSelectDatexz)
+            if (string.IsNullOrEmpty(txtSuggestedDate.Text) || txtSuggestedDate.Text == InvoiceMaturityTexts.selectDatePlaceholder)
             {
-                CustomMessageBox.Show(L.pbSelectSuggestion, L.caption_error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                CustomMessageBox.Show(InvoiceMaturityTexts.pbSelectSuggestion, InvoiceMaturityTexts.caption_error, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
 
             }
@@ -1033,7 +1033,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
                     // Commit transaction
                     await transaction.CommitAsync();
 
-                    CustomMessageBox.Show(_isNewMode ? L.suNewMaturityCalculationSaved : L.ssccChangesSaved, L.caption_done);
+                    CustomMessageBox.Show(_isNewMode ? InvoiceMaturityTexts.suNewMaturityCalculationSaved : InvoiceMaturityTexts.ssccChangesSaved, InvoiceMaturityTexts.caption_done);
 
                     // OK tells the caller that a calculation was saved.
                     DialogResult = DialogResult.OK;
@@ -1053,27 +1053,27 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
                         {
                             DbConstraintRuleBuilder.For(
                                 "AddColumn_InvMmCal",
-                                L.deCalculationOverlap,
-                                L.ddmInvoiceMaturityCalculationOverlap),
+                                InvoiceMaturityTexts.deCalculationOverlap,
+                                InvoiceMaturityTexts.ddmInvoiceMaturityCalculationOverlap),
                             DbConstraintRuleBuilder.For(
                                 "StartDate_UQ",
-                                L.deInvoiceIntervalDuplicate,
-                                L.ddInvoiceMaturityCalculationOverlap),
+                                InvoiceMaturityTexts.deInvoiceIntervalDuplicate,
+                                InvoiceMaturityTexts.ddInvoiceMaturityCalculationOverlap),
                             DbConstraintRuleBuilder.For(
                                 "StartDate_Unique",
-                                L.deInvoiceIntervalDuplicate,
-                                L.ddInvoiceMaturityCalculationOverlap),
+                                InvoiceMaturityTexts.deInvoiceIntervalDuplicate,
+                                InvoiceMaturityTexts.ddInvoiceMaturityCalculationOverlap),
                             DbConstraintRuleBuilder.For(
                                 "CO_AsInvMmCals_DocumentType_[DocumentNo]_[FiscalYearId]",
-                                L.deDocumentNumberDuplicate,
-                                L.ddInvoiceNumberDuplicate),
+                                InvoiceMaturityTexts.deDocumentNumberDuplicate,
+                                InvoiceMaturityTexts.ddInvoiceNumberDuplicate),
                             DbConstraintRuleBuilder.For(
                                 "AsInvMmCals_DocumentType_[DocumentDate]",
-                                L.deDocumentDateDuplicate,
-                                L.ddMaximumDocumentDateInFiscalYear)
+                                InvoiceMaturityTexts.deDocumentDateDuplicate,
+                                InvoiceMaturityTexts.ddMaximumDocumentDateInFiscalYear)
                         },
                         logContext: string.Format(
-                            L.ddmInvoiceMaturityCalculationSaveDatabaseLog,
+                            InvoiceMaturityTexts.ddmInvoiceMaturityCalculationSaveDatabaseLog,
                             _document.Id,
                             _isNewMode,
                             _existingCalculation?.Id,
@@ -1088,13 +1088,13 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
                         await transaction.RollbackAsync();
 
                     AppLogger.LogError(ex, string.Format(
-                        L.deInvoiceMaturityCalculationSaveDatabaseLog,
+                        InvoiceMaturityTexts.deInvoiceMaturityCalculationSaveDatabaseLog,
                         _document.Id,
                         _isNewMode));
 
                     CustomMessageBox.Show(
-                        $"{L.ddInvoiceMaturityCalculationConnectionIssue}{ex.Message}",
-                        L.caption_error,
+                        $"{InvoiceMaturityTexts.ddInvoiceMaturityCalculationConnectionIssue}{ex.Message}",
+                        InvoiceMaturityTexts.caption_error,
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Error);
 
@@ -1186,7 +1186,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
                 .FirstOrDefaultAsync(x => x.Id == _existingCalculation.Id);
 
             if (trackedCalculation == null)
-                throw new Exception(L.srcrInvoiceMaturityCalculationNotFound);
+                throw new Exception(InvoiceMaturityTexts.srcrInvoiceMaturityCalculationNotFound);
 
             // مستقیم روی آبجکت ردیابی شده اصلاح می‌کنیم
             var totalAmount = _settlementItems.Sum(x => x.Amount);
@@ -1225,7 +1225,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
             var invoice = await context.Invoices.FirstOrDefaultAsync(i => i.Id == _document.Id);
 
             if (invoice == null)
-                throw new Exception(L.asInvoiceRecordNotFoundInDB);
+                throw new Exception(InvoiceMaturityTexts.asInvoiceRecordNotFoundInDB);
 
             if (decimal.TryParse(txtTotalWeight.Text, out decimal value))
             {
@@ -1235,7 +1235,7 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity
             }
             else
             {
-                throw new Exception(L.aasnonValueForMaturityDays);
+                throw new Exception(InvoiceMaturityTexts.aasnonValueForMaturityDays);
             }
 
 

@@ -2,9 +2,9 @@ namespace Belvivex.App.Forms.sp.InvoicePaymentMaturity;
 
 /// <summary>
 /// Texts of the invoice maturity calculator. The two ColAlign entries are alignment tokens (see
-/// the report's L), not texts.
+/// Forms/Reports/SP/L.cs), not texts.
 /// </summary>
-internal static class L
+internal static class InvoiceMaturityTexts
 {
     public static string ColAlignCenter() => nameof(ColAlignCenter);
     public static string ColAlignLeft() => nameof(ColAlignLeft);
@@ -35,11 +35,11 @@ internal static class L
     public const string annyError = "خطا: ";
     public const string uiNew = "جدید";
     public const string uiExists = "موجود";
-    public const string xzSelectDatexz = "---- انتخاب تاریخ ----";
+    public const string selectDatePlaceholder = "---- انتخاب تاریخ ----";
     public const string errDateCalculationError = "خطا در محاسبه تاریخ سررسید";
-    public const string xxt2524xx = "تاریخ نامعتبر";
+    public const string invalidDate = "تاریخ نامعتبر";
     public const string annyErrorInDateCalculate = "خطا در محاسبه سررسید: ";
-    public const string noari = "مبلغی برای محاسبه باقی نمانده است";
+    public const string noRemainingAmount = "مبلغی برای محاسبه باقی نمانده است";
     public const string asFormSuggestMaturityParams = "پارامترهای پیشنهاد سررسید";
     public const string amount = "مبلغ";
     public const string uiTotalSubmit = "باقیمانده";
