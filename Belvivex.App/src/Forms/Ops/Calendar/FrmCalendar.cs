@@ -6,6 +6,7 @@ using Belvivex.App.Services.ops.Calendar;
 using Belvivex.App.Utilities.Helpers;
 using Belvivex.App.Utilities.Logger;
 using Belvivex.App.Utilities.Theming;
+using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
 using Belvivex.Core.Dtos;
@@ -383,10 +384,10 @@ public partial class FrmCalendar : BaseForm
                 var generalForDay = generalNotes.Where(g => g.EventDate.Date == currentCellDate).ToList();
                 var checkPaysForDay = checkPays.Where(c => c.DueDate.Date == currentCellDate).ToList();
                 var checkRecsForDay = checkRecs.Where(c => c.DueDate.Date == currentCellDate).ToList();
-                // Only status id 1 feeds the pending totals and only 4 the deposited totals. Any
+                // Only Received feeds the pending totals and only BankDeposited the deposited totals. Any
                 // other status stays in CheckRecs and HasCheckRecs but is counted in neither.
-                var pendingCheckRecs = checkRecsForDay.Where(c => c.CheckRecStatusTypeId == 1).ToList();
-                var depositedCheckRecs = checkRecsForDay.Where(c => c.CheckRecStatusTypeId == 4).ToList();
+                var pendingCheckRecs = checkRecsForDay.Where(c => c.CheckRecStatusTypeId == (long)AppEnums.CheckRecStatusEnum.Received).ToList();
+                var depositedCheckRecs = checkRecsForDay.Where(c => c.CheckRecStatusTypeId == (long)AppEnums.CheckRecStatusEnum.BankDeposited).ToList();
 
                 DataGridViewCell cell = gridRow.Cells[col];
                 cell.Value = new CalendarCellData
@@ -769,14 +770,14 @@ public partial class FrmCalendar : BaseForm
 
         if (s.ShowCheckRecsPending)
         {
-            var pendingRecs = checkRecs.Where(c => c.CheckRecStatusTypeId == 1).ToList();
+            var pendingRecs = checkRecs.Where(c => c.CheckRecStatusTypeId == (long)AppEnums.CheckRecStatusEnum.Received).ToList();
             decimal pendingRecsTotal = pendingRecs.Sum(c => c.Amount);
             parts2.Add(ela.jfo.BFG() + pendingRecs.Count + ela.jfo.BFg() + pendingRecsTotal.ToString(ela.jfo.fF()) + ela.jfo.Z() + currencyName + ela.jfo.gE());
         }
 
         if (s.ShowCheckRecsDeposited)
         {
-            var depositedRecs = checkRecs.Where(c => c.CheckRecStatusTypeId == 4).ToList();
+            var depositedRecs = checkRecs.Where(c => c.CheckRecStatusTypeId == (long)AppEnums.CheckRecStatusEnum.BankDeposited).ToList();
             decimal depositedRecsTotal = depositedRecs.Sum(c => c.Amount);
             parts2.Add(ela.jfo.BFH() + depositedRecs.Count + ela.jfo.BFh() + depositedRecsTotal.ToString(ela.jfo.fF()) + ela.jfo.Z() + currencyName + ela.jfo.gE());
         }

@@ -14,6 +14,7 @@ using Belvivex.App.Utilities.Logger;
 using Belvivex.Core.Dtos;
 using Belvivex.App.Services.ops.Calendar;
 using Belvivex.App.Dtos;
+using Belvivex.Core.Constants;
 
 namespace Belvivex.App.Forms.Ops.Calendar
 {
@@ -574,9 +575,9 @@ namespace Belvivex.App.Forms.Ops.Calendar
                 r.Cells["Column17"].Value = c.SerialNumber ?? string.Empty;
                 r.Cells["Column14"].Value = $"{c.Amount:#,0} {currency}";
                 r.Cells["Column15"].Value = c.BankName ?? string.Empty;
-                // Only status ids 1 and 4 get their own label. Every other id shares the fallback
+                // Only Received and BankDeposited get their own label. Every other id shares the fallback
                 // label.
-                r.Cells["Column18"].Value = c.CheckRecStatusTypeId == 1 ? "در گردش" : c.CheckRecStatusTypeId == 4 ? "واریز شده" : "سایر";
+                r.Cells["Column18"].Value = c.CheckRecStatusTypeId == (long)AppEnums.CheckRecStatusEnum.Received ? "در گردش" : c.CheckRecStatusTypeId == (long)AppEnums.CheckRecStatusEnum.BankDeposited ? "واریز شده" : "سایر";
                 r.Cells["Column19"].Value = c.Issuer ?? string.Empty;
                 r.Tag = c;
                 row++;

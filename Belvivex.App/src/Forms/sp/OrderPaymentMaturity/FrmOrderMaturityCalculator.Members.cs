@@ -266,7 +266,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
         }
 
         /// <summary>
-        /// Date of the customer's last sale invoice (type 1, positive payable amount) in the current company
+        /// Date of the customer's last sale invoice (positive payable amount) in the current company
         /// and fiscal year dated before the order; DateTime.MinValue when there is none.
         /// </summary>
         private async Task<DateTime> GetLastSaleInvoiceDateAsync(long personFloatAccountId)
@@ -276,7 +276,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                 .Where(x => x.PersonFloatAccountId == personFloatAccountId &&
                             x.CompanyId == Session.Current.CompanyId &&
                             x.FiscalYearId == Session.Current.FiscalYearId &&
-                            x.InvoiceTypeId == 1 &&
+                            x.InvoiceTypeId == (long)AppEnums.InvoiceType.Sale &&
                             x.DocDate < _order.DocDate &&
                             x.PayableAmount > 0)
                 .OrderByDescending(x => x.DocDate)

@@ -27,9 +27,9 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
                 ?? throw new Exception("Fatura sistemde yoktur.");
 
                 DateTime effectiveDate = DateTime.Now;
-                // For source type 4 the effective date is taken from the DueDate of the CheckRecs
+                // For a received cheque the effective date is taken from the DueDate of the CheckRecs
                 // row with this sourceId, not from the current time.
-                if (sourceTypeId == 4)
+                if (sourceTypeId == (long)AppEnums.InvoiceSettlementType.CheckReceipt)
                 {
                     var dueDate = await db.CheckRecs.Where(x => x.Id == sourceId).Select(x => x.DueDate).FirstOrDefaultAsync();
 
