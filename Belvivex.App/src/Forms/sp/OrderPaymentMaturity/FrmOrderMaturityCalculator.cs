@@ -18,17 +18,17 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
         {
             if (calculation.UsedCustomerBalance != decimal.Zero)
             {
-                ((System.Windows.Forms.Control)this.txtUsedBalance).Text = System.Math.Abs(calculation.UsedCustomerBalance).ToString(ela.jfo.hK());
-                ((System.Windows.Forms.Control)this.txtUsedBalance).Tag = (object)calculation.UsedCustomerBalance;
+                this.txtUsedBalance.Text = System.Math.Abs(calculation.UsedCustomerBalance).ToString(ela.jfo.hK());
+                this.txtUsedBalance.Tag = calculation.UsedCustomerBalance;
                 // With credit available and positive stored usage, the amount is locked only when that
                 // usage covers the whole balance or the order total. The other branches hide the checkbox and only report.
                 if (this._customerBalance > decimal.Zero && calculation.UsedCustomerBalance > decimal.Zero)
                 {
-                    ((System.Windows.Forms.Control)this.chkUseFullCredit).Visible = true;
-                    ((System.Windows.Forms.Control)this.chkUseFullCredit).Enabled = true;
+                    this.chkUseFullCredit.Visible = true;
+                    this.chkUseFullCredit.Enabled = true;
                     this.chkUseFullCredit.Checked = calculation.UsedCustomerBalance >= this._customerBalance || calculation.UsedCustomerBalance >= this._order.TotalAmount;
-                    ((System.Windows.Forms.TextBoxBase)this.txtUsedBalance).ReadOnly = this.chkUseFullCredit.Checked;
-                    ((System.Windows.Forms.Control)this.txtUsedBalance).BackColor = this.chkUseFullCredit.Checked ? System.Drawing.Color.LightYellow : System.Drawing.Color.White;
+                    this.txtUsedBalance.ReadOnly = this.chkUseFullCredit.Checked;
+                    this.txtUsedBalance.BackColor = this.chkUseFullCredit.Checked ? System.Drawing.Color.LightYellow : System.Drawing.Color.White;
                     // The two constructor numbers are capacity hints for literal length and hole
                     // count. A mismatch only affects buffer sizing.
                     System.Runtime.CompilerServices.DefaultInterpolatedStringHandler usedMessage = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(39, 1);
@@ -39,7 +39,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                 }
                 else if (this._customerBalance < decimal.Zero)
                 {
-                    ((System.Windows.Forms.Control)this.chkUseFullCredit).Visible = false;
+                    this.chkUseFullCredit.Visible = false;
                     this.chkUseFullCredit.Checked = false;
                     System.Runtime.CompilerServices.DefaultInterpolatedStringHandler debtMessage = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(55, 2);
                     debtMessage.AppendLiteral(ela.jfo.aNb());
@@ -51,7 +51,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                 }
                 else
                 {
-                    ((System.Windows.Forms.Control)this.chkUseFullCredit).Visible = false;
+                    this.chkUseFullCredit.Visible = false;
                     this.chkUseFullCredit.Checked = false;
                     System.Runtime.CompilerServices.DefaultInterpolatedStringHandler balanceMessage = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(60, 1);
                     balanceMessage.AppendLiteral(ela.jfo.aND());
@@ -62,17 +62,17 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
             }
             else
             {
-                ((System.Windows.Forms.Control)this.txtUsedBalance).Text = ela.jfo.eb();
-                ((System.Windows.Forms.Control)this.txtUsedBalance).Tag = (object)decimal.Zero;
+                this.txtUsedBalance.Text = ela.jfo.eb();
+                this.txtUsedBalance.Tag = decimal.Zero;
                 // With no stored usage but credit available, the checkbox is offered unchecked and
                 // the box stays editable.
                 if (this._customerBalance > decimal.Zero)
                 {
-                    ((System.Windows.Forms.Control)this.chkUseFullCredit).Visible = true;
-                    ((System.Windows.Forms.Control)this.chkUseFullCredit).Enabled = true;
+                    this.chkUseFullCredit.Visible = true;
+                    this.chkUseFullCredit.Enabled = true;
                     this.chkUseFullCredit.Checked = false;
-                    ((System.Windows.Forms.TextBoxBase)this.txtUsedBalance).ReadOnly = false;
-                    ((System.Windows.Forms.Control)this.txtUsedBalance).BackColor = System.Drawing.Color.White;
+                    this.txtUsedBalance.ReadOnly = false;
+                    this.txtUsedBalance.BackColor = System.Drawing.Color.White;
                     System.Runtime.CompilerServices.DefaultInterpolatedStringHandler creditMessage = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(70, 1);
                     creditMessage.AppendLiteral(ela.jfo.amx());
                     creditMessage.AppendFormatted<decimal>(this._customerBalance, ela.jfo.fF());
@@ -81,10 +81,10 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                 }
                 else if (this._customerBalance < decimal.Zero)
                 {
-                    ((System.Windows.Forms.Control)this.chkUseFullCredit).Visible = false;
+                    this.chkUseFullCredit.Visible = false;
                     this.chkUseFullCredit.Checked = false;
-                    ((System.Windows.Forms.TextBoxBase)this.txtUsedBalance).ReadOnly = false;
-                    ((System.Windows.Forms.Control)this.txtUsedBalance).BackColor = System.Drawing.Color.White;
+                    this.txtUsedBalance.ReadOnly = false;
+                    this.txtUsedBalance.BackColor = System.Drawing.Color.White;
                     System.Runtime.CompilerServices.DefaultInterpolatedStringHandler debtMessage = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(34, 1);
                     debtMessage.AppendLiteral(ela.jfo.aNb());
                     debtMessage.AppendFormatted<decimal>(System.Math.Abs(this._customerBalance), ela.jfo.fF());
@@ -93,48 +93,48 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                 }
                 else
                 {
-                    ((System.Windows.Forms.Control)this.chkUseFullCredit).Visible = false;
+                    this.chkUseFullCredit.Visible = false;
                     this.chkUseFullCredit.Checked = false;
-                    ((System.Windows.Forms.TextBoxBase)this.txtUsedBalance).ReadOnly = false;
-                    ((System.Windows.Forms.Control)this.txtUsedBalance).BackColor = System.Drawing.Color.White;
+                    this.txtUsedBalance.ReadOnly = false;
+                    this.txtUsedBalance.BackColor = System.Drawing.Color.White;
                     this.SetCreditAlertMessage(ela.jfo.aNe(), Belvivex.App.Dtos.Session.CurrentTheme.SuccessBackColor, System.Drawing.Color.Black, true);
                 }
             }
             this.SetWarningMessage(ela.jfo.aNF() + Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(this._maturityBaseDate)), Belvivex.App.Dtos.Session.CurrentTheme.SuccessBackColor, System.Drawing.Color.Black, true);
             // Runs after the branches above because GetPayableAmount() reads chkUseFullCredit.Checked and the Tag they set.
             decimal payableAmount = this.GetPayableAmount();
-            ((System.Windows.Forms.Control)this.txtPayableAmount).Text = payableAmount.ToString(ela.jfo.hK());
+            this.txtPayableAmount.Text = payableAmount.ToString(ela.jfo.hK());
             if (this._lastInvoiceDate.HasValue)
             {
-                ((System.Windows.Forms.Control)this.mtbLastInvoiceDate).Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(this._lastInvoiceDate.Value));
+                this.mtbLastInvoiceDate.Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(this._lastInvoiceDate.Value));
             }
-            ((System.Windows.Forms.Control)this.txtNotes).Text = calculation.Description;
-            ((System.Windows.Forms.Control)this.txtMaturityDate).Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(calculation.MaturityDate));
-            ((System.Windows.Forms.Control)this.txtMaturityDays).Text = calculation.MaturityDays.ToString();
+            this.txtNotes.Text = calculation.Description;
+            this.txtMaturityDate.Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(calculation.MaturityDate));
+            this.txtMaturityDays.Text = calculation.MaturityDays.ToString();
             // Sums whatever rows _displayList holds at this moment. With none, the total is zero and the
             // remainder equals the payable amount.
-            decimal detailsTotal = System.Linq.Enumerable.Sum<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this._displayList, (System.Func<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel, decimal>)(detail => detail.DetailAmount));
-            ((System.Windows.Forms.Control)this.txtDetailsTotal).Text = detailsTotal.ToString(ela.jfo.hK());
+            decimal detailsTotal = System.Linq.Enumerable.Sum<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>(this._displayList, detail => detail.DetailAmount);
+            this.txtDetailsTotal.Text = detailsTotal.ToString(ela.jfo.hK());
             // This subtracts all rows, unlike GetRemainingToCalculate(). A zero or negative remainder shows ela.jfo.eb()
             // instead of a number.
             decimal remaining = payableAmount - detailsTotal;
-            ((System.Windows.Forms.Control)this.txtRemainingAmount).Text = remaining > decimal.Zero ? remaining.ToString(ela.jfo.hK()) : ela.jfo.eb();
+            this.txtRemainingAmount.Text = remaining > decimal.Zero ? remaining.ToString(ela.jfo.hK()) : ela.jfo.eb();
             int customerDays;
-            if (int.TryParse(((System.Windows.Forms.Control)this.txtSettlementDays).Text, out customerDays) && customerDays > 0)
+            if (int.TryParse(this.txtSettlementDays.Text, out customerDays) && customerDays > 0)
             {
                 // This uses the same five-day band as RecalculateTotals(), but compares the stored MaturityDays.
                 // An unparsable or non-positive terms value leaves the box untouched rather than
                 // clearing it.
                 int daysDifference = calculation.MaturityDays - customerDays;
-                ((System.Windows.Forms.Control)this.txtDaysDifference).Text = daysDifference.ToString();
-                ((System.Windows.Forms.Control)this.txtDaysDifference).ForeColor = System.Math.Abs(daysDifference) <= 5 ? System.Drawing.Color.Green : System.Drawing.Color.Red;
+                this.txtDaysDifference.Text = daysDifference.ToString();
+                this.txtDaysDifference.ForeColor = System.Math.Abs(daysDifference) <= 5 ? System.Drawing.Color.Green : System.Drawing.Color.Red;
             }
         }
 
         private void LoadStoredDetails(Belvivex.Core.Data.DBContext context)
         {
             // Rows are ordered by Id so RowNumber comes out the same on every load.
-            System.Collections.Generic.List<Belvivex.Core.Data.Models.OrderMaturityDetails> list = System.Linq.Enumerable.ToList<Belvivex.Core.Data.Models.OrderMaturityDetails>((System.Collections.Generic.IEnumerable<Belvivex.Core.Data.Models.OrderMaturityDetails>)System.Linq.Queryable.OrderBy<Belvivex.Core.Data.Models.OrderMaturityDetails, long>(System.Linq.Queryable.Where<Belvivex.Core.Data.Models.OrderMaturityDetails>(context.OrderMaturityDetails, (System.Linq.Expressions.Expression<System.Func<Belvivex.Core.Data.Models.OrderMaturityDetails, bool>>)(detail => detail.OrderMaturityCalculationId == this._existingCalculation.Id)), (System.Linq.Expressions.Expression<System.Func<Belvivex.Core.Data.Models.OrderMaturityDetails, long>>)(detail => detail.Id)));
+            System.Collections.Generic.List<Belvivex.Core.Data.Models.OrderMaturityDetails> list = System.Linq.Enumerable.ToList<Belvivex.Core.Data.Models.OrderMaturityDetails>((System.Collections.Generic.IEnumerable<Belvivex.Core.Data.Models.OrderMaturityDetails>)System.Linq.Queryable.OrderBy<Belvivex.Core.Data.Models.OrderMaturityDetails, long>(System.Linq.Queryable.Where<Belvivex.Core.Data.Models.OrderMaturityDetails>(context.OrderMaturityDetails, detail => detail.OrderMaturityCalculationId == this._existingCalculation.Id), detail => detail.Id));
             int rowNumber = 1;
             foreach (Belvivex.Core.Data.Models.OrderMaturityDetails detail in list)
             {
@@ -332,7 +332,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                     this._usedCustomerBalance = customerBalance;
                     this.txtUsedBalance.Text = customerBalance.ToString(ela.jfo.hK());
                 }
-                ((System.Windows.Forms.TextBoxBase)this.txtUsedBalance).ReadOnly = true;
+                this.txtUsedBalance.ReadOnly = true;
                 this.txtUsedBalance.BackColor = System.Drawing.Color.LightYellow;
                 this.txtUsedBalance.Tag = this._usedCustomerBalance;
                 System.Runtime.CompilerServices.DefaultInterpolatedStringHandler message = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(38, 2);
@@ -349,7 +349,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                 this._usedCustomerBalance = decimal.Zero;
                 this.txtUsedBalance.Text = ela.jfo.eb();
                 this.txtUsedBalance.Tag = decimal.Zero;
-                ((System.Windows.Forms.TextBoxBase)this.txtUsedBalance).ReadOnly = false;
+                this.txtUsedBalance.ReadOnly = false;
                 this.txtUsedBalance.BackColor = System.Drawing.Color.White;
                 this.SetCreditAlertMessage(ela.jfo.aNm(), Belvivex.App.Dtos.Session.CurrentTheme.WarningBackColor, System.Drawing.Color.Black, true);
             }
@@ -395,8 +395,8 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                 {
                     adjustedOrderDate = resolvedCustomerMaturity.Date;
                 }
-                ((System.Windows.Forms.Control)this.mtbEffectiveFromDate).Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(adjustedOrderDate));
-                ((System.Windows.Forms.Control)this.mtbEffectiveFromDate).Tag = (object)adjustedOrderDate;
+                this.mtbEffectiveFromDate.Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(adjustedOrderDate));
+                this.mtbEffectiveFromDate.Tag = adjustedOrderDate;
                 string maturitySource = this._lastInvoiceDate.HasValue ? ela.jfo.aNn() + Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(this._lastInvoiceDate.Value)) + ela.jfo.gE() : ela.jfo.aNN() + Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(resolvedOrderDate)) + ela.jfo.gE();
                 System.Runtime.CompilerServices.DefaultInterpolatedStringHandler message = new System.Runtime.CompilerServices.DefaultInterpolatedStringHandler(57, 4);
                 message.AppendLiteral(ela.jfo.aNO());
@@ -417,8 +417,8 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
 
         private void ShowOrderDateAsBase()
         {
-            ((System.Windows.Forms.Control)this.mtbEffectiveFromDate).Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(this._order.DocDate));
-            ((System.Windows.Forms.Control)this.mtbEffectiveFromDate).Tag = (object)this._order.DocDate;
+            this.mtbEffectiveFromDate.Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(this._order.DocDate));
+            this.mtbEffectiveFromDate.Tag = this._order.DocDate;
             string message = this._customerBalance > decimal.Zero && this.chkUseFullCredit.Checked ? ela.jfo.aNq() : (this._customerBalance > decimal.Zero ? ela.jfo.aNQ() : ela.jfo.aNp());
             this.SetWarningMessage(message, Belvivex.App.Dtos.Session.CurrentTheme.SuccessBackColor, System.Drawing.Color.Black, true);
         }
@@ -437,8 +437,8 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                     // or the conversion keeps the previous date. RecalculateTotals() then recomputes from the new
                     // base.
                     this._maturityBaseDate = gregorianDate;
-                    ((System.Windows.Forms.Control)this.mtbEffectiveFromDate).Text = selectedPersianDate;
-                    ((System.Windows.Forms.Control)this.mtbEffectiveFromDate).Tag = (object)gregorianDate;
+                    this.mtbEffectiveFromDate.Text = selectedPersianDate;
+                    this.mtbEffectiveFromDate.Tag = gregorianDate;
                     this.SetWarningMessage(ela.jfo.aNR() + selectedPersianDate, Belvivex.App.Dtos.Session.CurrentTheme.SuccessBackColor, System.Drawing.Color.Black, true);
                     this.RecalculateTotals();
                 }
@@ -485,60 +485,60 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                     return;
                 }
                 decimal remainingAmount = this.GetRemainingToCalculate();
-                ((System.Windows.Forms.Control)this.txtRemainingAmount).Text = remainingAmount.ToString(ela.jfo.hK());
+                this.txtRemainingAmount.Text = remainingAmount.ToString(ela.jfo.hK());
                 this.ShowPayableAmount();
-                if (!System.Linq.Enumerable.Any<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this._displayList))
+                if (!System.Linq.Enumerable.Any<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>(this._displayList))
                 {
-                    ((System.Windows.Forms.Control)this.txtMaturityDate).Text = ela.jfo.BK();
-                    ((System.Windows.Forms.Control)this.txtDetailsTotal).Text = ela.jfo.eb();
-                    ((System.Windows.Forms.Control)this.txtMaturityDays).Text = ela.jfo.eb();
-                    ((System.Windows.Forms.Control)this.txtDaysDifference).Text = ela.jfo.eb();
+                    this.txtMaturityDate.Text = ela.jfo.BK();
+                    this.txtDetailsTotal.Text = ela.jfo.eb();
+                    this.txtMaturityDays.Text = ela.jfo.eb();
+                    this.txtDaysDifference.Text = ela.jfo.eb();
                     // With no rows, btnConfirm is disabled only when _isEditingExisting is set; otherwise its state
                     // stays as it was.
                     if (this._isEditingExisting)
                     {
-                        ((System.Windows.Forms.Control)this.btnConfirm).Enabled = false;
+                        this.btnConfirm.Enabled = false;
                     }
                 }
                 else
                 {
-                    decimal detailsTotal = System.Linq.Enumerable.Sum<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this._displayList, (System.Func<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel, decimal>)(detail => detail.DetailAmount));
+                    decimal detailsTotal = System.Linq.Enumerable.Sum<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>(this._displayList, detail => detail.DetailAmount);
                     // Average days are the sum of WeightedSum over the sum of DetailAmount;
                     // weighted sums of 100000 over amounts of 4000 give 25. A non-empty list whose
                     // amounts sum to zero throws DivideByZeroException here, which the outer catch
                     // handles.
-                    decimal averageDays = System.Linq.Enumerable.Sum<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this._displayList, (System.Func<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel, decimal>)(detail => detail.WeightedSum)) / detailsTotal;
+                    decimal averageDays = System.Linq.Enumerable.Sum<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>(this._displayList, detail => detail.WeightedSum) / detailsTotal;
                     // AwayFromZero turns 12.5 into 13, where the default banker's rounding would
                     // give 12. The date and the difference use this rounded value, while the days
                     // box further down shows the unrounded average.
                     int roundedDays = (int)System.Math.Round(averageDays, System.MidpointRounding.AwayFromZero);
-                    ((System.Windows.Forms.Control)this.txtDetailsTotal).Text = detailsTotal.ToString(ela.jfo.hK());
+                    this.txtDetailsTotal.Text = detailsTotal.ToString(ela.jfo.hK());
                     try
                     {
                         System.DateTime baseDate = this.GetEffectiveFromDate();
                         // AddDays throws when the result passes DateTime.MaxValue. The error is
                         // logged and a fallback text is shown in place of a date.
                         System.DateTime maturityDate = baseDate.AddDays((double)roundedDays);
-                        ((System.Windows.Forms.Control)this.txtMaturityDate).Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(maturityDate));
+                        this.txtMaturityDate.Text = Belvivex.App.Utilities.Helpers.DateTimeHelper.ToPersianDate(new System.DateTime?(maturityDate));
                     }
                     catch (System.Exception ex)
                     {
                         Belvivex.App.Utilities.Logger.AppLogger.LogError(ex);
-                        ((System.Windows.Forms.Control)this.txtMaturityDate).Text = ela.jfo.aNS();
+                        this.txtMaturityDate.Text = ela.jfo.aNS();
                     }
-                    ((System.Windows.Forms.Control)this.txtMaturityDays).Text = averageDays.ToString(ela.jfo.aNs());
+                    this.txtMaturityDays.Text = averageDays.ToString(ela.jfo.aNs());
                     int customerDays;
-                    if (int.TryParse(((System.Windows.Forms.Control)this.txtSettlementDays).Text, out customerDays) && customerDays > 0)
+                    if (int.TryParse(this.txtSettlementDays.Text, out customerDays) && customerDays > 0)
                     {
                         // A difference within five days either way shows green. Rounded 33 against
                         // terms of 30 gives 3 and green; 36 gives 6 and red.
                         int daysDifference = roundedDays - customerDays;
-                        ((System.Windows.Forms.Control)this.txtDaysDifference).Text = daysDifference.ToString();
-                        ((System.Windows.Forms.Control)this.txtDaysDifference).ForeColor = System.Math.Abs(daysDifference) <= 5 ? System.Drawing.Color.Green : System.Drawing.Color.Red;
+                        this.txtDaysDifference.Text = daysDifference.ToString();
+                        this.txtDaysDifference.ForeColor = System.Math.Abs(daysDifference) <= 5 ? System.Drawing.Color.Green : System.Drawing.Color.Red;
                     }
                     else
                     {
-                        ((System.Windows.Forms.Control)this.txtDaysDifference).Text = ela.jfo.eb();
+                        this.txtDaysDifference.Text = ela.jfo.eb();
                     }
                     this.UpdateStatusDisplay();
                     decimal requiredAmount = this.GetPayableAmount();
@@ -546,12 +546,12 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                     // is not set, its state is left unchanged.
                     if (detailsTotal >= requiredAmount)
                     {
-                        ((System.Windows.Forms.Control)this.lblMaturityStatus).Text = ela.jfo.aNT();
-                        ((System.Windows.Forms.Control)this.btnConfirm).Enabled = true;
+                        this.lblMaturityStatus.Text = ela.jfo.aNT();
+                        this.btnConfirm.Enabled = true;
                     }
-                    else if (this._isEditingExisting && System.Linq.Enumerable.Any<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this._displayList))
+                    else if (this._isEditingExisting && System.Linq.Enumerable.Any<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>(this._displayList))
                     {
-                        ((System.Windows.Forms.Control)this.btnConfirm).Enabled = true;
+                        this.btnConfirm.Enabled = true;
                     }
                 }
             }
@@ -589,7 +589,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
                 payable += System.Math.Abs(usedBalance);
             }
             // Only editable rows are subtracted here, whereas the load path subtracts every row.
-            decimal editableTotal = System.Linq.Enumerable.Sum<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>(System.Linq.Enumerable.Where<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this._displayList, (System.Func<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel, bool>)(detail => detail.IsEditable)), (System.Func<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel, decimal>)(detail => detail.DetailAmount));
+            decimal editableTotal = System.Linq.Enumerable.Sum<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>(System.Linq.Enumerable.Where<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>(this._displayList, detail => detail.IsEditable), detail => detail.DetailAmount);
             return System.Math.Max(decimal.Zero, payable - editableTotal);
         }
 
@@ -645,11 +645,11 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
             {
                 payable += System.Math.Abs(usedBalance);
             }
-            ((System.Windows.Forms.Control)this.txtPayableAmount).Text = payable.ToString(ela.jfo.hK());
+            this.txtPayableAmount.Text = payable.ToString(ela.jfo.hK());
             // With rows present, the remainder is left to RecalculateTotals(), which subtracts them.
-            if (!System.Linq.Enumerable.Any<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>((System.Collections.Generic.IEnumerable<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>)this._displayList))
+            if (!System.Linq.Enumerable.Any<Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator.MaturityDetailDisplayModel>(this._displayList))
             {
-                ((System.Windows.Forms.Control)this.txtRemainingAmount).Text = payable.ToString(ela.jfo.hK());
+                this.txtRemainingAmount.Text = payable.ToString(ela.jfo.hK());
             }
         }
     }
