@@ -180,7 +180,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
             }
             // Detaching Leave keeps the text resets and dialogs below from calling back into this
             // method. finally reattaches it on every return path, including the early ones.
-            this.txtUsedBalance.Leave -= new System.EventHandler(this.TxtUsedBalance_Leave);
+            this.txtUsedBalance.Leave -= this.TxtUsedBalance_Leave;
             try
             {
                 decimal oldBalance = System.Math.Abs(this._customerBalance);
@@ -244,7 +244,7 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
             }
             finally
             {
-                this.txtUsedBalance.Leave += new System.EventHandler(this.TxtUsedBalance_Leave);
+                this.txtUsedBalance.Leave += this.TxtUsedBalance_Leave;
             }
         }
 
