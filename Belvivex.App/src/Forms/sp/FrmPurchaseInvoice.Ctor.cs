@@ -151,9 +151,9 @@ namespace Belvivex.App.Forms.sp
         }
 
         // The two arrow buttons above the grid (Down24x24 / Up24x24 images): move the current line down / up.
-        private void btnDostuk100_Click(object? sender, EventArgs e) => MoveCurrentLine(+1);
+        private void btnMoveDown_Click(object? sender, EventArgs e) => MoveCurrentLine(+1);
 
-        private void btnYekan100_Click(object? sender, EventArgs e) => MoveCurrentLine(-1);
+        private void btnMoveUp_Click(object? sender, EventArgs e) => MoveCurrentLine(-1);
 
         private void MoveCurrentLine(int step)
         {

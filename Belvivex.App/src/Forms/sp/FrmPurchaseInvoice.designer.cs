@@ -18,8 +18,8 @@ namespace Belvivex.App.Forms.sp
             btnPrint = new System.Windows.Forms.Button();
             tabControl1 = new CustomTabControl();
             tabPage1 = new System.Windows.Forms.TabPage();
-            btnDostuk100 = new System.Windows.Forms.Button();
-            btnYekan100 = new System.Windows.Forms.Button();
+            btnMoveDown = new System.Windows.Forms.Button();
+            btnMoveUp = new System.Windows.Forms.Button();
             _dataGridView = new DataGridViewTotals();
             contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(components);
             toolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
@@ -170,8 +170,8 @@ namespace Belvivex.App.Forms.sp
             // tabPage1
             // 
             tabPage1.BackColor = System.Drawing.Color.FromArgb(235, 242, 244);
-            tabPage1.Controls.Add(btnDostuk100);
-            tabPage1.Controls.Add(btnYekan100);
+            tabPage1.Controls.Add(btnMoveDown);
+            tabPage1.Controls.Add(btnMoveUp);
             tabPage1.Controls.Add(_dataGridView);
             tabPage1.Controls.Add(btnSalesPlans);
             tabPage1.Controls.Add(tableLayoutPanel1);
@@ -197,44 +197,44 @@ namespace Belvivex.App.Forms.sp
             tabPage1.TabIndex = 0;
             tabPage1.Text = "مشخصات فاکتور";
             // 
-            // btnDostuk100
+            // btnMoveDown
             // 
-            btnDostuk100.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
-            btnDostuk100.BackColor = System.Drawing.Color.Transparent;
-            btnDostuk100.BackgroundImage = Properties.Resources.Down24x24;
-            btnDostuk100.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            btnDostuk100.FlatAppearance.BorderSize = 0;
-            btnDostuk100.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            btnDostuk100.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            btnDostuk100.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            btnDostuk100.Font = new System.Drawing.Font("Vazirmatn FD", 9.2F);
-            btnDostuk100.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            btnDostuk100.Location = new System.Drawing.Point(1047, 103);
-            btnDostuk100.Margin = new System.Windows.Forms.Padding(0);
-            btnDostuk100.Name = "btnDostuk100";
-            btnDostuk100.Size = new System.Drawing.Size(26, 27);
-            btnDostuk100.TabIndex = 309;
-            btnDostuk100.UseVisualStyleBackColor = false;
-            btnDostuk100.Click += btnDostuk100_Click;
+            btnMoveDown.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
+            btnMoveDown.BackColor = System.Drawing.Color.Transparent;
+            btnMoveDown.BackgroundImage = Properties.Resources.Down24x24;
+            btnMoveDown.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            btnMoveDown.FlatAppearance.BorderSize = 0;
+            btnMoveDown.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            btnMoveDown.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            btnMoveDown.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            btnMoveDown.Font = new System.Drawing.Font("Vazirmatn FD", 9.2F);
+            btnMoveDown.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            btnMoveDown.Location = new System.Drawing.Point(1047, 103);
+            btnMoveDown.Margin = new System.Windows.Forms.Padding(0);
+            btnMoveDown.Name = "btnMoveDown";
+            btnMoveDown.Size = new System.Drawing.Size(26, 27);
+            btnMoveDown.TabIndex = 309;
+            btnMoveDown.UseVisualStyleBackColor = false;
+            btnMoveDown.Click += btnMoveDown_Click;
             // 
-            // btnYekan100
+            // btnMoveUp
             // 
-            btnYekan100.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
-            btnYekan100.BackColor = System.Drawing.Color.Transparent;
-            btnYekan100.BackgroundImage = Properties.Resources.Up24x24;
-            btnYekan100.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
-            btnYekan100.FlatAppearance.BorderSize = 0;
-            btnYekan100.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
-            btnYekan100.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
-            btnYekan100.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            btnYekan100.Font = new System.Drawing.Font("Vazirmatn FD", 9.2F);
-            btnYekan100.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
-            btnYekan100.Location = new System.Drawing.Point(1015, 103);
-            btnYekan100.Name = "btnYekan100";
-            btnYekan100.Size = new System.Drawing.Size(26, 27);
-            btnYekan100.TabIndex = 308;
-            btnYekan100.UseVisualStyleBackColor = false;
-            btnYekan100.Click += btnYekan100_Click;
+            btnMoveUp.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
+            btnMoveUp.BackColor = System.Drawing.Color.Transparent;
+            btnMoveUp.BackgroundImage = Properties.Resources.Up24x24;
+            btnMoveUp.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            btnMoveUp.FlatAppearance.BorderSize = 0;
+            btnMoveUp.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(0, 118, 146);
+            btnMoveUp.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(12, 138, 166);
+            btnMoveUp.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            btnMoveUp.Font = new System.Drawing.Font("Vazirmatn FD", 9.2F);
+            btnMoveUp.ForeColor = System.Drawing.Color.FromArgb(26, 46, 53);
+            btnMoveUp.Location = new System.Drawing.Point(1015, 103);
+            btnMoveUp.Name = "btnMoveUp";
+            btnMoveUp.Size = new System.Drawing.Size(26, 27);
+            btnMoveUp.TabIndex = 308;
+            btnMoveUp.UseVisualStyleBackColor = false;
+            btnMoveUp.Click += btnMoveUp_Click;
             // 
             // _dataGridView
             // 
@@ -1009,8 +1009,8 @@ namespace Belvivex.App.Forms.sp
         private System.Windows.Forms.Button btnPrint;
         private CustomTabControl tabControl1;
         private System.Windows.Forms.TabPage tabPage1;
-        private System.Windows.Forms.Button btnDostuk100;
-        private System.Windows.Forms.Button btnYekan100;
+        private System.Windows.Forms.Button btnMoveDown;
+        private System.Windows.Forms.Button btnMoveUp;
         private DataGridViewTotals _dataGridView;
         private System.Windows.Forms.ContextMenuStrip contextMenuStrip1;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem1;
