@@ -42,7 +42,7 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
             menuStrip1 = new MenuStrip();
             فاکتورىToolStripMenuItem = new ToolStripMenuItem("فاکتور");
             ذخیرهToolStripMenuItem = new ToolStripMenuItem("اختصاص تسویه");
-            cloaseChickToolStripMenuItem = new ToolStripMenuItem("دریافت چک");
+            receiveCheckToolStripMenuItem = new ToolStripMenuItem("دریافت چک");
             چاپToolStripMenuItem = new ToolStripMenuItem("چاپ فاکتور");
             واریزبهبانکToolStripMenuItem = new ToolStripMenuItem("دریافت وجه");
             برگشتازبانکToolStripMenuItem = new ToolStripMenuItem("پرداخت وجه");
@@ -72,11 +72,11 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
             SuspendLayout();
 
             فاکتورىToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { چاپToolStripMenuItem, پرداختToolStripMenuItem, گردش40ToolStripMenuItem, گردش20ToolStripMenuItem });
-            menuStrip1.Items.AddRange(new ToolStripItem[] { فاکتورىToolStripMenuItem, ذخیرهToolStripMenuItem, cloaseChickToolStripMenuItem, واریزبهبانکToolStripMenuItem, برگشتازبانکToolStripMenuItem, چاپسندتسویهToolStripMenuItem, حذفسندتسویهToolStripMenuItem, dashboardToolStripMenuItem1, simulate1ToolStripMenuItem });
+            menuStrip1.Items.AddRange(new ToolStripItem[] { فاکتورىToolStripMenuItem, ذخیرهToolStripMenuItem, receiveCheckToolStripMenuItem, واریزبهبانکToolStripMenuItem, برگشتازبانکToolStripMenuItem, چاپسندتسویهToolStripMenuItem, حذفسندتسویهToolStripMenuItem, dashboardToolStripMenuItem1, simulate1ToolStripMenuItem });
             menuStrip1.Dock = DockStyle.Top;
             menuStrip1.RightToLeft = RightToLeft.Yes;
             ذخیرهToolStripMenuItem.Click += OnAssignSettlementClick;
-            cloaseChickToolStripMenuItem.Click += OnReceiveCheckClick;
+            receiveCheckToolStripMenuItem.Click += OnReceiveCheckClick;
             چاپToolStripMenuItem.Click += OnPrintInvoiceClick;
             واریزبهبانکToolStripMenuItem.Click += OnReceiptSettlementClick;
             برگشتازبانکToolStripMenuItem.Click += OnPaymentSettlementClick;

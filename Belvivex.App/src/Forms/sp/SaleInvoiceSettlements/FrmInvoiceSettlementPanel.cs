@@ -50,7 +50,7 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
         private System.Windows.Forms.ToolStripMenuItem فاکتورىToolStripMenuItem;
         private System.Windows.Forms.MenuStrip menuStrip1;
         private System.Windows.Forms.ToolStripMenuItem ذخیرهToolStripMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem cloaseChickToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem receiveCheckToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem چاپToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem واریزبهبانکToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem برگشتازبانکToolStripMenuItem;
@@ -176,7 +176,7 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
             // together.
             ذخیرهToolStripMenuItem.Visible = canPaymentCheck;
             چاپToolStripMenuItem.Visible = canPaymentCheck;
-            cloaseChickToolStripMenuItem.Visible = canPaymentCheck;
+            receiveCheckToolStripMenuItem.Visible = canPaymentCheck;
             dashboardToolStripMenuItem1.Visible = canPaymentCheck;
 
             // Both statement items follow the statement permission.
