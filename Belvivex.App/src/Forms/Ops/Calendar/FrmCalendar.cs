@@ -196,7 +196,7 @@ public partial class FrmCalendar : BaseForm
 
     private void BindEvents()
     {
-        btnPrevious.Click += OnViousClick;
+        btnPrevious.Click += OnPreviousClick;
         btnNext.Click += OnNextClick;
         KeyDown += OnFormKeyDown;
     }
@@ -795,7 +795,7 @@ public partial class FrmCalendar : BaseForm
             : ela.jfo.BFI();
     }
 
-    private void OnViousClick(object sender, EventArgs e)
+    private void OnPreviousClick(object sender, EventArgs e)
     {
         // Going back from month 1 wraps to month 12 of the previous year.
         if (currentMonth == 1)
