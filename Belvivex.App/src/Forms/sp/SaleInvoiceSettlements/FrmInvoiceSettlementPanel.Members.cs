@@ -49,7 +49,7 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
             پرداختToolStripMenuItem = new ToolStripMenuItem("سررسید پرداخت");
             چاپسندتسویهToolStripMenuItem = new ToolStripMenuItem("چاپ سند تسویه");
             حذفسندتسویهToolStripMenuItem = new ToolStripMenuItem("حذف سند تسویه");
-            simulate1ToolStripMenuItem = new ToolStripMenuItem("بستن");
+            closeToolStripMenuItem = new ToolStripMenuItem("بستن");
             dashboardToolStripMenuItem1 = new ToolStripMenuItem("بازخوانی");
             گردش40ToolStripMenuItem = new ToolStripMenuItem("کارت طرف حساب");
             گردش20ToolStripMenuItem = new ToolStripMenuItem("گردش طرف حساب");
@@ -72,7 +72,7 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
             SuspendLayout();
 
             فاکتورىToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { چاپToolStripMenuItem, پرداختToolStripMenuItem, گردش40ToolStripMenuItem, گردش20ToolStripMenuItem });
-            menuStrip1.Items.AddRange(new ToolStripItem[] { فاکتورىToolStripMenuItem, ذخیرهToolStripMenuItem, receiveCheckToolStripMenuItem, واریزبهبانکToolStripMenuItem, برگشتازبانکToolStripMenuItem, چاپسندتسویهToolStripMenuItem, حذفسندتسویهToolStripMenuItem, dashboardToolStripMenuItem1, simulate1ToolStripMenuItem });
+            menuStrip1.Items.AddRange(new ToolStripItem[] { فاکتورىToolStripMenuItem, ذخیرهToolStripMenuItem, receiveCheckToolStripMenuItem, واریزبهبانکToolStripMenuItem, برگشتازبانکToolStripMenuItem, چاپسندتسویهToolStripMenuItem, حذفسندتسویهToolStripMenuItem, dashboardToolStripMenuItem1, closeToolStripMenuItem });
             menuStrip1.Dock = DockStyle.Top;
             menuStrip1.RightToLeft = RightToLeft.Yes;
             ذخیرهToolStripMenuItem.Click += OnAssignSettlementClick;
@@ -86,7 +86,7 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
             dashboardToolStripMenuItem1.Click += OnRefreshClick;
             گردش40ToolStripMenuItem.Click += OpenPersonProfileReport;
             گردش20ToolStripMenuItem.Click += OpenPersonProfileReport;
-            simulate1ToolStripMenuItem.Click += OnCloseClick;
+            closeToolStripMenuItem.Click += OnCloseClick;
 
             // Header: label/text box pairs in rows of three, right to left.
             var pairs = new (Label label, string text, TextBox box)[]

@@ -71,7 +71,7 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
         private Label label13;
         private TextBox txt2;
         private Label label14;
-        private System.Windows.Forms.ToolStripMenuItem simulate1ToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem closeToolStripMenuItem;
         private TextBox txtPersonCode;
         private TextBox txtInvoiceAmount;
         private Label label16;
