@@ -12,7 +12,7 @@ using Microsoft.Extensions.DependencyInjection;
 namespace Belvivex.App;
 
 /// <summary>
-/// Members of the main window that its pieces call and that no piece defined: the texts of its
+/// Members of the main window that its other pieces call: the texts of its
 /// messages, the tab/window helpers (Show, Explain), the page history behind Back/Forward, the
 /// shortcut buttons and the start of the window (toolbar buttons, caches, start pages).
 /// </summary>

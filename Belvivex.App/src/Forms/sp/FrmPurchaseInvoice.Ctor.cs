@@ -17,7 +17,7 @@ using static Belvivex.Core.Constants.AppEnums;
 
 namespace Belvivex.App.Forms.sp
 {
-    // فرم فاکتور خرید: constructor and the designer's event handlers (no kept piece defines them).
+    // فرم فاکتور خرید: constructor and the designer's event handlers (no other built piece defines them).
     public partial class FrmPurchaseInvoice : BaseForm
     {
         private readonly long? _invoiceId;

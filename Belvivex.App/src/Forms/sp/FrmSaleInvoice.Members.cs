@@ -487,7 +487,7 @@ namespace Belvivex.App.Forms.sp
 
         private void buttonPopupEmployee_Click(object? sender, EventArgs e)
         {
-            // The designer wires this control; no kept piece gives it a job (no invoice field behind it).
+            // The designer wires this control; no other built piece gives it a job (no invoice field behind it).
         }
 
         /// <summary>Picks the warehouse the invoice's lines leave from.</summary>
@@ -539,7 +539,7 @@ namespace Belvivex.App.Forms.sp
 
         private void buttonFillStation_Click(object? sender, EventArgs e)
         {
-            // The designer wires this control; no kept piece gives it a job (no invoice field behind it).
+            // The designer wires this control; no other built piece gives it a job (no invoice field behind it).
         }
 
         /// <summary>The designer's product button (buttonWizard) picks products.</summary>
@@ -614,7 +614,7 @@ namespace Belvivex.App.Forms.sp
 
         private void textBoxDetails_Leave(object? sender, EventArgs e)
         {
-            // The designer wires this control; no kept piece gives it a job (no invoice field behind it).
+            // The designer wires this control; no other built piece gives it a job (no invoice field behind it).
         }
 
         #endregion

@@ -10,7 +10,7 @@ using Microsoft.EntityFrameworkCore;
 namespace Belvivex.App.Forms.sp;
 
 /// <summary>
-/// Members the kept pieces (FrmSaleOrder.cs, FrmSaleOrder.Designer.cs) call and no piece defines.
+/// Members the built pieces (FrmSaleOrder.cs, FrmSaleOrder.Designer.cs) call and no piece defines.
 /// The designer's own buttons are joined to the main piece's actions that no other control starts.
 /// </summary>
 public partial class FrmSaleOrder

@@ -18,7 +18,7 @@ using InvoiceSettlementType = Belvivex.Core.Constants.AppEnums.InvoiceSettlement
 namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
 {
     /// <summary>
-    /// The members the kept pieces (FrmOrderMaturityCalculator.cs, .RowsAndSuggestions.cs, .CreditAndSave.cs, .Models.cs and the Designer) call
+    /// The members the built pieces (FrmOrderMaturityCalculator.cs, .RowsAndSuggestions.cs, .CreditAndSave.cs, .Models.cs and the Designer) call
     /// and no piece defines: the constructor FrmOrderMaturitySelector uses, the state, the controls under the names the
     /// code reads them by, loading, and saving on sp.OrderMaturityCalculations / sp.OrderMaturityDetails.
     /// </summary>

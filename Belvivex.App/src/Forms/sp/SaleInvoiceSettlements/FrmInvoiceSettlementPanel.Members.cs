@@ -16,7 +16,7 @@ using Belvivex.Core.Data.Models;
 namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
 {
     /// <summary>
-    /// Members the main piece (FrmInvoiceSettlementPanel.cs) calls and no kept piece defines:
+    /// Members the main piece (FrmInvoiceSettlementPanel.cs) calls and no other built piece defines:
     /// the designer layout of the controls it declares, the loads of the invoice header, its
     /// settlement totals and its settlement rows, and the print/delete/grid actions.
     /// </summary>
