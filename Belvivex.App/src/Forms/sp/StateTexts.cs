@@ -1,7 +1,7 @@
 namespace Belvivex.App.Forms.sp;
 
 /// <summary>
-/// Text table of sales.Invoice.cs; each entry returns its own name.
+/// Text table of FrmSaleInvoice.EventsAndCustomer.cs; each entry returns its own name.
 /// </summary>
 internal static class StateTexts
 {
