@@ -1,8 +1,8 @@
 namespace Belvivex.App.Forms.sp;
 
 /// <summary>
-/// Text table of the sales forms that read Resources.X (FrmSaleReturnInvoice, FrmOrderMaturityCalculator.6,
-/// FrmInvoiceSettlementPanel.7); each entry returns its own name.
+/// Text table of the sales forms that read Resources.X (FrmSaleReturnInvoice, FrmOrderMaturityCalculator.SavedCalculation,
+/// FrmInvoiceSettlementPanel.Undo); each entry returns its own name.
 /// </summary>
 internal static class Resources
 {

@@ -16,7 +16,7 @@ using Belvivex.Core.Data.Models;
 namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
 {
     /// <summary>
-    /// Members the main piece (FrmInvoiceSettlementPanel.cs) calls and no kept piece defines:
+    /// Members the main piece (FrmInvoiceSettlementPanel.cs) calls and no other built piece defines:
     /// the designer layout of the controls it declares, the loads of the invoice header, its
     /// settlement totals and its settlement rows, and the print/delete/grid actions.
     /// </summary>
@@ -42,14 +42,14 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
             menuStrip1 = new MenuStrip();
             فاکتورىToolStripMenuItem = new ToolStripMenuItem("فاکتور");
             ذخیرهToolStripMenuItem = new ToolStripMenuItem("اختصاص تسویه");
-            cloaseChickToolStripMenuItem = new ToolStripMenuItem("دریافت چک");
+            receiveCheckToolStripMenuItem = new ToolStripMenuItem("دریافت چک");
             چاپToolStripMenuItem = new ToolStripMenuItem("چاپ فاکتور");
             واریزبهبانکToolStripMenuItem = new ToolStripMenuItem("دریافت وجه");
             برگشتازبانکToolStripMenuItem = new ToolStripMenuItem("پرداخت وجه");
             پرداختToolStripMenuItem = new ToolStripMenuItem("سررسید پرداخت");
             چاپسندتسویهToolStripMenuItem = new ToolStripMenuItem("چاپ سند تسویه");
             حذفسندتسویهToolStripMenuItem = new ToolStripMenuItem("حذف سند تسویه");
-            simulate1ToolStripMenuItem = new ToolStripMenuItem("بستن");
+            closeToolStripMenuItem = new ToolStripMenuItem("بستن");
             dashboardToolStripMenuItem1 = new ToolStripMenuItem("بازخوانی");
             گردش40ToolStripMenuItem = new ToolStripMenuItem("کارت طرف حساب");
             گردش20ToolStripMenuItem = new ToolStripMenuItem("گردش طرف حساب");
@@ -72,11 +72,11 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
             SuspendLayout();
 
             فاکتورىToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { چاپToolStripMenuItem, پرداختToolStripMenuItem, گردش40ToolStripMenuItem, گردش20ToolStripMenuItem });
-            menuStrip1.Items.AddRange(new ToolStripItem[] { فاکتورىToolStripMenuItem, ذخیرهToolStripMenuItem, cloaseChickToolStripMenuItem, واریزبهبانکToolStripMenuItem, برگشتازبانکToolStripMenuItem, چاپسندتسویهToolStripMenuItem, حذفسندتسویهToolStripMenuItem, dashboardToolStripMenuItem1, simulate1ToolStripMenuItem });
+            menuStrip1.Items.AddRange(new ToolStripItem[] { فاکتورىToolStripMenuItem, ذخیرهToolStripMenuItem, receiveCheckToolStripMenuItem, واریزبهبانکToolStripMenuItem, برگشتازبانکToolStripMenuItem, چاپسندتسویهToolStripMenuItem, حذفسندتسویهToolStripMenuItem, dashboardToolStripMenuItem1, closeToolStripMenuItem });
             menuStrip1.Dock = DockStyle.Top;
             menuStrip1.RightToLeft = RightToLeft.Yes;
             ذخیرهToolStripMenuItem.Click += OnAssignSettlementClick;
-            cloaseChickToolStripMenuItem.Click += OnReceiveCheckClick;
+            receiveCheckToolStripMenuItem.Click += OnReceiveCheckClick;
             چاپToolStripMenuItem.Click += OnPrintInvoiceClick;
             واریزبهبانکToolStripMenuItem.Click += OnReceiptSettlementClick;
             برگشتازبانکToolStripMenuItem.Click += OnPaymentSettlementClick;
@@ -86,7 +86,7 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
             dashboardToolStripMenuItem1.Click += OnRefreshClick;
             گردش40ToolStripMenuItem.Click += OpenPersonProfileReport;
             گردش20ToolStripMenuItem.Click += OpenPersonProfileReport;
-            simulate1ToolStripMenuItem.Click += OnCloseClick;
+            closeToolStripMenuItem.Click += OnCloseClick;
 
             // Header: label/text box pairs in rows of three, right to left.
             var pairs = new (Label label, string text, TextBox box)[]

@@ -50,7 +50,7 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
         private System.Windows.Forms.ToolStripMenuItem فاکتورىToolStripMenuItem;
         private System.Windows.Forms.MenuStrip menuStrip1;
         private System.Windows.Forms.ToolStripMenuItem ذخیرهToolStripMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem cloaseChickToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem receiveCheckToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem چاپToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem واریزبهبانکToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem برگشتازبانکToolStripMenuItem;
@@ -71,7 +71,7 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
         private Label label13;
         private TextBox txt2;
         private Label label14;
-        private System.Windows.Forms.ToolStripMenuItem simulate1ToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem closeToolStripMenuItem;
         private TextBox txtPersonCode;
         private TextBox txtInvoiceAmount;
         private Label label16;
@@ -176,7 +176,7 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
             // together.
             ذخیرهToolStripMenuItem.Visible = canPaymentCheck;
             چاپToolStripMenuItem.Visible = canPaymentCheck;
-            cloaseChickToolStripMenuItem.Visible = canPaymentCheck;
+            receiveCheckToolStripMenuItem.Visible = canPaymentCheck;
             dashboardToolStripMenuItem1.Visible = canPaymentCheck;
 
             // Both statement items follow the statement permission.
