@@ -651,10 +651,9 @@ public class StockChequeTests
                     using (var db = _app.CreateDbContext())
                     {
                         var book = new CheckBooks { CompanyId = 1, BranchId = 1, BankAccountId = bankAccountId, Name = "دسته " + docNo, CheckFormatId = 1, FrirsPageSerial = 2001, PagesCount = 1, IsActive = true, UniqueId = Guid.NewGuid() };
+                        var page = new CheckPages { CompanyId = 1, BranchId = 1, PageSerialNo = 2001, UniqueId = Guid.NewGuid() };
+                        book.CheckPages.Add(page);
                         db.CheckBooks.Add(book);
-                        Save(db);
-                        var page = new CheckPages { CompanyId = 1, BranchId = 1, CheckBookId = book.Id, PageSerialNo = 2001, UniqueId = Guid.NewGuid() };
-                        db.CheckPages.Add(page);
                         Save(db);
                         // The cheque as FrmCheckPay hands it to the service.
                         var checkPay = AppFixture.Filled(new CheckPays
