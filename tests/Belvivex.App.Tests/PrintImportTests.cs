@@ -119,6 +119,25 @@ public class PrintImportTests
     }
 
     [Fact]
+    public async Task Stock_document_report_lines_show_the_product_barcode()
+    {
+        var tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+        using var db = _app.CreateDbContext();
+        var unit = new Units { Code = "U" + tag, Name = "عدد " + tag };
+        var type = new FloatAccountTypes { Company = db.Companies.First(), Code = "T" + tag, Name = "کالا " + tag };
+        var product = new Products { Company = type.Company, Branch = db.Branches.First(), FloatAccountType = type, Code = "P" + tag, Barcode = "B" + tag, Name = "کالا " + tag, Unit = unit, DefaultUnit = unit };
+        var doc = new StockDocs { Company = type.Company, Branch = product.Branch, FiscalYear = db.FiscalYears.First(), Warehouse = new Warehouses { Name = "انبار " + tag, InsertedBy = _app.AdminId }, DocNo = "S" + tag, DocDate = new DateTime(2025, 5, 4) };
+        doc.StockDocDetails.Add(new StockDocDetails { Company = doc.Company, Branch = doc.Branch, FiscalYear = doc.FiscalYear, Product = product, Unit = unit, MainUnit = unit, Quantity = 2, CalculatedQuantity = 2, IsInput = true, InputQuantity = 2, CalculatedInputQuantity = 2 });
+        db.StockDocs.Add(doc);
+        db.SaveChanges();
+
+        var data = await Reports.GetReportDataAsync("FrmStockDoc", doc.Id);
+        var line = Assert.Single(data.Details);
+        Assert.Equal("B" + tag, Field(line, "ProductBarcode"));
+        Assert.Equal("P" + tag, Field(line, "ProductCode"));
+    }
+
+    [Fact]
     public async Task Template_lookup_keeps_to_the_form_and_its_default()
     {
         var formName = "FrmTemplateRules_" + Guid.NewGuid().ToString("N").Substring(0, 6);

@@ -75,7 +75,7 @@ namespace Belvivex.App.Modules.PrintModule.Services
                         SortIndex = a.SortIndex,
                         ProductName = a.Product.Name,
                         ProductCode = a.Product.Code,
-                        ProductBarcode = a.Product.Code,
+                        ProductBarcode = a.Product.Barcode,
                         Quantity = Math.Abs(a.InputQuantity - a.OutputQuantity),
                         UnitName = a.Unit.Name,
                         MainUnitName = a.MainUnit.Name,
