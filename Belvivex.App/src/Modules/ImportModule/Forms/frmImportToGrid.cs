@@ -375,12 +375,15 @@ public class frmImportToGrid : BaseForm
     {
         if (_originalData == null || ImportedItems == null || !ImportedItems.Any()) return;
 
-        // Grid row r is paired with ImportedItems[r] by position, and the loop stops at whichever
-        // list is shorter.
-        for (var r = 0; r < _originalData.Rows.Count && r < ImportedItems.Count; r++)
+        // Rows that failed validation have no item (their error's RowNumber is r + 1), so they are
+        // skipped and each item goes to the next grid row that passed, in order.
+        var errorRows = _validationErrors.Select(e => e.RowNumber).ToHashSet();
+        var i = 0;
+        for (var r = 0; r < _originalData.Rows.Count && i < ImportedItems.Count; r++)
         {
+            if (errorRows.Contains(r + 1)) continue;
             var destRow = _originalData.Rows[r];
-            var item = ImportedItems[r];
+            var item = ImportedItems[i++];
 
             foreach (var col in _currentConfig?.Columns ?? new List<ColumnConfig>())
             {
