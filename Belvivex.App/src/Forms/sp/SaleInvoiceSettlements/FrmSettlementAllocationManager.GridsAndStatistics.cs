@@ -532,14 +532,15 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
         /// <summary>
         /// بررسی دسترسی کاربر
         /// </summary>
-        private void CheckViewPermission()
+        private bool CheckViewPermission()
         {
             if (!Session.PermissionService.Check("SaleInvoice.View"))
             {
                 CustomMessageBox.Show("شما مجوز نمایش لیست فاکتورهای فروش را ندارید.", "دسترسی",
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                return;
+                return false;
             }
+            return true;
         }
 
         /// <summary>
