@@ -546,27 +546,29 @@ namespace Belvivex.App.Forms.sp.SaleInvoiceSettlements
         /// <summary>
         /// بررسی مجوز کاربر برای عملیات تسویه
         /// </summary>
-        private void CheckAutoSettlePermission()
+        private bool CheckAutoSettlePermission()
         {
             if (!Session.PermissionService.Check("Settlement.AutoCreate"))
             {
                 CustomMessageBox.Show("شما مجوز اجرای تسویه خودکار را ندارید.", "دسترسی",
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                return;
+                return false;
             }
+            return true;
         }
 
         /// <summary>
         /// بررسی مجوز کاربر برای حذف تسویه
         /// </summary>
-        private void CheckDeleteSettlementPermission()
+        private bool CheckDeleteSettlementPermission()
         {
             if (!Session.PermissionService.Check("Settlement.Delete"))
             {
                 CustomMessageBox.Show("شما مجوز حذف تسویه را ندارید.", "دسترسی",
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                return;
+                return false;
             }
+            return true;
         }
 
         #endregion
