@@ -440,6 +440,57 @@ public class SpTests
         Assert.All(invoices, i => Assert.Equal((_customerId, 17000m), (i.PersonFloatAccountId, i.Amount)));
     }
 
+    [Fact] // rule: a clerk whose role grants order discounts but not the global settings clicks a sale order line's discount cell; it stays locked
+    public void Clerk_without_global_settings_cannot_edit_an_order_discount()
+    {
+        long userId;
+        using (var db = _app.CreateDbContext())
+        {
+            var user = AppFixture.Filled(new AccessUser { Username = "d" + _tag, Name = "فروشنده " + _tag, PasswordHash = "x", IsActive = true, CreatedDate = DateTime.Now });
+            var role = AppFixture.Filled(new AccessRole { Name = "تخفیف " + _tag, IsActive = true, CreatedDate = DateTime.Now });
+            db.AddRange(user, role);
+            db.SaveChanges();
+            var permission = db.AccessPermission.Single(x => x.Code == "EditSaleOrderProductDiscount");
+            db.AccessRolePermission.Add(new AccessRolePermission { RoleId = role.Id, PermissionId = permission.Id, CreatedDate = DateTime.Now });
+            db.AccessUserRole.Add(new AccessUserRole { UserId = user.Id, RoleId = role.Id, CreatedDate = DateTime.Now });
+            db.SaveChanges();
+            userId = user.Id;
+        }
+        var admin = Session.PermissionService;
+        var service = new Belvivex.App.Services.sec.PermissionService(_app.CreateDbContext(), (int)userId, false);
+        service.InitializeAsync((int)userId, false).GetAwaiter().GetResult();
+        Session.SetPermissionService(service);
+        var messages = new List<string>();
+        try
+        {
+            Ui.Run(() =>
+            {
+                using (Dialogs.Answer(messages))
+                {
+                    var form = FormFactory.CreateSaleOrderForm(0, true);
+                    form.Show();
+                    Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "TxtDocNo").Text.Length > 0, 60000), "new order did not load" + string.Join(" | ", messages));
+                    var rows = Ui.Field<System.ComponentModel.BindingList<OrderDetailViewModel>>(form, "OrderDetailViewModels");
+                    Ui.Field<Button>(form, "BtnAddRow").PerformClick();
+                    Assert.True(Ui.PumpUntil(() => rows.Count > 0), "row not added");
+                    Ui.Call(form, "AddSelectedProductToViewModel", Picked(2, 7000), rows[0]);
+                    // The discount percent cell clicked: refused, and the cell does not open for typing.
+                    var grid = Ui.Field<DataGridView>(form, "DgvProductsServices");
+                    grid.CurrentCell = grid.Rows[0].Cells["colDiscountPercent"];
+                    Ui.Call(form, "Dgv_CellClick", grid, new DataGridViewCellEventArgs(grid.CurrentCell.ColumnIndex, 0));
+                    Assert.True(Ui.PumpUntil(() => messages.Count > 0, 3000), "no refusal shown");
+                    Assert.False(grid.BeginEdit(true), "the discount is open");
+                    form.Close();
+                }
+            });
+        }
+        finally
+        {
+            Session.SetPermissionService(admin);
+        }
+        Assert.Contains(messages, m => m.EndsWith("شما مجوز ویرایش این ستون را ندارید"));
+    }
+
     [Fact] // job: a sale return with two picked lines (code, name, main quantity, unit and amounts shown, new and reopened) is saved, listed, reopened, edited and deleted
     public void Sale_return_is_saved_listed_reopened_edited_and_deleted()
     {

@@ -1750,8 +1750,8 @@ public partial class FrmSaleOrder : BaseForm
     }
 
     /// <summary>
-    /// Discount and VAT columns need the global-settings permission. Clicking the discount percent
-    /// also marks it as changed by the user.
+    /// Discount and VAT columns need the global-settings permission; without it a clicked column
+    /// becomes read-only. Clicking the discount percent also marks it as changed by the user.
     /// </summary>
     private void Dgv_CellClick(object? sender, DataGridViewCellEventArgs e)
     {
@@ -1767,6 +1767,7 @@ public partial class FrmSaleOrder : BaseForm
                 {
                     if (!Session.PermissionService.Check(Constants.PermissionKeys.EditGlobalSettings))
                     {
+                        DgvProductsServices.Columns[e.ColumnIndex].ReadOnly = true;
                         ShowError("شما مجوز ویرایش این ستون را ندارید");
                         return;
                     }
