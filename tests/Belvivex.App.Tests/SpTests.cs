@@ -1028,6 +1028,50 @@ public class SpTests
         Assert.Equal((900_000m + invoice.PayableAmount).ToString("#,0"), offered.Last());
     }
 
+    [Fact] // job: an order's maturity calculator shows "no calculation" while nothing is spread, and "balanced" when its saved rows covering the order are opened for edit
+    public void Order_maturity_status_follows_the_spread_amount()
+    {
+        var order = new Orders { CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, WarehouseId = _warehouseId, PersonFloatAccountId = _customerId, DocNo = "Q" + _tag, DocDate = DateTime.Today, Amount = 500_000, TotalAmount = 500_000, InsertedBy = _app.AdminId };
+        using (var db = _app.CreateDbContext())
+        {
+            db.Orders.Add(order);
+            Save(db);
+        }
+        var factory = _app.Services.GetRequiredService<IDbContextFactory<DBContext>>();
+        var statuses = new List<string>();
+        Ui.Run(() =>
+        {
+            // The add-row dialog is given the whole order amount; message boxes are answered.
+            using var answer = new System.Windows.Forms.Timer { Interval = 100 };
+            answer.Tick += (_, _) =>
+            {
+                foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+                {
+                    if (f.Controls.OfType<TextBox>().FirstOrDefault() is { } amount) amount.Text = "500000";
+                    f.DialogResult = f is FrmCustomMessageBox ? DialogResult.Yes : DialogResult.OK;
+                }
+            };
+            answer.Start();
+            // New, then opened for edit once saved (as the maturity list's edit command opens it).
+            Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator Open(OrderMaturityCalculations? saved)
+            {
+                var form = new Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator(factory, order, saved);
+                form.Show();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtTotal4").Text.Length > 0 && !Ui.Field<bool>(form, "aIe")), "calculator did not load");
+                statuses.Add(Ui.Field<Label>(form, "lblSection").Text);
+                return form;
+            }
+            var form = Open(null);
+            Ui.Field<Button>(form, "btnAddFirst").PerformClick();
+            Ui.Field<Button>(form, "btnConfirm").PerformClick();
+            Assert.True(Ui.PumpUntil(() => form.IsDisposed), "calculator not closed after save");
+            using var db = _app.CreateDbContext();
+            Open(db.OrderMaturityCalculations.Single(c => c.OrderId == order.Id && c.IsActive)).Close();
+            answer.Stop();
+        });
+        Assert.Equal(new[] { "NoCalculation", "MaturityBalancedStatus" }, statuses);
+    }
+
     private static List<decimal> MaturityAmounts(Form calculator) =>
         Ui.Field<DataGridView>(calculator, "dgvItems").Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => (decimal)r.Cells["Amount"].Value).ToList();
 

@@ -32,14 +32,14 @@ namespace Belvivex.App.Forms.sp.OrderPaymentMaturity
             // 10,000,000 with −2,000,000 in negative rows gives 12,000,000.
             if (totalNegative < 0) // در صورت وجود اصلاحیه‌های منفی (برگشت)
                 revisedTotal += Math.Abs(totalNegative);
-            // Zero remaining shows the no-calculation text. Anything below the revised total shows
-            // the gap, and anything else counts as balanced.
+            // Zero remaining counts as balanced. Anything below the revised total shows the gap,
+            // and anything else (nothing spread yet) shows the no-calculation text.
             if (remaining == 0)
-                lblMaturityStatus.Text = Belvivex.App.Properties.Resources.NoCalculation;
+                lblMaturityStatus.Text = Belvivex.App.Properties.Resources.MaturityBalancedStatus;
             else if (remaining < revisedTotal)
                 lblMaturityStatus.Text = $"{Belvivex.App.Properties.Resources.MaturityDifferenceStatusPrefix} {remaining.ToString(Belvivex.App.Properties.Resources.CurrencyFormat)} {Belvivex.App.Properties.Resources.MaturityDifferenceStatusSuffix}";
             else
-                lblMaturityStatus.Text = Belvivex.App.Properties.Resources.MaturityBalancedStatus;
+                lblMaturityStatus.Text = Belvivex.App.Properties.Resources.NoCalculation;
         }
 
         /// <summary>
