@@ -440,6 +440,57 @@ public class SpTests
         Assert.All(invoices, i => Assert.Equal((_customerId, 17000m), (i.PersonFloatAccountId, i.Amount)));
     }
 
+    [Fact] // rule: a clerk whose role grants order discounts but not the global settings clicks a sale order line's discount cell; it stays locked
+    public void Clerk_without_global_settings_cannot_edit_an_order_discount()
+    {
+        long userId;
+        using (var db = _app.CreateDbContext())
+        {
+            var user = AppFixture.Filled(new AccessUser { Username = "d" + _tag, Name = "فروشنده " + _tag, PasswordHash = "x", IsActive = true, CreatedDate = DateTime.Now });
+            var role = AppFixture.Filled(new AccessRole { Name = "تخفیف " + _tag, IsActive = true, CreatedDate = DateTime.Now });
+            db.AddRange(user, role);
+            db.SaveChanges();
+            var permission = db.AccessPermission.Single(x => x.Code == "EditSaleOrderProductDiscount");
+            db.AccessRolePermission.Add(new AccessRolePermission { RoleId = role.Id, PermissionId = permission.Id, CreatedDate = DateTime.Now });
+            db.AccessUserRole.Add(new AccessUserRole { UserId = user.Id, RoleId = role.Id, CreatedDate = DateTime.Now });
+            db.SaveChanges();
+            userId = user.Id;
+        }
+        var admin = Session.PermissionService;
+        var service = new Belvivex.App.Services.sec.PermissionService(_app.CreateDbContext(), (int)userId, false);
+        service.InitializeAsync((int)userId, false).GetAwaiter().GetResult();
+        Session.SetPermissionService(service);
+        var messages = new List<string>();
+        try
+        {
+            Ui.Run(() =>
+            {
+                using (Dialogs.Answer(messages))
+                {
+                    var form = FormFactory.CreateSaleOrderForm(0, true);
+                    form.Show();
+                    Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "TxtDocNo").Text.Length > 0, 60000), "new order did not load" + string.Join(" | ", messages));
+                    var rows = Ui.Field<System.ComponentModel.BindingList<OrderDetailViewModel>>(form, "OrderDetailViewModels");
+                    Ui.Field<Button>(form, "BtnAddRow").PerformClick();
+                    Assert.True(Ui.PumpUntil(() => rows.Count > 0), "row not added");
+                    Ui.Call(form, "AddSelectedProductToViewModel", Picked(2, 7000), rows[0]);
+                    // The discount percent cell clicked: refused, and the cell does not open for typing.
+                    var grid = Ui.Field<DataGridView>(form, "DgvProductsServices");
+                    grid.CurrentCell = grid.Rows[0].Cells["colDiscountPercent"];
+                    Ui.Call(form, "Dgv_CellClick", grid, new DataGridViewCellEventArgs(grid.CurrentCell.ColumnIndex, 0));
+                    Assert.True(Ui.PumpUntil(() => messages.Count > 0, 3000), "no refusal shown");
+                    Assert.False(grid.BeginEdit(true), "the discount is open");
+                    form.Close();
+                }
+            });
+        }
+        finally
+        {
+            Session.SetPermissionService(admin);
+        }
+        Assert.Contains(messages, m => m.EndsWith("شما مجوز ویرایش این ستون را ندارید"));
+    }
+
     [Fact] // job: a sale return with two picked lines (code, name, main quantity, unit and amounts shown, new and reopened) is saved, listed, reopened, edited and deleted
     public void Sale_return_is_saved_listed_reopened_edited_and_deleted()
     {
@@ -975,6 +1026,50 @@ public class SpTests
         });
         Assert.True(debtor);
         Assert.Equal((900_000m + invoice.PayableAmount).ToString("#,0"), offered.Last());
+    }
+
+    [Fact] // job: an order's maturity calculator shows "no calculation" while nothing is spread, and "balanced" when its saved rows covering the order are opened for edit
+    public void Order_maturity_status_follows_the_spread_amount()
+    {
+        var order = new Orders { CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, WarehouseId = _warehouseId, PersonFloatAccountId = _customerId, DocNo = "Q" + _tag, DocDate = DateTime.Today, Amount = 500_000, TotalAmount = 500_000, InsertedBy = _app.AdminId };
+        using (var db = _app.CreateDbContext())
+        {
+            db.Orders.Add(order);
+            Save(db);
+        }
+        var factory = _app.Services.GetRequiredService<IDbContextFactory<DBContext>>();
+        var statuses = new List<string>();
+        Ui.Run(() =>
+        {
+            // The add-row dialog is given the whole order amount; message boxes are answered.
+            using var answer = new System.Windows.Forms.Timer { Interval = 100 };
+            answer.Tick += (_, _) =>
+            {
+                foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+                {
+                    if (f.Controls.OfType<TextBox>().FirstOrDefault() is { } amount) amount.Text = "500000";
+                    f.DialogResult = f is FrmCustomMessageBox ? DialogResult.Yes : DialogResult.OK;
+                }
+            };
+            answer.Start();
+            // New, then opened for edit once saved (as the maturity list's edit command opens it).
+            Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator Open(OrderMaturityCalculations? saved)
+            {
+                var form = new Belvivex.App.Forms.sp.OrderPaymentMaturity.FrmOrderMaturityCalculator(factory, order, saved);
+                form.Show();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtTotal4").Text.Length > 0 && !Ui.Field<bool>(form, "aIe")), "calculator did not load");
+                statuses.Add(Ui.Field<Label>(form, "lblSection").Text);
+                return form;
+            }
+            var form = Open(null);
+            Ui.Field<Button>(form, "btnAddFirst").PerformClick();
+            Ui.Field<Button>(form, "btnConfirm").PerformClick();
+            Assert.True(Ui.PumpUntil(() => form.IsDisposed), "calculator not closed after save");
+            using var db = _app.CreateDbContext();
+            Open(db.OrderMaturityCalculations.Single(c => c.OrderId == order.Id && c.IsActive)).Close();
+            answer.Stop();
+        });
+        Assert.Equal(new[] { "NoCalculation", "MaturityBalancedStatus" }, statuses);
     }
 
     private static List<decimal> MaturityAmounts(Form calculator) =>
