@@ -172,6 +172,47 @@ public class StockChequeTests
         Assert.Equal(1400m, db.StockDocs.Single(d => d.Id == receiptId).TotalCostPrice);
     }
 
+    [Fact] // rule: a user without the price permission opens a receipt in FrmStockDoc and sees neither its unit price nor its main unit price
+    public async Task Stock_document_hides_its_prices_without_the_price_permission()
+    {
+        var (productId, unitId, warehouseId, _) = SeedProduct();
+        var docId = await StockDocAsync(warehouseId, productId, unitId, 5, 100, InYear);
+        long userId;
+        using (var db = _app.CreateDbContext())
+        {
+            var user = AppFixture.Filled(new AccessUser { Username = "s" + _tag, Name = "انباردار " + _tag, PasswordHash = "x", IsActive = true, CreatedDate = DateTime.Now });
+            db.AccessUser.Add(user);
+            db.SaveChanges();
+            userId = user.Id;
+        }
+        // The permission service as the login sets it up for that user, who holds no role.
+        var admin = Belvivex.App.Dtos.Session.PermissionService;
+        var service = new Belvivex.App.Services.sec.PermissionService(_app.CreateDbContext(), (int)userId, false);
+        await service.InitializeAsync((int)userId, false);
+        var messages = new List<string>();
+        try
+        {
+            Belvivex.App.Dtos.Session.SetPermissionService(service);
+            Ui.Run(() =>
+            {
+                using (Dialogs.Answer(messages))
+                using (var form = Ui.DateMask(FormFactory.CreateStockDocForm(docId, (long)StockFlowType.IN, false, true), "MTxtStockDocDate"))
+                {
+                    form.Show();
+                    var grid = Ui.Field<Belvivex.App.Controls.DataGridViewTotals>(form, "dgvStockDocDetail");
+                    Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 1), "stock document did not open: " + string.Join(" | ", messages));
+                    Ui.PumpUntil(() => false, 500);
+                    Assert.False(grid.Columns[nameof(StockDetailViewModel.UnitPrice)].Visible, "unit price shown");
+                    Assert.False(grid.Columns[nameof(StockDetailViewModel.MainUnitPrice)].Visible, "main unit price shown");
+                }
+            });
+        }
+        finally
+        {
+            Belvivex.App.Dtos.Session.SetPermissionService(admin);
+        }
+    }
+
     [Fact] // job: an inventory count saved from FrmInventoryCount sets the stock to the counted quantity
     public async Task Inventory_count_sets_the_stock_to_the_counted_quantity()
     {

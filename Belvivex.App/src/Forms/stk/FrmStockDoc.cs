@@ -616,12 +616,12 @@ namespace Belvivex.App.Forms.stk
             dgvStockDocDetail.AllowUserToAddRows = false;
             dgvStockDocDetail.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
 
-            // Without SeeDocPrice, the unit price and net total columns are permanently hidden and
-            // the net total is not summed. Quantity is always summed.
+            // Without SeeDocPrice, the unit price, main unit price and net total columns are
+            // permanently hidden and the net total is not summed. Quantity is always summed.
             var lessCol = Session.PermissionService?.Check("SeeDocPrice") ?? false;
             if (!lessCol)
             {
-                dgvStockDocDetail.PermanentlyHiddenColumns.AddRange([nameof(StockDetailViewModel.UnitPrice), nameof(StockDetailViewModel.NetTotalCost)]);
+                dgvStockDocDetail.PermanentlyHiddenColumns.AddRange([nameof(StockDetailViewModel.UnitPrice), nameof(StockDetailViewModel.MainUnitPrice), nameof(StockDetailViewModel.NetTotalCost)]);
             }
             dgvStockDocDetail.ShowTotals = true;
             dgvStockDocDetail.ColumnsToSum.Add(nameof(StockDetailViewModel.Qty));
