@@ -307,6 +307,36 @@ public class StockChequeTests
         Assert.Equal(4m, Stock(toId, productId));
     }
 
+    [Fact] // job: the inventory shift list (as the main window's menu creates it) closed while its load is still running leaves no progress showing in the main window
+    public void Inventory_shift_list_closed_during_its_load_leaves_no_progress()
+    {
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            using (var main = new FrmMain(Factory, _app.Services.GetRequiredService<Belvivex.App.Modules.PrintModule.Services.IReportService>(),
+                       _app.Services.GetRequiredService<Belvivex.App.Services.ops.Calendar.IReminderService>()))
+            {
+                main.Show();
+                Assert.True(Ui.PumpUntil(() => main.Visible && main.IsHandleCreated), "main window not shown");
+                var progress = Ui.Field<ProgressBar>(main, "mainProgressBar");
+                // The shifts held locked, so the list's load is still running when the user closes it.
+                using (var locker = _app.CreateDbContext())
+                using (locker.Database.BeginTransaction())
+                {
+                    locker.Database.ExecuteSqlRaw("LOCK TABLE stk.InventoryShifts IN ACCESS EXCLUSIVE MODE");
+                    var list = FormFactory.CreateInventoryShiftListForm();
+                    list.Show();
+                    Assert.True(Ui.PumpUntil(() => progress.Visible), "load did not start");
+                    list.Close();
+                    Ui.PumpUntil(() => false, 1000);
+                }
+                Assert.True(Ui.PumpUntil(() => !progress.Visible, 10000), "progress still showing");
+                main.Hide();
+            }
+        });
+    }
+
     [Fact] // job: FrmCostPriceManagement computes the cost price of a product from its documents and stores it
     public async Task Cost_price_is_computed_and_stored_from_the_cost_price_form()
     {

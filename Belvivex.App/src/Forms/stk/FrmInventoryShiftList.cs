@@ -252,11 +252,9 @@ public class FrmInventoryShiftList : BaseForm
             dataGridView.ColumnHeaderMouseClick -= DataGridView_ColumnHeaderMouseClick;
             dataGridView.CellMouseDown -= DataGridView_CellMouseDown;
             dataGridView.CellContentDoubleClick -= DataGridView_CellContentDoubleClick;
-            // Cancelling here stops the debounce wait and the running query. Clearing _loadCts
-            // makes the running load treat itself as superseded.
+            // Cancelling here stops the debounce wait and the running query. _loadCts is left to
+            // the running load, whose finally hides the marquee and disposes it.
             _loadCts?.Cancel();
-            _loadCts?.Dispose();
-            _loadCts = null;
             _searchDebounceCts?.Cancel();
             _searchDebounceCts?.Dispose();
             _searchDebounceCts = null;
