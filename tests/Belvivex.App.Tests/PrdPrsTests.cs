@@ -795,6 +795,34 @@ public class PrdPrsTests
         Assert.False(check.Products.Any(p => p.Id == productId));
     }
 
+    [Fact] // job: a tax group is picked by its name in the product form's tax group selector
+    public void Product_form_picks_a_tax_group_by_its_name()
+    {
+        var taxGroup = "مالیات " + _tag;
+        using (var db = _app.CreateDbContext())
+        {
+            db.TaxGroups.Add(AppFixture.Filled(new TaxGroups { Code = "T" + _tag, Name = taxGroup, TaxRate = 10m }));
+            db.SaveChanges();
+        }
+        Ui.Run(() =>
+        {
+            using var form = FormFactory.CreateProductForm(new Products(), true);
+            form.Show();
+            Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtCode").Text.Length > 0), "product form did not load");
+            using (Dialogs.Answer(f =>
+            {
+                // The selector, once loaded: a group not listed by its name closes it.
+                if (!f.GetType().Name.StartsWith("FrmSelector") || !Ui.Field<DataGridView>(f, "dgvItems").Enabled) return false;
+                if (!Pick(f, taxGroup)) f.Close();
+                return true;
+            }))
+            {
+                Ui.Field<Button>(form, "btnTaxGroup").PerformClick();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtTaxGroup").Text == taxGroup), "tax group not listed by its name");
+            }
+        });
+    }
+
     [Fact] // job: the product list searches by group, exports to Excel and adds an attribute to the selected product
     public void Product_list_searches_exports_and_adds_an_attribute()
     {

@@ -78,8 +78,8 @@ namespace Belvivex.App.Forms.Prd
             var selected = await SelectorService.ShowSelectorAsync(
                 query: context.TaxGroups.AsNoTracking(),
                 title: ResPrd.TaxGroup_Select,
-                valueMember: r => r.Name,
-                displayMember: r => r.Id.ToString(),
+                valueMember: r => r.Id.ToString(),
+                displayMember: r => r.Name,
                 orderBy: (Expression<Func<TaxGroups, object>>?)null,
                 descending: false,
                 formSize: new Size(300, 400));
