@@ -38,12 +38,15 @@ namespace Belvivex.App.Forms.Crm
                 var ws = await ctx.PersonsWorksheet.FirstOrDefaultAsync(w => w.Id == item.Id && w.PersonId == _personId && w.CompanyId == companyId && w.BranchId == branchId && !w.IsDeleted && (Session.Current.IsAdmin || w.InsertedBy == Session.Current.UserId));
                 if (ws != null)
                 {
-                    // Soft delete: the row stays in the table and is hidden by the IsDeleted
-                    // filter.
-                    ws.IsDeleted = true;
-                    await ctx.SaveChangesAsync();
-                    // Reload after saving so the grid no longer shows the flagged row.
-                    await RefreshGridFullAsync();
+                    // The activity opens in the quick-add form for editing, as the toolbar's edit
+                    // opens it.
+                    using var frm = new FrmWorksheetQuickAdd(_dbContextFactory, _personId, _personName,
+                        string.IsNullOrWhiteSpace(_contactInfo) ? null : _contactInfo,
+                        null, null, null, null, null,
+                        ws.Id);
+                    // Reload only when the dialog confirms a change.
+                    if (frm.ShowDialog(this) == DialogResult.OK)
+                        await RefreshGridFullAsync();
                 }
             }
             catch (Exception ex)
