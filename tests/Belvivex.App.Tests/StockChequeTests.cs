@@ -172,6 +172,47 @@ public class StockChequeTests
         Assert.Equal(1400m, db.StockDocs.Single(d => d.Id == receiptId).TotalCostPrice);
     }
 
+    [Fact] // rule: a user without the price permission opens a receipt in FrmStockDoc and sees neither its unit price nor its main unit price
+    public async Task Stock_document_hides_its_prices_without_the_price_permission()
+    {
+        var (productId, unitId, warehouseId, _) = SeedProduct();
+        var docId = await StockDocAsync(warehouseId, productId, unitId, 5, 100, InYear);
+        long userId;
+        using (var db = _app.CreateDbContext())
+        {
+            var user = AppFixture.Filled(new AccessUser { Username = "s" + _tag, Name = "انباردار " + _tag, PasswordHash = "x", IsActive = true, CreatedDate = DateTime.Now });
+            db.AccessUser.Add(user);
+            db.SaveChanges();
+            userId = user.Id;
+        }
+        // The permission service as the login sets it up for that user, who holds no role.
+        var admin = Belvivex.App.Dtos.Session.PermissionService;
+        var service = new Belvivex.App.Services.sec.PermissionService(_app.CreateDbContext(), (int)userId, false);
+        await service.InitializeAsync((int)userId, false);
+        var messages = new List<string>();
+        try
+        {
+            Belvivex.App.Dtos.Session.SetPermissionService(service);
+            Ui.Run(() =>
+            {
+                using (Dialogs.Answer(messages))
+                using (var form = Ui.DateMask(FormFactory.CreateStockDocForm(docId, (long)StockFlowType.IN, false, true), "MTxtStockDocDate"))
+                {
+                    form.Show();
+                    var grid = Ui.Field<Belvivex.App.Controls.DataGridViewTotals>(form, "dgvStockDocDetail");
+                    Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 1), "stock document did not open: " + string.Join(" | ", messages));
+                    Ui.PumpUntil(() => false, 500);
+                    Assert.False(grid.Columns[nameof(StockDetailViewModel.UnitPrice)].Visible, "unit price shown");
+                    Assert.False(grid.Columns[nameof(StockDetailViewModel.MainUnitPrice)].Visible, "main unit price shown");
+                }
+            });
+        }
+        finally
+        {
+            Belvivex.App.Dtos.Session.SetPermissionService(admin);
+        }
+    }
+
     [Fact] // job: an inventory count saved from FrmInventoryCount sets the stock to the counted quantity
     public async Task Inventory_count_sets_the_stock_to_the_counted_quantity()
     {
@@ -264,6 +305,36 @@ public class StockChequeTests
 
         Assert.Equal(6m, Stock(fromId, productId));
         Assert.Equal(4m, Stock(toId, productId));
+    }
+
+    [Fact] // job: the inventory shift list (as the main window's menu creates it) closed while its load is still running leaves no progress showing in the main window
+    public void Inventory_shift_list_closed_during_its_load_leaves_no_progress()
+    {
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            using (var main = new FrmMain(Factory, _app.Services.GetRequiredService<Belvivex.App.Modules.PrintModule.Services.IReportService>(),
+                       _app.Services.GetRequiredService<Belvivex.App.Services.ops.Calendar.IReminderService>()))
+            {
+                main.Show();
+                Assert.True(Ui.PumpUntil(() => main.Visible && main.IsHandleCreated), "main window not shown");
+                var progress = Ui.Field<ProgressBar>(main, "mainProgressBar");
+                // The shifts held locked, so the list's load is still running when the user closes it.
+                using (var locker = _app.CreateDbContext())
+                using (locker.Database.BeginTransaction())
+                {
+                    locker.Database.ExecuteSqlRaw("LOCK TABLE stk.InventoryShifts IN ACCESS EXCLUSIVE MODE");
+                    var list = FormFactory.CreateInventoryShiftListForm();
+                    list.Show();
+                    Assert.True(Ui.PumpUntil(() => progress.Visible), "load did not start");
+                    list.Close();
+                    Ui.PumpUntil(() => false, 1000);
+                }
+                Assert.True(Ui.PumpUntil(() => !progress.Visible, 10000), "progress still showing");
+                main.Hide();
+            }
+        });
     }
 
     [Fact] // job: FrmCostPriceManagement computes the cost price of a product from its documents and stores it
