@@ -487,6 +487,30 @@ public class OpsCrmTests
         Assert.Empty(messages);
     }
 
+    [Fact] // job: a tab whose form cannot be made shows the error and leaves no tab; the next tab opens and fills the resized panel
+    public void Tab_whose_form_fails_leaves_no_tab_and_the_next_fills_the_panel()
+    {
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using var answer = Messages(messages);
+            using var host = new Form { ClientSize = new Size(1200, 800) };
+            var tabs = new Belvivex.App.Controls.TabHost { Dock = DockStyle.Fill };
+            host.Controls.Add(tabs);
+            host.Show();
+            tabs.OpenTab("فرم خراب", () => throw new InvalidOperationException("خراب"));
+            Assert.Equal(0, tabs.TabCount);
+            Assert.DoesNotContain(Ui.Descendants(tabs).OfType<Button>(), b => b.Text == "فرم خراب");
+
+            var next = new Form();
+            tabs.OpenTab("فرم دیگر", () => next);
+            host.ClientSize = new Size(900, 600);
+            Ui.PumpUntil(() => false, 500);
+            Assert.Equal(next.Parent!.ClientSize, next.Size);
+        });
+        Assert.Single(messages);
+    }
+
     [Fact] // job: the default settings form saves and the settings service reads the value back
     public async Task Default_settings_are_saved_and_read_back()
     {

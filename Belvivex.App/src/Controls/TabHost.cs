@@ -213,15 +213,16 @@ namespace Belvivex.App.Controls
             // ignored.
             if (activeTab == tab) return;
             if (!tabMap.ContainsKey(tab)) return;
-            contentPanel.SuspendLayout();
             // The previous form stays in the panel behind the next one, not detached, so its cached
             // instance can be shown again later (Mono re-creates a re-added form's handle and raises
             // its Load again).
 
             var (factory, instance) = tabMap[tab];
             // The factory is called only on a tab's first selection. Later selections reuse the
-            // cached instance, so the form keeps its state between switches.
+            // cached instance, so the form keeps its state between switches. Layout is suspended
+            // after it, so a factory that throws leaves the panel's layout running.
             Form viewToShow = instance ?? factory();
+            contentPanel.SuspendLayout();
 
             if (instance == null)
             {
@@ -287,10 +288,11 @@ namespace Belvivex.App.Controls
                 CloseTab(existing);
             }
 
+            Button button = null;
             try
             {
                 // The factory runs inside AddView, so an exception from it surfaces in this catch.
-                var button = CreateTabButton(title);
+                button = CreateTabButton(title);
                 // Create view lazily when tab is selected
                 tabMap[button] = (formFactory, null);
                 headerActions.Controls.Add(button);
@@ -299,6 +301,8 @@ namespace Belvivex.App.Controls
             }
             catch (Exception ex)
             {
+                // The tab that could not be opened is taken out of the header and the map again.
+                if (button != null) CloseTab(button);
                 MessageBox.Show("خطا در باز کردن فرم:\n" + ex.Message,
                     "خطا", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
