@@ -207,6 +207,10 @@ partial class FrmConnectionStringsMgmt
         if (_selectedConnection?.Name == selected.Name) 
             return;
 
+        // Set before leaving edit mode, so the reload SetEditMode starts is for the new row too
+        // and no late load of the old row can fill the fields.
+        _selectedConnection = selected;
+
         // If we were in edit mode, exit without saving
         if (_isEditMode)
         {
@@ -214,7 +218,6 @@ partial class FrmConnectionStringsMgmt
             SetEditMode(false);
         }
 
-        _selectedConnection = selected;
         LoadConnectionDetails(_selectedConnection.Name);
         _btnBackupRestore.Enabled = true;
 
