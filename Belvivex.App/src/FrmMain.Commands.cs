@@ -317,13 +317,17 @@ public partial class FrmMain : BaseForm
 
     private void MainForm_FormClosing(object? sender, FormClosingEventArgs e)
     {
-        // _countdownTimer and _frmReminder are released before the shutdown check. They are therefore torn down on every
-        // pass through this handler, including a pass that is then cancelled for confirmation.
-        _countdownTimer?.Stop();
-        _countdownTimer?.Dispose();
+        // _countdownTimer and _frmReminder are released only on a pass that lets the close through. A user close that
+        // is cancelled below for confirmation keeps them, so a No leaves the reminders running.
+        bool closeGoesThrough = _isExitRequested || Session.IsShuttingDown || e.CloseReason != CloseReason.UserClosing;
+        if (closeGoesThrough)
+        {
+            _countdownTimer?.Stop();
+            _countdownTimer?.Dispose();
+        }
 
         // 4. قطع اتصال Reminder Form
-        if (_frmReminder != null && !_frmReminder.IsDisposed)
+        if (closeGoesThrough && _frmReminder != null && !_frmReminder.IsDisposed)
         {
             // Unsubscribing before Close keeps FrmMain_FormClosed from running during this
             // teardown. Setting _frmReminder to null makes later passes skip this block.

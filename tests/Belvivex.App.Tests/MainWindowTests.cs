@@ -98,6 +98,41 @@ public class MainWindowTests
         });
     }
 
+    [Fact] // job: the main window closed by its title bar asks to exit; answered No, it stays open with its reminder timer running
+    public void Main_window_close_answered_no_keeps_its_reminder_timer()
+    {
+        var asked = new List<string>();
+        Ui.Run(() =>
+        {
+            using var main = new FrmMain(
+                _app.Services.GetRequiredService<IDbContextFactory<DBContext>>(),
+                _app.Services.GetRequiredService<IReportService>(),
+                _app.Services.GetRequiredService<IReminderService>());
+            main.Show();
+            var timer = Ui.Field<System.Windows.Forms.Timer>(main, "_countdownTimer");
+            Assert.True(Ui.PumpUntil(() => main.Visible && timer.Enabled), "main window not shown");
+
+            using var no = new System.Windows.Forms.Timer { Interval = 150 };
+            no.Tick += (_, _) =>
+            {
+                foreach (var box in Application.OpenForms.OfType<Belvivex.App.Forms.Common.FrmCustomMessageBox>().Where(f => f.Visible && f.DialogResult == DialogResult.None).ToList())
+                {
+                    asked.Add(Ui.Field<string>(box, "_message"));
+                    box.DialogResult = DialogResult.No;
+                }
+            };
+            no.Start();
+            main.Close();
+            Ui.PumpUntil(() => false, 1000);
+            no.Stop();
+
+            Assert.Single(asked);
+            Assert.True(main.Visible && !main.IsDisposed, "main window closed");
+            Assert.True(timer.Enabled, "reminder timer stopped");
+            main.Hide();
+        });
+    }
+
     [Fact] // job: a list form opened in a tab of the main window is loaded once: after its tab is left and chosen again, a delete asks once
     public void A_tabbed_list_form_chosen_again_asks_once_on_delete()
     {
