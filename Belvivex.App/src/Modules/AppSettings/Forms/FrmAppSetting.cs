@@ -236,7 +236,7 @@ public class FrmAppSetting : BaseForm
         this.tbtnAssignPermissions.Name = "tbtnAssignPermissions";
         this.tbtnAssignPermissions.Padding = new System.Windows.Forms.Padding(8, 0, 8, 0);
         this.tbtnAssignPermissions.Size = new System.Drawing.Size(200, 40);
-        this.tbtnAssignPermissions.Text = "Assign Permissions";
+        this.tbtnAssignPermissions.Text = "General Settings";
         this.tbtnAssignPermissions.Click += this.TbtnDefaultSetting_Click;
         // 
         // tbtnAdminSettings
