@@ -1,6 +1,7 @@
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Acc.AccDefinitions;
 using Belvivex.App.Services.acc;
+using Belvivex.App.Services.sec;
 using Belvivex.App.Utilities.Cache;
 using Belvivex.App.Utilities.DataGridViewExport;
 using Belvivex.App.Utilities.Helpers;
@@ -458,6 +459,57 @@ public class AccTests
         var desk = check.CashDesks.Single(c => c.Code == "CD" + _tag);
         var type = check.FloatAccounts.Where(f => f.Id == desk.FloatAccountId).Select(f => f.FloatAccountType).Single();
         Assert.Equal(((long)AppEnums.FloatAccountRootType.CashDesks).ToString(), check.FloatAccountTypes.Single(t => t.Id == type.ParentId).Code);
+    }
+
+    [Fact] // rule: FrmFloatAccountType shows its save to the float account list's add right for a new type and its edit right for a stored one, not to the view right
+    public async Task Float_account_type_save_follows_the_add_and_edit_rights()
+    {
+        var viewer = await NonAdministratorWithAsync("AccountType.Browse");
+        var editor = await NonAdministratorWithAsync("FloatAccounts.Form_BtnEdit");
+        var admin = Session.PermissionService;
+        Ui.Run(() =>
+        {
+            bool SaveShown(IPermissionService user, bool isNew)
+            {
+                Session.SetPermissionService(user);
+                try
+                {
+                    using var db = _app.CreateDbContext();
+                    var entity = isNew ? new FloatAccountTypes { CompanyId = Session.Current.CompanyId, IsActive = true, Level = 1 } : db.FloatAccountTypes.AsNoTracking().First(t => t.ParentId != null);
+                    using var form = new FrmFloatAccountType(entity, Factory, isNew, false);
+                    form.Show();
+                    Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtInsertedBy").Text != ""), "type form not loaded");
+                    return Ui.Field<Button>(form, "btnSave").Visible;
+                }
+                finally
+                {
+                    Session.SetPermissionService(admin);
+                }
+            }
+            Assert.False(SaveShown(viewer, true));
+            Assert.False(SaveShown(viewer, false));
+            Assert.False(SaveShown(editor, true));
+            Assert.True(SaveShown(editor, false));
+        });
+    }
+
+    /// <summary>The permission service as the login sets it up for a new non-administrator user whose one role holds these permissions.</summary>
+    private async Task<IPermissionService> NonAdministratorWithAsync(params string[] codes)
+    {
+        var tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+        using (var db = _app.CreateDbContext())
+        {
+            var user = AppFixture.Filled(new AccessUser { Username = "u" + tag, Name = "کاربر " + tag, PasswordHash = "x", IsActive = true, CreatedDate = DateTime.Now });
+            var role = new AccessRole { Name = "نقش " + tag, IsActive = true, CreatedDate = DateTime.Now };
+            foreach (var permission in db.AccessPermission.Where(p => codes.Contains(p.Code)).ToList())
+                role.AccessRolePermission.Add(new AccessRolePermission { PermissionId = permission.Id, CreatedDate = DateTime.Now });
+            role.AccessUserRole.Add(new AccessUserRole { User = user, CreatedDate = DateTime.Now });
+            db.AccessRole.Add(role);
+            db.SaveChanges();
+            var service = new PermissionService(Factory.CreateDbContext(), (int)user.Id, false);
+            await service.InitializeAsync((int)user.Id, false);
+            return service;
+        }
     }
 
     [Fact] // job: a document entered in FrmAccDoc is saved, listed, edited, shown in the trial balance and deleted from the list

@@ -78,7 +78,7 @@ namespace Belvivex.App.Forms.Acc.AccDefinitions
 
         private void CheckPermissions()
         {
-            btnSave.Visible = Dtos.Session.PermissionService.Check("AccountType.Browse");
+            btnSave.Visible = Dtos.Session.PermissionService.Check(_isNew ? Constants.Form_BtnAdd : Constants.Form_BtnEdit);
         }
 
         private void ApplyReadOnlyState()
