@@ -106,7 +106,7 @@ namespace Belvivex.Core.Data
             {Keys.FloatAccountType_Cash, 3},
 
             // درآمدها
-            {Keys.FloatAccountType_Revenue, 5},
+            {Keys.FloatAccountType_Revenue, 4},
             {Keys.FloatAccountType_Assumption, 4},
             {Keys.FloatAccountType_AssumptionReceive, 4},
             {Keys.FloatAccountType_AssumptionPay, 4},
