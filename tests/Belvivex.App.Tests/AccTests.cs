@@ -656,6 +656,36 @@ public class AccTests
         Assert.Empty(errors);
     }
 
+    [Fact] // rule: in the income statement (FrmIncomeStatement) an account's amount leaves out a sibling whose path begins with its path (1 and 10)
+    public async Task Income_statement_leaves_a_sibling_with_a_longer_path_out_of_an_account()
+    {
+        var (typeId, debitId, creditId) = CreateTypeWithConfigs();
+        using (var db = _app.CreateDbContext())
+        {
+            foreach (var account in db.ChartOfAccounts.Where(a => a.Id == debitId || a.Id == creditId))
+            {
+                account.FullPath = "I" + _tag + (account.Id == debitId ? "1" : "10");
+                account.IsIncomeStatement = true;
+                account.IncomeStatementType = (int)AppEnums.IncomeStatementType.Expense;
+            }
+            db.SaveChanges();
+            await DocService.CreateDocumentAsync(db, typeId, NewSourceId(), Session.Current.FiscalYearEndDate, "هزینه " + _tag, new Dictionary<string, object> { [ela.jfo.aY()] = 700m });
+            db.SaveChanges();
+        }
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using var answer = MessageBoxes.Answer(messages);
+            using var report = Belvivex.App.Utilities.FormFactory.CreateIncomeStatementForm();
+            report.Show();
+            var grid = Ui.Field<DataGridView>(report, "dataGridView");
+            Belvivex.App.Forms.Reports.Acc.IncomeStatementViewModel? Row(long id) => grid.Rows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem).OfType<Belvivex.App.Forms.Reports.Acc.IncomeStatementViewModel>().FirstOrDefault(r => r.AccountId == id);
+            Assert.True(Ui.PumpUntil(() => Row(debitId) != null), "income statement does not list the account " + string.Join(" | ", messages));
+            Assert.Equal(700m, Row(debitId)!.Balance);
+            Assert.Equal(-700m, Row(creditId)!.Balance);
+        });
+    }
+
     [Fact] // job: the accounts balance (FrmAccountsBalance) lists the posted accounts, and its live search narrows the list
     public void Accounts_balance_is_narrowed_by_its_live_search()
     {

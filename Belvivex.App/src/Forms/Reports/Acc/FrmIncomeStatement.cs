@@ -932,13 +932,15 @@ namespace Belvivex.App.Forms.Reports.Acc
             var data = new List<IncomeStatementViewModel>();
 
             // Each account's totals cover its own id plus every account whose FullPath starts with
-            // its path. A parent row therefore already carries its subtree's movement, and a
-            // parent and its children each appear with overlapping amounts.
+            // its path and a dot (FrmChartOfAccount joins a path's parts with Strings.Dot), so a
+            // sibling whose path only begins with the same text, such as 10 beside 1, stays out.
+            // A parent row therefore already carries its subtree's movement, and a parent and its
+            // children each appear with overlapping amounts.
             foreach (var acc in filtered)
             {
                 // حساب و همه زیرمجموعه‌های آن
                 var accountIds = filtered
-                    .Where(c => c.FullPath.StartsWith(acc.FullPath) || c.Id == acc.Id)
+                    .Where(c => c.FullPath.StartsWith(acc.FullPath + ".") || c.Id == acc.Id)
                     .Select(c => c.Id)
                     .ToList();
 
