@@ -285,6 +285,24 @@ public class AccTests
         });
     }
 
+    [Fact] // rule: a rule opened for edit in FrmAccDocConfig shows its stored key and name, not ones made from its type, account and side
+    public void Rule_opened_for_edit_shows_its_stored_key_and_name()
+    {
+        var (typeId, _, _) = CreateTypeWithConfigs();
+        long configId;
+        using (var db = _app.CreateDbContext())
+            configId = db.AccDocConfigs.Single(c => c.AccDocTypeId == typeId && c.SortIndex == 1).Id;
+        Ui.Run(() =>
+        {
+            using var form = new Belvivex.App.Forms.acc.AccDocConfig.FrmAccDocConfig(Factory, configId, false, false);
+            form.Show();
+            var key = Ui.Field<TextBox>(form, "txbKey");
+            Assert.True(Ui.PumpUntil(() => key.Text != ""), "rule not loaded");
+            Assert.Equal("T" + _tag + "_1", key.Text);
+            Assert.Equal("بدهکار " + _tag, Ui.Field<TextBox>(form, "txbDescription").Text);
+        });
+    }
+
     [Fact] // job: a field's default float account is set in FrmDefaultFloatAccountMapping and deleted again from the same row
     public void Default_float_account_is_set_and_deleted_again()
     {

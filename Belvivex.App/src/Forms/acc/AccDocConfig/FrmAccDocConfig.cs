@@ -212,9 +212,13 @@ namespace Belvivex.App.Forms.acc.AccDocConfig
                 txbDescription.Text = _editData.ConfigName;
                 txbSelectedAccount.Text = accountName;
 
+                // The side is selected with its handler detached. The handler would regenerate the
+                // key and name and overwrite the stored ones just shown.
                 if (!string.IsNullOrEmpty(_editData.SideType))
                 {
+                    cmbSide.SelectedIndexChanged -= cmbSide_SelectedIndexChanged;
                     cmbSide.SelectedValue = _editData.SideType;
+                    cmbSide.SelectedIndexChanged += cmbSide_SelectedIndexChanged;
                 }
 
                 nudSortIndex.Value = _editData.SortIndex;
