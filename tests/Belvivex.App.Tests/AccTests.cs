@@ -623,6 +623,45 @@ public class AccTests
         Assert.False(check.AccDocs.Any(a => a.Description == description));
     }
 
+    [Fact] // error path: a new document in FrmAccDoc whose save fails on a line (its account deleted meanwhile) saves once the line is given another account
+    public void New_document_failed_on_a_line_saves_after_the_line_is_corrected()
+    {
+        var (_, debitId, creditId) = CreateTypeWithConfigs();
+        var gone = new ChartOfAccounts { Code = "X" + _tag, Key = "KX" + _tag, Name = "حذفی " + _tag, Level = 1, FullPath = "X" + _tag, IsActive = true, UniqueId = Guid.NewGuid() };
+        using (var db = _app.CreateDbContext()) { db.Add(gone); db.SaveChanges(); }
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using var answer = MessageBoxes.Answer(messages);
+            var entry = new Belvivex.App.Forms.acc.FrmAccDoc(Factory, AppEnums.FormMode.New, 0);
+            entry.Show();
+            Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(entry, "_tbDocNumCode").Text != ""), "new document not prepared");
+            Ui.Field<MaskedTextBox>(entry, "_maskedTextDate").Text = DateTimeHelper.ToPersianDate(Session.Current.FiscalYearEndDate);
+            var lines = new List<Belvivex.App.Forms.acc.AccDocDetailViewModel>();
+            foreach (var (account, debit, credit) in new[] { (gone.Id, 300m, 0m), (creditId, 0m, 300m) })
+            {
+                var line = (Task<Belvivex.App.Forms.acc.AccDocDetailViewModel>)Ui.Call(entry, "CreateDetailViewModelAsync", new AccDocDetails { ChartOfAccountId = account, SortIndex = lines.Count + 1 })!;
+                Ui.Wait(line);
+                line.Result.Debit = debit;
+                line.Result.Credit = credit;
+                Ui.Call(entry, "AddToUIAndDataSource", line.Result);
+                lines.Add(line.Result);
+            }
+            // Another user deletes the first line's account before the save, which then fails.
+            using (var db = _app.CreateDbContext()) { db.Remove(db.ChartOfAccounts.Single(a => a.Id == gone.Id)); db.SaveChanges(); }
+            var save = (Task<bool>)Ui.Call(entry, "SaveAsync")!;
+            Ui.Wait(save);
+            Assert.False(save.Result);
+            // The line is given another account and the document saved again.
+            lines[0].ChartOfAccountId = debitId;
+            save = (Task<bool>)Ui.Call(entry, "SaveAsync")!;
+            Ui.Wait(save);
+            Assert.True(save.Result, string.Join(" | ", messages));
+        });
+        using var check = _app.CreateDbContext();
+        Assert.Equal(300m, check.AccDocDetails.Single(d => d.ChartOfAccountId == debitId).Debit);
+    }
+
     [Fact] // job: the account turnover report (FrmAccountTurnover) of a group account shows its sub-accounts' postings and no others
     public void Account_turnover_of_a_group_shows_its_sub_accounts_postings()
     {

@@ -28,6 +28,9 @@ namespace Belvivex.App.Forms.acc
             // These are declared outside the try so the catch blocks can report them. A failure
             // before the totals are computed reports zero.
             long typeId = 0;
+            // A document inserted by this call is rolled back on failure, so the catch blocks
+            // forget it and the next save inserts it again instead of looking for it.
+            bool isNewDocument = _currentDocument == null;
 
             decimal doctotalDebit = 0;
             decimal doctotalCredit = 0;
@@ -248,6 +251,8 @@ namespace Belvivex.App.Forms.acc
                         $"نوع عملیات: {_currentMode} " +
                         $"شماره ردیف سند تفصیلی که تغییر شده: {_currentDocument?.Id}");
 
+                if (isNewDocument)
+                    _currentDocument = null;
                 return false;
             }
             catch (Exception exc)
@@ -267,6 +272,8 @@ namespace Belvivex.App.Forms.acc
                         MessageBoxIcon.Error);
                 }
 
+                if (isNewDocument)
+                    _currentDocument = null;
                 return false;
             }
         }
