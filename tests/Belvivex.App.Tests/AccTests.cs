@@ -1,6 +1,7 @@
 using Belvivex.App.Dtos;
 using Belvivex.App.Forms.Acc.AccDefinitions;
 using Belvivex.App.Services.acc;
+using Belvivex.App.Services.sec;
 using Belvivex.App.Utilities.Cache;
 using Belvivex.App.Utilities.DataGridViewExport;
 using Belvivex.App.Utilities.Helpers;
@@ -284,6 +285,24 @@ public class AccTests
         });
     }
 
+    [Fact] // rule: a rule opened for edit in FrmAccDocConfig shows its stored key and name, not ones made from its type, account and side
+    public void Rule_opened_for_edit_shows_its_stored_key_and_name()
+    {
+        var (typeId, _, _) = CreateTypeWithConfigs();
+        long configId;
+        using (var db = _app.CreateDbContext())
+            configId = db.AccDocConfigs.Single(c => c.AccDocTypeId == typeId && c.SortIndex == 1).Id;
+        Ui.Run(() =>
+        {
+            using var form = new Belvivex.App.Forms.acc.AccDocConfig.FrmAccDocConfig(Factory, configId, false, false);
+            form.Show();
+            var key = Ui.Field<TextBox>(form, "txbKey");
+            Assert.True(Ui.PumpUntil(() => key.Text != ""), "rule not loaded");
+            Assert.Equal("T" + _tag + "_1", key.Text);
+            Assert.Equal("بدهکار " + _tag, Ui.Field<TextBox>(form, "txbDescription").Text);
+        });
+    }
+
     [Fact] // job: a field's default float account is set in FrmDefaultFloatAccountMapping and deleted again from the same row
     public void Default_float_account_is_set_and_deleted_again()
     {
@@ -460,6 +479,57 @@ public class AccTests
         Assert.Equal(((long)AppEnums.FloatAccountRootType.CashDesks).ToString(), check.FloatAccountTypes.Single(t => t.Id == type.ParentId).Code);
     }
 
+    [Fact] // rule: FrmFloatAccountType shows its save to the float account list's add right for a new type and its edit right for a stored one, not to the view right
+    public async Task Float_account_type_save_follows_the_add_and_edit_rights()
+    {
+        var viewer = await NonAdministratorWithAsync("AccountType.Browse");
+        var editor = await NonAdministratorWithAsync("FloatAccounts.Form_BtnEdit");
+        var admin = Session.PermissionService;
+        Ui.Run(() =>
+        {
+            bool SaveShown(IPermissionService user, bool isNew)
+            {
+                Session.SetPermissionService(user);
+                try
+                {
+                    using var db = _app.CreateDbContext();
+                    var entity = isNew ? new FloatAccountTypes { CompanyId = Session.Current.CompanyId, IsActive = true, Level = 1 } : db.FloatAccountTypes.AsNoTracking().First(t => t.ParentId != null);
+                    using var form = new FrmFloatAccountType(entity, Factory, isNew, false);
+                    form.Show();
+                    Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtInsertedBy").Text != ""), "type form not loaded");
+                    return Ui.Field<Button>(form, "btnSave").Visible;
+                }
+                finally
+                {
+                    Session.SetPermissionService(admin);
+                }
+            }
+            Assert.False(SaveShown(viewer, true));
+            Assert.False(SaveShown(viewer, false));
+            Assert.False(SaveShown(editor, true));
+            Assert.True(SaveShown(editor, false));
+        });
+    }
+
+    /// <summary>The permission service as the login sets it up for a new non-administrator user whose one role holds these permissions.</summary>
+    private async Task<IPermissionService> NonAdministratorWithAsync(params string[] codes)
+    {
+        var tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+        using (var db = _app.CreateDbContext())
+        {
+            var user = AppFixture.Filled(new AccessUser { Username = "u" + tag, Name = "کاربر " + tag, PasswordHash = "x", IsActive = true, CreatedDate = DateTime.Now });
+            var role = new AccessRole { Name = "نقش " + tag, IsActive = true, CreatedDate = DateTime.Now };
+            foreach (var permission in db.AccessPermission.Where(p => codes.Contains(p.Code)).ToList())
+                role.AccessRolePermission.Add(new AccessRolePermission { PermissionId = permission.Id, CreatedDate = DateTime.Now });
+            role.AccessUserRole.Add(new AccessUserRole { User = user, CreatedDate = DateTime.Now });
+            db.AccessRole.Add(role);
+            db.SaveChanges();
+            var service = new PermissionService(Factory.CreateDbContext(), (int)user.Id, false);
+            await service.InitializeAsync((int)user.Id, false);
+            return service;
+        }
+    }
+
     [Fact] // job: a document entered in FrmAccDoc is saved, listed, edited, shown in the trial balance and deleted from the list
     public void Document_entered_in_its_form_is_saved_edited_reported_and_deleted()
     {
@@ -553,6 +623,45 @@ public class AccTests
         Assert.False(check.AccDocs.Any(a => a.Description == description));
     }
 
+    [Fact] // error path: a new document in FrmAccDoc whose save fails on a line (its account deleted meanwhile) saves once the line is given another account
+    public void New_document_failed_on_a_line_saves_after_the_line_is_corrected()
+    {
+        var (_, debitId, creditId) = CreateTypeWithConfigs();
+        var gone = new ChartOfAccounts { Code = "X" + _tag, Key = "KX" + _tag, Name = "حذفی " + _tag, Level = 1, FullPath = "X" + _tag, IsActive = true, UniqueId = Guid.NewGuid() };
+        using (var db = _app.CreateDbContext()) { db.Add(gone); db.SaveChanges(); }
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using var answer = MessageBoxes.Answer(messages);
+            var entry = new Belvivex.App.Forms.acc.FrmAccDoc(Factory, AppEnums.FormMode.New, 0);
+            entry.Show();
+            Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(entry, "_tbDocNumCode").Text != ""), "new document not prepared");
+            Ui.Field<MaskedTextBox>(entry, "_maskedTextDate").Text = DateTimeHelper.ToPersianDate(Session.Current.FiscalYearEndDate);
+            var lines = new List<Belvivex.App.Forms.acc.AccDocDetailViewModel>();
+            foreach (var (account, debit, credit) in new[] { (gone.Id, 300m, 0m), (creditId, 0m, 300m) })
+            {
+                var line = (Task<Belvivex.App.Forms.acc.AccDocDetailViewModel>)Ui.Call(entry, "CreateDetailViewModelAsync", new AccDocDetails { ChartOfAccountId = account, SortIndex = lines.Count + 1 })!;
+                Ui.Wait(line);
+                line.Result.Debit = debit;
+                line.Result.Credit = credit;
+                Ui.Call(entry, "AddToUIAndDataSource", line.Result);
+                lines.Add(line.Result);
+            }
+            // Another user deletes the first line's account before the save, which then fails.
+            using (var db = _app.CreateDbContext()) { db.Remove(db.ChartOfAccounts.Single(a => a.Id == gone.Id)); db.SaveChanges(); }
+            var save = (Task<bool>)Ui.Call(entry, "SaveAsync")!;
+            Ui.Wait(save);
+            Assert.False(save.Result);
+            // The line is given another account and the document saved again.
+            lines[0].ChartOfAccountId = debitId;
+            save = (Task<bool>)Ui.Call(entry, "SaveAsync")!;
+            Ui.Wait(save);
+            Assert.True(save.Result, string.Join(" | ", messages));
+        });
+        using var check = _app.CreateDbContext();
+        Assert.Equal(300m, check.AccDocDetails.Single(d => d.ChartOfAccountId == debitId).Debit);
+    }
+
     [Fact] // job: the account turnover report (FrmAccountTurnover) of a group account shows its sub-accounts' postings and no others
     public void Account_turnover_of_a_group_shows_its_sub_accounts_postings()
     {
@@ -602,6 +711,36 @@ public class AccTests
             answer.Stop();
         });
         Assert.Empty(errors);
+    }
+
+    [Fact] // rule: in the income statement (FrmIncomeStatement) an account's amount leaves out a sibling whose path begins with its path (1 and 10)
+    public async Task Income_statement_leaves_a_sibling_with_a_longer_path_out_of_an_account()
+    {
+        var (typeId, debitId, creditId) = CreateTypeWithConfigs();
+        using (var db = _app.CreateDbContext())
+        {
+            foreach (var account in db.ChartOfAccounts.Where(a => a.Id == debitId || a.Id == creditId))
+            {
+                account.FullPath = "I" + _tag + (account.Id == debitId ? "1" : "10");
+                account.IsIncomeStatement = true;
+                account.IncomeStatementType = (int)AppEnums.IncomeStatementType.Expense;
+            }
+            db.SaveChanges();
+            await DocService.CreateDocumentAsync(db, typeId, NewSourceId(), Session.Current.FiscalYearEndDate, "هزینه " + _tag, new Dictionary<string, object> { [ela.jfo.aY()] = 700m });
+            db.SaveChanges();
+        }
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using var answer = MessageBoxes.Answer(messages);
+            using var report = Belvivex.App.Utilities.FormFactory.CreateIncomeStatementForm();
+            report.Show();
+            var grid = Ui.Field<DataGridView>(report, "dataGridView");
+            Belvivex.App.Forms.Reports.Acc.IncomeStatementViewModel? Row(long id) => grid.Rows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem).OfType<Belvivex.App.Forms.Reports.Acc.IncomeStatementViewModel>().FirstOrDefault(r => r.AccountId == id);
+            Assert.True(Ui.PumpUntil(() => Row(debitId) != null), "income statement does not list the account " + string.Join(" | ", messages));
+            Assert.Equal(700m, Row(debitId)!.Balance);
+            Assert.Equal(-700m, Row(creditId)!.Balance);
+        });
     }
 
     [Fact] // job: the accounts balance (FrmAccountsBalance) lists the posted accounts, and its live search narrows the list
