@@ -743,6 +743,36 @@ public class AccTests
         });
     }
 
+    [Fact] // rule: with all levels, the income statement (FrmIncomeStatement) lists a sub-account (path and a dot) under its parent
+    public async Task Income_statement_lists_a_sub_account_under_its_parent()
+    {
+        var (typeId, debitId, creditId) = CreateTypeWithConfigs();
+        using (var db = _app.CreateDbContext())
+        {
+            foreach (var account in db.ChartOfAccounts.Where(a => a.Id == debitId || a.Id == creditId))
+            {
+                account.FullPath = "S" + _tag + (account.Id == debitId ? "" : ".C");
+                account.Level = account.Id == debitId ? 1 : 2;
+                account.IsIncomeStatement = true;
+                account.IncomeStatementType = (int)AppEnums.IncomeStatementType.Expense;
+            }
+            db.SaveChanges();
+            await DocService.CreateDocumentAsync(db, typeId, NewSourceId(), Session.Current.FiscalYearEndDate, "هزینه " + _tag, new Dictionary<string, object> { [ela.jfo.aY()] = 700m });
+            db.SaveChanges();
+        }
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using var answer = MessageBoxes.Answer(messages);
+            using var report = Belvivex.App.Utilities.FormFactory.CreateIncomeStatementForm();
+            report.Show();
+            var grid = Ui.Field<DataGridView>(report, "dataGridView");
+            List<long> Ids() => grid.Rows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem).OfType<Belvivex.App.Forms.Reports.Acc.IncomeStatementViewModel>().Select(r => r.AccountId).ToList();
+            Assert.True(Ui.PumpUntil(() => Ids().Contains(debitId)), "income statement does not list the parent " + string.Join(" | ", messages));
+            Assert.Equal(Ids().IndexOf(debitId) + 1, Ids().IndexOf(creditId));
+        });
+    }
+
     [Fact] // job: the accounts balance (FrmAccountsBalance) lists the posted accounts, and its live search narrows the list
     public void Accounts_balance_is_narrowed_by_its_live_search()
     {

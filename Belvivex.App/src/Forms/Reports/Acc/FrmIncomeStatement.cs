@@ -590,7 +590,7 @@ namespace Belvivex.App.Forms.Reports.Acc
 
                 var children = incomeStatementData
                     .Where(x => x.FullPath != null &&
-                                x.FullPath.StartsWith(parentNode.FullPath + "/") &&
+                                x.FullPath.StartsWith(parentNode.FullPath + ".") &&
                                 x.Level == parentNode.Level + 1)
                     .OrderBy(x => x.Code, comparer)
                     .ToList();
