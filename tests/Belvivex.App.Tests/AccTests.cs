@@ -480,10 +480,10 @@ public class AccTests
     }
 
     [Fact] // rule: FrmFloatAccountType shows its save to the float account list's add right for a new type and its edit right for a stored one, not to the view right
-    public async Task Float_account_type_save_follows_the_add_and_edit_rights()
+    public void Float_account_type_save_follows_the_add_and_edit_rights()
     {
-        var viewer = await NonAdministratorWithAsync("AccountType.Browse");
-        var editor = await NonAdministratorWithAsync("FloatAccounts.Form_BtnEdit");
+        var viewer = _app.NonAdministratorWith("AccountType.Browse");
+        var editor = _app.NonAdministratorWith("FloatAccounts.Form_BtnEdit");
         var admin = Session.PermissionService;
         Ui.Run(() =>
         {
@@ -509,25 +509,6 @@ public class AccTests
             Assert.False(SaveShown(editor, true));
             Assert.True(SaveShown(editor, false));
         });
-    }
-
-    /// <summary>The permission service as the login sets it up for a new non-administrator user whose one role holds these permissions.</summary>
-    private async Task<IPermissionService> NonAdministratorWithAsync(params string[] codes)
-    {
-        var tag = Guid.NewGuid().ToString("N").Substring(0, 8);
-        using (var db = _app.CreateDbContext())
-        {
-            var user = AppFixture.Filled(new AccessUser { Username = "u" + tag, Name = "کاربر " + tag, PasswordHash = "x", IsActive = true, CreatedDate = DateTime.Now });
-            var role = new AccessRole { Name = "نقش " + tag, IsActive = true, CreatedDate = DateTime.Now };
-            foreach (var permission in db.AccessPermission.Where(p => codes.Contains(p.Code)).ToList())
-                role.AccessRolePermission.Add(new AccessRolePermission { PermissionId = permission.Id, CreatedDate = DateTime.Now });
-            role.AccessUserRole.Add(new AccessUserRole { User = user, CreatedDate = DateTime.Now });
-            db.AccessRole.Add(role);
-            db.SaveChanges();
-            var service = new PermissionService(Factory.CreateDbContext(), (int)user.Id, false);
-            await service.InitializeAsync((int)user.Id, false);
-            return service;
-        }
     }
 
     [Fact] // job: a document entered in FrmAccDoc is saved, listed, edited, shown in the trial balance and deleted from the list
@@ -716,43 +697,29 @@ public class AccTests
     [Fact] // rule: in the income statement (FrmIncomeStatement) an account's amount leaves out a sibling whose path begins with its path (1 and 10)
     public async Task Income_statement_leaves_a_sibling_with_a_longer_path_out_of_an_account()
     {
-        var (typeId, debitId, creditId) = CreateTypeWithConfigs();
-        using (var db = _app.CreateDbContext())
-        {
-            foreach (var account in db.ChartOfAccounts.Where(a => a.Id == debitId || a.Id == creditId))
-            {
-                account.FullPath = "I" + _tag + (account.Id == debitId ? "1" : "10");
-                account.IsIncomeStatement = true;
-                account.IncomeStatementType = (int)AppEnums.IncomeStatementType.Expense;
-            }
-            db.SaveChanges();
-            await DocService.CreateDocumentAsync(db, typeId, NewSourceId(), Session.Current.FiscalYearEndDate, "هزینه " + _tag, new Dictionary<string, object> { [ela.jfo.aY()] = 700m });
-            db.SaveChanges();
-        }
-        var messages = new List<string>();
-        Ui.Run(() =>
-        {
-            using var answer = MessageBoxes.Answer(messages);
-            using var report = Belvivex.App.Utilities.FormFactory.CreateIncomeStatementForm();
-            report.Show();
-            var grid = Ui.Field<DataGridView>(report, "dataGridView");
-            Belvivex.App.Forms.Reports.Acc.IncomeStatementViewModel? Row(long id) => grid.Rows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem).OfType<Belvivex.App.Forms.Reports.Acc.IncomeStatementViewModel>().FirstOrDefault(r => r.AccountId == id);
-            Assert.True(Ui.PumpUntil(() => Row(debitId) != null), "income statement does not list the account " + string.Join(" | ", messages));
-            Assert.Equal(700m, Row(debitId)!.Balance);
-            Assert.Equal(-700m, Row(creditId)!.Balance);
-        });
+        var (debitId, creditId, rows) = await IncomeStatementAfterExpenseAsync("I" + _tag + "1", "I" + _tag + "10", 1);
+        Assert.Equal(700m, rows.Single(r => r.AccountId == debitId).Balance);
+        Assert.Equal(-700m, rows.Single(r => r.AccountId == creditId).Balance);
     }
 
     [Fact] // rule: with all levels, the income statement (FrmIncomeStatement) lists a sub-account (path and a dot) under its parent
     public async Task Income_statement_lists_a_sub_account_under_its_parent()
+    {
+        var (debitId, creditId, rows) = await IncomeStatementAfterExpenseAsync("S" + _tag, "S" + _tag + ".C", 2);
+        var ids = rows.Select(r => r.AccountId).ToList();
+        Assert.Equal(ids.IndexOf(debitId) + 1, ids.IndexOf(creditId));
+    }
+
+    /// <summary>The rows FrmIncomeStatement lists once 700 is posted from a level-1 expense account to another, the two given these paths and the second this level.</summary>
+    private async Task<(long debitId, long creditId, List<Belvivex.App.Forms.Reports.Acc.IncomeStatementViewModel> rows)> IncomeStatementAfterExpenseAsync(string debitPath, string creditPath, int creditLevel)
     {
         var (typeId, debitId, creditId) = CreateTypeWithConfigs();
         using (var db = _app.CreateDbContext())
         {
             foreach (var account in db.ChartOfAccounts.Where(a => a.Id == debitId || a.Id == creditId))
             {
-                account.FullPath = "S" + _tag + (account.Id == debitId ? "" : ".C");
-                account.Level = account.Id == debitId ? 1 : 2;
+                account.FullPath = account.Id == debitId ? debitPath : creditPath;
+                account.Level = account.Id == debitId ? 1 : creditLevel;
                 account.IsIncomeStatement = true;
                 account.IncomeStatementType = (int)AppEnums.IncomeStatementType.Expense;
             }
@@ -761,16 +728,18 @@ public class AccTests
             db.SaveChanges();
         }
         var messages = new List<string>();
+        var rows = new List<Belvivex.App.Forms.Reports.Acc.IncomeStatementViewModel>();
         Ui.Run(() =>
         {
             using var answer = MessageBoxes.Answer(messages);
             using var report = Belvivex.App.Utilities.FormFactory.CreateIncomeStatementForm();
             report.Show();
             var grid = Ui.Field<DataGridView>(report, "dataGridView");
-            List<long> Ids() => grid.Rows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem).OfType<Belvivex.App.Forms.Reports.Acc.IncomeStatementViewModel>().Select(r => r.AccountId).ToList();
-            Assert.True(Ui.PumpUntil(() => Ids().Contains(debitId)), "income statement does not list the parent " + string.Join(" | ", messages));
-            Assert.Equal(Ids().IndexOf(debitId) + 1, Ids().IndexOf(creditId));
+            List<Belvivex.App.Forms.Reports.Acc.IncomeStatementViewModel> Listed() => grid.Rows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem).OfType<Belvivex.App.Forms.Reports.Acc.IncomeStatementViewModel>().ToList();
+            Assert.True(Ui.PumpUntil(() => Listed().Any(r => r.AccountId == debitId)), "income statement does not list the account " + string.Join(" | ", messages));
+            rows = Listed();
         });
+        return (debitId, creditId, rows);
     }
 
     [Fact] // job: the accounts balance (FrmAccountsBalance) lists the posted accounts, and its live search narrows the list

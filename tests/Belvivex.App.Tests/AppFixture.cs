@@ -90,6 +90,23 @@ public sealed class AppFixture : IDisposable
         Session.SetFloatAccountPermission(Services.GetRequiredService<IUserFloatAccountPermissionService>());
     }
 
+    /// <summary>The permission service as the login sets it up for a new non-administrator user whose one role holds these permissions.</summary>
+    public IPermissionService NonAdministratorWith(params string[] codes)
+    {
+        var tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+        using var db = CreateDbContext();
+        var user = Filled(new AccessUser { Username = "u" + tag, Name = "کاربر " + tag, PasswordHash = "x", IsActive = true, CreatedDate = DateTime.Now });
+        var role = new AccessRole { Name = "نقش " + tag, IsActive = true, CreatedDate = DateTime.Now };
+        foreach (var permission in db.AccessPermission.Where(p => codes.Contains(p.Code)).ToList())
+            role.AccessRolePermission.Add(new AccessRolePermission { PermissionId = permission.Id, CreatedDate = DateTime.Now });
+        role.AccessUserRole.Add(new AccessUserRole { User = user, CreatedDate = DateTime.Now });
+        db.AccessRole.Add(role);
+        db.SaveChanges();
+        var service = new PermissionService(CreateDbContext(), (int)user.Id, false);
+        service.InitializeAsync((int)user.Id, false).GetAwaiter().GetResult();
+        return service;
+    }
+
     /// <summary>
     /// Empty text for every string property left null: tables made by the login's schema step declare the model's
     /// non-nullable text columns NOT NULL (the forms always fill them).

@@ -335,20 +335,11 @@ public class OpsCrmTests
     }
 
     [Fact] // rule: a user without the worksheet permission gets no person worksheet from a double-clicked row of the worksheet list
-    public async Task Worksheet_list_opens_no_worksheet_without_its_permission()
+    public void Worksheet_list_opens_no_worksheet_without_its_permission()
     {
         var (personId, _, _) = SeedCustomerWithSale(daysAgo: 40);
-        long userId;
-        using (var db = _app.CreateDbContext())
-        {
-            var user = AppFixture.Filled(new AccessUser { Username = "ws" + _tag, Name = "کارشناس " + _tag, PasswordHash = "x", IsActive = true, CreatedDate = DateTime.Now });
-            db.AccessUser.Add(user);
-            db.SaveChanges();
-            userId = user.Id;
-        }
         var admin = Session.PermissionService;
-        var service = new Belvivex.App.Services.sec.PermissionService(Factory.CreateDbContext(), (int)userId, false);
-        await service.InitializeAsync((int)userId, false);
+        var service = _app.NonAdministratorWith();
         var messages = new List<string>();
         try
         {

@@ -190,25 +190,9 @@ public class SpTests
     [Fact] // job: a clerk whose role grants price changes but not discounts types a new unit price into a sale invoice line; the discount stays locked
     public void Clerk_with_price_permission_types_a_line_price()
     {
-        long userId;
-        using (var db = _app.CreateDbContext())
-        {
-            var user = AppFixture.Filled(new AccessUser { Username = "p" + _tag, Name = "فروشنده " + _tag, PasswordHash = "x", IsActive = true, CreatedDate = DateTime.Now });
-            var role = AppFixture.Filled(new AccessRole { Name = "قیمت " + _tag, IsActive = true, CreatedDate = DateTime.Now });
-            db.AddRange(user, role);
-            db.SaveChanges();
-            // The seeded permission, granted through the role as the role form grants it.
-            var permission = db.AccessPermission.Single(x => x.Code == PermissionKeys.InvoiceDetailPriceUpdateAccess);
-            db.AccessRolePermission.Add(new AccessRolePermission { RoleId = role.Id, PermissionId = permission.Id, CreatedDate = DateTime.Now });
-            db.AccessUserRole.Add(new AccessUserRole { UserId = user.Id, RoleId = role.Id, CreatedDate = DateTime.Now });
-            db.SaveChanges();
-            userId = user.Id;
-        }
-        // The permission service as the login sets it up for that user.
+        // The seeded permission, granted through a role as the role form grants it.
         var admin = Session.PermissionService;
-        var service = new Belvivex.App.Services.sec.PermissionService(_app.CreateDbContext(), (int)userId, false);
-        service.InitializeAsync((int)userId, false).GetAwaiter().GetResult();
-        Session.SetPermissionService(service);
+        Session.SetPermissionService(_app.NonAdministratorWith(PermissionKeys.InvoiceDetailPriceUpdateAccess));
         var messages = new List<string>();
         try
         {
@@ -443,23 +427,8 @@ public class SpTests
     [Fact] // rule: a clerk whose role grants order discounts but not the global settings clicks a sale order line's discount cell; it stays locked
     public void Clerk_without_global_settings_cannot_edit_an_order_discount()
     {
-        long userId;
-        using (var db = _app.CreateDbContext())
-        {
-            var user = AppFixture.Filled(new AccessUser { Username = "d" + _tag, Name = "فروشنده " + _tag, PasswordHash = "x", IsActive = true, CreatedDate = DateTime.Now });
-            var role = AppFixture.Filled(new AccessRole { Name = "تخفیف " + _tag, IsActive = true, CreatedDate = DateTime.Now });
-            db.AddRange(user, role);
-            db.SaveChanges();
-            var permission = db.AccessPermission.Single(x => x.Code == "EditSaleOrderProductDiscount");
-            db.AccessRolePermission.Add(new AccessRolePermission { RoleId = role.Id, PermissionId = permission.Id, CreatedDate = DateTime.Now });
-            db.AccessUserRole.Add(new AccessUserRole { UserId = user.Id, RoleId = role.Id, CreatedDate = DateTime.Now });
-            db.SaveChanges();
-            userId = user.Id;
-        }
         var admin = Session.PermissionService;
-        var service = new Belvivex.App.Services.sec.PermissionService(_app.CreateDbContext(), (int)userId, false);
-        service.InitializeAsync((int)userId, false).GetAwaiter().GetResult();
-        Session.SetPermissionService(service);
+        Session.SetPermissionService(_app.NonAdministratorWith("EditSaleOrderProductDiscount"));
         var messages = new List<string>();
         try
         {

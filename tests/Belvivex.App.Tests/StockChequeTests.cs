@@ -177,18 +177,9 @@ public class StockChequeTests
     {
         var (productId, unitId, warehouseId, _) = SeedProduct();
         var docId = await StockDocAsync(warehouseId, productId, unitId, 5, 100, InYear);
-        long userId;
-        using (var db = _app.CreateDbContext())
-        {
-            var user = AppFixture.Filled(new AccessUser { Username = "s" + _tag, Name = "انباردار " + _tag, PasswordHash = "x", IsActive = true, CreatedDate = DateTime.Now });
-            db.AccessUser.Add(user);
-            db.SaveChanges();
-            userId = user.Id;
-        }
-        // The permission service as the login sets it up for that user, who holds no role.
+        // A user who holds no permission.
         var admin = Belvivex.App.Dtos.Session.PermissionService;
-        var service = new Belvivex.App.Services.sec.PermissionService(_app.CreateDbContext(), (int)userId, false);
-        await service.InitializeAsync((int)userId, false);
+        var service = _app.NonAdministratorWith();
         var messages = new List<string>();
         try
         {
