@@ -138,6 +138,24 @@ public class PrintImportTests
     }
 
     [Fact]
+    public async Task Invoice_and_order_report_lines_show_the_product_barcode()
+    {
+        var ids = Seed();
+        using (var db = _app.CreateDbContext())
+        {
+            var product = db.InvoiceDetails.Where(d => d.InvoiceId == ids.InvoiceId).Select(d => d.Product).Single();
+            product.Code = "P" + ids.Tag;
+            product.Barcode = "B" + ids.Tag;
+            db.SaveChanges();
+        }
+
+        var invoice = await Reports.GetReportDataAsync("FrmSaleInvoice", ids.InvoiceId);
+        Assert.Equal("B" + ids.Tag, Field(Assert.Single(invoice.Details), "ProductBarcode"));
+        var order = await Reports.GetReportDataAsync("FrmSaleOrder", ids.OrderId);
+        Assert.Equal("B" + ids.Tag, Field(Assert.Single(order.Details), "ProductBarcode"));
+    }
+
+    [Fact]
     public async Task Template_lookup_keeps_to_the_form_and_its_default()
     {
         var formName = "FrmTemplateRules_" + Guid.NewGuid().ToString("N").Substring(0, 6);

@@ -114,7 +114,7 @@ public partial class ReportDataService : IReportDataService
                 {
                     x.Id,
                     ProductName = x.Product.Name,
-                    ProductBarcode = x.Product.Code,
+                    ProductBarcode = x.Product.Barcode,
                     x.Quantity,
                     Unit = x.Unit.Name,
                     x.UnitPrice,

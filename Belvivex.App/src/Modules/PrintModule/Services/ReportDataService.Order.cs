@@ -74,7 +74,7 @@ namespace Belvivex.App.Modules.PrintModule.Services
                     {
                         od.Id,
                         ProductName = od.Product.Name,
-                        ProductBarcode = od.Product.Code,
+                        ProductBarcode = od.Product.Barcode,
                         od.Quantity,
                         MainUnitQuantity = od.CalculatedQuantity,
                         MeasureUnit = od.Unit.Name,
