@@ -156,6 +156,29 @@ public class PrintImportTests
     }
 
     [Fact]
+    public async Task Received_cheque_report_names_the_cheque_type()
+    {
+        var ids = Seed();
+        long checkId;
+        using (var db = _app.CreateDbContext())
+        {
+            var invoice = db.Invoices.Single(i => i.Id == ids.InvoiceId);
+            var check = AppFixture.Filled(new CheckRecs
+            {
+                CompanyId = invoice.CompanyId, BranchId = invoice.BranchId, FiscalYearId = invoice.FiscalYearId, RecordStatusTypeId = 1, CheckFormatId = 1,
+                CheckTypeId = (long)Belvivex.Core.Constants.AppEnums.CheckType.Normal, CheckRecStatusTypeId = (long)Belvivex.Core.Constants.AppEnums.CheckRecStatusEnum.Received,
+                DocNo = "R" + ids.Tag, DocDate = new DateTime(2025, 5, 5), DueDate = new DateTime(2025, 6, 5), FloatAccountId = invoice.PersonFloatAccountId, BankName = "ملت", SerialNumber = "R" + ids.Tag, Amount = 1000000
+            });
+            db.CheckRecs.Add(check);
+            db.SaveChanges();
+            checkId = check.Id;
+        }
+
+        var data = await Reports.GetReportDataAsync("FrmCheckRec", checkId);
+        Assert.Equal("چک عادی", Field(data.Header, "CheckTypeName"));
+    }
+
+    [Fact]
     public async Task Template_lookup_keeps_to_the_form_and_its_default()
     {
         var formName = "FrmTemplateRules_" + Guid.NewGuid().ToString("N").Substring(0, 6);

@@ -71,7 +71,7 @@ namespace Belvivex.App.Modules.PrintModule.Services
         public const string ChequeHeader = "چک دریافتی";
     }
 
-    /// <summary>Type of a received cheque as the cheque print names it (issued, in collection, returned).</summary>
+    /// <summary>Issued, in collection, returned: not the cheque type that CheckRecs.CheckTypeId holds (AppEnums.CheckType, which the cheque print names).</summary>
     public enum CheckTypeEnum
     {
         Sader = 1,

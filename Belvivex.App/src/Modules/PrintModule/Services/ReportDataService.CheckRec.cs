@@ -118,17 +118,18 @@ namespace Belvivex.App.Modules.PrintModule.Services
                 var firstStatus = firsstStatusEnum.HasValue ? AppEnumHelper.GetName(firsstStatusEnum.Value) : AppConstants.Dash;
                 string lastStatus;
                 // The result goes into CheckTypeName and is chosen by CheckTypeId2, the same value
-                // as CheckTypeId. Any type other than these three prints UnknownType.
+                // as CheckTypeId: the name of the cheque's type. Any type other than these three
+                // prints UnknownType.
                 switch (chequeData.CheckTypeId2)
                 {
-                    case (int)CheckTypeEnum.Sader:
-                        lastStatus = AppConstants.CheckRecStatusStored;
+                    case (long)CheckType.Normal:
+                        lastStatus = AppEnumHelper.GetName(CheckType.Normal);
                         break;
-                    case (int)CheckTypeEnum.Voshol:
-                        lastStatus = AppConstants.CheckRecStatusInCirculation;
+                    case (long)CheckType.Guarantee:
+                        lastStatus = AppEnumHelper.GetName(CheckType.Guarantee);
                         break;
-                    case (int)CheckTypeEnum.Bargashti:
-                        lastStatus = AppConstants.CheckRecStatusReturned;
+                    case (long)CheckType.BankGuarantee:
+                        lastStatus = AppEnumHelper.GetName(CheckType.BankGuarantee);
                         break;
                     default:
                         lastStatus = AppConstants.UnknownType;
