@@ -133,39 +133,36 @@ public partial class ReportDataService : IReportDataService
 
             if (!isFreePrint)
             {
-                // A receipt from an earlier day, or one last printed before today, skips the
-                // legacy and maximum count checks below and is allowed to print.
+                // A receipt from an earlier day, or one last printed before today, is a reprint:
+                // it needs legacy printing allowed, and the maximum count below holds for it too.
                 var mustReprint = isPastDay || lastPrint.ReceiptLogCreatedDate.Date < today;
 
-                if (!mustReprint)
+                if (!setting.AllowLegacyPrint && mustReprint)
                 {
-                    if (!setting.AllowLegacyPrint && lastPrint.ReceiptLogCreatedDate.Date < today)
+                    return new ReportResult
                     {
-                        return new ReportResult
-                        {
-                            Success = false,
-                            ErrorMessage = "Legacy printing is not allowed."
-                        };
-                    }
+                        Success = false,
+                        ErrorMessage = "Legacy printing is not allowed."
+                    };
+                }
 
-                    // printCount counts earlier prints only, so with MaxPrintCount 3 the fourth
-                    // attempt, after 3 logs, is refused.
-                    if (printCount >= setting.MaxPrintCount)
+                // printCount counts earlier prints only, so with MaxPrintCount 3 the fourth
+                // attempt, after 3 logs, is refused.
+                if (printCount >= setting.MaxPrintCount)
+                {
+                    // The refusal carries the count and the approval flag so the caller can
+                    // offer an approval path.
+                    return new ReportResult
                     {
-                        // The refusal carries the count and the approval flag so the caller can
-                        // offer an approval path.
-                        return new ReportResult
+                        Success = false,
+                        ErrorMessage =
+                            $"Maximum print limit ({setting.MaxPrintCount}) reached for this receipt.",
+                        Data = new Dictionary<string, object>
                         {
-                            Success = false,
-                            ErrorMessage =
-                                $"Maximum print limit ({setting.MaxPrintCount}) reached for this receipt.",
-                            Data = new Dictionary<string, object>
-                            {
-                                ["PrintCount"] = printCount,
-                                ["RequiresApproval"] = setting.RequiresApproval
-                            }
-                        };
-                    }
+                            ["PrintCount"] = printCount,
+                            ["RequiresApproval"] = setting.RequiresApproval
+                        }
+                    };
                 }
             }
         }
