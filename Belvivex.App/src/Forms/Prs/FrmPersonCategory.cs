@@ -161,10 +161,11 @@ namespace Belvivex.App.Forms.Prs
                 }
                 else
                 {
-                    // Only roots that have a name are offered as parents here. A deeper category
+                    // Roots that have a name are offered as parents here, with the record's own
+                    // parent, so an edited category keeps a deeper parent. Another deeper category
                     // can be picked only when the caller passes it as _parentId.
                     var roots = await _db.PersonCategories
-                        .Where(c => c.ParentId == null && c.Name != null && c.Id != cat.Id)
+                        .Where(c => (c.ParentId == null || c.Id == cat.ParentId) && c.Name != null && c.Id != cat.Id)
                         .Select(c => new { Id = (long?)c.Id, c.Name })
                         .ToListAsync<object>();
                     items = roots;
