@@ -220,11 +220,11 @@ namespace Belvivex.App.Forms.Prs
 
                 if (!Belvivex.App.Dtos.Session.Current.IsAdmin)
                 {
-                    // A non-admin sees only people who have at least one active account whose type
-                    // id is in _roleAccountIds. EF sends the list as query values.
+                    // A non-admin sees only people who have at least one active account whose id
+                    // is in _roleAccountIds. EF sends the list as query values.
                     query = query.Where(p =>
                             p.FloatAccounts.Any(a =>
-                            _roleAccountIds.Contains(a.FloatAccountTypeId) &&
+                            _roleAccountIds.Contains(a.Id) &&
                             a.IsActive == true));
                 }
 
@@ -442,7 +442,7 @@ namespace Belvivex.App.Forms.Prs
                 {
                     query = query.Where(p =>
                             p.FloatAccounts.Any(a =>
-                            _roleAccountIds.Contains(a.FloatAccountTypeId) &&
+                            _roleAccountIds.Contains(a.Id) &&
                             a.IsActive));
                 }
 
