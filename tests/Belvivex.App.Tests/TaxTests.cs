@@ -239,6 +239,22 @@ public class TaxTests : IDisposable
         Assert.DoesNotContain(await FetchService().GetReadyInvoicesAsync(), r => r.Id == _saleInvoiceId);
     }
 
+    // Job: deleting tax invoices: the taken-over invoice (not sent) stays, a record set by hand to status 2 without a
+    // tax id is removed; the result names the invoices that stayed, not the removed one.
+    [Fact]
+    public async Task Delete_names_the_invoices_that_stay()
+    {
+        var kept = await FetchedInvoiceAsync();
+        var draftId = (await InvoiceService().CreateCancellationRecordAsync(kept.Id))!.Value;
+        await InvoiceService().UpdateSendStatusAsync(new List<long> { draftId }, 2);
+
+        Assert.Equal(new[] { kept.Id }, (await InvoiceService().DeleteInvoicesAsync(new List<long> { kept.Id })).NonDeletableIds);
+        var result = await InvoiceService().DeleteInvoicesAsync(new List<long> { kept.Id, draftId });
+        Assert.Equal(1, result.DeletedCount);
+        Assert.Equal(new[] { kept.Id }, result.NonDeletableIds);
+        Assert.Null(await InvoiceService().GetInvoiceByIdAsync(draftId));
+    }
+
     // Job: send to the tax system and inquire (signed, encrypted packet; state kept on the invoice and the send log).
     [Fact]
     public async Task Sent_invoice_is_accepted_and_its_status_inquired()

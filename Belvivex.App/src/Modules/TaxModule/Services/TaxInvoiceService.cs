@@ -451,6 +451,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
                 // invoice lands in exactly one of the two lists. Only invoices with SendStatusId 2
                 // and an empty Taxid can be deleted.
                 List<string> nonDeletableNumbers = currentInvoices.Where((TaxInvoices x) => x.SendStatusId != 2 || !string.IsNullOrEmpty(x.Taxid)).Select(x => x.InvoiceNumber.ToString()).ToList();
+                List<long> nonDeletableIds = currentInvoices.Where((TaxInvoices x) => x.SendStatusId != 2 || !string.IsNullOrEmpty(x.Taxid)).Select((TaxInvoices x) => x.Id).ToList();
                 List<long> deletableIds = currentInvoices.Where((TaxInvoices x) => x.SendStatusId == 2 && string.IsNullOrEmpty(x.Taxid)).Select((TaxInvoices x) => x.Id).ToList();
                 // When no invoice qualifies, nothing is deleted, and the result carries the lists
                 // that explain why.
@@ -461,7 +462,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
                         Success = false,
                         Message = ela.jfo.oe(),
                         NonDeletableInvoiceNumbers = nonDeletableNumbers,
-                        NonDeletableIds = deletableIds,
+                        NonDeletableIds = nonDeletableIds,
                         NonCurrentYearIds = nonCurrentYearIds
                     };
                 }
@@ -478,7 +479,7 @@ namespace Belvivex.App.Modules.TaxModule.Services
                         Message = ela.jfo.gK() + deletableIds.Count + ela.jfo.gl(),
                         DeletedCount = deletableIds.Count,
                         NonDeletableInvoiceNumbers = nonDeletableNumbers,
-                        NonDeletableIds = deletableIds,
+                        NonDeletableIds = nonDeletableIds,
                         NonCurrentYearIds = nonCurrentYearIds,
                         HasWarning = true
                     };
