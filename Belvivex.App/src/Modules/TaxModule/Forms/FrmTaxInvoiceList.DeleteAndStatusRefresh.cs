@@ -92,11 +92,11 @@ namespace Belvivex.App.Modules.TaxModule.Forms
 
             try
             {
+                // A cancel counts only before the delete starts; once invoices are removed, the
+                // list is reloaded and the result shown.
+                cancellationToken.ThrowIfCancellationRequested();
                 var result = await _taxInvoiceService.DeleteInvoicesAsync(selectedIds);
 
-                // The delete call has already finished when this throws, so the cancel message can
-                // appear after invoices were removed, and the reload is skipped.
-                cancellationToken.ThrowIfCancellationRequested();
                 // Reloads before any result dialog so the grid also reflects a partial deletion.
                 await LoadInvoicesAsync(false);
 
