@@ -298,6 +298,31 @@ public class StockChequeTests
         Assert.Equal(4m, Stock(toId, productId));
     }
 
+    [Fact] // job: a transfer's stock documents made again through the stock service (editing allowed) replace both the issue and the receipt; neither warehouse is counted twice
+    public async Task Transfer_documents_made_again_replace_the_issue_and_the_receipt()
+    {
+        var (productId, unitId, fromId, toId) = SeedProduct();
+        await StockDocAsync(fromId, productId, unitId, 10, 100, InYear);
+        await StockDocAsync(toId, productId, unitId, 1, 100, InYear);
+        var shift = new InventoryShifts { CompanyId = 1, BranchId = 1, FiscalYearId = Belvivex.App.Dtos.Session.Current.FiscalYearId, SourceWarehouseId = fromId, DestinationWarehouseId = toId, DocNo = _tag, DocDate = InYear, RecordStatusTypeId = (long)RecordStatus.Uncertain };
+        shift.InventoryShiftDetails.Add(new InventoryShiftDetails { CompanyId = 1, BranchId = 1, FiscalYearId = Belvivex.App.Dtos.Session.Current.FiscalYearId, SortIndex = 1, ProductId = productId, UnitId = unitId, MainUnitId = unitId, Quantity = 4, CalculatedQuantity = 4, MainUnitCostPrice = 100 });
+        using (var db = _app.CreateDbContext())
+        {
+            db.InventoryShifts.Add(shift);
+            Save(db);
+        }
+        var service = _app.Services.GetRequiredService<IStockDocService>();
+        using (var db = _app.CreateDbContext())
+            await service.CreateFromInventoryShiftAsync(db, shift);
+        using (var db = _app.CreateDbContext())
+            await service.CreateFromInventoryShiftAsync(db, shift, true);
+
+        Assert.Equal(6m, Stock(fromId, productId));
+        Assert.Equal(5m, Stock(toId, productId));
+        using var check = _app.CreateDbContext();
+        Assert.Single(check.StockDocs.Where(d => d.InventoryShiftId == shift.Id && d.StockOpTypeId == (long)StockOpType.ShiftReceipt));
+    }
+
     [Fact] // job: the inventory shift list (as the main window's menu creates it) closed while its load is still running leaves no progress showing in the main window
     public void Inventory_shift_list_closed_during_its_load_leaves_no_progress()
     {

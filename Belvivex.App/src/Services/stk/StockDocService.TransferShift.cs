@@ -13,7 +13,7 @@ public partial class StockDocService : IStockDocService
     public async Task<StockDocs> CreateTransferShiftStockDocs(DBContext db,
         InventoryShifts inventoryShift, bool canEditLockedConfirmed)
     {
-        // When editing is allowed, an earlier matching document is replaced; otherwise a duplicate
+        // When editing is allowed, the earlier issue and receipt are replaced; otherwise a duplicate
         // raises an exception.
         if (canEditLockedConfirmed)
         {
@@ -29,6 +29,15 @@ public partial class StockDocService : IStockDocService
                 // Balances are updated from the removed document before the save, ahead of
                 // building the new documents.
                 await removeStockDocRelatedData(db, existingDeductingOut);
+
+                // The earlier receipt goes the same way, so the destination is not counted twice.
+                var existingReceivingIn = await db.StockDocs.FirstOrDefaultAsync(x => x.InventoryShiftId == inventoryShift.Id && x.StockOpTypeId == (long)AppEnums.StockOpType.ShiftReceipt);
+                if (existingReceivingIn != null)
+                {
+                    db.StockDocDetails.RemoveRange(db.StockDocDetails.Where(x => x.StockDocId == existingReceivingIn.Id));
+                    db.StockDocs.Remove(existingReceivingIn);
+                    await removeStockDocRelatedData(db, existingReceivingIn);
+                }
 
                 await db.SaveChangesAsync();
             }
