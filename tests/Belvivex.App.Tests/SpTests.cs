@@ -820,6 +820,34 @@ public class SpTests
         NoError(messages);
     }
 
+    [Fact] // job: the persons' settlement maturity report (its menu item) shows the customer's purchases under debt and, the settlement type switched to claim, the sales
+    public async Task Settlement_maturity_report_follows_the_settlement_type()
+    {
+        var sale = await SavedInvoiceAsync(AppEnums.InvoiceType.Sale, 3);
+        var purchase = await SavedInvoiceAsync(AppEnums.InvoiceType.Purchase, 7);
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                var report = new Belvivex.App.Forms.Reports.SP.FrmPrsSettleMaturityReport(_app.Services.GetRequiredService<IDbContextFactory<DBContext>>());
+                report.Show();
+                Ui.PumpUntil(() => false, 1500);
+                // The fiscal year's Persian year, as the report's year picker hands it.
+                SetField(report, "_selectedFiscalYears", new List<int> { int.Parse(_date.Substring(0, 4)) });
+                var grid = Ui.Field<DataGridView>(report, "grdInvoicesSummary");
+                object? Amount() => grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => Equals(r.Cells["Id"].Value, _customerId))?.Cells["ReceivableAmount"].Value;
+                // The report opens on debt; the user then picks claim.
+                Ui.Wait((Task)Ui.Call(report, "LoadInvoicesAsync")!);
+                Assert.True(Ui.PumpUntil(() => Equals(Amount(), purchase.PayableAmount)), "purchase not shown under debt: " + Amount() + string.Join(" | ", messages));
+                Ui.Field<ComboBox>(report, "cmbOperationType").SelectedValue = "Deposit";
+                Assert.True(Ui.PumpUntil(() => Equals(Amount(), sale.PayableAmount)), "sale not shown under claim: " + Amount() + string.Join(" | ", messages));
+                report.Close();
+            }
+        });
+        NoError(messages);
+    }
+
     [Fact] // job: an empty sale invoice is not saved; the form shows the validation's own message, not a database error
     public void Empty_sale_invoice_is_refused_with_the_forms_message()
     {

@@ -423,9 +423,11 @@ namespace Belvivex.App.Forms.Reports.SP
                 ct.ThrowIfCancellationRequested();
                 await using DBContext dBContext = await _dbContextFactory.CreateDbContextAsync(ct);
                 // ساخت کوئری با شرایط اولیه
+                // Debt (Withdraw) comes from purchase invoices, a claim (Deposit) from sale invoices.
+                long invoiceTypeId = _operationType == "Withdraw" ? (long)Belvivex.Core.Constants.AppEnums.InvoiceType.Purchase : (long)Belvivex.Core.Constants.AppEnums.InvoiceType.Sale;
                 IQueryable<Invoices> query = dBContext.Invoices
                         .AsNoTracking()
-                        .Where(a => a.InvoiceTypeId == (long)Belvivex.Core.Constants.AppEnums.InvoiceType.Sale);
+                        .Where(a => a.InvoiceTypeId == invoiceTypeId);
                 if (!string.IsNullOrEmpty(_fromPersianDate))
                 {
                     DateTime parsedFromDate = DateTimeHelper.ToGregorianDate(_fromPersianDate);
