@@ -120,6 +120,7 @@ namespace Belvivex.App.Forms.chk.CheckPay
                         x.Id,
                         x.Name,
                         x.Code,
+                        x.AccountNumber,
                         BranchName = x.BranchName
                     })
                     .FirstOrDefaultAsync();
@@ -137,7 +138,7 @@ namespace Belvivex.App.Forms.chk.CheckPay
                     if (_payeeInfo is not null)
                     {
                         _payeeInfo.BranchInfo = bankData.BranchName;
-                        _payeeInfo.BankAccountNumber = bankData.Code;
+                        _payeeInfo.BankAccountNumber = bankData.AccountNumber;
                     }
                 }
             }
@@ -188,6 +189,7 @@ namespace Belvivex.App.Forms.chk.CheckPay
                             x.Id,
                             x.Name,
                             x.Code,
+                            x.AccountNumber,
                             BranchName = x.BranchName
                         })
                         .FirstOrDefaultAsync();
@@ -201,7 +203,7 @@ namespace Belvivex.App.Forms.chk.CheckPay
                         if (_payeeInfo is not null)
                         {
                             _payeeInfo.BranchInfo = bankData.BranchName;
-                            _payeeInfo.BankAccountNumber = bankData.Code;
+                            _payeeInfo.BankAccountNumber = bankData.AccountNumber;
                         }
                     }
                 }
