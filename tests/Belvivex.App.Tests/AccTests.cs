@@ -351,35 +351,11 @@ public class AccTests
     [Fact] // job: lines added to a new document template (accounts picked in its line form) show in its grid as added; it saves and closes
     public void Template_lines_show_as_added_and_the_form_closes()
     {
-        var account = new ChartOfAccounts { Code = "M3" + _tag, Key = "KM3" + _tag, Name = "معین " + _tag, Level = 3, IsActive = true, UniqueId = Guid.NewGuid(),
-            Parent = new ChartOfAccounts { Code = "M2" + _tag, Key = "KM2" + _tag, Name = "گروه " + _tag, Level = 2, IsActive = true, UniqueId = Guid.NewGuid(),
-                Parent = new ChartOfAccounts { Code = "M1" + _tag, Key = "KM1" + _tag, Name = "کل " + _tag, Level = 1, IsActive = true, UniqueId = Guid.NewGuid() } } };
-        using (var db = _app.CreateDbContext())
-        {
-            db.ChartOfAccounts.Add(account);
-            db.SaveChanges();
-        }
+        var account = NewTemplateAccount("M");
         var errors = new List<string>();
         Ui.Run(() =>
         {
-            // The line form picks the account in the chart selector, then saves; message boxes are collected.
-            var picker = new System.Windows.Forms.Timer { Interval = 150 };
-            picker.Tick += (_, _) =>
-            {
-                foreach (var box in Application.OpenForms.OfType<Belvivex.App.Forms.Common.FrmCustomMessageBox>().ToList()) { errors.Add(Ui.Field<string>(box, "_message")); box.Close(); }
-                foreach (var selector in Application.OpenForms.OfType<Belvivex.App.Forms.acc.AccountigSelector.FrmChartOfAccountSelector>().Where(f => f.Visible).ToList())
-                {
-                    var tree = Ui.Field<TreeView>(selector, "treeView");
-                    IEnumerable<TreeNode> All(TreeNodeCollection nodes) => nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
-                    var node = All(tree.Nodes).FirstOrDefault(n => (n.Tag as ChartOfAccounts)?.Id == account.Id);
-                    if (node == null) continue;
-                    tree.SelectedNode = node;
-                    Ui.Field<Button>(selector, "btnSelect").PerformClick();
-                }
-                foreach (var line in Application.OpenForms.OfType<Belvivex.App.Forms.Acc.AccDocTemplate.FrmAccDocTemplateDetail>().Where(f => f.Visible && f.OwnedForms.Length == 0).ToList())
-                    Ui.Field<Button>(line, Ui.Field<long>(line, "_chartOfAccountId") == 0 ? "btnSelectChartOfAccount" : "btnSave").PerformClick();
-            };
-            picker.Start();
+            using var picker = TemplateLinePicker(account.Id, errors);
             var form = new Belvivex.App.Forms.Acc.AccDocTemplate.FrmAccDocTemplate(Factory, AppEnums.FormMode.New);
             form.Show();
             var grid = Ui.Field<DataGridView>(form, "GrdDetail");
@@ -396,11 +372,105 @@ public class AccTests
             Assert.Equal(account.Code + " - " + account.Name, grid.Rows[1].Cells["ChartOfAccountName"].Value);
             Ui.Field<TextBox>(form, "TxtTitle").Text = "قالب " + _tag;
             Ui.Wait((Task)Ui.Call(form, "SaveAndCloseAsync")!);
-            picker.Stop();
             Assert.True(form.IsDisposed, string.Join(" | ", errors));
         });
         using var check = _app.CreateDbContext();
         Assert.Equal(2, check.AccDocTemplates.Where(t => t.Name == "قالب " + _tag).SelectMany(t => t.AccDocTemplateDetails).Count(d => d.ChartOfAccountId == account.Id));
+    }
+
+    [Fact] // job: a stored template opened for edit in FrmAccDocTemplate is saved under the title typed there
+    public void Template_edited_in_its_form_is_saved_under_its_new_title()
+    {
+        var account = NewTemplateAccount("ME");
+        long templateId = StoreTemplate(account.Id);
+        var errors = new List<string>();
+        Ui.Run(() =>
+        {
+            using var picker = TemplateLinePicker(account.Id, errors);
+            var form = new Belvivex.App.Forms.Acc.AccDocTemplate.FrmAccDocTemplate(Factory, AppEnums.FormMode.Edit, templateId);
+            form.Show();
+            Assert.True(Ui.PumpUntil(() => Ui.Field<DataGridView>(form, "GrdDetail").Rows.Count == 1), "template not loaded");
+            Ui.Field<TextBox>(form, "TxtTitle").Text = "قالب ویرایش‌شده " + _tag;
+            Ui.Wait((Task)Ui.Call(form, "SaveAndCloseAsync")!);
+            Assert.True(form.IsDisposed, string.Join(" | ", errors));
+        });
+        using var check = _app.CreateDbContext();
+        Assert.Equal("قالب ویرایش‌شده " + _tag, check.AccDocTemplates.Single(t => t.Id == templateId).Name);
+        Assert.Equal(1, check.AccDocTemplateDetails.Count(d => d.TemplateId == templateId));
+    }
+
+    [Fact] // error path: an edited template whose save fails on a line (a new line's account deleted meanwhile) keeps its stored lines
+    public void Template_edit_failed_on_a_line_keeps_its_stored_lines()
+    {
+        var kept = NewTemplateAccount("MK");
+        var gone = NewTemplateAccount("MG");
+        long templateId = StoreTemplate(kept.Id);
+        var errors = new List<string>();
+        Ui.Run(() =>
+        {
+            using var picker = TemplateLinePicker(gone.Id, errors);
+            var form = new Belvivex.App.Forms.Acc.AccDocTemplate.FrmAccDocTemplate(Factory, AppEnums.FormMode.Edit, templateId);
+            form.Show();
+            var grid = Ui.Field<DataGridView>(form, "GrdDetail");
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 1), "template not loaded");
+            Ui.Field<Button>(form, "BtnAdd").PerformClick();
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 2), "line not added " + string.Join(" | ", errors));
+            // Another user deletes the new line's account before the save, which then fails.
+            using (var db = _app.CreateDbContext()) { db.Remove(db.ChartOfAccounts.Single(a => a.Id == gone.Id)); db.SaveChanges(); }
+            Ui.Wait((Task)Ui.Call(form, "SaveAndCloseAsync")!);
+            Assert.True(Ui.PumpUntil(() => errors.Count > 0), "failed save not reported");
+            Assert.False(form.IsDisposed);
+            form.Close();
+        });
+        using var check = _app.CreateDbContext();
+        Assert.Equal(new[] { kept.Id }, check.AccDocTemplateDetails.Where(d => d.TemplateId == templateId).Select(d => d.ChartOfAccountId).ToArray());
+    }
+
+    /// <summary>A level-3 account under two parents, as the template line form's chart selector lists it.</summary>
+    private ChartOfAccounts NewTemplateAccount(string code)
+    {
+        var account = new ChartOfAccounts { Code = code + "3" + _tag, Key = "K" + code + "3" + _tag, Name = "معین " + code + _tag, Level = 3, IsActive = true, UniqueId = Guid.NewGuid(),
+            Parent = new ChartOfAccounts { Code = code + "2" + _tag, Key = "K" + code + "2" + _tag, Name = "گروه " + code + _tag, Level = 2, IsActive = true, UniqueId = Guid.NewGuid(),
+                Parent = new ChartOfAccounts { Code = code + "1" + _tag, Key = "K" + code + "1" + _tag, Name = "کل " + code + _tag, Level = 1, IsActive = true, UniqueId = Guid.NewGuid() } } };
+        using var db = _app.CreateDbContext();
+        db.ChartOfAccounts.Add(account);
+        db.SaveChanges();
+        return account;
+    }
+
+    /// <summary>A template of the first system document type with one line on this account; its id.</summary>
+    private long StoreTemplate(long accountId)
+    {
+        using var db = _app.CreateDbContext();
+        var template = new AccDocTemplates { Name = "قالب " + accountId + _tag, AccDocTypeId = db.AccDocTypes.Where(t => t.IsSystem && t.Id <= 4).Min(t => t.Id), IsActive = true,
+            CompanyId = Session.Current.CompanyId, BranchId = Session.Current.BranchId, UpdateVersion = 1, UniqueId = Guid.NewGuid() };
+        template.AccDocTemplateDetails.Add(new AccDocTemplateDetails { SortIndex = 1, ChartOfAccountId = accountId });
+        db.AccDocTemplates.Add(template);
+        db.SaveChanges();
+        return template.Id;
+    }
+
+    /// <summary>Picks this account in each template line form (FrmAccDocTemplateDetail) through its chart selector, then saves the line; message boxes are closed and their texts collected.</summary>
+    private static System.Windows.Forms.Timer TemplateLinePicker(long accountId, List<string> errors)
+    {
+        var picker = new System.Windows.Forms.Timer { Interval = 150 };
+        picker.Tick += (_, _) =>
+        {
+            foreach (var box in Application.OpenForms.OfType<Belvivex.App.Forms.Common.FrmCustomMessageBox>().ToList()) { errors.Add(Ui.Field<string>(box, "_message")); box.Close(); }
+            foreach (var selector in Application.OpenForms.OfType<Belvivex.App.Forms.acc.AccountigSelector.FrmChartOfAccountSelector>().Where(f => f.Visible).ToList())
+            {
+                var tree = Ui.Field<TreeView>(selector, "treeView");
+                IEnumerable<TreeNode> All(TreeNodeCollection nodes) => nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
+                var node = All(tree.Nodes).FirstOrDefault(n => (n.Tag as ChartOfAccounts)?.Id == accountId);
+                if (node == null) continue;
+                tree.SelectedNode = node;
+                Ui.Field<Button>(selector, "btnSelect").PerformClick();
+            }
+            foreach (var line in Application.OpenForms.OfType<Belvivex.App.Forms.Acc.AccDocTemplate.FrmAccDocTemplateDetail>().Where(f => f.Visible && f.OwnedForms.Length == 0).ToList())
+                Ui.Field<Button>(line, Ui.Field<long>(line, "_chartOfAccountId") == 0 ? "btnSelectChartOfAccount" : "btnSave").PerformClick();
+        };
+        picker.Start();
+        return picker;
     }
 
     [Fact] // job: define a bank account in FrmBankAccount (the dialog FrmBankAccountList opens for "new")

@@ -648,6 +648,9 @@ public partial class FrmAccDocTemplate : BaseForm
         try
         {
             using var db = _dbContextFactory.CreateDbContext();
+            // The header, the removal of the stored lines and the new lines are committed together, so a
+            // failed line save leaves the stored template as it was.
+            using var transaction = await db.Database.BeginTransactionAsync();
 
             if (_mode == AppEnums.FormMode.New)
             {
@@ -677,6 +680,9 @@ public partial class FrmAccDocTemplate : BaseForm
                 _template.UpdateServerDateTime = DateTime.Now;
                 _template.UpdateVersion++;
                 _template.UpdatedBy = Session.Current.UserId;
+                // _template was read by another context, so its values are copied onto the stored row
+                // that this context tracks and saves.
+                db.Entry(await db.AccDocTemplates.FirstAsync(t => t.Id == _template.Id)).CurrentValues.SetValues(_template);
 
                 // Editing replaces lines wholesale: every stored line is deleted and the current
                 // list is inserted again.
@@ -702,6 +708,7 @@ public partial class FrmAccDocTemplate : BaseForm
                 db.AccDocTemplateDetails.Add(detail);
             }
             await db.SaveChangesAsync();
+            await transaction.CommitAsync();
 
             return true;
         }
