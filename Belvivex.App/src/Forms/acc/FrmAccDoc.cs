@@ -303,6 +303,7 @@ namespace Belvivex.App.Forms.acc
 
                     var viewModel = new AccDocDetailViewModel
                     {
+                        Id = detail.Id,
                         ChartOfAccountId = detail.ChartOfAccountId,
                         ChartOfAccountName = GetAccountName(detail.ChartOfAccountId),
                         FloatAccountId = detail.FloatAccountId,
@@ -596,8 +597,7 @@ namespace Belvivex.App.Forms.acc
 #if DUPLICATE_MEMBER // taken out: the same job as CreateDetailViewModelAsync (FrmAccDoc.ToolbarAndDetailView.cs, kept), which looks each account up in its own table
         private async Task<AccDocDetailViewModel?> CreateDetailViewModel(Belvivex.Core.Data.Models.AccDocDetails detail)
         {
-            // Unlike LoadFormData, this copies Id from the entity and resolves names through
-            // GetFullAccountName.
+            // Unlike LoadFormData, this resolves names through GetFullAccountName.
             using (var context = await _dbContextFactory.CreateDbContextAsync())
             {
                 string chartAccountName = await GetFullAccountName(detail.ChartOfAccountId);
