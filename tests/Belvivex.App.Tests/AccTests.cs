@@ -780,8 +780,30 @@ public class AccTests
         Assert.Equal(ids.IndexOf(debitId) + 1, ids.IndexOf(creditId));
     }
 
-    /// <summary>The rows FrmIncomeStatement lists once 700 is posted from a level-1 expense account to another, the two given these paths and the second this level.</summary>
-    private async Task<(long debitId, long creditId, List<Belvivex.App.Forms.Reports.Acc.IncomeStatementViewModel> rows)> IncomeStatementAfterExpenseAsync(string debitPath, string creditPath, int creditLevel)
+    [Fact] // rule: with all levels, the income statement's (FrmIncomeStatement) status line counts a sub-account's amount once, inside its parent's
+    public async Task Income_statement_status_counts_a_sub_account_once()
+    {
+        var status = "";
+        var (_, _, rows) = await IncomeStatementAfterExpenseAsync("U" + _tag, "U" + _tag + ".C", 2, report => status = Ui.Field<Belvivex.App.Controls.BaseToolbar>(report, "btnFilter").LblStatus.Text);
+        var expense = rows.Where(r => r.RowType == AppEnums.RowType.Normal && r.StatementType == AppEnums.IncomeStatementType.Expense && r.Level == 1).Sum(r => r.Balance);
+        Assert.Contains(Belvivex.App.Forms.Reports.Acc.ProjectTitles.Expense + expense.ToString("N0") + Belvivex.App.Forms.Reports.Acc.ProjectTitles.LineSpace, status);
+    }
+
+    [Fact] // rule: the income statement's (FrmIncomeStatement) grid shows no totals strip adding its parent, sub-account and summary rows together
+    public async Task Income_statement_grid_shows_no_totals_of_its_rows()
+    {
+        var totalled = false;
+        await IncomeStatementAfterExpenseAsync("V" + _tag, "V" + _tag + ".C", 2, report =>
+        {
+            // The user widens the name column, which (as any layout change) refreshes a totals strip.
+            Ui.Field<DataGridView>(report, "dataGridView").Columns[2].Width += 20;
+            totalled = Ui.PumpUntil(() => Ui.Descendants(report).OfType<DataGridView>().Any(g => g.Name == Belvivex.App.Controls.DataGridViewTotals.TotalRowGridName && g.Visible && g.Rows.Count > 0), 3000);
+        });
+        Assert.False(totalled);
+    }
+
+    /// <summary>The rows FrmIncomeStatement lists once 700 is posted from a level-1 expense account to another, the two given these paths and the second this level; whileOpen runs on the open report.</summary>
+    private async Task<(long debitId, long creditId, List<Belvivex.App.Forms.Reports.Acc.IncomeStatementViewModel> rows)> IncomeStatementAfterExpenseAsync(string debitPath, string creditPath, int creditLevel, Action<Form>? whileOpen = null)
     {
         var (typeId, debitId, creditId) = CreateTypeWithConfigs();
         using (var db = _app.CreateDbContext())
@@ -808,6 +830,7 @@ public class AccTests
             List<Belvivex.App.Forms.Reports.Acc.IncomeStatementViewModel> Listed() => grid.Rows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem).OfType<Belvivex.App.Forms.Reports.Acc.IncomeStatementViewModel>().ToList();
             Assert.True(Ui.PumpUntil(() => Listed().Any(r => r.AccountId == debitId)), "income statement does not list the account " + string.Join(" | ", messages));
             rows = Listed();
+            whileOpen?.Invoke(report);
         });
         return (debitId, creditId, rows);
     }

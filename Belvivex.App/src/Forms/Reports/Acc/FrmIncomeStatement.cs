@@ -199,7 +199,10 @@ namespace Belvivex.App.Forms.Reports.Acc
         {
 
             // تنظیمات پایه
-            dataGridView.ShowTotals = true;
+            // Each account row already holds its subtree's amount beside its sub-accounts' rows, and the
+            // summary, gross and final rows hold the results, so no sum of the rows means anything: the
+            // totals strip stays off (the statement's own summary and final rows give its totals).
+            dataGridView.ShowTotals = false;
             // This must match the Name given to the Balance column in AddRIColumn below.
             dataGridView.ColumnsToSum.AddRange(["Balance"]);
             dataGridView.Columns.Clear();
@@ -1077,10 +1080,13 @@ namespace Belvivex.App.Forms.Reports.Acc
         private void UpdateResultLabel(List<IncomeStatementViewModel> displayRecords, DateTime? start, DateTime? end, int? selectedLevel)
         {
             var normalRows = displayRecords.Where(x => x.RowType == RowType.Normal).ToList();
+            // Each row's balance already holds its whole subtree, so only the shallowest level shown is
+            // added up, as the summary rows do; with all levels a sub-account is then counted once.
+            int topLevel = normalRows.Count > 0 ? normalRows.Min(x => x.Level) : 0;
 
-            decimal totalIncome = normalRows.Where(x => x.StatementType == IncomeStatementType.Revenue).Sum(x => x.Balance);
-            decimal totalCost = normalRows.Where(x => x.StatementType == IncomeStatementType.CostOfSales).Sum(x => x.Balance);
-            decimal totalExpense = normalRows.Where(x => x.StatementType == IncomeStatementType.Expense).Sum(x => x.Balance);
+            decimal totalIncome = normalRows.Where(x => x.Level == topLevel && x.StatementType == IncomeStatementType.Revenue).Sum(x => x.Balance);
+            decimal totalCost = normalRows.Where(x => x.Level == topLevel && x.StatementType == IncomeStatementType.CostOfSales).Sum(x => x.Balance);
+            decimal totalExpense = normalRows.Where(x => x.Level == topLevel && x.StatementType == IncomeStatementType.Expense).Sum(x => x.Balance);
 
             decimal grossResult = totalIncome - totalCost;
             decimal finalResult = grossResult - totalExpense;
