@@ -348,6 +348,46 @@ public class AccTests
         Assert.False(check.DefaultFloatAccounts.Any(s => s.AccConfigFloatAccountName == field && s.IsActive));
     }
 
+    [Fact] // rule: a field with a default float account for the branch and another for the whole company takes the branch's (DefaultFloatAccountService; FrmDefaultFloatAccountMapping lists it)
+    public async Task Branch_default_float_account_comes_before_the_company_wide_one()
+    {
+        var (typeId, _, _) = CreateTypeWithConfigs();
+        var field = "FB" + _tag;
+        FloatAccounts companyWide, branch;
+        using (var db = _app.CreateDbContext())
+        {
+            foreach (var c in db.AccDocConfigs.Where(c => c.AccDocTypeId == typeId)) { c.UseFloatAccount = true; c.FloatAccountSourceField = field; }
+            long typeId41 = db.FloatAccountTypes.Single(t => t.Code == "41").Id;
+            db.FloatAccounts.AddRange(
+                companyWide = new() { CompanyId = Session.Current.CompanyId, BranchId = Session.Current.BranchId, FloatAccountTypeId = typeId41, Code = "W" + _tag, Name = "شرکت " + _tag, IsActive = true, UniqueId = Guid.NewGuid() },
+                branch = new() { CompanyId = Session.Current.CompanyId, BranchId = Session.Current.BranchId, FloatAccountTypeId = typeId41, Code = "B" + _tag, Name = "شعبه " + _tag, IsActive = true, UniqueId = Guid.NewGuid() });
+            db.SaveChanges();
+            // The company-wide row is stored first, the branch's row (this branch and fiscal year) after it.
+            foreach (var (account, scoped) in new[] { (companyWide, false), (branch, true) })
+            {
+                db.DefaultFloatAccounts.Add(new DefaultFloatAccounts { AccConfigFloatAccountName = field, FloatAccountId = account.Id, FloatAccountName = account.Name, CompanyId = Session.Current.CompanyId,
+                    BranchId = scoped ? Session.Current.BranchId : null, FiscalYearId = scoped ? Session.Current.FiscalYearId : null, IsActive = true, UpdateVersion = 1, UniqueId = Guid.NewGuid() });
+                db.SaveChanges();
+            }
+            // Statistics gathered, as the server does for a table in use; it then reads this small table in stored order.
+            db.Database.ExecuteSqlRaw("ANALYZE acc.DefaultFloatAccounts");
+        }
+        var service = _app.Services.GetRequiredService<IDefaultFloatAccountService>();
+        Assert.Equal(branch.Id, await service.GetDefaultFloatAccountIdAsync(field, Session.Current.CompanyId, Session.Current.BranchId, Session.Current.FiscalYearId));
+        Assert.Equal(branch.Id, (await service.GetAllSettingsAsync(Session.Current.CompanyId, Session.Current.BranchId, Session.Current.FiscalYearId)).Single(s => s.FieldName == field).FloatAccountId);
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using var answer = MessageBoxes.Answer(messages);
+            using var form = Belvivex.App.Utilities.FormFactory.CreateFloatAccountMappingForm();
+            form.Show();
+            var grid = Ui.Field<DataGridView>(form, "HmGrid");
+            Belvivex.App.Forms.acc.AccDocConfig.DefaultFloatAccountMappingViewModel? Listed() => grid.Rows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem).OfType<Belvivex.App.Forms.acc.AccDocConfig.DefaultFloatAccountMappingViewModel>().FirstOrDefault(m => m.FieldName == field);
+            Assert.True(Ui.PumpUntil(() => Listed() != null), "field not listed " + string.Join(" | ", messages));
+            Assert.Equal(branch.Id, Listed()!.SelectedFloatAccountId);
+        });
+    }
+
     [Fact] // job: lines added to a new document template (accounts picked in its line form) show in its grid as added; it saves and closes
     public void Template_lines_show_as_added_and_the_form_closes()
     {

@@ -32,8 +32,8 @@ namespace Belvivex.App.Services.acc
             using var dbContext = await _dbContextFactory.CreateDbContextAsync();
 
             // A row applies when its branch and fiscal year equal the arguments or are null, so
-            // company-wide rows serve as a fallback. Under EF Core null semantics a null argument
-            // matches only null columns.
+            // company-wide rows serve as a fallback: rows of a branch come first, then rows of a
+            // fiscal year. Under EF Core null semantics a null argument matches only null columns.
             var setting = await dbContext.DefaultFloatAccounts
                 .AsNoTracking()
                 .Where(s => s.AccConfigFloatAccountName == fieldName &&
@@ -41,6 +41,7 @@ namespace Belvivex.App.Services.acc
                            s.IsActive &&
                            (s.BranchId == branchId || s.BranchId == null) &&
                            (s.FiscalYearId == fiscalYearId || s.FiscalYearId == null))
+                .OrderBy(s => s.BranchId == null).ThenBy(s => s.FiscalYearId == null)
                 .Select(s => s.FloatAccountId)
                 .FirstOrDefaultAsync();
 
@@ -64,6 +65,7 @@ namespace Belvivex.App.Services.acc
                            s.IsActive &&
                            (s.BranchId == branchId || s.BranchId == null) &&
                            (s.FiscalYearId == fiscalYearId || s.FiscalYearId == null))
+                .OrderBy(s => s.BranchId == null).ThenBy(s => s.FiscalYearId == null)
                 .ToListAsync();
 
             // الحقول من إعدادات المستند (AccDocConfigs) التي تشير إلى حساب عائم
@@ -81,7 +83,7 @@ namespace Belvivex.App.Services.acc
             var result = docConfigFloatFields.Select(f =>
             {
                 // The settings list can hold both scoped and company-wide rows for a field; the
-                // first one found is shown.
+                // first one, the most specific (as GetDefaultFloatAccountIdAsync picks it), is shown.
                 var setting = settings.FirstOrDefault(s => s.AccConfigFloatAccountName == f.FieldName);
                 var chartOfAccountTypeName = GetChartOfAccountTypeName(f.ChartOfAccountKey);
                 // Fields without a setting still appear, with FloatAccountId and SettingId at 0

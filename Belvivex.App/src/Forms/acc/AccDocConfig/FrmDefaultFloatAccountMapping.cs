@@ -129,13 +129,17 @@ namespace Belvivex.App.Forms.acc.AccDocConfig
                 await using var ctx = await _dbContextFactory.CreateDbContextAsync();
 
                 // ── بارگیری تنظیمات موجود ────────────────────────────────────
-                var existingSettings = await ctx.DefaultFloatAccounts
+                var existingSettings = (await ctx.DefaultFloatAccounts
                     .Where(s =>
                         s.CompanyId == Session.Current.CompanyId &&
                         s.IsActive &&
                         (s.BranchId == Session.Current.BranchId || s.BranchId == null) &&
                         (s.FiscalYearId == Session.Current.FiscalYearId || s.FiscalYearId == null))
-                    .ToDictionaryAsync(s => s.AccConfigFloatAccountName, s => s);
+                    .OrderBy(s => s.BranchId == null).ThenBy(s => s.FiscalYearId == null)
+                    .ToListAsync())
+                    // A field can have both a row of this branch and a company-wide row; the most
+                    // specific one, which the service picks as the default, is the field's setting.
+                    .GroupBy(s => s.AccConfigFloatAccountName).ToDictionary(g => g.Key, g => g.First());
 
                 // Configs are grouped by source field, and the account key and name come from the
                 // first config in each group. If configs for one field point at different
