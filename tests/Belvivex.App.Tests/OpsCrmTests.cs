@@ -602,6 +602,41 @@ public class OpsCrmTests
         Assert.Equal("رنگ چشم", check.FormsCustomFields.Single(f => f.RelatedFormName == formName && f.FieldName == "Custom1").LabelText);
     }
 
+    [Fact] // job: a shared custom field (no company, no branch) whose label is changed in the custom fields page stays shared
+    public void Shared_custom_field_saved_from_the_custom_fields_page_stays_shared()
+    {
+        var formName = "FrmShared" + _tag;
+        using (var db = _app.CreateDbContext())
+        {
+            db.FormsCustomFields.Add(AppFixture.Filled(new FormsCustomFields { RelatedFormName = formName, RelatedFormFaName = "مشترک " + _tag, FieldName = "Custom2", LabelText = "فیلد ۲", IsActive = true }));
+            db.SaveChanges();
+        }
+
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using var answer = Messages(messages);
+            using var form = new FrmManageCustomFields(Factory, _app.Services.GetRequiredService<ICustomFieldsService>());
+            form.Show();
+            var forms = Ui.Field<Belvivex.App.Controls.CustomComboBox>(form, "cboForm");
+            Assert.True(Ui.PumpUntil(() => forms.Items.OfType<FormInfo>().Any(f => f.RelatedFormName == formName)), "form not offered: " + string.Join(" | ", messages));
+            forms.SelectedItem = forms.Items.OfType<FormInfo>().First(f => f.RelatedFormName == formName);
+            var grid = Ui.Field<DataGridView>(form, "dgv");
+            Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => r.DataBoundItem is FormsCustomFields)), "field not listed: " + string.Join(" | ", messages));
+            grid.CurrentCell = grid.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+            Ui.Call(form, "Dgv_SelectionChanged", null, EventArgs.Empty);
+            Ui.Field<TextBox>(form, "txtLabel").Text = "کد ملی";
+            Ui.Wait((Task)Ui.Call(form, "OnBtnUpdateAsync")!);
+        });
+        Assert.Contains(BaseMessages.FieldEditSaved, Assert.Single(messages));
+
+        using var check = _app.CreateDbContext();
+        var saved = check.FormsCustomFields.Single(f => f.RelatedFormName == formName);
+        Assert.Equal("کد ملی", saved.LabelText);
+        Assert.Null(saved.CompanyId);
+        Assert.Null(saved.BranchId);
+    }
+
     [Fact] // job: a mobile session is listed in the mobile settings page and revoked there
     public void Mobile_session_is_listed_and_revoked()
     {

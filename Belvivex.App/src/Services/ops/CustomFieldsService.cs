@@ -123,10 +123,10 @@ namespace Belvivex.App.Services.ops
             if (exist != null)
             {
                 // بروزرسانی فیلدهای قابل تغییر
-                exist.CompanyId = Dtos.Session.Current.CompanyId;
-                // The scope is taken from the session, not from the model, so a matched shared row
-                // takes on the current session's company and branch.
-                exist.BranchId = Dtos.Session.Current.BranchId;
+                exist.CompanyId = exist.CompanyId == null ? null : Dtos.Session.Current.CompanyId;
+                // A matched shared row (null company or branch) stays shared, so every other
+                // company and branch still sees it; a scoped row keeps the session's scope it matched.
+                exist.BranchId = exist.BranchId == null ? null : Dtos.Session.Current.BranchId;
                 exist.LabelText = model.LabelText;
                 exist.Description = model.Description;
                 exist.RelatedFormFaName = model.RelatedFormFaName;
