@@ -823,6 +823,48 @@ public class PrdPrsTests
         });
     }
 
+    [Fact] // job: a search that starts while the tax group selector is loading its next page lists only the groups it finds
+    public void Tax_group_search_started_while_the_next_page_loads_lists_only_what_it_finds()
+    {
+        using (var db = _app.CreateDbContext())
+        {
+            for (var i = 0; i < 60; i++)
+                db.TaxGroups.Add(AppFixture.Filled(new TaxGroups { Code = "P" + i + _tag, Name = "گروه " + _tag + " " + i.ToString("D2"), TaxRate = 9m }));
+            db.SaveChanges();
+        }
+        var boxes = new List<string>();
+        Ui.Run(() =>
+        {
+            // An error box of the selector (MessageBox.Show) is recorded and closed.
+            using var answer = Dialogs.Answer(f =>
+            {
+                if (f.GetType().Name != "MessageBoxForm") return false;
+                boxes.Add(f.Text + ": " + Ui.Field<string>(f, "msgbox_text"));
+                f.Close();
+                return true;
+            }, boxes);
+            using var form = FormFactory.CreateProductForm(new Products(), true);
+            form.Show();
+            Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "txtCode").Text.Length > 0), "product form did not load");
+            Ui.Field<Button>(form, "btnTaxGroup").PerformClick();
+            Form selector = null;
+            DataGridView grid = null;
+            Assert.True(Ui.PumpUntil(() => (selector = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name.StartsWith("FrmSelector"))) != null
+                && (grid = Ui.Field<DataGridView>(selector, "dgvItems")).Enabled && grid.Rows.Count == 50), "first page not listed");
+
+            // Scrolled to the end and wheeled on, the selector asks for its next page; the search box's pause timer fires while it loads.
+            var scrolled = false;
+            grid.Scroll += (_, _) => scrolled = true;
+            grid.FirstDisplayedScrollingRowIndex = grid.Rows.Count - 1;
+            Ui.Call(grid, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 10, 10, -120));
+            Assert.True(scrolled, "not scrolled");
+            Ui.Field<TextBox>(selector, "txtSearch").Text = "گروه " + _tag + " 07";
+            Ui.Call(selector, "SearchTimer_Tick", null, EventArgs.Empty);
+            Assert.True(Ui.PumpUntil(() => grid.Enabled && grid.Rows.Count == 1 && Pick(selector, "گروه " + _tag + " 07")), "search did not list only the group found: " + grid.Rows.Count + " rows " + string.Join(" | ", boxes));
+        });
+        Assert.Empty(boxes);
+    }
+
     [Fact] // job: the product list searches by group, exports to Excel and adds an attribute to the selected product
     public void Product_list_searches_exports_and_adds_an_attribute()
     {

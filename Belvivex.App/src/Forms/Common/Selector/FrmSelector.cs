@@ -346,16 +346,19 @@ namespace Belvivex.App.Forms.Common.Selector
 
             // Save scroll position
             var (firstDisplayedRow, currentRow) = SaveScrollPosition();
+            // A new search or reload replaces this source when it resets paging.
+            var cts = _cancellationTokenSource;
 
             try
             {
                 // The page is advanced before the query because LoadFromDatabaseAsync reads
                 // _currentPage for Skip. An empty, cancelled or failed load steps it back, so the
-                // next scroll asks for the same page again.
+                // next scroll asks for the same page again, unless a new search or reload has reset
+                // paging meanwhile; then this page's result is dropped and the page left as reset.
                 _currentPage++;
-                var page2Data = await LoadFromDatabaseAsync(_cancellationTokenSource?.Token ?? CancellationToken.None);
+                var page2Data = await LoadFromDatabaseAsync(cts?.Token ?? CancellationToken.None);
 
-                if (IsDisposed)
+                if (IsDisposed || cts != _cancellationTokenSource)
                     return;
 
                 if (page2Data.Count > 0)
@@ -397,13 +400,15 @@ namespace Belvivex.App.Forms.Common.Selector
             }
             catch (OperationCanceledException)
             {
-                // A cancelled page, for example when a new search starts, steps the page back so
-                // paging resumes from the same place.
-                _currentPage--;
+                // A cancelled page steps the page back so paging resumes from the same place; a new
+                // search or reload cancels it after resetting the page, which then stays as reset.
+                if (cts == _cancellationTokenSource)
+                    _currentPage--;
             }
             catch (Exception ex)
             {
-                _currentPage--;
+                if (cts == _cancellationTokenSource)
+                    _currentPage--;
                 // Log error for debugging
                 Console.WriteLine("Error in LoadNextPage: " + ex.Message);
             }
