@@ -26,9 +26,8 @@ namespace Belvivex.App
             // is open. Only plain ids are used after that.
             using var context = _dbContextFactory.CreateDbContext();
             // The Include loads PersonFloatAccount because the display text reads its Name. The
-            // third column shows PayableAmount minus SettlementAmount, with null counted as zero.
-            // For example, payable 1,000,000 with settlement 250,000 shows 750,000, and with no
-            // settlement it shows 1,000,000.
+            // third column shows SettlementAmount, with null counted as zero. For example, payable
+            // 1,000,000 with settlement 250,000 shows 250,000, and with no settlement it shows 0.
             var invoice = await SelectorService.ShowSelectorAsync(
                 query: context.Invoices
                     .Include(x => x.PersonFloatAccount)
@@ -40,7 +39,7 @@ namespace Belvivex.App
                 [
                     new() { ColumnName="تاریخ", Expression=(x => x.DocDate.ToPersianDate()) },
                   new() { ColumnName="خالص قابل پرداخت", Expression=(x => x.PayableAmount.ToString("n0")) },
-                  new() { ColumnName="تسویه شده", Expression=(x => ((x.PayableAmount - (x.SettlementAmount ?? 0)).ToString("n0"))) },
+                  new() { ColumnName="تسویه شده", Expression=(x => ((x.SettlementAmount ?? 0).ToString("n0"))) },
                     // وضعیت تسویه
                     new() {
                         ColumnName = "وضعیت تسویه",

@@ -98,6 +98,62 @@ public class MainWindowTests
         });
     }
 
+    [Fact] // job: the in-kind settlement picker lists a partly settled invoice with the amount settled; a search it cannot run shows its error
+    public void Settlement_picker_lists_the_settled_amount_and_shows_a_failed_search()
+    {
+        var tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+        using (var db = _app.CreateDbContext())
+        {
+            var type = new FloatAccountTypes { CompanyId = 1, Code = "S" + tag, Name = "مشتریان " + tag, IsActive = true };
+            var account = new FloatAccounts { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "S" + tag, Name = "مینا " + tag, IsActive = true };
+            var warehouse = new Warehouses { CompanyId = 1, BranchId = 1, Code = "S" + tag, Name = "انبار " + tag, IsActive = true, InsertedBy = _app.AdminId };
+            db.Invoices.Add(AppFixture.Filled(new Invoices
+            {
+                CompanyId = 1, BranchId = 1, FiscalYearId = Belvivex.App.Dtos.Session.Current.FiscalYearId, Warehouse = AppFixture.Filled(warehouse), PersonFloatAccount = AppFixture.Filled(account),
+                InvoiceTypeId = (long)Belvivex.Core.Constants.AppEnums.InvoiceType.Sale, DocNo = "I" + tag, DocDate = DateTime.Today, TotalAmount = 1_000_000, PayableAmount = 1_000_000,
+                SettlementAmount = 250_000, SettlementStatusId = (long)Belvivex.Core.Constants.AppEnums.InvoiceSettlementStatus.PartiallySettled, InsertedBy = _app.AdminId
+            }));
+            AppFixture.Filled(type);
+            db.SaveChanges();
+        }
+
+        var boxes = new List<string>();
+        string? settled = null;
+        Ui.Run(() =>
+        {
+            // The picker's own error box (MessageBox.Show) is recorded and closed like the program's message boxes.
+            using var answer = PrdPrsTests.Dialogs.Answer(f =>
+            {
+                if (f.GetType().Name != "MessageBoxForm") return false;
+                boxes.Add(f.Text + ": " + Ui.Field<string>(f, "msgbox_text"));
+                f.Close();
+                return true;
+            }, boxes);
+            using var main = new FrmMain(
+                _app.Services.GetRequiredService<IDbContextFactory<DBContext>>(),
+                _app.Services.GetRequiredService<IReportService>(),
+                _app.Services.GetRequiredService<IReminderService>());
+            var picking = (Task)Ui.Call(main, "BtnProductSettlement_Click", null, EventArgs.Empty)!;
+            Belvivex.App.Forms.Common.Selector.FrmSelector<Invoices>? picker = null;
+            DataGridViewRow? Row() => Ui.Field<DataGridView>(picker!, "dgvItems").Rows.Cast<DataGridViewRow>()
+                .FirstOrDefault(r => r.DataBoundItem is Belvivex.App.Forms.Common.Selector.SelectorItem<Invoices> item && item.Item.DocNo == "I" + tag);
+            Assert.True(Ui.PumpUntil(() => (picker = Application.OpenForms.OfType<Belvivex.App.Forms.Common.Selector.FrmSelector<Invoices>>().FirstOrDefault(f => f.Visible)) != null
+                && Ui.Field<DataGridView>(picker, "dgvItems").Enabled && Row() != null), "invoice not listed");
+            // The value its column binds to (Mono's grid leaves the cells of a row item's own extra properties empty).
+            var column = Ui.Field<DataGridView>(picker!, "dgvItems").Columns["تسویه شده"];
+            settled = (string)System.ComponentModel.TypeDescriptor.GetProperties(Row()!.DataBoundItem)[column.DataPropertyName]!.GetValue(Row()!.DataBoundItem);
+
+            // Its search also looks in the date and amount columns, which the database cannot compute.
+            Ui.Field<TextBox>(picker!, "txtSearch").Text = "I" + tag;
+            Assert.True(Ui.PumpUntil(() => boxes.Count > 0), "the failed search showed nothing");
+            picker!.Close();
+            Ui.Wait(picking);
+        });
+
+        Assert.Equal("250,000", settled);
+        Assert.Contains("Error while searching", boxes[0]);
+    }
+
     [Fact] // job: the main window closed by its title bar asks to exit; answered No, it stays open with its reminder timer running
     public void Main_window_close_answered_no_keeps_its_reminder_timer()
     {

@@ -536,9 +536,12 @@ namespace Belvivex.App.Forms.Common.Selector
             }
             catch (Exception)
             {
-                // If error in load more, decrease page
-                if (!resetPage && _isQueryable)
+                // If error in load more, decrease page; a failed first page stays at 0. The error of
+                // a load that no newer one has cancelled goes to the caller, which shows it.
+                if (!resetPage && _isQueryable && _currentPage > 0)
                     _currentPage--;
+                if (!cts.Token.IsCancellationRequested)
+                    throw;
             }
             finally
             {
