@@ -580,23 +580,7 @@ public class OpsCrmTests
             db.SaveChanges();
         }
 
-        var messages = new List<string>();
-        Ui.Run(() =>
-        {
-            using var answer = Messages(messages);
-            using var form = new FrmManageCustomFields(Factory, _app.Services.GetRequiredService<ICustomFieldsService>());
-            form.Show();
-            var forms = Ui.Field<Belvivex.App.Controls.CustomComboBox>(form, "cboForm");
-            Assert.True(Ui.PumpUntil(() => forms.Items.OfType<FormInfo>().Any(f => f.RelatedFormName == formName)), "form not offered: " + string.Join(" | ", messages));
-            forms.SelectedItem = forms.Items.OfType<FormInfo>().First(f => f.RelatedFormName == formName);
-            var grid = Ui.Field<DataGridView>(form, "dgv");
-            Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => r.DataBoundItem is FormsCustomFields)), "field not listed: " + string.Join(" | ", messages));
-            grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => r.DataBoundItem is FormsCustomFields).Cells.Cast<DataGridViewCell>().First(c => c.Visible);
-            Ui.Call(form, "Dgv_SelectionChanged", null, EventArgs.Empty);
-            Ui.Field<TextBox>(form, "txtLabel").Text = "رنگ چشم";
-            Ui.Wait((Task)Ui.Call(form, "OnBtnUpdateAsync")!);
-        });
-        Assert.Contains(BaseMessages.FieldEditSaved, Assert.Single(messages));
+        SaveLabelInCustomFieldsPage(formName, "رنگ چشم");
 
         using var check = _app.CreateDbContext();
         Assert.Equal("رنگ چشم", check.FormsCustomFields.Single(f => f.RelatedFormName == formName && f.FieldName == "Custom1").LabelText);
@@ -612,6 +596,18 @@ public class OpsCrmTests
             db.SaveChanges();
         }
 
+        SaveLabelInCustomFieldsPage(formName, "کد ملی");
+
+        using var check = _app.CreateDbContext();
+        var saved = check.FormsCustomFields.Single(f => f.RelatedFormName == formName);
+        Assert.Equal("کد ملی", saved.LabelText);
+        Assert.Null(saved.CompanyId);
+        Assert.Null(saved.BranchId);
+    }
+
+    /// <summary>In the custom fields page (FrmManageCustomFields), picks this form, selects its field, types this label and saves; the save is reported.</summary>
+    private void SaveLabelInCustomFieldsPage(string formName, string label)
+    {
         var messages = new List<string>();
         Ui.Run(() =>
         {
@@ -623,18 +619,12 @@ public class OpsCrmTests
             forms.SelectedItem = forms.Items.OfType<FormInfo>().First(f => f.RelatedFormName == formName);
             var grid = Ui.Field<DataGridView>(form, "dgv");
             Assert.True(Ui.PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => r.DataBoundItem is FormsCustomFields)), "field not listed: " + string.Join(" | ", messages));
-            grid.CurrentCell = grid.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+            grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => r.DataBoundItem is FormsCustomFields).Cells.Cast<DataGridViewCell>().First(c => c.Visible);
             Ui.Call(form, "Dgv_SelectionChanged", null, EventArgs.Empty);
-            Ui.Field<TextBox>(form, "txtLabel").Text = "کد ملی";
+            Ui.Field<TextBox>(form, "txtLabel").Text = label;
             Ui.Wait((Task)Ui.Call(form, "OnBtnUpdateAsync")!);
         });
         Assert.Contains(BaseMessages.FieldEditSaved, Assert.Single(messages));
-
-        using var check = _app.CreateDbContext();
-        var saved = check.FormsCustomFields.Single(f => f.RelatedFormName == formName);
-        Assert.Equal("کد ملی", saved.LabelText);
-        Assert.Null(saved.CompanyId);
-        Assert.Null(saved.BranchId);
     }
 
     [Fact] // job: a mobile session is listed in the mobile settings page and revoked there

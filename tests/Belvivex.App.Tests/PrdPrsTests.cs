@@ -234,37 +234,11 @@ public class PrdPrsTests
     [Fact] // job: a person category with a category under it is edited from the category list of its parent
     public void Person_category_is_edited_from_the_list_of_its_parent()
     {
-        PersonCategories root, child, grandchild;
-        using (var db = _app.CreateDbContext())
+        var (root, _, grandchild) = PersonCategoryTree();
+        var boxes = EditPersonCategoryFromListOf(root.Id, category =>
         {
-            // The model has no parent navigation: each level is saved before the one under it.
-            db.Add(root = new PersonCategories { CompanyId = 1, BranchId = 1, Code = "R" + _tag, Name = "مشتری " + _tag, FullCode = "R" + _tag, FullName = "مشتری " + _tag, Level = 1, SortIndex = 1, IsActive = true });
-            Save(db);
-            db.Add(child = new PersonCategories { CompanyId = 1, BranchId = 1, ParentId = root.Id, Code = "C" + _tag, Name = "عمده " + _tag, FullCode = "R" + _tag + "-C" + _tag, FullName = "مشتری " + _tag + "-عمده " + _tag, Level = 2, SortIndex = 2, IsActive = true });
-            Save(db);
-            db.Add(grandchild = new PersonCategories { CompanyId = 1, BranchId = 1, ParentId = child.Id, Code = "G" + _tag, Name = "تهران " + _tag, FullCode = "R" + _tag + "-C" + _tag + "-G" + _tag, FullName = "مشتری " + _tag + "-عمده " + _tag + "-تهران " + _tag, Level = 3, SortIndex = 3, IsActive = true });
-            Save(db);
-        }
-
-        var boxes = new List<string>();
-        Ui.Run(() =>
-        {
-            using var list = new FrmPersonCategoryList(Factory, root.Id);
-            list.Show();
-            var grid = Ui.Field<DataGridView>(list, "DgvCategoryList");
-            Assert.True(Ui.PumpUntil(() => grid.Enabled && grid.Rows.Count == 1), "category list did not load");
-            grid.CurrentCell = grid.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
-            using (Dialogs.Answer(f =>
-            {
-                // The dialog has loaded when its code box and its parent list are filled.
-                if (f is not FrmPersonCategory category || Ui.Field<TextBox>(category, "txtCode").Text.Length == 0
-                    || Ui.Field<ComboBox>(category, "cmbParent").DataSource == null) return false;
-                Ui.Field<TextBox>(category, "txtCode").Text = "C2" + _tag;
-                Ui.Field<TextBox>(category, "txtTitle").Text = "خرده " + _tag;
-                category.BeginInvoke(new Action(() => Ui.Call(category, "btnSave_Click", null, EventArgs.Empty)));
-                return true;
-            }, boxes))
-                Ui.Wait((Task)Ui.Call(list, "HandleEditButtonClick")!);
+            Ui.Field<TextBox>(category, "txtCode").Text = "C2" + _tag;
+            Ui.Field<TextBox>(category, "txtTitle").Text = "خرده " + _tag;
         });
 
         Assert.Empty(boxes);
@@ -278,41 +252,56 @@ public class PrdPrsTests
     [Fact] // job: a person category under a sub-category is edited from the category list of that sub-category and stays under it
     public void Person_category_under_a_sub_category_keeps_its_parent_when_edited()
     {
-        PersonCategories root, child, grandchild;
-        using (var db = _app.CreateDbContext())
-        {
-            db.Add(root = new PersonCategories { CompanyId = 1, BranchId = 1, Code = "R" + _tag, Name = "مشتری " + _tag, FullCode = "R" + _tag, FullName = "مشتری " + _tag, Level = 1, SortIndex = 1, IsActive = true });
-            Save(db);
-            db.Add(child = new PersonCategories { CompanyId = 1, BranchId = 1, ParentId = root.Id, Code = "C" + _tag, Name = "عمده " + _tag, FullCode = "R" + _tag + "-C" + _tag, FullName = "مشتری " + _tag + "-عمده " + _tag, Level = 2, SortIndex = 2, IsActive = true });
-            Save(db);
-            db.Add(grandchild = new PersonCategories { CompanyId = 1, BranchId = 1, ParentId = child.Id, Code = "G" + _tag, Name = "تهران " + _tag, FullCode = "R" + _tag + "-C" + _tag + "-G" + _tag, FullName = "مشتری " + _tag + "-عمده " + _tag + "-تهران " + _tag, Level = 3, SortIndex = 3, IsActive = true });
-            Save(db);
-        }
-
-        var boxes = new List<string>();
-        Ui.Run(() =>
-        {
-            using var list = new FrmPersonCategoryList(Factory, child.Id);
-            list.Show();
-            var grid = Ui.Field<DataGridView>(list, "DgvCategoryList");
-            Assert.True(Ui.PumpUntil(() => grid.Enabled && grid.Rows.Count == 1), "category list did not load");
-            grid.CurrentCell = grid.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
-            using (Dialogs.Answer(f =>
-            {
-                if (f is not FrmPersonCategory category || Ui.Field<TextBox>(category, "txtCode").Text.Length == 0
-                    || Ui.Field<ComboBox>(category, "cmbParent").DataSource == null) return false;
-                Ui.Field<TextBox>(category, "txtTitle").Text = "شیراز " + _tag;
-                category.BeginInvoke(new Action(() => Ui.Call(category, "btnSave_Click", null, EventArgs.Empty)));
-                return true;
-            }, boxes))
-                Ui.Wait((Task)Ui.Call(list, "HandleEditButtonClick")!);
-        });
+        var (_, child, grandchild) = PersonCategoryTree();
+        var boxes = EditPersonCategoryFromListOf(child.Id, category => Ui.Field<TextBox>(category, "txtTitle").Text = "شیراز " + _tag);
 
         Assert.Empty(boxes);
         using var read = _app.CreateDbContext();
         var edited = read.PersonCategories.Single(c => c.Id == grandchild.Id);
         Assert.Equal(child.Id, edited.ParentId);
         Assert.Equal("مشتری " + _tag + "-عمده " + _tag + "-شیراز " + _tag, edited.FullName);
+    }
+
+    /// <summary>Three person categories, each under the one before it (levels 1 to 3).</summary>
+    private (PersonCategories root, PersonCategories child, PersonCategories grandchild) PersonCategoryTree()
+    {
+        using var db = _app.CreateDbContext();
+        // The model has no parent navigation: each level is saved before the one under it.
+        var root = new PersonCategories { CompanyId = 1, BranchId = 1, Code = "R" + _tag, Name = "مشتری " + _tag, FullCode = "R" + _tag, FullName = "مشتری " + _tag, Level = 1, SortIndex = 1, IsActive = true };
+        db.Add(root);
+        Save(db);
+        var child = new PersonCategories { CompanyId = 1, BranchId = 1, ParentId = root.Id, Code = "C" + _tag, Name = "عمده " + _tag, FullCode = "R" + _tag + "-C" + _tag, FullName = "مشتری " + _tag + "-عمده " + _tag, Level = 2, SortIndex = 2, IsActive = true };
+        db.Add(child);
+        Save(db);
+        var grandchild = new PersonCategories { CompanyId = 1, BranchId = 1, ParentId = child.Id, Code = "G" + _tag, Name = "تهران " + _tag, FullCode = "R" + _tag + "-C" + _tag + "-G" + _tag, FullName = "مشتری " + _tag + "-عمده " + _tag + "-تهران " + _tag, Level = 3, SortIndex = 3, IsActive = true };
+        db.Add(grandchild);
+        Save(db);
+        return (root, child, grandchild);
+    }
+
+    /// <summary>Opens the category list of this parent, edits its one row in FrmPersonCategory and saves it; the message boxes shown.</summary>
+    private List<string> EditPersonCategoryFromListOf(long parentId, Action<FrmPersonCategory> edit)
+    {
+        var boxes = new List<string>();
+        Ui.Run(() =>
+        {
+            using var list = new FrmPersonCategoryList(Factory, parentId);
+            list.Show();
+            var grid = Ui.Field<DataGridView>(list, "DgvCategoryList");
+            Assert.True(Ui.PumpUntil(() => grid.Enabled && grid.Rows.Count == 1), "category list did not load");
+            grid.CurrentCell = grid.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+            using (Dialogs.Answer(f =>
+            {
+                // The dialog has loaded when its code box and its parent list are filled.
+                if (f is not FrmPersonCategory category || Ui.Field<TextBox>(category, "txtCode").Text.Length == 0
+                    || Ui.Field<ComboBox>(category, "cmbParent").DataSource == null) return false;
+                edit(category);
+                category.BeginInvoke(new Action(() => Ui.Call(category, "btnSave_Click", null, EventArgs.Empty)));
+                return true;
+            }, boxes))
+                Ui.Wait((Task)Ui.Call(list, "HandleEditButtonClick")!);
+        });
+        return boxes;
     }
 
     [Fact] // job: a product category under a sub-category, and that sub-category, are edited from the category list of their parent
