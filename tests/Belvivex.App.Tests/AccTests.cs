@@ -439,6 +439,26 @@ public class AccTests
         Assert.Equal(1, check.AccDocTemplateDetails.Count(d => d.TemplateId == templateId));
     }
 
+    [Fact] // rule: a stored template opened for edit in FrmAccDocTemplate shows its description, and saving it keeps the description
+    public void Template_edited_in_its_form_keeps_its_description()
+    {
+        var account = NewTemplateAccount("MD");
+        long templateId = StoreTemplate(account.Id);
+        var errors = new List<string>();
+        Ui.Run(() =>
+        {
+            using var picker = TemplateLinePicker(account.Id, errors);
+            var form = new Belvivex.App.Forms.Acc.AccDocTemplate.FrmAccDocTemplate(Factory, AppEnums.FormMode.Edit, templateId);
+            form.Show();
+            Assert.True(Ui.PumpUntil(() => Ui.Field<DataGridView>(form, "GrdDetail").Rows.Count == 1), "template not loaded");
+            Assert.Equal("شرح " + _tag, Ui.Field<TextBox>(form, "TxtDescription").Text);
+            Ui.Wait((Task)Ui.Call(form, "SaveAndCloseAsync")!);
+            Assert.True(form.IsDisposed, string.Join(" | ", errors));
+        });
+        using var check = _app.CreateDbContext();
+        Assert.Equal("شرح " + _tag, check.AccDocTemplates.Single(t => t.Id == templateId).Description);
+    }
+
     [Fact] // error path: an edited template whose save fails on a line (a new line's account deleted meanwhile) keeps its stored lines
     public void Template_edit_failed_on_a_line_keeps_its_stored_lines()
     {
@@ -478,11 +498,11 @@ public class AccTests
         return account;
     }
 
-    /// <summary>A template of the first system document type with one line on this account; its id.</summary>
+    /// <summary>A template of the first system document type with a description and one line on this account; its id.</summary>
     private long StoreTemplate(long accountId)
     {
         using var db = _app.CreateDbContext();
-        var template = new AccDocTemplates { Name = "قالب " + accountId + _tag, AccDocTypeId = db.AccDocTypes.Where(t => t.IsSystem && t.Id <= 4).Min(t => t.Id), IsActive = true,
+        var template = new AccDocTemplates { Name = "قالب " + accountId + _tag, AccDocTypeId = db.AccDocTypes.Where(t => t.IsSystem && t.Id <= 4).Min(t => t.Id), IsActive = true, Description = "شرح " + _tag,
             CompanyId = Session.Current.CompanyId, BranchId = Session.Current.BranchId, UpdateVersion = 1, UniqueId = Guid.NewGuid() };
         template.AccDocTemplateDetails.Add(new AccDocTemplateDetails { SortIndex = 1, ChartOfAccountId = accountId });
         db.AccDocTemplates.Add(template);

@@ -108,6 +108,7 @@ public partial class FrmAccDocTemplate : BaseForm
             }
 
             TxtTitle.Text = _template.Name;
+            TxtDescription.Text = _template.Description;
             ChkIsActive.Checked = _template.IsActive;
 
             // Matches by Id against the bound items. If the template's doc type is outside the
