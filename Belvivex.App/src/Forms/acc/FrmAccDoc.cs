@@ -866,6 +866,7 @@ namespace Belvivex.App.Forms.acc
                 if (_currentMode == AppEnums.FormMode.New)
                 {
                     documentToSave = new AccDocs();
+                    context2.AccDocs.Add(documentToSave);
                     _currentDocument = documentToSave;
                 }
                 else
