@@ -821,9 +821,8 @@ namespace Belvivex.App.Forms.acc
                     return false;
                 }
 
-                // This counts the visible list, so a filter that hides every line blocks the save
-                // as if the document had no lines.
-                if (_makeAccDocDetails.Count == 0)
+                // This counts every line, including lines hidden by an active filter.
+                if (_allDetails.Count == 0)
                 {
                     using (var context = await _dbContextFactory.CreateDbContextAsync())
                     {
@@ -837,10 +836,9 @@ namespace Belvivex.App.Forms.acc
                     return false;
                 }
 
-                // These sums cover only the lines currently visible in the grid, so lines hidden
-                // by an active filter are left out of the balance check.
-                decimal totalDebit = _makeAccDocDetails.Sum(d => d.Debit);
-                decimal totalCredit = _makeAccDocDetails.Sum(d => d.Credit);
+                // These sums cover every line, including lines hidden by an active filter.
+                decimal totalDebit = _allDetails.Sum(d => d.Debit);
+                decimal totalCredit = _allDetails.Sum(d => d.Credit);
                 decimal diff = Math.Abs(totalDebit - totalCredit);
 
                 // Asks for confirmation only when debit and credit differ by more than 0.01 and
@@ -892,10 +890,10 @@ namespace Belvivex.App.Forms.acc
                 documentToSave.NeedFixingDoc = _comboBoxDocState.SelectedIndex == (int)AppEnums.AccDocState.تایید_نشده;
                 documentToSave.DocSourceTitle = "";
 
-                documentToSave.TotalDebit = _makeAccDocDetails.Sum(d => d.Debit);
-                documentToSave.TotalCredit = _makeAccDocDetails.Sum(d => d.Credit);
-                documentToSave.BaseTotalDebit = _makeAccDocDetails.Sum(d => d.Debit);
-                documentToSave.BaseTotalCredit = _makeAccDocDetails.Sum(d => d.Credit);
+                documentToSave.TotalDebit = _allDetails.Sum(d => d.Debit);
+                documentToSave.TotalCredit = _allDetails.Sum(d => d.Credit);
+                documentToSave.BaseTotalDebit = _allDetails.Sum(d => d.Debit);
+                documentToSave.BaseTotalCredit = _allDetails.Sum(d => d.Credit);
 
                 // Index 1 stamps the checker's date, time and user, overwriting any earlier stamp
                 // on every such save.
