@@ -46,7 +46,7 @@ public partial class DBContext : DbContext
             entity.Property(e => e.CompanyId).HasDefaultValue(1L);
 
             entity.Property(e => e.InsertServerDateTime)
-                .HasDefaultValueSql("('0001-01-01T00:00:00.0000000')");
+                .HasDefaultValueSql("(getdate())");
 
             entity.Property(e => e.Source).HasDefaultValue(1);
 

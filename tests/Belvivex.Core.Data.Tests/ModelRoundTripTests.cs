@@ -6,7 +6,8 @@ using Xunit;
 namespace Belvivex.Core.Data.Tests;
 
 /// <summary>
-/// The model builds on a fresh database and an invoice saved with its relations reads back whole.
+/// The model builds on a fresh database and an invoice saved with its relations reads back whole;
+/// a worksheet row saved without its insert time gets the server's time from the column default.
 /// Runs against the local PostgreSQL that stands for SQL Server (scripts/db.sh), through UseSqlServer
 /// and a SQL Server style connection string as the program does.
 /// </summary>
@@ -69,6 +70,41 @@ public class ModelRoundTripTests
                 Assert.Equal(150000m, line.Amount);
                 // Database defaults the configuration sets: UpdateVersion left at 0 is stored as 1.
                 Assert.Equal(1, read.UpdateVersion);
+            }
+        }
+        finally
+        {
+            using (var db = new DBContext(options))
+            {
+                db.Database.EnsureDeleted();
+            }
+        }
+    }
+
+    [Fact]
+    public void Worksheet_row_saved_without_insert_time_gets_the_server_time()
+    {
+        var database = "core_defaults_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        var options = new DbContextOptionsBuilder<DBContext>().UseSqlServer($"Server=127.0.0.1,5432;Database={database};User Id=belvivex;Password=belvivex;TrustServerCertificate=True").Options;
+
+        try
+        {
+            using (var db = new DBContext(options))
+            {
+                db.Database.EnsureCreated();
+                var user = new AccessUser { Username = "admin", PasswordHash = "x", IsActive = true, CreatedDate = DateTime.Now };
+                var company = new Companies { Code = "1", Name = "شرکت نمونه" };
+                var branch = new Branches { Code = "1", Name = "مرکزی", Company = company };
+                var customerType = new FloatAccountTypes { Company = company, Code = "1", Name = "مشتریان" };
+                var person = new Persons { Company = company, Branch = branch, FloatAccountType = customerType, Code = "P1", Name = "علی رضایی", NationalCode = "0012345678" };
+                db.PersonsWorksheet.Add(new PersonsWorksheet { Company = company, Branch = branch, Person = person, InsertedByNavigation = user, Note = "تماس", ActivityDate = DateTime.Now });
+                db.SaveChanges();
+            }
+
+            using (var db = new DBContext(options))
+            {
+                // The row was saved without InsertServerDateTime, so the column default stamps it.
+                Assert.True(db.PersonsWorksheet.Single().InsertServerDateTime > DateTime.Now.AddDays(-2));
             }
         }
         finally
