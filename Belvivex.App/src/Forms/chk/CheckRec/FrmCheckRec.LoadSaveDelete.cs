@@ -122,7 +122,7 @@ namespace Belvivex.App.Forms.chk.CheckRec
             CheckRecInput.DocReason = txtDocReason.Text.Trim();
             CheckRecInput.BankName = txtBankName.Text.Trim();
             CheckRecInput.BranchInfo = txtBranch.Text.Trim();
-            CheckRecInput.BankAccountNumber = txtBankAccount.Text.Trim();
+            CheckRecInput.BankAccountNumber = txtBankAccountNumber.Text.Trim();
             CheckRecInput.SerialNumber = txtCheckSerial.Text.Trim();
             // Unlike the other text fields, this one is not trimmed. Every occurrence of Ict.s()
             // is removed instead.
