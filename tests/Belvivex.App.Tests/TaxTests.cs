@@ -319,6 +319,17 @@ public class TaxTests : IDisposable
         Assert.Equal("CANCELED", status.Single().InvoiceStatus);
     }
 
+    // Rule: a cancellation record's totals are the sums of its lines, which carry the original's amounts negated.
+    [Fact]
+    public async Task Cancellation_totals_agree_with_its_lines()
+    {
+        var invoice = await FetchedInvoiceAsync();
+        var cancel = (await InvoiceService().GetInvoiceByIdAsync((await InvoiceService().CreateCancellationRecordAsync(invoice.Id))!.Value))!;
+        Assert.Equal(-327000, cancel.TaxInvoiceDetails.Sum(d => d.Tsstam));
+        Assert.Equal(cancel.TaxInvoiceDetails.Sum(d => d.Tsstam), cancel.Tbill);
+        Assert.Equal(cancel.TaxInvoiceDetails.Sum(d => d.Vam), cancel.Tvam);
+    }
+
     // Job: correction of a sent invoice (ins 2, naming the original's tax id), sent and accepted.
     [Fact]
     public async Task Correction_refers_to_the_sent_invoice_and_is_accepted()

@@ -591,14 +591,14 @@ namespace Belvivex.App.Modules.TaxModule.Services
                             InvoiceDetailNote = detail.InvoiceDetailNote
                         };
                         cancellationRecord.TaxInvoiceDetails.Add(newDetail);
-                        // Totals start at zero and subtract each line after it is built, so they
+                        // Totals start at zero and add each line after it is built, so they
                         // take the sign of the new line. An original line with Vam 90 is stored as
-                        // -90, and subtracting it leaves Tvam at 90 after that line.
-                        cancellationRecord.Tprdis -= newDetail.Prdis;
-                        cancellationRecord.Tdis -= newDetail.Dis;
-                        cancellationRecord.Tadis -= newDetail.Adis;
-                        cancellationRecord.Tvam -= newDetail.Vam;
-                        cancellationRecord.Tbill -= newDetail.Tsstam;
+                        // -90, and adding it leaves Tvam at -90 after that line.
+                        cancellationRecord.Tprdis += newDetail.Prdis;
+                        cancellationRecord.Tdis += newDetail.Dis;
+                        cancellationRecord.Tadis += newDetail.Adis;
+                        cancellationRecord.Tvam += newDetail.Vam;
+                        cancellationRecord.Tbill += newDetail.Tsstam;
                     }
                     context.TaxInvoices.Add(cancellationRecord);
                     await context.SaveChangesAsync();
