@@ -330,6 +330,25 @@ public class TaxTests : IDisposable
         Assert.Equal(cancel.TaxInvoiceDetails.Sum(d => d.Vam), cancel.Tvam);
     }
 
+    // Job: revocation copy of a sent invoice dated more than 12 days ago (article 9): the copy takes a number of its
+    // own and the second date, the original is marked revoked.
+    [Fact]
+    public async Task Revocation_of_an_invoice_older_than_12_days_marks_it_and_dates_its_copy()
+    {
+        var invoice = await FetchedInvoiceAsync();
+        using (var db = _app.CreateDbContext())
+        {
+            var sent = db.TaxInvoices.Single(t => t.Id == invoice.Id);
+            sent.Taxid = "A1B2C3" + _tag;
+            sent.Indatim = DateTimeOffset.UtcNow.AddDays(-13).ToUnixTimeMilliseconds();
+            db.SaveChanges();
+        }
+        var copy = (await InvoiceService().GetInvoiceByIdAsync((await InvoiceService().RevokeCopyAsync(invoice.Id))!.Value))!;
+        Assert.Equal(3, copy.Ins);
+        Assert.NotNull(copy.Indati2m);
+        Assert.True((await InvoiceService().GetInvoiceByIdAsync(invoice.Id))!.IsRevoked);
+    }
+
     // Job: correction of a sent invoice (ins 2, naming the original's tax id), sent and accepted.
     [Fact]
     public async Task Correction_refers_to_the_sent_invoice_and_is_accepted()

@@ -21,7 +21,7 @@ public partial class TaxInvoiceService : ITaxInvoiceService {
         using var db = ContextFactory.CreateDbContext();
 
         // دریافت فاکتور اصلی
-        var original = await db.TaxInvoices.AsNoTracking()
+        var original = await db.TaxInvoices
             .Include(t => t.TaxInvoiceDetails)
             .FirstOrDefaultAsync(t => t.Id == originalInvoiceId
              && t.CompanyId == Session.Current.CompanyId
@@ -62,7 +62,7 @@ public partial class TaxInvoiceService : ITaxInvoiceService {
         long nowMs = now.ToUnixTimeMilliseconds();
 
         // تعیین مقدار Indati2m بر اساس نتیجه CalculateInsr
-        long refNum = TaxHelper.CalculateInsr(nowMs) ?? 0;
+        long refNum = TaxHelper.CalculateInsr(original.Indatim) ?? 0;
         // Indati2m takes the same millisecond value as Indatim only when CalculateInsr returns 1.
         // A null result counts as 0, so Indati2m stays null.
         long? revokedRefrenceNumber = (refNum == 1) ? nowMs : null;
@@ -76,7 +76,7 @@ public partial class TaxInvoiceService : ITaxInvoiceService {
             BranchId = Session.Current.BranchId,
             FiscalYearId = Session.Current.FiscalYearId,
             SourceInvoiceId = original.SourceInvoiceId,
-            InvoiceNumber = original.InvoiceNumber,
+            InvoiceNumber = (await db.TaxInvoices.Where(t => t.CompanyId == Session.Current.CompanyId && t.BranchId == Session.Current.BranchId && t.FiscalYearId == Session.Current.FiscalYearId).MaxAsync(t => (long?)t.InvoiceNumber) ?? 0) + 1,
             InvoiceFdate = DateTimeHelper.ToPersianDate(DateTime.Now),
             Ins = 3,
             Irtaxid = original.Taxid,
