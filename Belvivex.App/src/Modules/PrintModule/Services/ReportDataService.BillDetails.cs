@@ -669,11 +669,11 @@ namespace Belvivex.App.Modules.PrintModule.Services
                 previousBuyPriceSerial = row.Id;
             }
 
-            // محاسبه مجموع سود که همان COGS (ارزش اقلام فروخته شده بر اساس قیمت تمام شده) است
-            decimal totalProfit = totalCOGS; // استفاده از مقدار COGS محاسبه شده به عنوان سود کل
+            // محاسبه مجموع سود: مبلغ ردیف‌های فروش منهای COGS (ارزش اقلام فروخته شده بر اساس قیمت تمام شده)
+            decimal totalProfit = rows.Where(r => r.SalesCount.HasValue && r.SalesCount.Value > 0).Sum(r => r.PayAmount ?? 0) - totalCOGS;
 
             // فرمول محاسبه سود خالص محاسباتی: P = X - (X+Y) + V
-            // V همان COGS محاسبه شده است
+            // V همان سود محاسبه شده (فروش منهای COGS) است
 
             // محاسبه X: مجموع ارزش موجودی آغاز دوره
             var beginInventoryValue = 0.0m;
@@ -692,7 +692,7 @@ namespace Belvivex.App.Modules.PrintModule.Services
             // محاسبه Y: مجموع خریدهای در این فاکتور (اگر فاکتور نوع خرید باشد)
             var byingPrice = 0.0m;
             // With P = X - (X+Y) + V, X cancels out and P equals V - Y. For a sales bill Y stays
-            // 0, so NetProfit and TotalPrice equal totalCOGS. For example, V = 5000 gives P = 5000
+            // 0, so NetProfit and TotalPrice equal totalProfit. For example, V = 5000 gives P = 5000
             // whatever the opening stock value is.
             if (bill.BillType == (int)BillTypeEnum.BUY)
             {
@@ -708,7 +708,7 @@ namespace Belvivex.App.Modules.PrintModule.Services
             // NetProfit همان سود خالص محاسباتی است که از محاسبه بالا به دست می‌آید
             context.Dispose();
             // TotalPrice and NetProfit both carry calculatedNetProfit, while Profit carries
-            // totalCOGS. The bill's stored amounts are copied unchanged, and BeforeDateRemain and
+            // totalProfit. The bill's stored amounts are copied unchanged, and BeforeDateRemain and
             // CurrentBuyPrice expose X and Y.
             var bll = new ReportBillDto
             {
@@ -745,7 +745,7 @@ namespace Belvivex.App.Modules.PrintModule.Services
                 Tax = bill.Tax,
 
                 // سودها - استفاده از سود خالص محاسباتی (P)
-                Profit = totalProfit,              // سود ناخالص (که همان COGS است)
+                Profit = totalProfit,              // سود ناخالص (فروش منهای COGS)
                 ProfitPercent = bill.ProfitPercent, // درصد سود
                 NetProfit = calculatedNetProfit,    // سود خالص محاسباتی که فرمول آن P = X - (X+Y) + V است
 
