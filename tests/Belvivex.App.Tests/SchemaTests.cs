@@ -11,6 +11,7 @@ using Belvivex.App.Modules.ProductPickers.Forms;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
+using Microsoft.Data.SqlClient;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
@@ -58,6 +59,89 @@ public class SchemaTests
         // The first start finished in one pass (its row lists the tables it made): every foreign key,
         // also the one on ChartOfAccounts' alternate key, found its key, and no table failed.
         Assert.StartsWith("T:", db.SchemaVersion.Select(v => v.Description).Single());
+    }
+
+    [Fact] // job: the login's connection is changed to a new, empty database in the same run
+    public void A_second_new_database_in_the_same_run_gets_its_schema() =>
+        OnNewDatabase((created, db) =>
+        {
+            Assert.True(created.Success, created.ErrorMessage);
+            Assert.Contains("t.Items", created.TablesCreated);
+        });
+
+    /// <summary>
+    /// The login's schema step (CreateSchema) on a new, empty database, as after its connection is changed, for a
+    /// small model; its table Owners, which the model names without a schema, is already there in schema s.
+    /// </summary>
+    private void OnNewDatabase(Action<SchemaSyncResult, ScratchContext> check)
+    {
+        var database = "schema_" + Guid.NewGuid().ToString("N").Substring(0, 10);
+        using (var master = new SqlConnection(new SqlConnectionStringBuilder(_app.ConnectionString) { InitialCatalog = "master" }.ConnectionString))
+        {
+            master.Open();
+            using var create = new SqlCommand($"CREATE DATABASE [{database}]", master);
+            create.ExecuteNonQuery();
+        }
+        using var db = new ScratchContext(new SqlConnectionStringBuilder(_app.ConnectionString) { InitialCatalog = database }.ConnectionString);
+        try
+        {
+            db.Database.ExecuteSqlRaw("CREATE SCHEMA [s]");
+            db.Database.ExecuteSqlRaw("CREATE TABLE [s].[Owners] ([Id] INT NOT NULL CONSTRAINT [PK_Owners] PRIMARY KEY)");
+            check(SchemaSynchronizer.CreateSchema(db), db);
+        }
+        finally
+        {
+            db.Database.EnsureDeleted();
+        }
+    }
+
+    private static object? Scalar(DbContext db, string sql)
+    {
+        using var command = db.Database.GetDbConnection().CreateCommand();
+        command.CommandText = sql;
+        return command.ExecuteScalar();
+    }
+
+    private enum ScratchKind { None, Sale, Return }
+
+    private sealed class ScratchOwner
+    {
+        public int Id { get; set; }
+    }
+
+    private sealed class ScratchItem
+    {
+        public int Id { get; set; }
+        public ScratchKind Kind { get; set; }
+        public int? OwnerId { get; set; }
+        public ScratchOwner? Owner { get; set; }
+    }
+
+    private sealed class ScratchNote
+    {
+        public int Id { get; set; }
+        public string Text { get; set; } = "";
+    }
+
+    private sealed class ScratchContext : DbContext
+    {
+        public ScratchContext(string connectionString) : base(new DbContextOptionsBuilder<ScratchContext>().UseSqlServer(connectionString).Options) { }
+
+        protected override void OnModelCreating(ModelBuilder modelBuilder)
+        {
+            modelBuilder.Entity<ScratchOwner>().ToTable("Owners");
+            modelBuilder.Entity<ScratchItem>(e =>
+            {
+                e.ToTable("Items", "t");
+                e.Property(i => i.Id).ValueGeneratedNever();
+                e.Property(i => i.Kind).HasDefaultValue(ScratchKind.Sale);
+            });
+            modelBuilder.Entity<ScratchNote>(e =>
+            {
+                e.ToTable("Notes", "t");
+                e.Property(n => n.Text).HasDefaultValueSql("N'{}'");
+            });
+        }
     }
 
     [Fact] // job: on the new database a received cheque and a sale invoice are saved with their accounting documents once accounts and document configuration are entered in their forms

@@ -20,10 +20,11 @@ internal static partial class SchemaSynchronizer
     private const string SeedHistoryTable = "SeedHistory";
 
     /// <summary>
-    /// Process-wide. Once set, every later call skips the DDL, for any context. It is set only
-    /// after the DDL succeeds, so a failed attempt is retried on the next call.
+    /// Process-wide: the server and database whose version table was last ensured. Later calls for
+    /// that database skip the DDL; another database runs it. It is set only after the DDL
+    /// succeeds, so a failed attempt is retried on the next call.
     /// </summary>
-    private static bool _schemaVersionTableEnsured = false;
+    private static string? _schemaVersionTableEnsured = null;
     private static readonly object _ensureLock = new object();
 
     /// <summary>
@@ -518,18 +519,19 @@ END";
     /// Creates the <c>SchemaVersion</c> audit table inside the <c>ops</c> schema
     /// if it does not already exist. The table records each applied schema
     /// version, a summary of changes, and the timestamp.
-    /// The check runs once per process.
+    /// The check runs once per database in a process.
     /// </summary>
     /// <param name="context">The active EF Core database context.</param>
     private static void EnsureSchemaVersionTable(DbContext context)
     {
-        if (_schemaVersionTableEnsured)
+        var database = context.Database.GetDbConnection().DataSource + "/" + context.Database.GetDbConnection().Database;
+        if (_schemaVersionTableEnsured == database)
             return;
 
         // Double-checked so that concurrent first callers run the DDL only once.
         lock (_ensureLock)
         {
-            if (_schemaVersionTableEnsured)
+            if (_schemaVersionTableEnsured == database)
                 return;
 
             var sql = $@"IF NOT EXISTS (
@@ -546,7 +548,7 @@ END";
             );
         END";
             ExecuteSql(context, sql);
-            _schemaVersionTableEnsured = true;
+            _schemaVersionTableEnsured = database;
         }
     }
 
