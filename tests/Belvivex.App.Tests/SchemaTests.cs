@@ -69,6 +69,10 @@ public class SchemaTests
             Assert.Contains("t.Items", created.TablesCreated);
         });
 
+    [Fact]
+    public void A_default_with_braces_is_created() =>
+        OnNewDatabase((created, db) => Assert.Contains("t.Notes", created.TablesCreated));
+
     /// <summary>
     /// The login's schema step (CreateSchema) on a new, empty database, as after its connection is changed, for a
     /// small model; its table Owners, which the model names without a schema, is already there in schema s.

@@ -1023,7 +1023,8 @@ END";
             // restores the previous timeout even when the statement throws; a null previous value
             // restores the provider default.
             context.Database.SetCommandTimeout(120);
-            context.Database.ExecuteSqlRaw(sql);
+            // ExecuteSqlRaw reads {0}-style placeholders, so braces in the text are doubled to stay literal.
+            context.Database.ExecuteSqlRaw(sql.Replace("{", "{{").Replace("}", "}}"));
         }
         finally
         {
