@@ -70,6 +70,15 @@ public class SchemaTests
         });
 
     [Fact]
+    public void An_enum_column_keeps_its_value() =>
+        OnNewDatabase((created, db) =>
+        {
+            db.Add(new ScratchItem { Id = 7, Kind = ScratchKind.Return });
+            db.SaveChanges();
+            Assert.Equal(ScratchKind.Return, db.Set<ScratchItem>().AsNoTracking().Single().Kind);
+        });
+
+    [Fact]
     public void A_default_with_braces_is_created() =>
         OnNewDatabase((created, db) => Assert.Contains("t.Notes", created.TablesCreated));
 

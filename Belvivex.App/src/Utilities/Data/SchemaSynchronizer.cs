@@ -1044,6 +1044,8 @@ END";
     private static string ColumnSqlType(ColumnDefinition col)
     {
         var safeType = Nullable.GetUnderlyingType(col.ClrType) ?? col.ClrType;
+        // An enum is stored as its underlying integer, as EF Core maps it by default.
+        if (safeType.IsEnum) safeType = Enum.GetUnderlyingType(safeType);
 
         if (safeType == typeof(int)) return "INT";
         if (safeType == typeof(long)) return "BIGINT";
@@ -1068,7 +1070,7 @@ END";
             return col.IsUnicode ? "NVARCHAR(MAX)" : "VARCHAR(MAX)";
         }
 
-        // Any type not listed above, enums included, is created as NVARCHAR(MAX).
+        // Any type not listed above is created as NVARCHAR(MAX).
         return "NVARCHAR(MAX)";
     }
 
@@ -1095,6 +1097,7 @@ END";
             bool b => b ? "1" : "0",
             DateTime => "GETDATE()",
             Guid g => "'" + g + "'",
+            Enum e => Convert.ToString(Convert.ChangeType(e, e.GetTypeCode(), CultureInfo.InvariantCulture), CultureInfo.InvariantCulture)!,
             null => "NULL",
             _ => Convert.ToString(value, CultureInfo.InvariantCulture)!
         };
