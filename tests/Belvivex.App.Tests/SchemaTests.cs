@@ -79,6 +79,11 @@ public class SchemaTests
         });
 
     [Fact]
+    public void A_key_the_model_does_not_generate_is_no_identity_column() =>
+        OnNewDatabase((created, db) =>
+            Assert.Equal(false, Scalar(db, "SELECT c.is_identity FROM sys.columns c JOIN sys.tables t ON t.object_id = c.object_id WHERE t.name = 'Items' AND c.name = 'Id'")));
+
+    [Fact]
     public void A_default_with_braces_is_created() =>
         OnNewDatabase((created, db) => Assert.Contains("t.Notes", created.TablesCreated));
 

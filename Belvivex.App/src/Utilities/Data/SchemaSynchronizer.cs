@@ -852,7 +852,7 @@ END";
                 IsNullable = isNullable,
                 IsPrimaryKey = isPrimaryKey,
                 IsCompositeKey = isCompositeKey,
-                IsIdentity = isPrimaryKey && propClrType is { } pkType && (pkType == typeof(int) || pkType == typeof(long)) && (primaryKeyProps?.Count ?? 0) == 1,
+                IsIdentity = isPrimaryKey && prop.ValueGenerated == ValueGenerated.OnAdd && propClrType is { } pkType && (pkType == typeof(int) || pkType == typeof(long)) && (primaryKeyProps?.Count ?? 0) == 1,
                 TypeAnnotation = typeAnnotation,
                 ComputedSql = prop.GetComputedColumnSql(),
                 IsStored = prop.FindAnnotation("Relational:ComputedColumnIsStored")?.Value as bool? == true
