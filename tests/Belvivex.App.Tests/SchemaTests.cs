@@ -87,6 +87,11 @@ public class SchemaTests
     public void A_default_with_braces_is_created() =>
         OnNewDatabase((created, db) => Assert.Contains("t.Notes", created.TablesCreated));
 
+    [Fact]
+    public void A_foreign_key_to_a_table_the_model_gives_no_schema_is_created() =>
+        OnNewDatabase((created, db) =>
+            Assert.Equal(1, Convert.ToInt32(Scalar(db, "SELECT COUNT(*) FROM sys.foreign_keys WHERE name = 'FK_Items_Owners_OwnerId'"))));
+
     /// <summary>
     /// The login's schema step (CreateSchema) on a new, empty database, as after its connection is changed, for a
     /// small model; its table Owners, which the model names without a schema, is already there in schema s.

@@ -969,11 +969,11 @@ END";
         if (principalTable is null)
             return;
 
-        // A principal needs an explicit schema here, so one whose schema was resolved from the
-        // database in CollectTables gets no constraint from this method.
+        // A principal without an explicit schema is found in the database as CollectTables finds it.
         var principalSchema = fk.PrincipalEntityType.GetSchema();
         if (string.IsNullOrEmpty(principalSchema))
-            return;
+            principalSchema = GetDbTables(context).Values.FirstOrDefault(t => t.TableName.Equals(principalTable, StringComparison.OrdinalIgnoreCase)).SchemaName
+                ?? throw new InvalidOperationException("Table '" + principalTable + "' has no schema and is not in the database");
 
         var columnList = string.Join(", ", fk.Properties.Select(p => "[" + (p.GetColumnName() ?? p.Name) + "]"));
         var principalColumnList = string.Join(", ", fk.PrincipalKey.Properties.Select(p => "[" + (p.GetColumnName() ?? p.Name) + "]"));
