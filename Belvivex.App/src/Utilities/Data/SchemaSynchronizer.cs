@@ -20,10 +20,11 @@ internal static partial class SchemaSynchronizer
     private const string SeedHistoryTable = "SeedHistory";
 
     /// <summary>
-    /// Process-wide. Once set, every later call skips the DDL, for any context. It is set only
-    /// after the DDL succeeds, so a failed attempt is retried on the next call.
+    /// Process-wide: the server and database whose version table was last ensured. Later calls for
+    /// that database skip the DDL; another database runs it. It is set only after the DDL
+    /// succeeds, so a failed attempt is retried on the next call.
     /// </summary>
-    private static bool _schemaVersionTableEnsured = false;
+    private static string? _schemaVersionTableEnsured = null;
     private static readonly object _ensureLock = new object();
 
     /// <summary>
@@ -518,18 +519,19 @@ END";
     /// Creates the <c>SchemaVersion</c> audit table inside the <c>ops</c> schema
     /// if it does not already exist. The table records each applied schema
     /// version, a summary of changes, and the timestamp.
-    /// The check runs once per process.
+    /// The check runs once per database in a process.
     /// </summary>
     /// <param name="context">The active EF Core database context.</param>
     private static void EnsureSchemaVersionTable(DbContext context)
     {
-        if (_schemaVersionTableEnsured)
+        var database = context.Database.GetDbConnection().DataSource + "/" + context.Database.GetDbConnection().Database;
+        if (_schemaVersionTableEnsured == database)
             return;
 
         // Double-checked so that concurrent first callers run the DDL only once.
         lock (_ensureLock)
         {
-            if (_schemaVersionTableEnsured)
+            if (_schemaVersionTableEnsured == database)
                 return;
 
             var sql = $@"IF NOT EXISTS (
@@ -546,7 +548,7 @@ END";
             );
         END";
             ExecuteSql(context, sql);
-            _schemaVersionTableEnsured = true;
+            _schemaVersionTableEnsured = database;
         }
     }
 
@@ -850,7 +852,7 @@ END";
                 IsNullable = isNullable,
                 IsPrimaryKey = isPrimaryKey,
                 IsCompositeKey = isCompositeKey,
-                IsIdentity = isPrimaryKey && propClrType is { } pkType && (pkType == typeof(int) || pkType == typeof(long)) && (primaryKeyProps?.Count ?? 0) == 1,
+                IsIdentity = isPrimaryKey && prop.ValueGenerated == ValueGenerated.OnAdd && propClrType is { } pkType && (pkType == typeof(int) || pkType == typeof(long)) && (primaryKeyProps?.Count ?? 0) == 1,
                 TypeAnnotation = typeAnnotation,
                 ComputedSql = prop.GetComputedColumnSql(),
                 IsStored = prop.FindAnnotation("Relational:ComputedColumnIsStored")?.Value as bool? == true
@@ -967,11 +969,11 @@ END";
         if (principalTable is null)
             return;
 
-        // A principal needs an explicit schema here, so one whose schema was resolved from the
-        // database in CollectTables gets no constraint from this method.
+        // A principal without an explicit schema is found in the database as CollectTables finds it.
         var principalSchema = fk.PrincipalEntityType.GetSchema();
         if (string.IsNullOrEmpty(principalSchema))
-            return;
+            principalSchema = GetDbTables(context).Values.FirstOrDefault(t => t.TableName.Equals(principalTable, StringComparison.OrdinalIgnoreCase)).SchemaName
+                ?? throw new InvalidOperationException("Table '" + principalTable + "' has no schema and is not in the database");
 
         var columnList = string.Join(", ", fk.Properties.Select(p => "[" + (p.GetColumnName() ?? p.Name) + "]"));
         var principalColumnList = string.Join(", ", fk.PrincipalKey.Properties.Select(p => "[" + (p.GetColumnName() ?? p.Name) + "]"));
@@ -1021,7 +1023,8 @@ END";
             // restores the previous timeout even when the statement throws; a null previous value
             // restores the provider default.
             context.Database.SetCommandTimeout(120);
-            context.Database.ExecuteSqlRaw(sql);
+            // ExecuteSqlRaw reads {0}-style placeholders, so braces in the text are doubled to stay literal.
+            context.Database.ExecuteSqlRaw(sql.Replace("{", "{{").Replace("}", "}}"));
         }
         finally
         {
@@ -1041,6 +1044,8 @@ END";
     private static string ColumnSqlType(ColumnDefinition col)
     {
         var safeType = Nullable.GetUnderlyingType(col.ClrType) ?? col.ClrType;
+        // An enum is stored as its underlying integer, as EF Core maps it by default.
+        if (safeType.IsEnum) safeType = Enum.GetUnderlyingType(safeType);
 
         if (safeType == typeof(int)) return "INT";
         if (safeType == typeof(long)) return "BIGINT";
@@ -1065,7 +1070,7 @@ END";
             return col.IsUnicode ? "NVARCHAR(MAX)" : "VARCHAR(MAX)";
         }
 
-        // Any type not listed above, enums included, is created as NVARCHAR(MAX).
+        // Any type not listed above is created as NVARCHAR(MAX).
         return "NVARCHAR(MAX)";
     }
 
@@ -1092,6 +1097,7 @@ END";
             bool b => b ? "1" : "0",
             DateTime => "GETDATE()",
             Guid g => "'" + g + "'",
+            Enum e => Convert.ToString(Convert.ChangeType(e, e.GetTypeCode(), CultureInfo.InvariantCulture), CultureInfo.InvariantCulture)!,
             null => "NULL",
             _ => Convert.ToString(value, CultureInfo.InvariantCulture)!
         };
