@@ -1048,6 +1048,46 @@ public class PrdPrsTests
         Assert.True(read.Products.Any(p => p.Id == productId));
     }
 
+    [Fact] // job: the product's sellers and buyers report lists its invoice lines in the session's company and branch, the branch not numbered as the company
+    public void Sellers_and_buyers_report_lists_the_lines_of_the_session_branch()
+    {
+        long productId, branchId = Session.Current.BranchId;
+        using (var db = _app.CreateDbContext())
+        {
+            var branch = AppFixture.Filled(new Branches { CompanyId = 1, Code = "B" + _tag, Name = "شعبه " + _tag, IsActive = true });
+            var unit = new Units { Code = "B" + _tag, Name = "بسته " + _tag, IsActive = true };
+            var type = new FloatAccountTypes { CompanyId = 1, Code = "B" + _tag, Name = "کالا " + _tag, IsActive = true };
+            var product = new Products { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "B" + _tag, Name = "پنیر " + _tag, Unit = unit, DefaultUnit = unit, IsActive = true };
+            var warehouse = new Warehouses { CompanyId = 1, BranchId = 1, Code = "B" + _tag, Name = "انبار " + _tag, IsActive = true, InsertedBy = _app.AdminId };
+            var customer = new FloatAccounts { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "C" + _tag, Name = "مشتری " + _tag, IsActive = true };
+            var back = new Invoices { CompanyId = 1, Branch = branch, FiscalYearId = Session.Current.FiscalYearId, Warehouse = warehouse, PersonFloatAccount = customer, InvoiceTypeId = (long)AppEnums.InvoiceType.SaleReturn, DocNo = "B" + _tag, DocDate = Session.Current.FiscalYearStartDate.AddDays(10), InsertedBy = _app.AdminId };
+            back.InvoiceDetails.Add(new InvoiceDetails { CompanyId = 1, Branch = branch, FiscalYearId = back.FiscalYearId, Product = product, Unit = unit, MainUnit = unit, Quantity = 2, CalculatedQuantity = 2, UnitPrice = 90_000, FinalAmount = 180_000 });
+            db.Add(back);
+            Save(db);
+            productId = product.Id;
+            Session.Current.BranchId = branch.Id; // the user works in this branch of company 1
+        }
+
+        var boxes = new List<string>();
+        try
+        {
+            Ui.Run(() =>
+            {
+                using var answer = Dialogs.Answer(boxes: boxes);
+                // The report opens on the sale return type.
+                using var form = new Belvivex.App.Forms.Reports.Prd.FrmPrdSellersBuyers(Factory, productId);
+                form.Show();
+                var grid = Ui.Field<DataGridView>(form, "DgvMain");
+                Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 1), "invoice line not listed " + string.Join(" | ", boxes));
+                Assert.Equal("مشتری " + _tag, grid.Rows[0].Cells["PersonName"].Value);
+            });
+        }
+        finally
+        {
+            Session.Current.BranchId = branchId;
+        }
+    }
+
     /// <summary>Picks the row shown as <paramref name="display"/> in a selector dialog once it has loaded.</summary>
     private static bool Pick(Form form, string display)
     {

@@ -345,7 +345,7 @@ namespace Belvivex.App.Forms.Reports.Prd
                 // سازمان
                 if (Belvivex.App.Dtos.Session.Current.CompanyId > 0)
                 {
-                    invoices = invoices.Where(i => i.BranchId == Belvivex.App.Dtos.Session.Current.CompanyId);
+                    invoices = invoices.Where(i => i.CompanyId == Belvivex.App.Dtos.Session.Current.CompanyId);
                 }
 
                 // شعبه
