@@ -569,6 +569,57 @@ public class PrdPrsTests
         Assert.Single(person.PersonReferences);
     }
 
+    [Fact] // job: the person list, sorted by its custom field's column, previews the listed person with the PDF button
+    public async Task Person_list_sorted_by_a_custom_field_previews_the_person()
+    {
+        var (personId, _) = SeedPerson("F");
+        long fieldId;
+        using (var db = _app.CreateDbContext())
+        {
+            db.Persons.Find(personId).CustomField1 = "آبی";
+            var field = AppFixture.Filled(new FormsCustomFields { CompanyId = 1, BranchId = 1, RelatedFormName = nameof(FrmPerson), RelatedFormFaName = "شخص", FieldName = "CustomField1", LabelText = "رنگ " + _tag, IsActive = true });
+            db.FormsCustomFields.Add(field);
+            db.SaveChanges();
+            fieldId = field.Id;
+        }
+        await Belvivex.App.Utilities.Cache.CustomFieldsCache.ReloadAsync(Factory);
+        try
+        {
+            DataTable shown = null;
+            Ui.Run(() =>
+            {
+                using var answer = Dialogs.Answer(f =>
+                {
+                    if (f is not FastReport.Preview.PreviewForm) return false;
+                    shown = Ui.Field<FastReport.Report>(f, "_report").GetDataSource("MainData").Table;
+                    f.DialogResult = DialogResult.Cancel;
+                    return true;
+                });
+                using var host = new Form { ClientSize = new Size(1200, 800) };
+                using var list = SearchedPersonList("F" + _tag, personId, host);
+                // A click on the custom field column's header, then the PDF button.
+                var grid = Ui.Field<DataGridView>(list, "personGrid");
+                var column = grid.Columns["CustomField1"];
+                var header = grid.GetCellDisplayRectangle(column.Index, -1, false);
+                Ui.Call(grid, "OnColumnHeaderMouseClick", new DataGridViewCellMouseEventArgs(column.Index, -1, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, header.X + 5, header.Y + 5, 0)));
+                Ui.Call(Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "toolbar"), "BtnToPDF_Click", null, EventArgs.Empty);
+                Assert.True(Ui.PumpUntil(() => shown != null), "no report preview");
+            });
+            var row = Assert.Single(shown.Rows.Cast<DataRow>());
+            Assert.Equal("F" + _tag, row[1]);
+            Assert.Equal("آبی", row["رنگ " + _tag]);
+        }
+        finally
+        {
+            using (var db = _app.CreateDbContext())
+            {
+                db.FormsCustomFields.Remove(db.FormsCustomFields.Find(fieldId));
+                db.SaveChanges();
+            }
+            await Belvivex.App.Utilities.Cache.CustomFieldsCache.ReloadAsync(Factory);
+        }
+    }
+
     [Fact] // job: a person without documents is deleted from the person list with its references and account, asked once
     public void Unused_person_is_deleted_from_the_list_with_its_references()
     {

@@ -479,12 +479,11 @@ namespace Belvivex.App.Forms.Prs
                 columnMapping.Add(cf, cf);
             }
 
-            // Dictionary.Add throws on a duplicate key. A sorted column whose Name is already
-            // mapped above ends the method before the preview. This loop is outside the try below,
-            // so that exception is not shown in the error box.
+            // A sorted column whose Name is already mapped above (a custom-field column) keeps its
+            // place and takes the grid's header.
             foreach (var column in personGrid.SortedColumns.OrderBy(c => c.DisplayIndex))
             {
-                columnMapping.Add(column.Name, column.HeaderText);
+                columnMapping[column.Name] = column.HeaderText;
 
             }
             try
