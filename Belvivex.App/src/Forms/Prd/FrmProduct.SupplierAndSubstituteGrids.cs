@@ -380,7 +380,7 @@ WHERE Id = {productId};
                 // filter. The ! only silences the nullable warning.
                 int lsaved = await lservice.SavePriceListAsync(
                     lfProdId,
-                    aUP.Rows.Cast<DataGridViewRow>().Select(
+                    aUQ.Rows.Cast<DataGridViewRow>().Select(
                         lr => lr.DataBoundItem as PridSupplierPriceRow).Where(
                         i => i != null)!,
                     CurrentUser.FullName);
