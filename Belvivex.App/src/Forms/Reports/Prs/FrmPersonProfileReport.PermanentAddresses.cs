@@ -239,9 +239,9 @@ public partial class FrmPersonProfileReport : BaseForm
                 await entities.Database.OpenConnectionAsync();
 
                 DataTable dataAll = new();
-                // district_id is not read for current addresses; district names come from the
-                // person's current-address collection instead.
-                await entities.LoadDataToDataTableAsync($@"SELECT id, person_id as pId, house_no as dtlHousePlot, ntanz_ref as dtlTrnRefNo, ttb as dtlNin,
+                // As in PermanentAddresses, district_id picks this row's addresses in the person's
+                // current-address collection, whose district names are set below.
+                await entities.LoadDataToDataTableAsync($@"SELECT id, person_id as pId, district_id as districtId, house_no as dtlHousePlot, ntanz_ref as dtlTrnRefNo, ttb as dtlNin,
 				                               reg_date as dtlRegDate, remarks as dtlRemarks, ward as dtlWard, street as dtlStreet, created_date as createdDate, 
 				                               created_user as createdBy, created_time as createdAt, modified_date as modifiedDate, modified_user as modifiedBy, 
 				                               modified_time as modifiedAt, deactivated, deactivated_date as deactivatedDate, deactivated_time as deactivatedAt, 
@@ -257,9 +257,17 @@ public partial class FrmPersonProfileReport : BaseForm
                 // loaded.
                 List<Person> persons = await entities.prsPersons.Where(p => ids.Contains(p.id)).OrderBy(p => p.firstName).ToListAsync();
 
-                // This is one row per input row, as in PermanentAddresses. districtName here joins
-                // the names of every current address the person has, not only this row's, and
-                // nothing in this method sets dtlDistrictName. The *By columns keep at most 8
+                // As in PermanentAddresses, each current address gets the name of its district, or
+                // an empty name when no row names that district. A null district_id fails the cast.
+                List<long> districtIds = [];
+                for (int i_ = 0; i_ < dataAll.Rows.Count; i_++)
+                    districtIds.Add((long)dataAll.Rows[i_]["districtId"]);
+                List<District> allDistricts = await entities.regDistricts.Where(d => districtIds.Contains(d.id)).ToListAsync();
+                foreach (var a in persons.SelectMany(p => p.u_addressCurrent))
+                    a.dtlDistrictName = allDistricts.FirstOrDefault(d => d.id == a.districtId)?.name ?? "";
+
+                // This is one row per input row, as in PermanentAddresses. districtName keeps only
+                // the person's current addresses in this row's district. The *By columns keep at most 8
                 // characters: "administrator" becomes "administ", "sam" stays "sam", and a null or
                 // DBNull value gives null. Math.Min keeps Substring inside the string.
                 DataTable data = dataAll.Select(row => new
@@ -270,6 +278,7 @@ public partial class FrmPersonProfileReport : BaseForm
                     districtName = string.Join("\n", persons
                         .Where(p => p.id == (long?)row["pId"])
                         .SelectMany(p => p.u_addressCurrent)
+                        .Where(a => a.districtId == (long)row["districtId"])
                         .Select(a => a.dtlDistrictName))
                         ,
                     dtlHousePlot = row["dtlHousePlot"],
