@@ -390,9 +390,17 @@ public partial class FrmPersonProfileReport : BaseForm
                 // This loads only persons referenced by some row; an empty table loads none.
                 List<Person> persons = await entities.prsPersons.Where(p => ids.Contains(p.id)).OrderBy(p => p.firstName).ToListAsync();
 
-                // districtName joins the names of every next-of-kin address of the person,
-                // whatever this row's districtId is. PERSON and the 8-character *By values follow
-                // the same rules as in the other lists.
+                // As in CurrentAddresses, each next-of-kin address gets the name of its district.
+                List<long> districtIds = [];
+                for (int i_ = 0; i_ < dataAll.Rows.Count; i_++)
+                    districtIds.Add((long)dataAll.Rows[i_]["districtId"]);
+                List<District> allDistricts = await entities.regDistricts.Where(d => districtIds.Contains(d.id)).ToListAsync();
+                foreach (var a in persons.SelectMany(p => p.u_addressNextOfKin))
+                    a.dtlDistrictName = allDistricts.FirstOrDefault(d => d.id == a.districtId)?.name ?? "";
+
+                // districtName keeps only the person's next-of-kin addresses in this row's
+                // district. PERSON and the 8-character *By values follow the same rules as in the
+                // other lists.
                 DataTable data = dataAll.Select(row => new
                 {
                     id = row["id"],
@@ -401,6 +409,7 @@ public partial class FrmPersonProfileReport : BaseForm
                     districtName = string.Join("\n", persons
                         .Where(p => p.id == (long?)row["pId"])
                         .SelectMany(p => p.u_addressNextOfKin)
+                        .Where(a => a.districtId == (long)row["districtId"])
                         .Select(a => a.dtlDistrictName))
                         ,
                     districtVillage = row["districtVillage"],
