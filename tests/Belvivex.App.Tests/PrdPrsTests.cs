@@ -607,7 +607,7 @@ public class PrdPrsTests
             });
             var row = Assert.Single(shown.Rows.Cast<DataRow>());
             Assert.Equal("F" + _tag, row[1]);
-            Assert.Equal("آبی", row["رنگ " + _tag]);
+            Assert.Equal("آبی", row["CustomField1"]);
         }
         finally
         {

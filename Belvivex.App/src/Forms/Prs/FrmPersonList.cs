@@ -479,11 +479,12 @@ namespace Belvivex.App.Forms.Prs
                 columnMapping.Add(cf, cf);
             }
 
-            // A sorted column whose Name is already mapped above (a custom-field column) keeps its
-            // place and takes the grid's header.
+            // A sorted column whose Name is already mapped above (a custom-field column) keeps
+            // that mapping.
             foreach (var column in personGrid.SortedColumns.OrderBy(c => c.DisplayIndex))
             {
-                columnMapping[column.Name] = column.HeaderText;
+                if (!columnMapping.ContainsKey(column.Name))
+                    columnMapping.Add(column.Name, column.HeaderText);
 
             }
             try
