@@ -569,6 +569,57 @@ public class PrdPrsTests
         Assert.Single(person.PersonReferences);
     }
 
+    [Fact] // job: the person list, sorted by its custom field's column, previews the listed person with the PDF button
+    public async Task Person_list_sorted_by_a_custom_field_previews_the_person()
+    {
+        var (personId, _) = SeedPerson("F");
+        long fieldId;
+        using (var db = _app.CreateDbContext())
+        {
+            db.Persons.Find(personId).CustomField1 = "آبی";
+            var field = AppFixture.Filled(new FormsCustomFields { CompanyId = 1, BranchId = 1, RelatedFormName = nameof(FrmPerson), RelatedFormFaName = "شخص", FieldName = "CustomField1", LabelText = "رنگ " + _tag, IsActive = true });
+            db.FormsCustomFields.Add(field);
+            db.SaveChanges();
+            fieldId = field.Id;
+        }
+        await Belvivex.App.Utilities.Cache.CustomFieldsCache.ReloadAsync(Factory);
+        try
+        {
+            DataTable shown = null;
+            Ui.Run(() =>
+            {
+                using var answer = Dialogs.Answer(f =>
+                {
+                    if (f is not FastReport.Preview.PreviewForm) return false;
+                    shown = Ui.Field<FastReport.Report>(f, "_report").GetDataSource("MainData").Table;
+                    f.DialogResult = DialogResult.Cancel;
+                    return true;
+                });
+                using var host = new Form { ClientSize = new Size(1200, 800) };
+                using var list = SearchedPersonList("F" + _tag, personId, host);
+                // A click on the custom field column's header, then the PDF button.
+                var grid = Ui.Field<DataGridView>(list, "personGrid");
+                var column = grid.Columns["CustomField1"];
+                var header = grid.GetCellDisplayRectangle(column.Index, -1, false);
+                Ui.Call(grid, "OnColumnHeaderMouseClick", new DataGridViewCellMouseEventArgs(column.Index, -1, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, header.X + 5, header.Y + 5, 0)));
+                Ui.Call(Ui.Field<Belvivex.App.Controls.BaseToolbar>(list, "toolbar"), "BtnToPDF_Click", null, EventArgs.Empty);
+                Assert.True(Ui.PumpUntil(() => shown != null), "no report preview");
+            });
+            var row = Assert.Single(shown.Rows.Cast<DataRow>());
+            Assert.Equal("F" + _tag, row[1]);
+            Assert.Equal("آبی", row["CustomField1"]);
+        }
+        finally
+        {
+            using (var db = _app.CreateDbContext())
+            {
+                db.FormsCustomFields.Remove(db.FormsCustomFields.Find(fieldId));
+                db.SaveChanges();
+            }
+            await Belvivex.App.Utilities.Cache.CustomFieldsCache.ReloadAsync(Factory);
+        }
+    }
+
     [Fact] // job: a person without documents is deleted from the person list with its references and account, asked once
     public void Unused_person_is_deleted_from_the_list_with_its_references()
     {
@@ -1046,6 +1097,46 @@ public class PrdPrsTests
         Assert.Equal(2, boxes.Count);
         using var read = _app.CreateDbContext();
         Assert.True(read.Products.Any(p => p.Id == productId));
+    }
+
+    [Fact] // job: the product's sellers and buyers report lists its invoice lines in the session's company and branch, the branch not numbered as the company
+    public void Sellers_and_buyers_report_lists_the_lines_of_the_session_branch()
+    {
+        long productId, branchId = Session.Current.BranchId;
+        using (var db = _app.CreateDbContext())
+        {
+            var branch = AppFixture.Filled(new Branches { CompanyId = 1, Code = "B" + _tag, Name = "شعبه " + _tag, IsActive = true });
+            var unit = new Units { Code = "B" + _tag, Name = "بسته " + _tag, IsActive = true };
+            var type = new FloatAccountTypes { CompanyId = 1, Code = "B" + _tag, Name = "کالا " + _tag, IsActive = true };
+            var product = new Products { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "B" + _tag, Name = "پنیر " + _tag, Unit = unit, DefaultUnit = unit, IsActive = true };
+            var warehouse = new Warehouses { CompanyId = 1, BranchId = 1, Code = "B" + _tag, Name = "انبار " + _tag, IsActive = true, InsertedBy = _app.AdminId };
+            var customer = new FloatAccounts { CompanyId = 1, BranchId = 1, FloatAccountType = type, Code = "C" + _tag, Name = "مشتری " + _tag, IsActive = true };
+            var back = new Invoices { CompanyId = 1, Branch = branch, FiscalYearId = Session.Current.FiscalYearId, Warehouse = warehouse, PersonFloatAccount = customer, InvoiceTypeId = (long)AppEnums.InvoiceType.SaleReturn, DocNo = "B" + _tag, DocDate = Session.Current.FiscalYearStartDate.AddDays(10), InsertedBy = _app.AdminId };
+            back.InvoiceDetails.Add(new InvoiceDetails { CompanyId = 1, Branch = branch, FiscalYearId = back.FiscalYearId, Product = product, Unit = unit, MainUnit = unit, Quantity = 2, CalculatedQuantity = 2, UnitPrice = 90_000, FinalAmount = 180_000 });
+            db.Add(back);
+            Save(db);
+            productId = product.Id;
+            Session.Current.BranchId = branch.Id; // the user works in this branch of company 1
+        }
+
+        var boxes = new List<string>();
+        try
+        {
+            Ui.Run(() =>
+            {
+                using var answer = Dialogs.Answer(boxes: boxes);
+                // The report opens on the sale return type.
+                using var form = new Belvivex.App.Forms.Reports.Prd.FrmPrdSellersBuyers(Factory, productId);
+                form.Show();
+                var grid = Ui.Field<DataGridView>(form, "DgvMain");
+                Assert.True(Ui.PumpUntil(() => grid.Rows.Count == 1), "invoice line not listed " + string.Join(" | ", boxes));
+                Assert.Equal("مشتری " + _tag, grid.Rows[0].Cells["PersonName"].Value);
+            });
+        }
+        finally
+        {
+            Session.Current.BranchId = branchId;
+        }
     }
 
     /// <summary>Picks the row shown as <paramref name="display"/> in a selector dialog once it has loaded.</summary>
