@@ -460,6 +460,97 @@ public class SpTests
         Assert.Contains(messages, m => m.EndsWith("شما مجوز ویرایش این ستون را ندارید"));
     }
 
+    /// <summary>A saved order of the customer (one line: 2 of the product at the given price), opened for edit as its list opens it.</summary>
+    private (FrmSaleOrder Form, long OrderId) OpenSavedOrder(List<string> messages, decimal price = 1000)
+    {
+        var order = new Orders { CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, WarehouseId = _warehouseId, PersonFloatAccountId = _customerId, DocNo = "E" + _tag, DocDate = Session.Current.FiscalYearStartDate.AddDays(10), Amount = 2 * price, TotalAmount = 2 * price, InsertedBy = _app.AdminId };
+        using (var db = _app.CreateDbContext())
+        {
+            db.OrderDetails.Add(new OrderDetails { Order = order, CompanyId = 1, BranchId = 1, FiscalYearId = order.FiscalYearId, ProductId = _productId, UnitId = _unitId, MainUnitId = _unitId, Quantity = 2, CalculatedQuantity = 2, UnitPrice = price, Amount = 2 * price, TotalAmount = 2 * price });
+            Save(db);
+        }
+        var form = FormFactory.CreateSaleOrderForm(order.Id, false);
+        form.Show();
+        Assert.True(Ui.PumpUntil(() => Ui.Field<System.ComponentModel.BindingList<OrderDetailViewModel>>(form, "OrderDetailViewModels").Count == 1, 60000), "order did not open" + string.Join(" | ", messages));
+        return (form, order.Id);
+    }
+
+    [Fact] // job: in an order opened for edit, Enter in the person box opens the person picker; cancelled, the order then saved is the same order, not a second one
+    public void Order_saved_after_a_cancelled_person_pick_stays_one_order()
+    {
+        var messages = new List<string>();
+        long orderId = 0, savedId = 0;
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                (var form, orderId) = OpenSavedOrder(messages);
+                var person = Ui.Field<TextBox>(form, "TxtPersonSearch");
+                person.Text = "علی";
+                Ui.Call(form, "TxtPersonSearch_KeyDown", person, new KeyEventArgs(Keys.Enter));
+                Assert.True(Ui.PumpUntil(() => messages.Any(m => m.Contains("FrmPersonSelection"))), "person picker did not open" + string.Join(" | ", messages));
+                Ui.PumpUntil(() => Ui.Field<TextBox>(form, "TxtDocNo").Text != "E" + _tag, 2000); // the picker's cancel handled
+                var saved = (Task<(bool Success, long orderId)>)Ui.Call(form, "SaveOrderData", false)!;
+                Ui.Wait(saved);
+                Assert.True(saved.Result.Success, string.Join(" | ", messages));
+                savedId = saved.Result.orderId;
+                form.Close();
+            }
+        });
+        Assert.Equal(orderId, savedId);
+        using var db = _app.CreateDbContext();
+        Assert.Equal(new[] { "E" + _tag }, db.Orders.Where(o => o.PersonFloatAccountId == _customerId && !o.IsDelete).Select(o => o.DocNo).ToArray());
+    }
+
+    [Fact] // job: the new-order command of an order opened for edit opens a new, empty order in its place
+    public void New_order_command_opens_an_empty_order()
+    {
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                var (form, _) = OpenSavedOrder(messages);
+                var open = Application.OpenForms.OfType<FrmSaleOrder>().ToList();
+                Ui.Field<BaseToolbar>(form, "ToolBarOrder").BtnAdd.PerformClick();
+                FrmSaleOrder? fresh = null;
+                Assert.True(Ui.PumpUntil(() => (fresh = Application.OpenForms.OfType<FrmSaleOrder>().FirstOrDefault(f => !open.Contains(f))) != null
+                    && Ui.Field<TextBox>(fresh, "TxtDocNo").Text.Length > 0, 60000), "no order opened" + string.Join(" | ", messages));
+                Assert.Equal("---", Ui.Field<TextBox>(fresh!, "TxtOrderId").Text);
+                Assert.Empty(Ui.Field<System.ComponentModel.BindingList<OrderDetailViewModel>>(fresh!, "OrderDetailViewModels"));
+                fresh!.Close();
+            }
+        });
+        NoError(messages);
+    }
+
+    [Fact] // job: an order opened for edit with its lines cleared is refused by "to invoice"; a line added again, "to invoice" saves the order and opens the invoice with that line
+    public void Order_refused_for_invoice_becomes_one_once_a_line_is_added()
+    {
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                var (form, _) = OpenSavedOrder(messages);
+                var rows = Ui.Field<System.ComponentModel.BindingList<OrderDetailViewModel>>(form, "OrderDetailViewModels");
+                var toInvoice = Ui.Field<BaseToolbar>(form, "ToolBarOrder").BtnToInvoice;
+                Ui.Field<Button>(form, "BtnClear").PerformClick();
+                toInvoice.PerformClick();
+                Assert.True(Ui.PumpUntil(() => messages.Any(m => m.EndsWith("هیچ کالایی در فاکتور وارد نشده است"))), "empty order not refused" + string.Join(" | ", messages));
+                Ui.Field<Button>(form, "BtnAddRow").PerformClick();
+                Assert.True(Ui.PumpUntil(() => rows.Count == 1), "row not added");
+                Ui.Call(form, "AddSelectedProductToViewModel", Picked(3, 1000), rows[0]);
+                var before = Application.OpenForms.OfType<FrmSaleInvoice>().ToList();
+                toInvoice.PerformClick();
+                FrmSaleInvoice? invoiceForm = null;
+                Assert.True(Ui.PumpUntil(() => (invoiceForm = Application.OpenForms.OfType<FrmSaleInvoice>().FirstOrDefault(f => !before.Contains(f))) != null
+                    && Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(invoiceForm, "_invoiceDetails").Count == 1), "invoice of the order did not open" + string.Join(" | ", messages));
+                invoiceForm!.Close();
+            }
+        });
+    }
+
     [Fact] // job: a sale return with two picked lines (code, name, main quantity, unit and amounts shown, new and reopened) is saved, listed, reopened, edited and deleted
     public void Sale_return_is_saved_listed_reopened_edited_and_deleted()
     {

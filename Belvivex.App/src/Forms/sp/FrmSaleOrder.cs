@@ -197,8 +197,8 @@ public partial class FrmSaleOrder : BaseForm
             TxtPersonSearch.SelectAll();
             return;
         }
-        // A cancelled pick starts a fresh order: new document number and date, and warehouse and
-        // button states reset.
+        // A cancelled pick on an order not saved yet starts it afresh: new document number and date,
+        // and warehouse and button states reset. A saved order keeps its id and number.
         var (IsSuccess, PersonId) = await SelectPerson();
         if (IsSuccess)
         {
@@ -207,7 +207,8 @@ public partial class FrmSaleOrder : BaseForm
         else
         {
             TxtPersonSearch.SelectAll();
-            await PrepareNewOrder();
+            if (order.Id == 0)
+                await PrepareNewOrder();
         }
     }
     private void OpenCustomerSelectionForm(object? sender, EventArgs e) => EventHandlerExtensions.RunSafe(async () =>
@@ -230,7 +231,7 @@ public partial class FrmSaleOrder : BaseForm
         }
     }
 
-    private void NewOrder(object? sender, EventArgs e) => ReloadForm();
+    private void NewOrder(object? sender, EventArgs e) => CreateNewOrderWithConfirm();
     private void EditOrder(object? sender, EventArgs e) => OpenEditForm();
 
     private void RemoveInvalidOrderDetails(Orders order)
@@ -1576,7 +1577,7 @@ public partial class FrmSaleOrder : BaseForm
 
             if (valid.Success == false)
             {
-                hiddenLockId.Text = valid.orderId.ToString();
+                hiddenLockId.Text = order.Id.ToString();
                 return;
             }
 
