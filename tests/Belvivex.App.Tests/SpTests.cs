@@ -551,6 +551,31 @@ public class SpTests
         });
     }
 
+    [Fact] // job: F3 in the product box of a new order with no line yet opens the product picker; the picked product has no line to fill and no error comes up
+    public void Product_picked_with_F3_on_an_order_without_lines_raises_no_error()
+    {
+        // The order's product picker offers the stock of warehouse 1.
+        using (var db = _app.CreateDbContext())
+        {
+            db.Inventory.Add(new Inventory { CompanyId = 1, BranchId = 1, WarehouseId = 1, ProductId = _productId, Quantity = 100, LastUpdateDateTime = DateTime.Now });
+            Save(db);
+        }
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages, (_productId, 1)))
+            {
+                var form = FormFactory.CreateSaleOrderForm(0, true);
+                form.Show();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "TxtDocNo").Text.Length > 0, 60000), "new order did not load" + string.Join(" | ", messages));
+                var search = Ui.Field<TextBox>(form, "TxtProductSearch");
+                Ui.Call(form, "TxtProductSearch_KeyDown", search, new KeyEventArgs(Keys.F3));
+                form.Close();
+            }
+        });
+        NoError(messages);
+    }
+
     [Fact] // job: a sale return with two picked lines (code, name, main quantity, unit and amounts shown, new and reopened) is saved, listed, reopened, edited and deleted
     public void Sale_return_is_saved_listed_reopened_edited_and_deleted()
     {
@@ -1297,7 +1322,7 @@ public class SpTests
                     if (form is FrmSpProductSelector picker)
                     {
                         // The user checks each product once its row is listed, types its quantity and confirms.
-                        var products = Ui.Field<DataGridView>(picker, "dgvProducts").Rows.Cast<DataGridViewRow>().ToList();
+                        var products = Picker<DataGridView>(picker, "dgvProducts").Rows.Cast<DataGridViewRow>().ToList();
                         if (!picks.All(p => products.Any(r => Equals(r.Cells["ColProductId"].Value, p.ProductId))))
                         {
                             // A picker that never lists the products is given up (its load failed).
@@ -1312,10 +1337,10 @@ public class SpTests
                         handled.Add(form);
                         foreach (var (productId, quantity) in picks)
                         {
-                            Ui.Call(picker, "DgvProducts_CellClick", picker, new DataGridViewCellEventArgs(0, products.First(r => Equals(r.Cells["ColProductId"].Value, productId)).Index));
-                            Ui.Field<DataGridView>(picker, "dgvSelected").Rows.Cast<DataGridViewRow>().Last().Cells["ColQuantity"].Value = quantity;
+                            typeof(FrmSpProductSelector).GetMethod("DgvProducts_CellClick", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(picker, new object[] { picker, new DataGridViewCellEventArgs(0, products.First(r => Equals(r.Cells["ColProductId"].Value, productId)).Index) });
+                            Picker<DataGridView>(picker, "dgvSelected").Rows.Cast<DataGridViewRow>().Last().Cells["ColQuantity"].Value = quantity;
                         }
-                        Ui.Field<Button>(picker, "btnOk").PerformClick();
+                        Picker<Button>(picker, "btnOk").PerformClick();
                         continue;
                     }
                     if (!form.Modal) continue;
@@ -1344,6 +1369,10 @@ public class SpTests
             timer.Start();
             return new Stop(timer, () => Application.ThreadException -= onError);
         }
+
+        /// <summary>A control of the picker, also of the sale order's FrmProductSelection, which derives from it.</summary>
+        private static T Picker<T>(FrmSpProductSelector picker, string name) =>
+            (T)typeof(FrmSpProductSelector).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(picker)!;
 
         private sealed class Stop : IDisposable
         {

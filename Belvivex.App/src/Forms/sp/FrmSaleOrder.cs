@@ -1080,10 +1080,10 @@ public partial class FrmSaleOrder : BaseForm
         if (result.Completed && result.Entity != null)
         {
             // The picked product fills the current row, or the first row when there is no current
-            // row. It never adds a row.
-            DataGridViewRow? row = DgvProductsServices.CurrentRow ?? DgvProductsServices.Rows[0];
+            // row. It never adds a row, so with no row at all nothing is filled.
+            DataGridViewRow? row = DgvProductsServices.CurrentRow ?? (DgvProductsServices.Rows.Count > 0 ? DgvProductsServices.Rows[0] : null);
             
-            if (row.DataBoundItem is OrderDetailViewModel viewModel)
+            if (row?.DataBoundItem is OrderDetailViewModel viewModel)
             {
                 AddSelectedProductToViewModel(result.Entity, viewModel);
             }
