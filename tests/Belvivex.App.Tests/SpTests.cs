@@ -576,6 +576,29 @@ public class SpTests
         NoError(messages);
     }
 
+    [Fact] // job: an order of free goods (price 0) saved with card payment records no payment, and the form says so rather than reporting it recorded
+    public void Card_payment_not_recorded_is_not_reported_as_recorded()
+    {
+        using (var db = _app.CreateDbContext())
+        {
+            db.CashDesks.Add(new CashDesks { CompanyId = Session.Current.CompanyId, BranchId = Session.Current.BranchId, FloatAccountId = _customerId, Code = "K" + _tag, Name = "صندوق " + _tag, Description = "", IsActive = true });
+            Save(db);
+        }
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                var (form, _) = OpenSavedOrder(messages, price: 0);
+                Ui.Field<MaskedTextBox>(Ui.DateMask(form, "TxtDate"), "TxtDate").Text = _date;
+                Ui.Field<Button>(form, "applyButton").PerformClick();
+                Assert.True(Ui.PumpUntil(() => messages.Any(m => m.Contains("پرداخت با کارت"))), "no payment message" + string.Join(" | ", messages));
+                form.Close();
+            }
+        });
+        Assert.Contains(messages, m => m.EndsWith("پرداخت با کارت ثبت نشد؛ برای دریافت وجه بعدا اقدام کنید"));
+    }
+
     [Fact] // job: a sale return with two picked lines (code, name, main quantity, unit and amounts shown, new and reopened) is saved, listed, reopened, edited and deleted
     public void Sale_return_is_saved_listed_reopened_edited_and_deleted()
     {

@@ -1514,7 +1514,11 @@ public partial class FrmSaleOrder : BaseForm
             TransactionTypeId = 1,
         };
 
-        await _saleOrderService.NewCashPayment(openingCashCheck.OpeningCash?.Id ?? 0, invoice);
+        if (!await _saleOrderService.NewCashPayment(openingCashCheck.OpeningCash?.Id ?? 0, invoice))
+        {
+            ShowError("فاکتور شما ذخیره شد، ولی پرداخت نقدی ثبت نشد؛ برای دریافت وجه بعدا اقدام کنید");
+            return;
+        }
 
         ShowSuccess("فاکتور و پرداخت نقدی ثبت شدند");
         BtnSetDefault.Enabled = true;
@@ -1559,7 +1563,11 @@ public partial class FrmSaleOrder : BaseForm
             TransactionTypeId = 3
         };
 
-        _ = new Forms.sp.OrderBasketForm(invoice.RefDocNo, invoice.RefDocNoBasedStyle, invoice.AccountId, invoice.Amount, invoice.OpeningCashId);
+        if (!await new Forms.sp.OrderBasketForm(invoice.RefDocNo, invoice.RefDocNoBasedStyle, invoice.AccountId, invoice.Amount, invoice.OpeningCashId).Recorded)
+        {
+            ShowError("فاکتور شما ذخیره شد، ولی پرداخت با کارت ثبت نشد؛ برای دریافت وجه بعدا اقدام کنید");
+            return;
+        }
 
         ShowSuccess("فاکتور و پرداخت با کارت ثبت شدند");
     }
