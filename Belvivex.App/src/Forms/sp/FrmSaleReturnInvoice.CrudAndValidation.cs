@@ -692,8 +692,8 @@ public partial class FrmSaleReturnInvoice : BaseForm
             txtNote.Text = "";
             pnlHeader.BackColor = Session.CurrentTheme.BackColor;
 
-            // Settings are always taken from the Sale type, whatever invoice is being prepared.
-            _invoiceTypeInfo = _invoiceService.GetInvoiceTypeSettings(InvoiceTypes.Sale);
+            // Settings, prefix and number sequence are those of the sale return type.
+            _invoiceTypeInfo = _invoiceService.GetInvoiceTypeSettings(InvoiceTypes.SaleReturn);
 
             string prefix = _invoiceTypeInfo.InvoicePatterns?.InvoicePrefix ?? "";
             // Convert.ToInt32 throws on a non-numeric or out-of-range number. The catch below
