@@ -460,6 +460,145 @@ public class SpTests
         Assert.Contains(messages, m => m.EndsWith("شما مجوز ویرایش این ستون را ندارید"));
     }
 
+    /// <summary>A saved order of the customer (one line: 2 of the product at the given price), opened for edit as its list opens it.</summary>
+    private (FrmSaleOrder Form, long OrderId) OpenSavedOrder(List<string> messages, decimal price = 1000)
+    {
+        var order = new Orders { CompanyId = 1, BranchId = 1, FiscalYearId = Session.Current.FiscalYearId, WarehouseId = _warehouseId, PersonFloatAccountId = _customerId, DocNo = "E" + _tag, DocDate = Session.Current.FiscalYearStartDate.AddDays(10), Amount = 2 * price, TotalAmount = 2 * price, InsertedBy = _app.AdminId };
+        using (var db = _app.CreateDbContext())
+        {
+            db.OrderDetails.Add(new OrderDetails { Order = order, CompanyId = 1, BranchId = 1, FiscalYearId = order.FiscalYearId, ProductId = _productId, UnitId = _unitId, MainUnitId = _unitId, Quantity = 2, CalculatedQuantity = 2, UnitPrice = price, Amount = 2 * price, TotalAmount = 2 * price });
+            Save(db);
+        }
+        var form = FormFactory.CreateSaleOrderForm(order.Id, false);
+        form.Show();
+        Assert.True(Ui.PumpUntil(() => Ui.Field<System.ComponentModel.BindingList<OrderDetailViewModel>>(form, "OrderDetailViewModels").Count == 1, 60000), "order did not open" + string.Join(" | ", messages));
+        return (form, order.Id);
+    }
+
+    [Fact] // job: in an order opened for edit, Enter in the person box opens the person picker; cancelled, the order then saved is the same order, not a second one
+    public void Order_saved_after_a_cancelled_person_pick_stays_one_order()
+    {
+        var messages = new List<string>();
+        long orderId = 0, savedId = 0;
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                (var form, orderId) = OpenSavedOrder(messages);
+                var person = Ui.Field<TextBox>(form, "TxtPersonSearch");
+                person.Text = "علی";
+                Ui.Call(form, "TxtPersonSearch_KeyDown", person, new KeyEventArgs(Keys.Enter));
+                Assert.True(Ui.PumpUntil(() => messages.Any(m => m.Contains("FrmPersonSelection"))), "person picker did not open" + string.Join(" | ", messages));
+                Ui.PumpUntil(() => Ui.Field<TextBox>(form, "TxtDocNo").Text != "E" + _tag, 2000); // the picker's cancel handled
+                var saved = (Task<(bool Success, long orderId)>)Ui.Call(form, "SaveOrderData", false)!;
+                Ui.Wait(saved);
+                Assert.True(saved.Result.Success, string.Join(" | ", messages));
+                savedId = saved.Result.orderId;
+                form.Close();
+            }
+        });
+        Assert.Equal(orderId, savedId);
+        using var db = _app.CreateDbContext();
+        Assert.Equal(new[] { "E" + _tag }, db.Orders.Where(o => o.PersonFloatAccountId == _customerId && !o.IsDelete).Select(o => o.DocNo).ToArray());
+    }
+
+    [Fact] // job: the new-order command of an order opened for edit opens a new, empty order in its place
+    public void New_order_command_opens_an_empty_order()
+    {
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                var (form, _) = OpenSavedOrder(messages);
+                var open = Application.OpenForms.OfType<FrmSaleOrder>().ToList();
+                Ui.Field<BaseToolbar>(form, "ToolBarOrder").BtnAdd.PerformClick();
+                FrmSaleOrder? fresh = null;
+                Assert.True(Ui.PumpUntil(() => (fresh = Application.OpenForms.OfType<FrmSaleOrder>().FirstOrDefault(f => !open.Contains(f))) != null
+                    && Ui.Field<TextBox>(fresh, "TxtDocNo").Text.Length > 0, 60000), "no order opened" + string.Join(" | ", messages));
+                Assert.Equal("---", Ui.Field<TextBox>(fresh!, "TxtOrderId").Text);
+                Assert.Empty(Ui.Field<System.ComponentModel.BindingList<OrderDetailViewModel>>(fresh!, "OrderDetailViewModels"));
+                fresh!.Close();
+            }
+        });
+        NoError(messages);
+    }
+
+    [Fact] // job: an order opened for edit with its lines cleared is refused by "to invoice"; a line added again, "to invoice" saves the order and opens the invoice with that line
+    public void Order_refused_for_invoice_becomes_one_once_a_line_is_added()
+    {
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                var (form, _) = OpenSavedOrder(messages);
+                var rows = Ui.Field<System.ComponentModel.BindingList<OrderDetailViewModel>>(form, "OrderDetailViewModels");
+                var toInvoice = Ui.Field<BaseToolbar>(form, "ToolBarOrder").BtnToInvoice;
+                Ui.Field<Button>(form, "BtnClear").PerformClick();
+                toInvoice.PerformClick();
+                Assert.True(Ui.PumpUntil(() => messages.Any(m => m.EndsWith("هیچ کالایی در فاکتور وارد نشده است"))), "empty order not refused" + string.Join(" | ", messages));
+                Ui.Field<Button>(form, "BtnAddRow").PerformClick();
+                Assert.True(Ui.PumpUntil(() => rows.Count == 1), "row not added");
+                Ui.Call(form, "AddSelectedProductToViewModel", Picked(3, 1000), rows[0]);
+                var before = Application.OpenForms.OfType<FrmSaleInvoice>().ToList();
+                toInvoice.PerformClick();
+                FrmSaleInvoice? invoiceForm = null;
+                Assert.True(Ui.PumpUntil(() => (invoiceForm = Application.OpenForms.OfType<FrmSaleInvoice>().FirstOrDefault(f => !before.Contains(f))) != null
+                    && Ui.Field<System.ComponentModel.BindingList<InvoiceDetailViewModel>>(invoiceForm, "_invoiceDetails").Count == 1), "invoice of the order did not open" + string.Join(" | ", messages));
+                invoiceForm!.Close();
+            }
+        });
+    }
+
+    [Fact] // job: F3 in the product box of a new order with no line yet opens the product picker; the picked product has no line to fill and no error comes up
+    public void Product_picked_with_F3_on_an_order_without_lines_raises_no_error()
+    {
+        // The order's product picker offers the stock of warehouse 1.
+        using (var db = _app.CreateDbContext())
+        {
+            db.Inventory.Add(new Inventory { CompanyId = 1, BranchId = 1, WarehouseId = 1, ProductId = _productId, Quantity = 100, LastUpdateDateTime = DateTime.Now });
+            Save(db);
+        }
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages, (_productId, 1)))
+            {
+                var form = FormFactory.CreateSaleOrderForm(0, true);
+                form.Show();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<TextBox>(form, "TxtDocNo").Text.Length > 0, 60000), "new order did not load" + string.Join(" | ", messages));
+                var search = Ui.Field<TextBox>(form, "TxtProductSearch");
+                Ui.Call(form, "TxtProductSearch_KeyDown", search, new KeyEventArgs(Keys.F3));
+                form.Close();
+            }
+        });
+        NoError(messages);
+    }
+
+    [Fact] // job: an order of free goods (price 0) saved with card payment records no payment, and the form says so rather than reporting it recorded
+    public void Card_payment_not_recorded_is_not_reported_as_recorded()
+    {
+        using (var db = _app.CreateDbContext())
+        {
+            db.CashDesks.Add(new CashDesks { CompanyId = Session.Current.CompanyId, BranchId = Session.Current.BranchId, FloatAccountId = _customerId, Code = "K" + _tag, Name = "صندوق " + _tag, Description = "", IsActive = true });
+            Save(db);
+        }
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                var (form, _) = OpenSavedOrder(messages, price: 0);
+                Ui.Field<MaskedTextBox>(Ui.DateMask(form, "TxtDate"), "TxtDate").Text = _date;
+                Ui.Field<Button>(form, "applyButton").PerformClick();
+                Assert.True(Ui.PumpUntil(() => messages.Any(m => m.Contains("پرداخت با کارت"))), "no payment message" + string.Join(" | ", messages));
+                form.Close();
+            }
+        });
+        Assert.Contains(messages, m => m.EndsWith("پرداخت با کارت ثبت نشد؛ برای دریافت وجه بعدا اقدام کنید"));
+    }
+
     [Fact] // job: a sale return with two picked lines (code, name, main quantity, unit and amounts shown, new and reopened) is saved, listed, reopened, edited and deleted
     public void Sale_return_is_saved_listed_reopened_edited_and_deleted()
     {
@@ -1206,7 +1345,7 @@ public class SpTests
                     if (form is FrmSpProductSelector picker)
                     {
                         // The user checks each product once its row is listed, types its quantity and confirms.
-                        var products = Ui.Field<DataGridView>(picker, "dgvProducts").Rows.Cast<DataGridViewRow>().ToList();
+                        var products = Picker<DataGridView>(picker, "dgvProducts").Rows.Cast<DataGridViewRow>().ToList();
                         if (!picks.All(p => products.Any(r => Equals(r.Cells["ColProductId"].Value, p.ProductId))))
                         {
                             // A picker that never lists the products is given up (its load failed).
@@ -1221,10 +1360,10 @@ public class SpTests
                         handled.Add(form);
                         foreach (var (productId, quantity) in picks)
                         {
-                            Ui.Call(picker, "DgvProducts_CellClick", picker, new DataGridViewCellEventArgs(0, products.First(r => Equals(r.Cells["ColProductId"].Value, productId)).Index));
-                            Ui.Field<DataGridView>(picker, "dgvSelected").Rows.Cast<DataGridViewRow>().Last().Cells["ColQuantity"].Value = quantity;
+                            typeof(FrmSpProductSelector).GetMethod("DgvProducts_CellClick", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(picker, new object[] { picker, new DataGridViewCellEventArgs(0, products.First(r => Equals(r.Cells["ColProductId"].Value, productId)).Index) });
+                            Picker<DataGridView>(picker, "dgvSelected").Rows.Cast<DataGridViewRow>().Last().Cells["ColQuantity"].Value = quantity;
                         }
-                        Ui.Field<Button>(picker, "btnOk").PerformClick();
+                        Picker<Button>(picker, "btnOk").PerformClick();
                         continue;
                     }
                     if (!form.Modal) continue;
@@ -1253,6 +1392,10 @@ public class SpTests
             timer.Start();
             return new Stop(timer, () => Application.ThreadException -= onError);
         }
+
+        /// <summary>A control of the picker, also of the sale order's FrmProductSelection, which derives from it.</summary>
+        private static T Picker<T>(FrmSpProductSelector picker, string name) =>
+            (T)typeof(FrmSpProductSelector).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(picker)!;
 
         private sealed class Stop : IDisposable
         {

@@ -197,8 +197,8 @@ public partial class FrmSaleOrder : BaseForm
             TxtPersonSearch.SelectAll();
             return;
         }
-        // A cancelled pick starts a fresh order: new document number and date, and warehouse and
-        // button states reset.
+        // A cancelled pick on an order not saved yet starts it afresh: new document number and date,
+        // and warehouse and button states reset. A saved order keeps its id and number.
         var (IsSuccess, PersonId) = await SelectPerson();
         if (IsSuccess)
         {
@@ -207,7 +207,8 @@ public partial class FrmSaleOrder : BaseForm
         else
         {
             TxtPersonSearch.SelectAll();
-            await PrepareNewOrder();
+            if (order.Id == 0)
+                await PrepareNewOrder();
         }
     }
     private void OpenCustomerSelectionForm(object? sender, EventArgs e) => EventHandlerExtensions.RunSafe(async () =>
@@ -230,7 +231,7 @@ public partial class FrmSaleOrder : BaseForm
         }
     }
 
-    private void NewOrder(object? sender, EventArgs e) => ReloadForm();
+    private void NewOrder(object? sender, EventArgs e) => CreateNewOrderWithConfirm();
     private void EditOrder(object? sender, EventArgs e) => OpenEditForm();
 
     private void RemoveInvalidOrderDetails(Orders order)
@@ -1079,10 +1080,10 @@ public partial class FrmSaleOrder : BaseForm
         if (result.Completed && result.Entity != null)
         {
             // The picked product fills the current row, or the first row when there is no current
-            // row. It never adds a row.
-            DataGridViewRow? row = DgvProductsServices.CurrentRow ?? DgvProductsServices.Rows[0];
+            // row. It never adds a row, so with no row at all nothing is filled.
+            DataGridViewRow? row = DgvProductsServices.CurrentRow ?? (DgvProductsServices.Rows.Count > 0 ? DgvProductsServices.Rows[0] : null);
             
-            if (row.DataBoundItem is OrderDetailViewModel viewModel)
+            if (row?.DataBoundItem is OrderDetailViewModel viewModel)
             {
                 AddSelectedProductToViewModel(result.Entity, viewModel);
             }
@@ -1513,7 +1514,11 @@ public partial class FrmSaleOrder : BaseForm
             TransactionTypeId = 1,
         };
 
-        await _saleOrderService.NewCashPayment(openingCashCheck.OpeningCash?.Id ?? 0, invoice);
+        if (!await _saleOrderService.NewCashPayment(openingCashCheck.OpeningCash?.Id ?? 0, invoice))
+        {
+            ShowError("فاکتور شما ذخیره شد، ولی پرداخت نقدی ثبت نشد؛ برای دریافت وجه بعدا اقدام کنید");
+            return;
+        }
 
         ShowSuccess("فاکتور و پرداخت نقدی ثبت شدند");
         BtnSetDefault.Enabled = true;
@@ -1558,7 +1563,11 @@ public partial class FrmSaleOrder : BaseForm
             TransactionTypeId = 3
         };
 
-        _ = new Forms.sp.OrderBasketForm(invoice.RefDocNo, invoice.RefDocNoBasedStyle, invoice.AccountId, invoice.Amount, invoice.OpeningCashId);
+        if (!await new Forms.sp.OrderBasketForm(invoice.RefDocNo, invoice.RefDocNoBasedStyle, invoice.AccountId, invoice.Amount, invoice.OpeningCashId).Recorded)
+        {
+            ShowError("فاکتور شما ذخیره شد، ولی پرداخت با کارت ثبت نشد؛ برای دریافت وجه بعدا اقدام کنید");
+            return;
+        }
 
         ShowSuccess("فاکتور و پرداخت با کارت ثبت شدند");
     }
@@ -1576,7 +1585,7 @@ public partial class FrmSaleOrder : BaseForm
 
             if (valid.Success == false)
             {
-                hiddenLockId.Text = valid.orderId.ToString();
+                hiddenLockId.Text = order.Id.ToString();
                 return;
             }
 
