@@ -202,7 +202,7 @@ internal static partial class SchemaSynchronizer
 
                     try
                     {
-                        AddForeignKey(context, schema, table, fk, fkName);
+                        AddForeignKey(context, schema, table, fk, fkName, dbTables);
                         result.CreatedForeignKeys.Add(tableName + "." + fkName);
                         var principalName = fk.PrincipalEntityType.GetTableName();
                         var onDelete = fk.DeleteBehavior.ToString();
@@ -963,16 +963,18 @@ END";
     private static string ComputedColumnSql(ColumnDefinition col) =>
         "[" + col.Name + "] AS CAST(" + col.ComputedSql + " AS " + ColumnSqlType(col) + ")" + (col.IsStored ? " PERSISTED" : "");
 
-    private static void AddForeignKey(DbContext context, string schema, string table, IForeignKey fk, string fkName)
+    private static void AddForeignKey(DbContext context, string schema, string table, IForeignKey fk, string fkName,
+        Dictionary<string, (string SchemaName, string TableName)> dbTables)
     {
         var principalTable = fk.PrincipalEntityType.GetTableName();
         if (principalTable is null)
             return;
 
-        // A principal without an explicit schema is found in the database as CollectTables finds it.
+        // A principal without an explicit schema is found among the database's tables (the caller's map) as
+        // CollectTables finds it.
         var principalSchema = fk.PrincipalEntityType.GetSchema();
         if (string.IsNullOrEmpty(principalSchema))
-            principalSchema = GetDbTables(context).Values.FirstOrDefault(t => t.TableName.Equals(principalTable, StringComparison.OrdinalIgnoreCase)).SchemaName
+            principalSchema = dbTables.Values.FirstOrDefault(t => t.TableName.Equals(principalTable, StringComparison.OrdinalIgnoreCase)).SchemaName
                 ?? throw new InvalidOperationException("Table '" + principalTable + "' has no schema and is not in the database");
 
         var columnList = string.Join(", ", fk.Properties.Select(p => "[" + (p.GetColumnName() ?? p.Name) + "]"));
