@@ -30,14 +30,7 @@ public sealed class AppFixture : IDisposable
 
     public AppFixture()
     {
-        ConnectionString = $"Server=127.0.0.1,5432;Database={Database};User Id=belvivex;Password=belvivex;TrustServerCertificate=True";
-
-        using (var master = new SqlConnection(new SqlConnectionStringBuilder(ConnectionString) { InitialCatalog = "master" }.ConnectionString))
-        {
-            master.Open();
-            using var create = new SqlCommand($"CREATE DATABASE [{Database}]", master);
-            create.ExecuteNonQuery();
-        }
+        ConnectionString = CreateDatabase(Database);
 
         // The connection dialog's save: the login reads ConnectionManager.ConnectionString from now on.
         ConnectionManager.SaveConnectionString("Tests", ConnectionString);
@@ -111,6 +104,17 @@ public sealed class AppFixture : IDisposable
     /// Empty text for every string property left null: tables made by the login's schema step declare the model's
     /// non-nullable text columns NOT NULL (the forms always fill them).
     /// </summary>
+    /// <summary>Creates the empty database <paramref name="name"/> on the local server; its connection string.</summary>
+    public static string CreateDatabase(string name)
+    {
+        var connectionString = $"Server=127.0.0.1,5432;Database={name};User Id=belvivex;Password=belvivex;TrustServerCertificate=True";
+        using var master = new SqlConnection(new SqlConnectionStringBuilder(connectionString) { InitialCatalog = "master" }.ConnectionString);
+        master.Open();
+        using var create = new SqlCommand($"CREATE DATABASE [{name}]", master);
+        create.ExecuteNonQuery();
+        return connectionString;
+    }
+
     public static T Filled<T>(T entity) where T : class
     {
         foreach (var property in typeof(T).GetProperties(BindingFlags.Public | BindingFlags.Instance))

@@ -11,7 +11,6 @@ using Belvivex.App.Modules.ProductPickers.Forms;
 using Belvivex.Core.Constants;
 using Belvivex.Core.Data;
 using Belvivex.Core.Data.Models;
-using Microsoft.Data.SqlClient;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
@@ -98,14 +97,7 @@ public class SchemaTests
     /// </summary>
     private void OnNewDatabase(Action<SchemaSyncResult, ScratchContext> check)
     {
-        var database = "schema_" + Guid.NewGuid().ToString("N").Substring(0, 10);
-        using (var master = new SqlConnection(new SqlConnectionStringBuilder(_app.ConnectionString) { InitialCatalog = "master" }.ConnectionString))
-        {
-            master.Open();
-            using var create = new SqlCommand($"CREATE DATABASE [{database}]", master);
-            create.ExecuteNonQuery();
-        }
-        using var db = new ScratchContext(new SqlConnectionStringBuilder(_app.ConnectionString) { InitialCatalog = database }.ConnectionString);
+        using var db = new ScratchContext(AppFixture.CreateDatabase("schema_" + Guid.NewGuid().ToString("N").Substring(0, 10)));
         try
         {
             db.Database.ExecuteSqlRaw("CREATE SCHEMA [s]");

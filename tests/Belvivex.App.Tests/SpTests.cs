@@ -1345,7 +1345,7 @@ public class SpTests
                     if (form is FrmSpProductSelector picker)
                     {
                         // The user checks each product once its row is listed, types its quantity and confirms.
-                        var products = Picker<DataGridView>(picker, "dgvProducts").Rows.Cast<DataGridViewRow>().ToList();
+                        var products = Ui.Field<DataGridView>(picker, "dgvProducts").Rows.Cast<DataGridViewRow>().ToList();
                         if (!picks.All(p => products.Any(r => Equals(r.Cells["ColProductId"].Value, p.ProductId))))
                         {
                             // A picker that never lists the products is given up (its load failed).
@@ -1360,10 +1360,10 @@ public class SpTests
                         handled.Add(form);
                         foreach (var (productId, quantity) in picks)
                         {
-                            typeof(FrmSpProductSelector).GetMethod("DgvProducts_CellClick", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(picker, new object[] { picker, new DataGridViewCellEventArgs(0, products.First(r => Equals(r.Cells["ColProductId"].Value, productId)).Index) });
-                            Picker<DataGridView>(picker, "dgvSelected").Rows.Cast<DataGridViewRow>().Last().Cells["ColQuantity"].Value = quantity;
+                            Ui.Call(picker, "DgvProducts_CellClick", picker, new DataGridViewCellEventArgs(0, products.First(r => Equals(r.Cells["ColProductId"].Value, productId)).Index));
+                            Ui.Field<DataGridView>(picker, "dgvSelected").Rows.Cast<DataGridViewRow>().Last().Cells["ColQuantity"].Value = quantity;
                         }
-                        Picker<Button>(picker, "btnOk").PerformClick();
+                        Ui.Field<Button>(picker, "btnOk").PerformClick();
                         continue;
                     }
                     if (!form.Modal) continue;
@@ -1392,10 +1392,6 @@ public class SpTests
             timer.Start();
             return new Stop(timer, () => Application.ThreadException -= onError);
         }
-
-        /// <summary>A control of the picker, also of the sale order's FrmProductSelection, which derives from it.</summary>
-        private static T Picker<T>(FrmSpProductSelector picker, string name) =>
-            (T)typeof(FrmSpProductSelector).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(picker)!;
 
         private sealed class Stop : IDisposable
         {

@@ -92,13 +92,18 @@ internal static class Ui
         }
     }
 
+    /// <summary>A method of the target's type or of a base type (a private one of a base form included).</summary>
     public static object? Call(object target, string method, params object?[] args) =>
-        target.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)!
+        Member(target.GetType(), t => t.GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
             .Invoke(target, args);
 
+    /// <summary>A field of the target's type or of a base type (a private one of a base form included).</summary>
     public static T Field<T>(object target, string name) =>
-        (T)target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)!
+        (T)Member(target.GetType(), t => t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
             .GetValue(target)!;
+
+    private static TMember Member<TMember>(Type type, Func<Type, TMember?> find) where TMember : class =>
+        find(type) ?? Member(type.BaseType!, find);
 
     /// <summary>
     /// Some designers (stock document, inventory shift, cheques) give their date boxes a hidden-string mask, which (each
