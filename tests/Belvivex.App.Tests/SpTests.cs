@@ -576,6 +576,50 @@ public class SpTests
         NoError(messages);
     }
 
+    [Fact] // job: in an order opened for edit, a click on the product name of a row other than the current one picks a product into that row
+    public void Product_picked_from_a_row_name_cell_fills_that_row()
+    {
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages, (_product2Id, 1)))
+            {
+                var (form, _) = OpenSavedOrder(messages);
+                var rows = Ui.Field<System.ComponentModel.BindingList<OrderDetailViewModel>>(form, "OrderDetailViewModels");
+                var grid = Ui.Field<DataGridView>(form, "DgvProductsServices");
+                Ui.Field<Button>(form, "BtnAddRow").PerformClick();
+                Assert.True(Ui.PumpUntil(() => rows.Count == 2), "row not added");
+                grid.CurrentCell = grid.Rows[0].Cells["colQuantity"];
+                var cell = grid.GetCellDisplayRectangle(grid.Columns["colProductName"]!.Index, 1, false);
+                Ui.Call(form, "Dgv_MouseDown", grid, new MouseEventArgs(MouseButtons.Left, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0));
+                Assert.True(Ui.PumpUntil(() => rows[1].ProductId != 0), "no product picked" + string.Join(" | ", messages));
+                Assert.Equal(new[] { _productId, _product2Id }, rows.Select(r => r.ProductId));
+                form.Close();
+            }
+        });
+        NoError(messages);
+    }
+
+    [Fact] // job: the view button of an order opened for edit opens the account statement of the order's customer
+    public void Order_view_button_opens_the_customer_statement()
+    {
+        var messages = new List<string>();
+        Ui.Run(() =>
+        {
+            using (Dialogs.Answer(messages))
+            {
+                var (form, _) = OpenSavedOrder(messages);
+                Ui.Field<BaseToolbar>(form, "ToolBarOrder").BtnView.PerformClick();
+                var statement = Application.OpenForms.OfType<FrmAccountStatement>().Single();
+                var account = Ui.Field<BaseToolbar>(statement, "BaseTopToolbarControl").TxtSelectedFloatAccountName;
+                Assert.True(Ui.PumpUntil(() => account.Text.Length > 0), "statement shows no account" + string.Join(" | ", messages));
+                Assert.Equal("S" + _tag + " - علی " + _tag, account.Text);
+                statement.Close();
+                form.Close();
+            }
+        });
+    }
+
     [Fact] // job: an order of free goods (price 0) saved with card payment records no payment, and the form says so rather than reporting it recorded
     public void Card_payment_not_recorded_is_not_reported_as_recorded()
     {

@@ -270,7 +270,8 @@ public partial class FrmSaleOrder : BaseForm
     private void AccountStatement(object? sender, EventArgs e)
     {
         var selectedRow = DgvProductsServices.CurrentRow?.DataBoundItem as OrderDetailViewModel ?? new ViewModels.Sp.OrderDetailViewModel();
-        long accountId = 0;
+        // The customer picked on the form, else the one stored on the order.
+        long accountId = PersonFloatAccountId > 0 ? PersonFloatAccountId : order.PersonFloatAccountId;
         FrmAccountStatement frmAccountStatement = new(accountId, selectedRow.Code);
         frmAccountStatement.Show();
         frmAccountStatement.MdiParent = this.MdiParent;
@@ -1818,6 +1819,8 @@ public partial class FrmSaleOrder : BaseForm
                 var viewModel = DgvProductsServices.Rows[hit.RowIndex].DataBoundItem as OrderDetailViewModel;
                 if (viewModel != null)
                 {
+                    // The clicked row becomes current first: the picker fills the current row.
+                    DgvProductsServices.CurrentCell = DgvProductsServices.Rows[hit.RowIndex].Cells[hit.ColumnIndex];
                     PickProductFromModule();
                 }
             }
