@@ -579,6 +579,12 @@ public class SpTests
     [Fact] // job: in an order opened for edit, a click on the product name of a row other than the current one picks a product into that row
     public void Product_picked_from_a_row_name_cell_fills_that_row()
     {
+        // The order's product picker offers the stock of warehouse 1.
+        using (var db = _app.CreateDbContext())
+        {
+            db.Inventory.Add(new Inventory { CompanyId = 1, BranchId = 1, WarehouseId = 1, ProductId = _product2Id, Quantity = 100, LastUpdateDateTime = DateTime.Now });
+            Save(db);
+        }
         var messages = new List<string>();
         Ui.Run(() =>
         {
