@@ -100,10 +100,6 @@ public sealed class AppFixture : IDisposable
         return service;
     }
 
-    /// <summary>
-    /// Empty text for every string property left null: tables made by the login's schema step declare the model's
-    /// non-nullable text columns NOT NULL (the forms always fill them).
-    /// </summary>
     /// <summary>Creates the empty database <paramref name="name"/> on the local server; its connection string.</summary>
     public static string CreateDatabase(string name)
     {
@@ -115,6 +111,10 @@ public sealed class AppFixture : IDisposable
         return connectionString;
     }
 
+    /// <summary>
+    /// Empty text for every string property left null: tables made by the login's schema step declare the model's
+    /// non-nullable text columns NOT NULL (the forms always fill them).
+    /// </summary>
     public static T Filled<T>(T entity) where T : class
     {
         foreach (var property in typeof(T).GetProperties(BindingFlags.Public | BindingFlags.Instance))

@@ -460,6 +460,14 @@ public class SpTests
         Assert.Contains(messages, m => m.EndsWith("شما مجوز ویرایش این ستون را ندارید"));
     }
 
+    /// <summary>Stock of the product in warehouse 1, the warehouse the order's product picker offers.</summary>
+    private void StockWarehouseOne(long productId)
+    {
+        using var db = _app.CreateDbContext();
+        db.Inventory.Add(new Inventory { CompanyId = 1, BranchId = 1, WarehouseId = 1, ProductId = productId, Quantity = 100, LastUpdateDateTime = DateTime.Now });
+        Save(db);
+    }
+
     /// <summary>A saved order of the customer (one line: 2 of the product at the given price), opened for edit as its list opens it.</summary>
     private (FrmSaleOrder Form, long OrderId) OpenSavedOrder(List<string> messages, decimal price = 1000)
     {
@@ -554,12 +562,7 @@ public class SpTests
     [Fact] // job: F3 in the product box of a new order with no line yet opens the product picker; the picked product has no line to fill and no error comes up
     public void Product_picked_with_F3_on_an_order_without_lines_raises_no_error()
     {
-        // The order's product picker offers the stock of warehouse 1.
-        using (var db = _app.CreateDbContext())
-        {
-            db.Inventory.Add(new Inventory { CompanyId = 1, BranchId = 1, WarehouseId = 1, ProductId = _productId, Quantity = 100, LastUpdateDateTime = DateTime.Now });
-            Save(db);
-        }
+        StockWarehouseOne(_productId);
         var messages = new List<string>();
         Ui.Run(() =>
         {
@@ -579,12 +582,7 @@ public class SpTests
     [Fact] // job: in an order opened for edit, a click on the product name of a row other than the current one picks a product into that row
     public void Product_picked_from_a_row_name_cell_fills_that_row()
     {
-        // The order's product picker offers the stock of warehouse 1.
-        using (var db = _app.CreateDbContext())
-        {
-            db.Inventory.Add(new Inventory { CompanyId = 1, BranchId = 1, WarehouseId = 1, ProductId = _product2Id, Quantity = 100, LastUpdateDateTime = DateTime.Now });
-            Save(db);
-        }
+        StockWarehouseOne(_product2Id);
         var messages = new List<string>();
         Ui.Run(() =>
         {
